@@ -1,0 +1,2696 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GroupController : MonoBehaviour
+{
+	public static GroupController Instance;
+
+	private void Awake() => GroupController.Instance = this;
+
+	/// <summary>
+	/// Handles the host's toggle for group-selection mode. "0" enters selection mode, and any other
+	/// value leaves it. Both branches clear the current selection and its highlights.
+	/// </summary>
+	public void openOrCloseAddGroup(string value)
+	{
+		ShareMethods.shareMethods.AddLogStrMessage("fnOpenOrCloseAddGroup value = " + value, false);
+		if (value == "0")
+		{
+			if (ShareMethods.is3D)
+			{
+				DrawWallSizeInfo.current.OnTapChooseEnd();
+				CHouse3D.cHouse3D.currentChooseProduct = null;
+			}
+			// clearHighlight enumerates this list, so it must exist before that call.
+			if (ShareMethods.shareMethods.currentGroupObjs3D == null)
+			{
+				ShareMethods.shareMethods.currentGroupObjs3D = new List<GameObject>();
+			}
+			this.clearHighlight();
+			ShareMethods.shareMethods.isAddProductGroup = true;
+			ShareMethods.shareMethods.currentGroupInRoomGUID = "";
+			for (int i = 0; i < ShareMethods.shareMethods.currentGroupObjs.Count; i++)
+			{
+				if (ShareMethods.shareMethods.currentGroupObjs[i] != null && ShareMethods.shareMethods.currentGroupObjs[i].GetComponent<UITexture>() != null)
+				{
+					ShareMethods.shareMethods.currentGroupObjs[i].GetComponent<UITexture>().color = Color.white;
+				}
+			}
+			if (DrawLineTo2D.current.currentDrawLine2DProductObj != null)
+			{
+				DrawLineTo2D.current.setGroupObjsColor(DrawLineTo2D.current.currentDrawLine2DProductObj, Color.white);
+				DrawLineTo2D.current.currentDrawLine2DProductObj = null;
+			}
+			if (GlobalObject.groupDeleteBtn.activeSelf)
+			{
+				GlobalObject.groupDeleteBtn.SetActive(false);
+			}
+			ShareMethods.shareMethods.currentGroupObjs.Clear();
+		}
+		else
+		{
+			if (ShareMethods.shareMethods.currentGroupObjs3D == null)
+			{
+				ShareMethods.shareMethods.currentGroupObjs3D = new List<GameObject>();
+			}
+			this.clearHighlight();
+			ShareMethods.shareMethods.isAddProductGroup = false;
+			ShareMethods.shareMethods.currentGroupInRoomGUID = "";
+			if (ShareMethods.shareMethods.currentGroupObjs != null && ShareMethods.shareMethods.currentGroupObjs.Count > 0)
+			{
+				for (int j = 0; j < ShareMethods.shareMethods.currentGroupObjs.Count; j++)
+				{
+					GameObject gameObject = ShareMethods.shareMethods.currentGroupObjs[j];
+					if (!(gameObject == null))
+					{
+						if (!(gameObject.GetComponent<UITexture>() == null))
+						{
+							gameObject.GetComponent<UITexture>().color = Color.white;
+						}
+					}
+				}
+			}
+			ShareMethods.shareMethods.currentGroupObjs.Clear();
+		}
+		if (!ShareMethods.is3D)
+		{
+			DragFurnitureOrDoorWin.current.openOrCloseArrow2D(false, null, null);
+		}
+	}
+
+	/// <summary>
+	/// Turns off the 3D highlight on every selected object, and on the other selected members of
+	/// the same top-level group. It then empties the 3D selection.
+	/// </summary>
+	public void clearHighlight()
+	{
+		using (List<GameObject>.Enumerator enumerator = ShareMethods.shareMethods.currentGroupObjs3D.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				GameObject go = enumerator.Current;
+				if (!(go == null))
+				{
+					DrawWallSizeInfo.current.HighlightGroupSwitch(false, go);
+					HouseGroupProduct houseGroupProduct;
+					HouseGroupProduct houseGroupProduct2;
+					GroupController.Instance.GetProductInGroupAndLevel1Group(go.name, out houseGroupProduct, out houseGroupProduct2);
+					if (houseGroupProduct2 != null)
+					{
+						List<string> groupAllSubProduct = GroupController.Instance.GetGroupAllSubProduct(houseGroupProduct2);
+						for (int i = 0; i < groupAllSubProduct.Count; i++)
+						{
+							if (groupAllSubProduct[i] != go.name)
+							{
+								GameObject productGObj = ShareMethods.GetProductGObj(groupAllSubProduct[i], null);
+								if (productGObj != null && ShareMethods.shareMethods.currentGroupObjs.Contains(productGObj))
+								{
+									GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productGObj.name);
+									if (product3DGObj != null && ShareMethods.shareMethods.currentGroupObjs3D.Contains(product3DGObj))
+									{
+										DrawWallSizeInfo.current.HighlightGroupSwitch(false, product3DGObj);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		ShareMethods.shareMethods.currentGroupObjs3D.Clear();
+	}
+
+	/// <summary>
+	/// Groups the current 2D selection. Members that already belong to a group are replaced by
+	/// their top-level group, so a single group is never nested twice. Returns null, after
+	/// notifying the host, when fewer than two distinct units are selected.
+	/// </summary>
+	public List<HouseGroupProduct> confirmCreateGroup(string jsonvalue, bool insertUndoRedo = false, HouseGroupProduct curHouseGropu = null, ChairArrayMessage arraymsg = null)
+	{
+		List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+		if (ShareMethods.shareMethods.currentGroupObjs != null && ShareMethods.shareMethods.currentGroupObjs.Count > 1)
+		{
+			ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 1", false);
+			Vector2 vector;
+			Vector2 vector2;
+			Vector2 vector3;
+			// The centre of the selection's bounds becomes the new group's origin.
+			this.getMinAndMaxPointInGroup(ShareMethods.shareMethods.currentGroupObjs, null, out vector, out vector2, out vector3);
+			List<string> list2 = new List<string>();
+			List<string> list3 = new List<string>();
+			List<HouseGroupProduct> list4 = new List<HouseGroupProduct>();
+			List<string> list5 = new List<string>();
+			for (int i = 0; i < ShareMethods.shareMethods.currentGroupObjs.Count; i++)
+			{
+				GameObject gameObject = ShareMethods.shareMethods.currentGroupObjs[i];
+				if (!(gameObject == null))
+				{
+					string name = gameObject.name;
+					if (!list2.Contains(name))
+					{
+						list2.Add(name);
+					}
+					HouseGroupProduct item;
+					HouseGroupProduct houseGroupProduct;
+					this.GetProductInGroupAndLevel1Group(name, out item, out houseGroupProduct);
+					// Selecting any member of an existing group adds that whole top-level group
+					// once, with duplicates removed by GUID.
+					if (houseGroupProduct != null)
+					{
+						if (!list5.Contains(houseGroupProduct.GUID))
+						{
+							list5.Add(houseGroupProduct.GUID);
+							list4.Add(houseGroupProduct);
+						}
+					}
+					else
+					{
+						if (!list3.Contains(name))
+						{
+							list3.Add(name);
+						}
+						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(name);
+						if (productDataByGUID != null)
+						{
+							// A loose product that sits on another product is detached from its
+							// host before grouping.
+							if (!string.IsNullOrEmpty(productDataByGUID.UpProductGUID))
+							{
+								RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(productDataByGUID.UpProductGUID);
+								if (productDataByGUID2 != null)
+								{
+									productDataByGUID2.delProToOnProductGUIDList(productDataByGUID);
+								}
+							}
+						}
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 2", false);
+			// Distinct units are counted after the merge, so picking two items from the same group
+			// still counts as only one unit.
+			if (list3.Count + list4.Count <= 1)
+			{
+				CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请选择多个家具/组合", 0);
+				CSencesController.Instance.fnAddGroupCompeletFun("false");
+				return null;
+			}
+			ShareMethods.shareMethods.currentGroupInRoomGUID = "";
+			ShareMethods.shareMethods.isAddProductGroup = false;
+			// The host completion callback fires only for a user-initiated creation, not for an
+			// undo/redo rebuild or a chair-array creation.
+			if (arraymsg == null && curHouseGropu == null)
+			{
+				CSencesController.Instance.fnAddGroupCompeletFun("true");
+			}
+			HouseGroupProduct houseGroupProduct2 = this.addGroup(list3, list4, vector3.x.ToString() + "_" + vector3.y.ToString() + "_0", curHouseGropu);
+			list.Add(houseGroupProduct2);
+			if (insertUndoRedo)
+			{
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, list, null, list2, null, null);
+			}
+			if (ShareMethods.is3D)
+			{
+				// In 3D the wrapped subgroups' nodes are reparented under the new group node,
+				// mirroring the 2D hierarchy.
+				GameObject gameObject2 = Instance.getGroupNodeObjIn3D(houseGroupProduct2.GUID);
+				if (gameObject2 == null)
+				{
+					gameObject2 = Instance.addGroupParentNodeIn3D(houseGroupProduct2);
+				}
+				if (gameObject2 != null)
+				{
+					List<HouseGroupProduct> groupSubGroups = GetGroupSubGroups(houseGroupProduct2);
+					if (groupSubGroups.Count > 0)
+					{
+						foreach (HouseGroupProduct houseGroupProduct3 in groupSubGroups)
+						{
+							GameObject gameObject3 = this.getGroupNodeObjIn3D(houseGroupProduct3.GUID);
+							if (gameObject3 != null)
+							{
+								gameObject3.transform.parent = gameObject2.transform;
+							}
+						}
+					}
+				}
+			}
+			if (arraymsg != null)
+			{
+				GameObject gameObject4 = Instance.getGroupNodeObjIn2D(houseGroupProduct2.GUID);
+				if (gameObject4 != null)
+				{
+					// A temporary node is used to convert the array's stored anchor-space pose
+					// into the new group's local space. The node is destroyed once the values are
+					// read back.
+					GameObject gameObject5 = new GameObject();
+					gameObject5.transform.SetParent(GlobalObject.houseAnchor.transform);
+					gameObject5.transform.localPosition = new Vector2(float.Parse(arraymsg.coordinate.Split(new char[]
+					{
+						'_'
+					})[0]), float.Parse(arraymsg.coordinate.Split(new char[]
+					{
+						'_'
+					})[1]));
+					// Rotation is stored as "z_w" of a Z-only quaternion. The x and y components
+					// are zero.
+					gameObject5.transform.localRotation = new Quaternion(0f, 0f, float.Parse(arraymsg.Rotation.Split(new char[]
+					{
+						'_'
+					})[0]), float.Parse(arraymsg.Rotation.Split(new char[]
+					{
+						'_'
+					})[1]));
+					gameObject5.transform.SetParent(gameObject4.transform);
+					ChairArrayMessage chairArrayMessage = arraymsg;
+					Vector2 v = gameObject5.transform.localPosition;
+					chairArrayMessage.coordinate = v.x + "_" + v.y;
+					ChairArrayMessage chairArrayMessage2 = arraymsg;
+					Quaternion localRotation = gameObject5.transform.localRotation;
+					chairArrayMessage2.Rotation = localRotation.z + "_" + localRotation.w;
+					UnityEngine.Object.DestroyImmediate(gameObject5);
+				}
+				houseGroupProduct2.ChairArraymsg = arraymsg;
+			}
+		}
+		else
+		{
+			CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请选择多个家具/组合", 0);
+			CSencesController.Instance.fnAddGroupCompeletFun("false");
+			return null;
+		}
+		ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 3", false);
+		if (ShareMethods.shareMethods.currentGroupObjs != null)
+		{
+			for (int k = 0; k < ShareMethods.shareMethods.currentGroupObjs.Count; k++)
+			{
+				if (ShareMethods.shareMethods.currentGroupObjs[k] != null && ShareMethods.shareMethods.currentGroupObjs[k].GetComponent<UITexture>() != null)
+				{
+					ShareMethods.shareMethods.currentGroupObjs[k].GetComponent<UITexture>().color = Color.white;
+				}
+			}
+			ShareMethods.shareMethods.currentGroupObjs.Clear();
+			if (ShareMethods.shareMethods.currentGroupObjs3D != null)
+			{
+				this.clearHighlight();
+			}
+		}
+		ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 4", false);
+		return list;
+	}
+
+	/// <summary>
+	/// Ungroups the top-level group of the given object or the current selection, restoring each
+	/// child's absolute pose and height. When chairArryNode is given, only the array's source node
+	/// survives and the generated copies are deleted.
+	/// </summary>
+	public void splitGroup(bool insertUndoRedo = true, ChairArrayMessage chairArryNode = null, GameObject CurChooseProduct = null)
+	{
+		if (CurChooseProduct == null)
+		{
+			if (ShareMethods.is3D && DrawLineTo2D.current.currentDrawLine2DProductObj == null && CHouse3D.cHouse3D.currentChooseProduct != null)
+			{
+				DrawLineTo2D.current.currentDrawLine2DProductObj = ShareMethods.GetProductGObj(CHouse3D.cHouse3D.currentChooseProduct.name, null);
+			}
+			if (DrawLineTo2D.current.currentDrawLine2DProductObj == null)
+			{
+				return;
+			}
+			CurChooseProduct = DrawLineTo2D.current.currentDrawLine2DProductObj;
+		}
+		HouseGroupProduct houseGroupProduct;
+		HouseGroupProduct houseGroupProduct2;
+		GroupController.Instance.GetProductInGroupAndLevel1Group(CurChooseProduct.name, out houseGroupProduct, out houseGroupProduct2);
+		GameObject gameObject = CurChooseProduct;
+		if (houseGroupProduct2 == null)
+		{
+			return;
+		}
+		if (gameObject != null)
+		{
+			// The selection is cleared before deletion, so the dissolved group no longer appears
+			// selected.
+			DrawLineTo2D.current.currentDrawLine2DProductObj = null;
+			DrawLineTo2D.current.setGroupObjsColor(gameObject, Color.white);
+		}
+		List<HouseGroupProduct> groupSubGroups = this.GetGroupSubGroups(houseGroupProduct2);
+		if (insertUndoRedo)
+		{
+			if (ShareMethods.is3D)
+			{
+				List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+				list.Add(houseGroupProduct2);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.SplitGroup, null, list, null, null, null);
+			}
+			else
+			{
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.SplitGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, houseGroupProduct2, null, groupSubGroups, null);
+			}
+		}
+		// deleteGroup lifts key levels and marks the wrapper deleted. The 2D node is then still
+		// needed to read the children's transforms.
+		this.deleteGroup(houseGroupProduct2);
+		GameObject gameObject2 = this.getGroupNodeObjIn2D(houseGroupProduct2.GUID);
+		if (gameObject2 == null)
+		{
+			return;
+		}
+		if (chairArryNode != null && !string.IsNullOrEmpty(chairArryNode.ChairArrayNodeGUID))
+		{
+			// The loop iterates backwards because each child is reparented or destroyed during the
+			// loop, which shrinks childCount.
+			for (int i = gameObject2.transform.childCount - 1; i >= 0; i--)
+			{
+				GameObject gameObject3 = gameObject2.transform.GetChild(i).gameObject;
+				if (gameObject2.transform.GetChild(i).name == chairArryNode.ChairArrayNodeGUID)
+				{
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(gameObject3.name);
+					if (productDataByGUID != null)
+					{
+						Vector2 vector = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
+						{
+							'_'
+						})[0]), float.Parse(chairArryNode.coordinate.Split(new char[]
+						{
+							'_'
+						})[1]));
+						gameObject3.transform.localPosition = vector;
+						gameObject3.transform.localRotation = new Quaternion(0f, 0f, float.Parse(chairArryNode.Rotation.Split(new char[]
+						{
+							'_'
+						})[0]), float.Parse(chairArryNode.Rotation.Split(new char[]
+						{
+							'_'
+						})[1]));
+						gameObject3.transform.SetParent(GlobalObject.houseAnchor.transform);
+						productDataByGUID.GroupGUID = "";
+						// The marginFloor stored on a child is relative to its group, so the
+						// group's own value is added back to get an absolute height.
+						productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + houseGroupProduct2.marginFloor);
+						RoomProductDto roomProductDto = productDataByGUID;
+						Vector3 localPosition = gameObject3.transform.localPosition;
+						roomProductDto.coordinate = localPosition.x + "_" + localPosition.y;
+						productDataByGUID.angle = gameObject3.transform.localEulerAngles.z;
+						// A child's negative local scale records an inherited mirror. This is
+						// folded into FlipStatus before the scale is reset to 1.
+						if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y > 0f)
+						{
+							productDataByGUID.FlipStatus = "00";
+						}
+						else if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y < 0f)
+						{
+							productDataByGUID.FlipStatus = "01";
+						}
+						else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y < 0f)
+						{
+							productDataByGUID.FlipStatus = "11";
+						}
+						else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y > 0f)
+						{
+							productDataByGUID.FlipStatus = "10";
+						}
+						gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
+						ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, gameObject3, false, false);
+						GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+						if (product3DGObj != null)
+						{
+							product3DGObj.transform.localPosition = new Vector3(vector.x / ShareMethods.exceptNum, product3DGObj.transform.localPosition.y, vector.y / ShareMethods.exceptNum);
+							if (product3DGObj.transform.childCount > 0)
+							{
+								// The 3D model child faces opposite to the 2D angle, hence 180
+								// minus the angle. The same convention appears in the unarrayed
+								// branch.
+								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)float.Parse(chairArryNode.Rotation.Split(new char[]
+								{
+									'_'
+								})[0]), 0f);
+							}
+							product3DGObj.transform.SetParent(GlobalObject.furniturePanel.transform);
+							product3DGObj.transform.localScale = new Vector3(1f, 1f, 1f);
+							ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, product3DGObj, true, false);
+						}
+					}
+					else
+					{
+						HouseGroupProduct houseGroupProductByGUID = Instance.GetHouseGroupProductByGUID(gameObject3.name, false);
+						if (houseGroupProductByGUID != null)
+						{
+							Vector2 vector2 = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
+							{
+								'_'
+							})[0]), float.Parse(chairArryNode.coordinate.Split(new char[]
+							{
+								'_'
+							})[1]));
+							gameObject3.transform.localPosition = vector2;
+							gameObject3.transform.localRotation = new Quaternion(0f, 0f, float.Parse(chairArryNode.Rotation.Split(new char[]
+							{
+								'_'
+							})[0]), float.Parse(chairArryNode.Rotation.Split(new char[]
+							{
+								'_'
+							})[1]));
+							gameObject3.transform.SetParent(GlobalObject.houseAnchor.transform);
+							HouseGroupProduct houseGroupProduct3 = houseGroupProductByGUID;
+							Vector3 localPosition = gameObject3.transform.localPosition;
+							houseGroupProduct3.coordinate = localPosition.x + "_" + localPosition.y;
+							houseGroupProductByGUID.angel = gameObject3.transform.localEulerAngles.z;
+							if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y > 0f)
+							{
+								houseGroupProductByGUID.FlipStatus = "00";
+							}
+							else if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y < 0f)
+							{
+								houseGroupProductByGUID.FlipStatus = "01";
+							}
+							else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y < 0f)
+							{
+								houseGroupProductByGUID.FlipStatus = "11";
+							}
+							else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y > 0f)
+							{
+								houseGroupProductByGUID.FlipStatus = "10";
+							}
+							gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
+							ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, gameObject3, false, false);
+							GameObject gameObject4 = this.getGroupNodeObjIn3D(houseGroupProductByGUID.GUID);
+							if (gameObject4 != null)
+							{
+								gameObject4.transform.localPosition = new Vector3(vector2.x / ShareMethods.exceptNum, gameObject4.transform.localPosition.y, vector2.y / ShareMethods.exceptNum);
+								if (gameObject4.transform.childCount > 0)
+								{
+									if (chairArryNode.IsGroup)
+									{
+										gameObject4.transform.localEulerAngles = new Vector3(0f, -float.Parse(chairArryNode.Rotation.Split(new char[]
+										{
+											'_'
+										})[0]), 0f);
+									}
+									else
+									{
+										gameObject4.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - float.Parse(chairArryNode.Rotation.Split(new char[]
+										{
+											'_'
+										})[0]), 0f);
+									}
+								}
+								gameObject4.transform.SetParent(GlobalObject.furniturePanel.transform);
+								gameObject4.transform.localScale = new Vector3(1f, 1f, 1f);
+								ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, gameObject4, true, false);
+							}
+							FurnitureSize2D.Instance.GroupSetLabels(houseGroupProductByGUID, true);
+						}
+					}
+				}
+				else
+				{
+					HouseGroupProduct houseGroupProductByGUID2 = Instance.GetHouseGroupProductByGUID(gameObject3.name, false);
+					if (houseGroupProductByGUID2 != null)
+					{
+						Instance.delGroup(null, houseGroupProductByGUID2, ShareMethods.is3D, false);
+						FurnitureSize2D.Instance.GroupDestroyLabel(houseGroupProductByGUID2);
+					}
+					else
+					{
+						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(gameObject3.name);
+						if (productDataByGUID != null)
+						{
+							// Removing a product of this category decrements the room counter that
+							// tracks it.
+							if (productDataByGUID.categoryID == 22180)
+							{
+								DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
+							}
+							productDataByGUID.DeleteStatus = 1;
+							FurnitureSize2D.Instance.DestroyLabel(gameObject3.name);
+							UnityEngine.Object.DestroyImmediate(gameObject3);
+							GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+							if (product3DGObj != null)
+							{
+								UnityEngine.Object.DestroyImmediate(product3DGObj);
+							}
+						}
+					}
+				}
+			}
+		}
+		else
+		{
+			for (int j = gameObject2.transform.childCount - 1; j >= 0; j--)
+			{
+				GameObject gameObject5 = gameObject2.transform.GetChild(j).gameObject;
+				gameObject5.transform.parent = GlobalObject.houseAnchor.transform;
+				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(gameObject5.name);
+				if (productDataByGUID != null)
+				{
+					productDataByGUID.GroupGUID = "";
+					productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + houseGroupProduct2.marginFloor);
+					RoomProductDto roomProductDto2 = productDataByGUID;
+					Vector3 localPosition = gameObject5.transform.localPosition;
+					roomProductDto2.coordinate = localPosition.x + "_" + localPosition.y;
+					productDataByGUID.angle = gameObject5.transform.localEulerAngles.z;
+					if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y > 0f)
+					{
+						productDataByGUID.FlipStatus = "00";
+					}
+					else if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y < 0f)
+					{
+						productDataByGUID.FlipStatus = "01";
+					}
+					else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y < 0f)
+					{
+						productDataByGUID.FlipStatus = "11";
+					}
+					else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y > 0f)
+					{
+						productDataByGUID.FlipStatus = "10";
+					}
+					gameObject5.transform.localScale = new Vector3(1f, 1f, 1f);
+					ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, gameObject5, false, false);
+					GameObject product3DGObj2 = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+					if (product3DGObj2 != null)
+					{
+						product3DGObj2.transform.parent = GlobalObject.furniturePanel.transform;
+						bool flag = true;
+						// Products hung on a real wall keep their 3D transform. Only floor,
+						// ceiling or unattached items get a fresh rotation. A wallGUID of five
+						// characters or fewer counts as no wall.
+						if (!string.IsNullOrEmpty(productDataByGUID.wallGUID) && productDataByGUID.wallGUID.Length > 5 && !productDataByGUID.wallGUID.Contains("Floor") && !productDataByGUID.wallGUID.Contains("Ceil"))
+						{
+							flag = false;
+						}
+						if (flag)
+						{
+							product3DGObj2.transform.localScale = new Vector3(1f, 1f, 1f);
+							product3DGObj2.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+							if (product3DGObj2.transform.childCount > 0)
+							{
+								product3DGObj2.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)productDataByGUID.angle + 180f, 0f);
+							}
+							ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, product3DGObj2, true, false);
+						}
+					}
+				}
+				else if (GroupController.Instance.GetHouseGroupProductByGUID(gameObject5.name, false) != null)
+				{
+					HouseGroupProduct houseGroupProductByGUID3 = GroupController.Instance.GetHouseGroupProductByGUID(gameObject5.name, false);
+					if (houseGroupProductByGUID3 != null)
+					{
+						HouseGroupProduct houseGroupProduct4 = houseGroupProductByGUID3;
+						Vector3 localPosition = gameObject5.transform.localPosition;
+						houseGroupProduct4.coordinate = localPosition.x + "_" + localPosition.y;
+						houseGroupProductByGUID3.marginFloor = houseGroupProductByGUID3.marginFloor + houseGroupProduct2.marginFloor;
+						houseGroupProductByGUID3.angel = gameObject5.transform.localEulerAngles.z;
+						if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y > 0f)
+						{
+							houseGroupProductByGUID3.FlipStatus = "00";
+						}
+						else if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y < 0f)
+						{
+							houseGroupProductByGUID3.FlipStatus = "01";
+						}
+						else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y < 0f)
+						{
+							houseGroupProductByGUID3.FlipStatus = "11";
+						}
+						else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y > 0f)
+						{
+							houseGroupProductByGUID3.FlipStatus = "10";
+						}
+						gameObject5.transform.localScale = new Vector3(1f, 1f, 1f);
+						ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID3.FlipStatus, gameObject5, false, true);
+						GameObject gameObject6 = this.getGroupNodeObjIn3D(houseGroupProductByGUID3.GUID);
+						if (gameObject6 != null)
+						{
+							gameObject6.transform.parent = GlobalObject.furniturePanel.transform;
+						}
+					}
+				}
+			}
+		}
+		// The node is hidden rather than destroyed, so undo can reuse it through
+		// getGroupNodeObjIn2D.
+		gameObject2.SetActive(false);
+		if (GlobalObject.groupDeleteBtn.activeSelf)
+		{
+			GlobalObject.groupDeleteBtn.SetActive(false);
+		}
+		if (!ShareMethods.is3D)
+		{
+			DragFurnitureOrDoorWin.current.openOrCloseArrow2D(false, null, null);
+		}
+		ShareMethods.CheckZuHeBtnShowOrHidden();
+	}
+
+	/// <summary>
+	/// A coroutine that duplicates a top-level group and all its nested groups and products with
+	/// fresh GUIDs. It places the copy beside the source or beside the previous copy, then shifts
+	/// it back inside the room.
+	/// </summary>
+	public IEnumerator copyGroup(HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D, string lastCopyGUID, Vector2 lastCopyV2)
+	{
+		// Yields one frame first so the loading indicator appears before the heavy work begins.
+		yield return 0;
+		CUserInterface.fnSetLoading("1");
+		if (cHouseGroup != null && cHouseLeve1Group != null)
+		{
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4", false);
+			HouseGroupProduct _newHouseGroup = cHouseLeve1Group.Clone();
+			_newHouseGroup.GUID = Guid.NewGuid().ToString();
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00", false);
+			Dictionary<string, string> _guidDic = new Dictionary<string, string>();
+			List<HouseGroupProduct> _addGroupList = new List<HouseGroupProduct>();
+			RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(cHouseLeve1Group.RoomDtoGUID);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00 aa", false);
+			List<string> _addProList = new List<string>();
+			if (!string.IsNullOrEmpty(_newHouseGroup.Products) && _newHouseGroup.Products != null && _newHouseGroup.Products.Length > 0)
+			{
+				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa", false);
+				string[] array = _newHouseGroup.Products.Split(new char[]
+				{
+					','
+				});
+				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa aaa", false);
+				for (int i = 0; i < array.Length; i++)
+				{
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(array[i]);
+					if (productDataByGUID != null)
+					{
+						RoomProductDto roomProductDto = productDataByGUID.Clone();
+						if (roomProductDto != null)
+						{
+							// If this product is the chair array's source node, the array message
+							// follows the product's new GUID.
+							if (_newHouseGroup.ChairArraymsg != null && roomProductDto.gUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
+							{
+								roomProductDto.gUID = Guid.NewGuid().ToString();
+								_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = roomProductDto.gUID;
+							}
+							else
+							{
+								roomProductDto.gUID = Guid.NewGuid().ToString();
+							}
+							roomProductDto.GroupGUID = _newHouseGroup.GUID;
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb", false);
+							// Copies drop bedding and stacking links that pointed at the original
+							// objects.
+							roomProductDto.BeddingGUID = "";
+							roomProductDto.clearOnProductGUIDList();
+							roomProductDto.UpProductGUID = "";
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 111", false);
+							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto.gUID))
+							{
+								ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 222", false);
+								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto.gUID);
+							}
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 333", false);
+							ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto);
+							_addProList.Add(roomProductDto.gUID);
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa ccc", false);
+						}
+					}
+				}
+				_newHouseGroup.Products = string.Join(",", _addProList.ToArray());
+			}
+			ShareMethods.currentProgramData.groupProductList.Add(_newHouseGroup);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00 bb", false);
+			_addGroupList.Add(_newHouseGroup);
+			// The map from old to new GUIDs is used after cloning to rewrite ParentGUID and key on
+			// every copied group.
+			_guidDic.Add(cHouseLeve1Group.GUID, _newHouseGroup.GUID);
+			List<HouseGroupProduct> _subGroup = this.GetGroupSubGroups(cHouseLeve1Group);
+			if (_subGroup != null && _subGroup.Count > 0)
+			{
+				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5", false);
+				for (int j = 0; j < _subGroup.Count; j++)
+				{
+					if (_subGroup[j] != null)
+					{
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 aa", false);
+						HouseGroupProduct houseGroupProduct = _subGroup[j].Clone();
+						if (_newHouseGroup.ChairArraymsg != null && houseGroupProduct.GUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
+						{
+							houseGroupProduct.GUID = Guid.NewGuid().ToString();
+							_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = houseGroupProduct.GUID;
+						}
+						else
+						{
+							houseGroupProduct.GUID = Guid.NewGuid().ToString();
+						}
+						List<string> list = new List<string>();
+						if (!string.IsNullOrEmpty(_subGroup[j].Products))
+						{
+							string[] array2 = _subGroup[j].Products.Split(new char[]
+							{
+								','
+							});
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 bb", false);
+							for (int k = 0; k < array2.Length; k++)
+							{
+								RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(array2[k]);
+								if (productDataByGUID2 != null)
+								{
+									RoomProductDto roomProductDto2 = productDataByGUID2.Clone();
+									roomProductDto2.gUID = Guid.NewGuid().ToString();
+									roomProductDto2.GroupGUID = houseGroupProduct.GUID;
+									roomProductDto2.BeddingGUID = "";
+									roomProductDto2.clearOnProductGUIDList();
+									roomProductDto2.UpProductGUID = "";
+									if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList == null)
+									{
+										roomDtoDataByGUID.RoomProductDtoGUIDList = new List<string>();
+									}
+									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto2.gUID))
+									{
+										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto2.gUID);
+									}
+									ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto2);
+									list.Add(roomProductDto2.gUID);
+									ShareMethods.shareMethods.addProToUsed(roomProductDto2.productID);
+								}
+							}
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 cc", false);
+						}
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 dd", false);
+						if (!_guidDic.ContainsKey(_subGroup[j].GUID))
+						{
+							_guidDic.Add(_subGroup[j].GUID, houseGroupProduct.GUID);
+						}
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ee", false);
+						if (!string.IsNullOrEmpty(houseGroupProduct.Products))
+						{
+							houseGroupProduct.Products = string.Join(",", list.ToArray());
+						}
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ff", false);
+						_addGroupList.Add(houseGroupProduct);
+						ShareMethods.currentProgramData.groupProductList.Add(houseGroupProduct);
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 6", false);
+			foreach (string key in _guidDic.Keys)
+			{
+				for (int l = 0; l < _addGroupList.Count; l++)
+				{
+					if (_addGroupList[l].ParentGUID == key)
+					{
+						_addGroupList[l].ParentGUID = _guidDic[key];
+					}
+					// Keys contain ancestor GUIDs, so each old GUID found in the key is replaced
+					// with its new counterpart.
+					if (_addGroupList[l].key.Contains(key))
+					{
+						_addGroupList[l].key = _addGroupList[l].key.Replace(key, _guidDic[key]);
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 7", false);
+			string[] array3 = _newHouseGroup.realSize.Split(new char[]
+			{
+				'_'
+			});
+			int num = (int)float.Parse(array3[0]);
+			int num2 = (int)float.Parse(array3[1]);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8", false);
+			Vector2 vector;
+			if (lastCopyGUID != null)
+			{
+				// Consecutive copies step right by the group's width from the previous copy. For
+				// example, a width of 120 from (300, 50) places the next copy at (420, 50).
+				vector = new Vector2(lastCopyV2.x + (float)num, lastCopyV2.y);
+			}
+			else
+			{
+				string[] array4 = cHouseLeve1Group.coordinate.Split(new char[]
+				{
+					'_'
+				});
+				vector = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array4[0]) + (float)num, DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array4[1]));
+			}
+			// If the new spot lands outside the room, the copy steps back by its width and height.
+			// It then casts a ray leftward to the nearest wall to the left and sits half a width
+			// plus 10 to the right of that wall.
+			if (roomDtoDataByGUID != null && ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, vector))
+			{
+				vector = new Vector2(vector.x - (float)num, vector.y - (float)num2);
+				Vector2 t1p = new Vector2(vector.x - 10f, vector.y);
+				bool flag = true;
+				float num3 = 0f;
+				using (List<string>.Enumerator enumerator3 = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
+				{
+					while (enumerator3.MoveNext())
+					{
+						string wallGUID = enumerator3.Current;
+						Vector2 zero = Vector2.zero;
+						RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(wallGUID);
+						if (roomWallDto != null && roomWallDto.DeleteStatus != 1)
+						{
+							RoomPointDto roomPointDto = ShareMethods.GetPointDataByGUID(roomWallDto.BeginPointGUID);
+							RoomPointDto roomPointDto2 = ShareMethods.GetPointDataByGUID(roomWallDto.EndPointGUID);
+							if (roomPointDto != null && roomPointDto2 != null)
+							{
+								Vector2 t2p = new Vector2((float)roomPointDto.x, (float)roomPointDto.y);
+								Vector2 t2p2 = new Vector2((float)roomPointDto2.x, (float)roomPointDto2.y);
+								if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint(vector, t1p, t2p, t2p2, out zero) && zero.x < vector.x)
+								{
+									if (flag)
+									{
+										flag = false;
+										num3 = zero.x;
+									}
+									else if (num3 < zero.x)
+									{
+										num3 = zero.x;
+									}
+								}
+							}
+						}
+					}
+				}
+				// num / 2 is integer division, so odd widths lose half a unit.
+				vector = new Vector2(num3 + num / 2 + 10f, vector.y);
+				// If the copy is still outside, it moves up by the height, then casts a ray in +y
+				// and sits half a height plus 10 below the nearest wall above.
+				if (ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, vector))
+				{
+					ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 9", false);
+					vector = new Vector2(vector.x, vector.y + (float)num2);
+					t1p = new Vector2(vector.x, vector.y + 10f);
+					flag = true;
+					float num4 = 0f;
+					using (List<string>.Enumerator enumerator3 = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
+					{
+						while (enumerator3.MoveNext())
+						{
+							string wallGUID2 = enumerator3.Current;
+							Vector2 zero2 = Vector2.zero;
+							RoomWallDto roomWallDto2 = ShareMethods.GetWallDataByGUID(wallGUID2);
+							if (roomWallDto2 != null && roomWallDto2.DeleteStatus != 1)
+							{
+								RoomPointDto roomPointDto3 = ShareMethods.GetPointDataByGUID(roomWallDto2.BeginPointGUID);
+								RoomPointDto roomPointDto4 = ShareMethods.GetPointDataByGUID(roomWallDto2.EndPointGUID);
+								if (roomPointDto3 != null && roomPointDto4 != null)
+								{
+									Vector2 t2p3 = new Vector2((float)roomPointDto3.x, (float)roomPointDto3.y);
+									Vector2 t2p4 = new Vector2((float)roomPointDto4.x, (float)roomPointDto4.y);
+									if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint(vector, t1p, t2p3, t2p4, out zero2) && zero2.y > vector.y)
+									{
+										if (flag)
+										{
+											flag = false;
+											num4 = zero2.y;
+										}
+										else if (num4 > zero2.y)
+										{
+											num4 = zero2.y;
+										}
+									}
+								}
+							}
+						}
+					}
+					vector = new Vector2(vector.x, num4 - num2 / 2 - 10f);
+				}
+			}
+			// The result is recorded so that the next copy of this group is stepped from here.
+			ChangeProduct.Instance.lastCopyGUID = _newHouseGroup.GUID;
+			ChangeProduct.Instance.lastCopyV2 = new Vector2(vector.x, vector.y);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8 aa", false);
+			_newHouseGroup.coordinate = vector.x.ToString() + "_" + vector.y.ToString() + "_0";
+			if (is3D)
+			{
+				yield return this.create2DGroupByData(_newHouseGroup, true, false);
+				yield return this.create3DGroupByData(_newHouseGroup, false);
+			}
+			else
+			{
+				yield return this.create2DGroupByData(_newHouseGroup, true, false);
+				FurnitureSize2D.Instance.GroupSetLabels(_newHouseGroup, true);
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.CopyGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, _newHouseGroup, null, null, null);
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 10", false);
+		}
+		CUserInterface.fnSetLoading("0");
+		yield break;
+	}
+
+	/// <summary>
+	/// A variant of copyGroup for chair arrays. The copy goes to an explicit position and angle,
+	/// and is registered with the array controller instead of the undo history.
+	/// </summary>
+	public IEnumerator copyGroupWithArray(HouseGroupProduct cHouseLeve1Group, Vector3 positon, float angle)
+	{
+		yield return 0;
+		if (cHouseLeve1Group != null)
+		{
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4", false);
+			HouseGroupProduct _newHouseGroup = cHouseLeve1Group.Clone();
+			_newHouseGroup.GUID = Guid.NewGuid().ToString();
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00", false);
+			Dictionary<string, string> _guidDic = new Dictionary<string, string>();
+			List<HouseGroupProduct> _addGroupList = new List<HouseGroupProduct>();
+			RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(cHouseLeve1Group.RoomDtoGUID);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00 aa", false);
+			List<string> _addProList = new List<string>();
+			if (!string.IsNullOrEmpty(_newHouseGroup.Products) && _newHouseGroup.Products != null && _newHouseGroup.Products.Length > 0)
+			{
+				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa", false);
+				string[] array = _newHouseGroup.Products.Split(new char[]
+				{
+					','
+				});
+				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa aaa", false);
+				for (int i = 0; i < array.Length; i++)
+				{
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(array[i]);
+					if (productDataByGUID != null)
+					{
+						RoomProductDto roomProductDto = productDataByGUID.Clone();
+						if (roomProductDto != null)
+						{
+							// Per-part material overrides are cloned individually, so the copy's
+							// list does not share items with the source.
+							roomProductDto.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>();
+							using (List<RoomProductMiniModelChangeMat>.Enumerator enumerator = productDataByGUID.miniModelChangeMat.GetEnumerator())
+							{
+								while (enumerator.MoveNext())
+								{
+									RoomProductMiniModelChangeMat item = enumerator.Current;
+									roomProductDto.miniModelChangeMat.Add(item.Clone());
+								}
+							}
+							if (_newHouseGroup.ChairArraymsg != null && roomProductDto.gUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
+							{
+								roomProductDto.gUID = Guid.NewGuid().ToString();
+								_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = roomProductDto.gUID;
+							}
+							else
+							{
+								roomProductDto.gUID = Guid.NewGuid().ToString();
+							}
+							roomProductDto.GroupGUID = _newHouseGroup.GUID;
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb", false);
+							roomProductDto.BeddingGUID = "";
+							roomProductDto.clearOnProductGUIDList();
+							roomProductDto.UpProductGUID = "";
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 111", false);
+							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto.gUID))
+							{
+								ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 222", false);
+								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto.gUID);
+							}
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 333", false);
+							ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto);
+							_addProList.Add(roomProductDto.gUID);
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa ccc", false);
+						}
+					}
+				}
+				_newHouseGroup.Products = string.Join(",", _addProList.ToArray());
+			}
+			ShareMethods.currentProgramData.groupProductList.Add(_newHouseGroup);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00 bb", false);
+			_addGroupList.Add(_newHouseGroup);
+			_guidDic.Add(cHouseLeve1Group.GUID, _newHouseGroup.GUID);
+			List<HouseGroupProduct> _subGroup = this.GetGroupSubGroups(cHouseLeve1Group);
+			if (_subGroup != null && _subGroup.Count > 0)
+			{
+				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5", false);
+				for (int j = 0; j < _subGroup.Count; j++)
+				{
+					if (_subGroup[j] != null)
+					{
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 aa", false);
+						HouseGroupProduct houseGroupProduct = _subGroup[j].Clone();
+						houseGroupProduct.GUID = Guid.NewGuid().ToString();
+						List<string> list = new List<string>();
+						if (!string.IsNullOrEmpty(_subGroup[j].Products))
+						{
+							string[] array2 = _subGroup[j].Products.Split(new char[]
+							{
+								','
+							});
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 bb", false);
+							for (int k = 0; k < array2.Length; k++)
+							{
+								RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(array2[k]);
+								if (productDataByGUID2 != null)
+								{
+									RoomProductDto roomProductDto2 = productDataByGUID2.Clone();
+									roomProductDto2.gUID = Guid.NewGuid().ToString();
+									roomProductDto2.GroupGUID = houseGroupProduct.GUID;
+									roomProductDto2.BeddingGUID = "";
+									roomProductDto2.clearOnProductGUIDList();
+									roomProductDto2.UpProductGUID = "";
+									if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList == null)
+									{
+										roomDtoDataByGUID.RoomProductDtoGUIDList = new List<string>();
+									}
+									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto2.gUID))
+									{
+										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto2.gUID);
+									}
+									ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto2);
+									list.Add(roomProductDto2.gUID);
+									ShareMethods.shareMethods.addProToUsed(roomProductDto2.productID);
+								}
+							}
+							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 cc", false);
+						}
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 dd", false);
+						if (!_guidDic.ContainsKey(_subGroup[j].GUID))
+						{
+							_guidDic.Add(_subGroup[j].GUID, houseGroupProduct.GUID);
+						}
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ee", false);
+						if (!string.IsNullOrEmpty(houseGroupProduct.Products))
+						{
+							houseGroupProduct.Products = string.Join(",", list.ToArray());
+						}
+						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ff", false);
+						_addGroupList.Add(houseGroupProduct);
+						ShareMethods.currentProgramData.groupProductList.Add(houseGroupProduct);
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 6", false);
+			foreach (string key in _guidDic.Keys)
+			{
+				for (int l = 0; l < _addGroupList.Count; l++)
+				{
+					if (_addGroupList[l].ParentGUID == key)
+					{
+						_addGroupList[l].ParentGUID = _guidDic[key];
+					}
+					if (_addGroupList[l].key.Contains(key))
+					{
+						_addGroupList[l].key = _addGroupList[l].key.Replace(key, _guidDic[key]);
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 7", false);
+			string[] array3 = _newHouseGroup.realSize.Split(new char[]
+			{
+				'_'
+			});
+			// The parsed values are discarded. Only the parse itself runs, which throws on a
+			// malformed realSize.
+			float.Parse(array3[0]);
+			float.Parse(array3[1]);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8", false);
+			Vector2 vector = new Vector2(positon.x, positon.y);
+			ChangeProduct.Instance.lastCopyGUID = _newHouseGroup.GUID;
+			ChangeProduct.Instance.lastCopyV2 = new Vector2(vector.x, vector.y);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8 aa", false);
+			_newHouseGroup.coordinate = vector.x.ToString() + "_" + vector.y.ToString() + "_0";
+			_newHouseGroup.angel = angle;
+			if (ShareMethods.is3D)
+			{
+				yield return this.create2DGroupByData(_newHouseGroup, true, false);
+				yield return this.create3DGroupByData(_newHouseGroup, true);
+			}
+			else
+			{
+				yield return this.create2DGroupByData(_newHouseGroup, true, false);
+				FurnitureSize2D.Instance.GroupSetLabels(_newHouseGroup, true);
+			}
+			ChairArrayController.Instance.GroupObjs.Add(_newHouseGroup);
+			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 10", false);
+		}
+		yield break;
+	}
+
+	/// <summary>
+	/// Deletes a top-level group, including all nested groups and products. The 2D nodes are hidden
+	/// and the 3D objects are destroyed. The undo entry is recorded before DeleteStatus is set.
+	/// </summary>
+	public void delGroup(HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D, bool isInsertUndoAndRedo)
+	{
+		FurnitureSize2D.Instance.GroupDestroyLabel(cHouseLeve1Group);
+		if (DrawLineTo2D.current.currentDrawLine2DProductObj != null)
+		{
+			DrawLineTo2D.current.setGroupObjsColor(DrawLineTo2D.current.currentDrawLine2DProductObj, Color.white);
+			DrawLineTo2D.current.currentDrawLine2DProductObj = null;
+		}
+		if (GlobalObject.groupDeleteBtn.activeSelf)
+		{
+			GlobalObject.groupDeleteBtn.SetActive(false);
+		}
+		ShareMethods.shareMethods.AddLogStrMessage("DeleteFurniture begin cHouseLeve1Group!=null", false);
+		GameObject gameObject = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
+		if (gameObject != null)
+		{
+			gameObject.SetActive(false);
+		}
+		// The 3D selection reference is cleared before the node is destroyed, so nothing keeps
+		// pointing at it.
+		if (this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID) != null)
+		{
+			GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID);
+			DrawWallSizeInfo.current.setCurrentXNTNull();
+			UnityEngine.Object.Destroy(groupNodeObjIn3D);
+		}
+		if (isInsertUndoAndRedo)
+		{
+			if (is3D)
+			{
+				List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+				list.Add(cHouseLeve1Group);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list, null, null, null);
+			}
+			else if (cHouseLeve1Group.ChairArraymsg != null)
+			{
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, cHouseLeve1Group, null, null, null);
+			}
+			else
+			{
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, cHouseLeve1Group, null, null, null);
+			}
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteFurniture 1", false);
+		cHouseLeve1Group.DeleteStatus = 1;
+		using (List<HouseGroupProduct>.Enumerator enumerator = GetGroupSubGroups(cHouseLeve1Group).GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseGroupProduct houseGroupProduct = enumerator.Current;
+				if (houseGroupProduct != null)
+				{
+					houseGroupProduct.DeleteStatus = 1;
+				}
+			}
+		}
+		List<string> list2 = GetGroupAllSubProduct(cHouseLeve1Group);
+		for (int i = 0; i < list2.Count; i++)
+		{
+			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(list2[i]);
+			if (productDataByGUID != null)
+			{
+				ShareMethods.shareMethods.deleteDefaultLightByProGUID(productDataByGUID.gUID);
+				GameObject productGObj = ShareMethods.GetProductGObj(list2[i], null);
+				GameObject product3DGObj = ShareMethods.GetProduct3DGObj(list2[i]);
+				ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(productDataByGUID.gUID, true, null);
+				if (productGObj != null)
+				{
+					productGObj.SetActive(false);
+				}
+				if (product3DGObj != null)
+				{
+					UnityEngine.Object.Destroy(product3DGObj);
+				}
+				if (productDataByGUID != null)
+				{
+					productDataByGUID.DeleteStatus = 1;
+					ShareMethods.shareMethods.removeProToUsed(productDataByGUID.productID);
+					// When this category of product is removed, it clears the reverse bedding link
+					// on its partner, provided the link looks set (longer than 5 characters).
+					if (productDataByGUID.categoryID == 3175 && productDataByGUID.BeddingGUID != null && productDataByGUID.BeddingGUID.Length > 5)
+					{
+						RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(productDataByGUID.BeddingGUID);
+						if (productDataByGUID2 != null)
+						{
+							productDataByGUID2.BeddingGUID = null;
+						}
+					}
+					if (is3D && productDataByGUID.categoryID == 22180)
+					{
+						DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
+					}
+				}
+			}
+		}
+		ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(cHouseLeve1Group.GUID, true, null);
+		if (DrawLineTo2D.current.currentDrawLine2DProductObj != null)
+		{
+			DrawLineTo2D.current.currentDrawLine2DProductObj = null;
+		}
+		if (GlobalObject.groupDeleteBtn.activeSelf)
+		{
+			GlobalObject.groupDeleteBtn.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Sets an absolute rotation, not a delta. The undo entry is recorded first, so it captures the
+	/// pre-rotation state.
+	/// </summary>
+	public void rotateGroup(float angle, HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D, bool isInsertUndoAndRedo)
+	{
+		if (isInsertUndoAndRedo)
+		{
+			List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+			list.Add(cHouseLeve1Group);
+			if (is3D)
+			{
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list, null, null, null);
+			}
+			else
+			{
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.RotationGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, cHouseLeve1Group, null, null, null);
+			}
+		}
+		ShareMethods.shareMethods.AddLogStrMessage("fnRotateProduct cHouseLeve1Group!=null", false);
+		GameObject gameObject = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
+		if (gameObject != null)
+		{
+			gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
+			// The angle is read back from the transform, so it is stored in Unity's normalised
+			// 0..360 form.
+			cHouseLeve1Group.angel = gameObject.transform.localEulerAngles.z;
+		}
+		GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID);
+		if (groupNodeObjIn3D != null)
+		{
+			groupNodeObjIn3D.transform.localEulerAngles = new Vector3(0f, -angle, 0f);
+		}
+		ShareMethods.shareMethods.setHouseAroundMainPro(cHouseLeve1Group);
+		this.setGroupRealSize(cHouseLeve1Group, true);
+	}
+
+	/// <summary>
+	/// The undo entry is recorded before FlipStatus changes, so it holds the previous mirror state.
+	/// </summary>
+	public void mirrorGroup(string MirrorType, HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D, bool isInsertUndoAndRedo)
+	{
+		ShareMethods.shareMethods.AddLogStrMessage("FurnitureMirrorImage 此产品是组合", false);
+		GameObject gameObject = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
+		ChangeProduct.Instance.MirrorOverturn(MirrorType, gameObject, false, true);
+		if (this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID) != null)
+		{
+			GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID);
+			ChangeProduct.Instance.MirrorOverturn(MirrorType, groupNodeObjIn3D, true, true);
+		}
+		if (isInsertUndoAndRedo)
+		{
+			if (is3D)
+			{
+				List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+				list.Add(cHouseLeve1Group);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list, null, null, null);
+			}
+			else
+			{
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MirrorGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, cHouseLeve1Group, null, null, null);
+			}
+		}
+		cHouseLeve1Group.FlipStatus = MirrorType;
+		ShareMethods.shareMethods.setHouseAroundMainPro(cHouseLeve1Group);
+		this.setGroupRealSize(cHouseLeve1Group, false);
+	}
+
+	/// <summary>
+	/// Sends the host the top-level group of the given product as JSON. The payload lists the
+	/// nested groups with the top group appended last, followed by every member product.
+	/// </summary>
+	public void returnHostFavoritesGroupData(string proName)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("TapFavoritesGroupData strat ", false);
+		HouseGroupProduct item;
+		HouseGroupProduct item2;
+		GroupController.Instance.GetProductInGroupAndLevel1Group(proName, out item, out item2);
+		FavoritesGroup favoritesGroup = new FavoritesGroup();
+		favoritesGroup.groupList = this.GetGroupSubGroups(item2);
+		favoritesGroup.groupList.Add(item2);
+		List<string> groupAllSubProduct = GetGroupAllSubProduct(item2);
+		for (int i = 0; i < groupAllSubProduct.Count; i++)
+		{
+			favoritesGroup.groupProList.Add(ShareMethods.GetProductDataByGUID(groupAllSubProduct[i]));
+		}
+		string jsonvalue = Newtonsoft.Json.JsonConvert.SerializeObject(favoritesGroup);
+		CSencesController.Instance.fnCurrentGroupData(jsonvalue);
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("TapFavoritesGroupData 1 jsonvalue =" + jsonvalue, false);
+	}
+
+	/// <summary>
+	/// Applies the host's reply to a favourite request. A non-empty FavoriteGroupGUID is attached
+	/// to the selected top-level group. Otherwise, that group's current favourite link is cleared
+	/// from every group that shares it.
+	/// </summary>
+	public void favoritesGroupSuccess(string jsonvalue)
+	{
+		HouseGroupProduct houseGroupProduct = Newtonsoft.Json.JsonConvert.DeserializeObject<HouseGroupProduct>(jsonvalue);
+		if (ShareMethods.is3D && CHouse3D.cHouse3D.currentChooseProduct != null)
+		{
+			HouseGroupProduct item;
+			HouseGroupProduct houseGroupProduct2;
+			GroupController.Instance.GetProductInGroupAndLevel1Group(CHouse3D.cHouse3D.currentChooseProduct.name, out item, out houseGroupProduct2);
+			if (houseGroupProduct2 != null)
+			{
+				if (jsonvalue != null && jsonvalue != "" && houseGroupProduct != null && houseGroupProduct.FavoriteGroupGUID != "")
+				{
+					houseGroupProduct2.FavoriteGroupGUID = houseGroupProduct.FavoriteGroupGUID;
+				}
+				else
+				{
+					// Groups that share one favourite id are all unlinked together.
+					string favoriteGroupGUID = houseGroupProduct2.FavoriteGroupGUID;
+					for (int i = 0; i < ShareMethods.currentProgramData.groupProductList.Count; i++)
+					{
+						HouseGroupProduct houseGroupProduct3 = ShareMethods.currentProgramData.groupProductList[i];
+						if (houseGroupProduct3.FavoriteGroupGUID == favoriteGroupGUID)
+						{
+							houseGroupProduct3.FavoriteGroupGUID = null;
+						}
+					}
+				}
+			}
+		}
+		else if (DrawRoomScript.drawRoomScript.currentChooseProduct != null)
+		{
+			HouseGroupProduct item2;
+			HouseGroupProduct houseGroupProduct4;
+			GroupController.Instance.GetProductInGroupAndLevel1Group(DrawRoomScript.drawRoomScript.currentChooseProduct.name, out item2, out houseGroupProduct4);
+			if (houseGroupProduct4 != null)
+			{
+				if (jsonvalue != null && jsonvalue != "" && houseGroupProduct != null && houseGroupProduct.FavoriteGroupGUID != "")
+				{
+					houseGroupProduct4.FavoriteGroupGUID = houseGroupProduct.FavoriteGroupGUID;
+				}
+				else
+				{
+					string favoriteGroupGUID2 = houseGroupProduct4.FavoriteGroupGUID;
+					for (int j = 0; j < ShareMethods.currentProgramData.groupProductList.Count; j++)
+					{
+						HouseGroupProduct houseGroupProduct5 = ShareMethods.currentProgramData.groupProductList[j];
+						if (houseGroupProduct5.FavoriteGroupGUID == favoriteGroupGUID2)
+						{
+							houseGroupProduct5.FavoriteGroupGUID = null;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Maps a product or group node name to the group that lists it and that group's top-level
+	/// ancestor. Both outputs are null unless both are found. Matching uses a substring test on the
+	/// comma-joined Products string, so the first non-deleted group whose list contains the GUID
+	/// text wins.
+	/// </summary>
+	public void GetProductInGroupAndLevel1Group(string objGUID, out HouseGroupProduct groupData, out HouseGroupProduct level1Group)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetProductInGroupAndLevel1Group", false);
+		groupData = null;
+		level1Group = null;
+		string proGUID = objGUID;
+		// 3D object names carry a "_3D" suffix; only the part before the first underscore is used
+		// as the product GUID.
+		if (objGUID.Contains("_3D"))
+		{
+			proGUID = objGUID.Split(new char[]
+			{
+				'_'
+			})[0];
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetProductInGroupAndLevel1Group proGUID = " + proGUID, false);
+		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseGroupProduct houseGroupProduct = enumerator.Current;
+				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1 && houseGroupProduct.Products != null && !(houseGroupProduct.Products == "") && houseGroupProduct.Products.Contains(proGUID))
+				{
+					groupData = houseGroupProduct;
+					// A key of "_" marks a level-1 group, so it is its own top-level ancestor.
+					if (houseGroupProduct.key == "_")
+					{
+						level1Group = groupData;
+						break;
+					}
+					// Keys are built by prepending "_" + parentGUID, so element 0 is empty and
+					// element 1 is the outermost ancestor. For example, "_A_B_" splits to ["",
+					// "A", "B", ""] and level-1 is A.
+					string[] nodeGUIDArray = houseGroupProduct.key.Split(new char[]
+					{
+						'_'
+					});
+					level1Group = GroupController.Instance.GetHouseGroupProductByGUID(nodeGUIDArray[1], false);
+					break;
+				}
+			}
+		}
+		if (level1Group == null || groupData == null)
+		{
+			level1Group = null;
+			groupData = null;
+		}
+	}
+
+	/// <summary>
+	/// Builds a GUID map of live groups. The first group with a given GUID wins.
+	/// </summary>
+	public Dictionary<string, HouseGroupProduct> groupProductListToDic()
+	{
+		Dictionary<string, HouseGroupProduct> dictionary = new Dictionary<string, HouseGroupProduct>();
+		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseGroupProduct houseGroupProduct = enumerator.Current;
+				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1 && !dictionary.ContainsKey(houseGroupProduct.GUID))
+				{
+					dictionary.Add(houseGroupProduct.GUID, houseGroupProduct);
+				}
+			}
+		}
+		return dictionary;
+	}
+
+	public HouseGroupProduct GetHouseGroupProductByGUID(string guid, bool IgnoreDelete = false)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetHouseGroupProductByGUID", false);
+		HouseGroupProduct result = null;
+		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseGroupProduct houseGroupProduct = enumerator.Current;
+				if (houseGroupProduct != null && (houseGroupProduct.DeleteStatus != 1 || IgnoreDelete) && houseGroupProduct.GUID == guid)
+				{
+					result = houseGroupProduct;
+					break;
+				}
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Creates, or reuses when curHouseGropu is given, a level-1 group that wraps the selected
+	/// loose products and existing groups. The 2D parent node must be built before the group is
+	/// added to groupProductList. The marginFloor values are then rebased so that the group holds
+	/// the lowest height and its members hold offsets from it.
+	/// </summary>
+	public HouseGroupProduct addGroup(List<string> selectedProGUID, List<HouseGroupProduct> selectedGroup, string coordinate, HouseGroupProduct curHouseGropu = null)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroup start", false);
+		HouseGroupProduct houseGroupProduct;
+		if (curHouseGropu == null)
+		{
+			houseGroupProduct = new HouseGroupProduct();
+			houseGroupProduct.GUID = Guid.NewGuid().ToString();
+		}
+		else
+		{
+			houseGroupProduct = curHouseGropu;
+		}
+		houseGroupProduct.DeleteStatus = 0;
+		houseGroupProduct.HouseLayoutGUID = ShareMethods.currentProgramData.gUID;
+		// double.MaxValue acts as a sentinel meaning no member height was found. In that case no
+		// rebasing happens.
+		double num = double.MaxValue;
+		if (selectedProGUID != null && selectedProGUID.Count > 0)
+		{
+			houseGroupProduct.Products = string.Join(",", selectedProGUID.ToArray());
+			for (int i = 0; i < selectedProGUID.Count; i++)
+			{
+				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(selectedProGUID[i]);
+				if (productDataByGUID != null)
+				{
+					productDataByGUID.GroupGUID = houseGroupProduct.GUID;
+					if (productDataByGUID.OnProductGUIDList != null)
+					{
+						// Grouped products stop acting as hosts for other products, so their
+						// stacking list is cleared.
+						productDataByGUID.clearOnProductGUIDList();
+					}
+					if (productDataByGUID.marginFloor < num)
+					{
+						num = productDataByGUID.marginFloor;
+					}
+				}
+			}
+		}
+		houseGroupProduct.ParentGUID = null;
+		houseGroupProduct.Level = 1;
+		houseGroupProduct.key = "_";
+		houseGroupProduct.angel = 0.0;
+		houseGroupProduct.AutoAttract = !ShareMethods.is3D;
+		houseGroupProduct.coordinate = coordinate;
+		houseGroupProduct.FlipStatus = "00";
+		if (selectedGroup != null && selectedGroup.Count > 0)
+		{
+			foreach (HouseGroupProduct houseGroupProduct2 in selectedGroup)
+			{
+				if (houseGroupProduct2.marginFloor < num)
+				{
+					num = houseGroupProduct2.marginFloor;
+				}
+				// Each selected group moves one level deeper and gets the new GUID prepended to
+				// its key and its descendants' keys.
+				this.ChangeGroupAllSubKeyAndLevel(houseGroupProduct2, houseGroupProduct.GUID);
+			}
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroup 111", false);
+		this.addGroupParentNodeIn2D(houseGroupProduct, selectedGroup, coordinate);
+		ShareMethods.currentProgramData.groupProductList.Add(houseGroupProduct);
+		// For example, member heights of 40 and 75 give the group a marginFloor of 40, and the
+		// members keep 0 and 35. splitGroup adds the group value back to restore absolute heights.
+		if (num != double.MaxValue)
+		{
+			houseGroupProduct.marginFloor = num;
+			// This indexes selectedProGUID without a null check. It is reached only when num was
+			// lowered, which can also happen through selectedGroup alone.
+			for (int j = 0; j < selectedProGUID.Count; j++)
+			{
+				RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(selectedProGUID[j]);
+				if (productDataByGUID2 != null)
+				{
+					productDataByGUID2.marginFloor -= num;
+				}
+			}
+			if (selectedGroup != null && selectedGroup.Count > 0)
+			{
+				foreach (HouseGroupProduct houseGroupProduct3 in selectedGroup)
+				{
+					houseGroupProduct3.marginFloor -= num;
+				}
+			}
+		}
+		GameObject gameObject = this.addGroupParentNodeIn3D(houseGroupProduct);
+		if (gameObject != null)
+		{
+			List<string> groupSubProduct = this.GetGroupSubProduct(houseGroupProduct);
+			for (int k = 0; k < groupSubProduct.Count; k++)
+			{
+				GameObject product3DGObj = ShareMethods.GetProduct3DGObj(groupSubProduct[k]);
+				if (product3DGObj != null)
+				{
+					product3DGObj.transform.parent = gameObject.transform;
+				}
+			}
+		}
+		this.setGroupRealSize(houseGroupProduct, false);
+		// The size captured at angle 0 is kept separately from realSize, which later changes as
+		// rotateGroup recomputes it.
+		houseGroupProduct.angleZeroSize = houseGroupProduct.realSize;
+		string roomDtoGUID = "";
+		// With two or more direct products, the room comes from the first one. Otherwise it falls
+		// back to the first nested group's room.
+		if (houseGroupProduct.Products != null && houseGroupProduct.Products != "" && houseGroupProduct.Products.Contains(","))
+		{
+			roomDtoGUID = ShareMethods.GetProductDataByGUID(houseGroupProduct.Products.Split(new char[]
+			{
+				','
+			})[0]).RoomDtoGuid;
+		}
+		else
+		{
+			List<HouseGroupProduct> groupSubGroups = this.GetGroupSubGroups(houseGroupProduct);
+			if (groupSubGroups != null && groupSubGroups.Count > 0)
+			{
+				roomDtoGUID = groupSubGroups[0].RoomDtoGUID;
+			}
+		}
+		houseGroupProduct.RoomDtoGUID = roomDtoGUID;
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroup end", false);
+		return houseGroupProduct;
+	}
+
+	/// <summary>
+	/// Stores the group's axis-aligned 2D extent, measured in houseAnchor local space, as "w_h_0".
+	/// Nothing is written if the group has no 2D node yet.
+	/// </summary>
+	public void setGroupRealSize(HouseGroupProduct cGroup, bool isRotate)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setGroupRealSize", false);
+		if (cGroup == null || this.getGroupNodeObjIn2D(cGroup.GUID) == null)
+		{
+			return;
+		}
+		List<string> groupAllSubProduct = this.GetGroupAllSubProduct(cGroup);
+		List<GameObject> list = new List<GameObject>();
+		for (int i = 0; i < groupAllSubProduct.Count; i++)
+		{
+			GameObject productGObj = ShareMethods.GetProductGObj(groupAllSubProduct[i], null);
+			if (productGObj != null && !list.Contains(productGObj))
+			{
+				list.Add(productGObj);
+			}
+		}
+		Vector2 vector;
+		Vector2 vector2;
+		Vector2 vector3;
+		this.getMinAndMaxPointInGroup(list, null, out vector, out vector2, out vector3);
+		Vector3 vector4 = GlobalObject.houseAnchor.transform.InverseTransformPoint(vector);
+		Vector3 vector5 = GlobalObject.houseAnchor.transform.InverseTransformPoint(vector2);
+		GlobalObject.houseAnchor.transform.InverseTransformPoint(vector3);
+		// The min/max corners are converted into anchor space before subtraction, so the size is
+		// independent of the anchor's scale. After a rotation, the value is the size of the
+		// rotated outline's bounding box.
+		float num = Mathf.Abs(vector4.x - vector5.x);
+		float num2 = Mathf.Abs(vector4.y - vector5.y);
+		cGroup.realSize = num.ToString() + "_" + num2.ToString() + "_0";
+	}
+
+	/// <summary>
+	/// Builds the 2D parent node at the given world coordinate, which is usually the selection's
+	/// bounding-box centre, and reparents the members under it. Every member coordinate is then
+	/// rewritten relative to the new node.
+	/// </summary>
+	public GameObject addGroupParentNodeIn2D(HouseGroupProduct newGroup, List<HouseGroupProduct> selectGroup, string coordinate)
+	{
+		ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D start", false);
+		GameObject gameObject = new GameObject();
+		if (newGroup != null && !string.IsNullOrEmpty(coordinate))
+		{
+			gameObject.transform.SetParent(GlobalObject.houseAnchor.transform);
+			float num = float.Parse(coordinate.Split(new char[]
+			{
+				'_'
+			})[0]);
+			float num2 = float.Parse(coordinate.Split(new char[]
+			{
+				'_'
+			})[1]);
+			// The position is set in world space first and then read back as local, so the stored
+			// coordinate is expressed in houseAnchor local space.
+			gameObject.transform.position = new Vector3(num, num2, 0f);
+			// Z is forced to default2DZNum so that group nodes and members sort on the same 2D
+			// layer.
+			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, ShareMethods.default2DZNum);
+			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			gameObject.name = newGroup.GUID;
+			HouseGroupProduct houseGroupProduct = newGroup;
+			string[] array = new string[5];
+			int num3 = 0;
+			Vector3 localPosition = gameObject.transform.localPosition;
+			array[num3] = localPosition.x.ToString();
+			array[1] = "_";
+			int num4 = 2;
+			localPosition = gameObject.transform.localPosition;
+			array[num4] = localPosition.y.ToString();
+			array[3] = "_";
+			int num5 = 4;
+			localPosition = gameObject.transform.localPosition;
+			array[num5] = localPosition.z.ToString();
+			houseGroupProduct.coordinate = string.Concat(array);
+			ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D 00", false);
+			List<string> groupSubProduct = this.GetGroupSubProduct(newGroup);
+			if (groupSubProduct != null && groupSubProduct.Count > 0)
+			{
+				for (int i = 0; i < groupSubProduct.Count; i++)
+				{
+					GameObject productGObj = ShareMethods.GetProductGObj(groupSubProduct[i], null);
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(groupSubProduct[i]);
+					if (productGObj != null && productDataByGUID != null)
+					{
+						productGObj.transform.parent = gameObject.transform;
+						productGObj.transform.localPosition = new Vector3(productGObj.transform.localPosition.x, productGObj.transform.localPosition.y, ShareMethods.default2DZNum);
+						RoomProductDto roomProductDto = productDataByGUID;
+						string[] array2 = new string[5];
+						int num6 = 0;
+						localPosition = productGObj.transform.localPosition;
+						array2[num6] = localPosition.x.ToString();
+						array2[1] = "_";
+						int num7 = 2;
+						localPosition = productGObj.transform.localPosition;
+						array2[num7] = localPosition.y.ToString();
+						array2[3] = "_";
+						int num8 = 4;
+						localPosition = productGObj.transform.localPosition;
+						array2[num8] = localPosition.z.ToString();
+						roomProductDto.coordinate = string.Concat(array2);
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D 11", false);
+			if (selectGroup != null && selectGroup.Count > 0)
+			{
+				for (int j = 0; j < selectGroup.Count; j++)
+				{
+					if (selectGroup[j] != null)
+					{
+						GameObject groupNodeObjIn2D = this.getGroupNodeObjIn2D(selectGroup[j].GUID);
+						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(selectGroup[j].GUID, false);
+						if (groupNodeObjIn2D != null && houseGroupProductByGUID != null)
+						{
+							groupNodeObjIn2D.transform.parent = gameObject.transform;
+							groupNodeObjIn2D.transform.localPosition = new Vector3(groupNodeObjIn2D.transform.localPosition.x, groupNodeObjIn2D.transform.localPosition.y, ShareMethods.default2DZNum);
+							HouseGroupProduct houseGroupProduct2 = houseGroupProductByGUID;
+							string[] array3 = new string[5];
+							int num9 = 0;
+							localPosition = groupNodeObjIn2D.transform.localPosition;
+							array3[num9] = localPosition.x.ToString();
+							array3[1] = "_";
+							int num10 = 2;
+							localPosition = groupNodeObjIn2D.transform.localPosition;
+							array3[num10] = localPosition.y.ToString();
+							array3[3] = "_";
+							int num11 = 4;
+							localPosition = groupNodeObjIn2D.transform.localPosition;
+							array3[num11] = localPosition.z.ToString();
+							houseGroupProduct2.coordinate = string.Concat(array3);
+						}
+					}
+				}
+			}
+			// The node must be registered here, because getGroupNodeObjIn2D finds nodes only
+			// through this list and matches them by name.
+			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(gameObject);
+		}
+		ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D end", false);
+		return gameObject;
+	}
+
+	/// <summary>
+	/// Returns the existing 2D node for the group, or builds one from its stored coordinate, angle
+	/// and FlipStatus. It does not reparent the group's products.
+	/// </summary>
+	public GameObject addGroupParentObjIn2D(HouseGroupProduct newGroup)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroupParentObjIn2D start", false);
+		GameObject gameObject = this.getGroupNodeObjIn2D(newGroup.GUID);
+		if (gameObject == null)
+		{
+			gameObject = new GameObject();
+			gameObject.transform.parent = GlobalObject.houseAnchor.transform;
+			string text = newGroup.coordinate;
+			float num = float.Parse(text.Split(new char[]
+			{
+				'_'
+			})[0]);
+			float num2 = float.Parse(text.Split(new char[]
+			{
+				'_'
+			})[1]);
+			gameObject.transform.localPosition = new Vector3(num, num2, ShareMethods.default2DZNum);
+			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)newGroup.angel);
+			int num3 = 1;
+			int num4 = 1;
+			// FlipStatus is a two-character string: the first character mirrors x and the second
+			// mirrors y. For example, "10" gives a scale of (-1, 1). An unrecognised value leaves
+			// the scale at (1, 1).
+			if (newGroup.FlipStatus == "01")
+			{
+				num3 = 1;
+				num4 = -1;
+			}
+			else if (newGroup.FlipStatus == "00")
+			{
+				num3 = 1;
+				num4 = 1;
+			}
+			else if (newGroup.FlipStatus == "11")
+			{
+				num3 = -1;
+				num4 = -1;
+			}
+			else if (newGroup.FlipStatus == "10")
+			{
+				num3 = -1;
+				num4 = 1;
+			}
+			gameObject.name = newGroup.GUID;
+			gameObject.transform.localScale = new Vector3((float)num3, (float)num4, 1f);
+			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(gameObject);
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroupParentObjIn2D end", false);
+		return gameObject;
+	}
+
+	/// <summary>
+	/// Returns or creates the 3D node under furniturePanel. It converts 2D plan units to 3D by
+	/// dividing by exceptNum. Plan y maps to 3D z and marginFloor maps to height.
+	/// </summary>
+	public GameObject addGroupParentNodeIn3D(HouseGroupProduct newGroup)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroupParentNodeIn3D", false);
+		GameObject gameObject = this.getGroupNodeObjIn3D(newGroup.GUID);
+		if (gameObject == null)
+		{
+			gameObject = new GameObject();
+			gameObject.transform.parent = GlobalObject.furniturePanel.transform;
+			string text = newGroup.coordinate;
+			float num = float.Parse(text.Split(new char[]
+			{
+				'_'
+			})[0]);
+			float num2 = float.Parse(text.Split(new char[]
+			{
+				'_'
+			})[1]);
+			Debug.Log("newGroup.marginFloor  = " + newGroup.marginFloor.ToString());
+			gameObject.transform.localPosition = new Vector3(num / ShareMethods.exceptNum, (float)newGroup.marginFloor / ShareMethods.exceptNum, num2 / ShareMethods.exceptNum);
+			Debug.Log("addNode.transform.localPosition = " + gameObject.transform.localPosition.ToString());
+			// The 3D Y rotation is the negated 2D Z angle, because the plan's y axis maps onto 3D
+			// z and this reverses the turning direction.
+			gameObject.transform.localEulerAngles = new Vector3(0f, -(float)newGroup.angel, 0f);
+			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			gameObject.name = newGroup.GUID;
+			ShareMethods.shareMethods.allGroupParentNodesIn3D.Add(gameObject);
+		}
+		return gameObject;
+	}
+
+	/// <summary>
+	/// This is a linear search by node name. When several nodes share the name, the last one wins,
+	/// because the loop does not stop at the first match.
+	/// </summary>
+	public GameObject getGroupNodeObjIn2D(string cGUID)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getGroupNodeObjIn2D start", false);
+		GameObject result = null;
+		if (ShareMethods.shareMethods.allGroupParentNodesIn2D != null && ShareMethods.shareMethods.allGroupParentNodesIn2D.Count > 0)
+		{
+			for (int i = 0; i < ShareMethods.shareMethods.allGroupParentNodesIn2D.Count; i++)
+			{
+				if (ShareMethods.shareMethods.allGroupParentNodesIn2D[i] != null && ShareMethods.shareMethods.allGroupParentNodesIn2D[i].name == cGUID)
+				{
+					result = ShareMethods.shareMethods.allGroupParentNodesIn2D[i];
+				}
+			}
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getGroupNodeObjIn2D end", false);
+		return result;
+	}
+
+	public GameObject getGroupNodeObjIn3D(string cGUID)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getGroupNodeObjIn3D", false);
+		GameObject result = null;
+		for (int i = 0; i < ShareMethods.shareMethods.allGroupParentNodesIn3D.Count; i++)
+		{
+			if (ShareMethods.shareMethods.allGroupParentNodesIn3D[i] != null && ShareMethods.shareMethods.allGroupParentNodesIn3D[i].name == cGUID)
+			{
+				result = ShareMethods.shareMethods.allGroupParentNodesIn3D[i];
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Passing a non-null addKey nests groupObj and all its descendants one level deeper under
+	/// addKey. Passing null lifts them one level up. Descendants are found by a substring match of
+	/// groupObj.GUID inside their key.
+	/// </summary>
+	public void ChangeGroupAllSubKeyAndLevel(HouseGroupProduct groupObj, string addKey)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ChangeGroupAllSubKeyAndLevel", false);
+		if (groupObj == null)
+		{
+			return;
+		}
+		int num = 1;
+		// The sign of num drives both the Level change and the branch taken below. It is +1 when
+		// nesting and -1 when ungrouping.
+		num = ((addKey == null) ? -1 : 1);
+		groupObj.Level += num;
+		if (num == 1)
+		{
+			groupObj.ParentGUID = addKey;
+			// Prepending keeps the outermost ancestor at split index 1, which
+			// GetProductInGroupAndLevel1Group relies on. For example, key "_" under parent P
+			// becomes "_P_".
+			groupObj.key = "_" + addKey + groupObj.key;
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ChangeGroupAllSubKeyAndLevel 111", false);
+		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseGroupProduct houseGroupProduct = enumerator.Current;
+				if (houseGroupProduct != null && houseGroupProduct.key.Contains(groupObj.GUID) && houseGroupProduct.GUID != groupObj.GUID)
+				{
+					houseGroupProduct.Level += num;
+					if (num == 1)
+					{
+						houseGroupProduct.key = "_" + addKey + houseGroupProduct.key;
+					}
+					else
+					{
+						// Only direct children lose their parent link. Deeper descendants keep
+						// their own ParentGUID.
+						if (houseGroupProduct.ParentGUID == groupObj.GUID)
+						{
+							houseGroupProduct.ParentGUID = null;
+						}
+						// Ungrouping strips "_" + groupObj.GUID from every descendant key. This
+						// restores the key each one had before this group wrapped it.
+						houseGroupProduct.key = houseGroupProduct.key.Replace("_" + groupObj.GUID, "");
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Removes only the wrapper group. Members and subgroups stay in the model and move one level
+	/// up. Any proAround record whose product list equals exactly this group's list is retired.
+	/// </summary>
+	public void deleteGroup(HouseGroupProduct groupObj)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("deleteGroup", false);
+		if (groupObj == null)
+		{
+			return;
+		}
+		ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(groupObj.GUID, true, null);
+		// This must run before DeleteStatus is set, while the GUID is still present in the
+		// descendants' keys.
+		this.ChangeGroupAllSubKeyAndLevel(groupObj, null);
+		groupObj.DeleteStatus = 1;
+		using (List<HouseProAround>.Enumerator enumerator = ShareMethods.currentProgramData.proAroundList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseProAround houseProAround = enumerator.Current;
+				if (houseProAround.DeleteStatus != 1 && groupObj.Products == houseProAround.SubProGUIDs)
+				{
+					houseProAround.DeleteStatus = 1;
+					break;
+				}
+			}
+		}
+		GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(groupObj.GUID);
+		if (groupNodeObjIn3D != null && groupNodeObjIn3D.GetComponent<HighlightableObject>() != null)
+		{
+			UnityEngine.Object.Destroy(groupNodeObjIn3D.GetComponent<HighlightableObject>());
+		}
+	}
+
+	/// <summary>
+	/// Collects product GUIDs from groupObj and from every deeper group whose key contains its
+	/// GUID. Duplicates are dropped. Empty entries are skipped only for the nested groups.
+	/// </summary>
+	public List<string> GetGroupAllSubProduct(HouseGroupProduct groupObj)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupAllSubProduct", false);
+		List<string> list = new List<string>();
+		if (groupObj != null)
+		{
+			if (groupObj.Products != null && groupObj.Products.Split(new char[]
+			{
+				','
+			}).Length != 0)
+			{
+				foreach (string item in groupObj.Products.Split(new char[]
+				{
+					','
+				}))
+				{
+					if (!list.Contains(item))
+					{
+						list.Add(item);
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupAllSubProduct 11", false);
+			using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
+			{
+				while (enumerator.MoveNext())
+				{
+					HouseGroupProduct houseGroupProduct = enumerator.Current;
+					if (houseGroupProduct != null && houseGroupProduct.key.Contains(groupObj.GUID) && houseGroupProduct.GUID != groupObj.GUID && houseGroupProduct.Level > groupObj.Level && houseGroupProduct.Products != null && houseGroupProduct.Products.Split(new char[]
+					{
+						','
+					}).Length != 0)
+					{
+						foreach (string text in houseGroupProduct.Products.Split(new char[]
+						{
+							','
+						}))
+						{
+							if (text != null && text != "" && !list.Contains(text))
+							{
+								list.Add(text);
+							}
+						}
+					}
+				}
+			}
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Returns only the products listed directly on groupObj, not those in nested groups. It throws
+	/// if groupObj is null.
+	/// </summary>
+	public List<string> GetGroupSubProduct(HouseGroupProduct groupObj)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupSubProduct", false);
+		List<string> list = new List<string>();
+		if (groupObj.Products != null && groupObj.Products.Split(new char[]
+		{
+			','
+		}).Length != 0)
+		{
+			foreach (string item in groupObj.Products.Split(new char[]
+			{
+				','
+			}))
+			{
+				if (!list.Contains(item))
+				{
+					list.Add(item);
+				}
+			}
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Returns every group whose key mentions group.GUID, including group itself when its key
+	/// contains its own GUID. The list is ordered so that shallower levels come first, letting
+	/// callers build parent nodes before their children.
+	/// </summary>
+	public List<HouseGroupProduct> GetGroupSubGroups(HouseGroupProduct group)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupSubGroups", false);
+		List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				HouseGroupProduct houseGroupProduct = enumerator.Current;
+				if (houseGroupProduct != null && houseGroupProduct.key.Contains(group.GUID))
+				{
+					list.Add(houseGroupProduct);
+				}
+			}
+		}
+		int index = 0;
+		// This selection pass is meant to move lower Level values forward. The inner loop scans
+		// the whole list rather than only the unsorted tail, so callers should not rely on a
+		// strict ascending order.
+		for (int i = 0; i < list.Count - 1; i++)
+		{
+			index = i;
+			for (int j = 0; j < list.Count; j++)
+			{
+				if (list[j].Level < list[i].Level)
+				{
+					index = j;
+				}
+			}
+			HouseGroupProduct value = list[index];
+			list[index] = list[i];
+			list[i] = value;
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Computes the world-space axis-aligned bounds of the given objects' BoxColliders, along with
+	/// the centre of those bounds. When objs is null, it resolves objects from objGUIDs and keeps
+	/// only those that have a BoxCollider. Each non-null object in objs must carry a BoxCollider.
+	/// </summary>
+	public void getMinAndMaxPointInGroup(List<GameObject> objs, List<string> objGUIDs, out Vector2 minPoint, out Vector2 maxPoint, out Vector2 centerPoint)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getMinAndMaxPointInGroup", false);
+		if (objs == null)
+		{
+			objs = new List<GameObject>();
+			for (int i = 0; i < objGUIDs.Count; i++)
+			{
+				GameObject productGObj = ShareMethods.GetProductGObj(objGUIDs[i], null);
+				if (productGObj != null && productGObj.GetComponent<BoxCollider>() != null)
+				{
+					objs.Add(productGObj);
+				}
+			}
+		}
+		minPoint = default(Vector2);
+		maxPoint = default(Vector2);
+		List<float> list = new List<float>();
+		List<float> list2 = new List<float>();
+		for (int j = 0; j < objs.Count; j++)
+		{
+			if (!(objs[j] == null))
+			{
+				list.Add(objs[j].GetComponent<BoxCollider>().bounds.min.x);
+				list.Add(objs[j].GetComponent<BoxCollider>().bounds.max.x);
+				list2.Add(objs[j].GetComponent<BoxCollider>().bounds.min.y);
+				list2.Add(objs[j].GetComponent<BoxCollider>().bounds.max.y);
+			}
+		}
+		float num = 0f;
+		float num2 = 0f;
+		float num3 = 0f;
+		float num4 = 0f;
+		// With no objects, min, max and centre all stay at (0,0).
+		for (int k = 0; k < list.Count; k++)
+		{
+			if (k == 0)
+			{
+				num = list[0];
+				num2 = list[0];
+			}
+			if (num > list[k])
+			{
+				num = list[k];
+			}
+			if (num2 < list[k])
+			{
+				num2 = list[k];
+			}
+		}
+		for (int l = 0; l < list2.Count; l++)
+		{
+			if (l == 0)
+			{
+				num3 = list2[0];
+				num4 = list2[0];
+			}
+			if (num3 > list2[l])
+			{
+				num3 = list2[l];
+			}
+			if (num4 < list2[l])
+			{
+				num4 = list2[l];
+			}
+		}
+		minPoint = new Vector2(num, num3);
+		maxPoint = new Vector2(num2, num4);
+		// For example, x bounds of -50..150 and y bounds of 0..80 give a centre of (50, 40).
+		centerPoint = new Vector2((num + num2) / 2f, (num3 + num4) / 2f);
+	}
+
+	/// <summary>
+	/// Builds the 2D nodes for a group, then its nested groups in level order, creating any missing
+	/// product sprites. Each nested node is placed under its parent node when that node exists.
+	/// </summary>
+	public IEnumerator create2DGroupByData(HouseGroupProduct _newHouseGroup, bool createPro = true, bool insertUndoRedo = false)
+	{
+		ShareMethods.shareMethods.AddLogStrMessage("create2DGroupByData begin _newHouseGroup = " + _newHouseGroup.GUID, false);
+		GameObject _parentNode = GlobalObject.houseAnchor;
+		yield return this.create2DGroupObj(_newHouseGroup, _parentNode, createPro);
+		List<HouseGroupProduct> _addGroupSubGroups = this.GetGroupSubGroups(_newHouseGroup);
+		if (_addGroupSubGroups != null && _addGroupSubGroups.Count > 0)
+		{
+			this.createGroupAndSubGroupsNodeObjIn2D(_addGroupSubGroups);
+			for (int i = 0; i < _addGroupSubGroups.Count; i++)
+			{
+				if (_addGroupSubGroups[i].GUID != _newHouseGroup.GUID)
+				{
+					HouseGroupProduct houseGroupProduct = _addGroupSubGroups[i];
+					Transform transform = GlobalObject.houseAnchor.transform;
+					if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID) && this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID) != null)
+					{
+						transform = this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID).transform;
+					}
+					yield return this.create2DGroupObj(houseGroupProduct, transform.gameObject, createPro);
+				}
+			}
+		}
+		if (insertUndoRedo)
+		{
+			List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+			list.Add(_newHouseGroup);
+			CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DragAddFavGroup, list, null, null, null, null);
+		}
+		yield return 0;
+		yield break;
+	}
+
+	public IEnumerator create2DGroupObj(HouseGroupProduct _newHouseGroup, GameObject parentNode, bool createPro = true)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("create2DGroupObj strat", false);
+		GameObject _groupNode = this.getGroupNodeObjIn2D(_newHouseGroup.GUID);
+		string[] _proCoordinate = _newHouseGroup.coordinate.Split(new char[]
+		{
+			'_'
+		});
+		if (_groupNode == null)
+		{
+			_groupNode = new GameObject();
+			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(_groupNode);
+		}
+		_groupNode.transform.parent = parentNode.transform;
+		// A non-short-circuit & is used, but a null Products is still caught by the left operand
+		// before Split runs.
+		if (_newHouseGroup.Products != null & createPro)
+		{
+			string[] array = _newHouseGroup.Products.Split(new char[]
+			{
+				','
+			});
+			for (int i = 0; i < array.Length; i++)
+			{
+				RoomProductDto roomProductDto = ShareMethods.GetProductDataByGUID(array[i]);
+				if (roomProductDto != null)
+				{
+					// Products that already have a 2D object are not recreated, so rebuilding an
+					// existing group does not duplicate sprites.
+					if (ShareMethods.GetProductGObj(roomProductDto.gUID, null) == null)
+					{
+						GameObject gameObject = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj2D(roomProductDto);
+						if (gameObject != null)
+						{
+							gameObject.transform.parent = _groupNode.transform;
+							string[] array2 = roomProductDto.coordinate.Split(new char[]
+							{
+								'_'
+							});
+							gameObject.transform.localPosition = new Vector3(float.Parse(array2[0]), float.Parse(array2[1]), ShareMethods.default2DZNum);
+							gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+							gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)roomProductDto.angle);
+							ChangeProduct.Instance.MirrorOverturn(roomProductDto.FlipStatus, gameObject, false, false);
+							CHouse2D.cHouse2D.SetProductInRoomByGUID(gameObject.name, _newHouseGroup.RoomDtoGUID);
+						}
+					}
+				}
+			}
+		}
+		_groupNode.transform.localPosition = new Vector3(float.Parse(_proCoordinate[0]), float.Parse(_proCoordinate[1]), ShareMethods.default2DZNum);
+		_groupNode.transform.localEulerAngles = new Vector3(0f, 0f, (float)_newHouseGroup.angel);
+		_groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+		ChangeProduct.Instance.MirrorOverturn(_newHouseGroup.FlipStatus, _groupNode, false, true);
+		_groupNode.name = _newHouseGroup.GUID;
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("create2DGroupObj end", false);
+		yield return 0;
+		yield break;
+	}
+
+	/// <summary>
+	/// Rebuilds the whole 3D group hierarchy from data. Parent nodes are created on demand, and
+	/// each node's local pose is set relative to its parent. A ParentGUID of five characters or
+	/// fewer counts as having no parent.
+	/// </summary>
+	public void setGroupLevel3D()
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setGroupLevel3D start ", false);
+		if (ShareMethods.currentProgramData.groupProductList != null && ShareMethods.currentProgramData.groupProductList.Count > 0)
+		{
+			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setGroupLevel3D 创建3d组，并将产品放进组里 ", false);
+			for (int i = 0; i < ShareMethods.currentProgramData.groupProductList.Count; i++)
+			{
+				HouseGroupProduct houseGroupProduct = ShareMethods.currentProgramData.groupProductList[i];
+				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1)
+				{
+					if (Instance.getGroupNodeObjIn3D(houseGroupProduct.GUID) == null)
+					{
+						Instance.addGroupParentNodeIn3D(houseGroupProduct);
+					}
+					GameObject groupNodeObjIn3D = Instance.getGroupNodeObjIn3D(houseGroupProduct.GUID);
+					if (houseGroupProduct.ParentGUID != null && houseGroupProduct.ParentGUID != "" && houseGroupProduct.ParentGUID.Length > 5)
+					{
+						if (Instance.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID) == null)
+						{
+							HouseGroupProduct houseGroupProductByGUID = Instance.GetHouseGroupProductByGUID(houseGroupProduct.ParentGUID, false);
+							if (houseGroupProductByGUID != null)
+							{
+								Instance.addGroupParentNodeIn3D(houseGroupProductByGUID);
+							}
+						}
+						GameObject groupNodeObjIn3D2 = Instance.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID);
+						if (groupNodeObjIn3D2 != null)
+						{
+							groupNodeObjIn3D.transform.parent = groupNodeObjIn3D2.transform;
+						}
+					}
+					string[] array = houseGroupProduct.coordinate.Split(new char[]
+					{
+						'_'
+					});
+					groupNodeObjIn3D.transform.localPosition = new Vector3(float.Parse(array[0]) / ShareMethods.exceptNum, (float)houseGroupProduct.marginFloor / ShareMethods.exceptNum, float.Parse(array[1]) / ShareMethods.exceptNum);
+					groupNodeObjIn3D.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProduct.angel, 0f);
+					groupNodeObjIn3D.transform.localScale = new Vector3(1f, 1f, 1f);
+					ChangeProduct.Instance.MirrorOverturn(houseGroupProduct.FlipStatus, groupNodeObjIn3D, true, true);
+				}
+			}
+		}
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setGroupLevel3D end ", false);
+	}
+
+	/// <summary>
+	/// Rebuilds the 2D group nodes in two passes. The first pass places every live group under the
+	/// anchor; the second reparents nested groups. Every node must exist before any reparenting can
+	/// find its parent.
+	/// </summary>
+	public void setGroupLevel2D()
+	{
+		ShareMethods.shareMethods.AddLogStrMessage("setGroupLevel2D begin", false);
+		if (ShareMethods.currentProgramData.groupProductList != null && ShareMethods.currentProgramData.groupProductList.Count > 0)
+		{
+			ShareMethods.shareMethods.AddLogStrMessage("setGroupLevel2D begin 11111", false);
+			for (int i = 0; i < ShareMethods.currentProgramData.groupProductList.Count; i++)
+			{
+				HouseGroupProduct parentGrpudo = ShareMethods.currentProgramData.groupProductList[i];
+				if (parentGrpudo != null && parentGrpudo.DeleteStatus != 1)
+				{
+					GameObject gameObject = this.getGroupNodeObjIn2D(parentGrpudo.GUID);
+					if (gameObject == null)
+					{
+						gameObject = this.addGroupParentObjIn2D(parentGrpudo);
+					}
+					if (!(gameObject == null))
+					{
+						gameObject.transform.parent = GlobalObject.houseAnchor.transform;
+						string[] array = parentGrpudo.coordinate.Split(new char[]
+						{
+							'_'
+						});
+						float num = 0f;
+						float num2 = 0f;
+						if (array.Length >= 2)
+						{
+							num = float.Parse(array[0]);
+							num2 = float.Parse(array[1]);
+						}
+						gameObject.transform.localPosition = new Vector3(num, num2, ShareMethods.default2DZNum);
+						gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)parentGrpudo.angel);
+						using (List<HouseProAround>.Enumerator enumerator = ShareMethods.currentProgramData.proAroundList.GetEnumerator())
+						{
+							while (enumerator.MoveNext())
+							{
+								HouseProAround houseProAround = enumerator.Current;
+								// Each proAround record whose product list matches the group gets
+								// a marker child at its main product's centre, so the marker
+								// follows the group.
+								if (parentGrpudo.Products != null && parentGrpudo.Products.Length > 0 && houseProAround.SubProGUIDs == parentGrpudo.Products)
+								{
+									GameObject gameObject2 = new GameObject();
+									gameObject2.name = "MainProCenterPoint";
+									gameObject2.transform.parent = GlobalObject.houseAnchor.transform;
+									gameObject2.transform.localPosition = new Vector3((float)houseProAround.MainProX, (float)houseProAround.MainProY, 0f);
+									gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
+									gameObject2.transform.parent = gameObject.transform;
+								}
+							}
+						}
+					}
+				}
+			}
+			ShareMethods.shareMethods.AddLogStrMessage("setGroupLevel2D begin 22222", false);
+			for (int j = 0; j < ShareMethods.currentProgramData.groupProductList.Count; j++)
+			{
+				HouseGroupProduct houseGroupProduct = ShareMethods.currentProgramData.groupProductList[j];
+				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1)
+				{
+					GameObject groupNodeObjIn2D = this.getGroupNodeObjIn2D(houseGroupProduct.GUID);
+					if (!(groupNodeObjIn2D == null))
+					{
+						if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID))
+						{
+							if (houseGroupProduct.ParentGUID.Length > 5)
+							{
+								GameObject groupNodeObjIn2D2 = this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID);
+								if (groupNodeObjIn2D2 != null)
+								{
+									groupNodeObjIn2D.transform.parent = groupNodeObjIn2D2.transform;
+									string[] array2 = houseGroupProduct.coordinate.Split(new char[]
+									{
+										'_'
+									});
+									float num3 = 0f;
+									float num4 = 0f;
+									if (array2.Length >= 2)
+									{
+										num3 = float.Parse(array2[0]);
+										num4 = float.Parse(array2[1]);
+									}
+									groupNodeObjIn2D.transform.localPosition = new Vector3(num3, num4, ShareMethods.default2DZNum);
+									int num5 = 1;
+									int num6 = 1;
+									if (houseGroupProduct.FlipStatus == "01")
+									{
+										num5 = 1;
+										num6 = -1;
+									}
+									else if (houseGroupProduct.FlipStatus == "00")
+									{
+										num5 = 1;
+										num6 = 1;
+									}
+									else if (houseGroupProduct.FlipStatus == "11")
+									{
+										num5 = -1;
+										num6 = -1;
+									}
+									else if (houseGroupProduct.FlipStatus == "10")
+									{
+										num5 = -1;
+										num6 = 1;
+									}
+									groupNodeObjIn2D.transform.localScale = new Vector3((float)num5, (float)num6, 1f);
+									groupNodeObjIn2D.transform.localEulerAngles = new Vector3(0f, 0f, (float)houseGroupProduct.angel);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		ShareMethods.shareMethods.AddLogStrMessage("setGroupLevel2D end", false);
+	}
+
+	/// <summary>
+	/// Builds the 3D nodes and products for a group and its nested groups. An AddGroup undo entry
+	/// is recorded unless the call comes from undo/redo.
+	/// </summary>
+	public IEnumerator create3DGroupByData(HouseGroupProduct _newHouseGroup, bool isUndoRedo = false)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("create3DGroupByData", false);
+		GameObject _parentNode = GlobalObject.furniturePanel;
+		yield return this.create3DGroupObj(_newHouseGroup, _parentNode);
+		List<HouseGroupProduct> _addGroupSubGroups = this.GetGroupSubGroups(_newHouseGroup);
+		if (_addGroupSubGroups != null && _addGroupSubGroups.Count > 0)
+		{
+			this.createGroupAndSubGroupsNodeObjIn3D(_addGroupSubGroups);
+			Dictionary<string, HouseGroupProduct> _dic = this.groupProductListToDic();
+			for (int i = 0; i < _addGroupSubGroups.Count; i++)
+			{
+				if (_addGroupSubGroups[i].GUID != _newHouseGroup.GUID && _dic.ContainsKey(_addGroupSubGroups[i].GUID))
+				{
+					HouseGroupProduct houseGroupProduct = _dic[_addGroupSubGroups[i].GUID];
+					if (houseGroupProduct != null)
+					{
+						// Nested groups without a ParentGUID are skipped, so their products get no
+						// 3D objects here.
+						if (houseGroupProduct.ParentGUID != null)
+						{
+							GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID);
+							yield return this.create3DGroupObj(houseGroupProduct, groupNodeObjIn3D);
+						}
+					}
+				}
+			}
+		}
+		if (!isUndoRedo)
+		{
+			CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddGroup, null, _addGroupSubGroups, Newtonsoft.Json.JsonConvert.SerializeObject(_newHouseGroup), null, null);
+		}
+		yield return 0;
+		yield break;
+	}
+
+	public IEnumerator create3DGroupObj(HouseGroupProduct _newHouseGroup, GameObject parentNode)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("create3DGroupObj", false);
+		GameObject _groupNode = this.getGroupNodeObjIn3D(_newHouseGroup.GUID);
+		string[] _proCoordinate = _newHouseGroup.coordinate.Split(new char[]
+		{
+			'_'
+		});
+		if (_groupNode == null)
+		{
+			_groupNode = new GameObject();
+			ShareMethods.shareMethods.allGroupParentNodesIn3D.Add(_groupNode);
+		}
+		if (!(parentNode == null))
+		{
+			_groupNode.transform.parent = parentNode.transform;
+			_groupNode.transform.localPosition = new Vector3(float.Parse(_proCoordinate[0]) / ShareMethods.exceptNum, (float)_newHouseGroup.marginFloor / ShareMethods.exceptNum, float.Parse(_proCoordinate[1]) / ShareMethods.exceptNum);
+			_groupNode.transform.localEulerAngles = new Vector3(0f, -(float)_newHouseGroup.angel, 0f);
+			_groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+			ChangeProduct.Instance.MirrorOverturn(_newHouseGroup.FlipStatus, _groupNode, true, true);
+			_groupNode.name = _newHouseGroup.GUID;
+			if (!string.IsNullOrEmpty(_newHouseGroup.Products))
+			{
+				GroupController.CreateGroup3DPros(_newHouseGroup.Products.Split(new char[]
+				{
+					','
+				}), _groupNode, _newHouseGroup);
+			}
+		}
+		yield return 0;
+		yield break;
+	}
+
+	/// <summary>
+	/// Creates the 3D model of each product whose asset is already loaded. Any product not yet
+	/// loaded gets a placeholder that loads later.
+	/// </summary>
+	private static void CreateGroup3DPros(string[] addGroupProObjs, GameObject parentNode, HouseGroupProduct _newHouseGroup)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateGroup3DPros", false);
+		for (int i = 0; i < addGroupProObjs.Length; i++)
+		{
+			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(addGroupProObjs[i]);
+			if (productDataByGUID != null)
+			{
+				string[] array = productDataByGUID.coordinate.Split(new char[]
+				{
+					'_'
+				});
+				Products products = CSencesController.Instance.fnGetProducts(productDataByGUID.productID, productDataByGUID.ModelID, productDataByGUID.MakeupID);
+				string item = null;
+				if (ShareMethods.shareMethods.CheckRoomProductIsSolriRel(productDataByGUID))
+				{
+					item = ShareMethods.ReturnChoosePath(productDataByGUID.ProductDtoTextureURL, products.ID);
+				}
+				else
+				{
+					item = ShareMethods.ReturnChoosePath(products.ModelList[0].U3DFileUrl, products.ID);
+				}
+				if (ShareMethods.shareMethods.loaderObjectDic.ContainsKey(item))
+				{
+					GameObject gameObject = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj3D(productDataByGUID, products);
+					if (gameObject != null)
+					{
+						gameObject.transform.parent = parentNode.transform;
+						gameObject.transform.localPosition = new Vector3(float.Parse(array[0]) / ShareMethods.exceptNum, (float)productDataByGUID.marginFloor / ShareMethods.exceptNum, float.Parse(array[1]) / ShareMethods.exceptNum);
+						gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+						string[] array2 = productDataByGUID.originalSize.Split(new char[]
+						{
+							'_'
+						});
+						string[] array3 = productDataByGUID.realSize.Split(new char[]
+						{
+							'_'
+						});
+						// Scale is the product's real size divided by its original size on each
+						// axis. For example, a real size of 180 over an original of 120 gives 1.5.
+						// A zero original depth or height leaves that axis at 1; the width is not
+						// checked this way.
+						float x = float.Parse(array3[0]) / float.Parse(array2[0]);
+						float num = 1f;
+						if (array2[2] != "0")
+						{
+							num = float.Parse(array3[2]) / float.Parse(array2[2]);
+						}
+						float num2 = 1f;
+						if (array2[1] != "0")
+						{
+							num2 = float.Parse(array3[1]) / float.Parse(array2[1]);
+						}
+						gameObject.transform.localScale = new Vector3(x, num, num2);
+						ChangeProduct.Instance.FurnitureMirrorImage(productDataByGUID.FlipStatus, gameObject, true, false);
+					}
+				}
+				else
+				{
+					DownloadAndCreateAssect.downloadAndCreateAssect.GroupCreateProLoadingBox(productDataByGUID, products);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Ensures every given group has a 2D node, then attaches each nested node to its parent with
+	/// the stored local pose.
+	/// </summary>
+	public void createGroupAndSubGroupsNodeObjIn2D(List<HouseGroupProduct> addGroup)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createGroupAndSubGroupsNodeObjIn2D", false);
+		for (int i = 0; i < addGroup.Count; i++)
+		{
+			this.addGroupParentObjIn2D(addGroup[i]);
+		}
+		for (int j = 0; j < addGroup.Count; j++)
+		{
+			HouseGroupProduct houseGroupProduct = addGroup[j];
+			if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID))
+			{
+				if (houseGroupProduct.ParentGUID.Length > 5)
+				{
+					GameObject gameObject = this.getGroupNodeObjIn2D(houseGroupProduct.GUID);
+					if (gameObject == null)
+					{
+						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(houseGroupProduct.GUID, false);
+						gameObject = this.addGroupParentObjIn2D(houseGroupProductByGUID);
+					}
+					GameObject gameObject2 = this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID);
+					if (gameObject2 == null)
+					{
+						HouseGroupProduct houseGroupProductByGUID2 = this.GetHouseGroupProductByGUID(houseGroupProduct.ParentGUID, false);
+						gameObject2 = this.addGroupParentObjIn2D(houseGroupProductByGUID2);
+					}
+					if (gameObject2 != null && gameObject != null)
+					{
+						gameObject.transform.parent = gameObject2.transform;
+						string[] array = houseGroupProduct.coordinate.Split(new char[]
+						{
+							'_'
+						});
+						// These parses only validate the values, and their results are unused. The
+						// position below is parsed again.
+						if (array.Length >= 2)
+						{
+							if (array[0] != null)
+							{
+								if (array[0] != "")
+								{
+									float.Parse(array[0]);
+								}
+							}
+							if (array[1] != null)
+							{
+								if (array[1] != "")
+								{
+									float.Parse(array[1]);
+								}
+							}
+						}
+						gameObject.transform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), ShareMethods.default2DZNum);
+						gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+						gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)houseGroupProduct.angel);
+						ChangeProduct.Instance.MirrorOverturn(houseGroupProduct.FlipStatus, gameObject, false, true);
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The 3D version of createGroupAndSubGroupsNodeObjIn2D. It uses plan-to-3D scaling and the
+	/// negated angle.
+	/// </summary>
+	public void createGroupAndSubGroupsNodeObjIn3D(List<HouseGroupProduct> addGroup)
+	{
+		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createGroupAndSubGroupsNodeObjIn3D", false);
+		for (int i = 0; i < addGroup.Count; i++)
+		{
+			this.addGroupParentNodeIn3D(addGroup[i]);
+		}
+		for (int j = 0; j < addGroup.Count; j++)
+		{
+			HouseGroupProduct houseGroupProduct = addGroup[j];
+			if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID))
+			{
+				if (houseGroupProduct.ParentGUID.Length > 5)
+				{
+					GameObject gameObject = this.getGroupNodeObjIn3D(houseGroupProduct.GUID);
+					if (gameObject == null)
+					{
+						gameObject = this.addGroupParentNodeIn3D(houseGroupProduct);
+					}
+					GameObject gameObject2 = this.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID);
+					if (gameObject2 == null)
+					{
+						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(houseGroupProduct.ParentGUID, false);
+						gameObject2 = this.addGroupParentNodeIn3D(houseGroupProductByGUID);
+					}
+					if (gameObject2 != null && gameObject != null)
+					{
+						gameObject.transform.parent = gameObject2.transform;
+						string[] array = houseGroupProduct.coordinate.Split(new char[]
+						{
+							'_'
+						});
+						gameObject.transform.localPosition = new Vector3(float.Parse(array[0]) / ShareMethods.exceptNum, (float)houseGroupProduct.marginFloor / ShareMethods.exceptNum, float.Parse(array[1]) / ShareMethods.exceptNum);
+						gameObject.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProduct.angel, 0f);
+						gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+						ChangeProduct.Instance.MirrorOverturn(houseGroupProduct.FlipStatus, gameObject, true, true);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Loader
+{
+    /// <summary>
+    /// Each call to Next returns the next Property to load.
+    /// </summary>
+    public interface ILoader
+    {
+        Property Next();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Result holding only a success flag and error details; there is no payload.
+/// </summary>
+public class SetIsReadRegisterCylelixGiftPackResultData {
+    public bool IsOperationSuccess { get; set; }
+    public string ErrorMessage { get; set; }
+    public string ErrorCode { get; set; }
+    public string Trace { get; set; }
+
+}

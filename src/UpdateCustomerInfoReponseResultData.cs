@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Only shared defaultData fields come back.
+/// </summary>
+public class UpdateCustomerInfoReponseResultData : defaultData
+{
+
+}
