@@ -1,12 +1,9 @@
-using BSHJS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
-using ZetaT.SMath;
-using static CeilingManager;
 using static ProduceSortList;
 using Vector3 = UnityEngine.Vector3;
 

@@ -10,8 +10,6 @@ using GaiaDrawingEnginee.Engine;
 using GaiaDrawingEnginee.Prototype;
 using System;
 using UnityEngine.EventSystems;
-using UniRx;
-using UnityEngine.UI.Extensions;
 
 public partial class AccurateDrawCreateGObj : MonoBehaviour
 {

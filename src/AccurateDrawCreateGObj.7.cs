@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
 using System;
-using UniRx;
 public partial class AccurateDrawCreateGObj : MonoBehaviour
 {
     /// <summary>

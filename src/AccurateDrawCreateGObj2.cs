@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
-using DG.Tweening;
 using UnityEngine.UI;
-using com.dilitechco;
 using GaiaDrawingEnginee.ActionResults;
 
 

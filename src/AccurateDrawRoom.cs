@@ -13,7 +13,6 @@ using System.Collections;
 using UnityEngine.UI;
 using LantaviaUnityShare;
 using System.Drawing.Imaging;
-using UniRx;
 
 /// <summary>
 /// Drives the precise "measure and draw" flow. It places the entrance door, starts rooms from that

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using GaiaDrawingEnginee.Utilities;
 using GaiaDrawingEnginee.ActionResults;
 using GaiaDrawingEnginee;
-using DataFirst;
 using LitJson;
 
 

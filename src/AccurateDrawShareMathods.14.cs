@@ -3,12 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using GaiaDrawingEnginee;
-using ZFBrowserObject;
-using UniRx;
-using DilitechMD.HouseLayout;
 using GaiaDrawingEnginee.Attachment;
-using DilitechShare;
-using static UIEventTrigger;
 using UnityEngine.EventSystems;
 
 public partial class AccurateDrawShareMathods : MonoBehaviour
@@ -101,7 +96,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            DilitechShare.ShareMethods.shareMethods.AddLogStrMessage("My3DDragSetDoorWinDisplayStatus catch error = " + e.Message, false);
+            ShareMethods.shareMethods.AddLogStrMessage("My3DDragSetDoorWinDisplayStatus catch error = " + e.Message, false);
         }
         
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Newtonsoft.Json;
-using SQLite4Unity3d;
 using Ionic.Zip;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;

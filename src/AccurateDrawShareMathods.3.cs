@@ -1,7 +1,6 @@
 using Dest.Math;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
-using SimpleJSON;
 using System;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using UnityEngine;
 using GaiaDrawingEnginee.Entity;
-using MaterialLanguage;
 using UnityEngine.Networking;
 using GaiaDrawingEnginee.Materials;
-using Ookii.Dialogs;
 using Mono.Data.Sqlite;
 using UnityEngine.UI;
-using UniRx;
 public partial class AccurateDrawShareMathods : MonoBehaviour {
     /// <summary>
     /// Called on every drag update. Which branch runs depends on _2DDragTag: 1 is a door, window or

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 using UnityEngine.UI;
 using GaiaDrawingEnginee.Attachment;
 public partial class AccurateDrawShareMathods : MonoBehaviour {

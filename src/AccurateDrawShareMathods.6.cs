@@ -1,6 +1,4 @@
 using System;
-using Aspose.Slides;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

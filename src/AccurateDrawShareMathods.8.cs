@@ -11,58 +11,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using RSG;
 using GaiaDrawingEnginee.FloorMark;
 
-public class AccurateDrawShareMathods : MonoBehaviour
+public partial class AccurateDrawShareMathods : MonoBehaviour
 {
-	public static AccurateDrawShareMathods current;
-
-	public GameObject EditView;
-
-	public GameObject EditViewDoorGObj;
-
-	public GameObject EditViewLwinGObj;
-
-	public GameObject EditViewPingKaiGObj;
-
-	public GameObject EditViewPiaoGObj;
-
-	public GameObject EditViewTuiLaGObj;
-
-	public GameObject EditViewHoleGObj;
-
-	public GameObject EditViewLengthLine;
-
-	public GameObject EditViewLength2Line;
-
-	public GameObject EditViewLengthTxT;
-
-	public GameObject EditViewWidthLine;
-
-	public GameObject EditViewWidth2Line;
-
-	public GameObject EditViewWidthTxT;
-
-	public GameObject EditViewKuanTxT;
-
-	public GameObject EditViewHeightLine;
-
-	public GameObject EditViewHeightTxT;
-
-	public GameObject EditViewMarginLine;
-
-	public GameObject EditViewMarginTxT;
-
-    public GameObject EditViewFloor;
-
-	public bool showEditDoorWinHole3D;
-
-	public bool showEditWallMark3D;
-
-	[HideInInspector]
-	private bool returnJingZHunDrawSecondDoor;
-
 	/// <summary>
 	/// Scales the preview model for the attachment type to the entered sizes and places the length,
 	/// width, height and floor-margin guides around it. It is called on every open, so each guide's

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using Cornerstone.Manager;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using SFB;
-using Developer;
 
 /// <summary>
 /// Panel listing products recommended for ProductID, six per page, with paging buttons and a jump

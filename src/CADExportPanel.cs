@@ -1,6 +1,4 @@
-using SyCAM.UI.Tools;
 using System.Collections.Generic;
-using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;

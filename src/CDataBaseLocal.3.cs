@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using UnityEngine;
 using System;
-using WebTravelLocalSQLite;
 
 public partial class CDataBaseLocal
 {

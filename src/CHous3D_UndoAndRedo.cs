@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ChairArray;
-using DownloadBox;
-using DrawCustomImage;
 using GaiaDrawingEnginee.Attachment;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -17,6 +14,11 @@ using UnityEngine;
 public class CHous3D_UndoAndRedo : MonoBehaviour
 {
     public static CHous3D_UndoAndRedo Instance;
+    // FurnitureInfo3D.myType of each kind of placed item.
+    public const int Num_Furniture = 0;
+    public const int Num_Door = 1;
+    public const int Num_Window = 2;
+    public const int Num_Hole = 3;
     /// <summary>
     /// Cursor into threeDUndoRedoList. It is always between 0 and Count: undo applies the entry at
     /// cursor-1 and redo applies the entry at cursor.

@@ -2,17 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Ookii.Dialogs;
-using UniRx;
 using System.Linq;
 using GaiaDrawingEnginee;
 
 public partial class CHouse3D : MonoBehaviour
 {
-    /// <summary>
-    /// 保存所有墙的Mesh的父体的信息
-    /// </summary>
-    public static List<GameObject> all3DWallParent = new List<GameObject>();
     /// <summary>
     /// 下载3D模型的回调
     /// </summary>

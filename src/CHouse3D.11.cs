@@ -1,12 +1,9 @@
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using GaiaDrawingEnginee;
 using System.Linq;
-using Dilitech.Unity.Native;
-using DG.Tweening;
 using Random = UnityEngine.Random;
 public partial class CHouse3D : MonoBehaviour
 {

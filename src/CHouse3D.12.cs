@@ -7,13 +7,6 @@ using Object = UnityEngine.Object;
 
 
 public partial class CHouse3D : MonoBehaviour {
-    /// <summary>
-    /// These static lists are shared by every instance and are searched by object name to reuse
-    /// existing meshes. Entries may be destroyed objects, which is why lookups check for null.
-    /// </summary>
-    public static List<GameObject> all3DWallParent = new List<GameObject>();
-	public static List<GameObject> all3DCeilingParent = new List<GameObject>();     /// 吊顶集合
-	public static List<GameObject> all3DFloorParent = new List<GameObject>();       /// 地热集合
 
     //墙面上所有的门窗，都放在向量内
 	public void GetDoorWinListByWall(RoomWallDto _wall, out List<MyDoorWinInWall> doorWinInWall, bool isMarginBP) {

@@ -1,5 +1,3 @@
-using pak.zalnotec.dtos.connection;
-using pakEntitys;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +6,6 @@ using UnityEngine.UI;
 
 public partial class CHouse3D : MonoBehaviour
 {
-    public static List<GameObject> all3DFloorParent = new List<GameObject>();
 
     /// <summary>
     /// Merges every mesh in meshObjs into one mesh on a child of wallParent named

@@ -4,13 +4,6 @@ using UnityEngine;
 
 public partial class CHouse3D : MonoBehaviour
 {
-    /// <summary>
-    /// Static, so every CHouse3D instance shares it. True only in "none" mode, where walls that
-    /// block the view are hidden outright instead of lowered.
-    /// </summary>
-    public static bool isShowHideWallSwitch;
-    [HideInInspector]
-    public static int homeModeWallStatus = 0;//0: full height ; 1: half height ; 2: no height
 
     /// <summary>
     /// Looks only at direct children of parentObj and matches the name exactly. Returns true on the

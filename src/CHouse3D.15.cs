@@ -4,15 +4,9 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 using UnityEngine.UI;
-using patterns.Observer;
 using Newtonsoft.Json;
-using Lantavia.Security;
 public partial class CHouse3D : MonoBehaviour
 {
-    public static List<FurnitureInfo3D> FurnitureInfoList;
-
-    [HideInInspector]
-    public static int homeModeWallStatus = 0;//0 all 1half 2none
 
     //检查此guid是否为墙的guid，如果是，则将家具放到父亲下面
     public static void inParent(string guid)

@@ -10,14 +10,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using zFrame.UI;
 using ZXing;
-using static ConfigTool;
-using static ConfigTool.HtmlDebug;
-using static Lantavia_YuanJingXiaoGur.Model;
 using static DrawRoomScript;
-using static DrawWallScript;
 using Application = UnityEngine.Application;
 using Color = UnityEngine.Color;
 using FileInfo = System.IO.FileInfo;
@@ -30,13 +24,10 @@ using Text = UnityEngine.UI.Text;
 using Transform = UnityEngine.Transform;
 using UnityEngine.Rendering;
 using static ShareMethods;
-using UniRx;
 using UnityEngine.Rendering.PostProcessing;
 
 public partial class CHouse3D:MonoBehaviour {
 
-    public static List<GameObject> all3DCeilingParent=new List<GameObject>();
-    public static bool isShowHideWallSwitch;
 
     private double ReturnMeshArea(GameObject meshObj) {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ReturnMeshArea start  ");

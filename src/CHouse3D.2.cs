@@ -2,36 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Ookii.Dialogs;
 using System.Windows.Forms;
 using ZXing;
-using UniRx;
-using DG.Tweening;
 using UnityEngine.UI;
-using Common;
-using QuickEngine.Extensions;
-using MathOperationUtils;
-using MarkLight;
 public partial class CHouse3D : MonoBehaviour
 {
-    /// <summary>
-    /// Parent nodes of the generated 3D walls, ceilings and floors. The reset destroys every node
-    /// and empties these lists.
-    /// </summary>
-    public static List<GameObject> all3DWallParent = new List<GameObject>();
-    public static List<GameObject> all3DCeilingParent = new List<GameObject>();
-    public static List<GameObject> all3DFloorParent = new List<GameObject>();
-
-
-    /// <summary>
-    /// 记录程序里每个家具的相关信息，如id，group等
-    /// </summary>
-    public static List<FurnitureInfo3D> FurnitureInfoList = new List<FurnitureInfo3D>();
-    /// <summary>
-    /// Room point data shared across the class. It is emptied on reset, after the one-frame wait.
-    /// </summary>
-    public static List<List<RoomPointDto>> clockwisePoints = new List<List<RoomPointDto>>();
-    public static List<RoomPointDto> roomPoints = new List<RoomPointDto>();
 
     /// <summary>
     /// Coroutine that resets the working scene to an empty 2D layout. isQuitUnity selects quitting

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using Funiture3DUILayer;
 using UnityEngine;
 
 public partial class CHouse3D : MonoBehaviour
 {
-    [HideInInspector]
-    public static int homeModeWallStatus;
 
     #region 跟踪线和吊顶线的处理
     /// <summary>

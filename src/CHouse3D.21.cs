@@ -1,27 +1,16 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ZenFulcrum.EmbeddedBrowser;
 using System.Collections.Generic;
 using System;
-using SQLite;
 using System.Linq;
-using DG.Tweening;
 using UnityEngine.EventSystems;
-using LantaviaZipper.Model;
-using Assets.WebSocketSharp;
 using System.Runtime.InteropServices;
 using Newtonsoft;
 using Newtonsoft.Json;
 using Gaia.GaiaOBJ;
-using Ookii.Dialogs;
-using XLua;
-using DorraTro.ZXing;
-using TUIOsc;
 using UnityEngine.SceneManagement;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
-using CommonBase.DessDDDCommand;
-using EPOOutline;
 using GaiaDrawingEnginee;
 
 public partial class CHouse3D : MonoBehaviour

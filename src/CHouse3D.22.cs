@@ -16,9 +16,7 @@ using GaiaDrawingEnginee.Utils;
 using GaiaDrawingEnginee.Utils.Exception;
 using GaiaDrawingEnginee.Utils.ColorUtil;
 using DilitechUnityShare;
-using Jumbo.Common;
 using System.Windows.Forms;
-using UniRx;
 using Dest.Math;
 
 public partial class CHouse3D : MonoBehaviour

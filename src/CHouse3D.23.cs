@@ -5,11 +5,6 @@ using UnityEngine;
 /// </summary>
 public partial class CHouse3D : MonoBehaviour {
     /// <summary>
-    /// 0表示墙体样式，1表示墙裙样式，2表示拆墙样式
-    /// </summary>
-    [HideInInspector]
-    public static int homeModeWallStatus = 0;
-    /// <summary>
     /// 添加与墙关联在一起的墙体集合数据
     /// </summary>
     private void addCloudrenderResultFillWallTiJiaoXianDingXian(CloudRenderResult cloudRender,RoomWallDto _roomWall) {

@@ -7,12 +7,6 @@ using UnityEngine.Networking;
 
 public partial class CHouse3D : MonoBehaviour
 {
-    /// <summary>
-    /// A value of 0 leaves the front wall shown, and any other value hides it. In home mode a
-    /// nonzero value also drops products whose objects are inactive.
-    /// </summary>
-    [HideInInspector]
-    public static int homeModeWallStatus = 0;//是否需要隐藏前墙壁，0表示不用，1表示隐藏前墙壁
 
     /// <summary>
     /// Fills cloudRender.Products with the products in and around _room. A product is taken when

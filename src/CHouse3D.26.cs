@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
-using DataMessage;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using System.Linq;
@@ -25,7 +24,6 @@ public partial class CHouse3D : MonoBehaviour
     [HideInInspector]
     public List<GameObject> waitingSetTexGObjs = new List<GameObject>();
 
-    public static List<FurnitureInfo3D> FurnitureInfoList;
 
     /// <summary>
     /// 获取原始渲染数据v

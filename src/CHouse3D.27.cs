@@ -1,6 +1,5 @@
 using DilitechUnityShare;
 using System.Collections.Generic;
-using UniRx.Triggers;
 using UnityEngine;
 
 public partial class CHouse3D : MonoBehaviour

@@ -1,15 +1,12 @@
 using UnityEngine;
 using DestMath.Endogenous;
-using LantaviaUnity;
 using System;
-using DG.Tweening;
 using UnityEngine.Networking;
 using UnityEngine.Rendering.PostProcessing;
 using Newtonsoft.Json;
 using System.Linq;
 using PointLocation = DestMath.Endogenous.PointLocation;
 using UnityEngine.UI;
-using UniRx;
 
 /// <summary>
 /// 3D场景入口

@@ -2,13 +2,11 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using zFrame.UI;
 using UnityEngine.Networking;
 using LitJson;
 using Newtonsoft.Json;
 #if UNITY_EDITOR
 #endif
-using DnityNet;
 using GaiaDrawingEnginee.Attachment;
 
 public partial class CHouse3D : MonoBehaviour

@@ -1,5 +1,3 @@
-using MyHAPI;
-using MyHSPack;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

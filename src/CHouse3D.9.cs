@@ -2,13 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Helpers;
-using Assets.Scripts;
-using Sqlite.LocalPlaner;
 using UnityEngine.SceneManagement;
-using GameObjectDestination;
-using scenelibs;
-using Dto;  
 
 
 public partial class CHouse3D : MonoBehaviour {

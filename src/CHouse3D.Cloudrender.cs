@@ -1,11 +1,9 @@
-using Aspose.Slides;
 using DestMath;
 using GaiaDrawingEnginee;
 using Gaia3D.AccurateDrawEnginee;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using UIComponent;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;

@@ -92,12 +92,6 @@ public partial class CHouse3D : MonoBehaviour
 
     [HideInInspector]
     public bool isBeginDrawBoDaXian;//是否绘制波打线
-    public static List<GameObject> all3DWallParent;
-    public static List<GameObject> all3DCeilingParent;
-    public static List<GameObject> all3DFloorParent;
-    public static List<FurnitureInfo3D> FurnitureInfoList = null;
-    public static List<List<RoomPointDto>> clockwisePoints;
-    public static List<RoomPointDto> roomPoints;
     /// <summary>
     /// Publishes this component as the static cHouse3D in Awake, so other scripts can reach it from
     /// their Start; with more than one CHouse3D the last to wake wins.

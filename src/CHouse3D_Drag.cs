@@ -6,12 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dest.Math;
 using DilitechUnityShare;
-using DOTweenCutout;
-using DG.Tweening;
-using UniRx;
 
 
-using Diligent.Drawing;
 
 public class CHouse3D_Drag : MonoBehaviour
 {

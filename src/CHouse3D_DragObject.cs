@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
-using DownLoadAPI;
 using UnityEngine;
 using UnityEngine.UI;
 

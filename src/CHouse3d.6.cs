@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Linq;
-using UniRx;
 using Newtonsoft.Json;
 using static DrawWallSizeInfo;
 using GaiaDrawingEnginee.Attachment;
@@ -835,7 +834,7 @@ public partial class CHouse3D : MonoBehaviour
                             BoDaXianDto boDaXianDto = currentChooseProduct.GetComponent<FurnitureInfo3D>().boDaXianDto;
                             if (boDaXianDto.FloorTex != null && !string.IsNullOrEmpty(boDaXianDto.FloorTex.ProductID))
                             {
-                                RoomProductDto roomTopoductDto = CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID);
+                                Products roomTopoductDto = CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID);
                                 // Both branches send the same message, so the tile-category check
                                 // does not change the output. In both, a product ID that parses to
                                 // a positive integer is required.

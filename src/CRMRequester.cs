@@ -7,8 +7,6 @@ using RequestDataObject;
 using Dilitech.Unity.Networks;
 using Dilitech.Unity.Helpers;
 using Dilitech.Unity.Tokens;
-using Dilitech.Unity.Membership.Models.Authenticates;
-using Dilitech.Unity.Membership.Models.Names;
 using DilitechUnityShare.Diagnosis;
 
 public partial class CRMRequester : NetworkRequester

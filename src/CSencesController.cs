@@ -7,15 +7,20 @@ using ZXing.QrCode;
 using ZXing.QrCode.Internal;
 using ZXing.Common;
 
-using UIExtensions;
 
 using System.Timers;
-using SFB;
-using ZFBrowser;
 using Newtonsoft.Json;
 
 public class CSencesController : MonoBehaviour
 {
+    /// <summary>
+    /// Status values of fnNewAlertCommonToast3DToIOS: 0 a warning or error, 2 a notice.
+    /// </summary>
+    public static class AlertType
+    {
+        public const int ErrorToast = 0;
+        public const int CommonToast = 2;
+    }
 
     public static string curLanguageStr = "zh-Hans"; // 语言 "zh-Hans":表示：简体中文 "en":表示：英文
 
@@ -3688,7 +3693,7 @@ public class CSencesController : MonoBehaviour
                     solution.Rooms.Add(room);
 
                     //图片
-                    Image model = new Image();
+                    SolutionImage model = new SolutionImage();
                     model.GUID = screen.gUID;
                     // A URL containing "http:" is preferred from downLoadUrl and then from
                     // downLoadAllUrl. Links that use only "https:" match neither, so ImageUrl
@@ -5172,7 +5177,7 @@ public class CSencesController : MonoBehaviour
     /// </summary>
     /// <param name="Message"></param>
     /// <param name="Status"></param>
-    public void fnNewAlertCommonToast3DToIOS(string Message, int Status)
+    public void fnNewAlertCommonToast3DToIOS(string Message, int Status = 0)
     {
         PromptData tempPromptDataModel = new PromptData();
         // The message is used as a lookup key for localisation, so callers pass the Chinese source
@@ -5606,8 +5611,8 @@ public class CSencesController : MonoBehaviour
         {
             case MyDeviceType.iPad:
                 {
-                    UIExtensions.ChangeMatPadPanel ipadPanel = HouseUIManger.Instance.MiniMatPanel;
-                    UIExtensions.ChangeMatNodePadPanel ipadNodePanel = HouseUIManger.Instance.MiniMatNodePanel;
+                    ChangeMatPadPanel ipadPanel = HouseUIManger.Instance.MiniMatPanel;
+                    ChangeMatNodePadPanel ipadNodePanel = HouseUIManger.Instance.MiniMatNodePanel;
                     ipadPanel.Open();
                     ipadNodePanel.MiniMaterialData = miniMaterailList;
                     break;

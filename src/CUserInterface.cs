@@ -66,7 +66,7 @@ public class CUserInterface : MonoBehaviour
                 if (ShareMethods.curDeviceType == MyDeviceType.iPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                 {
                     MobileUIManager.GetWindow<MobileTipPanel>().SetMoveAnchor(true);
-                    MobileUIManager.GetWindow<MobileTopBtnPanel>().OpenWithType(MobileTopBtnPanel.OpenType.DrawWall);
+                    MobileUIManager.GetWindow<MobileTopBtnPanel>().OpenWithType(OpenType.DrawWall);
                 }
                 controller.fnStartDrawHouse(true);
                 break;
@@ -3300,7 +3300,7 @@ public class CUserInterface : MonoBehaviour
                 if (ShareMethods.curDeviceType == MyDeviceType.iPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                 {
                     if ((MobileUIManager.GetWindow<MobileTopBtnPanel>() != null) &&
-                        (MobileUIManager.GetWindow<MobileTopBtnPanel>().getOpenType() != MobileTopBtnPanel.OpenType.none))
+                        (MobileUIManager.GetWindow<MobileTopBtnPanel>().getOpenType() != OpenType.None))
                     {//UI界面操作和其它的事件操作操作完没有发撤销和调出操作记录接口
                         MobileUIManager.GetWindow<MobileTopBtnPanel>().userUndoRedoDisplayStatus(jsonvalue);
                     }

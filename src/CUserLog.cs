@@ -1,5 +1,3 @@
-using Lantavia.EnterpriseCenter.AppData.Bean;
-using Lantavia.EnterpriseCenter.Components;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;

@@ -1,11 +1,9 @@
-using Coffee.UIEffects;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using Assets.Scripts.OutCtl.MorePanel;
 using System;
 
 /// <summary>

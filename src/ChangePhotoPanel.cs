@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Text.RegularExpressions;
-using LantaviaSystem;
 using System.Collections;
 using System.Collections.Generic;
 

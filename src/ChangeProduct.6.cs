@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DitBase;
-using RSG;
-using LantaviaUnityShare.Main;
 
 
 public partial class ChangeProduct : MonoBehaviour
 {
 
-    public static ChangeProduct Instance;
    
 
     /// <summary>

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Newtonsoft.Json;
-using zFrame.UI;
-using UniRx;
 
 public partial class ChangeProduct : MonoBehaviour {
 

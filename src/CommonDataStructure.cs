@@ -1,4 +1,3 @@
-using LantaviaCommon;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,11 +65,6 @@ public class ChangeFloorMarkOrWallMarkData{
     public bool isSure { get; set; }
     public int shendu  { get; set; }
     public int quxiang  { get; set; }
-}
-
-public class UndoRedoDisplayStatusData{
-    public bool canUndo { get; set; }
-    public bool canRedo { get; set; }
 }
 
 public class AddMarkData{

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ConsolidationMesh;
 using UnityEngine;
 
 public class ConsolidationMeshScript:MonoBehaviour

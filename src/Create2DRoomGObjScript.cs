@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 using GaiaDrawingEnginee;
-using DOTweenHouseEngine;
 using UnityEngine;
 using GaiaDrawingEnginee.Room;
 using GaiaDrawingEnginee.Wall;

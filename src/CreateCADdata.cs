@@ -10,12 +10,9 @@ using System.Collections.Generic;
 using DilitechUnityShare;
 using UnityEngine.SceneManagement;
 using Ionic.Zlib;
-using DG.Tweening;
 
 #if UNITY_ANDROID && !UNITY_EDITOR
-using GlobalManager;
 #else 
-using GlobalManager;
 #endif
 using UnityEngine.UI;
 using System.Runtime.InteropServices;

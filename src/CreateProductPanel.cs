@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
+using RequestDataObject;
 public class CreateProductPanel : UIView
 {
     public Dictionary<string, SingleProductFilterItem> ColorItems = new Dictionary<string, SingleProductFilterItem>();

@@ -1,5 +1,4 @@
 using System;
-using DilitechShare;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using IntegrationAPI;
 using UnityEngine;
 
 /// <summary>

@@ -892,16 +892,15 @@ public class Room
     /// </summary>
     public string Name { set; get; }
 
-    public List<Image> Images = new List<Image>();
+    public List<SolutionImage> Images = new List<SolutionImage>();
 }
 
 /// <summary>
-/// This class name is also used by UnityEngine.UI; files that import both namespaces must qualify
-/// it.
+/// An image of a room in a solution (named apart from UnityEngine.UI.Image, which the UI files use).
 /// </summary>
-public class Image
+public class SolutionImage
 {
-    public Image()
+    public SolutionImage()
     {
         this.GUID = "";
         this.SmallImageUrl = "";

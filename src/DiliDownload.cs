@@ -8,7 +8,6 @@ using System.IO;
 using UnityEngine.UI;
 using Ionic.Zlib;
 using System.Runtime.Serialization.Formatters.Binary;
-using DG.Tweening;
 using UnityEngine.Networking;
 
 /// <summary>

@@ -1,15 +1,8 @@
-using DilitechUnityShare.Factory;
 using DilitechUnityShare.Manager;
-using QuavoNix.DataManager;
-using QuavoNix.DS;
-using QuavoNix.Event;
-using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DG.Tweening;
-using DilitechSDK1.StructGroup;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Linq;
 using System;
 using System.Runtime.CompilerServices;
-using Aspose.Slides;
-using Ookii.Dialogs;
 using UnityEngine.UI;
 using System.Collections;
 using UnityEngine.Networking;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.IO.Compression;
-using Dirichlet.Numerics;
-using Ookii.Dialogs;
 using UnityEngine.Networking;
 using System.Collections;
 using Matrix4x4 = UnityEngine.Matrix4x4;

@@ -9,9 +9,6 @@ using UnityEngine.Networking;
 
 using System.Runtime.Serialization.Json;
 
-using UniRx;
-using DG.Tweening;
-using Ookii.Dialogs;
 
 
 public partial class DownloadAndCreateAssect : MonoBehaviour

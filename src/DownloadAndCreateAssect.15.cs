@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Dilitech.Downloader;
 using System;
 using ZXing;
 using UnityEngine.Networking;

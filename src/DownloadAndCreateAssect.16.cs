@@ -5,8 +5,6 @@ using System;
 using System.Linq;
 using UnityEngine.UI;
 using DilitechUnityShare;
-using UniRx;
-using UniRx.Triggers;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using DilitechSystem;
 using System;
 using System.Collections;
 using System.Collections.Generic;

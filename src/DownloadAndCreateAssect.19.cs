@@ -10,7 +10,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO.Compression;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using UniRx;
 public partial class DownloadAndCreateAssect : MonoBehaviour {
 
     #region 建筑肌理

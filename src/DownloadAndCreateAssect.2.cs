@@ -4,10 +4,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using DestMath;
 using System.Linq;
-using ProductAndCategory;
-using RoomStructure;
-using RoomMath;
-using RoomPointLine;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour
 {

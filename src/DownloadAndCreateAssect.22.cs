@@ -4,7 +4,6 @@ using System.Collections;
 using System;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
-using pumpkin.image;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using System.Linq;

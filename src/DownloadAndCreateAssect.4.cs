@@ -1,5 +1,3 @@
-using Common;
-using LantaviaCommon.Save;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

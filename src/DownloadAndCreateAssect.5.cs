@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LantaviaUnityShare.METHODS;
-using LantaviaUnityShare.DTO;
-using LantaviaUnityShare.CALLBACK;
-using DG.Tweening;
 using UnityEngine;
-using ZDBrowser3D;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using UnityEngine.Networking;
@@ -15,7 +10,6 @@ using UnityEngine.Networking;
 #if UNITY_WEBGL
 using Callback = LantaviaUnityShare.JSAPI3D;
 #else
-using Callback = LantaviaUnityShare.NodeAPIMono;
 #endif
 
 #pragma warning disable 0612
@@ -287,7 +281,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
                     RoomWallDto cWall = ShareMethods.GetWallDataByGUID(curHitObj.transform.parent.name);
                     if (cWall != null)
                     {
-                        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXian, cWall, null, null, null, null);
+                        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXian, cWall, (RoomProductDto)null, null, null, null);
                     }
                 }
                 CreateYaoXianData(proDto, is3D, curHitObj, curHitPoint, vGroupGuid);

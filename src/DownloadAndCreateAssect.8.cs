@@ -3,7 +3,6 @@ using DilitechUnityShare;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UniRx;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using Newtonsoft.Json;
-using UniRx;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Ionic.Zip;
-using Aspose.Slides;
 
 /// <summary>
 /// 下载资源 并解析

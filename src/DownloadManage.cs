@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System;
 using ZXing.Aztec.Internal;
-using UnityEngine.UIElements;
 using System.Linq;
 
 public class DownloadManage : MonoBehaviour

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GaiaDrawingEnginee.Attachment;
-using NativeProductLibrary.Com.BraveTo.Gaia.Datatransferobjects;
 using UnityEngine;
 
 public class DragEndCreateData

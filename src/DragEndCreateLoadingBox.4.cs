@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ZFBrowserLib;
 using UnityEngine.EventSystems;
-using Ookii.Dialogs;
 using Newtonsoft.Json;
 
 public partial class DragEndCreateLoadingBox : MonoBehaviour

@@ -1,20 +1,10 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using BestHTTP;
-using DG.Tweening;
-using Lantavia.Land.Global;
 using System.Diagnostics;
 using LantaviaStudio.TempGlobal;
-using ZingFile.Http;
 using Debug = UnityEngine.Debug;
 using UnityEngine.Networking;
-using Marvin.JsonPatch.Dom;
-using DG.Tweening.Core;
-using QC.Common;
-using LantaviaStudio.SDGameArea_Common;
-using LantaviaStudio.DestDWG;
-using Ookii.Dialogs;
 /// <summary>
 /// 加载box控制
 /// </summary>

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 using UnityEngine.UI;
-using UniRx;
 using Newtonsoft.Json.Linq;
 
 /// <summary>

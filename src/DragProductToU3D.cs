@@ -8,7 +8,6 @@ using GaiaDrawingEnginee.Enums;
 using GaiaDrawingEnginee.Data;
 using GaiaDrawingEnginee.Attachment;
 #if UNITY_IOS
-using ZFBrowserForIOS;
 using LantaviaUnityShare;
 #endif
 

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using Dest.Math;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using DG.Tweening;
 using DORBERIX;
 using UnityEngine.Rendering;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 using DORBERIX;
-using DilitechShare;
 
 /// <summary>
 /// 绘图的画板控制器

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Ionic.Zip;
-using HCModel;
 using LantaviaUnityShare;
 using Newtonsoft.Json;
 

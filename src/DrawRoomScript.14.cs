@@ -5,7 +5,7 @@ using UnityEngine;
 
 
 
-public class DrawRoomScript : MonoBehaviour {
+public partial class DrawRoomScript : MonoBehaviour {
     /// <summary>
     /// 几何计算类
     /// </summary>
@@ -527,7 +527,7 @@ public class DrawRoomScript : MonoBehaviour {
 
         // On phones, floors are only dimmed while the top button panel is in its normal state.
         if (ShareMethods.curDeviceType == MyDeviceType.IPhone || ShareMethods.curDeviceType == MyDeviceType.Android) {
-            if (MobileUIManager.GetWindow<MobileTopBtnPanel>().CurrentOpenType != MobileTopBtnPanel.TopBtnStatus.Normal) {
+            if (MobileUIManager.GetWindow<MobileTopBtnPanel>().CurrentOpenType != OpenType.Normal) {
                 return;
             }
         }
@@ -601,8 +601,6 @@ public class DrawRoomScript : MonoBehaviour {
     /// 影响机率太大的点
     /// </summary>
     private List<RoomPointDto> _CheckPointOverlapOtherPoints = new List<RoomPointDto>();
-    [HideInInspector]
-    public List<RoomPointDto> rightAnglePoints;
 
     /// <summary>
     /// Rebuilds the list from the chosen point and every point linked to it, with no duplicates. It

@@ -1,6 +1,4 @@
-using LantaviaArtReason;
 using LantaviaUnityShare;
-using DrawHouseSDK;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using DilitechUnityShare;
 using DestMath;
-using Aspose.Slides;
-using UniRx;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

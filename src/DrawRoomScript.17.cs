@@ -1,20 +1,16 @@
 using DORBERIX;
-using Aspose.Slides;
 using DilitechUnityShare;
 using Newtonsoft.Json;
-using Ookii.Dialogs;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using UniRx;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
-using static UserEventClassDto;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

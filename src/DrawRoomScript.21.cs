@@ -1,7 +1,4 @@
-using LantaviaPublicProject.Gesture;
-using LantaviaUnityShare.mark;
 using LantaviaUnityShare;
-using LantaviaUnityShare.mark;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -13,9 +10,6 @@ using UnityEngine.Networking;
 using DORBERIX;
 using static UnityEngine.GraphicsBuffer;
 using UnityEngine.UI;
-using ZFGeneral;
-using DG.Tweening;
-using Ookii.Dialogs;
 using Unity.Profiling;
 using static UnityEngine.UI.GridLayoutGroup;
 

@@ -8,8 +8,6 @@ using ZXing.QrCode.Internal;
 using Newtonsoft.Json;
 using Ionic.Zip;
 using DilitechUnityShare;
-using UniRx;
-using DG.Tweening;
 
 public partial class DrawRoomScript : MonoBehaviour {
     #region 删除墙上的物体

@@ -1,24 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MyDialog;
-using SimpleJSON;
-using Zalrenex;
 using UnityEngine;
-using DG.Tweening;
 using UnityEngine.Rendering.PostProcessing;
 using LantaviaUnityShare;
-using LantaviaUnityShare.CloudRender;
 using GaiaDrawingEnginee.Attachment;
 using Ionic.Zlib;
 using Newtonsoft.Json;
 using System.Windows.Forms;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
-using UniRx;
-using Footstep.Samples;
-using JSONObject = LantaviaUnityShare.JSONObject;
-using MqJClient;
 
 public partial class DrawRoomScript : MonoBehaviour
 {
@@ -91,10 +82,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public Color defaulttWallColor_Orange = new Color(255f / 255f, 102 / 255f, 0/ 255f, 1f);
     [HideInInspector]
     public Color defaulttWallColor_2D = new Color(133f / 255f, 133f / 255f, 133f / 255f, 1f);
-    private List<RoomPointDto> _CheckPointOverlapRelationPoints = new List<RoomPointDto>();
-
-    private List<RoomPointDto> _CheckPointOverlapOtherPoints = new List<RoomPointDto>();
-
     [HideInInspector]
     public List<RoomPointDto> rightAnglePoints = new List<RoomPointDto>();
 

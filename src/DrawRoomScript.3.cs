@@ -1,4 +1,3 @@
-using DG.Tweening;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee.Attachment.PolygonGeometryIntersector;

@@ -4,9 +4,6 @@ using UnityEngine.UI;
 using System;
 using System.Linq;
 using DORBERIX;
-using DG.Tweening;
-using UniRx;
-using Buddy;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

@@ -6,10 +6,6 @@ using GaiaDrawingEnginee;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Runtime.InteropServices;
-using ZFBrowser;
-using HomeDesignKJ.Test;
-using DH3D;
-using Dili.Share;
 
 
 

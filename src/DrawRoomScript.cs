@@ -1,7 +1,5 @@
 using System.IO;
-using DG.Tweening;
 using LantaviaUnityShare;
-using DTGameTools.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,8 +8,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using DORBERIX;
-using zbar;
-using zxing;
 using ZXing;
 
 public partial class DrawRoomScript : MonoBehaviour

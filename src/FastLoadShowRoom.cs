@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using Newtonsoft.Json;
-using ZhFramework.Language.CS;
 
 public class FastLoadShowRoom : MonoBehaviour {
 

@@ -25,6 +25,18 @@ using System.Collections.Generic;
 			public YaoXianDto yaoXianDto;
 			public BoDaXianDto boDaXianDto;
 
+			// myType of a placed product.
+			public enum FurnitureInfoType
+			{
+				isProducts = 0,
+			}
+
+			// Params.isBeFullOf value that stretches a ceiling to the room.
+			public enum IsBeFullOfObjectState
+			{
+				isFitRoomSize = 1,
+			}
+
 			#region
 			// ####################
 			// 基本方法

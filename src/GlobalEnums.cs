@@ -9,6 +9,9 @@ public enum AppMode
 {
     NormalMode,
     HomeMode,
+    Edit,
+    Mode_2DOperation,
+    AccurateMode,
 }
 
 /// <summary>
@@ -50,6 +53,8 @@ public enum CreateRoomType
     RoomTypeConvexMirror,
     RoomTypeConcave,
     RoomTypeCross,
+    RoomTypeNULL,
+    RoomTypeDefault,
 }
 
 public enum CustomImageType
@@ -57,6 +62,7 @@ public enum CustomImageType
     PingPu,
     ZhengPu,
     JuZhong,
+    None,
 }
 
 /// <summary>
@@ -68,6 +74,8 @@ public enum DoorWinHoleEnum
     door,
     win,
     hole,
+    addDoor = door,
+    addWindow = win,
 }
 
 /// <summary>
@@ -92,17 +100,6 @@ public enum LoadingCancelType
     krPano,
 }
 
-/// <summary>
-/// Names read as two flags, a00 for neither and a11 for both, with values 0 to 3 by position.
-/// </summary>
-public enum MirrorEnum
-{
-    a00,
-    a01,
-    a10,
-    a11,
-}
-
 public enum My2DFingerGestureType
 {
     My2DOneTap,
@@ -119,6 +116,19 @@ public enum MyDeviceType
     iPad,
     Windows,
     MacOS,
+    // Kinds other builds tell apart; this build never sets them.
+    PC,
+    IOS,
+    iOS,
+    IPhone,
+    MacOrigin,
+    Local,
+    WebGL,
+    G7Device,
+    Unknown,
+    Unknow,
+    Default,
+    None,
 }
 
 public enum OpenType
@@ -126,6 +136,9 @@ public enum OpenType
     Normal,
     Fasmile,
     DrawWall,
+    None = Normal,
+    Zhao = Fasmile,
+    Draw = DrawWall,
 }
 
 public enum PopAlertType
@@ -143,6 +156,7 @@ public enum ProduceSortList
     /// IDs are not sorted and are not contiguous, so do not iterate over this range or assume
     /// neighbours are related.
     /// </summary>
+    nonProduce = 0,
     defaultTianHuaBanID = 2375,
     defaultQiangZhiID = 2340,
     defaultQiangZhuanID = 7393,
@@ -199,6 +213,7 @@ public enum ProductPriceOptionDetailDtoBindType
     ProductPriceOptionDetailDtoTexture,
     ProductPriceOptionDetailDtoSpecification,
     ProductPriceOptionDetailDtoDirection,
+    ProductNoChange,
 }
 
 public enum RenderLightPackage
@@ -214,6 +229,12 @@ public enum RenderLightPackage
     Real,
     CVRenderNormal,
     CVRenderNormalGamma22,
+    SolriTia,
+    SolriTia2,
+    Mould_mode,
+    RAY_TRACING,
+    DIRECT_RAY_TRACING,
+    RAY_PATH_TRACING,
 }
 
 public enum SendCodeType
@@ -425,11 +446,15 @@ public enum UndoOrRedoType
 /// </summary>
 internal enum WallPaperDragEndType
 {
+    None = 0,
+    _default = None,
+    执行默认方法 = None,
     LiangOrZhuZi = 1,
     YaoXianOnZhuZi,
     YaoXianOnWall,
     ShiGaoXian,
     Wall,
+    HoleOnWall,
 }
 
 /// <summary>

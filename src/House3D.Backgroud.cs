@@ -1,11 +1,8 @@
-using com.jalsavia.lib;
-using GL;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using DestMath;
-using UniRx;
 using System.Drawing.Imaging;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GaiaDrawingEnginee.Project;
-using com.jalsavia.lib;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.jalsavia.lib;
 using GaiaDrawingEnginee.Project;
 using DestMath;
 using GaiaDrawingEnginee.Attachment;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataModel;
 using Newtonsoft.Json;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ZFBrowserForUnity;
-using DG.Tweening;
-using SELVELOR.UI;
 using System;
 using Newtonsoft.Json;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-using SELVELOR.UI;using Newtonsoft.Json;
+using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
-using OfflineHouseLayout;
 
 public partial class IntelligenceIsPut : MonoBehaviour
 {

@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
-using DG.Tweening;
 using DilitechUnityShare;
-using DilitechUnityShare.drawRoom;
-using entity;
 using UnityEngine;
 using UnityEngine.UI;
-using ZenmeToDrawRoom;
 using static ShareMethods;
 
 public partial class IntelligenceIsPut : MonoBehaviour
 {
-	private string chuangqiang;
-
 	/// <summary>
 	/// Places bedside cabinets along the bed-head wall (chuangtouqiang). createChuangTouGui2 places
 	/// two cabinets, one on each side of the bed; createChuangTouGui places one. The cabinet

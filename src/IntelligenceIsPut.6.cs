@@ -1,9 +1,6 @@
-using AlbeMex.MySelf;
 using UnityEngine;
 using System;
-using DG.Tweening;
 using UnityEngine.UI;
-using UniRx;
 
 public partial class IntelligenceIsPut:MonoBehaviour
 {

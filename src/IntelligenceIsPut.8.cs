@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using ZenneNexLib;
 using Newtonsoft.Json;
 using System;
-using UnityWebRequestLib;
 
 public partial class IntelligenceIsPut : MonoBehaviour
 {

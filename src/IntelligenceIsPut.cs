@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using CLDataController;
 
-using DGCSSDrawEngine;
 using System.Linq;
 
 public partial class IntelligenceIsPut : MonoBehaviour
@@ -347,8 +345,6 @@ public partial class IntelligenceIsPut : MonoBehaviour
         return ret;
     }
 
-    [HideInInspector]
-    private string IsApplyNoopsuchePut;
     /// <summary>
     /// 设置申请有没有门洞的参数
     /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Script.PCScript.Ace;
 using System;
 using DG.Tweening;
 

@@ -25,6 +25,14 @@ public static class LogHelper
 
 	public const int NONE = -1;
 
+	/// <summary>
+	/// The levels above as an enum, for callers that cast it to int.
+	/// </summary>
+	public enum Level
+	{
+		debug = DebugLevl,
+	}
+
 	public static int LogLevel
 	{
 		get; set;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
-using LantaviaShare;
 
 /// <summary>
 /// Thin wrapper over UnityToService requests. Each request kind keeps a single callback field, and

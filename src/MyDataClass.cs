@@ -1,6 +1,4 @@
-using LantaviaUnityShare.CloudRender;
 using Newtonsoft.Json.Linq;
-using SimpleJSON;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

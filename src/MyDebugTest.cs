@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using Newtonsoft.Json;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using DilitechUnityShare;
 using ZenFulcrum.EmbeddedBrowser;
 using UnityEngine.Networking;
-using UniRx;
-using DG.Tweening;
 using Newtonsoft.Json;
 using DownTools = UnityEngine.Networking.DownloadHandlerTexture;
 

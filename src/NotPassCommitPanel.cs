@@ -1,4 +1,3 @@
-using Assets.Script.PCScript.Ace;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
+using RequestDataObject;
 
 /// <summary>
 /// 用于提供接口API中PC数据传递方面的操作

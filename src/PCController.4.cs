@@ -2,14 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Newtonsoft.Json;
-using SimpleJSON;
-using ZF;
 using Newtonsoft.Json.Linq;
 using System.Diagnostics;
-using UltimateClean;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;
-using static ZF.ZFEnum;
 public partial class PCController : MonoBehaviour
 {
 	#region 保存，加载，新建等方法

@@ -3,11 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Landevan.Services.Common.Models.Customizes;
-using UniRx;
-using Landevan.Services.Common.Models.GoodMaterial;
-using Landevan.Services.Common.Models.CADS;
-using Ookii.Dialogs;
 using Newtonsoft.Json;
 
 public partial class PCController : MonoBehaviour

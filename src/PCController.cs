@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using Aspose.Slides;
 using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
 
@@ -10,7 +9,6 @@ using UnityEngine.Networking;
 using System;
 using System.Linq;
 
-using DA_Assets.DAI;
 using System.Runtime.InteropServices;
 
 public partial class PCController : MonoBehaviour

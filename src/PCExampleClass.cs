@@ -7,6 +7,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using RequestDataObject;
 
 /// <summary>
 /// Keeps the app alive across scene loads, catches the first runtime error or exception, saves the

@@ -28,6 +28,12 @@ public class PlatformDefaultValue : MonoBehaviour {
 	public static int QiWuPCWallLabelBoxHeight = 0;
 
 	/// <summary>
+	/// 尺寸编辑框的高度 (SolriTia)
+	/// </summary>
+	[HideInInspector]
+	public static int SolriTiaPCWallLabelBoxHeight = 0;
+
+	/// <summary>
 	/// 墙体标签字体默认颜色
 	/// </summary>
 	[HideInInspector]

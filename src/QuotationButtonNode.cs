@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Dilitech.Net;
-using ShareFile;
-using UniRx;
 
 public class QuotationButtonNode : MonoBehaviour
 {

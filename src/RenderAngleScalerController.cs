@@ -1,6 +1,4 @@
 using System;
-using LantaviaSencesLibrary;
-using Studio3D_Unity3D_modelView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using DestMath;
-using DG.Tweening;
-using ProductMarthProperty;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,10 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using UnityStandardAssets.ImageEffects;
 using System.Linq;
-using DG.Tweening;
-using UnityEngine.Profiling;
 
 public partial class RenderLight : MonoBehaviour {
     /// <summary>

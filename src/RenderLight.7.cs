@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Dest.Math;
 using System;
 
@@ -414,16 +413,6 @@ public partial class RenderLight : MonoBehaviour
         return ldto;
     }
 
-	/// <summary>
-	/// One candidate lamp. rangeNum counts the other candidates between 50 and 200 away, and it
-	/// lowers the lamp's strength later.
-	/// </summary>
-	class RealProLight
-	{
-		public LightDto lightdto;
-		public Vector2 vec;
-		public int rangeNum;
-	}
 	/// <summary>
 	/// Adds lamps over low floor products in the room, then drops those near walls and dims the
 	/// crowded ones.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using Shapes;
 
 //3D右侧菜单栏渲染提示
 public class RenderTipImagePanel : UIBase {

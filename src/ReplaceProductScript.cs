@@ -1,4 +1,3 @@
-using LantaviaUnityShare.network.packet;
 using UnityEngine;
 using System;
 using System.Collections;
@@ -970,7 +969,7 @@ public class ReplaceProductScript : MonoBehaviour {
 
                     if (ShareMethods.is3D)
                     {
-                        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, _wall, null, null, null, null);
+                        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, _wall, (RoomProductDto)null, null, null, null);
                     }
                 }
                 GameObject _3DGobj = ShareMethods.GetWall3DGObj(_wall);

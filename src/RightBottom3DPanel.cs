@@ -1,4 +1,3 @@
-using ES3Types;
 using UnityEngine;
 using UnityEngine.UI;
 

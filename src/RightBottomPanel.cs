@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using ES3Types;
 using LitJson;
 //一键AR，3Dviewer,实景，摄影图UI
 public class RightBottomPanel : UIBase {

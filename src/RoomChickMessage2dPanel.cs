@@ -1,11 +1,9 @@
-using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
-using Shapes;
 
 public class RoomChickMessage2DPanel : UIBase {
     //2D菜单栏选中房间用的菜单

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using DilitechUnityShare;
 using Newtonsoft.Json;
 using System;

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Ionic.Zip;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -9,7 +8,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using Aspose.Slides.Export;
 
 /// <summary>
 /// Copies a floor-plan solution under fresh identifiers and a "副本" suffix, and gives each

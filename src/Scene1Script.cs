@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;

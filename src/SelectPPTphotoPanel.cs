@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DBPlayer;
 using LantaviaUnityShare;
 using System;
 using System.Collections;
 using Newtonsoft.Json;
-using ZFShare;
 using System.Linq;
 
 /// <summary>

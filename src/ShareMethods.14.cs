@@ -5,8 +5,6 @@ using Dest.Math;
 using UnityEngine.UI;
 using System.Runtime.InteropServices;
 using UnityEngine.Networking;
-using DG.Tweening;
-using UniRx;
 using GaiaDrawingEnginee;
 
 

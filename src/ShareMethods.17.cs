@@ -13,7 +13,6 @@ using Random = UnityEngine.Random;
 using System.Text;
 using DilitechUnityShare;
 using System.Security.Cryptography;
-using ZFBrowserDamo;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 

@@ -1,16 +1,9 @@
-using Aspose.Slides;
 using DestMath;
-using Lantavia;
-using Lantavia.Core;
-using Ookii.Dialogs;
 using System;
 using System.Collections.Generic;
-using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Lantavia.ViewModel;
-using Lantavia.Share;
 
 public partial class ShareMethods : MonoBehaviour
 {

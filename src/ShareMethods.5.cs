@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.Networking;
-using ZenFulcrum.EmbeddedBrowser;
 using Ionic.Zip;
 
 using Random = UnityEngine.Random;

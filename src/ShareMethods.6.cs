@@ -9,10 +9,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using UnityEngine.Networking;
-using DilitechUnityNet;
-using DilitechUnityNet.Entity;
 using Newtonsoft.Json;
-using UniRx;
 
 /// <summary>
 /// Controller for shared methods object

@@ -6,10 +6,7 @@ using UnityEngine.Networking;
 using Newtonsoft.Json;
 using System.Linq;
 using UnityEngine.SceneManagement;
-using UniRx;
-using FFmpegOut;
 using Ionic.Zip;
-using SimpleFileBrowser;
 using Dest.Math;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZenFulcrum.EmbeddedBrowser;
 using System.Collections.Generic;
-using DG.Tweening;
 
 public class ShowActivityPanel : UIView
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UIManger;
 using UnityEngine;
 using UnityEngine.UI;
 public class SignInPanel : UIView

@@ -10,7 +10,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using Newtonsoft.Json;
-using UniRx;
 using ZenFulcrum.EmbeddedBrowser;
 using DilitechUnityShare;
 

@@ -1,4 +1,5 @@
 using LantaviaUnityShare;
+using DilitechUnityShare;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using DG.Tweening;
 
 /// <summary>
 /// 筛选功能界面

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
 using System.IO;
-using DG.Tweening;
 using DilitechUnityShare.ZFBrowser;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using DG.Tweening;
 
 /// <summary>
 /// Store panel listing paged sample layouts; one toggle shows the store list, the other the

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using DG.Tweening;
 using UnityEngine.Rendering;
 using UnityEngine.Networking;
 

@@ -1,7 +1,5 @@
 using System;
-using PDollarGestureRecognizer_Core;
 using UnityEngine;
-using PelroTec.Bean;
 
 public class WallSizeController
 {

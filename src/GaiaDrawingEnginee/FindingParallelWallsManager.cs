@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.WallsExtension;
 
 namespace GaiaDrawingEnginee {
 	public static class FindingParallelWallsManager {

@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Runtime.Serialization;
 using UnityEngine;
-using Gaia.Services;
 
 namespace GaiaDrawingEnginee
 {

@@ -153,9 +153,10 @@ namespace GaiaDrawingEnginee
         /// Any length left in changeDis afterwards aborts with an exception, and the caller rolls
         /// back.
         /// </summary>
-        void ChangePointByCanSetWalls(List<ChangeWallData> ChangeWallDatas, _ChangeDistanceType type,out List<GaiaWall> changedGaiaWalls)
+        void ChangePointByCanSetWalls(List<ChangeWallData> ChangeWallDatas, _ChangeDistanceType type,out List<GaiaWall> changedWalls)
         {
-            changedGaiaWalls = new List<GaiaWall>();
+            var changedGaiaWalls = new List<GaiaWall>();
+            changedWalls = changedGaiaWalls;
             // The old length is read before any move. The change amount is its absolute difference
             // from the target.
             float oldMeasureDistance = mWall.GetWallRealDistance();

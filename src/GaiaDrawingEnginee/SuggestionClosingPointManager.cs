@@ -1,5 +1,4 @@
 using Dest.Math;
-using Ookii.Dialogs;
 using System.Collections.Generic;
 using UnityEngine;
 using GaiaDrawingEnginee.Helps;

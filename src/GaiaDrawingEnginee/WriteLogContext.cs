@@ -1,4 +1,3 @@
-using Gaia.Services;
 using System;
 
 namespace GaiaDrawingEnginee

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Dilitech.Unity.Helpers;
-using Dilitech.Unity.Membership.Infomations;
-using Dilitech.Unity.Membership.Models.Datas;
-using DilitechUnityShare.Model;
 using System;
 
 namespace RequestDataObject

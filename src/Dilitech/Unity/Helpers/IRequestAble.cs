@@ -1,0 +1,9 @@
+namespace Dilitech.Unity.Helpers
+{
+    /// <summary>
+    /// Marks a class as the body of a REST request.
+    /// </summary>
+    public interface IRequestAble
+    {
+    }
+}

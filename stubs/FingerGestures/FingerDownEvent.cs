@@ -1,0 +1,4 @@
+// Stands in for FingerGestures' FingerDownEvent.
+public class FingerDownEvent : FingerEvent
+{
+}

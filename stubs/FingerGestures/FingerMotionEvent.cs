@@ -1,0 +1,4 @@
+// Stands in for FingerGestures' FingerMotionEvent.
+public class FingerMotionEvent : FingerEvent
+{
+}

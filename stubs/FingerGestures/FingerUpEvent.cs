@@ -1,0 +1,4 @@
+// Stands in for FingerGestures' FingerUpEvent.
+public class FingerUpEvent : FingerEvent
+{
+}

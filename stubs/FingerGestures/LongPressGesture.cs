@@ -1,0 +1,4 @@
+// Stands in for FingerGestures' LongPressGesture: a press held still.
+public class LongPressGesture : Gesture
+{
+}

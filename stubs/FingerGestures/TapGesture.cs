@@ -1,0 +1,4 @@
+// Stands in for FingerGestures' TapGesture: a press and release that barely moved.
+public class TapGesture : Gesture
+{
+}

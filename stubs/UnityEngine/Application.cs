@@ -1,0 +1,153 @@
+// Stands in for the engine's UnityEngine.Application: a Windows player whose folders come from settings
+// (Engine.Setting: dataRoot, dataPath, streamingAssetsPath, persistentDataPath, version, identifier), log events,
+// and Quit handled at the end of a frame by the loop in Engine.cs.
+using System;
+using System.IO;
+using System.Net.NetworkInformation;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        static LogCallback registered;
+        static LogCallback registeredThreaded;
+        static bool quitRequested;
+        static bool quitCancelled;
+
+        public static event LogCallback logMessageReceived;
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.WindowsPlayer; }
+        }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static string version
+        {
+            get { return Engine.Setting("version") ?? "1.0.0"; }
+        }
+
+        public static string identifier
+        {
+            get { return Engine.Setting("identifier") ?? ""; }
+        }
+
+        static string Root
+        {
+            get { return Engine.Setting("dataRoot") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EngineData"); }
+        }
+
+        public static string dataPath
+        {
+            get { return Engine.Setting("dataPath") ?? Path.Combine(Root, "Data"); }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Engine.Setting("streamingAssetsPath") ?? Path.Combine(dataPath, "StreamingAssets"); }
+        }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Engine.Setting("persistentDataPath") ?? Path.Combine(Root, "Persistent");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                string set = Engine.Setting("reachability");
+                if (set != null)
+                {
+                    return (NetworkReachability)Enum.Parse(typeof(NetworkReachability), set, true);
+                }
+                return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+            }
+        }
+
+        public static void RegisterLogCallback(LogCallback handler)
+        {
+            registered = handler;
+        }
+
+        public static void RegisterLogCallbackThreaded(LogCallback handler)
+        {
+            registeredThreaded = handler;
+        }
+
+        // The threaded callback hears every log at once; the others hear it on the loop's thread.
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            registeredThreaded?.Invoke(condition, stackTrace, type);
+            Action raise = () =>
+            {
+                logMessageReceived?.Invoke(condition, stackTrace, type);
+                registered?.Invoke(condition, stackTrace, type);
+            };
+            if (Engine.OnLoopThread)
+            {
+                raise();
+            }
+            else
+            {
+                Engine.Post(raise);
+            }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL " + url);
+        }
+
+        public static void Quit()
+        {
+            quitRequested = true;
+        }
+
+        public static void CancelQuit()
+        {
+            quitCancelled = true;
+        }
+
+        // At the end of a frame: OnApplicationQuit to every object; unless one cancels, the loop ends.
+        internal static void HandleQuit()
+        {
+            if (!quitRequested)
+            {
+                return;
+            }
+            quitRequested = false;
+            quitCancelled = false;
+            Engine.SendToAll("OnApplicationQuit", null);
+            if (!quitCancelled)
+            {
+                Engine.quitting = true;
+            }
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+}

@@ -1,0 +1,13 @@
+// Stands in for the engine's UnityEngine.EventSystems.RaycastResult: one object hit under a pointer.
+namespace UnityEngine.EventSystems
+{
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public BaseRaycaster module;
+        public float distance;
+        public int depth;
+        public int sortingOrder;
+        public Vector2 screenPosition;
+    }
+}

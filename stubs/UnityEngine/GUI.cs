@@ -1,0 +1,24 @@
+// Stands in for the engine's immediate-mode GUI (UnityEngine.GUI, GUIUtility, GUISkin): holds the skin; draws
+// nothing.
+namespace UnityEngine
+{
+    public static class GUI
+    {
+        public static GUISkin skin { get; set; }
+
+        public static void Label(Rect position, string text)
+        {
+        }
+    }
+
+    public static class GUIUtility
+    {
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+        {
+        }
+    }
+
+    public sealed class GUISkin : ScriptableObject
+    {
+    }
+}

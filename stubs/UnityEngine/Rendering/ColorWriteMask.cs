@@ -1,0 +1,8 @@
+// Stands in for the engine's UnityEngine.Rendering.ColorWriteMask.
+namespace UnityEngine.Rendering
+{
+    public enum ColorWriteMask
+    {
+        All = 15
+    }
+}

@@ -1,0 +1,8 @@
+// Stands in for the engine's UnityEngine.Rendering.CompareFunction.
+namespace UnityEngine.Rendering
+{
+    public enum CompareFunction
+    {
+        NotEqual = 6
+    }
+}

@@ -1,0 +1,115 @@
+// Stands in for the engine's UnityEngine.UI.Dropdown: a list of options and the chosen index, shown in the caption.
+// Setting value calls onValueChanged when it changes; the open list is not drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField]
+            private string m_Text;
+
+            public OptionData()
+            {
+            }
+
+            public OptionData(string text)
+            {
+                m_Text = text;
+            }
+
+            public string text
+            {
+                get { return m_Text; }
+                set { m_Text = value; }
+            }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        [SerializeField]
+        private Text m_CaptionText;
+        [SerializeField]
+        private int m_Value;
+        [SerializeField]
+        private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField]
+        private DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+        public Text captionText
+        {
+            get { return m_CaptionText; }
+            set
+            {
+                m_CaptionText = value;
+                RefreshShownValue();
+            }
+        }
+
+        public List<OptionData> options
+        {
+            get { return m_Options; }
+            set
+            {
+                m_Options = value;
+                RefreshShownValue();
+            }
+        }
+
+        public DropdownEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public int value
+        {
+            get { return m_Value; }
+            set
+            {
+                if (value == m_Value || m_Options.Count == 0)
+                {
+                    return;
+                }
+                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                RefreshShownValue();
+                m_OnValueChanged.Invoke(m_Value);
+            }
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText != null)
+            {
+                m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? "" : "";
+            }
+        }
+
+        public void AddOptions(List<OptionData> options)
+        {
+            m_Options.AddRange(options);
+            RefreshShownValue();
+        }
+
+        public void AddOptions(List<string> options)
+        {
+            AddOptions(options.Select(s => new OptionData(s)).ToList());
+        }
+
+        public void ClearOptions()
+        {
+            m_Options.Clear();
+            m_Value = 0;
+            RefreshShownValue();
+        }
+    }
+}

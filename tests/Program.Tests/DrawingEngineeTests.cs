@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using GaiaDrawingEnginee;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class DrawingEngineeTests
+    {
+        private static bool Near(Vector3 a, Vector3 b)
+        {
+            return Vector3.Distance(a, b) < 0.01f;
+        }
+
+        [Fact]
+        public void DrawsAClosedRoomThenUndoesTheClosing()
+        {
+            // Created as AccurateDrawCreateGObj does: API log, log, undo/redo status callback.
+            var apiLog = new List<string>();
+            IReDoUndoStatus status = null;
+            var engine = DrawingEnginee.CreateInstance(apiLog.Add, s => { }, s => status = s);
+
+            // The closing flag point marks the outside of the room.
+            var start = engine.Start(new Vector3(0, 0, 0), new Vector3(0, 0, 300), new List<Vector3> { new Vector3(-50, 0, 150) });
+            Assert.True(start.IsSuccess, start.ErrorMessage);
+            GaiaRoom room = engine.Result.CurrentRoom;
+
+            var added = engine.AddPointToRoom(room, room.GetLastPoint(), new Vector3(400, 0, 300));
+            Assert.True(added.IsSuccess, added.ErrorMessage);
+            // The rectangle's missing corner is offered to close the room.
+            Assert.Contains(added.SuggestionClosingPoints, p => Near(p, new Vector3(400, 0, 0)));
+
+            var closed = engine.CloseRoom(room, room.GetLastPoint(), new Vector3(400, 0, 0));
+            Assert.True(closed.IsSuccess, closed.ErrorMessage);
+            Assert.True(room.IsClosed);
+            Assert.Equal(4, room.GetWalls().Count);
+            // Each wall starts where the one before it ends, round the 4 x 3 m rectangle.
+            var walls = room.GetWalls();
+            for (int i = 0; i < walls.Count; i++)
+            {
+                Assert.Same(walls[i].EndingPoint, walls[(i + 1) % walls.Count].StartingPoint);
+            }
+            Assert.Equal(12f, GaiaRoom.GetGaiaRoomArea(room.GetPoints()), 3);
+            Assert.NotEmpty(apiLog);
+            Assert.True(status.CanUnDo);
+
+            engine.Undo();
+            GaiaRoom undone = engine.Result.CurrentRoom;
+            Assert.Equal(room.GUID, undone.GUID);
+            Assert.False(undone.IsClosed);
+            Assert.Equal(2, undone.GetWalls().Count);
+            Assert.True(Near(undone.GetLastPoint().ToVector3(), new Vector3(400, 0, 300)));
+            Assert.True(status.CanReDo);
+        }
+    }
+}
