@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GaiaDrawingEnginee;
 using System;
-using DestMath;
 
 /// <summary>
 /// Builds the furniture layout for one meeting room: a conference table centred between the wall

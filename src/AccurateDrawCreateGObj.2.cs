@@ -2,9 +2,6 @@ using Dest.Math;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.ActionResults;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.Geomerty;
-using GaiaDrawingEnginee.GMath;
-using GaiaDrawingEnginee.Walls;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,12 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.Shapes;
 using GaiaDrawingEnginee.ActionResults;
-using GaiaDrawingEnginee.ActionResults.Util;
-using GaiaDrawingEnginee.Accessor;
-using GaiaDrawingEnginee.Engine;
-using GaiaDrawingEnginee.Prototype;
 using System;
 using UnityEngine.EventSystems;
 

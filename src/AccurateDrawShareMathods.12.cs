@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
-using GaiaDrawingEnginee.Utilities;
 using GaiaDrawingEnginee.ActionResults;
 using GaiaDrawingEnginee;
 using LitJson;

@@ -5,8 +5,6 @@ using System.Linq;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.ActionResults;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.ProgressReport;
-using GaiaDrawingEnginee.Specification;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using GaiaDrawingEnginee.Entity;
 using UnityEngine.Networking;
-using GaiaDrawingEnginee.Materials;
 using Mono.Data.Sqlite;
 using UnityEngine.UI;
 public partial class AccurateDrawShareMathods : MonoBehaviour {

@@ -1,17 +1,10 @@
-using GaiaDrawingEngine.Common;
-using GaiaDrawingEngine.HouseDescription;
-using GaiaDrawingEngine.Tools;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.DoorHole;
-using GaiaDrawingEnginee.Line;
-using GaiaDrawingEnginee.Point;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using GaiaDrawingEnginee.FloorMark;
 
 public partial class AccurateDrawShareMathods : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DrawingLine.GaiaUtilities;
-using GaiaEditor.GaiaUtilities;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

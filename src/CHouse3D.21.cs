@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using System.Runtime.InteropServices;
 using Newtonsoft;
 using Newtonsoft.Json;
-using Gaia.GaiaOBJ;
 using UnityEngine.SceneManagement;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;

@@ -6,15 +6,10 @@ using Newtonsoft.Json;
 using UnityEngine.UI;
 
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.DataStructure.Geometry;
 
 
-using GaiaDrawingEnginee.DataStructure.Numeric;
 using System.Linq;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.Utils;
-using GaiaDrawingEnginee.Utils.Exception;
-using GaiaDrawingEnginee.Utils.ColorUtil;
 using DilitechUnityShare;
 using System.Windows.Forms;
 using Dest.Math;

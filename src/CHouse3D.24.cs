@@ -1,4 +1,3 @@
-using GaiaDrawingCloudRenderClass;
 using GaiaDrawingEnginee;
 using System;
 using System.Collections.Generic;

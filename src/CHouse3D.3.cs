@@ -1,12 +1,9 @@
 using UnityEngine;
-using DestMath.Endogenous;
 using System;
 using UnityEngine.Networking;
 using UnityEngine.Rendering.PostProcessing;
 using Newtonsoft.Json;
 using System.Linq;
-using PointLocation = DestMath.Endogenous.PointLocation;
-using UnityEngine.UI;
 
 /// <summary>
 /// 3D场景入口

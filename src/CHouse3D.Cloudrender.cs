@@ -1,6 +1,4 @@
-using DestMath;
 using GaiaDrawingEnginee;
-using Gaia3D.AccurateDrawEnginee;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static UIComponent.CVRenderImageOut;
 
 //3D房屋相关
 public partial class CHouse3D : MonoBehaviour

@@ -5,7 +5,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using static DrawWallSizeInfo;
 using GaiaDrawingEnginee.Attachment;
-using DestMath;
 using GaiaDrawingEnginee;
 
 public partial class CHouse3D : MonoBehaviour

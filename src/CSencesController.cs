@@ -5215,6 +5215,16 @@ public class CSencesController : MonoBehaviour
     /// 通过guid查询 数据AI相关表
     /// </summary>
     /// <param name="guid"></param>
+    /// <summary>
+    /// Keeps the AI rooms shown on the AI-room page in the local database.
+    /// </summary>
+    public void fnSaveAIRoomData(List<AIRoomsData> rooms)
+    {
+        database.OpenDB(strDataLocalCurrenPath);
+        database.fnSaveAIRoomDatas(rooms);
+        database.CloseDB();
+    }
+
     public MyDBAIRoomData fnGetAIRoomData(string guid)
     {
         MyDBAIRoomData aiRoomData = new MyDBAIRoomData();

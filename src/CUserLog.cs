@@ -1,3 +1,4 @@
+using Lantavia.EnterpriseCenter.AppData.Bean;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;

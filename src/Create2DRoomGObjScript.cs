@@ -5,10 +5,6 @@ using Newtonsoft.Json;
 
 using GaiaDrawingEnginee;
 using UnityEngine;
-using GaiaDrawingEnginee.Room;
-using GaiaDrawingEnginee.Wall;
-using GaiaDrawingEnginee.Point;
-using GaiaDrawingEnginee.Door;
 using GaiaDrawingEnginee.Attachment;
 
 public class Create2DRoomGObjScript : MonoBehaviour {

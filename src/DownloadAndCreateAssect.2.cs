@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
-using DestMath;
 using System.Linq;
 
 public partial class DownloadAndCreateAssect : MonoBehaviour

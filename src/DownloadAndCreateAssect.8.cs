@@ -1,4 +1,3 @@
-using DestMath;
 using DilitechUnityShare;
 using System;
 using System.Collections;

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.Product;
-using GaiaDrawingEnginee.Enums;
-using GaiaDrawingEnginee.Data;
 using GaiaDrawingEnginee.Attachment;
 #if UNITY_IOS
 using LantaviaUnityShare;

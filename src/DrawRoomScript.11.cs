@@ -1,7 +1,6 @@
 using Dest.Math;
 using LantaviaUnityShare;
 using GaiaDrawingEnginee;
-using GaiaStructure.Result;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

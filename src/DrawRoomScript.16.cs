@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DilitechUnityShare;
-using DestMath;
 
 public partial class DrawRoomScript : MonoBehaviour
 {

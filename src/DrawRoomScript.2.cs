@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.UI;
-using DestMath;
 
 
 /// <summary>

@@ -10,7 +10,6 @@ using UnityEngine.Networking;
 using DORBERIX;
 using static UnityEngine.GraphicsBuffer;
 using UnityEngine.UI;
-using Unity.Profiling;
 using static UnityEngine.UI.GridLayoutGroup;
 
 public partial class DrawRoomScript : MonoBehaviour

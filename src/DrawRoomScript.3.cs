@@ -1,8 +1,5 @@
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
-using GaiaDrawingEnginee.Attachment.PolygonGeometryIntersector;
-using GaiaDrawingEnginee.Attachment.PolygonGeometryIntersector.Double.GaiaGeometry;
-using GaiaDrawingEnginee.Entity.ToolEntity;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

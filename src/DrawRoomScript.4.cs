@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GaiaCommon.Extension;
-using GaiaCommonModel;
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.Interface.Operate;
-using GaiaDrawingEnginee.Model;
-using GaiaDrawingEnginee.Model.Face;
-using GaiaDrawingEnginee.Model.Support;
 using UnityEngine;
 
 public partial class DrawRoomScript : MonoBehaviour

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.Entity;
 
 /// <summary>
 /// Turns taps or a point list into a room outline. The first point places a marker, the second

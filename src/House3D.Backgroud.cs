@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
-using DestMath;
 using System.Drawing.Imaging;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
-using GaiaDrawingEnginee.Project;
 using Ionic.Zip;
 
 public partial class CHouse3D : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GaiaDrawingEnginee.Project;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GaiaDrawingEnginee.Project;
-using DestMath;
 using GaiaDrawingEnginee.Attachment;
 using GaiaDrawingEnginee;
 

@@ -116,12 +116,11 @@ public class LoginPanel : UIView
         {
             UIManger.Instance.OpenPanel<CustomerIdentityPanel>().SetLogingState(1);
             UIManger.Instance.OpenPanel<CustomerIdentityPanel>().Open();
-            // RegisterfromSource.Value throws if it is null.
-            UIManger.Instance.openCylelixGiftPack(!mcgData.IsReadRegisterCylelixGiftPack, mcgData.RegisterfromSource.Value, 0);
+            UIManger.Instance.openCylelixGiftPack(!mcgData.IsReadRegisterCylelixGiftPack, mcgData.RegisterfromSource, 0);
         }
         else
         {
-            UIManger.Instance.openCylelixGiftPack(!mcgData.IsReadRegisterCylelixGiftPack, mcgData.RegisterfromSource.Value, 2);
+            UIManger.Instance.openCylelixGiftPack(!mcgData.IsReadRegisterCylelixGiftPack, mcgData.RegisterfromSource, 2);
             ZFTools.SetCutomerIdentity(mcgData.IdentityType.Value);
 
             UIManger.Instance.OpenPanel<PersonHomePanel>().Open();

@@ -11,4 +11,6 @@ public class MobileUIBase : MonoBehaviour
     public virtual void Update() { }
     public virtual void Open() { gameObject.SetActive(true); }
     public virtual void Close() { gameObject.SetActive(false); }
+    // The registered panel of type T, as MobileUIManager.GetWindow.
+    public static T GetWindow<T>() where T : MobileUIBase { return MobileUIManager.GetWindow<T>(); }
 }

@@ -70,5 +70,5 @@ public class MutilDeviceLoginReponseResultData {
     /// <summary>
     /// Enum nested in the class; an unset value reads as App_PC because that member is 0.
     /// </summary>
-    public enum CustomerRegisterFromSourceType { App_PC = 0, Web = 1 };
+    public enum CustomerRegisterFromSourceType { App_PC = 0, Web = 1, OnePurchase = 2 };
 }

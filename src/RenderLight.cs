@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using LantaviaUnityShare;
-using DestMath;
 
 public partial class RenderLight : MonoBehaviour
 {

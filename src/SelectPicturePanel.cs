@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using DestMath;
 using SFB;
 using UnityEngine;
 using UnityEngine.UI;

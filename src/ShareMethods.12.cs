@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DestMath;
 using UnityEngine;
 
 public partial class ShareMethods : MonoBehaviour

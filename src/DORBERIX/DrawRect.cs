@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using System;
+using DrawRoomContext = DORBERIX;
 
 namespace DORBERIX
 {

@@ -1,8 +1,10 @@
 // Stands in for the engine's runtime: the object world, the player loop, scene loading and the serialized-reference
 // fill that replaces scene files. Host API, used by the start program and tests:
 //   Engine.AddScene(buildIndex, name, build)  registers the builder that creates a scene's roots (SceneManager asks it);
+//                                             what it creates comes to life together once it returns, as a loaded scene
+//                                             does: serialized references, Awake/OnEnable, sceneLoaded, Start next frame;
 //   Engine.Step(deltaTime)                    runs one frame: posted actions, Start, FixedUpdate (fixed step), Update,
-//                                             Invoke, coroutines, LateUpdate, WaitForEndOfFrame, deferred Destroy;
+//                                             InvokeRepeating, coroutines, LateUpdate, WaitForEndOfFrame, deferred Destroy;
 //   Engine.Run(until)                         runs frames in real time until Application.Quit goes through or until();
 //   Engine.Post(action)                       queues an action from any thread to run on the loop at the next frame
 //                                             (web requests and other stand-ins complete through it);
@@ -1094,23 +1096,6 @@ namespace UnityEngine
         }
 
         // ---- scenes ----
-
-        internal static int BuildCount
-        {
-            get { return builds.Count; }
-        }
-
-        internal static int BuildIndexOf(string name)
-        {
-            foreach (var b in builds)
-            {
-                if (b.Value.Key == name || Path.GetFileNameWithoutExtension(b.Value.Key) == name)
-                {
-                    return b.Key;
-                }
-            }
-            return -1;
-        }
 
         internal static void LoadScene(int buildIndex, LoadSceneMode mode, AsyncOperation op)
         {

@@ -1,5 +1,5 @@
-// Stands in for the engine's immediate-mode GUI (UnityEngine.GUI, GUIUtility, GUISkin): holds the skin; draws
-// nothing.
+// Stands in for the engine's immediate-mode GUI (UnityEngine.GUI, GUIUtility, GUISkin, GUIStyle):
+// holds the skin and its styles; draws nothing.
 namespace UnityEngine
 {
     public static class GUI
@@ -20,5 +20,16 @@ namespace UnityEngine
 
     public sealed class GUISkin : ScriptableObject
     {
+        public GUIStyle label { get; set; } = new GUIStyle();
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; }
     }
 }

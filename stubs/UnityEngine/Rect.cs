@@ -16,6 +16,8 @@ namespace UnityEngine
             this.height = height;
         }
 
+        public Vector2 size => new Vector2(width, height);
+
         public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 }

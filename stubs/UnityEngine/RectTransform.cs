@@ -94,12 +94,6 @@ namespace UnityEngine
             set { Change(() => anchorMaxValue = value); }
         }
 
-        public Vector2 pivot
-        {
-            get { return pivotValue; }
-            set { Change(() => pivotValue = value); }
-        }
-
         // Applies a layout change keeping this rectangle's and its descendants' anchored positions, as the engine does.
         void Change(System.Action change)
         {

@@ -81,22 +81,14 @@ namespace UnityEngine.EventSystems
             {
                 return b.sortingOrder.CompareTo(a.sortingOrder);
             }
-            if (a.depth != b.depth)
-            {
-                return b.depth.CompareTo(a.depth);
-            }
-            return a.distance.CompareTo(b.distance);
+            return b.depth.CompareTo(a.depth);
         }
 
+        // Whether a raycast at the mouse hits any UI.
         public bool IsPointerOverGameObject()
         {
-            return IsPointerOverGameObject(-1);
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
             var hits = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { pointerId = pointerId, position = Input.mousePosition }, hits);
+            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, hits);
             return hits.Count > 0;
         }
 

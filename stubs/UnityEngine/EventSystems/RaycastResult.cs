@@ -5,9 +5,7 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject;
         public BaseRaycaster module;
-        public float distance;
         public int depth;
         public int sortingOrder;
-        public Vector2 screenPosition;
     }
 }

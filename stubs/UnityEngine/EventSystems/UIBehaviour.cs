@@ -3,10 +3,6 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake()
-        {
-        }
-
         protected virtual void OnEnable()
         {
         }
@@ -22,6 +18,20 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive()
         {
             return isActiveAndEnabled;
+        }
+
+        // A part an inspector reference of a control points at (caption, placeholder, content): unset, it is made the
+        // first time it is asked for, as a child holding a T, in place of the one a scene would give.
+        internal T Part<T>(ref T part, string name) where T : Component
+        {
+            if (part == null)
+            {
+                GameObject go = new GameObject(name);
+                go.AddComponent<RectTransform>();
+                go.transform.SetParent(transform, false);
+                part = go.GetComponent<T>() ?? go.AddComponent<T>();
+            }
+            return part;
         }
     }
 }

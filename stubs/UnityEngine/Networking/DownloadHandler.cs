@@ -1,10 +1,11 @@
 // Stands in for the engine's UnityEngine.Networking.DownloadHandler: keeps a request's received body.
+using System;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine.Networking
 {
-    public abstract class DownloadHandler
+    public abstract class DownloadHandler : IDisposable
     {
         private byte[] received;
 
@@ -27,6 +28,11 @@ namespace UnityEngine.Networking
                     return reader.ReadToEnd();
                 }
             }
+        }
+
+        public void Dispose()
+        {
+            received = null;
         }
 
         internal virtual void Receive(byte[] body)

@@ -21,6 +21,7 @@ namespace UnityEngine.Networking
         }
 
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        private readonly string method;
         private UnityWebRequestAsyncOperation operation;
         private volatile bool aborted;
 
@@ -32,10 +33,9 @@ namespace UnityEngine.Networking
             this.uploadHandler = uploadHandler;
         }
 
-        public string url { get; set; }
-        public string method { get; set; }
+        public string url { get; }
         public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
+        public UploadHandler uploadHandler { get; }
 
         // Seconds; 0 waits as long as the transfer takes.
         public int timeout { get; set; }
@@ -102,11 +102,6 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation Send()
         {
             return SendWebRequest();
-        }
-
-        public void Abort()
-        {
-            aborted = true;
         }
 
         public void Dispose()

@@ -47,12 +47,7 @@ namespace UnityEngine.UI
 
         public Text captionText
         {
-            get { return m_CaptionText; }
-            set
-            {
-                m_CaptionText = value;
-                RefreshShownValue();
-            }
+            get { return Part(ref m_CaptionText, "Label"); }
         }
 
         public List<OptionData> options
@@ -86,12 +81,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public void RefreshShownValue()
+        void RefreshShownValue()
         {
-            if (m_CaptionText != null)
-            {
-                m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? "" : "";
-            }
+            captionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? "" : "";
         }
 
         public void AddOptions(List<OptionData> options)

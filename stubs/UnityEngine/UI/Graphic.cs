@@ -61,10 +61,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void SetNativeSize()
-        {
-        }
-
         // True unless a raycast filter on this object or above (a mask, a canvas group) rejects the point.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {

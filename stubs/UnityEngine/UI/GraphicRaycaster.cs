@@ -38,9 +38,7 @@ namespace UnityEngine.UI
                         gameObject = g.gameObject,
                         module = this,
                         depth = i,
-                        sortingOrder = canvas.sortingOrder,
-                        distance = cam != null ? Vector3.Distance(cam.transform.position, g.transform.position) : 0f,
-                        screenPosition = eventData.position
+                        sortingOrder = canvas.sortingOrder
                     });
                 }
             }

@@ -7,8 +7,7 @@ namespace UnityEngine.UI
         public enum Constraint
         {
             Flexible = 0,
-            FixedColumnCount = 1,
-            FixedRowCount = 2
+            FixedColumnCount = 1
         }
 
         [SerializeField]
@@ -44,45 +43,33 @@ namespace UnityEngine.UI
             set { m_ConstraintCount = System.Math.Max(1, value); }
         }
 
-        // Columns in use: fixed, from a fixed row count, or as many as fit the width.
+        // Columns in use: fixed, or as many as fit the width.
         int Columns(int count)
         {
-            switch (m_Constraint)
+            if (m_Constraint == Constraint.FixedColumnCount)
             {
-                case Constraint.FixedColumnCount:
-                    return m_ConstraintCount;
-                case Constraint.FixedRowCount:
-                    return System.Math.Max(1, Mathf.CeilToInt(count / (float)m_ConstraintCount));
-                default:
-                    float width = rectTransform.rect.width - padding.horizontal + m_Spacing.x;
-                    return System.Math.Max(1, Mathf.FloorToInt(width / (m_CellSize.x + m_Spacing.x) + 0.001f));
+                return m_ConstraintCount;
             }
+            float width = ((RectTransform)transform).rect.width - padding.horizontal + m_Spacing.x;
+            return System.Math.Max(1, Mathf.FloorToInt(width / (m_CellSize.x + m_Spacing.x) + 0.001f));
         }
 
-        protected override float Needed(int axis, bool preferred)
+        protected override float Needed(int axis)
         {
             int count = rectChildren.Count;
-            int columns = Columns(count);
-            if (axis == 0)
-            {
-                int n = m_Constraint == Constraint.Flexible ? (preferred ? Mathf.CeilToInt(Mathf.Sqrt(count)) : 1) : columns;
-                return padding.horizontal + n * m_CellSize.x + System.Math.Max(0, n - 1) * m_Spacing.x;
-            }
-            int rows = System.Math.Max(1, Mathf.CeilToInt(count / (float)columns));
-            return padding.vertical + rows * m_CellSize.y + (rows - 1) * m_Spacing.y;
+            int columns = System.Math.Max(1, System.Math.Min(Columns(count), count));
+            int n = count == 0 ? 0 : axis == 0 ? columns : Mathf.CeilToInt(count / (float)columns);
+            return (axis == 0 ? padding.horizontal : padding.vertical) + n * m_CellSize[axis] + System.Math.Max(0, n - 1) * m_Spacing[axis];
         }
 
         public override void SetLayout()
         {
             var children = rectChildren;
             int columns = System.Math.Max(1, System.Math.Min(Columns(children.Count), children.Count));
-            int rows = Mathf.CeilToInt(children.Count / (float)columns);
-            float x0 = StartOffset(0, columns * m_CellSize.x + (columns - 1) * m_Spacing.x);
-            float y0 = StartOffset(1, rows * m_CellSize.y + (rows - 1) * m_Spacing.y);
             for (int i = 0; i < children.Count; i++)
             {
-                Place(children[i], 0, x0 + (i % columns) * (m_CellSize.x + m_Spacing.x), m_CellSize.x);
-                Place(children[i], 1, y0 + (i / columns) * (m_CellSize.y + m_Spacing.y), m_CellSize.y);
+                Place(children[i], 0, padding.left + (i % columns) * (m_CellSize.x + m_Spacing.x), m_CellSize.x);
+                Place(children[i], 1, padding.top + (i / columns) * (m_CellSize.y + m_Spacing.y), m_CellSize.y);
             }
         }
     }

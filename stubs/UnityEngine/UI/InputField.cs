@@ -45,7 +45,7 @@ namespace UnityEngine.UI
 
         public Graphic placeholder
         {
-            get { return m_Placeholder; }
+            get { return Part(ref m_Placeholder, "Placeholder"); }
             set { m_Placeholder = value as Text; }
         }
 
@@ -62,14 +62,8 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Text = value;
-                if (m_TextComponent != null)
-                {
-                    m_TextComponent.text = value;
-                }
-                if (m_Placeholder != null)
-                {
-                    m_Placeholder.enabled = value.Length == 0;
-                }
+                Part(ref m_TextComponent, "Text").text = value;
+                placeholder.enabled = value.Length == 0;
                 m_OnValueChanged.Invoke(value);
             }
         }
@@ -87,7 +81,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void DeactivateInputField()
+        void DeactivateInputField()
         {
             if (m_HasFocus)
             {

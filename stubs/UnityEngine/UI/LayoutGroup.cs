@@ -1,7 +1,6 @@
-// Stands in for the engine's UnityEngine.UI.LayoutGroup: places its active child rectangles (padding, alignment),
-// reports its size from theirs, and lays them out again each frame as the engine does when they change.
+// Stands in for the engine's UnityEngine.UI.LayoutGroup: places its active child rectangles inside its padding from
+// the top left, reports its size from theirs, and lays them out again each frame as the engine does when they change.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,24 +10,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private RectOffset m_Padding = new RectOffset();
-        [SerializeField]
-        private TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
 
         public RectOffset padding
         {
             get { return m_Padding; }
             set { m_Padding = value; }
-        }
-
-        public TextAnchor childAlignment
-        {
-            get { return m_ChildAlignment; }
-            set { m_ChildAlignment = value; }
-        }
-
-        protected RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
         }
 
         protected List<RectTransform> rectChildren
@@ -47,45 +33,41 @@ namespace UnityEngine.UI
             }
         }
 
-        // The size the children need along an axis, padding included.
-        protected abstract float Needed(int axis, bool preferred);
+        // The size the children need along an axis (0 = width, 1 = height), padding included.
+        protected abstract float Needed(int axis);
 
         // Sizes and places the children in this rectangle.
         public abstract void SetLayout();
 
         public float minWidth
         {
-            get { return Needed(0, false); }
+            get { return Needed(0); }
         }
 
         public float preferredWidth
         {
-            get { return Needed(0, true); }
+            get { return Needed(0); }
         }
 
         public float minHeight
         {
-            get { return Needed(1, false); }
+            get { return Needed(1); }
         }
 
         public float preferredHeight
         {
-            get { return Needed(1, true); }
+            get { return Needed(1); }
         }
 
-        // Where content of this size starts along an axis (0 = x from the left, 1 = y from the top) for the alignment.
-        protected float StartOffset(int axis, float contentSize)
-        {
-            Rect r = rectTransform.rect;
-            float space = (axis == 0 ? r.width - padding.horizontal : r.height - padding.vertical) - contentSize;
-            int step = axis == 0 ? (int)m_ChildAlignment % 3 : (int)m_ChildAlignment / 3;
-            return (axis == 0 ? padding.left : padding.top) + space * step * 0.5f;
-        }
-
-        // Places a child at a distance from the top-left corner with a size, anchored to that corner.
+        // Places a child at a distance from the left (axis 0) or top (axis 1) edge with a size, anchored to that edge.
         protected static void Place(RectTransform child, int axis, float pos, float size)
         {
-            child.SetInsetAndSizeFromParentEdge(axis == 0 ? RectTransform.Edge.Left : RectTransform.Edge.Top, pos, size);
+            float anchor = axis == 0 ? 0f : 1f;
+            float at = axis == 0 ? pos + size * child.pivotValue.x : -pos - size * (1f - child.pivotValue.y);
+            if (child.anchorMin[axis] != anchor || child.anchorMax[axis] != anchor || child.sizeDelta[axis] != size || child.anchoredPosition[axis] != at)
+            {
+                child.SetInsetAndSizeFromParentEdge(axis == 0 ? RectTransform.Edge.Left : RectTransform.Edge.Top, pos, size);
+            }
         }
 
         protected virtual void LateUpdate()

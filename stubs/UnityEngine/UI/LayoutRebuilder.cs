@@ -29,10 +29,5 @@ namespace UnityEngine.UI
                 ForceRebuildLayoutImmediate(child as RectTransform);
             }
         }
-
-        public static void MarkLayoutForRebuild(RectTransform rect)
-        {
-            ForceRebuildLayoutImmediate(rect);
-        }
     }
 }

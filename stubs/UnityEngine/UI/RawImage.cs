@@ -1,12 +1,10 @@
-// Stands in for the engine's UnityEngine.UI.RawImage: shows a texture; holds the texture and its UV rectangle.
+// Stands in for the engine's UnityEngine.UI.RawImage: shows a texture; holds the texture.
 namespace UnityEngine.UI
 {
     public class RawImage : MaskableGraphic
     {
         [SerializeField]
         private Texture m_Texture;
-        [SerializeField]
-        private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture
         {
@@ -14,22 +12,16 @@ namespace UnityEngine.UI
             set { m_Texture = value; }
         }
 
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set { m_UVRect = value; }
-        }
-
         public override Texture mainTexture
         {
             get { return m_Texture; }
         }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (m_Texture != null)
             {
-                rectTransform.sizeDelta = new Vector2(m_Texture.width * m_UVRect.width, m_Texture.height * m_UVRect.height);
+                rectTransform.sizeDelta = new Vector2(m_Texture.width, m_Texture.height);
             }
         }
     }

@@ -1,5 +1,5 @@
-// Stands in for the engine's UnityEngine.UI.ScrollRect: moves its content inside the view (the viewport, else itself)
-// by drag and wheel, kept within the content's bounds; normalized positions read and set where the view is;
+// Stands in for the engine's UnityEngine.UI.ScrollRect: moves its content inside its own rectangle by drag and wheel,
+// kept within the content's bounds; the vertical normalized position reads and sets where the view is;
 // onValueChanged follows every move of the content, once a frame.
 using System;
 using UnityEngine.Events;
@@ -17,11 +17,6 @@ namespace UnityEngine.UI
 
         [SerializeField]
         private RectTransform m_Content;
-        private RectTransform m_Viewport;
-        [SerializeField]
-        private bool m_Horizontal = true;
-        [SerializeField]
-        private bool m_Vertical = true;
         [SerializeField]
         private bool m_Inertia = true;
         [SerializeField]
@@ -38,26 +33,8 @@ namespace UnityEngine.UI
 
         public RectTransform content
         {
-            get { return m_Content; }
+            get { return Part(ref m_Content, "Content"); }
             set { m_Content = value; }
-        }
-
-        public RectTransform viewport
-        {
-            get { return m_Viewport; }
-            set { m_Viewport = value; }
-        }
-
-        public bool horizontal
-        {
-            get { return m_Horizontal; }
-            set { m_Horizontal = value; }
-        }
-
-        public bool vertical
-        {
-            get { return m_Vertical; }
-            set { m_Vertical = value; }
         }
 
         public bool inertia
@@ -86,21 +63,20 @@ namespace UnityEngine.UI
 
         RectTransform viewRect
         {
-            get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }
+            get { return (RectTransform)transform; }
         }
 
         // The view's rectangle and the content's bounds, both in the view's space.
         void Bounds(out Rect view, out Rect bounds)
         {
-            RectTransform vr = viewRect;
-            view = vr.rect;
+            view = viewRect.rect;
             var corners = new Vector3[4];
-            m_Content.GetWorldCorners(corners);
+            content.GetWorldCorners(corners);
             Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
             Vector2 max = new Vector2(float.MinValue, float.MinValue);
             foreach (Vector3 c in corners)
             {
-                Vector2 p = vr.InverseTransformPoint(c);
+                Vector2 p = viewRect.InverseTransformPoint(c);
                 min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
                 max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
             }
@@ -119,10 +95,6 @@ namespace UnityEngine.UI
 
         float GetNormalized(int axis)
         {
-            if (m_Content == null)
-            {
-                return 0f;
-            }
             Rect view, bounds;
             Bounds(out view, out bounds);
             if (Size(bounds, axis) <= Size(view, axis))
@@ -132,59 +104,31 @@ namespace UnityEngine.UI
             return (Min(view, axis) - Min(bounds, axis)) / (Size(bounds, axis) - Size(view, axis));
         }
 
-        void SetNormalized(float value, int axis)
-        {
-            if (m_Content == null)
-            {
-                return;
-            }
-            Rect view, bounds;
-            Bounds(out view, out bounds);
-            float hidden = Size(bounds, axis) - Size(view, axis);
-            float move = Min(view, axis) - value * hidden - Min(bounds, axis);
-            Vector3 p = m_Content.localPosition;
-            p[axis] += move;
-            m_Content.localPosition = p;
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return GetNormalized(0); }
-            set { SetNormalized(value, 0); }
-        }
-
         public float verticalNormalizedPosition
         {
             get { return GetNormalized(1); }
-            set { SetNormalized(value, 1); }
+            set
+            {
+                Rect view, bounds;
+                Bounds(out view, out bounds);
+                Vector3 p = content.localPosition;
+                p.y += view.y - value * (bounds.height - view.height) - bounds.y;
+                content.localPosition = p;
+            }
         }
 
         public Vector2 normalizedPosition
         {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalized(value.x, 0);
-                SetNormalized(value.y, 1);
-            }
+            get { return new Vector2(GetNormalized(0), GetNormalized(1)); }
         }
 
-        // Moves the content to a position (in its parent's space), on the scrolling axes only and within its bounds:
-        // content larger than the view may not leave a gap at its start (left, top) or end.
+        // Moves the content to a position (in its parent's space) within its bounds: content larger than the view may
+        // not leave a gap at its start (left, top) or end.
         void MoveContent(Vector2 position)
         {
-            Vector2 old = m_Content.anchoredPosition;
-            if (!m_Horizontal)
-            {
-                position.x = old.x;
-            }
-            if (!m_Vertical)
-            {
-                position.y = old.y;
-            }
             Rect view, bounds;
             Bounds(out view, out bounds);
-            Vector2 delta = position - old;
+            Vector2 delta = position - content.anchoredPosition;
             float left = bounds.x + delta.x;
             float right = left + bounds.width;
             if (left > view.x)
@@ -205,17 +149,16 @@ namespace UnityEngine.UI
             {
                 position.y += view.y - bottom;
             }
-            m_Content.anchoredPosition = position;
+            content.anchoredPosition = position;
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive())
             {
-                return;
+                m_Dragging = RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStart);
+                m_ContentStart = content.anchoredPosition;
             }
-            m_Dragging = RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStart);
-            m_ContentStart = m_Content.anchoredPosition;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
@@ -236,33 +179,20 @@ namespace UnityEngine.UI
             }
         }
 
-        // The wheel scrolls the content down for a turn up; a vertical-only view takes horizontal wheel turns too.
+        // A wheel turn up moves the content down, to show what is above.
         public virtual void OnScroll(PointerEventData data)
         {
-            if (!IsActive() || m_Content == null)
+            if (IsActive())
             {
-                return;
+                Vector2 delta = data.scrollDelta;
+                delta.y *= -1f;
+                MoveContent(content.anchoredPosition + delta * m_ScrollSensitivity);
             }
-            Vector2 delta = data.scrollDelta;
-            delta.y *= -1f;
-            if (m_Vertical && !m_Horizontal)
-            {
-                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-                {
-                    delta.y = delta.x;
-                }
-                delta.x = 0f;
-            }
-            MoveContent(m_Content.anchoredPosition + delta * m_ScrollSensitivity);
         }
 
         protected virtual void LateUpdate()
         {
-            if (m_Content == null)
-            {
-                return;
-            }
-            Vector2 position = m_Content.anchoredPosition;
+            Vector2 position = content.anchoredPosition;
             if (m_PrevPosition.HasValue && m_PrevPosition.Value != position)
             {
                 m_OnValueChanged.Invoke(normalizedPosition);

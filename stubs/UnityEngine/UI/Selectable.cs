@@ -23,19 +23,10 @@ namespace UnityEngine.UI
             set { m_Colors = value; }
         }
 
-        private Graphic m_TargetGraphic;
-
-        // The graphic the control tints; by default the one on its own object, as the editor assigns it.
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic ?? (m_TargetGraphic = GetComponent<Graphic>()); }
-            set { m_TargetGraphic = value; }
-        }
-
+        // The image the control tints: the one on its own object, as the editor assigns it.
         public Image image
         {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
+            get { return GetComponent<Image>(); }
         }
 
         // Interactable, and no canvas group above forbids it.

@@ -1,4 +1,4 @@
-// Stands in for the engine's UnityEngine.UI.Slider: a value between minValue and maxValue (whole numbers if asked).
+// Stands in for the engine's UnityEngine.UI.Slider: a value between minValue and maxValue.
 // Setting value calls onValueChanged when it changes; pressing or dragging along the slider's width sets it.
 using System;
 using UnityEngine.Events;
@@ -17,8 +17,6 @@ namespace UnityEngine.UI
         private float m_MinValue;
         [SerializeField]
         private float m_MaxValue = 1f;
-        [SerializeField]
-        private bool m_WholeNumbers;
         [SerializeField]
         private float m_Value;
         [SerializeField]
@@ -50,19 +48,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                m_WholeNumbers = value;
-                Set(m_Value, true);
-            }
-        }
-
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value, true); }
         }
 
@@ -72,18 +60,9 @@ namespace UnityEngine.UI
             set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * Mathf.Clamp01(value); }
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         protected virtual void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-            {
-                v = Mathf.Round(v);
-            }
             if (m_Value == v)
             {
                 return;

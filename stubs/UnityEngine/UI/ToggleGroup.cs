@@ -50,24 +50,6 @@ namespace UnityEngine.UI
             return Members().Where(t => t.isOn);
         }
 
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in Members())
-            {
-                if (sendCallback)
-                {
-                    t.isOn = false;
-                }
-                else
-                {
-                    t.SetIsOnWithoutNotify(false);
-                }
-            }
-            m_AllowSwitchOff = old;
-        }
-
         // As the engine does at start: with switching off forbidden, one toggle is on.
         protected override void Start()
         {

@@ -9,13 +9,9 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public float scaleFactor { get; set; } = 1f;
 
-        public bool isRootCanvas
+        internal bool isRootCanvas
         {
             get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
-
-        public static void ForceUpdateCanvases()
-        {
         }
 
         // Lays a root overlay canvas over the screen, as the engine keeps it.

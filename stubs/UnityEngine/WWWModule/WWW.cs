@@ -25,11 +25,6 @@ namespace UnityEngine
             get { return request.isDone; }
         }
 
-        public string url
-        {
-            get { return request.url; }
-        }
-
         public string error
         {
             get { return request.error; }

@@ -1,0 +1,7 @@
+/// <summary>
+/// DeleteStatus/State value of a deleted item.
+/// </summary>
+public enum DeleteState
+{
+    Delete = 1,
+}

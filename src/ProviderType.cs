@@ -1,0 +1,7 @@
+/// <summary>
+/// HouseLayoutSolutionDto.ProviderType values: 1 the standard plan.
+/// </summary>
+public enum ProviderType
+{
+    Standard = 1,
+}

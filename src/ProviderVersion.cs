@@ -1,0 +1,7 @@
+/// <summary>
+/// HouseLayoutSolutionDto.ProviderVersion values: 1 the classic plan.
+/// </summary>
+public enum ProviderVersion
+{
+    OldVersion = 1,
+}
