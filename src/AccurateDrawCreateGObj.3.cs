@@ -676,7 +676,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
     /// Rebuilds 3D wall marks and beams. With a room, only that room's marks are shown. When
     /// entering 3D, marks in other rooms are destroyed.
     /// </summary>
-    public void createWallMark3DGobjByRoom(GaiaDrawingEnginee.GaiaRoom _curRoom, bool isGo3D)
+    public void createWallMark3DGobjByRoom(GaiaDrawingEnginee.GaiaRoom _curRoom, bool isGo3D = false)
     {
         var lstWallMarks = drawingEnginee.Result.DataContext.GetWallMarks();
         var lstbeams = drawingEnginee.Result.DataContext.GetBeams();

@@ -281,7 +281,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
     /// the order door, window, hole. An existing child of the wall whose name contains the GUID is
     /// reused rather than built again.
     /// </summary>
-    public void create3DDoubleFaceAttachment(RoomWallDoorDto doorDto, RoomWallWindowDto winDto, RoomWallHoleDto holeDto)
+    public void create3DDoubleFaceAttachment(RoomWallDoorDto doorDto, RoomWallWindowDto winDto = null, RoomWallHoleDto holeDto = null)
     {
         if (doorDto == null && winDto == null && holeDto == null)
             return;

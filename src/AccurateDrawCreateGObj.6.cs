@@ -71,7 +71,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         }
     }
 
-    public void display2DWallMarkLine(bool display)
+    public void display2DWallMarkLine(bool display = false)
     {
         if(curWallMark !=null && curTapObj != null)
         {

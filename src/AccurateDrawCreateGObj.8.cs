@@ -215,7 +215,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 	/// Creates the 3D floor mesh for a room, or refreshes the existing one with the same GUID-based
 	/// name.
 	/// </summary>
-	public void cereateOnDoubleTapWallMarkGO3DFloor(GaiaRoom _gaiaRoom, bool isDiBan)
+	public void cereateOnDoubleTapWallMarkGO3DFloor(GaiaRoom _gaiaRoom, bool isDiBan = false)
 	{
 		List<Vector2> floorPoints = new List<Vector2>();
 		RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(_gaiaRoom.GUID);
@@ -318,7 +318,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 	/// Creates or refreshes the 3D ceiling. It uses the same outline as the floor and is matched by
 	/// the name "&lt;GUID&gt;_3DCeil".
 	/// </summary>
-	public void cereateOnDoubleTapWallMarkGO3DCeil(GaiaRoom _gaiaRoom, bool isDiBan)
+	public void cereateOnDoubleTapWallMarkGO3DCeil(GaiaRoom _gaiaRoom, bool isDiBan = false)
 	{
 		List<Vector2> ceilPoints = new List<Vector2>();
 		RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(_gaiaRoom.GUID);

@@ -421,7 +421,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour {
     /// 这个是清除渲染的对象然后重新渲染
     /// </summary>
     /// <param name="Create"></param>
-    public void ClearAllAndRenderRoom(bool Create)
+    public void ClearAllAndRenderRoom(bool Create = true)
     {
         ShareMethods.shareMethods.AddLogStrMessage("ClearAllAndRenderRoom Create = " + Create, false);
         foreach (GaiaRoom __room in drawingEnginee.Result.DataContext.GetRooms())
@@ -707,7 +707,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour {
     /// 从gaia数据生成的程序数据里渲染2D或者3D对象
     /// </summary>
     /// <param name="curRoom"></param>
-    public void RenderCurrentRoom(GaiaRoom curRoom) {
+    public void RenderCurrentRoom(GaiaRoom curRoom = null) {
 		// A null room falls back to the engine's current room. Floor marks and comments are still
 		// processed if both are null.
 		if (curRoom == null) {

@@ -12,7 +12,7 @@ using GaiaDrawingEnginee.Attachment;
 public partial class AccurateDrawShareMathods : MonoBehaviour {
 
 	// 闭合房间
-	public void biHeRoom(GameObject biHeBtn, bool isAddUndoRedo) {
+	public void biHeRoom(GameObject biHeBtn, bool isAddUndoRedo = true) {
 		if (AccurateDrawRoom.current.isHelp) {
 			CSencesController.Instance.fnHelpType(AccurateDrawRoom.current.helpCurTap.ToString());
 			AccurateDrawRoom.current.helpCurTap++;
@@ -82,7 +82,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 	}
 
 	// 添加房间点
-	public void addPoint(Vector3 v3, bool isAddUndoRedo) {
+	public void addPoint(Vector3 v3, bool isAddUndoRedo = true) {
 		if (AccurateDrawRoom.current.isHelp) {
 			// While a help walkthrough is on step 3, taps add no point and the step does not
 			// advance.

@@ -247,7 +247,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
         float walllength = 0;
         RoomPointDto beginPoint = null;
         RoomPointDto endPoint = null;
-        WallData tempwd = ShareMethods.GetWallDataByGUID(gaiawalls.GUID);        
+        RoomWallDto tempwd = ShareMethods.GetWallDataByGUID(gaiawalls.GUID);        
         ShareMethods.GetWallBeginAndEndPoint(tempwd, out beginPoint, out endPoint);        
         if (beginPoint != null && endPoint != null) {            
             // Distance is measured in the x/y plane of the stored points, in their own units.

@@ -77,9 +77,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     public void InsertOperation(
       ThreeDUndoOrRedoType enSort,
       RoomWallDto wallDto,
-      RoomProductDto proDto,
-      List<string> wallDtoList,
-      string editJsonStr,
+      RoomProductDto proDto = null,
+      List<string> wallDtoList = null,
+      string editJsonStr = null,
       List<string> yaoXianDtoList = null)
     {
         // Set before the type check, so even a rejected type marks the solution as changed.
@@ -122,9 +122,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       ThreeDUndoOrRedoType enSort,
       RoomWallDto wallDto,
       RoomWallDoorDto doorDto,
-      RoomWallWindowDto winDto,
-      RoomWallHoleDto holeDto,
-      string editJsonStr)
+      RoomWallWindowDto winDto = null,
+      RoomWallHoleDto holeDto = null,
+      string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
         string _wallDtoJson = (string)null;
@@ -176,7 +176,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       RoomDto roomDto,
       RoomWallDto wallDto,
       RoomProductDto proDto,
-      string editJsonStr,
+      string editJsonStr = null,
       List<RoomProductDto> guiZaoNiPros = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
@@ -222,7 +222,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// Records an AddSuDa edit. editJsonStr holds the whole house JSON, which replay swaps with the
     /// current state.
     /// </summary>
-    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, string editJsonStr)
+    public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
         string str = (string)null;
@@ -345,11 +345,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     public void InsertOperation(
       ThreeDUndoOrRedoType enSort,
       HouseUsedCustomImage customImage,
-      RoomDto roomDto,
-      RoomWallDto wallDto,
-      BoDaXianDto boDaXianDto,
-      YaoXianDto yaoXianDto,
-      string editJsonStr)
+      RoomDto roomDto = null,
+      RoomWallDto wallDto = null,
+      BoDaXianDto boDaXianDto = null,
+      YaoXianDto yaoXianDto = null,
+      string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
         string _roomDtoJson = (string)null;
@@ -407,7 +407,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       BoDaXianDto boDaXianDto,
       string ceilPartitionDto,
       Products product,
-      string editJsonStr)
+      string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
         string _roomDtoJson = (string)null;
@@ -561,8 +561,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       RoomWallDoorDto doorDto,
       RoomWallWindowDto winDto,
       RoomWallHoleDto holeDto,
-      List<RoomProductDto> delProducts,
-      RoomProductDto beddingDto)
+      List<RoomProductDto> delProducts = null,
+      RoomProductDto beddingDto = null)
     {
         ShareMethods.shareMethods.writeCurHouseLayoutData();
         CHous3D_UndoAndRedo.isRecordHave3D = true;
@@ -1451,7 +1451,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 return;
             BoDaXianDto _bodaxianDto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
             GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, _bodaxianDto.GUID);
-            ChangeProduct.Instance.modifyDeleteBoDaXian((GameObject)null, subGameObjectBySubName, true);
+            ChangeProduct.Instance.modifyDeleteBoDaXian((Params)null, subGameObjectBySubName, true);
         }
         else
         {
@@ -2248,7 +2248,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (!((UnityEngine.Object)component != (UnityEngine.Object)null) || component.boDaXianDto == null)
                 return;
             if (component.boDaXianDto.DeleteStatus == 1)
-                ChangeProduct.Instance.modifyDeleteBoDaXian((GameObject)null, subGameObjectBySubName, true);
+                ChangeProduct.Instance.modifyDeleteBoDaXian((Params)null, subGameObjectBySubName, true);
             else
                 DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
         }
@@ -2828,7 +2828,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 {
                     if (curGroup.DeleteStatus == 1)
                     {
-                        GroupController.Instance.delGroup(curGroup, curGroup);
+                        GroupController.Instance.delGroup(curGroup, curGroup, true);
                     }
                     else
                     {

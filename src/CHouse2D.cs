@@ -1792,7 +1792,7 @@ public class CHouse2D : MonoBehaviour
     /// </summary>
     /// <param name="proObj"></param>
     /// <param name="is3D">false:2D，true：3D</param>
-    public void MoveProductEnd(GameObject proObj, bool is3D)
+    public void MoveProductEnd(GameObject proObj, bool is3D = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MoveProductEnd  start ");
         if (proObj == null)

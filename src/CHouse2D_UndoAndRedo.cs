@@ -823,7 +823,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     /// <param name="type"></param>
     /// <param name="changePoints"></param>
     /// <param name="changeWalls"></param>
-    public void drawHouseV2InsertUndoAndRedo(UndoOrRedoType type,List<RoomPointDto> changePoints,List<RoomWallDto> changeWalls, string athenaJson,string lastPointGUID)
+    public void drawHouseV2InsertUndoAndRedo(UndoOrRedoType type,List<RoomPointDto> changePoints,List<RoomWallDto> changeWalls, string athenaJson,string lastPointGUID = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("drawHouseV2InsertUndoAndRedo type = " + type.ToString()+ " curUndoAndRedoNum= "+ curUndoAndRedoNum.ToString() + " _my2DUndoAndRedoList.Count = "+ _my2DUndoAndRedoList.Count.ToString(), false);
         ShareMethods.shareMethods.writeCurHouseLayoutData();
@@ -892,7 +892,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     /// 插入数据
     /// </summary>
     /// <param name="type"></param>
-    public void InsertUndoAndRedo(UndoOrRedoType type, RoomPointDto lastPointDto, RoomWallDto wallDto, RoomDto roomDto, RoomProductDto productDto, RoomWallDoorDto doorDto, RoomWallWindowDto winDto, RoomWallHoleDto holeDto, List<RoomPointDto> addPoints, List<RoomPointDto> delPoints, List<RoomWallDto> addWalls, List<RoomWallDto> delWalls, List<RoomProductDto> delProducts, RoomPointDto currentPointDto, RoomWallDto currentWallDto, List<RoomProductDto> onCurrentProducts, List<RoomDto> currentRooms,List<GameObject> delPointGObjs,List<GameObject> delWallGObjs,RoomProductDto beddingProDto, HouseGroupProduct cGroupPro, HouseProAround cAroundPro,List<HouseGroupProduct> cGroupList, string athenaJson = null)
+    public void InsertUndoAndRedo(UndoOrRedoType type, RoomPointDto lastPointDto, RoomWallDto wallDto, RoomDto roomDto, RoomProductDto productDto, RoomWallDoorDto doorDto, RoomWallWindowDto winDto, RoomWallHoleDto holeDto = null, List<RoomPointDto> addPoints = null, List<RoomPointDto> delPoints = null, List<RoomWallDto> addWalls = null, List<RoomWallDto> delWalls = null, List<RoomProductDto> delProducts = null, RoomPointDto currentPointDto = null, RoomWallDto currentWallDto = null, List<RoomProductDto> onCurrentProducts = null, List<RoomDto> currentRooms = null,List<GameObject> delPointGObjs = null,List<GameObject> delWallGObjs = null,RoomProductDto beddingProDto = null, HouseGroupProduct cGroupPro = null, HouseProAround cAroundPro = null,List<HouseGroupProduct> cGroupList = null, string athenaJson = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("InsertUndoAndRedo type = " + type.ToString(), false);
         ShareMethods.shareMethods.writeCurHouseLayoutData();
@@ -4709,7 +4709,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
         {
             GameObject _nodeObjIn2d = GroupController.Instance.getGroupNodeObjIn2D(_data.houseGroupPro.GUID);
             string _befFlipStatus = _data.houseGroupPro.FlipStatus;
-            ChangeProduct.Instance.MirrorOverturn(_befFlipStatus, _nodeObjIn2d, ShareMethods.is3D);
+            ChangeProduct.Instance.MirrorOverturn(_befFlipStatus, _nodeObjIn2d, ShareMethods.is3D, true);
             HouseGroupProduct _temGroupData = GroupController.Instance.GetHouseGroupProductByGUID(_data.houseGroupPro.GUID);
             if (_temGroupData != null)
             {

@@ -408,7 +408,7 @@ public partial class CHouse3D : MonoBehaviour
     /// UV corners, while top and bottom faces are triangulated in the XZ plane. A reused meshGObj
     /// must already have a MeshFilter and a Renderer, and its material is left as it is.
     /// </summary>
-    private GameObject Create3DWallMesh(GameObject wallParent, string meshName, List<Vector3> v2, bool isTopbottom, GameObject meshGObj)
+    private GameObject Create3DWallMesh(GameObject wallParent, string meshName, List<Vector3> v2, bool isTopbottom, GameObject meshGObj = null)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("Create3DWallMesh start  ");
 

@@ -508,7 +508,7 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
 
-    public void RefulshWall(bool isDragUpdate)
+    public void RefulshWall(bool isDragUpdate = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshWall start  ", false);
         // Nothing is refreshed while the sculpted-ceiling edit view is open.

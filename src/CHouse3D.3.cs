@@ -292,7 +292,7 @@ public partial class CHouse3D : MonoBehaviour
             case "mirror_3DDoorAndWindow":
                 //门窗镜像
                 //修改当前窗户和门的镜像属性
-                cChangeDoorWin.mirror_DoorAndWindow(changeType.paramsAry.MirrorValue, name);
+                cChangeDoorWin.mirror_DoorAndWindow(changeType.paramsAry.MirrorValue, name, false);
                 break;
             case "delete_3DWallHole":
             case "delete_3DDoorAndWindow":
@@ -331,7 +331,7 @@ public partial class CHouse3D : MonoBehaviour
         {
             case "rotation_3DProduct":
                 //商品旋转
-                ChangeProduct.Instance.fnRotateProduct(currentChooseProduct, changeType.paramsAry.angle);
+                ChangeProduct.Instance.fnRotateProduct(currentChooseProduct, changeType.paramsAry.angle, true, true);
                 break;
             case "finetuning_3DProduct":
                 //微调商品
@@ -383,7 +383,7 @@ public partial class CHouse3D : MonoBehaviour
                 break;
             case "mirror_3DProduct":
                 //商品镜像
-                ChangeProduct.Instance.FurnitureMirrorImage(changeType.paramsAry.MirrorValue, currentChooseProduct);
+                ChangeProduct.Instance.FurnitureMirrorImage(changeType.paramsAry.MirrorValue, currentChooseProduct, true, true);
                 break;
 
             case "sure_3DZaoxingding":
@@ -403,7 +403,7 @@ public partial class CHouse3D : MonoBehaviour
             case "mirror_3DWallShi":
             case "mirror_3DZaoxingQiang":
             case "mirror_3DZaoxingding":
-                ChangeProduct.Instance.FurnitureMirrorImage(changeType.paramsAry.MirrorValue, currentChooseProduct);
+                ChangeProduct.Instance.FurnitureMirrorImage(changeType.paramsAry.MirrorValue, currentChooseProduct, true, true);
                 break;
             case "finetuning_3DWallShi":
                 if (EditSculptureFurredCeiling.Instance.GetCurIsEditView())
@@ -539,7 +539,7 @@ public partial class CHouse3D : MonoBehaviour
         changeType = JsonConvert.DeserializeObject<ChangeType>(jsonvalue);
 
         //镜像图片修改拖动文字文件
-        ModificationCustomImageData(changeType.paramsAry, currentChooseProduct);
+        ModificationCustomImageData(changeType.paramsAry, currentChooseProduct, true);
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationCustomImageTransitionData  end ");
     }
 

@@ -242,7 +242,7 @@ public partial class CHouse3D : MonoBehaviour
     /// <param name="doorDto"></param>
     /// <param name="holeDto"></param>
     /// <param name="winDto"></param>
-    public void ShowMatSameAs(RoomProductDto product, RoomWallDoorDto doorDto, RoomWallHoleDto holeDto, RoomWallWindowDto winDto) {
+    public void ShowMatSameAs(RoomProductDto product, RoomWallDoorDto doorDto = null, RoomWallHoleDto holeDto = null, RoomWallWindowDto winDto = null) {
         // Nothing is flagged unless the room that was last clicked still resolves from its GUID.
         if (ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID) == null) {
             return;
@@ -338,7 +338,7 @@ public partial class CHouse3D : MonoBehaviour
                         room.WallMeshBTiJiaoXianHeight = height;
                     }
                     curTiJiaoXianAndDingXian.transform.position += curTiJiaoXianAndDingXian.transform.TransformDirection(Vector3.up * (offsetY / 2));
-                    GameObject[] pad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, curTiJiaoXianAndDingXian.name + "_panding");
+                    GameObject[] pad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, curTiJiaoXianAndDingXian.name + "_panding").ToArray();
                     foreach (GameObject objpad in pad) {
                         if (objpad != null) {
                             objpad.transform.localScale = new Vector3(objpad.transform.localScale.x, scaley, objpad.transform.localScale.z);
@@ -364,7 +364,7 @@ public partial class CHouse3D : MonoBehaviour
                         room.WallMeshBDingXianHeight = height;
                     }
                     curTiJiaoXianAndDingXian.transform.position += curTiJiaoXianAndDingXian.transform.TransformDirection(Vector3.down * (offsetY / 2));
-                    GameObject[] pad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.dingxianParent, curTiJiaoXianAndDingXian.name + "_panding");
+                    GameObject[] pad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.dingxianParent, curTiJiaoXianAndDingXian.name + "_panding").ToArray();
                     foreach (GameObject objpad in pad) {
                         if (objpad != null) {
                             objpad.transform.localScale = new Vector3(objpad.transform.localScale.x, scaley, objpad.transform.localScale.z);
@@ -412,7 +412,7 @@ public partial class CHouse3D : MonoBehaviour
                                     wall.WallMeshATiJiaoXianHeight = height;
                                     singleTjx.transform.position += singleTjx.transform.TransformDirection(Vector3.up * (offsetY / 2));
                                 }
-                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_a_" + typeStr + "_panding");
+                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_a_" + typeStr + "_panding").ToArray();
                                 foreach (GameObject objpad in singleTjxpad) {
                                     if (objpad != null) {
                                         objpad.transform.localScale = new Vector3(objpad.transform.localScale.x, scaley, objpad.transform.localScale.z);
@@ -429,7 +429,7 @@ public partial class CHouse3D : MonoBehaviour
                                     wall.WallMeshBTiJiaoXianHeight = height;
                                     singleTjx.transform.position += singleTjx.transform.TransformDirection(Vector3.up * (offsetY / 2));
                                 }
-                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_b_" + typeStr + "_panding");
+                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_b_" + typeStr + "_panding").ToArray();
                                 foreach (GameObject objpad in singleTjxpad) {
                                     if (objpad != null) {
                                         objpad.transform.localScale = new Vector3(objpad.transform.localScale.x, scaley, objpad.transform.localScale.z);
@@ -446,7 +446,7 @@ public partial class CHouse3D : MonoBehaviour
                                     wall.WallMeshADingXianHeight = height;
                                     singleTjx.transform.position += singleTjx.transform.TransformDirection(Vector3.down * (offsetY / 2));
                                 }
-                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_a_" + typeStr + "_panding");
+                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_a_" + typeStr + "_panding").ToArray();
                                 foreach (GameObject objpad in singleTjxpad) {
                                     if (objpad != null) {
                                         objpad.transform.localScale = new Vector3(objpad.transform.localScale.x, scaley, objpad.transform.localScale.z);
@@ -463,7 +463,7 @@ public partial class CHouse3D : MonoBehaviour
                                     wall.WallMeshBDingXianHeight = height;
                                     singleTjx.transform.position += singleTjx.transform.TransformDirection(Vector3.down * (offsetY / 2));
                                 }
-                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_b_" + typeStr + "_panding");
+                                GameObject[] singleTjxpad = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.tijiaoxianParent, wallguid + "_b_" + typeStr + "_panding").ToArray();
                                 foreach (GameObject objpad in singleTjxpad) {
                                     if (objpad != null) {
                                         objpad.transform.localScale = new Vector3(objpad.transform.localScale.x, scaley, objpad.transform.localScale.z);

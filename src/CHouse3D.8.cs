@@ -405,7 +405,7 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// 双击自定义图片的功能协议
     /// </summary>
-    public void TwoClickCustomImage(HouseUsedCustomImage parms, int index )
+    public void TwoClickCustomImage(HouseUsedCustomImage parms, int index = 0 )
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("TwoClickCustomImage start");
         //双击产品关闭UI,号召生成UI界面

@@ -11,7 +11,7 @@ public partial class CHouse3D : MonoBehaviour {
     /// 修改自定义图片数据
     /// </summary>
     /// <param name="paramsArr"></param>
-    public void ModificationCustomImageData(Params paramsArr, GameObject currentChooseCustomObj, bool insertUndoRedo)
+    public void ModificationCustomImageData(Params paramsArr, GameObject currentChooseCustomObj, bool insertUndoRedo = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModificationCustomImageData start");
         HouseUsedCustomImage localUserCustomImageDto = null;

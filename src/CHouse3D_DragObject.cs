@@ -242,7 +242,7 @@ public class CHouse3D_DragObject : MonoBehaviour
     }
 
     //把贴图放置到3D界面上来的方法
-    public IEnumerator CreateCustomImageTo3D(HouseUsedCustomImage parms, bool isCreateFromSaver, bool is2D = false)
+    public IEnumerator CreateCustomImageTo3D(HouseUsedCustomImage parms, bool isCreateFromSaver = false, bool is2D = false)
     {
         RoomDto currentRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
         ShareMethods.shareMethods.AddLogStrMessage("CreateCustomImageTo3D begin");
@@ -732,7 +732,7 @@ public class CHouse3D_DragObject : MonoBehaviour
     /// The quad is laid flat, centred on the stored x and z. The stored y is ignored.
     /// </summary>
     public void CreateCustomImageMeshUV_FloorCenter(GameObject meshObj, HouseUsedCustomImage userCustomDto, float _width,
-        float _height,bool isFloor)
+        float _height,bool isFloor = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateCustomImageMeshUV_FloorCenter  start");
         RoomDto _roomDtoCurrent = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);

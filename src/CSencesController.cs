@@ -2961,11 +2961,11 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 去掉拖拽
     /// </summary>
-    /// <param name="dontAdd"></param>
-    public void fnDragProDontAdd(bool dontAdd)
+    /// <param name="status"></param>
+    public void fnDragProDontAdd(bool status)
     {
-        CUserInterface.fnDragProDontAddToiOS(dontAdd);
-        if (!dontAdd)
+        CUserInterface.fnDragProDontAddToiOS(status);
+        if (!status)
         {
             ShareMethods.shareMethods.isPauseUnity = false;
             CHouse2D_UndoAndRedo.isRecordHave2D = true;
@@ -5921,7 +5921,7 @@ public class CSencesController : MonoBehaviour
     }
 
     //--更新材质数据的下载地址--
-    public void UpdateMaterialLibraryData(int matID, string downloadURL)
+    public void UpdateMaterialLibraryData(int matID, string downloadURL = null)
     {
         database.OpenDB(strDataLocalCurrenPath);
         database.UpdateMaterialLibraryData(matID, downloadURL);

@@ -244,7 +244,7 @@ public class ChairArrayPanel : UIBase
     }
 
     //打开输入面板，取d数据
-    public override void Open(string str)
+    public override void Open(string str = "")
     {
         base.Open(str);
         jsonstr = str;

@@ -332,7 +332,7 @@ public class ChangeDoorWin : MonoBehaviour {
     /// <param name="MirrorType">翻转状态 (00/01/10/11)</param>
     /// <param name="cName">门窗gameobject的gUID</param>
     /// <param name="isUndoOrRedo">是否是undo或redo操作</param>
-    public void mirror_DoorAndWindow(string MirrorType, string cName, bool isUndoOrRedo, bool isParam) {
+    public void mirror_DoorAndWindow(string MirrorType, string cName, bool isUndoOrRedo = true, bool isParam = false) {
         ShareMethods.shareMethods.AddLogStrMessage("mirror_DoorAndWindow begin", false);
         RoomWallDoorDto WallinfoModel3D = ShareMethods.searchDoorFromData(cName);//门
         RoomWallWindowDto WIllinfoModel3D = ShareMethods.searchWindowFromData(cName);//窗
@@ -473,7 +473,7 @@ public class ChangeDoorWin : MonoBehaviour {
     /// <summary>
     /// 删除 门 或者  窗。
     /// </summary>
-    public void delete_DoorAndWindow(string cName, bool IsRecordDelete) {
+    public void delete_DoorAndWindow(string cName, bool IsRecordDelete = false) {
         ShareMethods.shareMethods.AddLogStrMessage("delete_DoorAndWindow begin", false);
         RoomWallDoorDto WallinfoModel3D = ShareMethods.searchDoorFromData(cName);//门
         RoomWallWindowDto curGlassInfo = ShareMethods.searchWindowFromData(cName);//窗

@@ -158,7 +158,7 @@ public class ChangeFloorMaterial
     /// <summary>
     /// 更改地面默认材质来加载平面材质
     /// </summary>
-    public static void changeFloorMaterial(GameObject floorGObj,bool is2DFloor) {
+    public static void changeFloorMaterial(GameObject floorGObj,bool is2DFloor = false) {
         if (floorGObj == null) {
             return;
         }

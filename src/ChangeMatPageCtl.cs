@@ -101,7 +101,7 @@ public class ChangeMatPageCtl : MonoBehaviour
     }
 
 
-    public void SetPageState(int id,int num,int type,string searchchar)
+    public void SetPageState(int id,int num,int type,string searchchar = null)
     {
         this.categoryID = id;
         this.PageNum = num;

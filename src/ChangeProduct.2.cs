@@ -316,7 +316,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// <param name="isInsertUndoAndRedo"></param>
     /// <param name="Is3D"></param>
 
-    public void DeleteFurniture(GameObject _Obj, bool isInsertUndoAndRedo, bool Is3D)
+    public void DeleteFurniture(GameObject _Obj, bool isInsertUndoAndRedo = true, bool Is3D = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteFurniture start Is3D =" + Is3D.ToString());
         if (_Obj == null)

@@ -10,7 +10,7 @@ public partial class ChangeProduct :MonoBehaviour {
 	/// is created in the floor plan and the 3D view wherever the source exists there. It is then
 	/// registered in the room and recorded for undo in the view given by Is3D.
 	/// </summary>
-	public IEnumerator FurnitureCopyTo(GameObject _Obj, bool Is3D)
+	public IEnumerator FurnitureCopyTo(GameObject _Obj, bool Is3D = true)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo start Is3D= " + Is3D.ToString());
 
@@ -411,7 +411,7 @@ public partial class ChangeProduct :MonoBehaviour {
 	/// Applies MirrorType as an absolute flip state in the 2D and 3D views. When IsRecord is true
 	/// and the item is in a group, the whole level-one group is mirrored instead.
 	/// </summary>
-	public void FurnitureMirrorImage(string MirrorType,GameObject _Obj, bool Is3D, bool IsRecord)
+	public void FurnitureMirrorImage(string MirrorType,GameObject _Obj, bool Is3D = false, bool IsRecord = false)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureMirrorImage start MirrorType =" + MirrorType);
 
@@ -511,7 +511,7 @@ public partial class ChangeProduct :MonoBehaviour {
 	/// second flips z in 3D or y in 2D. "00" restores the unflipped scale, and any other value
 	/// leaves the scale unchanged.
 	/// </summary>
-	public void MirrorOverturn(string MirrorValue, GameObject _Obj, bool Is3D, bool isGroup)
+	public void MirrorOverturn(string MirrorValue, GameObject _Obj, bool Is3D = false, bool isGroup = false)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MirrorOverturn start  MirrorValue =" + MirrorValue);
 

@@ -13,7 +13,7 @@ public partial class ChangeProduct : MonoBehaviour {
     /// <param name="paramsAry">只读取  长  宽  高   离地高</param>
     /// <param name="_3dObj"></param>
     /// <param name="isClickToModifyTheProductSize">是否是点击修改产品大小 默认值是false  （1：true，0：false）</param>
-    public void ModificationSucaiScale(Params paramsAry, GameObject _3dObj, bool isClickToModifyTheProductSize) { //修改缩放后的庶素材的大小},
+    public void ModificationSucaiScale(Params paramsAry, GameObject _3dObj, bool isClickToModifyTheProductSize = false) { //修改缩放后的庶素材的大小},
         // Order matters here: the pillar attachment positions are recorded before scaling, the
         // undo snapshot is taken before any change, and the attachments are put back only after
         // the mesh is rescaled.
@@ -238,7 +238,7 @@ public partial class ChangeProduct : MonoBehaviour {
     /// <param name="_2dObj"></param>
     /// <param name="isInsertUndoAndRedo"></param>
     /// <param name="isClickToModifyTheProductSize">是否是点击修改产品大小 默认值是false  （1：true，0：false）</param>
-    public void Modification2DProductScale(Params paramsAry, GameObject _2dObj, bool isInsertUndoAndRedo, bool isClickToModifyTheProductSize)//修改2D产品的尺寸， 至修改长 和 宽  （输入框专门修改素材大小的）
+    public void Modification2DProductScale(Params paramsAry, GameObject _2dObj, bool isInsertUndoAndRedo = true, bool isClickToModifyTheProductSize = false)//修改2D产品的尺寸， 至修改长 和 宽  （输入框专门修改素材大小的）
     {
         ShareMethods.shareMethods.AddLogStrMessage("Modification2DProductScale start");
         if (_2dObj == null)
@@ -434,7 +434,7 @@ public partial class ChangeProduct : MonoBehaviour {
     /// <param name="paramsAry"></param>
     /// <param name="_3dObj"></param>
     /// <param name="insertUndoRedo"></param>
-    public void ModifyYaoXian(Params paramsAry, GameObject _3dObj, bool insertUndoRedo)
+    public void ModifyYaoXian(Params paramsAry, GameObject _3dObj, bool insertUndoRedo = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModifyYaoXian start");
         // Nothing happens unless the object carries a band DTO that still resolves by its GUID.
@@ -658,7 +658,7 @@ public partial class ChangeProduct : MonoBehaviour {
     /// <summary>
     /// 删除3d中的腰线
     /// </summary>
-    public void ModifyDeleteYaoXian(Params paramsAry, GameObject _3dObj, bool insertUndoRedo)
+    public void ModifyDeleteYaoXian(Params paramsAry, GameObject _3dObj, bool insertUndoRedo = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("ModifyDeleteYaoXian start");
         if (_3dObj == null)

@@ -193,7 +193,7 @@ public partial class ChangeProduct : MonoBehaviour
 	 *  
      *  先找到物体对应的houseGroupProduct 和 roomProDto, 然后根据情况, 旋转 楼号, 模型, 2dicon
 	 */
-    public void fnRotateProduct(GameObject proObj, double angle,bool Is3D,bool Is3DRecord)
+    public void fnRotateProduct(GameObject proObj, double angle,bool Is3D = true,bool Is3DRecord = false)
     {
         if (proObj == null) {
             return;
@@ -423,7 +423,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// in 2D and 0.05 units in 3D, and the 2D view, 3D view and DTO coordinate are all kept in
     /// step. Any other tuningType moves nothing, but the follow-up refreshes still run.
     /// </summary>
-    public void FurnitureFineTuning(string tuningType, GameObject _Obj,bool Is3D)
+    public void FurnitureFineTuning(string tuningType, GameObject _Obj,bool Is3D = true)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureFineTuning start");
         if (_Obj == null)

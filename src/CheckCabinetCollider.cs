@@ -6,7 +6,7 @@ public class CheckCabinetCollider {
     /// <summary>
     /// 恢复原来材质
     /// </summary>
-    public static void closeCabinet(bool clearData) {
+    public static void closeCabinet(bool clearData = false) {
         // Only the curCompanyIsSolriTia check gates this; when it fails nothing is restored and
         // the alert is left as it is.
         if (!ShareMethods.shareMethods.curCompanyIsSolriTia()) return;

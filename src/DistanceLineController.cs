@@ -821,7 +821,7 @@ public class DistanceLineController : MonoBehaviour
     /// <param name="guid"></param>
     /// <param name="relationWall">墙体是否处理</param>
     /// <param name="wallGuid">关联墙体的家具guid</param>
-    public void deleteBiaoChi(string guid,bool relationWall,string wallGuid=null)
+    public void deleteBiaoChi(string guid,bool relationWall = false,string wallGuid=null)
     {
         if (DrawRoomScript.drawRoomScript.biaoChi == null || string.IsNullOrEmpty(guid) ||
             ShareMethods.currentProgramData.preceptBiaoChiDto == null) 

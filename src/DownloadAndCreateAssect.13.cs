@@ -147,7 +147,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// </summary>
     /// <param name="_proData"></param>
     /// <param name="proDto"></param>
-    public void CreateProLoadingBoxIn2D(RoomProductDto _proData, Products proDto, bool isCreateGroup)
+    public void CreateProLoadingBoxIn2D(RoomProductDto _proData, Products proDto, bool isCreateGroup = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateProLoadingBoxIn2D start");
         if (proDto == null)

@@ -131,7 +131,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// 删除柱子腰线  create 如果true就是重新创建
     /// </summary>
     /// <param name="_roomProDto"></param>
-    public void DeleteYaoxianByRoomProDto(RoomProductDto _roomProDto, bool isClearDto, YaoXianDto _delYaoXian, bool create = false)
+    public void DeleteYaoxianByRoomProDto(RoomProductDto _roomProDto, bool isClearDto, YaoXianDto _delYaoXian = null, bool create = false)
     {
         #region  日志
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteYaoxianByRoomProDto", false);

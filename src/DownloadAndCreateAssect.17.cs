@@ -320,7 +320,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// Places and turns a 3D object for a product. Wall items face the room they sit in, column
     /// items take their stored angle, and other items turn only their first child.
     /// </summary>
-    public void Set3DGObjPointAndRotation(Products proDto, RoomProductDto _roomProDto, GameObject _3DGObj, bool isCreateFromData)
+    public void Set3DGObjPointAndRotation(Products proDto, RoomProductDto _roomProDto, GameObject _3DGObj, bool isCreateFromData = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("Set3DGObjPointAndRotation start");
         //如果有第二点说明墙壁存在

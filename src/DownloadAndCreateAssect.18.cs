@@ -10,7 +10,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 	/// Creates the 2D and 3D placeholders for a door, registers it under its GUID and starts the
 	/// model download; downloadAssetEnd finishes the swap.
 	/// </summary>
-	public IEnumerator CreateDoorLoadingBox(RoomWallDoorDto _doorData, Products proDto)
+	public IEnumerator CreateDoorLoadingBox(RoomWallDoorDto _doorData, Products proDto = null)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateDoorLoadingBox start ");
 		ShareMethods.shareMethods.AddLogStrMessage("CreateDoorLoadingBox begin");
@@ -254,7 +254,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					// the 3D box.
 					furIn3D.transform.localPosition = lodinBoxIn3D.transform.localPosition;
 					furIn3D.name = _doorDto.gUID + "_3D";
-					GameObject[] all3DWallParent = CHouse3D.all3DWallParent;
+					GameObject[] all3DWallParent = CHouse3D.all3DWallParent.ToArray();
 					// The model is parented to the first 3D wall whose name contains the front
 					// GUID, falling back to the back GUID; if none match it stays unparented.
 					foreach (GameObject gameObject in all3DWallParent)
@@ -363,7 +363,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 	/// Builds a 2D loading box for whichever of door, window or hole is non-null, checked in that
 	/// order; exits quietly when the product, wall, wall object or points are missing.
 	/// </summary>
-	public void CreateDoorWinLoadingBoxIn2D(RoomWallDoorDto _doorData, RoomWallWindowDto _WinData, RoomWallHoleDto _holeData, Products proDto)
+	public void CreateDoorWinLoadingBoxIn2D(RoomWallDoorDto _doorData, RoomWallWindowDto _WinData, RoomWallHoleDto _holeData, Products proDto = null)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("CreateDoorWinLoadingBoxIn2D begin");
 		if (proDto == null)

@@ -21,7 +21,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
     /// <param name="scanningWall"></param>
     /// <param name="p3"></param>
     /// <param name="p4"></param>
-    public void createDoorWin2DGObjByScaningData(RoomWallDto _wall, RoomWallDoorDto _door, RoomWallWindowDto _win, ScanningWallDtoV2 scanningWall, Vector2 p3, Vector2 p4)
+    public void createDoorWin2DGObjByScaningData(RoomWallDto _wall, RoomWallDoorDto _door, RoomWallWindowDto _win, ScanningWallDtoV2 scanningWall, Vector2 p3 = default, Vector2 p4 = default)
     {
         // Needs a wall and at least one of door or window; when both are given, the door wins.
         if (_wall == null)

@@ -160,7 +160,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 	/// then requests the model download. There is no yield before the end, so all of this runs
 	/// inside the StartCoroutine call.
 	/// </summary>
-	public IEnumerator CreateWinLoadingBox(RoomWallWindowDto _winData, Products proDto)
+	public IEnumerator CreateWinLoadingBox(RoomWallWindowDto _winData, Products proDto = null)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWinLoadingBox start");
 		// The product is looked up by doorProductID when the caller passes none.

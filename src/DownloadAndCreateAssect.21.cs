@@ -233,7 +233,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 	/// Puts a 2D and a 3D placeholder at the hole's spot on its wall, records the hole in every
 	/// tracking dictionary, then starts the download whose callback leads to placement.
 	/// </summary>
-	public IEnumerator CreateHoleLoadingBox(RoomWallHoleDto _holeData, Products proDto)
+	public IEnumerator CreateHoleLoadingBox(RoomWallHoleDto _holeData, Products proDto = null)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleLoadingBox start", false);
 		// With no product given, it is looked up by the hole's door product ID.

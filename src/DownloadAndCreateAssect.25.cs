@@ -12,7 +12,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// its proSort. The success path reads proDto.ID with no null check, so proDto must be non-null
     /// unless isError is true.
     /// </summary>
-    public void downloadAssetEnd(Products proDto, RoomProductDto roomProDto, bool isError, string waitingGUID) {
+    public void downloadAssetEnd(Products proDto, RoomProductDto roomProDto, bool isError, string waitingGUID = null) {
         ShareMethods.shareMethods.AddLogStrMessage("downloadAssetEnd", false);
         if (isError) {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("downloadAssetEnd 1", false);

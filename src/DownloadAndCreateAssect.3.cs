@@ -12,7 +12,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// child object already exists under the parent are skipped, so calling this again does not
     /// duplicate them.
     /// </summary>
-    public void CreateBoDaXianObj(BoDaXianDto boDto, bool is3D, bool isGo3D = false, bool isUndoRedo = false)
+    public void CreateBoDaXianObj(BoDaXianDto boDto, bool is3D = false, bool isGo3D = false, bool isUndoRedo = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateBoDaXianObj start");
         ShareMethods.shareMethods.AddLogStrMessage("CreateBoDaXianObj");

@@ -120,7 +120,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
     }
 
     //根据踢线对象 找踢线组对象(包含墙面+踢线点)
-    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto cBoDto, bool isUndoOrRedo)
+    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto cBoDto, bool isUndoOrRedo = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getBoDaXianGroupObjs");
         List<GameObject> bodaxianObjGroup = new List<GameObject>();
@@ -146,7 +146,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
     }
 
     //根据踢线对象 找踢线组对象(包含墙面+踢线点)2D
-    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto cBoDto,bool isUndoOrRedo)
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto cBoDto,bool isUndoOrRedo = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getBoDaXianGroupObjs2D");
         List<GameObject> bodaxianObjGroup = new List<GameObject>();
@@ -225,7 +225,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
         return pointsVec;
     }
 
-    public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> cPointsDto, bool is3D)
+    public List<Vector2> getBoDaXianPointsVec(List<BoDaXianPointDto> cPointsDto, bool is3D = false)
     {
         List<Vector2> pointsVec = new List<Vector2>();
         for (int i = 0; i < cPointsDto.Count; i++)
@@ -455,7 +455,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
         return yaoXianGUIDList;
     }
 
-    public YaoXianDto NewYaoXianDto(RoomDto _room, RoomWallDto wall, Products proDto, string groupGUID, float marginFloor, string meshName)
+    public YaoXianDto NewYaoXianDto(RoomDto _room, RoomWallDto wall, Products proDto, string groupGUID, float marginFloor, string meshName = null)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("NewYaoXianDto start");
         MyTextureDto cMtextureDto = new MyTextureDto();
@@ -671,7 +671,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
 
 
     #region//刷新腰线
-    public void RefulshYaoXian(RoomWallDto cWall, bool isDownloadTex)
+    public void RefulshYaoXian(RoomWallDto cWall, bool isDownloadTex = true)
     {
         ShareMethods.shareMethods.AddLogStrMessage("RefulshYaoXian begin",false);
 
@@ -694,7 +694,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("RefulshYaoXian end",false);
     }
 
-    public void RefulshYaoXian(YaoXianDto cYaoXianDto, bool isDownloadTex)
+    public void RefulshYaoXian(YaoXianDto cYaoXianDto, bool isDownloadTex = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshYaoXian start");
         RoomWallDto cWall = ShareMethods.GetWallDataByGUID(cYaoXianDto.WallGUID);

@@ -583,7 +583,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         yield break;
     }
 
-    public void CreateFloorLoadingBoxIn2D(RoomDto cRoom, Products proDto)
+    public void CreateFloorLoadingBoxIn2D(RoomDto cRoom, Products proDto = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("CreateFloorLoadingBoxIn2D  start", false);
         if (proDto == null)

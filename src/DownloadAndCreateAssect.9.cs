@@ -16,7 +16,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>
     /// 户型地板贴图
     /// </summary>
-    public void createFloorInBoDaXianFenQu(Texture2D texture, GameObject cBoObj, Products proDto, string downloadURL)
+    public void createFloorInBoDaXianFenQu(Texture2D texture, GameObject cBoObj, Products proDto, string downloadURL = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("createFloorInBoDaXianFenQu  start");
         if (cBoObj == null || texture == null)

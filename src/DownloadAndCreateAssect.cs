@@ -44,7 +44,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     [HideInInspector]
     public bool isNewAndProgram;
 
-    public void CreateLightByLightDto(AddLightDto addLightDto, LightDto createLightDto)
+    public void CreateLightByLightDto(AddLightDto addLightDto, LightDto createLightDto = null)
     {
         // Room lookup may return null; lights then go to the room list only in 2D operation mode
         // and only when a room was found.

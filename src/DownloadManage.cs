@@ -1320,7 +1320,7 @@ public class DownloadManage : MonoBehaviour
     /// <summary>
     /// 加载单独带颜色产品贴图
     /// </summary>
-    public void DownloadGuiZaoNiSuCai(Products proDto, string changeImageURL, DownloadGuiZaoNiSuCaiCallBack mCallBack, GameObject obj, RoomProductSubTexture subTex, bool isChangedTex)
+    public void DownloadGuiZaoNiSuCai(Products proDto, string changeImageURL, DownloadGuiZaoNiSuCaiCallBack mCallBack, GameObject obj, RoomProductSubTexture subTex, bool isChangedTex = false)
     {
         Dictionary<string, bool> AllFileDisplayStatus = new Dictionary<string, bool>();
         Dictionary<string, int> downloadStatus = new Dictionary<string, int>();

@@ -191,7 +191,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour {
 	/// proName is the room product GUID. insertUndoRedo is passed on as the string "true" or
 	/// "false" because the download callback carries it as a string.
 	/// </summary>
-	public static void replaceProductData (Products proDto, string proName, bool insertUndoRedo) {
+	public static void replaceProductData (Products proDto, string proName, bool insertUndoRedo = false) {
 		RoomProductDto _croomProDto = ShareMethods.GetProductDataByGUID (proName);
 		// A missing room product or an empty ModelList ends the load with a prompt to reselect,
 		// rather than starting a download.

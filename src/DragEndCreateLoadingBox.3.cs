@@ -67,7 +67,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 				}
 				else if (value != null)
 				{
-					DownloadManage.downloadManage.downloadTestureAsset2(proDto.ModelList[0].PlanformUrl, 0, null, 0, null, 0, null, DownloadAndCreateAssect.downloadAndCreateAssect.createProductGobjIn2D, value, proDto);
+					DownloadManage.downloadManage.downloadTestureAsset2(proDto.ModelList[0].PlanformUrl, 0, null, 0, null, 0, DownloadAndCreateAssect.downloadAndCreateAssect.createProductGobjIn2D, value, proDto);
 				}
 			}
 		}
@@ -93,7 +93,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 		FurnitureInfo3D furnitureInfo3D = null;
 		if (curHitObj == null)
 		{
-			CSencesController.Instance.fnDragProDontAdd(isDontAdd: true);
+			CSencesController.Instance.fnDragProDontAdd(status: true);
 			return;
 		}
 		// With provider type 2, the drop must land on an existing element of the same kind. That
@@ -110,21 +110,21 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 			{
 				if (!curHitObj.CompareTag("2DDefaultDoorTag") && !curHitObj.CompareTag("Door") && !curHitObj.CompareTag("3DDefaultDoorTag") && (!(furnitureInfo3D != null) || furnitureInfo3D.myProSort != ProduceSortList.defaultMenID))
 				{
-                    CSencesController.Instance.fnDragProDontAdd(isDontAdd: true);
+                    CSencesController.Instance.fnDragProDontAdd(status: true);
                     return;
                 }
-                CSencesController.Instance.fnDragProDontAdd(isDontAdd: false);
+                CSencesController.Instance.fnDragProDontAdd(status: false);
 
             }
             else if (type == DoorWinHoleEnum.win)
 			{
 				if (!curHitObj.CompareTag("2DDefaultWinTag") && !curHitObj.CompareTag("Window") && !curHitObj.CompareTag("3DDefaultWinTag") && (!(furnitureInfo3D != null) || (furnitureInfo3D.myProSort != ProduceSortList.defaultChuangID && furnitureInfo3D.myProSort != ProduceSortList.defaultLuoDiChuangID && furnitureInfo3D.myProSort != ProduceSortList.defultYangTai)))
 				{
-					CSencesController.Instance.fnDragProDontAdd(isDontAdd: true);
+					CSencesController.Instance.fnDragProDontAdd(status: true);
 					return;
 				}
 
-				CSencesController.Instance.fnDragProDontAdd(isDontAdd: false);
+				CSencesController.Instance.fnDragProDontAdd(status: false);
 			}
 			else if (type == DoorWinHoleEnum.hole)
 			{
@@ -136,11 +136,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 				}
 				if (!curHitObj.CompareTag("2DDefaultYaKouTag") && !curHitObj.CompareTag("Hole") && !curHitObj.CompareTag("3DDefaultYaKouTag") && (!(furnitureInfo3D != null) || furnitureInfo3D.myProSort != ProduceSortList.defaultWallHole))
 				{
-                    CSencesController.Instance.fnDragProDontAdd(isDontAdd: true);
+                    CSencesController.Instance.fnDragProDontAdd(status: true);
                     return;
                 }
 
-                CSencesController.Instance.fnDragProDontAdd(isDontAdd: false);
+                CSencesController.Instance.fnDragProDontAdd(status: false);
             }
 		}
 		else
@@ -166,18 +166,18 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 }
                 if (text == null)
                 {
-                    CSencesController.Instance.fnDragProDontAdd(isDontAdd: true);
+                    CSencesController.Instance.fnDragProDontAdd(status: true);
                     return;
                 }
                 ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData wallGUID");
             }
             else if ((type != DoorWinHoleEnum.door || (!curHitObj.CompareTag("2DDefaultDoorTag") && !curHitObj.CompareTag("3DDefaultDoorTag"))) && (type != DoorWinHoleEnum.win || (!curHitObj.CompareTag("2DDefaultWinTag") && !curHitObj.CompareTag("3DDefaultWinTag"))) && (type != DoorWinHoleEnum.hole || (!curHitObj.CompareTag("2DDefaultYaKouTag") && !curHitObj.CompareTag("3DDefaultYaKouTag"))))
 			{
-                CSencesController.Instance.fnDragProDontAdd(isDontAdd: true);
+                CSencesController.Instance.fnDragProDontAdd(status: true);
                 return;
             }
 
-            CSencesController.Instance.fnDragProDontAdd(isDontAdd: false);
+            CSencesController.Instance.fnDragProDontAdd(status: false);
         }
         // If the product data already exists, the opening is built without loading boxes or an API
         // call. is3d is passed as false there regardless of the is3D argument.
@@ -186,15 +186,15 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorWinHoleLoadingBox isCreate");
             if (type == DoorWinHoleEnum.door)
             {
-                DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorData(proDto, is3D, curHitObj, curHitPoint, is3d: false);
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorData(proDto, is3D, curHitObj, curHitPoint, checkAdd: false);
             }
             else if (type == DoorWinHoleEnum.win)
             {
-                DownloadAndCreateAssect.downloadAndCreateAssect.CreateWinData(proDto, is3D, curHitObj, curHitPoint, is3d: false);
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateWinData(proDto, is3D, curHitObj, curHitPoint, checkAdd: false);
             }
             else if (type == DoorWinHoleEnum.hole)
             {
-                DownloadAndCreateAssect.downloadAndCreateAssect.CreateHoleData(proDto, is3D, curHitObj, curHitPoint, is3d: false);
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateHoleData(proDto, is3D, curHitObj, curHitPoint, checkAdd: false);
             }
         }
         else

@@ -101,7 +101,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             {
                 RoomWallDto curWallDto = ShareMethods.GetWallDataByGUID(curHitObj.transform.parent.name);
                 if (curWallDto != null)
-                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXian, curWallDto, null, null);
+                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXian, curWallDto, (RoomProductDto)null, null);
             }
 
             GameObject curYaoXian = DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianData(proDto, true, curHitObj, curHitPoint, groupGUID);
@@ -253,9 +253,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                             proDto.ModelList[0].Weight.ToString() + "_" +
                             proDto.ModelList[0].Height.ToString();
                         if (proDto.ModelList[0].ID != null)
-                            curGZNPro.ModelID = ((int)proDto.ModelList[0].ID).ToString();
+                            curGZNPro.ModelID = proDto.ModelList[0].ID;
                         if (proDto.ModelList[0].ModelMakeUPList[0].ID != null)
-                            curGZNPro.MakeupID = ((int)proDto.ModelList[0].ModelMakeUPList[0].ID).ToString();
+                            curGZNPro.MakeupID = proDto.ModelList[0].ModelMakeUPList[0].ID;
                     }
                 }
                 // The asset is downloaded once, using the first GUID. Every other GUID has already
@@ -335,9 +335,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                             curGZN.originalSize = tryGetModelMakeUPTmp.Width.ToString() + "_" +
                                 tryGetModelMakeUPTmp.Height.ToString();
                             if (tryGetModelTmp.ID != null)
-                                curGZN.ModelID = ((int)tryGetModelTmp.ID).ToString();
+                                curGZN.ModelID = tryGetModelTmp.ID;
                             if (tryGetModelMakeUPTmp.ID != null)
-                                curGZN.MakeupID = ((int)tryGetModelMakeUPTmp.ID).ToString();
+                                curGZN.MakeupID = tryGetModelMakeUPTmp.ID;
                         }
                     }
                 }
@@ -409,9 +409,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                             {
                                 tryGetModelMakeUPTmp = item;
                                 if (tryGetModelTmp.ID != null)
-                                    curGZN.ModelID = ((int)tryGetModelTmp.ID).ToString();
+                                    curGZN.ModelID = tryGetModelTmp.ID;
                                 if (tryGetModelMakeUPTmp.ID != null)
-                                    curGZN.MakeupID = ((int)tryGetModelMakeUPTmp.ID).ToString();
+                                    curGZN.MakeupID = tryGetModelMakeUPTmp.ID;
 
                                 curGZN.GuiZaoNiTuAnImageURL = item.WrapperUrl;
                                 // The shorter side stays at 1000 and the longer side is scaled by

@@ -16,7 +16,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	/// to the matching placement routine, using the hit object and hit point recorded by
 	/// DragProductToU3D.
 	/// </summary>
-	public static void DragEnd(string proID, bool is3D)
+	public static void DragEnd(string proID, bool is3D = false)
 	{
 		ShareMethods shareMethod = ShareMethods.shareMethods;
 		shareMethod.AddLogStrMessage("DragEnd proID= " + proID + " is3D = " + is3D.ToString(), false);
@@ -308,7 +308,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	}
 
 	//替换腰线
-	public static void replaceYaoXianData(Products proDto, string wallGUID,bool insertUndoRedo)
+	public static void replaceYaoXianData(Products proDto, string wallGUID,bool insertUndoRedo = false)
 	{
 		if (proDto.ModelList != null && proDto.ModelList.Count> 0) {
 			string insertStr = "false";
@@ -369,7 +369,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	}
 
 	//替换波打线
-	public static void replaceBoDaXianData(Products proDto, string wallGUID,bool insertUndoRedo)
+	public static void replaceBoDaXianData(Products proDto, string wallGUID,bool insertUndoRedo = false)
 	{
 		if (proDto.ModelList != null && proDto.ModelList.Count> 0) {
 			string insertStr = "false";
@@ -564,7 +564,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	}
 
 	//替换墙纸
-	public static void replaceWallPaperData(Products proDto, string wallGUID,bool insertUndoRedo)
+	public static void replaceWallPaperData(Products proDto, string wallGUID,bool insertUndoRedo = false)
 	{
 		if (proDto.ModelList != null && proDto.ModelList.Count> 0) {
 			string insertStr = "false";

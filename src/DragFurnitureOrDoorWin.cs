@@ -1229,7 +1229,7 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
     /// Shows or hides the 2D move-arrow widget over an item. For a group, the widget is unrotated
     /// and sized to the group's bounds. For a single item, it follows the item's rotation.
     /// </summary>
-    public void openOrCloseArrow2D(bool isOpen, GameObject proGObj, HouseGroupProduct rProHouseLeve1Group = null)
+    public void openOrCloseArrow2D(bool isOpen, GameObject proGObj = null, HouseGroupProduct rProHouseLeve1Group = null)
     {
         var itemXls = ShareMethods.curDeviceType;
         DrawRoomScript.drawRoomScript.Arrow2D.SetActive(isOpen);

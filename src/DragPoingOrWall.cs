@@ -66,7 +66,7 @@ public class DragPoingOrWall : MonoBehaviour
 
     #region 拖动开始，拖动中，拖动结束
 
-    public void OnDragBeing(GameObject _currentObj, Vector2 fingerPos,bool isUI)
+    public void OnDragBeing(GameObject _currentObj, Vector2 fingerPos,bool isUI = false)
     {
      
         currentObj = _currentObj;
@@ -102,7 +102,7 @@ public class DragPoingOrWall : MonoBehaviour
     }
 
     //拖动结束
-    public void OnDragEnd(Vector2 fingerPos, bool isUI)
+    public void OnDragEnd(Vector2 fingerPos, bool isUI = false)
     {
         if (currentObj == null) return;
 

@@ -63,7 +63,7 @@ public class DragProductToU3D : MonoBehaviour
     }
 
     //拖动时的UI 
-	public void moveDrag(Vector2 pos, bool is3D)
+	public void moveDrag(Vector2 pos, bool is3D = false)
 	{
         ShareMethods.shareMethods.isPauseUnity = true;
 		if (ShareMethods.CheckPlatformIsiOS())
@@ -79,7 +79,7 @@ public class DragProductToU3D : MonoBehaviour
     }
 
     //拖动结束
-    public void endDragZuHe(string zuheGUID, Vector2 vec, bool is3D)
+    public void endDragZuHe(string zuheGUID, Vector2 vec, bool is3D = false)
     {
         if (is3D)
         {
@@ -179,7 +179,7 @@ public class DragProductToU3D : MonoBehaviour
     /// <param name="proDto"></param>
     /// <param name="vec"></param>
     /// <param name="is3D"></param>
-    public void endDrag(Products proDto, Vector2 vec, bool is3D)
+    public void endDrag(Products proDto, Vector2 vec, bool is3D = false)
     {
         dragEndClearLastover(is3D);
 

@@ -615,7 +615,7 @@ public class DrawHouseImage : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("ClickedCreatePoint end", false);
     }
 
-    public void setPointSelectedStatus(GameObject pointGObj, bool isSelected)
+    public void setPointSelectedStatus(GameObject pointGObj, bool isSelected = false)
     {
         if (pointGObj != null)
         {
@@ -1345,7 +1345,7 @@ public class DrawHouseImage : MonoBehaviour
         DrawRoomScript.drawRoomScript.set2DPointScale(null, holder);
     }
 
-    public void CreatePointGObj(RoomPointDto pointObj, Vector3 v3, bool isLocalPosition)
+    public void CreatePointGObj(RoomPointDto pointObj, Vector3 v3, bool isLocalPosition = true)
     {
         GameObject holder = ShareMethods.GetSubGameObjectBySubName(GlobalObject.points, pointObj.gUID);
         if (holder == null)

@@ -960,7 +960,7 @@ public class AthenaWall : AthenaBasicData<AthenaWall>
     /// <param name="meshAInRoom"></param>
     /// <param name="meshBInRoom"></param>
     /// <returns></returns>
-    internal static AthenaWall CreateWall(AthenaPoint sp, AthenaPoint ep, string meshAInRoom, string meshBInRoom)
+    internal static AthenaWall CreateWall(AthenaPoint sp, AthenaPoint ep, string meshAInRoom = null, string meshBInRoom = null)
     {
         return new AthenaWall()
         {

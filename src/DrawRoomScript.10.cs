@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 public partial class DrawRoomScript : MonoBehaviour {
     //// IEnumerator 得到房间内所有用到的商品的商品ID,ProductID on( isSaveProgram == false) ，放入 houseLayoutProIDs
-    private IEnumerator addHouseLayoutProductIDToList(bool isSaveProgram)
+    private IEnumerator addHouseLayoutProductIDToList(bool isSaveProgram = false)
     {
         // Callers must start this with StartCoroutine. The list is cleared first, so it holds only
         // the IDs found by this pass. Each yield return 0 splits the walk into stages, one stage

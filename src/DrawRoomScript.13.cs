@@ -33,7 +33,7 @@ public partial class DrawRoomScript : MonoBehaviour
         int oldId = ShareMethods.currentProgramData.id;
         // ChangeCurDataGUID gives the scanned items new GUIDs. The id is saved first and restored
         // afterwards, so the house keeps its database id.
-        ChangeCurDataGUID(ShareMethods.currentProgramData, needchangeRoomDto: true);
+        ChangeCurDataGUID(ShareMethods.currentProgramData, changeHouseGUID: true);
         ShareMethods.currentProgramData.id = oldId;
 
 
@@ -614,7 +614,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// resets the bilichi ruler and, except on iPad, starts a new house. Otherwise it only reloads
     /// the texture from path.
     /// </summary>
-    public IEnumerator facsimileImageFilePath2(string path, bool IsEnterFacsimile)
+    public IEnumerator facsimileImageFilePath2(string path, bool IsEnterFacsimile = false)
     {
         GlobalObject.facsimileTexture.SetActive(true);
         FailedLoadFas = false;

@@ -173,7 +173,7 @@ public partial class DrawRoomScript : MonoBehaviour {
     /// hides the ruler and saves the scale into the current program data. A nonzero proportionNum
     /// replaces the ruler result.
     /// </summary>
-    public void facsimileChooseProportion( string scale, float proportionNum ) {
+    public void facsimileChooseProportion( string scale, float proportionNum = 0 ) {
         ShareMethods.shareMethods.AddLogStrMessage( "facsimileChooseProportion start" );
 
 

@@ -272,7 +272,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <param name="cScaleSize"></param>
     /// <param name="isMove">Only canvas move need this parameter</param>
     /// <returns></returns>
-    public bool isOutBGBorder(float cScaleSize, bool isMove)
+    public bool isOutBGBorder(float cScaleSize, bool isMove = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("isOutBGBorder start ");
 

@@ -442,7 +442,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 	/// </summary>
 	/// <param name="tapFurGObj"></param>
 	/// <param name="isDisplayList"></param>
-	public void doubleTapFurniture(GameObject tapFurGObj , bool isDisplayList)
+	public void doubleTapFurniture(GameObject tapFurGObj , bool isDisplayList = false)
 	{
 		if (tapFurGObj == null)
 		{

@@ -532,7 +532,7 @@ public partial class DrawRoomScript : MonoBehaviour {
         ///删除选择点
         /// </summary>
         /// <param name="_2dObj"></param>
-        public void DeleteSinglePoint(GameObject _2dObj, bool isInsertUndoAndRedo) {
+        public void DeleteSinglePoint(GameObject _2dObj, bool isInsertUndoAndRedo = true) {
             ShareMethods.shareMethods.AddLogStrMessage("DeleteSinglePoint begin");
             if (_2dObj == null) {
                 return;

@@ -154,7 +154,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         if (isInsertUndoAndRedo && UndoAndRedoValue > 0)
                         {
                             wal.thickness = UndoAndRedoValue;
-                            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.ChangeThickness, null, wal);
+                            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.ChangeThickness, null, wal, null, null, null, null, null);
                         }
                         wal.thickness = thickness;
                         // The second flag is true for undo and redo replays or for non-user calls.

@@ -784,13 +784,13 @@ public partial class DrawRoomScript : MonoBehaviour
                     //_doubleFaceAttachment.faceWall 与 _doubleFaceAttachment.backWall
                     if (_doubleFace.faceWall != null && _doubleFace.faceWall.Room != null)
                     {
-                        RoomDto fd = ShareMethods.GetRoomDtoDataByGUID(_doubleFace.faceWall.Room.GUID);
+                        RoomDto faceRoom = ShareMethods.GetRoomDtoDataByGUID(_doubleFace.faceWall.Room.GUID);
 
-                        if (fd != null && fd.gUID != currentRoom.GUID)
+                        if (faceRoom != null && faceRoom.gUID != currentRoom.GUID)
                         {
-                            if (!dontRenderRoom.Contains(fd))
+                            if (!dontRenderRoom.Contains(faceRoom))
                             {
-                                dontRenderRoom.Add(fd);
+                                dontRenderRoom.Add(faceRoom);
                             }
 
                             // Waits one second before starting each neighbour load, which spaces

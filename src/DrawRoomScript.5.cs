@@ -290,7 +290,7 @@ public partial class DrawRoomScript : MonoBehaviour
 						proIn3D.transform.localScale = oriScale;
 						proIn3D.transform.localRotation = oriRotation;
 						Model3DLayer.setModel3DDefaultLayer(proIn3D, pro.isMiniVersion);
-						ChangeProduct.Instance.MirrorOverturn(pro.FlipStatus, proIn3D);
+						ChangeProduct.Instance.MirrorOverturn(pro.FlipStatus, proIn3D, true);
 					}
 					else
 					{

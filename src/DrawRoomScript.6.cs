@@ -7,7 +7,7 @@ using DORBERIX;
 
 public partial class DrawRoomScript : MonoBehaviour
 {
-    public void ClearOtherRoomObj(RoomDto _room, RoomDto selRoom, bool isCreateAloneWall)
+    public void ClearOtherRoomObj(RoomDto _room, RoomDto selRoom = null, bool isCreateAloneWall = false)
     {
         ShareMethods.shareMethods.AddLogStrMessage("ClearOtherRoomObj start ");
         //天花板
@@ -745,7 +745,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// 创建当前房间的波打线
     /// </summary>
-    public void createCurrentRoomBoDaXian(RoomDto cRoomDto, bool is3D, bool isGo3D = false)
+    public void createCurrentRoomBoDaXian(RoomDto cRoomDto, bool is3D = false, bool isGo3D = false)
     {
         ShareMethods.shareMethods.AddLogStrMessage("createCurrentRoomBoDaXian state is3D =" + is3D.ToString());
         // Only border lines with DeleteStatus 0 are built. Other nonzero statuses are skipped too,
@@ -784,7 +784,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// 开始绘制墙体
     /// </summary>
-    public void BeginDrawRoom(bool fromMobile)
+    public void BeginDrawRoom(bool fromMobile = false)
     {
         if (currentChooseWall != null)
         {

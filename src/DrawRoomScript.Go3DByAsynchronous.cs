@@ -9,7 +9,7 @@ public partial class DrawRoomScript : MonoBehaviour
 	/// <param name="isUseMemoryJudge">是否通过内存判断</param>
 	/// <param name="currentRoom">currentRoom</param>
 	/// <param name="cAllWalls">cAllWalls</param>
-	public IEnumerator Go3DByAsynchronous(bool isUseMemoryJudge, RoomDto currentRoom, List<RoomWallDto> cAllWalls, bool isRelationRoom, bool addTotalProduct = true)
+	public IEnumerator Go3DByAsynchronous(bool isUseMemoryJudge, RoomDto currentRoom, List<RoomWallDto> cAllWalls, bool isRelationRoom = false, bool addTotalProduct = true)
 	{
 		// In guide mode the orbit camera starts from a fixed distance, yaw and pitch.
 		if (ShareMethods.curIsYeZhuGuide == 1)

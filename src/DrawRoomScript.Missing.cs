@@ -42,7 +42,7 @@ public partial class DrawRoomScript : MonoBehaviour
     public GameObject MagnifyPoint2;
     public Texture2D CursDragTex;
     public GameObject singleProductModelGObj;
-    public DXFConvert.GoView CADParentGObj;
+    public GoView CADParentGObj;
     public CHouse3D_Set3DCameraTarget cHouse3D_Set3DCam;
     public TCPScriptV2 tcpScriptV2;
 
@@ -149,7 +149,8 @@ public partial class DrawRoomScript : MonoBehaviour
     [HideInInspector]
     public bool beginReadScanning;
 
-    private CHouse3D cHouse3D;
+    [HideInInspector]
+    public CHouse3D cHouse3D;
     private CHouse2D cHouse2D;
     private ChangeDoorWin cChangeDoorWin;
     private Coroutine go3DCoroutine;

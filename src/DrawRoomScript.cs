@@ -294,9 +294,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
             // The room DTOs are rebuilt from the edited Athena model. Doors and windows below are
             // then matched against this new WallList, not the one built at the start.
-            DrawHouseV2SenseController.Instance.CreateRoomDtoByAthenaRoom(isExtensionData: false);
+            DrawHouseV2SenseController.Instance.CreateRoomDtoByAthenaRoom(false);
 
-            DrawHouseImage.current.ReloadAllWall(isMergeSolution: true, isCreateRoomWallObj: true, wallList: ShareMethods.currentProgramData.WallList);
+            DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList);
 
             //添加门窗数据
             foreach (ScanningWallDtoV2 perDoorWindowWall in scaningDto.DoorWindowList)

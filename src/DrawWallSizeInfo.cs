@@ -2326,7 +2326,7 @@ public class DrawWallSizeInfo : MonoBehaviour
 				if (info3D.dtoParms == null)
 					continue;
 
-				int tmpType = info3D.dtoParms.proSort;
+				ProduceSortList tmpType = info3D.dtoParms.proSort;
 				if (TypeManager.getTag(tmpType) == "wall" || TypeManager.getTag(tmpType) == "wallparent")
 				{
 					tmp = hitInfo[i];

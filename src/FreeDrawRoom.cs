@@ -99,7 +99,7 @@ public class FreeDrawRoom : MonoBehaviour
     }
 
     //创建第一个点或者第二个点
-    public void createFiretOrSecondPoint(Vector3 v3,bool isFirst,bool isAddUndoRedo){
+    public void createFiretOrSecondPoint(Vector3 v3,bool isFirst,bool isAddUndoRedo = false){
         if (isFirst) {
             //创建快速绘制指引特效
             if(AccurateDrawRoom.current.isFreeDrawHelp)

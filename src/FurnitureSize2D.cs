@@ -20,7 +20,7 @@ public class FurnitureSize2D : MonoBehaviour {
     void Awake() {
         Instance = this;
     }
-    public void SetFurnitureLabel(Transform _2dObj, bool active) {
+    public void SetFurnitureLabel(Transform _2dObj, bool active = true) {
         // Labels are only shown while the plan's length display is on, whatever the caller passes.
         active = active && DrawRoomScript.drawRoomScript.IsLengthShow;
         if (_2dObj != null)
@@ -201,7 +201,7 @@ public class FurnitureSize2D : MonoBehaviour {
     /// <summary>
     /// Applies SetFurnitureLabel to every undeleted product in the group that has a scene object.
     /// </summary>
-    public void GroupSetLabels(HouseGroupProduct level1, bool active)
+    public void GroupSetLabels(HouseGroupProduct level1, bool active = true)
     {
         List<string> allSubGuid = GroupController.Instance.GetGroupAllSubProduct(level1);
         for (int i = 0; i < allSubGuid.Count; i++)

@@ -1125,7 +1125,7 @@ public class GroupController : MonoBehaviour
 	/// Deletes a top-level group, including all nested groups and products. The 2D nodes are hidden
 	/// and the 3D objects are destroyed. The undo entry is recorded before DeleteStatus is set.
 	/// </summary>
-	public void delGroup(HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D, bool isInsertUndoAndRedo)
+	public void delGroup(HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D = false, bool isInsertUndoAndRedo = false)
 	{
 		FurnitureSize2D.Instance.GroupDestroyLabel(cHouseLeve1Group);
 		if (DrawLineTo2D.current.currentDrawLine2DProductObj != null)

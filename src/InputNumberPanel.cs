@@ -382,7 +382,7 @@ public class InputNumberPanel : MonoBehaviour
 
 	}
 
-	public void Close(bool sure)
+	public void Close(bool sure = false)
 	{
 		// Cancelling a non-wall edit sends the saved value back with an "mm" suffix.
 		if (!sure && !IsChangeWall)

@@ -765,7 +765,7 @@ public class LeftMenuManger : UIBase
     /// <summary>
     /// 打开panel
     /// </summary>
-    public override void Open(string str)
+    public override void Open(string str = "")
     {
         base.Open(str);
         showItem.SetActive(false);

@@ -496,7 +496,7 @@ public class MiniModelChangeMaterial
     /// textures go back on first, so parts without an override return to the default.
     /// </summary>
     public void setMiniModelMatByData(GameObject miniModelGObj, List<RoomProductMiniModelChangeMat> matData,
-        string productID, bool onlyChangeMat)
+        string productID, bool onlyChangeMat = false)
     {
         if (!onlyChangeMat)
         {

@@ -33,7 +33,7 @@ public class My3DDragArrow : MonoBehaviour
 
     private GameObject arrowNumText;
 
-    public void openOrCloseDragArrow(bool open, GameObject clickGObj, RoomProductDto roomPro, LightDto lightDto, HouseGroupProduct groupProduct)
+    public void openOrCloseDragArrow(bool open, GameObject clickGObj = null, RoomProductDto roomPro = null, LightDto lightDto = null, HouseGroupProduct groupProduct = null)
     {
         isOpen = open;
         // Both flags are tested after the assignment, so this branch runs only when opening.

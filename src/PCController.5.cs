@@ -344,7 +344,7 @@ public partial class PCController : MonoBehaviour
         {
             path = ShareMethods.ReturnPanoramaChoosePath((dto.gUID + ".txt"), ShareMethods.currentProgramData.id.ToString());
         }
-        ShareMethods.CreateU3dLogFile(path, rawJson);
+        ShareMethods.CreateU3dLogFile(path, rawJson, 0);
         // The text file is always queued, even when there are no images.
         UploadFilespathlist.Add(path);
 

@@ -102,7 +102,7 @@ public partial class PCController : MonoBehaviour
     public delegate void PersonGetSELVELORCommunityCallBack(bool isSuccess, GetCommunityReponseResultData data);
     public delegate void PersonGetSolutionCallBack(bool isSuccess, SolutionJsonsReponseResultData data);
     public delegate void PersonGetProdcutSummaCallBack(bool isSuccess, ProductSummariesReponseData data);
-    public delegate void PersonGetMaterialCategoriesCallBack(bool isSuccess, MaterialCategoryReponseResultData data, string userInfoStr = "");
+    public delegate void PersonGetMaterialCategoriesCallBack(bool isSuccess, MaterialCategoryReponseResultData data);
     public delegate void PersonMaterialCallBack(bool isSuccess, MaterialsReponseResultData data);
     public delegate void GetGroupCategoriesCallBack(bool isSuccess, GetGroupCategoriesReponseResultData data);
     public delegate void PersonFavrioutGroupsCallBack(bool isSuccess, FavoriteGroupsReponseResultData data);

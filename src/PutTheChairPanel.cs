@@ -523,7 +523,7 @@ public class PutTheChairPanel : UIBase
     /// SetSize must be called before this, because m_size is split as "length_width" and both parts
     /// must parse as numbers.
     /// </summary>
-    public override void Open(string str)
+    public override void Open(string str = "")
     {
         base.Open(str);
         productExtra = PCDatabase.pcDatabase.GetPutChairData("环绕椅");

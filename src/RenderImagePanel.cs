@@ -1569,7 +1569,7 @@ public class RenderImagePanel : UIBase
         }
     }
 
-    public void CloseRender(int renderID)
+    public void CloseRender(int renderID = 0)
     {
         // A renderID of 0 means stop tracking every task.
         if (renderID != 0)

@@ -9,7 +9,7 @@ public partial class RenderLight : MonoBehaviour
 {
     ///光线，进入家时候调用
     ///房间数据
-    public static void setQiwu1ByHome(RoomDto roomDto)
+    public static void setSolritia1ByHome(RoomDto roomDto)
     {
         // Entry-scene lighting: rebuilds every added light of the room, picks the main window,
         // then runs the sun, window, door-hole, ceiling and product steps in that order. A null
@@ -196,7 +196,7 @@ public partial class RenderLight : MonoBehaviour
 
     ///家里更换物流及软装时候的补光
     ///房间数据
-    public static void setQiwu2ByHome(RoomDto roomDto)
+    public static void setSolritia2ByHome(RoomDto roomDto)
     {
         // Lighting after furnishing or soft-decoration changes: same main-window choice as on
         // entry, but only the sun, window and ceiling steps run, and the ceiling step works from

@@ -421,7 +421,7 @@ public class RoomDto
     /// Copies get new GUIDs for the preset, the sun and every light so they never share identity
     /// with the source; the copy's name is the source name with "副本" added.
     /// </summary>
-    public void copyCustomerLightMode(string guid,bool selected) {
+    public void copyCustomerLightMode(string guid,bool selected = false) {
         if (customerLightModeList == null) {
             customerLightModeList = new List<CustomerLightModeDto>();
         }

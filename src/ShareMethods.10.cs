@@ -248,7 +248,7 @@ public partial class ShareMethods : MonoBehaviour
     /// <summary>
     /// 根据三维墙纸/地板的尺寸刷新地板mesh
     /// </summary>
-    public static void Refresh3DFloorMesh(GameObject meshGObj, float width, float height, bool isOld)
+    public static void Refresh3DFloorMesh(GameObject meshGObj, float width, float height, bool isOld = false)
     {
         if (meshGObj == null)
         {

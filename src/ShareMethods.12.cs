@@ -9,7 +9,7 @@ public partial class ShareMethods : MonoBehaviour
     /// <summary>
     /// clearAllminiDontUsedTex
     /// </summary>
-    public void clearAllminiDontUsedTex(List<string> keys, GameObject minimodel, bool isDelete)
+    public void clearAllminiDontUsedTex(List<string> keys, GameObject minimodel, bool isDelete = false)
     {
         // Maps a texture URL to whether it should be destroyed. An entry starts true as a
         // candidate and turns false once a surviving renderer is found still showing that texture.
@@ -159,7 +159,7 @@ public partial class ShareMethods : MonoBehaviour
     /// <summary>
     /// clearDontUsedProByIDs
     /// </summary>
-    public void clearDontUsedProByIDs(List<string> proIDs, RoomDto room)
+    public void clearDontUsedProByIDs(List<string> proIDs, RoomDto room = null)
     {
         shareMethods.AddLogStrMessage("clearDontUsedProByIDs begin");
         // Floor texture IDs of live rooms. Used products whose productID is one of these keep
@@ -444,7 +444,7 @@ public partial class ShareMethods : MonoBehaviour
             // Wall GUIDs that resolve to no wall or to a deleted wall are skipped.
             foreach (string wallGuid in room.WallGUIDList)
             {
-                RoomWallDto w = this.GetWallDataByGUID(wallGuid);
+                RoomWallDto w = GetWallDataByGUID(wallGuid);
                 if (w != null && w.DeleteStatus != 1)
                 {
                     if (w.WallMeshATex != null && w.WallMeshATex.ProductID != null && w.WallMeshATex.ProductID != "" && w.WallMeshATex.ProductID != "0")
@@ -552,7 +552,7 @@ public partial class ShareMethods : MonoBehaviour
             shareMethods.AddLogStrMessage("createOrRemoveProductNumByRoom room.RoomProductDtoGUIDList");
             foreach (string productGUID in room.RoomProductDtoGUIDList)
             {
-                RoomProductDto p = this.GetProductDataByGUID(productGUID);
+                RoomProductDto p = GetProductDataByGUID(productGUID);
                 if (p != null && p.DeleteStatus != 1)
                 {
                     if (p.productID != null && p.productID != "" && p.productID != "0")
@@ -612,7 +612,7 @@ public partial class ShareMethods : MonoBehaviour
         shareMethods.AddDiagnosisLogStrMessage("getRemoveProductIDsByRoom 11");
         foreach (string wallGuid in room.WallGUIDList)
         {
-            RoomWallDto w = this.GetWallDataByGUID(wallGuid);
+            RoomWallDto w = GetWallDataByGUID(wallGuid);
             if (w != null && w.DeleteStatus != 1)
             {
                 if (w.WallMeshATex != null && w.WallMeshATex.ProductID != null && w.WallMeshATex.ProductID != "" && w.WallMeshATex.ProductID != "0")
@@ -661,7 +661,7 @@ public partial class ShareMethods : MonoBehaviour
         shareMethods.AddDiagnosisLogStrMessage("getRemoveProductIDsByRoom 22");
         foreach (string productGUID in room.RoomProductDtoGUIDList)
         {
-            RoomProductDto p = this.GetProductDataByGUID(productGUID);
+            RoomProductDto p = GetProductDataByGUID(productGUID);
             if (p != null && p.DeleteStatus != 1)
             {
                 if (p.productID != "" &&p.productID!="0" )

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 public partial class ShareMethods : MonoBehaviour
 {
     //创建柜造柜台面模型
-    public void createGuiZaoNiShangPinMesh(RoomWallDto wallDto, RoomProductDto guiZaoNiShangPin, GameObject _3dObj,bool isCreateDoorWinEnd)
+    public void createGuiZaoNiShangPinMesh(RoomWallDto wallDto, RoomProductDto guiZaoNiShangPin, GameObject _3dObj,bool isCreateDoorWinEnd = false)
     {
         // Builds the face panel of a built-in cabinet product on one wall. The product's root
         // transform is zeroed while vertices are read and restored at the end. When the product

@@ -190,7 +190,7 @@ public partial class ShareMethods : MonoBehaviour
     /// </summary>
     /// <param name="_wall"></param>
     /// <returns></returns>
-    public static float GetWallAngle(RoomWallDto _wall, string GUID)
+    public static float GetWallAngle(RoomWallDto _wall, string GUID = null)
     {
         shareMethods.AddDiagnosisLogStrMessage("GetWallAngle");
         float wallAngle = 0.0f;
@@ -356,7 +356,7 @@ public partial class ShareMethods : MonoBehaviour
     /// <summary>
     /// 转换到3D模式后重置Anchor
     /// </summary>
-    public static void Goto3DSetHouseCenterPoint(List<RoomPointDto> pointList)
+    public static void Goto3DSetHouseCenterPoint(List<RoomPointDto> pointList = null)
     {
         // Fits all live points into view. The house anchor is scaled so the longer side of the
         // bounding box fills half the screen along that axis. It is then shifted so the box centre

@@ -21,7 +21,7 @@ public partial class ShareMethods : MonoBehaviour
     /// Sets up colliders and furniture info on a loaded product model
     /// </summary>
     /// <param name="productObj"></param>
-    public static void ModificationObjCollider(GameObject productObj, bool isMiniVersion)
+    public static void ModificationObjCollider(GameObject productObj, bool isMiniVersion = false)
     {
         shareMethods.AddDiagnosisLogStrMessage("ModificationObjCollider");
 
@@ -242,7 +242,7 @@ public partial class ShareMethods : MonoBehaviour
         return path;
     }
 
-    public static string ReturnChoosePath(string path, string productID)
+    public static string ReturnChoosePath(string path, string productID = null)
     {
         string fileName = System.IO.Path.GetFileName(path);
         // A valid product ID becomes a subfolder; null, empty or the literal "null" places the
@@ -491,7 +491,7 @@ public partial class ShareMethods : MonoBehaviour
 	/// <param name="path"></param>
 	/// <param name="info"></param>
 	/// <param name="length"></param>
-	public static void CreateU3dLogFile(string path, string info, int length)
+	public static void CreateU3dLogFile(string path, string info, int length = 0)
     {
         if (path != null && path.Length > 0)
         {

@@ -200,7 +200,7 @@ public partial class ShareMethods : MonoBehaviour
 	/// to the stored offset so the saved value stays the running total. Example: a stored "10_5"
 	/// and a request of 2,3 are saved as "12_8".
 	/// </summary>
-	public static void SetUVMeshChange_Offset(GameObject currentObj, string cValue, bool setTexOffsetData)
+	public static void SetUVMeshChange_Offset(GameObject currentObj, string cValue, bool setTexOffsetData = false)
 	{
 		shareMethods.AddLogStrMessage ("SetYaoxianUVMeshChange cValue = " + cValue);
 		if (currentObj == null) { return; }

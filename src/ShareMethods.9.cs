@@ -565,7 +565,7 @@ public partial class ShareMethods : MonoBehaviour
     /// <param name="texture"></param>
     /// <param name="houseHeight"></param>
     /// <param name="isOld"></param>
-    public static void Refresh3DWallMesh(GameObject meshGObj, Texture texture, float houseHeight, bool isOld, Products proLocal = null)
+    public static void Refresh3DWallMesh(GameObject meshGObj, Texture texture, float houseHeight, bool isOld = false, Products proLocal = null)
     {
         shareMethods.AddDiagnosisLogStrMessage("Refresh3DWallMesh");
         RoomDto cRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);

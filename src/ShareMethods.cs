@@ -1208,7 +1208,7 @@ public partial class ShareMethods : MonoBehaviour
 					// refresh runs even when is3D is true.
 					if (roomDto.floorTextureID != null && roomDto.floorTextureID.Length > 0 && roomDto.floorTextureID != "0")
 					{
-						ProductDto proDto = CSencesController.Instance.fnGetProducts(roomDto.floorTextureID, null, null);
+						Products proDto = CSencesController.Instance.fnGetProducts(roomDto.floorTextureID, null, null);
 						// Only the default floor product gets its mesh refreshed; any other
 						// product keeps the mesh built above.
 						if (proDto.proSort == ProduceSortList.defaultDiBanID)

@@ -502,7 +502,7 @@ public class ShowSingleProduct : UIView
         {
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), clientData.Name,
                 SearchCallBack
-                , p_pageSize: 8, p_pageIndex: 1, p_message: ""); //搜索当前的客户
+                , pageSize: 8, pageIndex: 1, clientGUID: ""); //搜索当前的客户
         }
     }
 

@@ -641,7 +641,7 @@ public class TopOpratePanel : UIBase {
         });
     }
 
-    public override void Open( string str ) {
+    public override void Open( string str = "" ) {
         base.Open( str );
 
         if (ShareMethods.is3D) {

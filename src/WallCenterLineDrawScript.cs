@@ -30,7 +30,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
     {
     }
 
-    public void clearSelectWallRelationWallStatus(GameObject selectWall, int status)
+    public void clearSelectWallRelationWallStatus(GameObject selectWall, int status = 0)
     {
         if (selectWall != null)
         {
@@ -600,7 +600,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
         }
     }
 
-    public void OnTapDrawRoomPoint(Vector2 gesturePos, bool isMobileAnchor, bool isDragEnd, bool isLocalPosition = false)
+    public void OnTapDrawRoomPoint(Vector2 gesturePos, bool isMobileAnchor = false, bool isDragEnd = false, bool isLocalPosition = false)
     {
         ShareMethods.shareMethods.AddLogStrMessage("OnTapDrawRoomPoint 11");
         if (GlobalObject.pointChooseState != null)

@@ -43,7 +43,7 @@ public class WallWithinController : MonoBehaviour {
     /// read. A single wallDto takes priority, and walls is then ignored. Walls with DeleteStatus 1
     /// have their labels hidden but kept, so a later refresh can reuse them.
     /// </summary>
-    public IEnumerator RefreshWallWithin(List<RoomWallDto> walls, RoomWallDto wallDto, bool isDragUpDateWallCall= false)
+    public IEnumerator RefreshWallWithin(List<RoomWallDto> walls, RoomWallDto wallDto = null, bool isDragUpDateWallCall= false)
     {
         yield return new WaitForEndOfFrame();
         if (wallDto != null)
@@ -466,7 +466,7 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj end", false);
     /// zoom 2 gives a scale of 0.5. setScale must be nonzero. A null wallGObj applies the scale to
     /// every child of parentGObj.
     /// </summary>
-    public void setWallWithinDisplayScale(float setScale, GameObject wallGObj)
+    public void setWallWithinDisplayScale(float setScale, GameObject wallGObj = null)
     {
         float temp = 1f / setScale;
 

@@ -1,5 +1,6 @@
 // Stands in for FingerGestures' TapRecognizer: sends a TapGesture when RequiredTaps presses and releases that barely
-// moved follow each other within MaxDelayBetweenTaps seconds.
+// moved follow each other within MaxDelayBetweenTaps seconds, or within iPadFixMaxDuration (this program's addition,
+// raised for slow frame rates) where that is longer.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +9,8 @@ public class TapRecognizer : GestureRecognizer
     public int RequiredTaps = 1;
 
     public float MaxDelayBetweenTaps = 0.25f;
+
+    public float iPadFixMaxDuration;
 
     List<FingerGestures.Finger> pressed = new List<FingerGestures.Finger>();
     bool moved;
@@ -47,7 +50,7 @@ public class TapRecognizer : GestureRecognizer
             taps = 0;
             return;
         }
-        taps = taps > 0 && Time.time - lastTapTime <= MaxDelayBetweenTaps ? taps + 1 : 1;
+        taps = taps > 0 && Time.time - lastTapTime <= Mathf.Max(MaxDelayBetweenTaps, iPadFixMaxDuration) ? taps + 1 : 1;
         lastTapTime = Time.time;
         if (taps >= RequiredTaps)
         {

@@ -1,13 +1,12 @@
-// Stands in for the engine's UnityEngine.EventSystems.EventTrigger: receives every pointer event and calls the
-// callbacks of its entries for that event type.
+// Stands in for the engine's UnityEngine.EventSystems.EventTrigger: receives pointer events and calls the callbacks
+// of its entries for that event type.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ISelectHandler, IDeselectHandler
+    public class EventTrigger : MonoBehaviour, IDragHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -17,7 +16,7 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
@@ -27,7 +26,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return m_Delegates ?? (m_Delegates = new List<Entry>()); }
-            set { m_Delegates = value; }
         }
 
         void Execute(EventTriggerType id, BaseEventData eventData)
@@ -41,59 +39,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public virtual void OnPointerEnter(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerEnter, eventData);
-        }
-
-        public virtual void OnPointerExit(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerExit, eventData);
-        }
-
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerDown, eventData);
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerUp, eventData);
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerClick, eventData);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.BeginDrag, eventData);
-        }
-
         public virtual void OnDrag(PointerEventData eventData)
         {
             Execute(EventTriggerType.Drag, eventData);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.EndDrag, eventData);
-        }
-
-        public virtual void OnScroll(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Scroll, eventData);
-        }
-
-        public virtual void OnSelect(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.Select, eventData);
-        }
-
-        public virtual void OnDeselect(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.Deselect, eventData);
         }
     }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
 
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
-
         public void Invoke()
         {
             foreach (UnityAction call in Listeners())
@@ -23,8 +21,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
 
         public void Invoke(T0 arg0)
         {

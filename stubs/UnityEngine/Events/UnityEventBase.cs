@@ -17,11 +17,6 @@ namespace UnityEngine.Events
             }
         }
 
-        protected void RemoveDelegate(Delegate call)
-        {
-            listeners.Remove(call);
-        }
-
         // A copy, so that a listener may add or remove listeners while the event runs.
         protected Delegate[] Listeners()
         {

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -22,6 +21,7 @@ namespace UnityEngine.Networking
 
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         private readonly string method;
+        private readonly UploadHandler uploadHandler;
         private UnityWebRequestAsyncOperation operation;
         private volatile bool aborted;
 
@@ -35,7 +35,6 @@ namespace UnityEngine.Networking
 
         public string url { get; }
         public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; }
 
         // Seconds; 0 waits as long as the transfer takes.
         public int timeout { get; set; }

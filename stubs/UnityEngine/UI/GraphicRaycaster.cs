@@ -1,5 +1,5 @@
-// Stands in for the engine's UnityEngine.UI.GraphicRaycaster: finds the raycast-target graphics of its canvas under a
-// screen point, deepest (drawn last) first.
+// Stands in for the engine's UnityEngine.UI.GraphicRaycaster: finds the active graphics of its canvas under a screen
+// point.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -30,7 +30,7 @@ namespace UnityEngine.UI
             for (int i = 0; i < graphics.Length; i++)
             {
                 Graphic g = graphics[i];
-                if (g.raycastTarget && g.isActiveAndEnabled && g.canvas == canvas
+                if (g.isActiveAndEnabled && g.canvas == canvas
                     && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam) && g.Raycast(eventData.position, cam))
                 {
                     resultAppendList.Add(new RaycastResult

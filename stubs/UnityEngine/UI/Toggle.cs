@@ -1,5 +1,5 @@
-// Stands in for the engine's UnityEngine.UI.Toggle: an on/off control. Setting isOn calls onValueChanged,
-// SetIsOnWithoutNotify does not; in a group, turning one on turns the others off. A click flips it.
+// Stands in for the engine's UnityEngine.UI.Toggle: an on/off control. Setting isOn calls onValueChanged when it
+// changes; in a group, turning one on turns the others off. A click flips it.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -28,7 +28,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set { Set(value, true); }
+            set { Set(value); }
         }
 
         public ToggleGroup group
@@ -44,12 +44,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
-        }
-
-        void Set(bool value, bool sendCallback)
+        void Set(bool value)
         {
             if (m_IsOn == value)
             {
@@ -61,13 +56,10 @@ namespace UnityEngine.UI
                 if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
                 {
                     m_IsOn = true;
-                    m_Group.NotifyToggleOn(this, sendCallback);
+                    m_Group.NotifyToggleOn(this);
                 }
             }
-            if (sendCallback)
-            {
-                m_OnValueChanged.Invoke(m_IsOn);
-            }
+            m_OnValueChanged.Invoke(m_IsOn);
         }
 
         protected override void OnEnable()

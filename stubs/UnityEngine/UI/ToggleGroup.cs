@@ -22,20 +22,13 @@ namespace UnityEngine.UI
             return FindObjectsOfType<Toggle>().Where(t => t.group == this && t.IsActive()).ToArray();
         }
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle other in Members())
             {
                 if (other != toggle)
                 {
-                    if (sendCallback)
-                    {
-                        other.isOn = false;
-                    }
-                    else
-                    {
-                        other.SetIsOnWithoutNotify(false);
-                    }
+                    other.isOn = false;
                 }
             }
         }
