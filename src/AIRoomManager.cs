@@ -677,7 +677,7 @@ public class AIRoomManager : MonoBehaviour
 									GameObject groupNodeObj = GroupController.Instance.getGroupNodeObjIn3D (group.GUID);
 									obj.transform.parent = groupNodeObj.transform;
 									string[] cs = product.coordinate.Split ('_');  //获得坐标位置
-									obj.transform.localPosition = new Vector3 (float.Parse (cs [0]) / ShareMethods.exceptNum, product.marginFloor / ShareMethods.exceptNum, float.Parse (cs [1]) / ShareMethods.exceptNum);
+									obj.transform.localPosition = new Vector3 (float.Parse (cs [0]) / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, float.Parse (cs [1]) / ShareMethods.exceptNum);
 								}
 							}
 						} else {   

@@ -274,7 +274,7 @@ public class AIRoomRestaurant : AIRoomBuilderBase
             if (chairTableRoomProductDto != null && zuichangqiang != null)
             {
                 TableAroundChairsType table_chairType = TableAroundChairsType.CreateLeftRight;
-                float mainProRotateAngle = Math.Abs(mainProDto.angle % 180);
+                float mainProRotateAngle = (float)Math.Abs(mainProDto.angle % 180);
                 // Unlike the meeting room check, any angle of 170 or more after the % 180 counts
                 // as up and down here.
                 if (mainProRotateAngle <= 10 || mainProRotateAngle >= 170)

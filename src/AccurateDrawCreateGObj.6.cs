@@ -25,18 +25,18 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 GameObject leftPointObj = ShareMethods.GetSubGameObjectBySubName(curTapObj, "leftpoint");
                 rightPointObj.transform.localPosition = new Vector2(rightPointObj.transform.localPosition.x, rightPointObj.transform.localPosition.y);
                 leftPointObj.transform.localPosition = new Vector2(leftPointObj.transform.localPosition.x, leftPointObj.transform.localPosition.y);
-                // right2DPoint is read from "leftpoint" and left2DPoint from "rightpoint". The
+                // winRight2DPoint is read from "leftpoint" and winLeft2DPoint from "rightpoint". The
                 // first marking line therefore ends at the rightpoint position and the second
                 // starts at the leftpoint position. Keep these pairings in step with the angle
                 // logic in SetDoorMarkingLineUI.
-                Vector2 right2DPoint = current.accurateDraw2DParent.transform.InverseTransformPoint(leftPointObj.transform.position);
-                Vector2 left2DPoint = current.accurateDraw2DParent.transform.InverseTransformPoint(rightPointObj.transform.position);
+                Vector2 winRight2DPoint = current.accurateDraw2DParent.transform.InverseTransformPoint(leftPointObj.transform.position);
+                Vector2 winLeft2DPoint = current.accurateDraw2DParent.transform.InverseTransformPoint(rightPointObj.transform.position);
 
                 GaiaDrawingEnginee.GaiaWall tapWall =AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(curDoubleFaceAttachment.AttachedWallFaceGUID);
                 Vector2 fromV3 = new Vector2(tapWall.StartingPoint.ToVector3().x, tapWall.StartingPoint.ToVector3().z);
                 Vector2 toV3 = new Vector2(tapWall.EndingPoint.ToVector3().x, tapWall.EndingPoint.ToVector3().z);
-                SetDoorMarkingLineUI(DoorMarkingLine1, fromV3, left2DPoint, 1, curTapObj.name, true);
-                SetDoorMarkingLineUI(DoorMarkingLine2, right2DPoint, toV3, 2, curTapObj.name,true);
+                SetDoorMarkingLineUI(DoorMarkingLine1, fromV3, winLeft2DPoint, 1, curTapObj.name, true);
+                SetDoorMarkingLineUI(DoorMarkingLine2, winRight2DPoint, toV3, 2, curTapObj.name,true);
                 return;
             }
            GameObject rightPointObjD = ShareMethods.GetSubGameObjectBySubName(curTapObj, "rightpoint");

@@ -324,9 +324,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
         if (attachment.Type == AttachmentType.LBayWindow)
         {
             EditGObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-            Vector3 MarkLineV3 = new Vector3(EditGObj.transform.localPosition.x, EditGObj.transform.localPosition.y, EditGObj.transform.localPosition.z);
-            EditViewLengthLine.transform.localPosition = MarkLineV3;
-            EditViewLengthTxT.transform.localPosition = MarkLineV3;
+            Vector3 lMarkLineV3 = new Vector3(EditGObj.transform.localPosition.x, EditGObj.transform.localPosition.y, EditGObj.transform.localPosition.z);
+            EditViewLengthLine.transform.localPosition = lMarkLineV3;
+            EditViewLengthTxT.transform.localPosition = lMarkLineV3;
             EditViewLengthLine.transform.localScale = new Vector3(attachment.Specification.Length / 20,2f,0.2f);
             // Moving by half the length after scaling makes the guide start at the anchor rather
             // than centre on it.
@@ -334,15 +334,15 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
             EditViewLengthLine.transform.Translate(Vector3.forward * 0.03f);
 
 
-            EditViewWidthLine.transform.localPosition = MarkLineV3;
-            EditViewWidthTxT.transform.localPosition = MarkLineV3;
+            EditViewWidthLine.transform.localPosition = lMarkLineV3;
+            EditViewWidthTxT.transform.localPosition = lMarkLineV3;
             EditViewWidthLine.transform.localScale = new Vector3(attachment.Specification.Width / 20, 2f, 0.2f);
             EditViewWidthLine.transform.Translate(Vector3.back * (attachment.Specification.Width / ShareMethods.exceptNum / 2));
             EditViewWidthLine.transform.Translate(Vector3.right * (attachment.Specification.Length / ShareMethods.exceptNum + 0.02f));
             EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 
-            EditViewHeightLine.transform.localPosition = MarkLineV3;
-            EditViewHeightTxT.transform.localPosition = MarkLineV3;
+            EditViewHeightLine.transform.localPosition = lMarkLineV3;
+            EditViewHeightTxT.transform.localPosition = lMarkLineV3;
             EditViewHeightLine.transform.localScale = new Vector3(attachment.Specification.Height/20, 2f, 0.2f);
             EditViewHeightLine.transform.Translate(Vector3.up * (attachment.Specification.Height / ShareMethods.exceptNum / 2));
             EditViewHeightLine.transform.Translate(Vector3.forward * 0.03f);
@@ -351,8 +351,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
 
 
-            EditViewWidth2Line.transform.localPosition = MarkLineV3;
-            EditViewWidthTxT.transform.localPosition = MarkLineV3;
+            EditViewWidth2Line.transform.localPosition = lMarkLineV3;
+            EditViewWidthTxT.transform.localPosition = lMarkLineV3;
             EditViewWidth2Line.transform.localScale = new Vector3(attachment.Specification.Width / 20, 2f, 0.2f);
             EditViewWidth2Line.transform.Translate(Vector3.forward * (attachment.LWinBSpecification.Length / ShareMethods.exceptNum + 0.03f));
             EditViewWidth2Line.transform.Translate(Vector3.left * (attachment.LWinBSpecification.Width / ShareMethods.exceptNum / 2));
@@ -360,15 +360,15 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
 
 
-            EditViewLength2Line.transform.localPosition = MarkLineV3;
-            EditViewLengthTxT.transform.localPosition = MarkLineV3;
+            EditViewLength2Line.transform.localPosition = lMarkLineV3;
+            EditViewLengthTxT.transform.localPosition = lMarkLineV3;
             EditViewLength2Line.transform.localScale = new Vector3(attachment.LWinBSpecification.Length / 20, 2f, 0.2f);
             EditViewLength2Line.transform.Translate(Vector3.forward * (attachment.LWinBSpecification.Length / ShareMethods.exceptNum / 2));
             EditViewLength2Line.transform.Translate(Vector3.right * 0.03f);
             EditViewLength2Line.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 
-            EditViewMarginLine.transform.localPosition = MarkLineV3;
-            EditViewMarginTxT.transform.localPosition = MarkLineV3;
+            EditViewMarginLine.transform.localPosition = lMarkLineV3;
+            EditViewMarginTxT.transform.localPosition = lMarkLineV3;
             EditViewMarginLine.transform.localScale = new Vector3(attachment.HeightFromGround.Value / 20f, 2f, 0.2f);
             EditViewMarginLine.transform.Translate(Vector3.down * (attachment.HeightFromGround.Value / ShareMethods.exceptNum / 2f));
             EditViewMarginTxT.transform.Translate(Vector3.down * (attachment.HeightFromGround.Value / ShareMethods.exceptNum / 2f));

@@ -286,25 +286,25 @@ public class CHouse3D_DragObject : MonoBehaviour
                     case "wall":
                     {
                         CreateCustomImageMeshUV_Center(resultObj, ShareMethods.GetWallDataByGUID(parms.WallGUID), parms,
-                            parms.Width, parms.Height);
+                            (float)parms.Width, (float)parms.Height);
                         break;
                     }
                     case "floor":
                     {
-                        CreateCustomImageMeshUV_FloorCenter(resultObj, parms, parms.Width, parms.Height, true);
-                        ShareMethods.Refresh3DFloorMesh(resultObj, parms.Width, parms.Height, false);
+                        CreateCustomImageMeshUV_FloorCenter(resultObj, parms, (float)parms.Width, (float)parms.Height, true);
+                        ShareMethods.Refresh3DFloorMesh(resultObj, (float)parms.Width, (float)parms.Height, false);
                         break;
                     }
                     case "celling":
                     {
-                        CreateCustomImageMeshUV_FloorCenter(resultObj, parms, parms.Width, parms.Height, false);
-                        ShareMethods.Refresh3DFloorMesh(resultObj, parms.Width, parms.Height, false);
+                        CreateCustomImageMeshUV_FloorCenter(resultObj, parms, (float)parms.Width, (float)parms.Height, false);
+                        ShareMethods.Refresh3DFloorMesh(resultObj, (float)parms.Width, (float)parms.Height, false);
                         break;
                     }
                     case "bodaxianfenqu":
                     {
-                        CreateCustomImageMeshUV_FloorCenter(resultObj, parms, parms.Width, parms.Height, true);
-                        ShareMethods.Refresh3DFloorMesh(resultObj, parms.Width, parms.Height, false);
+                        CreateCustomImageMeshUV_FloorCenter(resultObj, parms, (float)parms.Width, (float)parms.Height, true);
+                        ShareMethods.Refresh3DFloorMesh(resultObj, (float)parms.Width, (float)parms.Height, false);
                         break;
                     }
                     case "yaoxianfenqu":
@@ -322,7 +322,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                         }
 
                         CreateCustomImageMeshUV_Center(resultObj, ShareMethods.GetWallDataByGUID(yxLocal.WallGUID), parms,
-                            parms.Width, parms.Height);
+                            (float)parms.Width, (float)parms.Height);
                         break;
                     }
                 }
@@ -371,12 +371,12 @@ public class CHouse3D_DragObject : MonoBehaviour
                                     yLocal.WallMeshName.Contains(wallMeshNameStr) &&
                                     _height > yLocal.MarginFloor)
                                 {
-                                    _height = yLocal.MarginFloor;
+                                    _height = (float)yLocal.MarginFloor;
                                 }
                             }
                         }
 
-                        ShareMethods.AccordingLengWidthRefreshMesh(resultObj, parms.Width, parms.Height,
+                        ShareMethods.AccordingLengWidthRefreshMesh(resultObj, (float)parms.Width, (float)parms.Height,
                             _height / ShareMethods.exceptNum / ShareMethods.furnitureScale);
                         break;
                     }
@@ -386,14 +386,14 @@ public class CHouse3D_DragObject : MonoBehaviour
                         moldFloor = _floorLocal.FloorTex;
                         
                         ChangeFloorMaterial.changeFloorMaterial(resultObj, _floorLocal);
-                        ShareMethods.Refresh3DFloorMesh(resultObj, parms.Width, parms.Height, false);
-                        ShareMethods.Refresh2DFloorMesh(ShareMethods.GetFloorGObj(_floorLocal.gUID),parms.Width, parms.Height);
+                        ShareMethods.Refresh3DFloorMesh(resultObj, (float)parms.Width, (float)parms.Height, false);
+                        ShareMethods.Refresh2DFloorMesh(ShareMethods.GetFloorGObj(_floorLocal.gUID),(float)parms.Width, (float)parms.Height);
                         break;
                     }
                     case "celling":
                     {
                         ChangeFloorMaterial.changeFloorMaterial(resultObj, false);
-                        ShareMethods.Refresh3DFloorMesh(resultObj, parms.Width, parms.Height, false);
+                        ShareMethods.Refresh3DFloorMesh(resultObj, (float)parms.Width, (float)parms.Height, false);
                         break;
                     }
                     case "bodaxianfenqu":
@@ -404,7 +404,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                             _bodaxianfenquDto = resultObj.GetComponent<FurnitureInfo3D>().boDaXianDto;
                             moldFloor = _bodaxianfenquDto.FloorTex;
                             ChangeFloorMaterial.changeFloorMaterial(resultObj, _bodaxianfenquDto);
-                            ShareMethods.Refresh3DFloorMesh(resultObj, parms.Width, parms.Height, false);
+                            ShareMethods.Refresh3DFloorMesh(resultObj, (float)parms.Width, (float)parms.Height, false);
                             // A cached texture is applied at once. Otherwise a download is started
                             // that applies it through the callback.
                             if (!string.IsNullOrEmpty(localUserCustomImage.DownloadUrl) &&
@@ -437,7 +437,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                         if (gaObj2d != null)
                         {
                             ChangeFloorMaterial.changeFloorMaterial(gaObj2d, _bodaxianfenquDto);
-                            ShareMethods.Refresh2DFloorMesh(gaObj2d, parms.Width, parms.Height);
+                            ShareMethods.Refresh2DFloorMesh(gaObj2d, (float)parms.Width, (float)parms.Height);
                             if (!string.IsNullOrEmpty(localUserCustomImage.DownloadUrl) &&
                                 ShareMethods.shareMethods.textureAssetDic.ContainsKey(localUserCustomImage
                                     .DownloadUrl))
@@ -463,7 +463,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                         // value.
                         float _height = ShareMethods.returnRoomHeight(currentRoom) * ShareMethods.exceptNum *
                                         ShareMethods.furnitureScale -
-                                        yxLocal.MarginFloor;
+                                        (float)yxLocal.MarginFloor;
 
 
                         RoomWallDto _wallLocal = ShareMethods.GetWallDataByGUID(yxLocal.WallGUID);
@@ -478,11 +478,11 @@ public class CHouse3D_DragObject : MonoBehaviour
                             if (yLocal.DeleteStatus != 1 && yLocal.GUID != yxLocal.GUID &&
                                 yLocal.MarginFloor > yxLocal.MarginFloor)
                             {
-                                _height = yLocal.MarginFloor - yxLocal.MarginFloor;
+                                _height = (float)(yLocal.MarginFloor - yxLocal.MarginFloor);
                             }
                         }
 
-                        ShareMethods.AccordingLengWidthRefreshMesh(resultObj, parms.Width, parms.Height,
+                        ShareMethods.AccordingLengWidthRefreshMesh(resultObj, (float)parms.Width, (float)parms.Height,
                             _height / ShareMethods.exceptNum / ShareMethods.furnitureScale);
                         break;
                     }
@@ -586,8 +586,8 @@ public class CHouse3D_DragObject : MonoBehaviour
         // from a zero-length line.
         if (_wallBeginPoint != null && _wallEndPoint != null)
         {
-            _wallSPoint = new Vector2(_wallBeginPoint.x,_wallBeginPoint.y)/ShareMethods.exceptNum;
-            _wallEPoint = new Vector2(_wallEndPoint.x, _wallEndPoint.y) / ShareMethods.exceptNum;
+            _wallSPoint = new Vector2((float)_wallBeginPoint.x,(float)_wallBeginPoint.y)/ShareMethods.exceptNum;
+            _wallEPoint = new Vector2((float)_wallEndPoint.x, (float)_wallEndPoint.y) / ShareMethods.exceptNum;
         }
         float _wallAngle =
             DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(_wallSPoint,
@@ -866,8 +866,8 @@ public class CHouse3D_DragObject : MonoBehaviour
         RoomPointDto _wallBeginPoint = null;
         RoomPointDto _wallEndPoint = null;
         ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallBeginPoint, out _wallEndPoint);
-        Vector2 _wallSPoint = new Vector2(_wallBeginPoint.x, _wallBeginPoint.y)/ShareMethods.exceptNum;
-        Vector2 _wallEPoint = new Vector2(_wallEndPoint.x, _wallEndPoint.y) / ShareMethods.exceptNum;
+        Vector2 _wallSPoint = new Vector2((float)_wallBeginPoint.x, (float)_wallBeginPoint.y)/ShareMethods.exceptNum;
+        Vector2 _wallEPoint = new Vector2((float)_wallEndPoint.x, (float)_wallEndPoint.y) / ShareMethods.exceptNum;
         Vector2 pointOne = (pointArray[0] + pointArray[1]) / 2;
         Vector2 pointTwo = (pointArray[3] + pointArray[2]) / 2;
         if (DrawRoomScript.drawRoomScript.shareMathD.GetMinDistance(_wallSPoint, _wallEPoint, pointOne) >
@@ -940,7 +940,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                              ShareMethods.furnitureScale / ShareMethods.exceptNum;
                     _dwHeight = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realLocalSize[2]) /
                               ShareMethods.furnitureScale / ShareMethods.exceptNum;
-                    _floorHeight = tt._myDoor.marginFloor / ShareMethods.exceptNum;
+                    _floorHeight = (float)tt._myDoor.marginFloor / ShareMethods.exceptNum;
                 }
                 else if (tt._myWin != null)
                 {
@@ -949,7 +949,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                              ShareMethods.furnitureScale / ShareMethods.exceptNum;
                     _dwHeight = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realLocalSize[2]) /
                               ShareMethods.furnitureScale / ShareMethods.exceptNum;
-                    _floorHeight = tt._myWin.marginFloor / ShareMethods.exceptNum;
+                    _floorHeight = (float)tt._myWin.marginFloor / ShareMethods.exceptNum;
                 }
                 else if (tt._myHole != null)
                 {
@@ -958,14 +958,14 @@ public class CHouse3D_DragObject : MonoBehaviour
                              ShareMethods.furnitureScale / ShareMethods.exceptNum;
                     _dwHeight = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realLocalSize[2]) /
                               ShareMethods.furnitureScale / ShareMethods.exceptNum;
-                    _floorHeight = tt._myHole.marginFloor / ShareMethods.exceptNum;
+                    _floorHeight = (float)tt._myHole.marginFloor / ShareMethods.exceptNum;
                 }
 
                 // The opening is centred on marginLeft. For example, marginLeft 1.5 and width 0.8
                 // (both after dividing by exceptNum) give left 1.1 and right 1.9, measured from
                 // the segment start.
-                float leftLocalMargin = tt.marginLeft / ShareMethods.exceptNum - _dwWidth / 2;
-                float rightLocalMargin = tt.marginLeft / ShareMethods.exceptNum + _dwWidth / 2;
+                float leftLocalMargin = (float)tt.marginLeft / ShareMethods.exceptNum - _dwWidth / 2;
+                float rightLocalMargin = (float)tt.marginLeft / ShareMethods.exceptNum + _dwWidth / 2;
 
                 Vector3 leftTop =
                     DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(vecsLocal[0],
@@ -1880,7 +1880,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                         yLocal.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale <
                         currentLayerHeight)
                     {
-                        currentLayerHeight = yLocal.MarginFloor / ShareMethods.exceptNum /
+                        currentLayerHeight = (float)yLocal.MarginFloor / ShareMethods.exceptNum /
                                              ShareMethods.furnitureScale;
                     }
                 }
@@ -1953,7 +1953,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                 if (yLocal.DeleteStatus != 1 && GObj.name.Split('_')[1].ToLower() ==
                     yLocal.WallMeshName.ToLower() && _wallHeight < yLocal.MarginFloor)
                 {
-                    _wallHeight = yLocal.MarginFloor;
+                    _wallHeight = (float)yLocal.MarginFloor;
                     havYaoXianLocal = yLocal;
                 }
             }

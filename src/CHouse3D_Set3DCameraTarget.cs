@@ -43,22 +43,22 @@ public class CHouse3D_Set3DCameraTarget : MonoBehaviour
             }
             if (minX == -11111 || minX > pointDto.x / ShareMethods.exceptNum)
             {
-                minX = pointDto.x / ShareMethods.exceptNum;
+                minX = (float)pointDto.x / ShareMethods.exceptNum;
             }
 
             if (minY == -11111 || minY > pointDto.y / ShareMethods.exceptNum)
             {
-                minY = pointDto.y / ShareMethods.exceptNum;
+                minY = (float)pointDto.y / ShareMethods.exceptNum;
             }
 
             if (maxX == -11111 || maxX < pointDto.x / ShareMethods.exceptNum)
             {
-                maxX = pointDto.x / ShareMethods.exceptNum;
+                maxX = (float)pointDto.x / ShareMethods.exceptNum;
             }
 
             if (maxY == -11111 || maxY < pointDto.y / ShareMethods.exceptNum)
             {
-                maxY = pointDto.y / ShareMethods.exceptNum;
+                maxY = (float)pointDto.y / ShareMethods.exceptNum;
             }
         }
         float roomX = minX + (maxX - minX) / 2f;

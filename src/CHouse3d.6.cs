@@ -289,8 +289,8 @@ public partial class CHouse3D : MonoBehaviour
                                     }
                                     ChangeProduct.Instance.setLastCopyGUIDAndV2(group1.GUID, vector2);
 
-                                    string message = JsonConvert.SerializeObject(doubleClickProduct);
-                                    CSencesController.Instance.fnUserChickEvent3D(message);
+                                    string clickMessage = JsonConvert.SerializeObject(doubleClickProduct);
+                                    CSencesController.Instance.fnUserChickEvent3D(clickMessage);
                                     if (ShareMethods.curDeviceType == MyDeviceType.iPad)
                                     {
                                         DrawWallSizeInfo.current.currentObj = hitGObj;
@@ -334,15 +334,15 @@ public partial class CHouse3D : MonoBehaviour
                                     {
                                         ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction SuCai!!!");//素材
                                         product.canDelete = ShareMethods.shareMethods.getTapProCanDelete(furnitureInfo.dtoParms.proSort);
-                                        string message = JsonConvert.SerializeObject(product);
-                                        CSencesController.Instance.fnUserChickEventSucai3D(message);
+                                        string clickMessage = JsonConvert.SerializeObject(product);
+                                        CSencesController.Instance.fnUserChickEventSucai3D(clickMessage);
                                     }
                                     else
                                     {
                                         ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction BuShi SuCai!!!");//不是素材
                                         doubleClickProduct.canDelete = ShareMethods.shareMethods.getTapProCanDelete(furnitureInfo.dtoParms.proSort);
-                                        string message = JsonConvert.SerializeObject(doubleClickProduct);
-                                        CSencesController.Instance.fnUserChickEvent3D(message);
+                                        string clickMessage = JsonConvert.SerializeObject(doubleClickProduct);
+                                        CSencesController.Instance.fnUserChickEvent3D(clickMessage);
                                         // Records the hit object as both the current object and
                                         // the current XNT, so later size and drag operations act
                                         // on it.

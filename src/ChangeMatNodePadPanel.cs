@@ -165,14 +165,14 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
 
 
 
-                RotateSlider.value = curData.TexAngle;
+                RotateSlider.value = (float)curData.TexAngle;
                 RotateText.text = ((int)RotateSlider.value).ToString()+"°";
 
 
-                MoveHorizonSlider.value = curData.texOffsetX;
+                MoveHorizonSlider.value = (float)curData.texOffsetX;
                 MoveHorizonText.text = ((int)MoveHorizonSlider.value).ToString()+"%";
 
-                MoveVerticleSlder.value = curData.texOffsetY;
+                MoveVerticleSlder.value = (float)curData.texOffsetY;
                 MoveVerticleText.text = ((int)MoveVerticleSlder.value).ToString()+"%";
 
 

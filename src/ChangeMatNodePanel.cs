@@ -155,7 +155,7 @@ public class ChangeMatNodePanel : UIBase {
                 // Cleared so the horizontal and vertical values loaded here are not forced equal.
                 EqualTog.isOn = false;
 
-                RotateSlider.value = temp.TexAngle;
+                RotateSlider.value = (float)temp.TexAngle;
                 RotateInput.text = ((int)RotateSlider.value).ToString();
 
                 MoveHorizonSlider.value = (float)temp.texOffsetX;

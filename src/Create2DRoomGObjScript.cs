@@ -26,7 +26,7 @@ public class Create2DRoomGObjScript : MonoBehaviour {
                 {
                     // The point's x and y become the Vector3 position and z is fixed at 0, keeping
                     // every point on the flat plan plane.
-                    DrawHouseImage.current.CreatePointGObj(_roomPointDto, new Vector3(_roomPointDto.x, _roomPointDto.y, 0)
+                    DrawHouseImage.current.CreatePointGObj(_roomPointDto, new Vector3((float)_roomPointDto.x, (float)_roomPointDto.y, 0)
                         , true
                         );
                 }

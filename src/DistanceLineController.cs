@@ -889,7 +889,7 @@ public class DistanceLineController : MonoBehaviour
     /// </summary>
     /// <param name="Dis"></param>
     /// <param name="relationWall"> true 会清除家具关联的墙体的标尺</param>
-    public void deleteBiaoChi(List<DistanceLine> Dis,  bool relationWall)
+    public void deleteBiaoChi(List<DistanceLine> Dis,  bool relationWall = false)
     {
         if (DrawRoomScript.drawRoomScript.biaoChi == null || Dis.Count == 0 ||
             ShareMethods.currentProgramData.preceptBiaoChiDto == null)

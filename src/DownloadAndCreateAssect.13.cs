@@ -90,7 +90,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
             // The 3D placeholder is placed from the 2D box position, so the 2D position must be
             // final before this call.
-            CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, bposition, null, out box3DObj, box2DObj.name, _proData.marginFloor, 0, 0, 0, _proData);
+            CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, bposition, null, out box3DObj, box2DObj.name, (float)_proData.marginFloor, 0, 0, 0, _proData);
             box3DObj.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             if (!_2DLoadingBoxDic.ContainsKey(_proData.gUID))
             {
@@ -439,7 +439,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             }
                             // Rotation only about z, because the plan is flat. The angle is in
                             // degrees.
-                            gObjecty.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, _roomProDto.angle));
+                            gObjecty.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)_roomProDto.angle));
 
 
 
@@ -466,7 +466,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 string[] pConstr = _roomProDto.coordinate.Split('_');
                                 gObjecty.transform.localPosition = new Vector3(float.Parse(pConstr[0]), float.Parse(pConstr[1]), ShareMethods.default2DZNum);
                                 gObjecty.transform.localScale = new Vector3(1f, 1f, 1f);
-                                gObjecty.transform.localEulerAngles = new Vector3(0, 0, _roomProDto.angle);
+                                gObjecty.transform.localEulerAngles = new Vector3(0, 0, (float)_roomProDto.angle);
 
                                 GameObject _groupObj2 = GroupController.Instance.getGroupNodeObjIn2D(_pDto2.GUID);
                                 if (_groupObj2 != null)
@@ -690,7 +690,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     productGo.transform.localPosition = new Vector3(productGo.transform.localPosition.x, productGo.transform.localPosition.y, ShareMethods.defaultJiaJu2DZNum);
                 }
 
-                productGo.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, _roomProDto.angle));
+                productGo.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)_roomProDto.angle));
 
 
                 ChangeProduct.Instance.MirrorOverturn(_roomProDto.FlipStatus, productGo);

@@ -171,7 +171,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                             _pro2DBoxCollider.size = new Vector3(_2DTexturePixelWidth, _2DTexturePixelHeight, 1);
                             // The plan view rotates about z, while the 3D view rotates the same
                             // angle about y.
-                            pro.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, _roomProDto.angle));
+                            pro.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)_roomProDto.angle));
                             #region 对象池存在
                             ShareMethods.shareMethods.AddLogStrMessage("CreateProductGobj create 2D 4444", false);
                             ChangeProduct.Instance.FurnitureMirrorImage(_proFlipStatus, pro);
@@ -198,7 +198,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                 }
                                 string[] _tempProRoomCoord = _roomProDto.coordinate.Split(new char[] { '_' });
                                 pro.transform.localPosition = new Vector3(float.Parse(_tempProRoomCoord[0]), float.Parse(_tempProRoomCoord[1]), ShareMethods.default2DZNum);
-                                pro.transform.localEulerAngles = new Vector3(0, 0, _roomProDto.angle);
+                                pro.transform.localEulerAngles = new Vector3(0, 0, (float)_roomProDto.angle);
                                 pro.transform.localScale= new Vector3(1.0f, 1.0f, 1.0f);
                                 // Mirroring runs again after reparenting. It uses the version that
                                 // also flips position, so the member lands on the mirrored side of
@@ -717,7 +717,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         _3DGObj.transform.localPosition = new Vector3(_posX, 0, _posZ);
         // The angle is negated because the plan's z rotation and Unity's y rotation turn in
         // opposite directions.
-        _3DGObj.transform.localEulerAngles = new Vector3(0, (-_roomProDto.angle), 0);
+        _3DGObj.transform.localEulerAngles = new Vector3(0, ((float)-_roomProDto.angle), 0);
         ShareMethods.shareMethods.AddLogStrMessage("createSolriRelGobjIn3D end", false);
         return _3DGObj;
     }

@@ -348,7 +348,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     if (_wallbTemp != null)
                     {
                         bool isIn = false;
-                        Vector2 tempPoint1 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(new Vector2(_wallbTemp.x, _wallbTemp.y), new Vector2(_walleTemp.x, _walleTemp.y), vecBegin, out isIn);
+                        Vector2 tempPoint1 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(new Vector2((float)_wallbTemp.x, (float)_wallbTemp.y), new Vector2((float)_walleTemp.x, (float)_walleTemp.y), vecBegin, out isIn);
                         if (isIn)
                         {
                             float tempDis = Vector2.Distance(vecBegin, tempPoint1);
@@ -375,7 +375,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 if (_wallb != null)
                 {
                     // marginLeft is the plan distance from the wall's begin point to the item.
-                    _roomProDto.marginLeft = Vector2.Distance(new Vector2(_wallb.x, _wallb.y), vecBegin);
+                    _roomProDto.marginLeft = Vector2.Distance(new Vector2((float)_wallb.x, (float)_wallb.y), vecBegin);
                 }
             }
 
@@ -454,8 +454,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallb111, out _walle111);
             if (_wallb111 != null && _walle111 != null)
             {
-                Vector2 wallBegin = new Vector2(_wallb111.x, _wallb111.y);
-                Vector2 wallEnd = new Vector2(_walle111.x, _walle111.y);
+                Vector2 wallBegin = new Vector2((float)_wallb111.x, (float)_wallb111.y);
+                Vector2 wallEnd = new Vector2((float)_walle111.x, (float)_walle111.y);
                 if (isInMainRoom == false)
                 {
                     //墙壁上的物品逆向旋转
@@ -494,14 +494,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             if (_roomProDto.onZhuZiGUID != null && _roomProDto.onZhuZiGUID.Length > 5)
             {
                 //依据物品自己的Y轴旋转
-                _3DGObj.transform.rotation = Quaternion.Euler(_3DGObj.transform.rotation.eulerAngles.x, _roomProDto.angle,
+                _3DGObj.transform.rotation = Quaternion.Euler(_3DGObj.transform.rotation.eulerAngles.x, (float)_roomProDto.angle,
                      _3DGObj.transform.rotation.eulerAngles.z);
 
                 if (proDto.proSort == ProduceSortList.defaultZaoXinQiang)
                 {
                     // The offset is half of ModelList[0].Weight scaled by exceptNum and 10. For
                     // example, a Weight of 200 with exceptNum 100 moves the item 0.1 forward.
-                    float yidongX = proDto.ModelList[0].Weight / ShareMethods.exceptNum / 10.0f / 2.0f;
+                    float yidongX = (float)proDto.ModelList[0].Weight / ShareMethods.exceptNum / 10.0f / 2.0f;
                     _3DGObj.transform.Translate(Vector3.forward * yidongX);
                 }
             }
@@ -513,12 +513,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     ///7333是镜子 配饰
                     //第一个子项，是镜子面，第二个为镜子体。单独定制旋转，使镜子体与衣柜保持同向
-                    _3DGObj.transform.GetChild(0).rotation = Quaternion.Euler(_3DGObj.transform.GetChild(0).rotation.eulerAngles.x, _roomProDto.angle,
+                    _3DGObj.transform.GetChild(0).rotation = Quaternion.Euler(_3DGObj.transform.GetChild(0).rotation.eulerAngles.x, (float)_roomProDto.angle,
                      _3DGObj.transform.GetChild(0).rotation.eulerAngles.z);
                 }
                 else
                 {
-                    _3DGObj.transform.GetChild(0).rotation = Quaternion.Euler(_3DGObj.transform.GetChild(0).rotation.eulerAngles.x, -_roomProDto.angle + 180,
+                    _3DGObj.transform.GetChild(0).rotation = Quaternion.Euler(_3DGObj.transform.GetChild(0).rotation.eulerAngles.x, (float)-_roomProDto.angle + 180,
                      _3DGObj.transform.GetChild(0).rotation.eulerAngles.z);
                 }
             }
@@ -554,7 +554,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
             // This is the wall length in plan units. It is compared after multiplying by
             // furnitureScale.
-            float shenyuLen = Vector2.Distance(new Vector2(_wallb.x, _wallb.y), new Vector2(_walle.x, _walle.y));
+            float shenyuLen = Vector2.Distance(new Vector2((float)_wallb.x, (float)_wallb.y), new Vector2((float)_walle.x, (float)_walle.y));
 
             //原始大小
             string[] originalSize = _roomProDto.originalSize.Split(new char[] { '_' });
@@ -622,7 +622,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             float yidongX = 0f;
             if (proDto != null)
             {
-                yidongX = proDto.ModelList[0].Weight / ShareMethods.exceptNum / 10.0f / 2.0f;
+                yidongX = (float)proDto.ModelList[0].Weight / ShareMethods.exceptNum / 10.0f / 2.0f;
             }
             _3DGObj.transform.Translate(Vector3.back * yidongX);
 

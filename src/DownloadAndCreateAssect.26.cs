@@ -155,7 +155,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 if (_roomProDto.productID == proDto.ID)
                 {
                     var key = _roomProDto.gUID;
-                    float angle = _roomProDto.angle;
+                    float angle = (float)_roomProDto.angle;
                     // 移除流程key
                     ShareMethods.shareMethods.AddLogStrMessage("CreateGuiZaoNiShangPin3DGobj _roomProDto!=null");
                     // The key is dropped from the waiting list before the delete check, so a
@@ -297,7 +297,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             // the floor.
                             _3DGObj.transform.localPosition = new Vector3(x2, 0.0f, y2);
                             _3DGObj.transform.localPosition = new Vector3(_3DGObj.transform.localPosition.x,
-                                (_roomProDto.marginFloor) / ShareMethods.exceptNum, _3DGObj.transform.localPosition.z);
+                                (float)(_roomProDto.marginFloor) / ShareMethods.exceptNum, _3DGObj.transform.localPosition.z);
                             // A 5 mm push along the local forward axis, applied before the
                             // coordinate is written back, so the stored position includes the
                             // offset.
@@ -313,7 +313,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             //顽固的要命的90度偏差，我是没办法了，傻逼一样写死算了
                             if (proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai)
                             {
-                                float childOne = _roomProDto.GuiZaoNiAngel;
+                                float childOne = (float)_roomProDto.GuiZaoNiAngel;
                                 // Resets the first child's rotation to zero for this sort; the
                                 // value read into childOne is not used.
                                 _3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0, 0, 0);

@@ -128,8 +128,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
         BoDaXianPointDto cb = getBoDaXianPointDto(cBoWallDto.BeginPointGUID, boDto);
         BoDaXianPointDto ce = getBoDaXianPointDto(cBoWallDto.EndPointGUID, boDto);
-        Vector2 p1 = new Vector2(cb.X, cb.Y);
-        Vector2 p2 = new Vector2(ce.X, ce.Y);
+        Vector2 p1 = new Vector2((float)cb.X, (float)cb.Y);
+        Vector2 p2 = new Vector2((float)ce.X, (float)ce.Y);
         // The length is truncated to a whole number and only feeds the texture repeat, not the
         // mesh shape.
         float distance = (int)DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(
@@ -198,10 +198,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshBoDaXianLineMesh2D 1");
-        Vector2 tp1 = new Vector2(cbh.X, cbh.Y);
-        Vector2 tp2 = new Vector2(ceh.X, ceh.Y);
-        Vector2 tp3 = new Vector2(cbhe.X, cbhe.Y);
-        Vector2 tp4 = new Vector2(ceed.X, ceed.Y);
+        Vector2 tp1 = new Vector2((float)cbh.X, (float)cbh.Y);
+        Vector2 tp2 = new Vector2((float)ceh.X, (float)ceh.Y);
+        Vector2 tp3 = new Vector2((float)cbhe.X, (float)cbhe.Y);
+        Vector2 tp4 = new Vector2((float)ceed.X, (float)ceed.Y);
 
         Vector2[] tempP1 = DrawRoomScript.drawRoomScript.shareMathD.getp(tp1,
         tp2, ((float)boDto.Width / ShareMethods.furnitureScale) / 2);
@@ -305,8 +305,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         BoDaXianPointDto cb = getBoDaXianPointDto(cBoWallDto.BeginPointGUID, boDto);
         BoDaXianPointDto ce = getBoDaXianPointDto(cBoWallDto.EndPointGUID, boDto);
 
-        Vector2 p1 = new Vector2(cb.X, cb.Y);
-        Vector2 p2 = new Vector2(ce.X, ce.Y);
+        Vector2 p1 = new Vector2((float)cb.X, (float)cb.Y);
+        Vector2 p2 = new Vector2((float)ce.X, (float)ce.Y);
         float distance = (int)DrawRoomScript.drawRoomScript.shareMathD.DistanceLine(
             new Vector2(p1.x, p1.y),
             new Vector2(p2.x, p2.y));
@@ -387,10 +387,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             return;
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("RefulshBoDaXianLineMesh 2");
-        Vector2 tp1 = new Vector2(cbh.X, cbh.Y);
-        Vector2 tp2 = new Vector2(ceh.X, ceh.Y);
-        Vector2 tp3 = new Vector2(cbhe.X, cbhe.Y);
-        Vector2 tp4 = new Vector2(ceed.X, ceed.Y);
+        Vector2 tp1 = new Vector2((float)cbh.X, (float)cbh.Y);
+        Vector2 tp2 = new Vector2((float)ceh.X, (float)ceh.Y);
+        Vector2 tp3 = new Vector2((float)cbhe.X, (float)cbhe.Y);
+        Vector2 tp4 = new Vector2((float)ceed.X, (float)ceed.Y);
 
         Vector2[] tempP1 = DrawRoomScript.drawRoomScript.shareMathD.getp(tp1,
         tp2, ((float)boDto.Width / ShareMethods.furnitureScale) / 2);
@@ -504,15 +504,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
                 BoDaXianPointDto tempWEp = downloadAndCreateAssect.getBoDaXianPointDto(nw.EndPointGUID, boDaXianDto);
                 float _a1 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(
-                    new Vector2(tempWBp.X, tempWBp.Y),
-                    new Vector2(tempWEp.X, tempWEp.Y));
+                    new Vector2((float)tempWBp.X, (float)tempWBp.Y),
+                    new Vector2((float)tempWEp.X, (float)tempWEp.Y));
 
                 BoDaXianPointDto tempWPrevWallBp = downloadAndCreateAssect.getBoDaXianPointDto(prew.BeginPointGUID, boDaXianDto);
 
                 BoDaXianPointDto tempWPrevWallEp = downloadAndCreateAssect.getBoDaXianPointDto(prew.EndPointGUID, boDaXianDto);
                 float _p1 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(
-                    new Vector2(tempWPrevWallBp.X, tempWPrevWallBp.Y),
-                    new Vector2(tempWPrevWallEp.X, tempWPrevWallEp.Y));
+                    new Vector2((float)tempWPrevWallBp.X, (float)tempWPrevWallBp.Y),
+                    new Vector2((float)tempWPrevWallEp.X, (float)tempWPrevWallEp.Y));
 
                 // The absolute angles of the two walls are subtracted, so a right-angle turn shows
                 // up as about plus or minus 90 or 270 degrees; each test allows one degree either
@@ -534,7 +534,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         boDaXianWallPoint.transform.parent = GlobalObject.BoDaXianParent_2D.transform;
                         boDaXianWallPoint.name = tempWBp.GUID;
                         // Z of -16 places the cap in front of the strips in the 2D view.
-                        boDaXianWallPoint.transform.localPosition = new Vector3(tempWBp.X, tempWBp.Y, -16);
+                        boDaXianWallPoint.transform.localPosition = new Vector3((float)tempWBp.X, (float)tempWBp.Y, -16);
                         // The cap is scaled to the trim width in plan units, matching the strip
                         // width.
                         float _csize = (float)boDaXianDto.Width / ShareMethods.furnitureScale;
@@ -555,7 +555,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
                         List<Vector2> _cacps = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(
                                        (float)boDaXianDto.Width / 10, (float)boDaXianDto.Width / 10,
-                                       new Vector2(tempWBp.X, tempWBp.Y), 0);
+                                       new Vector2((float)tempWBp.X, (float)tempWBp.Y), 0);
                         List<Vector2> _cacps2 = new List<Vector2>();
                         for (int j = 0; j < _cacps.Count; j++)
                         {

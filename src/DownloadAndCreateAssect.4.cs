@@ -50,8 +50,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 // skipped entirely and neither created, shown nor hidden.
                 if (cornerStart != null && cornerEnd != null && wallBefore != null && cornerBefore != null)
                 {
-                    float currWallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(cornerStart.X, cornerStart.Y), new Vector2(cornerEnd.X, cornerEnd.Y));
-                    float lastWallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(wallBefore.X, wallBefore.Y), new Vector2(cornerBefore.X, cornerBefore.Y));
+                    float currWallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)cornerStart.X, (float)cornerStart.Y), new Vector2((float)cornerEnd.X, (float)cornerEnd.Y));
+                    float lastWallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)wallBefore.X, (float)wallBefore.Y), new Vector2((float)cornerBefore.X, (float)cornerBefore.Y));
                     // The difference of absolute wall directions is tested against ±90 and ±270
                     // with a 1-degree open window on each side, so only right-angle corners get a
                     // corner piece; exact 89 or 91 fall outside and the corner is hidden instead.
@@ -73,18 +73,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 // The small y lift keeps the corner piece above the floor, and
                                 // above the strip when one exists, to avoid z-fighting with the
                                 // coplanar surface beneath.
-                                boDaObj.transform.localPosition = new Vector3(cornerStart.X / ShareMethods.exceptNum, 0.0002f, cornerStart.Y / ShareMethods.exceptNum);
+                                boDaObj.transform.localPosition = new Vector3((float)cornerStart.X / ShareMethods.exceptNum, 0.0002f, (float)cornerStart.Y / ShareMethods.exceptNum);
                             }
                             else
                             {
-                                boDaObj.transform.localPosition = new Vector3(cornerStart.X / ShareMethods.exceptNum,
-                                    preBoDaXian.transform.localPosition.y + 0.0002f, cornerStart.Y / ShareMethods.exceptNum);
+                                boDaObj.transform.localPosition = new Vector3((float)cornerStart.X / ShareMethods.exceptNum,
+                                    preBoDaXian.transform.localPosition.y + 0.0002f, (float)cornerStart.Y / ShareMethods.exceptNum);
                             }
                             // Width is converted from stored units to scene units and divided by
                             // the furniture scale, so the corner model's unit size matches the
                             // strip width; e.g. with exceptNum 100 and furnitureScale 1, a width
                             // of 50 gives scale 0.5.
-                            float currBoDaXianScale = boDaXianDto.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                            float currBoDaXianScale = (float)boDaXianDto.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                             boDaObj.transform.localScale = new Vector3(currBoDaXianScale, currBoDaXianScale, currBoDaXianScale);
                             // Both wall directions are snapped to 0, 90, 180 or 270 before the
                             // lookup, so small drawing errors still select a rotation.
@@ -94,8 +94,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             boDaObj.GetComponent<Renderer>().material = new Material(Shader.Find("Diffuse"));
                             boDaObj.AddComponent<FurnitureInfo3D>().boDaXianDto = boDaXianDto;
                             boDaObj.GetComponent<Renderer>().material.mainTextureScale = new Vector2(1, 1);
-                            var proCornerVertex = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(boDaXianDto.Width / 10f, boDaXianDto.Width / 10f,
-                            new Vector2(cornerStart.X, cornerStart.Y), 0);
+                            var proCornerVertex = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex((float)boDaXianDto.Width / 10f, (float)boDaXianDto.Width / 10f,
+                            new Vector2((float)cornerStart.X, (float)cornerStart.Y), 0);
                             List<Vector2> currFloorPoints1 = new List<Vector2>();
                             for (int n = 0; n < proCornerVertex.Count; n++)
                             {

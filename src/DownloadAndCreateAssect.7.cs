@@ -191,7 +191,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
 		if (!isFenQu)
 		{
-			ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, cYaoXianDto.Width,
+			ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, (float)cYaoXianDto.Width,
 				(float)cYaoXianDto.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale, 0, 0);
 		}
 		else
@@ -888,7 +888,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
         if (!isFenQu)
         {
-            ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, cYaoXianDto.Width,
+            ShareMethods.AccordingLengWidthRefreshMesh(cYaoxianObj, ShareMethods.yaoXianDefUVW, (float)cYaoXianDto.Width,
                 (float) cYaoXianDto.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale, 0, 0);
         }
         else

@@ -250,7 +250,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour {
 			// If realSize does not split into three numeric parts, realSize is left as it was and
 			// curModelWidth stays 0.
 			if (curSplitSize.Length == 3 && float.TryParse (curSplitSize [0], out _preMyWidth) && float.TryParse (curSplitSize [1], out _preMyHeight) && float.TryParse (curSplitSize [2], out _preMyThickness)) {
-				curModelWidth = proDto.ModelList [0].Weight - _preMyHeight;
+				curModelWidth = (float)proDto.ModelList [0].Weight - _preMyHeight;
 				_croomProDto.realSize = _preMyWidth.ToString () 
 					+ "_" + proDto.ModelList [0].Weight.ToString () 
 						+ "_" + _preMyThickness.ToString ();

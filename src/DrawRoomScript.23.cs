@@ -838,7 +838,7 @@ public partial class DrawRoomScript : MonoBehaviour
         if (ShareMethods.currentProgramData.ProviderVersion == 2)
         {
             ShareMethods.shareMethods.AddLogStrMessage("SetWallLocation 1");
-            GaiaWall tempGaiaWall = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(ontapGObj.name);
+            GaiaDrawingEnginee.GaiaWall tempGaiaWall = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(ontapGObj.name);
             if (tempGaiaWall == null)
             {
                 ShareMethods.shareMethods.AddLogStrMessage("SetWallLocation 2");

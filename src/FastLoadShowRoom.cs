@@ -1169,7 +1169,7 @@ public class FastLoadShowRoom : MonoBehaviour {
                         // The group-local (x, y) goes to world space through the group's 2D node
                         // and then into houseAnchor space. The item angle gains the node's z
                         // rotation.
-                        Vector3 point = groupObjIn2D.transform.TransformPoint(new Vector3(proPro.x, (float)proPro.y, 0));
+                        Vector3 point = groupObjIn2D.transform.TransformPoint(new Vector3((float)proPro.x, (float)proPro.y, 0));
                         point = GlobalObject.houseAnchor.transform.InverseTransformPoint(point);
                         item.coordinate = point.x.ToString() + "_" + point.y.ToString();
                         item.angle = item.angle + groupObjIn2D.transform.localEulerAngles.z;
@@ -1209,8 +1209,8 @@ public class FastLoadShowRoom : MonoBehaviour {
                                         ShareMethods.GetWallBeginAndEndPoint(curDto, out beginPoint, out endPoint);
                                         if (beginPoint != null && endPoint != null)
                                         {
-                                            Vector2 wallBeginPoint = new Vector2(beginPoint.x, beginPoint.y);
-                                            Vector2 wallEndPoint = new Vector2(endPoint.x, endPoint.y);
+                                            Vector2 wallBeginPoint = new Vector2((float)beginPoint.x, (float)beginPoint.y);
+                                            Vector2 wallEndPoint = new Vector2((float)endPoint.x, (float)endPoint.y);
 
                                             RoomDto leftDto = null;
                                             RoomDto rightDto = null;
@@ -1282,7 +1282,7 @@ public class FastLoadShowRoom : MonoBehaviour {
                     {
                         if (groupObjIn2D != null)
                         {
-                            Vector3 point = groupObjIn2D.transform.TransformPoint(new Vector3(pointItem.x, (float)pointItem.y, 0));
+                            Vector3 point = groupObjIn2D.transform.TransformPoint(new Vector3((float)pointItem.x, (float)pointItem.y, 0));
                             point = GlobalObject.BoDaXianParent_2D.transform.InverseTransformPoint(point);
                             boDaXianItem.X = point.x;
                             boDaXianItem.Y = point.y;

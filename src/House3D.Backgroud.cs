@@ -43,15 +43,15 @@ public partial class CHouse3D : MonoBehaviour
                 float _marginFloor = 0f;
                 if (_d._myDoor != null)
                 {
-                    _marginFloor = _d._myDoor.marginFloor / ShareMethods.exceptNum;
+                    _marginFloor = (float)_d._myDoor.marginFloor / ShareMethods.exceptNum;
                 }
                 else if (_d._myWin != null)
                 {
-                    _marginFloor = _d._myWin.marginFloor / ShareMethods.exceptNum;
+                    _marginFloor = (float)_d._myWin.marginFloor / ShareMethods.exceptNum;
                 }
                 else if (_d._myHole != null)
                 {
-                    _marginFloor = _d._myHole.marginFloor / ShareMethods.exceptNum;
+                    _marginFloor = (float)_d._myHole.marginFloor / ShareMethods.exceptNum;
                 }
                 // Any opening whose bottom sits above the skirting height is dropped, since the
                 // skirting runs under it without a break. Both sides are divided by the same
@@ -92,8 +92,8 @@ public partial class CHouse3D : MonoBehaviour
                 }
                 // marginLeft is taken as the opening's centre. For example, a centre of 1.5 and a
                 // width of 0.9 give edges at 1.05 and 1.95 from points[3].
-                float _leftMargin = _d.marginLeft / ShareMethods.exceptNum - _width / 2;
-                float _rightMargin = _d.marginLeft / ShareMethods.exceptNum + _width / 2;
+                float _leftMargin = (float)_d.marginLeft / ShareMethods.exceptNum - _width / 2;
+                float _rightMargin = (float)_d.marginLeft / ShareMethods.exceptNum + _width / 2;
                 Vector3 _pointLeft = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPoint(_dPointsT[0], _dPointsT[1], _leftMargin);
                 _dPointsT.Add(_pointLeft);
                 CloudRenderPointDto _pLeft = new CloudRenderPointDto();

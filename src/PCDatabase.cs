@@ -143,6 +143,14 @@ public class PCDatabase
         return string.Join(",", Enumerable.Range(0, count).Select(i => "@p" + i).ToArray());
     }
 
+    /// <summary>
+    /// A text CDataBaseLocal reads without a null check is stored empty rather than null.
+    /// </summary>
+    private static string Text(string value)
+    {
+        return value ?? "";
+    }
+
     private static IEnumerable<T> Each<T>(List<T> list)
     {
         return list ?? new List<T>();
@@ -164,7 +172,7 @@ public class PCDatabase
             foreach (ServiceResponseProductData p in products)
             {
                 Put(conn, "Products", "ID,CategoryID,ProductCompanyID,Name,Unit,BrandName,ImageURL,SmallImageURL,ButtonImageUrl,DefaultSpecification,DefaultPriceID,DefaultFinallyPrice,DefaultCrossedPrice,AreaSizeSquareMeters,IsMaterial,CanSell,CanUseIn3D,IsMiniVersion,RenderCanPassLight,ModelLength,ModelWidth,ModelHeight,JsonData",
-                    p.ID, p.CategoryID, p.ProductCompanyID, p.Name, p.Unit, p.BrandName, p.ImageURL, p.SmallImageURL, p.ButtonImageUrl, p.DefaultSpecification, p.DefaultPriceID, p.DefaultFinallyPrice, p.DefaultCrossedPrice, p.AreaSizeSquareMeters,
+                    p.ID, p.CategoryID, p.ProductCompanyID, Text(p.Name), Text(p.Unit), Text(p.BrandName), Text(p.ImageURL), Text(p.SmallImageURL), Text(p.ButtonImageUrl), Text(p.DefaultSpecification), p.DefaultPriceID, p.DefaultFinallyPrice, p.DefaultCrossedPrice, p.AreaSizeSquareMeters,
                     p.IsMaterial, p.CanSell, p.CanUseIn3D, p.IsMiniVersion, p.RenderCanPassLight, p.ModelLength, p.ModelWidth, p.ModelHeight, JsonConvert.SerializeObject(p));
                 PutModels(conn, p.Models, p.ID, keepStoredRows);
                 PutPrices(conn, p.Prices, p.ID, keepStoredRows);
@@ -215,22 +223,22 @@ public class PCDatabase
         foreach (ServiceResponseProductModelData m in Each(models))
         {
             Put(conn, "ProductModels", "ID,ProductID,U3DFileUrl,PlanformUrl,U3DFileResourceSize,Length,Width,Height,ProductLength,ProductWidth,ProductHeight",
-                m.ID, productID, m.U3DFileUrl, m.PlanformUrl, m.U3DFileSizeByte, m.Length, m.Width, m.Height, m.ProductLength, m.ProductWidth, m.ProductHeight);
+                m.ID, productID, Text(m.U3DFileUrl), Text(m.PlanformUrl), m.U3DFileSizeByte, m.Length, m.Width, m.Height, m.ProductLength, m.ProductWidth, m.ProductHeight);
             foreach (ServiceResponseProductModelTextureData t in Each(m.Textures))
             {
                 ServiceResponseWrapperData w = t.Wrapper ?? new ServiceResponseWrapperData();
                 Put(conn, "ProductModelTextures", "ID,ModelID,ProductID,Width,Height,ImageU3DUrl,ImageU3DFileResourceSize,AroundCornerU3DUrl,AroundCornerU3DFileResourceSize,SmallImageU3DUrl,SmallImageU3DFileRescourceSize,NormalU3DUrl,NormalU3DFileSizeByte,ImageTexureUrl,ImageTextureFileResourceSize,SmallImageTexureUrl,SmallImageTexureFileRescourceSize,WrapperUrl,WrapperFileResourceSize,SmallWrapperUrl,SmallWrapperFileResourceSize",
-                    t.ID, m.ID, productID, t.Width, t.Height, t.ImageU3DUrl, t.ImageU3DFileSizeByte, t.AroundCornerU3DUrl, t.AroundCornerU3DSizeByte, t.SmallImageU3DUrl, t.SmallImageU3DFileSizeByte, t.NormalU3DUrl, t.NormalU3DFileSizeByte,
-                    t.ImageUrl, t.ImageFileSizeByte, t.SmallImageUrl, t.SmallImageFileSizeByte, w.ImageUrl, w.ImageFileSizeByte, w.SmallImageUrl, w.SmallImageFileSizeByte);
+                    t.ID, m.ID, productID, t.Width, t.Height, Text(t.ImageU3DUrl), t.ImageU3DFileSizeByte, Text(t.AroundCornerU3DUrl), t.AroundCornerU3DSizeByte, Text(t.SmallImageU3DUrl), t.SmallImageU3DFileSizeByte, Text(t.NormalU3DUrl), t.NormalU3DFileSizeByte,
+                    Text(t.ImageUrl), t.ImageFileSizeByte, Text(t.SmallImageUrl), t.SmallImageFileSizeByte, Text(w.ImageUrl), w.ImageFileSizeByte, Text(w.SmallImageUrl), w.SmallImageFileSizeByte);
             }
             foreach (ServiceResponseProductModelMaterialData mat in Each(m.Materials))
             {
                 Put(conn, "ProductModelMaterials", "ID,ProductID,ModelID,Name,ModelTextureID,RGBAColor,HSVString,TextureUVString",
-                    mat.ID, productID, m.ID, mat.Name, mat.ModelTextureID, mat.RGBAColor, mat.HSVString, mat.TextureUVString);
+                    mat.ID, productID, m.ID, Text(mat.Name), mat.ModelTextureID, Text(mat.RGBAColor), mat.HSVString, mat.TextureUVString);
             }
             foreach (ServiceResponseProductModelSubGroupData g in Each(m.SubGroups))
             {
-                Put(conn, "ProductModelSubGroups", "ID,ModelID,ProductID,Code,ShaderUrl,ShaderFileResourceSize", g.ID, m.ID, productID, g.Code, g.ShaderUrl, g.ShaderFileSizeByte);
+                Put(conn, "ProductModelSubGroups", "ID,ModelID,ProductID,Code,ShaderUrl,ShaderFileResourceSize", g.ID, m.ID, productID, Text(g.Code), Text(g.ShaderUrl), g.ShaderFileSizeByte);
             }
         }
     }
@@ -244,7 +252,7 @@ public class PCDatabase
         foreach (ServiceResponseProductPriceData price in Each(prices))
         {
             Put(conn, "ProductPrices", "ID,ProductID,FinallyPrice,CrossedPrice,StockCount,ProductCode,Description,MaterialDescription",
-                price.ID, productID, price.FinallyPrice, price.CrossedPrice, price.StockCount, price.ProductCode, price.Description, price.MaterialDescription);
+                price.ID, productID, price.FinallyPrice, price.CrossedPrice, price.StockCount, Text(price.ProductCode), Text(price.Description), Text(price.MaterialDescription));
         }
     }
 
@@ -256,7 +264,7 @@ public class PCDatabase
         }
         foreach (ServiceResponseProductPriceDetailData d in Each(details))
         {
-            Put(conn, "ProductPriceDetails", "ID,ProductID,PriceID,PriceOptionID,PriceOptionDetailID,PriceOptoinDetailTitle", d.ID, productID, d.PriceID, d.PriceOptionID, d.PriceOptionDetailID, d.PriceOptoinDetailTitle);
+            Put(conn, "ProductPriceDetails", "ID,ProductID,PriceID,PriceOptionID,PriceOptionDetailID,PriceOptoinDetailTitle", d.ID, productID, d.PriceID, d.PriceOptionID, d.PriceOptionDetailID, Text(d.PriceOptoinDetailTitle));
         }
     }
 
@@ -268,7 +276,7 @@ public class PCDatabase
         }
         foreach (ServiceResponseProductPriceOptionData o in Each(options))
         {
-            Put(conn, "ProductPriceOptions", "ID,ProductID,DisplayType,Title", o.ID, productID, o.DisplayType, o.Title);
+            Put(conn, "ProductPriceOptions", "ID,ProductID,DisplayType,Title", o.ID, productID, o.DisplayType, Text(o.Title));
         }
     }
 
@@ -281,7 +289,7 @@ public class PCDatabase
         foreach (ServiceResponseProductPriceOptionDetailData d in Each(details))
         {
             Put(conn, "ProductPriceOptionDetails", "ID,PriceOptionID,ProductID,DisplayType,BindType,TextureID,Title,TitleImageURL,ChildProductID",
-                d.ID, d.PriceOptionID, productID, d.DisplayType, (int)d.BindType, d.TextureID, d.Title, d.TitleImageURL, d.ChildProductID);
+                d.ID, d.PriceOptionID, productID, d.DisplayType, (int)d.BindType, d.TextureID, Text(d.Title), Text(d.TitleImageURL), d.ChildProductID);
         }
     }
 
@@ -403,12 +411,12 @@ public class PCDatabase
             }
             foreach (RequestGroupsData g in Each(data.FavoriteGroups))
             {
-                Put(conn, "FavoriteGroup", "ID,GUID,GroupRelationGUID,ParentGUID,Level,key,angel,coordinate,FlipStatus,realSize,ImageKey", g.ID, g.GUID, g.GroupRelaionGUID, g.ParentGUID, g.Level, g.key, g.angel, g.coordinate, g.FlipStatus, g.realSize, g.ImageKey);
+                Put(conn, "FavoriteGroup", "ID,GUID,GroupRelationGUID,ParentGUID,Level,key,angel,coordinate,FlipStatus,realSize,ImageKey", g.ID, g.GUID, g.GroupRelaionGUID, g.ParentGUID, g.Level, Text(g.key), g.angel, g.coordinate, g.FlipStatus, g.realSize, g.ImageKey);
             }
             foreach (RequestGroupsProductsData p in Each(data.FavoriteGroupProducts))
             {
                 Put(conn, "FavoriteGroupProduct", "ID,GUID,GroupGUID,productID,categoryID,productCompanyID,productPriceID,price,originalSize,realSize,coordinate,FlipStatus,isPendant,lightRange,lightness,isMaterial,angle,marginFloor,productOverdue,productRootID,ProductDtoTextureURL,ModelID,MakeupID,PriceOptionDetailID,PriceOptionalDetailGUID,isUserCreate,RelationProductID",
-                    p.ID, p.GUID, p.GroupGUID, p.productID.ToString(), p.categoryID, p.productCompanyID.ToString(), p.productPriceID.ToString(), p.price, p.originalSize, p.realSize, p.coordinate, p.FlipStatus, p.isPendant, p.lightRange, p.lightness, p.isMaterial,
+                    p.ID, p.GUID, Text(p.GroupGUID), p.productID.ToString(), p.categoryID, p.productCompanyID.ToString(), p.productPriceID.ToString(), p.price, Text(p.originalSize), Text(p.realSize), Text(p.coordinate), Text(p.FlipStatus), p.isPendant, p.lightRange, p.lightness, p.isMaterial,
                     p.angle, p.marginFloor, p.productOverdue, p.productRootID.ToString(), p.ProductDtoTextureURL, p.ModelID.ToString(), p.MakeupID.ToString(), p.PriceOptionDetailID, p.PriceOptionalDetailGUID, p.isUserCreate, p.RelationProductID);
             }
         });

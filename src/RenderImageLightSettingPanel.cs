@@ -841,7 +841,7 @@ public class RenderImageLightSettingPanel : UIBase
         // being edited.
         renderColorSelectPanel.renderImageLightSaveColor = changeMoreColor;
 
-        HeightSlider.maxValue = ZFTools.RoomHeight();
+        HeightSlider.maxValue = (float)ZFTools.RoomHeight();
         HeightSlider.value = (float)clickLight.marginFloor;
         HeightField.text = clickLight.marginFloor.ToString();
     }

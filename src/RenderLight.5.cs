@@ -325,8 +325,8 @@ public partial class RenderLight : MonoBehaviour {
                         newValuesCeilPoint.Add(line2);
                     }
                     if ((item2.y > mi2 && item2.y < ma2)) {
-                        float x = (item2.y - b) / a;
-                        Vector2 checkP = new Vector2(x, item2.y);
+                        float crossX = (item2.y - b) / a;
+                        Vector2 checkP = new Vector2(crossX, item2.y);
                         newCeilPoints.Add(checkP);
                         Vector2[] line1 = new Vector2[2] { item[0], checkP };
                         Vector2[] line2 = new Vector2[2] { item[1], checkP };

@@ -1069,7 +1069,7 @@ public class ReplaceProductScript : MonoBehaviour {
                             if (_targetGObj.name.Split('_')[1].ToLower() == _ydto.WallMeshName.ToLower() && _ydto.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale < _nhei)
                             {
 
-                                _nhei = _ydto.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                                _nhei = (float)_ydto.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
 
                             }
                         }

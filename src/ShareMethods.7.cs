@@ -513,26 +513,26 @@ public partial class ShareMethods : MonoBehaviour
                 if (isStart1)
                 {
                     isStart1 = false;
-                    minX = point.x;
-                    minY = point.y;
-                    maxX = point.x;
-                    maxY = point.y;
+                    minX = (float)point.x;
+                    minY = (float)point.y;
+                    maxX = (float)point.x;
+                    maxY = (float)point.y;
                 }
                 if (minX > point.x)
                 {
-                    minX = point.x;
+                    minX = (float)point.x;
                 }
                 if (minY > point.y)
                 {
-                    minY = point.y;
+                    minY = (float)point.y;
                 }
                 if (maxX < point.x)
                 {
-                    maxX = point.x;
+                    maxX = (float)point.x;
                 }
                 if (maxY < point.y)
                 {
-                    maxY = point.y;
+                    maxY = (float)point.y;
                 }
             }
         }
@@ -563,26 +563,26 @@ public partial class ShareMethods : MonoBehaviour
                     if (isStart1)
                     {
                         isStart1 = false;
-                        minX = t1.x;
-                        minY = t1.y;
-                        maxX = t1.x;
-                        maxY = t1.y;
+                        minX = (float)t1.x;
+                        minY = (float)t1.y;
+                        maxX = (float)t1.x;
+                        maxY = (float)t1.y;
                     }
                     if (minX > t1.x)
                     {
-                        minX = t1.x;
+                        minX = (float)t1.x;
                     }
                     if (minY > t1.y)
                     {
-                        minY = t1.y;
+                        minY = (float)t1.y;
                     }
                     if (maxX < t1.x)
                     {
-                        maxX = t1.x;
+                        maxX = (float)t1.x;
                     }
                     if (maxY < t1.y)
                     {
-                        maxY = t1.y;
+                        maxY = (float)t1.y;
                     }
                 }
             }
@@ -599,26 +599,26 @@ public partial class ShareMethods : MonoBehaviour
                         if (isStart1)
                         {
                             isStart1 = false;
-                            minX = point.x;
-                            minY = point.y;
-                            maxX = point.x;
-                            maxY = point.y;
+                            minX = (float)point.x;
+                            minY = (float)point.y;
+                            maxX = (float)point.x;
+                            maxY = (float)point.y;
                         }
                         if (minX > point.x)
                         {
-                            minX = point.x;
+                            minX = (float)point.x;
                         }
                         if (minY > point.y)
                         {
-                            minY = point.y;
+                            minY = (float)point.y;
                         }
                         if (maxX < point.x)
                         {
-                            maxX = point.x;
+                            maxX = (float)point.x;
                         }
                         if (maxY < point.y)
                         {
-                            maxY = point.y;
+                            maxY = (float)point.y;
                         }
                     }
                 }
@@ -661,26 +661,26 @@ public partial class ShareMethods : MonoBehaviour
                     if (isStart1)
                     {
                         isStart1 = false;
-                        minX = t1.x;
-                        minY = t1.y;
-                        maxX = t1.x;
-                        maxY = t1.y;
+                        minX = (float)t1.x;
+                        minY = (float)t1.y;
+                        maxX = (float)t1.x;
+                        maxY = (float)t1.y;
                     }
                     if (minX > t1.x)
                     {
-                        minX = t1.x;
+                        minX = (float)t1.x;
                     }
                     if (minY > t1.y)
                     {
-                        minY = t1.y;
+                        minY = (float)t1.y;
                     }
                     if (maxX < t1.x)
                     {
-                        maxX = t1.x;
+                        maxX = (float)t1.x;
                     }
                     if (maxY < t1.y)
                     {
-                        maxY = t1.y;
+                        maxY = (float)t1.y;
                     }
                 }
             }
@@ -697,26 +697,26 @@ public partial class ShareMethods : MonoBehaviour
                         if (isStart1)
                         {
                             isStart1 = false;
-                            minX = point.x;
-                            minY = point.y;
-                            maxX = point.x;
-                            maxY = point.y;
+                            minX = (float)point.x;
+                            minY = (float)point.y;
+                            maxX = (float)point.x;
+                            maxY = (float)point.y;
                         }
                         if (minX > point.x)
                         {
-                            minX = point.x;
+                            minX = (float)point.x;
                         }
                         if (minY > point.y)
                         {
-                            minY = point.y;
+                            minY = (float)point.y;
                         }
                         if (maxX < point.x)
                         {
-                            maxX = point.x;
+                            maxX = (float)point.x;
                         }
                         if (maxY < point.y)
                         {
-                            maxY = point.y;
+                            maxY = (float)point.y;
                         }
                     }
                 }

@@ -140,7 +140,7 @@ public class SolutionStorePanel : UIView
         {
             FacTogText.text = D3UserData.CompanyName;
         }
-        int customId = ZFTools.PersonIdentity;
+        int customId = (int)ZFTools.PersonIdentity;
         // The list only reloads when the range type changed since the last open. Setting isOn
         // false then true makes onValueChanged fire even if the toggle was already on.
         if (PCController.CurrentRangeType != CurShowRangeType)

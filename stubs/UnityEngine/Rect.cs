@@ -18,6 +18,11 @@ namespace UnityEngine
 
         public Vector2 size => new Vector2(width, height);
 
+        /// <summary>
+        /// Whether point lies inside: from the lower-left edges (included) to the far edges (left out).
+        /// </summary>
+        public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+
         public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 }
