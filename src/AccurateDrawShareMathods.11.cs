@@ -434,7 +434,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 		// The room GUID is the part of the floor object's name before the first underscore.
 		GaiaRoom _room = current.GetGaiaRoomByRoomGUID (floorGObj.name.Split ('_') [0]);
 		if (_room != null) {
-			List<Vector3> allPoints = _room.GetPoints();
+			List<Vector3> allPoints = _room.GetV3Points();
 			ManagerRoomFloorMarkResult _result = AccurateDrawCreateGObj.current.drawingEnginee.AddRoomFloorMark(_room, roomFloorMarkType, _position, specification);
 			if (_result.IsSuccess) {
 				// A successful floor mark bumps the counter that the material prompt checks.

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using GaiaDrawingEnginee;
+using Attachment = GaiaDrawingEnginee.Attachment;
 using System.Linq;
 using Random = UnityEngine.Random;
 public partial class CHouse3D : MonoBehaviour
@@ -42,7 +43,7 @@ public partial class CHouse3D : MonoBehaviour
                         // the same units as houseHeight.
                         if (houseHeight > (yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale))
                         {
-                            houseHeight = yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                            houseHeight = (float)yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                         }
                     }
                 }

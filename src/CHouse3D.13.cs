@@ -569,7 +569,7 @@ public partial class CHouse3D : MonoBehaviour
                     // by furnitureScale before it is compared with the room height.
                     if (yx.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale < tempMaxHeight)
                     {
-                        tempMaxHeight = yx.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                        tempMaxHeight = (float)yx.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                     }
                 }
             }

@@ -82,8 +82,8 @@ public partial class CHouse3D : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetCurrentBoDaXianLength start");
         // Needs at least two points in boDaXianPointList; with fewer, the Count - 2 index throws.
         // p1 is the fixed start and p2 the end point being resized.
-        Vector2 p1 = new Vector2(boDaXianPointList[boDaXianPointList.Count - 2].X, boDaXianPointList[boDaXianPointList.Count - 2].Y);
-        Vector2 p2 = new Vector2(boDaXianPointList[boDaXianPointList.Count - 1].X, boDaXianPointList[boDaXianPointList.Count - 1].Y);
+        Vector2 p1 = new Vector2((float)boDaXianPointList[boDaXianPointList.Count - 2].X, (float)boDaXianPointList[boDaXianPointList.Count - 2].Y);
+        Vector2 p2 = new Vector2((float)boDaXianPointList[boDaXianPointList.Count - 1].X, (float)boDaXianPointList[boDaXianPointList.Count - 1].Y);
         float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(p1, p2);
         float x = 0;
         float z = 0;
@@ -301,8 +301,8 @@ public partial class CHouse3D : MonoBehaviour
                     RoomPointDto roomWallPointDto= ShareMethods.GetPointDataByGUID(wallPointGuid);
                     if(roomWallPointDto != null)
                     {
-                        x = x + roomWallPointDto.x / ShareMethods.exceptNum;
-                        y = y + roomWallPointDto.y / ShareMethods.exceptNum;
+                        x = x + (float)roomWallPointDto.x / ShareMethods.exceptNum;
+                        y = y + (float)roomWallPointDto.y / ShareMethods.exceptNum;
                     }
                 }
                 // Divides by the full point GUID count, including points that could not be found.

@@ -47,7 +47,7 @@ public partial class ChangeProduct : MonoBehaviour
                     RoomPointDto wallStarPointData = null;
                     RoomPointDto wallEndPointData = null;
                     ShareMethods.GetWallBeginAndEndPoint(pWall, out wallStarPointData, out wallEndPointData);
-                    Vector2 beginPoint = new Vector2(wallStarPointData.x, wallStarPointData.y);
+                    Vector2 beginPoint = new Vector2((float)wallStarPointData.x, (float)wallStarPointData.y);
                     // coordinate must hold at least two "_"-separated numbers, x then y. Fewer
                     // parts makes datastr[1] throw.
                     string[] datastr = cData.coordinate.Split('_');

@@ -150,8 +150,8 @@ public partial class ChangeProduct :MonoBehaviour {
 										RoomPointDto RSP = ShareMethods.GetPointDataByGUID (rwd.BeginPointGUID);
 										RoomPointDto REP = ShareMethods.GetPointDataByGUID (rwd.EndPointGUID);
 										if (RSP != null && REP != null) {
-											Vector2 RSV = new Vector2 (RSP.x, RSP.y);
-											Vector2 REV = new Vector2 (REP.x, REP.y);
+											Vector2 RSV = new Vector2 ((float)RSP.x, (float)RSP.y);
+											Vector2 REV = new Vector2 ((float)REP.x, (float)REP.y);
 											if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint (placePos, tESAM, RSV, REV, out mCP)) {
 												if (mCP.x < placePos.x) {
 													if (isFirst) {
@@ -189,8 +189,8 @@ public partial class ChangeProduct :MonoBehaviour {
 											RoomPointDto RSP = ShareMethods.GetPointDataByGUID (rwd.BeginPointGUID);
 											RoomPointDto REP = ShareMethods.GetPointDataByGUID (rwd.EndPointGUID);
 											if (RSP != null && REP != null) {
-												Vector2 RSV = new Vector2 (RSP.x, RSP.y);
-												Vector2 REV = new Vector2 (REP.x, REP.y);
+												Vector2 RSV = new Vector2 ((float)RSP.x, (float)RSP.y);
+												Vector2 REV = new Vector2 ((float)REP.x, (float)REP.y);
 												if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint (placePos, tESAM, RSV, REV, out mCP)) {
 													if (mCP.y > placePos.y) {
 														if (isFirst) {

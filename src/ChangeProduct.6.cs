@@ -525,7 +525,7 @@ public partial class ChangeProduct : MonoBehaviour
                 addLightDto.angleZ = changeLightDto.angleZ;
                 // The angles are applied to the first child, so the light's own transform and
                 // position stay unchanged.
-                ShareMethods.curClickLight.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(addLightDto.angleX, addLightDto.angle, addLightDto.angleZ));
+                ShareMethods.curClickLight.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3((float)addLightDto.angleX, (float)addLightDto.angle, (float)addLightDto.angleZ));
             }
 
 

@@ -90,7 +90,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     m_nextPoint = _n1;
                 }
 
-                float a1 = shareMathD.GetThreePointAngel(new Vector2(_p.x, _p.y), new Vector2(m_curPoint.x, m_curPoint.y), new Vector2(m_nextPoint.x, m_nextPoint.y));
+                float a1 = shareMathD.GetThreePointAngel(new Vector2((float)_p.x, (float)_p.y), new Vector2((float)m_curPoint.x, (float)m_curPoint.y), new Vector2((float)m_nextPoint.x, (float)m_nextPoint.y));
                 // Walls that meet at 89 to 91 degrees count as square; the far ends of both are
                 // kept so they can follow the drag.
                 if (89f < a1 && a1 < 91f)
@@ -101,11 +101,11 @@ public partial class DrawRoomScript : MonoBehaviour
                     // take the dragged x; otherwise, if within 1 unit of the same y, it will take
                     // the dragged y. When neither holds, both flags stay false and MovePoint moves
                     // it along no axis.
-                    if (Mathf.Abs(m_curPoint.x - curPoint.x ) < 1f )
+                    if (Mathf.Abs((float)(m_curPoint.x - curPoint.x )) < 1f )
                     {
                         m_curPoint.changeXnum = true;
                     }
-                    else if (Mathf.Abs(m_curPoint.y - curPoint.y) < 1f)
+                    else if (Mathf.Abs((float)(m_curPoint.y - curPoint.y)) < 1f)
                     {
                         m_curPoint.changeYnum = true;
                     }
@@ -117,11 +117,11 @@ public partial class DrawRoomScript : MonoBehaviour
 
                     m_nextPoint.changeXnum = false;
                     m_nextPoint.changeYnum = false;
-                    if (Mathf.Abs(m_nextPoint.x - curPoint.x) < 1f)
+                    if (Mathf.Abs((float)(m_nextPoint.x - curPoint.x)) < 1f)
                     {
                         m_nextPoint.changeXnum = true;
                     }
-                    else if (Mathf.Abs(m_nextPoint.y - curPoint.y) < 1f)
+                    else if (Mathf.Abs((float)(m_nextPoint.y - curPoint.y)) < 1f)
                     {
                         m_nextPoint.changeYnum = true;
                     }
@@ -207,7 +207,7 @@ public partial class DrawRoomScript : MonoBehaviour
             bool _isOverlay = false;
             // The check runs against the drag object's current place, not the stored coordinates,
             // since these have not yet been updated.
-            CheckPointIsOverlap(new Vector2(p.x, p.y), new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y), out _isOverlay);
+            CheckPointIsOverlap(new Vector2((float)p.x, (float)p.y), new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y), out _isOverlay);
 
             List<RoomWallDto> _Walls = new List<RoomWallDto>();
             List<RoomWallDto> _endWalls = new List<RoomWallDto>();
@@ -261,7 +261,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             // angle below shareMathD.twolineAngle with a wall at p, since the
                             // merged walls would then lie almost on top of each other; a NaN angle
                             // from a zero-length side counts as 0 and also blocks the merge.
-                            float _tempAngle = shareMathD.Angle(new Vector2(_beginPoint.x, _beginPoint.y), new Vector2(p1.x, p1.y), new Vector2(_endPoint.x, _endPoint.y));
+                            float _tempAngle = shareMathD.Angle(new Vector2((float)_beginPoint.x, (float)_beginPoint.y), new Vector2((float)p1.x, (float)p1.y), new Vector2((float)_endPoint.x, (float)_endPoint.y));
                             if (float.IsNaN(_tempAngle))
                             {
                                 _tempAngle = 0;
@@ -309,7 +309,7 @@ public partial class DrawRoomScript : MonoBehaviour
                          
                             // Walls ending at p are measured from their end point, so the angle is
                             // taken at p's side just as for walls that begin at p.
-                            float _tempAngle = shareMathD.Angle(new Vector2(_endPoint.x, _endPoint.y), new Vector2(p1.x, p1.y), new Vector2(_beginPoint.x, _beginPoint.y));
+                            float _tempAngle = shareMathD.Angle(new Vector2((float)_endPoint.x, (float)_endPoint.y), new Vector2((float)p1.x, (float)p1.y), new Vector2((float)_beginPoint.x, (float)_beginPoint.y));
                             if (float.IsNaN(_tempAngle) == true)
                             {
                                 _tempAngle = 0;
@@ -341,7 +341,7 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 isOverlapPoint = true;
                 overlapPoint = p;
-                curMovePointGObj.transform.localPosition = new Vector3(p.x, p.y, curMovePointGObj.transform.localPosition.z);
+                curMovePointGObj.transform.localPosition = new Vector3((float)p.x, (float)p.y, curMovePointGObj.transform.localPosition.z);
                 break;
             }
             else
@@ -385,14 +385,14 @@ public partial class DrawRoomScript : MonoBehaviour
             if (_hPoint != null && _hChanged == true)
             {
                 ShareMethods.shareMethods.AddLogStrMessage("MovePoint !isUndoOrReDo _hPoint != null && hChanged");
-                curPos = new Vector3(curPos.x, _hPoint.y, curPos.z);
+                curPos = new Vector3(curPos.x, (float)_hPoint.y, curPos.z);
                 // Guide lines are placed at z -15, the same depth as the corner objects.
                 _hLinePos = new Vector3(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y, -15);
             }
             if (_vPoint != null && _vChanged == true)
             {
                 ShareMethods.shareMethods.AddLogStrMessage("MovePoint !isUndoOrReDo _vPoint != null && vChanged");
-                curPos = new Vector3(_vPoint.x, curPos.y, curPos.z);
+                curPos = new Vector3((float)_vPoint.x, curPos.y, curPos.z);
                 _vLinePos = new Vector3(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y, -15);
             }
 
@@ -429,12 +429,12 @@ public partial class DrawRoomScript : MonoBehaviour
                 myCheckPointOverlapPoints(dragPoints1, mousePos, _hChanged, _vChanged, out _tempHChanged, out _tempVChanged, out _hPoint, out _vPoint);
                 if (_hPoint != null && _tempHChanged == true)
                 {
-                    curPos = new Vector3(curPos.x, _hPoint.y, curPos.z);
+                    curPos = new Vector3(curPos.x, (float)_hPoint.y, curPos.z);
                     _hLinePos = new Vector3(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y, -15);
                 }
                 if (_vPoint != null && _tempVChanged == true)
                 {
-                    curPos = new Vector3(_vPoint.x, curPos.y, curPos.z);
+                    curPos = new Vector3((float)_vPoint.x, curPos.y, curPos.z);
                     _vLinePos = new Vector3(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y, -15);
                 }
                 dragPoints1.Clear();
@@ -491,8 +491,8 @@ public partial class DrawRoomScript : MonoBehaviour
                     continue;
                 }
 
-                Vector2 _wbPos = new Vector2(_wBPoint.x, _wBPoint.y);
-                Vector2 _wePos = new Vector2(_wEPoint.x, _wEPoint.y);
+                Vector2 _wbPos = new Vector2((float)_wBPoint.x, (float)_wBPoint.y);
+                Vector2 _wePos = new Vector2((float)_wEPoint.x, (float)_wEPoint.y);
 
                 // A point lies on a wall's segment when the distances from it to both ends add up
                 // to the wall's length, for example 100 = 40 + 60; a gap under 3 units counts as
@@ -553,7 +553,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     GameObject _pointGObj = ShareMethods.GetPointGObj(point);
                     if (_pointGObj != null)
                     {
-                        _pointGObj.transform.localPosition = new Vector3(point.x, point.y, -15);
+                        _pointGObj.transform.localPosition = new Vector3((float)point.x, (float)point.y, -15);
                     }
 
                     List<RoomWallDto> _tempWalls =null;
@@ -679,7 +679,7 @@ public partial class DrawRoomScript : MonoBehaviour
         if (overlapPoint != null)
         {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MovePointEnd 3 ");
-            float disOverlapPointAndCurPoint = Vector2.Distance(new Vector2(overlapPoint.x, overlapPoint.y), new Vector2(_currPoint.x, _currPoint.y));
+            float disOverlapPointAndCurPoint = Vector2.Distance(new Vector2((float)overlapPoint.x, (float)overlapPoint.y), new Vector2((float)_currPoint.x, (float)_currPoint.y));
             // Merging needs the end to still lie within shareMathD.twoPointDis of the overlapped
             // point and to belong to just one wall; that wall is pointed at the overlapped point,
             // and the dragged point is marked deleted and its object hidden.
@@ -795,7 +795,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     // When no wall collider is hit, a wall counts as hit if the foot of the
                     // perpendicular from the point falls on it within 20 units; the points go in
                     // as screen coordinates, as the code has it.
-                    Vector2 confluenceResult = shareMathD.GetVerticalIntersectionPoint(new Vector2(_beginPoint.x, _beginPoint.y), new Vector2(_endPoint.x, _endPoint.y), new Vector2(_screenPos.x, _screenPos.y), out isV);
+                    Vector2 confluenceResult = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)_beginPoint.x, (float)_beginPoint.y), new Vector2((float)_endPoint.x, (float)_endPoint.y), new Vector2(_screenPos.x, _screenPos.y), out isV);
                     if (isV && Vector2.Distance(confluenceResult, new Vector2(_screenPos.x, _screenPos.y)) < 20)
                     {
                         newWall = ShareMethods.GetWallGObj(wall);
@@ -856,7 +856,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     if (ShareMethods.currentProgramData.PointList[i].gUID == curMovePointGObj.name)
                     {
                         bool isV = false;
-                        Vector2 confluenceResult = shareMathD.GetVerticalIntersectionPoint(new Vector2(_newWallP1.x, _newWallP1.y), new Vector2(_newWallP2.x, _newWallP2.y), new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y), out isV);
+                        Vector2 confluenceResult = shareMathD.GetVerticalIntersectionPoint(new Vector2((float)_newWallP1.x, (float)_newWallP1.y), new Vector2((float)_newWallP2.x, (float)_newWallP2.y), new Vector2(curMovePointGObj.transform.localPosition.x, curMovePointGObj.transform.localPosition.y), out isV);
                         // The dropped point is set to the foot of the perpendicular, so it lies
                         // exactly on the line of the old wall.
                         ShareMethods.currentProgramData.PointList[i].x = confluenceResult.x;

@@ -431,7 +431,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     // The collider height is set to twice the wall thickness, and its depth to 0;
                     // if no wall data is found for the object name, the default wall label height
                     // is used.
-                    itemCollider.size = new Vector3(itemCollider.size.x, tempWall.thickness * 2f, 0f);
+                    itemCollider.size = new Vector3(itemCollider.size.x, (float)tempWall.thickness * 2f, 0f);
                 }
                 else
                 {

@@ -103,7 +103,7 @@ public partial class RenderLight : MonoBehaviour
                             float setZ = z - 200;
                             if (!zaoXingQiangCategorys.Contains(proDto.categoryID.ToString()))
                             {
-                                setZ = z + proDto.marginFloor * 10 + 200;
+                                setZ = z + (float)proDto.marginFloor * 10 + 200;
                                 if (roomH < setZ)
                                 {
                                     setZ = roomH - 10;
@@ -269,7 +269,7 @@ public partial class RenderLight : MonoBehaviour
                                 // the sum matches areaRoom's squared units. Only allWinArea feeds
                                 // the window-to-room ratio; areaNow stays in raw units and only
                                 // ranks windows.
-                                allWinArea += lengthTemp / ShareMethods.exceptNum / ShareMethods.currentProgramData.Scale * (winH / ShareMethods.exceptNum / ShareMethods.currentProgramData.Scale);
+                                allWinArea += (float)(lengthTemp / ShareMethods.exceptNum / ShareMethods.currentProgramData.Scale * (winH / ShareMethods.exceptNum / ShareMethods.currentProgramData.Scale));
 
                                 areaNow = lengthTemp * winH;
 

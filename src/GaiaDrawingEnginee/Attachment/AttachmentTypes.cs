@@ -15,6 +15,7 @@ namespace GaiaDrawingEnginee.Attachment
         Comment,
         WallMark,
         Beam,
+        DoorOpenToLeft,
     }
 
     public enum RoomFloorMarkType
