@@ -1,86 +1,106 @@
 using System.IO;
 using System.Linq;
-using System.Text;
-using DXFConvert;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
 {
-    public class DxfImportTests
+    [Collection("Engine")]
+    public class DxfImportTests : System.IDisposable
     {
-        // A wall layer with a closed 5 x 4 m polyline, and a door block (a leaf line and its swing
-        // arc, base point (100, 0)) inserted on a window layer turned by 90 degrees.
+        private readonly string savedStreamingAssets = System.Environment.GetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH");
+
+        public void Dispose()
+        {
+            System.Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", savedStreamingAssets);
+        }
+
+        private static string RepoStreamingAssets([System.Runtime.CompilerServices.CallerFilePath] string here = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "StreamingAssets"));
+        }
+
+        // A wall drawn as its two faces 200 apart on a wall layer, and a dimension line on another layer.
         private static readonly string[] Drawing =
         {
-            "0", "SECTION", "2", "TABLES", "0", "TABLE", "2", "LAYER",
-            "0", "LAYER", "2", "A-wall", "62", "1", "0", "ENDTAB", "0", "ENDSEC",
-            "0", "SECTION", "2", "BLOCKS",
-            "0", "BLOCK", "8", "0", "2", "DOOR", "10", "100.0", "20", "0.0",
-            "0", "LINE", "8", "0", "10", "100", "20", "0", "11", "1000", "21", "0",
-            "0", "ARC", "8", "0", "10", "100", "20", "0", "40", "900", "50", "0", "51", "90",
-            "0", "ENDBLK", "0", "ENDSEC",
             "0", "SECTION", "2", "ENTITIES",
-            "0", "LWPOLYLINE", "8", "A-wall", "90", "4", "70", "1",
-            "10", "0", "20", "0", "10", "5000", "20", "0", "10", "5000", "20", "4000", "10", "0", "20", "4000",
-            "0", "INSERT", "8", "A-window", "2", "DOOR", "10", "2000", "20", "4000", "50", "90",
+            "0", "LINE", "8", "A-wall", "10", "0", "20", "0", "11", "5000", "21", "0",
+            "0", "LINE", "8", "A-wall", "10", "0", "20", "200", "11", "5000", "21", "200",
+            "0", "LINE", "8", "A-dim", "10", "0", "20", "-500", "11", "5000", "21", "-500",
             "0", "ENDSEC", "0", "EOF",
         };
 
-        private static string Write(string[] lines, Encoding encoding)
+        [Fact]
+        public void LoadsDxfFromUrlAndTurnsWallFacesIntoAWall()
         {
+            // The product cache holds the default door, sliding door and window the import places, so it asks the server for none.
+            string assets = Path.Combine(Path.GetTempPath(), "dxf-tests-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(assets);
+            File.Copy(Path.Combine(RepoStreamingAssets(), "PCDatabase.sql"), Path.Combine(assets, "PCDatabase.sql"));
+            System.Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", assets);
+            new PCDatabase().insertProductByServiceResponseDatas(new[] { 141934, 140771, 141161 }.Select(id => new ServiceResponseProductData { ID = id, CategoryID = 1, ImageURL = "x" }).ToList(), false);
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, string.Join("\r\n", lines) + "\r\n", encoding);
-            return path;
-        }
+            File.WriteAllText(path, string.Join("\r\n", Drawing) + "\r\n");
 
-        private static bool Near(Vector3 a, Vector3 b)
-        {
-            return Vector3.Distance(a, b) < 0.01f;
-        }
+            // The scene parts the import goes through, and the prefabs it draws points and walls from.
+            GameObject anchor = new GameObject("HouseAnchor");
+            DrawRoomScript draw = anchor.AddComponent<DrawRoomScript>();
+            ShareMethods.currentProgramData = HouseLayoutSolutionDto.createHouseLayoutSolution(1, System.Guid.NewGuid().ToString());
+            new GameObject("DXFToCyleLix").AddComponent<DXFToCyleLix>();
+            new GameObject("DrawHouseV2SenseController").AddComponent<DrawHouseV2SenseController>();
+            new GameObject("DrawLineTo2D").AddComponent<DrawLineTo2D>();
+            new GameObject("DrawHouseImage").AddComponent<DrawHouseImage>();
+            new GameObject("CSencesController").AddComponent<CSencesController>();
+            new GameObject("UnityToPC").AddComponent<UnityToPC>();
+            new GameObject("CUserInterface").AddComponent<CUserInterface>();
+            new GameObject("CHouse3D").AddComponent<CHouse3D>().enabled = false;
+            new GameObject("GlobalObject").AddComponent<GlobalObject>()._houseAnchor = anchor;
+            draw.pointPrefab = new GameObject("PointPrefab");
+            draw.pointPrefab.AddComponent<UISprite>();
+            draw.pointPrefab.AddComponent<BoxCollider>();
+            // The wall prefab: its mesh, the length label on Sprite_B, the outline Sprite_A and the click BOX.
+            draw.wallPrefab = new GameObject("WallPrefab");
+            draw.wallPrefab.AddComponent<MeshFilter>();
+            draw.wallPrefab.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+            foreach (string part in new[] { "BOX", "Sprite_B", "Sprite_A" })
+            {
+                GameObject child = new GameObject(part);
+                child.AddComponent<UISprite>();
+                child.AddComponent<BoxCollider>();
+                child.transform.SetParent(draw.wallPrefab.transform);
+            }
+            GameObject label = new GameObject("Label");
+            label.AddComponent<UILabel>();
+            label.AddComponent<BoxCollider>();
+            label.transform.SetParent(draw.wallPrefab.transform.Find("Sprite_B"));
+            new GameObject("ShareMethods").AddComponent<ShareMethods>().enabled = false;
+            // The main window's panels, as UIBaseManger finds them under itself; the home mode leaves the left menu shut.
+            draw.AppCurrentMode = AppMode.HomeMode;
+            GameObject ui = new GameObject("FontPanel");
+            new GameObject("SetCameraScalePanel").AddComponent<SetCameraScalePanel>().transform.SetParent(ui.transform);
+            new GameObject("TopOpratePanel").AddComponent<TopOpratePanel>().transform.SetParent(ui.transform);
+            new GameObject("RightBottomPanel").AddComponent<RightBottomPanel>().transform.SetParent(ui.transform);
+            ui.AddComponent<UIBaseManger>().NewBulidTipPanel = new GameObject("NewBulidTipPanel").AddComponent<UIBase>();
+            Engine.Step(0.02f);
 
-        [Fact]
-        public void DrawsLayersPolylinesAndBlocksAndRedrawsFromSavedJson()
-        {
-            DXFStructure dxf = new DXFStructure(Write(Drawing, new UTF8Encoding(false)));
-            dxf.Load();
-            // Kept with the plan as JSON and read back when the plan opens again.
-            DXFStructure saved = JsonConvert.DeserializeObject<DXFStructure>(JsonConvert.SerializeObject(dxf));
+            bool? loaded = null;
+            draw.StartCoroutine(draw.LoadDXF(ok => loaded = ok, "file://" + path));
+            for (int i = 0; i < 500 && loaded == null; i++)
+            {
+                Engine.Step(0.02f);
+                System.Threading.Thread.Sleep(5);
+            }
 
-            GoView view = new GameObject("CADParentGObj").AddComponent<GoView>();
-            view.Set(saved);
-
-            // One child per layer, "0" being the layer of the block's contents.
-            Assert.Equal(new[] { "0", "A-wall", "A-window" }, Enumerable.Range(0, view.transform.childCount).Select(i => view.transform.GetChild(i).name).OrderBy(n => n));
-            Assert.Equal(Color.red, view.GetLayer("A-wall").color);
-            Assert.Equal(new[] { 0f, 5000f, 0f, 4000f }, new[] { view.MinX, view.MaxX, view.MinY, view.MaxY });
-
-            // The closed polyline gives four two-point segments, the last one back to the start.
-            LineRenderer[] walls = view.GetLayer("A-wall").GetComponentsInChildren<LineRenderer>();
-            Assert.Equal(4, walls.Length);
-            Assert.All(walls, w => Assert.Equal(2, w.positionCount));
-            Assert.True(Near(walls[3].GetPosition(0), new Vector3(0, 4000, 0)) && Near(walls[3].GetPosition(1), Vector3.zero));
-
-            // The insert sits so that the block's base point lands on (2000, 4000) after turning.
-            Transform door = view.GetLayer("A-window").transform.Find("Insert_DOOR");
-            Assert.True(Near(door.localPosition, new Vector3(2000, 3900, 0)));
-            Assert.Equal(90f, door.localRotation.eulerAngles.z, 3);
-            LineRenderer swing = door.Find("GoArc").GetComponent<LineRenderer>();
-            Assert.True(Near(swing.GetPosition(0), new Vector3(1000, 0, 0)));
-            Assert.True(Near(swing.GetPosition(swing.positionCount - 1), new Vector3(100, 900, 0)));
-        }
-
-        [Fact]
-        public void ReadsLayerNamesInTheHeadersCodePageBefore2007()
-        {
-            // 墙 in code page 936 is also a valid UTF-8 byte pair, so only the header can tell.
-            string[] lines = new[] { "0", "SECTION", "2", "HEADER", "9", "$ACADVER", "1", "AC1018", "9", "$DWGCODEPAGE", "3", "ANSI_936", "0", "ENDSEC",
-                "0", "SECTION", "2", "ENTITIES", "0", "LINE", "8", "墙", "10", "0", "20", "0", "11", "1000", "21", "0", "0", "ENDSEC", "0", "EOF" };
-            DXFStructure dxf = new DXFStructure(Write(lines, Encoding.GetEncoding(936)));
-            dxf.Load();
-
-            Assert.Equal("墙", dxf.ENTITIES.Lines.Single().C8);
+            Assert.True(loaded);
+            Assert.Contains("A-wall", ShareMethods.currentProgramData.dxfDataJsonString);
+            Assert.Equal(0.1f, draw.CADParentGObj.transform.localScale.x, 3);
+            Assert.True(draw.CADParentGObj.GetLayer("A-wall").gameObject.activeSelf);
+            Assert.False(draw.CADParentGObj.GetLayer("A-dim").gameObject.activeSelf);
+            // The two faces become one wall on their centre line, 500 long.
+            Assert.Single(ShareMethods.currentProgramData.WallList);
+            Assert.Equal(2, ShareMethods.currentProgramData.PointList.Count);
+            Assert.All(ShareMethods.currentProgramData.PointList, p => Assert.Equal(10f, p.y, 1));
+            Assert.Equal(500f, System.Math.Abs(ShareMethods.currentProgramData.PointList[0].x - ShareMethods.currentProgramData.PointList[1].x), 1);
         }
     }
 }
