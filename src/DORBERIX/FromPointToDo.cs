@@ -46,7 +46,7 @@ namespace DORBERIX
         /// </summary>
         public static AthenaPoint addAthenaPoints(float x, float y, out bool isNew)
         {
-            AthenaPoint point = NearestPoint(new Vector2(x, y), null, SamePointDistance);
+            DrawRoom.JudgePointToPoint(new Vector2(x, y), null, out AthenaPoint point, SamePointDistance);
             isNew = point == null;
             if (isNew)
             {
@@ -136,7 +136,7 @@ namespace DORBERIX
         /// </summary>
         public static bool TestFusePoint(Vector3 position)
         {
-            AthenaPoint near = NearestPoint(position, null, PlatformDefaultValue.overlapDifference);
+            DrawRoom.JudgePointToPoint(position, null, out AthenaPoint near, PlatformDefaultValue.overlapDifference);
             if (near != null)
             {
                 AdsorbPoint = new Vector3(near.X, near.Z, position.z);
@@ -149,7 +149,7 @@ namespace DORBERIX
         /// </summary>
         public static bool TestFusePoint(AthenaPoint point)
         {
-            AthenaPoint near = NearestPoint(point.toVector2(), point.GUID, PlatformDefaultValue.overlapDifference);
+            DrawRoom.JudgePointToPoint(point.toVector2(), point.GUID, out AthenaPoint near, PlatformDefaultValue.overlapDifference);
             if (near != null)
             {
                 AdsorbPoint = new Vector3(near.X, near.Z, 0);
@@ -164,7 +164,7 @@ namespace DORBERIX
         /// </summary>
         public static List<AthenaWall> fusePoint(AthenaPoint point)
         {
-            AthenaPoint target = NearestPoint(point.toVector2(), point.GUID, PlatformDefaultValue.overlapDifference);
+            DrawRoom.JudgePointToPoint(point.toVector2(), point.GUID, out AthenaPoint target, PlatformDefaultValue.overlapDifference);
             if (target == null)
             {
                 return null;
@@ -188,28 +188,6 @@ namespace DORBERIX
             }
             Solution.Points.Remove(point);
             return pulled;
-        }
-
-        /// <summary>
-        /// The live layout point nearest to v within distance, other than skipGUID; null if none.
-        /// </summary>
-        private static AthenaPoint NearestPoint(Vector2 v, string skipGUID, float distance)
-        {
-            AthenaPoint nearest = null;
-            foreach (AthenaPoint p in Solution.Points)
-            {
-                if (p == null || p.IsDeleted || p.GUID == skipGUID)
-                {
-                    continue;
-                }
-                float d = Vector2.Distance(p.toVector2(), v);
-                if (d <= distance)
-                {
-                    nearest = p;
-                    distance = d;
-                }
-            }
-            return nearest;
         }
     }
 }

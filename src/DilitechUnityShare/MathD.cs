@@ -188,13 +188,7 @@ namespace DilitechUnityShare
         /// </summary>
         public Vector2 GetPointByMarginSegmentBeginPointTo2D(Vector2 begin, Vector2 end, float margin)
         {
-            Vector2 dir = end - begin;
-            float length = dir.magnitude;
-            if (length == 0f)
-            {
-                return begin;
-            }
-            return begin + dir * (margin / length);
+            return GetPointByMarginSegmentBeginPoint(begin, end, margin);
         }
 
         /// <summary>
