@@ -1,0 +1,83 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The replacement server of stubs/Server run in this process on a free port of this machine, with a fresh data
+    /// folder, and the program's StreamingAssets pointed at it; plus the program's request objects and the loop.
+    /// </summary>
+    public sealed class ReplacementServer : IDisposable
+    {
+        private readonly string savedStreamingAssets = Environment.GetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH");
+        public readonly Server.Listener Listener;
+        public readonly string DataFolder;
+        public readonly string StreamingAssets;
+
+        public ReplacementServer()
+        {
+            int port = FreePort();
+            string root = Path.Combine(Path.GetTempPath(), "replacement-server-" + Guid.NewGuid().ToString("N"));
+            DataFolder = Path.Combine(root, "data");
+            StreamingAssets = Path.Combine(root, "StreamingAssets");
+            Directory.CreateDirectory(StreamingAssets);
+            foreach (string file in Directory.GetFiles(RepoStreamingAssets()))
+            {
+                File.Copy(file, Path.Combine(StreamingAssets, Path.GetFileName(file)));
+            }
+            string config = Path.Combine(StreamingAssets, "ServiceConfig.xml");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("18080", port.ToString()));
+            Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", StreamingAssets);
+            Listener = Server.Listener.Start("http://127.0.0.1:" + port + "/", DataFolder);
+        }
+
+        /// <summary>
+        /// The program's request objects as the start creates them.
+        /// </summary>
+        public PCController StartServices()
+        {
+            GameObject root = new GameObject("Services");
+            root.AddComponent<UnityToService>();
+            return root.AddComponent<PCController>();
+        }
+
+        /// <summary>
+        /// Runs the engine's frames until done() holds (15 s at most).
+        /// </summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(15))
+            {
+                Engine.Step();
+                Thread.Sleep(5);
+            }
+        }
+
+        public void Dispose()
+        {
+            Listener.Stop();
+            Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", savedStreamingAssets);
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        private static string RepoStreamingAssets([CallerFilePath] string here = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "StreamingAssets"));
+        }
+    }
+}
