@@ -45,6 +45,8 @@ public partial class DrawRoomScript : MonoBehaviour
     public GoView CADParentGObj;
     public CHouse3D_Set3DCameraTarget cHouse3D_Set3DCam;
     public TCPScriptV2 tcpScriptV2;
+    // Scene setting of the TCP scanning service mode: the plan scene then listens for scan requests.
+    public bool isTcpScanningService;
 
     // The plan's root: the HouseAnchor object this component sits on.
     [HideInInspector]
@@ -197,6 +199,10 @@ public partial class DrawRoomScript : MonoBehaviour
         cHouse3D = CHouse3D.cHouse3D;
         cHouse2D = CHouse2D.cHouse2D;
         cChangeDoorWin = ChangeDoorWin.changeDoorWin;
+        if (isTcpScanningService)
+        {
+            tcpScriptV2.InitSocket();
+        }
     }
 
     /// <summary>
