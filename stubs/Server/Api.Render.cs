@@ -67,7 +67,10 @@ namespace Server
             render["RoomGUID"] = r.Body["RoomGUID"];
             render["ImageGUID"] = r.Body["ImageGUID"];
             render["LoadingImageServerPath"] = r.Body["LoadingImagePath"];
-            render["InputJson"] = r.Body["InputJson"];
+            // The scene the renderer would take is kept as a file beside its result.
+            string input = "renders/" + render["ID"] + "/input.json";
+            r.Store.SaveFile(input, Encoding.UTF8.GetBytes((string)r.Body["InputJson"] ?? ""));
+            render["InputFile"] = input;
             renders.Add(render);
             r.Store.Save("renders");
             return Reply.Ok(new { Result = new { PendingProejectsCount = pending, RenderTaskID = (int)render["ID"] } });
@@ -141,7 +144,7 @@ namespace Server
             render["SolutionGUID"] = original["SolutionGUID"];
             render["RoomGUID"] = original["RoomGUID"];
             render["ImageGUID"] = original["ImageGUID"];
-            render["InputJson"] = original["InputJson"];
+            render["InputFile"] = original["InputFile"];
             r.Store.Table("renders").Add(render);
             r.Store.Save("renders");
             return Reply.Ok(new { Result = new { RenderTaskID = (int)render["ID"] } });
