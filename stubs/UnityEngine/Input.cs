@@ -1,8 +1,10 @@
 // Stands in for the engine's UnityEngine.Input, fed by the host: SetMousePosition, SetMouseButton, SetKey,
 // SetAxis (held for one frame, e.g. "Mouse ScrollWheel") and SetTouches. Down/Up are edges between frames;
-// "Mouse X/Y" follow the mouse's movement and "Horizontal/Vertical" the arrow and WASD keys.
+// "Mouse X/Y" follow the mouse's movement and "Horizontal/Vertical" the arrow and WASD keys. Button presses that
+// the program synthesizes through user32's mouse_event (stubs/WindowsApi) come in one per frame at the cursor.
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -118,13 +120,33 @@ namespace UnityEngine
             touchList = list ?? new Touch[0];
         }
 
-        // Called by the loop at the end of each frame.
+        // Called by the loop at the end of each frame; the next queued mouse_event acts in the next frame.
         internal static void EndFrame()
         {
             lastKeys.Clear();
             lastKeys.UnionWith(keys);
             lastMouse = mouse;
             axes.Clear();
+            TakeMouseEvent();
+        }
+
+        [DllImport("windowsapi")]
+        static extern uint WindowsApiTakeMouseEvent();
+
+        // mouse_event's button flags: left, right and middle, down then up.
+        static readonly uint[] mouseEventFlags = { 0x0002, 0x0004, 0x0008, 0x0010, 0x0020, 0x0040 };
+
+        // Applies the oldest mouse_event queued by the Windows API stand-in as button presses and releases.
+        static void TakeMouseEvent()
+        {
+            uint flags = WindowsApiTakeMouseEvent();
+            for (int i = 0; i < mouseEventFlags.Length; i++)
+            {
+                if ((flags & mouseEventFlags[i]) != 0)
+                {
+                    SetMouseButton(i / 2, i % 2 == 0);
+                }
+            }
         }
     }
 
