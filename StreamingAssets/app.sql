@@ -1,0 +1,35 @@
+-- Schema of StreamingAssets/app.sqlite3, the local database CDataBaseLocal reads and writes: the start creates the
+-- file from this text when it is missing. The tables down to D3ProductJingXiaoShangDto are the product cache, written
+-- from the server's replies by PCDatabase (the same lines as PCDatabase.sql, which PCDatabase runs on every start).
+-- The rest are written by CDataBaseLocal itself or only read by it. No rows ship: the category properties come with
+-- sign-in, the AI rooms with the AI-room page, the material library with the material panel. FixHouseLayoutAutoUpload
+-- is left out on purpose: CDataBaseLocal looks for it and, when absent, no solution needs its GUID fixed.
+CREATE TABLE IF NOT EXISTS Products (ID INTEGER PRIMARY KEY, CategoryID INTEGER, ProductCompanyID INTEGER, Name TEXT, Unit TEXT, BrandName TEXT, ImageURL TEXT, SmallImageURL TEXT, ButtonImageUrl TEXT, DefaultSpecification TEXT, DefaultPriceID INTEGER, DefaultFinallyPrice REAL, DefaultCrossedPrice REAL, AreaSizeSquareMeters REAL, IsMaterial INTEGER, CanSell INTEGER, CanUseIn3D INTEGER, IsMiniVersion INTEGER, RenderCanPassLight INTEGER, ModelLength INTEGER, ModelWidth INTEGER, ModelHeight INTEGER, JsonData TEXT);
+CREATE TABLE IF NOT EXISTS ProductModels (ID INTEGER PRIMARY KEY, ProductID INTEGER, U3DFileUrl TEXT, PlanformUrl TEXT, U3DFileResourceSize INTEGER, Length INTEGER, Width INTEGER, Height INTEGER, ProductLength INTEGER, ProductWidth INTEGER, ProductHeight INTEGER);
+CREATE TABLE IF NOT EXISTS ProductModelTextures (ID INTEGER PRIMARY KEY, ModelID INTEGER, ProductID INTEGER, Width INTEGER, Height INTEGER, ImageU3DUrl TEXT, ImageU3DFileResourceSize INTEGER, AroundCornerU3DUrl TEXT, AroundCornerU3DFileResourceSize INTEGER, SmallImageU3DUrl TEXT, SmallImageU3DFileRescourceSize INTEGER, NormalU3DUrl TEXT, NormalU3DFileSizeByte INTEGER, ImageTexureUrl TEXT, ImageTextureFileResourceSize INTEGER, SmallImageTexureUrl TEXT, SmallImageTexureFileRescourceSize INTEGER, WrapperUrl TEXT, WrapperFileResourceSize INTEGER, SmallWrapperUrl TEXT, SmallWrapperFileResourceSize INTEGER);
+CREATE TABLE IF NOT EXISTS ProductModelMaterials (ID INTEGER PRIMARY KEY, ProductID INTEGER, ModelID INTEGER, Name TEXT, ModelTextureID INTEGER, RGBAColor TEXT, HSVString TEXT, TextureUVString TEXT);
+CREATE TABLE IF NOT EXISTS ProductModelSubGroups (ID INTEGER PRIMARY KEY, ModelID INTEGER, ProductID INTEGER, Code TEXT, ShaderUrl TEXT, ShaderFileResourceSize INTEGER);
+CREATE TABLE IF NOT EXISTS ProductPrices (ID INTEGER PRIMARY KEY, ProductID INTEGER, FinallyPrice REAL, CrossedPrice REAL, StockCount INTEGER, ProductCode TEXT, Description TEXT, MaterialDescription TEXT);
+CREATE TABLE IF NOT EXISTS ProductPriceDetails (ID INTEGER PRIMARY KEY, ProductID INTEGER, PriceID INTEGER, PriceOptionID INTEGER, PriceOptionDetailID INTEGER, PriceOptoinDetailTitle TEXT);
+CREATE TABLE IF NOT EXISTS ProductPriceOptions (ID INTEGER PRIMARY KEY, ProductID INTEGER, DisplayType INTEGER, Title TEXT);
+CREATE TABLE IF NOT EXISTS ProductPriceOptionDetails (ID INTEGER PRIMARY KEY, PriceOptionID INTEGER, ProductID INTEGER, DisplayType INTEGER, BindType INTEGER, TextureID INTEGER, Title TEXT, TitleImageURL TEXT, ChildProductID INTEGER, ProductDraftID TEXT);
+CREATE TABLE IF NOT EXISTS DownloadManagerList (ID INTEGER, Name TEXT, DownloadUrl TEXT, DownloadType TEXT, DownloadStatus INTEGER, FinishTime TEXT, resourceSize INTEGER);
+CREATE TABLE IF NOT EXISTS D3ProductCategory (id INTEGER PRIMARY KEY, parentID INTEGER, value TEXT, mValue TEXT, type TEXT, sort REAL, code TEXT, pathDescription TEXT);
+CREATE TABLE IF NOT EXISTS CategoryProperties (ID INTEGER, Properties TEXT, CategoryID TEXT);
+CREATE TABLE IF NOT EXISTS D3ProductScreenshotRelationshipDto (Guid TEXT PRIMARY KEY, HouseLayoutSolutionDtoGUID TEXT, roomGuid TEXT, downLoadUrl TEXT, SmallImageUrl TEXT, Type INTEGER, isMainPhoto INTEGER, CloudRenderID INTEGER, CloudRenderProgress INTEGER);
+CREATE TABLE IF NOT EXISTS HouseSolutionArea (SolutionGUID TEXT PRIMARY KEY, Province TEXT, City TEXT, County TEXT, HouseType TEXT, CommunityName TEXT);
+CREATE TABLE IF NOT EXISTS FavoriteGroupRelation (ID INTEGER, GUID TEXT PRIMARY KEY, ImageURL TEXT, LoginCustomID INTEGER, isDownloaded INTEGER, allProIsDownloaded INTEGER, GroupName TEXT);
+CREATE TABLE IF NOT EXISTS FavoriteGroup (ID INTEGER, GUID TEXT PRIMARY KEY, GroupRelationGUID TEXT, ParentGUID TEXT, Level INTEGER, key TEXT, angel REAL, coordinate TEXT, FlipStatus TEXT, realSize TEXT, ImageKey TEXT);
+CREATE TABLE IF NOT EXISTS FavoriteGroupProduct (ID INTEGER, GUID TEXT PRIMARY KEY, GroupGUID TEXT, productID TEXT, categoryID INTEGER, productCompanyID TEXT, productPriceID TEXT, price REAL, originalSize TEXT, realSize TEXT, coordinate TEXT, FlipStatus TEXT, isPendant INTEGER, lightRange REAL, lightness REAL, isMaterial INTEGER, angle REAL, marginFloor REAL, productOverdue INTEGER, productRootID TEXT, ProductDtoTextureURL TEXT, ModelID TEXT, MakeupID TEXT, PriceOptionDetailID INTEGER, PriceOptionalDetailGUID TEXT, isUserCreate INTEGER, RelationProductID INTEGER);
+CREATE TABLE IF NOT EXISTS LogInfo (CallingFileName TEXT, CallingFuncName TEXT, CallingOS TEXT, CallingTime TEXT, CallingJson TEXT, CallingParams TEXT, TargetFunName TEXT, TargetOS TEXT, OutputJson TEXT, OutputParams TEXT, IsSuccess TEXT, ErrorMessage TEXT, ErrorType TEXT, CompletedTime TEXT);
+CREATE TABLE IF NOT EXISTS RelationProduct (ProductID INTEGER, RelationProductID INTEGER, ModelID INTEGER, TextureMakeUpID INTEGER, PriceID INTEGER);
+CREATE TABLE IF NOT EXISTS D3ProductJingXiaoShangDto (ID INTEGER, ProductID INTEGER, Contacts TEXT, address TEXT, cityid TEXT, BusinessHours TEXT, ContactNumber TEXT, DealerName TEXT);
+CREATE TABLE IF NOT EXISTS HouseLayoutSolutionDto (id INTEGER PRIMARY KEY, gUID TEXT, statusLoad INTEGER);
+CREATE TABLE IF NOT EXISTS UserCustomImage (ID INTEGER, GUID TEXT PRIMARY KEY, DownloadUrl TEXT, State INTEGER, DefaultWidth REAL, DefaultHeight REAL, CreateOn TEXT, CategoryGUID TEXT, StyleType TEXT, DownloadThumb TEXT, ImageName TEXT);
+CREATE TABLE IF NOT EXISTS AiRooms (GUID TEXT PRIMARY KEY, StyleID INTEGER, RoomType INTEGER, JsonFilePath TEXT, ImageFilePath TEXT, SmallImageFilePath TEXT, ProductIDs TEXT, SolutionJsonUrl TEXT);
+CREATE TABLE IF NOT EXISTS TexureChangeColorList (GUID TEXT PRIMARY KEY, SolutionGUID TEXT, RoomGUID TEXT, TexureID INTEGER, TexureChangedUrl TEXT, TargetGUID TEXT);
+CREATE TABLE IF NOT EXISTS MaterialCategories (CategoryID INTEGER, Name TEXT, ImageUrl TEXT, CompanyID INTEGER, Sequence INTEGER, ParentID INTEGER);
+CREATE TABLE IF NOT EXISTS MaterialLibrary (ID INTEGER PRIMARY KEY, CategoryID INTEGER, CompanyID INTEGER, Name TEXT, DiffuseUrl TEXT, DisplayImageUrl TEXT, RGBColor TEXT, DiffuseWidth INTEGER, DiffuseHeight INTEGER, Type INTEGER, Sequence INTEGER, DownloadStatus INTEGER);
+CREATE TABLE IF NOT EXISTS D3User (ID INTEGER PRIMARY KEY, CompanyID INTEGER, isCurrentLogin INTEGER);
+CREATE TABLE IF NOT EXISTS D3NewUser (ID INTEGER PRIMARY KEY, CompanyID INTEGER, isCurrentLogin INTEGER);
+CREATE TABLE IF NOT EXISTS RoomTypeAndCode (ID INTEGER PRIMARY KEY, Name TEXT);
