@@ -189,7 +189,10 @@ namespace Server
             foreach (string name in new[] { "ID", "CategoryID", "CanUseIn3D", "CustomerID", "Name", "Title", "BrandName", "BrandID", "SeriesName", "SeriesID", "Style", "Meterial",
                 "MiddleImageURL", "ProductCompanyID", "IsMaterial", "AreaSizeSquareMeters", "CanSell", "CanSellTootips", "DefaultFinallyPrice", "DefaultCrossedPrice", "DefaultPriceID", "PublishDate" })
             {
-                s[name] = p[name];
+                if (p[name] != null && p[name].Type != JTokenType.Null)
+                {
+                    s[name] = p[name];
+                }
             }
             s["UpdatedOn"] = p["PublishDate"];
             s["ProductCompanyIsPublicSelling"] = true;
@@ -312,20 +315,21 @@ namespace Server
         public static double[] HistogramOf(string file)
         {
             double[] h;
-            if (!cache.TryGetValue(file, out h))
+            string key = file + "|" + File.GetLastWriteTimeUtc(file).Ticks;
+            if (!cache.TryGetValue(key, out h))
             {
                 h = Histogram(File.ReadAllBytes(file));
-                cache[file] = h;
+                cache[key] = h;
             }
             return h;
         }
 
         /// <summary>
-        /// The share of pixels in each of 4x4x4 colour bins, over at most 64x64 sampled pixels.
+        /// The share of pixels in each of 8x8x8 colour bins, over at most 64x64 sampled pixels.
         /// </summary>
         public static double[] Histogram(byte[] image)
         {
-            double[] h = new double[64];
+            double[] h = new double[512];
             using (MemoryStream stream = new MemoryStream(image))
             using (Bitmap bitmap = new Bitmap(stream))
             {
@@ -337,7 +341,7 @@ namespace Server
                     for (int x = 0; x < bitmap.Width; x += stepX)
                     {
                         Color c = bitmap.GetPixel(x, y);
-                        h[(c.R / 64) * 16 + (c.G / 64) * 4 + c.B / 64]++;
+                        h[(c.R / 32) * 64 + (c.G / 32) * 8 + c.B / 32]++;
                         count++;
                     }
                 }
