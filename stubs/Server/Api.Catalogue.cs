@@ -472,9 +472,12 @@ namespace Server
         /// </summary>
         public static void Prepare(Store store)
         {
-            if (!prepared.Add(store.Folder))
+            lock (prepared)
             {
-                return;
+                if (!prepared.Add(store.Folder))
+                {
+                    return;
+                }
             }
             string images = Path.Combine(store.Folder, "catalogue", "images");
             if (Directory.Exists(images))

@@ -314,14 +314,17 @@ namespace Server
 
         public static double[] HistogramOf(string file)
         {
-            double[] h;
             string key = file + "|" + File.GetLastWriteTimeUtc(file).Ticks;
-            if (!cache.TryGetValue(key, out h))
+            lock (cache)
             {
-                h = Histogram(File.ReadAllBytes(file));
-                cache[key] = h;
+                double[] h;
+                if (!cache.TryGetValue(key, out h))
+                {
+                    h = Histogram(File.ReadAllBytes(file));
+                    cache[key] = h;
+                }
+                return h;
             }
-            return h;
         }
 
         /// <summary>
