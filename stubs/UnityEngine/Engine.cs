@@ -8,6 +8,9 @@
 //   Engine.Run(until)                         runs frames in real time until Application.Quit goes through or until();
 //   Engine.Post(action)                       queues an action from any thread to run on the loop at the next frame
 //                                             (web requests and other stand-ins complete through it);
+//   Engine.AddPrefab(path, build)             registers what Resources.Load gives for a prefab path: build fills the
+//                                             blank prefab (its components and children, all assets);
+//   Engine.NewPrefab(name, build)             a prefab filled so, for an inspector field that holds one;
 //   Engine.Setting(key)                       a setting: environment variable ENGINE_<KEY>, else "key=value" in
 //                                             engine.ini beside the program.
 using System;
@@ -59,6 +62,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<int, KeyValuePair<string, Action>> builds = new Dictionary<int, KeyValuePair<string, Action>>();
+        static readonly Dictionary<string, Action<GameObject>> prefabBuilds = new Dictionary<string, Action<GameObject>>();
+        static bool buildingPrefab;
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -82,6 +87,45 @@ namespace UnityEngine
         public static void AddScene(int buildIndex, string name, Action build)
         {
             builds[buildIndex] = new KeyValuePair<string, Action>(name, build);
+        }
+
+        public static void AddPrefab(string path, Action<GameObject> build)
+        {
+            prefabBuilds[path] = build;
+        }
+
+        // A prefab (an asset: not in a scene, not awake) named so and filled by build; Instantiate brings copies to life.
+        public static GameObject NewPrefab(string name, Action<GameObject> build)
+        {
+            GameObject prefab = new GameObject(name, new[] { typeof(RectTransform) }, true);
+            Fill(prefab, build);
+            return prefab;
+        }
+
+        // Fills a blank prefab by its registered build. False when none is registered.
+        internal static bool BuildPrefab(string path, GameObject prefab)
+        {
+            Action<GameObject> build;
+            if (!prefabBuilds.TryGetValue(path, out build))
+            {
+                return false;
+            }
+            Fill(prefab, build);
+            return true;
+        }
+
+        // Runs a prefab's build; objects made meanwhile are assets too.
+        static void Fill(GameObject prefab, Action<GameObject> build)
+        {
+            buildingPrefab = true;
+            try
+            {
+                build(prefab);
+            }
+            finally
+            {
+                buildingPrefab = false;
+            }
         }
 
         public static void Post(Action action)
@@ -183,6 +227,7 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
+            go.isAsset |= buildingPrefab;
             if (!go.isAsset)
             {
                 go.sceneData = building ?? ActiveOrUntitled();
@@ -631,6 +676,11 @@ namespace UnityEngine
                 }
                 foreach (MonoBehaviour mb in ready)
                 {
+                    if (!mb.isDestroyed && !(mb.isEnabled && mb.owner.activeInHierarchy))
+                    {
+                        // Turned off by an earlier Start of this pass: starts once it is on again.
+                        continue;
+                    }
                     pendingStart.Remove(mb);
                     if (!mb.isDestroyed && !mb.started)
                     {
@@ -1020,7 +1070,7 @@ namespace UnityEngine
 
         // Gives a project script's null inspector-set fields (serialized, not HideInInspector) of GameObject or Component
         // type a fresh object (a child GameObject holding the component; for project MonoBehaviour types the scene's
-        // instance where one exists), and null arrays/lists of those an empty one. Engine stand-ins' fields are left.
+        // instance where one exists), and null arrays/lists of what the engine serializes an empty one. Engine stand-ins' fields are left.
         static void FillReferences(Component c)
         {
             if (fillDepth > 6)
@@ -1056,13 +1106,19 @@ namespace UnityEngine
             return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
         }
 
+        // Element types the engine serializes in arrays and lists (a scene never leaves those null).
+        static bool IsSerializedElement(Type t)
+        {
+            return typeof(Object).IsAssignableFrom(t) || t.IsValueType || t == typeof(string) || t.IsSerializable;
+        }
+
         static object FreshValue(Component owner, Type type, string name)
         {
-            if (type.IsArray && IsReferenceType(type.GetElementType()))
+            if (type.IsArray && type.GetArrayRank() == 1 && IsSerializedElement(type.GetElementType()))
             {
                 return Array.CreateInstance(type.GetElementType(), 0);
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsReferenceType(type.GetGenericArguments()[0]))
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsSerializedElement(type.GetGenericArguments()[0]))
             {
                 return Activator.CreateInstance(type);
             }
@@ -1092,7 +1148,14 @@ namespace UnityEngine
             {
                 return child;
             }
-            return child.AddComponent(type);
+            Component added = child.AddComponent(type);
+            if (added is UI.Button || added is UI.Toggle)
+            {
+                // Buttons and toggles come with their label, as the editor makes them.
+                GameObject label = new GameObject("Text", typeof(RectTransform), typeof(UI.Text));
+                label.transform.SetParent(child.transform, false);
+            }
+            return added;
         }
 
         // ---- scenes ----

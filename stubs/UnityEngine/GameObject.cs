@@ -24,6 +24,10 @@ namespace UnityEngine
         {
         }
 
+        public GameObject(string name, params Type[] components) : this(name, components, false)
+        {
+        }
+
         internal GameObject(string name, Type[] componentTypes, bool asset)
         {
             this.name = name;

@@ -1,5 +1,6 @@
 // Stands in for the engine's UnityEngine.Resources. A prefab path gives a blank placeholder GameObject (an asset:
-// not in a scene, not awake) carrying the project's MonoBehaviour named like the path's last part, if there is one;
+// not in a scene, not awake) filled by the host's Engine.AddPrefab build for that path, else carrying the project's
+// MonoBehaviour named like the path's last part, if there is one;
 // UI prefabs hold a RectTransform, so placeholders do. Text and images are read from the data folder: setting "resources", else Resources/ beside src/.
 using System;
 using System.Collections.Generic;
@@ -99,6 +100,11 @@ namespace UnityEngine
             }
             string last = path.Substring(path.LastIndexOf('/') + 1);
             prefab = new GameObject(last, new[] { typeof(RectTransform) }, true);
+            prefabs[path] = prefab;
+            if (Engine.BuildPrefab(path, prefab))
+            {
+                return prefab;
+            }
             Type script = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !a.IsDynamic && a != typeof(Resources).Assembly)
                 .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// The host's input, one command a line, applied on the engine's loop between frames; end of input quits:
+    ///   send &lt;object&gt; &lt;method&gt; [argument]   the native host's message to an object (CUserInterface's fn* calls);
+    ///   click &lt;path&gt;                      a pointer click on the active UI object at that path;
+    ///   type &lt;path&gt; &lt;text&gt;               the InputField at that path gets the text, then its edit ends;
+    ///   key &lt;KeyCode&gt;[+&lt;KeyCode&gt;…]        those keys held for one frame;
+    ///   mouse &lt;x&gt; &lt;y&gt; down|drag|up        the mouse at that screen point, its left button pressed, held or let go;
+    ///   wait &lt;seconds&gt;                    frames run that long before the next line;
+    ///   show [path]                       the active objects under path (every root without one) as an indented
+    ///                                     tree with each Text's text, Toggle's state and InputField's text;
+    ///   quit.
+    /// </summary>
+    public sealed class HostInput
+    {
+        readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+        bool waiting;
+        KeyCode[] heldKeys;
+
+        /// <summary>
+        /// True once quit was given or the input ended.
+        /// </summary>
+        public bool Done { get; private set; }
+
+        /// <summary>
+        /// Reads standard input on its own thread and hands each line to the loop, one after the other.
+        /// </summary>
+        public void ReadLines()
+        {
+            Engine.Post(Next);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+            lines.Add("quit");
+        }
+
+        // Runs on the loop: applies lines until one has to wait for frames.
+        void Next()
+        {
+            if (heldKeys != null)
+            {
+                foreach (KeyCode key in heldKeys)
+                {
+                    Input.SetKey(key, false);
+                }
+                heldKeys = null;
+            }
+            string line;
+            while (!Done && !waiting && lines.TryTake(out line))
+            {
+                try
+                {
+                    Apply(line.Trim());
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("host: " + line + ": " + e.Message);
+                }
+            }
+            if (!Done && !waiting)
+            {
+                // Looks again next frame.
+                Engine.Post(Next);
+            }
+        }
+
+        void Apply(string line)
+        {
+            string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string rest = words.Length > 1 ? words[1] : "";
+            switch (words.Length > 0 ? words[0] : "")
+            {
+                case "":
+                    break;
+                case "send":
+                    string[] send = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                    Find(send[0]).SendMessage(send[1], send.Length > 2 ? send[2] : null, SendMessageOptions.RequireReceiver);
+                    break;
+                case "click":
+                    GameObject target = Find(rest);
+                    PointerEventData pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+                    ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+                    ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
+                    ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+                    break;
+                case "type":
+                    string[] type = rest.Split(new[] { ' ' }, 2);
+                    InputField field = Find(type[0]).GetComponent<InputField>();
+                    field.text = type.Length > 1 ? type[1] : "";
+                    field.onEndEdit.Invoke(field.text);
+                    break;
+                case "key":
+                    heldKeys = rest.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k.Trim(), true)).ToArray();
+                    foreach (KeyCode key in heldKeys)
+                    {
+                        Input.SetKey(key, true);
+                    }
+                    Pause(0f);
+                    break;
+                case "mouse":
+                    string[] mouse = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    Input.SetMousePosition(new Vector3(float.Parse(mouse[0]), float.Parse(mouse[1]), 0f));
+                    Input.SetMouseButton(0, mouse[2] != "up");
+                    Pause(0f);
+                    break;
+                case "wait":
+                    Pause(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    StringBuilder text = new StringBuilder();
+                    foreach (GameObject root in rest == "" ? Roots() : new[] { Find(rest) })
+                    {
+                        Show(root.transform, 0, text);
+                    }
+                    Console.Write(text);
+                    break;
+                case "quit":
+                    Done = true;
+                    break;
+                default:
+                    Console.WriteLine("host: unknown command " + words[0]);
+                    break;
+            }
+        }
+
+        // Lets frames run for the given time (at least the current frame) before the next line.
+        void Pause(float seconds)
+        {
+            waiting = true;
+            float until = Time.time + seconds;
+            Action check = null;
+            check = () =>
+            {
+                if (Time.time >= until)
+                {
+                    waiting = false;
+                    Next();
+                }
+                else
+                {
+                    Engine.Post(check);
+                }
+            };
+            Engine.Post(check);
+        }
+
+        static GameObject Find(string path)
+        {
+            GameObject found = GameObject.Find(path);
+            if (found == null)
+            {
+                throw new ArgumentException("no active object at " + path);
+            }
+            return found;
+        }
+
+        // The active root objects of every loaded scene and of those kept across loads.
+        static GameObject[] Roots()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject).ToArray();
+        }
+
+        static void Show(Transform t, int depth, StringBuilder text)
+        {
+            if (!t.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            text.Append(' ', depth * 2).Append(t.name);
+            Text label = t.GetComponent<Text>();
+            Toggle toggle = t.GetComponent<Toggle>();
+            InputField field = t.GetComponent<InputField>();
+            if (field != null)
+            {
+                text.Append(" [").Append(field.text).Append(']');
+            }
+            else if (label != null)
+            {
+                text.Append(" \"").Append(label.text).Append('"');
+            }
+            if (toggle != null)
+            {
+                text.Append(toggle.isOn ? " (on)" : " (off)");
+            }
+            text.AppendLine();
+            foreach (Transform child in t)
+            {
+                Show(child, depth + 1, text);
+            }
+        }
+    }
+}

@@ -1,0 +1,269 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// The program's objects as its scene files would hold them: the persistent roots, the two build scenes and the
+    /// prefabs whose script is not named by their path. Inspector references the engine does not fill are set here.
+    /// </summary>
+    public static class Scenes
+    {
+        // Panels whose scripts drive a sliding (PanelMoveXEvent) or fading (UiappearAnmiEvent) open and close.
+        static readonly string[] sliding =
+        {
+            "LeftMenuManger", "ScanImagePanel", "ScanImageHandlePanel", "CustomerDataInfoPanel", "SingleProductScanImagePanel",
+            "ChangeMatPadPanel", "ClickPhotoPanel", "ViewSolutionsDetailsPanel", "ActivityPanel", "SingleDetailItem",
+            "ChangePhotoPanel", "AbortUsPanel", "ChangeMatPanel", "RenderMangerPanel",
+        };
+        static readonly string[] fading =
+        {
+            "ProductContactPanel", "PictureLibraryPanel", "RightBottomPanel", "EditQuotationRemarkPanel", "SelectCutomerPanel",
+            "CreateDesignCustomerPanel", "SaveRoomPanel", "CreateProductPanel", "ShowSingleProduct", "SingleProductScanHandlePanel",
+            "GetPermissionPanel", "QrCodeManger", "RenderCreateLightPanel", "SaveWithEditPanel", "SaveWithSolutionPanel",
+            "GenerateKrPanoNavUrlPanel", "SingleSelectCustomerPanel", "PutTheChairPanel", "UpdatePanel", "NoPermissionPanel",
+            "CADExportPanel", "CreateCustomPanel", "NewBuildPanel", "ProductShow3DPanel", "AddLicencePanel", "ChangePhotoBigShowPanel",
+            "CategorySelectPanel", "TopOpratePanel", "GlobalAlterPanel",
+        };
+
+        /// <summary>
+        /// Registers the scenes and prefabs, creates the persistent roots and loads scene 0.
+        /// </summary>
+        public static void Boot()
+        {
+            Engine.AddScene(0, "Scene_Personal", Personal);
+            Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
+            Prefabs();
+            // Made inactive, so that their references are set before they wake.
+            GameObject[] roots =
+            {
+                Inactive("PCController", typeof(PCController)),
+                Inactive("UnityToPC", typeof(UnityToPC)),
+                Inactive("UnityToService", typeof(UnityToService)),
+                Inactive("LoadingPanel", typeof(Canvas), typeof(CanvasGroup), typeof(LoadingPanel)),
+                Inactive("SceneSwitch", typeof(Canvas), typeof(SceenSwitchUI)),
+                Inactive("PCExampleClass", typeof(PCExampleClass)),
+                Inactive("IntenetTipPanel", typeof(Canvas), typeof(IntenetTipPanel)),
+                Inactive("AiRoomCancelPanel", typeof(Canvas), typeof(AiRoomCancelPanel)),
+            };
+            // The loading animation's frames: one blank frame.
+            Texture2D blank = new Texture2D(2, 2);
+            Set(roots[3].GetComponent<LoadingPanel>(), "sprite", new[] { Sprite.Create(blank, new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f)) });
+            foreach (GameObject root in roots)
+            {
+                root.SetActive(true);
+                UnityEngine.Object.DontDestroyOnLoad(root);
+            }
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        }
+
+        /// <summary>
+        /// Scene 0: login, home and solution lists under Canvas with UIManger and every UIView panel.
+        /// </summary>
+        public static void Personal()
+        {
+            Root("EventSystem", typeof(EventSystem));
+            GameObject canvas = Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(UIManger));
+            Panels(canvas, typeof(UIView));
+            Parts(canvas, "HomePanel", typeof(Button), "Bttom/RegisterBtn", "Bttom/LoginBtn");
+            Parts(canvas, "LoginPanel", typeof(Button), "Top/CloseBtn", "Center/Check/VeriCodeBtn", "Center/LoginBtn");
+            Parts(canvas, "LoginPanel", typeof(InputField), "Center/PhoneInput", "Center/Check/CheckInput");
+            Parts(canvas, "CustomerIdentityPanel", typeof(Image), "Mask");
+            Parts(canvas, "RegisterPanel", typeof(Text), "VersionText");
+            Parts(canvas, "RegisterPanel", typeof(InputField), "CenterPoint/PhoneInput", "CenterPoint/CheckImage/CheckInput", "CenterPoint/InviteInput");
+            Parts(canvas, "RegisterPanel", typeof(Button), "CenterPoint/CheckImage/VeriCodeBtn", "Bottom/RegisterBtn", "Top/CloseBtn");
+            Set(Panel(canvas, "PersonHomePanel"), "customItemPrefab", Item(typeof(Button), "CustomerName", "Category", "Number", "UpdateTime"));
+            Set(Panel(canvas, "RenderMangerPanel"), "textPerfab", Item(typeof(Button), "1", "2", "3"));
+            Set(Panel(canvas, "SaveWithSolutionPanel"), "imagePrefab", Item(typeof(Button), "image:Image", "select:", "Type/Text"));
+            GameObject product = Item(typeof(Button), "idText", "Bottom/finnalPriceText", "Bottom/crossPriceText", "MaskImage/contentImage:RawImage", "3D:Button", "brand:RawImage");
+            Set(Panel(canvas, "ShowSingleProduct"), "productSummariesPrefab", product);
+            Set(Panel(canvas, "SingleProductScanImagePanel"), "productSummariesPrefab", product);
+            Set(Panel(canvas, "SingleSelectCustomerPanel"), "customItemPrefab", Item(typeof(Button), "title", "timer"));
+            Parts(canvas, "UltimateIdentityAddressPanel", typeof(Button), "BG/closeBtn", "BG/sureBtn", "BG/localBtn");
+            Parts(canvas, "UltimateIdentityAddressPanel", typeof(InputField), "BG/addressInput");
+            Parts(canvas, "UltimateIdentityName", typeof(Button), "BG/closeBtn", "BG/sureBtn");
+            Parts(canvas, "UltimateIdentityName", typeof(InputField), "BG/nameInput");
+            Parts(canvas, "UltimateIdentityPanel", typeof(Button), "Bg/FactoryBtn", "Bg/DealerBtn");
+            Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
+            // The licence change field sits in its own group, which the panel hides.
+            Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
+            GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
+            camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
+            Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
+            Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+        }
+
+        /// <summary>
+        /// Scene 1: the 2D/3D editor's roots in the order their Awake-time lookups need.
+        /// </summary>
+        public static void HouseLayout()
+        {
+            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
+            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            Root("Initial", typeof(ChangeDoorWin));
+            GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
+            Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
+            GameObject global = Root("GlobalObject", typeof(GlobalObject));
+            Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
+            Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
+            Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            Root("CUserInterface", typeof(CUserInterface));
+            Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
+                typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
+                typeof(DownloadAndCreateAssect), typeof(DiliDownload), typeof(DownloadManage), typeof(DragProductToU3D), typeof(ChangeProduct),
+                typeof(EditSculptureFurredCeiling), typeof(IntelligenceIsPut), typeof(WallCenterLineDrawScript), typeof(WallWithinController),
+                typeof(DrawCeilingPartition), typeof(CHouse3D_Drag), typeof(CHouse3D_DragObject), typeof(DragPoingOrWall),
+                typeof(DragFurnitureOrDoorWin), typeof(FreeDrawRoom), typeof(DrawHouseImage), typeof(FastLoadShowRoom), typeof(GroupController),
+                typeof(AlignController), typeof(ReplaceProductScript), typeof(FurnitureSize2D), typeof(CustomDrawCreateObj),
+                typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
+                typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
+                typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
+            // The start-a-design dialog's prefab: a placeholder carrying DrawWayPanel.
+            Set(pcCanvas.GetComponent<HouseUIManger>(), "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
+            // UIBase panels sit one level down, where deleteOtherDviceGObj does not destroy them by name.
+            GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
+            Panels(manager, typeof(UIBase), typeof(NewBuildPanel));
+            Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel)).GetComponent<NewBuildPanel>());
+            GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
+            Panels(mobile, typeof(MobileUIBase));
+            Root("EventSystem", typeof(EventSystem));
+        }
+
+        // Prefabs whose script is not named by the last part of their path.
+        static void Prefabs()
+        {
+            Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
+            Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
+            Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
+            Engine.AddPrefab("PC/3D/QuotationOrder", p => p.AddComponent<QuotationOrderPanel>());
+            Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
+            foreach (Type panel in new[] { typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel) })
+            {
+                Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
+            }
+            Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
+            Engine.AddPrefab("UnityCore/MargineLine", p =>
+            {
+                p.AddComponent<BoxCollider>();
+                Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
+            });
+        }
+
+        // A new inactive root object holding the given components.
+        static GameObject Inactive(string name, params Type[] components)
+        {
+            GameObject root = new GameObject(name);
+            root.SetActive(false);
+            foreach (Type type in components)
+            {
+                root.AddComponent(type);
+            }
+            return root;
+        }
+
+        // A new root object holding the given components.
+        static GameObject Root(string name, params Type[] components)
+        {
+            return new GameObject(name, components);
+        }
+
+        static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            GameObject child = new GameObject(name, components);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        // One child for each panel class of the program deriving from the given base, but the left-out ones; active, as
+        // in the scene files, until the manager closes them.
+        static void Panels(GameObject parent, Type panelBase, params Type[] leftOut)
+        {
+            foreach (Type type in typeof(UIManger).Assembly.GetTypes()
+                .Where(t => panelBase.IsAssignableFrom(t) && t != panelBase && !t.IsAbstract && !t.ContainsGenericParameters && !leftOut.Contains(t))
+                .OrderBy(t => t.Name))
+            {
+                Animated(Child(parent, type.Name, typeof(RectTransform)), type);
+            }
+        }
+
+        // Adds a panel's script with the animation component its script drives.
+        static GameObject Animated(GameObject panel, Type script)
+        {
+            if (sliding.Contains(script.Name))
+            {
+                panel.AddComponent<PanelMoveXEvent>();
+            }
+            if (fading.Contains(script.Name))
+            {
+                panel.AddComponent<CanvasGroup>();
+                panel.AddComponent<UiappearAnmiEvent>();
+            }
+            panel.AddComponent(script);
+            return panel;
+        }
+
+        // The parts a panel looks up by path (transform.Find), each holding the given component; gives the last.
+        static GameObject Parts(GameObject parent, string panel, Type component, params string[] paths)
+        {
+            GameObject part = null;
+            foreach (string path in paths)
+            {
+                part = Part(parent.transform.Find(panel).gameObject, path, component);
+            }
+            return part;
+        }
+
+        // The object at that path below root, made where missing, with the component (a button with its label).
+        static GameObject Part(GameObject root, string path, Type component)
+        {
+            Transform t = root.transform;
+            foreach (string name in path.Split('/'))
+            {
+                t = t.Find(name) ?? Child(t.gameObject, name, typeof(RectTransform)).transform;
+            }
+            if (component != null)
+            {
+                t.gameObject.AddComponent(component);
+            }
+            if (component == typeof(Button))
+            {
+                Child(t.gameObject, "Text", typeof(RectTransform), typeof(Text));
+            }
+            return t.gameObject;
+        }
+
+        // A list item's prefab: a root holding the given component, with parts given as "path" (a Text),
+        // "path:Image" (an Image) or "path:" (a plain object).
+        static GameObject Item(Type component, params string[] parts)
+        {
+            return Engine.NewPrefab("Item", p =>
+            {
+                p.AddComponent(component);
+                foreach (string part in parts)
+                {
+                    string[] pair = part.Split(':');
+                    Type type = pair.Length == 1 ? typeof(Text) : pair[1] == "" ? null : typeof(Image).Assembly.GetType("UnityEngine.UI." + pair[1]);
+                    Part(p, pair[0], type);
+                }
+            });
+        }
+
+        // The panel script on the child of that name.
+        static Component Panel(GameObject parent, string name)
+        {
+            return parent.transform.Find(name).GetComponents<MonoBehaviour>().First(c => c.GetType().Name == name);
+        }
+
+        // Sets an inspector reference (public or [SerializeField]) as the scene file would.
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}
