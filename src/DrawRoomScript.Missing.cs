@@ -197,6 +197,35 @@ public partial class DrawRoomScript : MonoBehaviour
         cHouse3D = CHouse3D.cHouse3D;
         cHouse2D = CHouse2D.cHouse2D;
         cChangeDoorWin = ChangeDoorWin.changeDoorWin;
+        StartCoroutine(OpenCurrentDesign());
+    }
+
+    /// <summary>
+    /// Once every script of the design scene has started, opens the design the personal scene chose
+    /// (PCController.curHouseLayoutJson): a new one (solution ID -1, no data) starts from the
+    /// start-a-design dialog, an existing one is loaded.
+    /// </summary>
+    private IEnumerator OpenCurrentDesign()
+    {
+        yield return null;
+        if (PCController.pcController == null || string.IsNullOrEmpty(PCController.pcController.curHouseLayoutJson))
+        {
+            yield break;
+        }
+        PlayU3DData design = JsonConvert.DeserializeObject<PlayU3DData>(PCController.pcController.curHouseLayoutJson);
+        if (design.houseLayoutSolutionID == -1 && design.houseLayoutSolutionData == null)
+        {
+            CUserInterface.userInterface.BeginDesign(JsonConvert.SerializeObject(new DesingInfoData
+            {
+                CustomerID = ZFTools.GetCustomerID(),
+                IsCallApiUploadLog = UnityToService.callAPISendLog,
+                CompanyRangeType = PCController.CurrentRangeType
+            }));
+        }
+        else
+        {
+            CUserInterface.userInterface.fnLoadProgectList(PCController.pcController.curHouseLayoutJson);
+        }
     }
 
     /// <summary>

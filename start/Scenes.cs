@@ -128,10 +128,47 @@ namespace Start
             Set(pcCanvas.GetComponent<HouseUIManger>(), "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             // UIBase panels sit one level down, where deleteOtherDviceGObj does not destroy them by name.
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
-            Panels(manager, typeof(UIBase), typeof(NewBuildPanel));
+            // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
+            Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
             Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel)).GetComponent<NewBuildPanel>());
+            // The left menu's three levels and their buttons.
+            GameObject left = manager.transform.Find("LeftMenuManger").gameObject;
+            Set(Panel(manager, "LeftMenuManger"), "contentArr", new[] { Part(left, "Level1", null), Part(left, "Level2", null), Part(left, "Level3", null) });
+            GameObject menuButton = Item(typeof(Button), "mask:", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
+                "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
+            Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
+            Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
+            Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
+            Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
+            Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
+            GameObject image = Item(typeof(Button), "image:Image", "select:", "Type/Text");
+            foreach (string panel in new[] { "SaveClientSolutionPanel", "SaveWithEditPanel", "YeZhuSolutionPanel" })
+            {
+                Set(Panel(manager, panel), "imagePrefab", image);
+            }
+            Set(Panel(manager, "SelectCutomerPanel"), "customItemPrefab", Item(typeof(Button), "Name", "Time"));
+            Set(Panel(manager, "PutTheChairPanel"), "chairPrefab", Item(typeof(RectTransform), "bottom/Text", "Mask:Button", "Mask/MaskGame:", "Image:"));
+            foreach (string button in new[] { "planeLockBtn", "worldLockBtn", "ShowFasBtn", "planAndWorldBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
+                Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
+            }
+            Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            foreach (string panel in new[]
+            {
+                "CiZhuanViewMessagePanel", "Click3DHolePanel", "Click3DSolriRelPanel", "ClickDoorPanel", "ClickFurnitureGroupPanel",
+                "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseChick3DFurrMessagePanel", "HouseChickScuplature3DPanel",
+                "HouseChickWallDecorMessagePanel", "HouseClickMessagePanel", "HouseClickTiJiaoXian3DPanel", "HouseClickYaoXian3DPanel",
+            })
+            {
+                Parts(manager, panel, typeof(Image), "Image");
+            }
+            GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
+            Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
-            Panels(mobile, typeof(MobileUIBase));
+            // Of the phone panels, the two the PC scripts reach.
+            Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel));
+            Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel));
             Root("EventSystem", typeof(EventSystem));
         }
 
@@ -239,7 +276,7 @@ namespace Start
         }
 
         // A list item's prefab: a root holding the given component, with parts given as "path" (a Text),
-        // "path:Image" (an Image) or "path:" (a plain object).
+        // "path:Type" (a UI or program component, such as path:Image) or "path:" (a plain object).
         static GameObject Item(Type component, params string[] parts)
         {
             return Engine.NewPrefab("Item", p =>
@@ -248,7 +285,8 @@ namespace Start
                 foreach (string part in parts)
                 {
                     string[] pair = part.Split(':');
-                    Type type = pair.Length == 1 ? typeof(Text) : pair[1] == "" ? null : typeof(Image).Assembly.GetType("UnityEngine.UI." + pair[1]);
+                    Type type = pair.Length == 1 ? typeof(Text) : pair[1] == "" ? null
+                        : typeof(Image).Assembly.GetType("UnityEngine.UI." + pair[1]) ?? typeof(UIManger).Assembly.GetType(pair[1]);
                     Part(p, pair[0], type);
                 }
             });
