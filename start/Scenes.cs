@@ -124,13 +124,25 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
-            // The start-a-design dialog's prefab: a placeholder carrying DrawWayPanel.
-            Set(pcCanvas.GetComponent<HouseUIManger>(), "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
+            // The prefabs of the panels HouseUIManger builds when first asked: placeholders carrying their scripts.
+            foreach (Type panel in new[] { typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel), typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel) })
+            {
+                Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
+            }
+            HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
+            Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
+            Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
+            Set(house, "houseResultObj", Resources.Load<GameObject>("PC/3D/HouseSearchResultPanel"));
+            Set(house, "miniMatObj", Resources.Load<GameObject>("PC/3D/ChangeMatPadPanel"));
+            Set(house, "miniMatNodeObj", Resources.Load<GameObject>("PC/3D/ChangeMatNodePadPanel"));
+            Set(house, "measureObj", Resources.Load<GameObject>("PC/3D/ClickMeasurPanel"));
             // UIBase panels sit one level down, where deleteOtherDviceGObj does not destroy them by name.
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
             // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
-            Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel)).GetComponent<NewBuildPanel>());
+            GameObject newBuild = Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel));
+            newBuild.SetActive(false);
+            Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", newBuild.GetComponent<NewBuildPanel>());
             // The left menu's three levels and their buttons.
             GameObject left = manager.transform.Find("LeftMenuManger").gameObject;
             Set(Panel(manager, "LeftMenuManger"), "contentArr", new[] { Part(left, "Level1", null), Part(left, "Level2", null), Part(left, "Level3", null) });
@@ -166,9 +178,9 @@ namespace Start
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
-            // Of the phone panels, the two the PC scripts reach.
-            Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel));
-            Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel));
+            // Of the phone panels, the two the PC scripts reach; closed on a PC.
+            Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
+            Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel)).SetActive(false);
             Root("EventSystem", typeof(EventSystem));
         }
 
