@@ -10,15 +10,17 @@ using UnityEngine.UI;
 namespace Start
 {
     /// <summary>
-    /// The host's input, one command a line, applied on the engine's loop between frames; end of input quits:
+    /// The host's input, one command a line, applied on the engine's loop between frames from the first second on;
+    /// end of input quits:
     ///   send &lt;object&gt; &lt;method&gt; [argument]   the native host's message to an object (CUserInterface's fn* calls);
     ///   click &lt;path&gt;                      a pointer click on the active UI object at that path;
     ///   type &lt;path&gt; &lt;text&gt;               the InputField at that path gets the text, then its edit ends;
     ///   key &lt;KeyCode&gt;[+&lt;KeyCode&gt;…]        those keys held for one frame;
     ///   mouse &lt;x&gt; &lt;y&gt; down|drag|up        the mouse at that screen point, its left button pressed, held or let go;
     ///   wait &lt;seconds&gt;                    frames run that long before the next line;
-    ///   show [path]                       the active objects under path (every root without one) as an indented
-    ///                                     tree with each Text's text, Toggle's state and InputField's text;
+    ///   show [path]                       the active objects under path (every root without one; a CanvasGroup faded
+    ///                                     out hides its objects) as an indented tree with each Text's text,
+    ///                                     Toggle's state and InputField's text;
     ///   quit.
     /// </summary>
     public sealed class HostInput
@@ -37,7 +39,8 @@ namespace Start
         /// </summary>
         public void ReadLines()
         {
-            Engine.Post(Next);
+            // The first line waits one second, for the start-up's first requests to be answered.
+            Engine.Post(() => Pause(1f));
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -174,7 +177,8 @@ namespace Start
 
         static void Show(Transform t, int depth, StringBuilder text)
         {
-            if (!t.gameObject.activeInHierarchy)
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (!t.gameObject.activeInHierarchy || (group != null && group.alpha == 0f))
             {
                 return;
             }

@@ -30,35 +30,47 @@ namespace Start
             "CategorySelectPanel", "TopOpratePanel", "GlobalAlterPanel",
         };
 
+        static bool persistentMade;
+
         /// <summary>
-        /// Registers the scenes and prefabs, creates the persistent roots and loads scene 0.
+        /// Registers the scenes and prefabs and loads scene 0.
         /// </summary>
         public static void Boot()
         {
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
-            // Made inactive, so that their references are set before they wake.
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        }
+
+        // The roots kept across scenes, made with the first scene so that they wake together with it.
+        static void Persistent()
+        {
             GameObject[] roots =
             {
-                Inactive("PCController", typeof(PCController)),
-                Inactive("UnityToPC", typeof(UnityToPC)),
-                Inactive("UnityToService", typeof(UnityToService)),
-                Inactive("LoadingPanel", typeof(Canvas), typeof(CanvasGroup), typeof(LoadingPanel)),
-                Inactive("SceneSwitch", typeof(Canvas), typeof(SceenSwitchUI)),
-                Inactive("PCExampleClass", typeof(PCExampleClass)),
-                Inactive("IntenetTipPanel", typeof(Canvas), typeof(IntenetTipPanel)),
-                Inactive("AiRoomCancelPanel", typeof(Canvas), typeof(AiRoomCancelPanel)),
+                Root("PCController", typeof(PCController)),
+                Root("UnityToPC", typeof(UnityToPC)),
+                Root("UnityToService", typeof(UnityToService)),
+                Root("LoadingPanel", typeof(Canvas), typeof(CanvasGroup), typeof(LoadingPanel)),
+                Root("SceneSwitch", typeof(Canvas), typeof(SceenSwitchUI)),
+                Root("PCExampleClass", typeof(PCExampleClass)),
+                Root("IntenetTipPanel", typeof(Canvas), typeof(IntenetTipPanel)),
+                Root("AiRoomCancelPanel", typeof(Canvas), typeof(AiRoomCancelPanel)),
             };
+            // The scene-switch overlay starts clear, its camera off.
+            GameObject cover = Child(roots[4], "UI", typeof(RectTransform), typeof(CanvasGroup));
+            cover.GetComponent<CanvasGroup>().alpha = 0f;
+            Set(roots[4].GetComponent<SceenSwitchUI>(), "UI", cover.GetComponent<CanvasGroup>());
+            GameObject camera = Child(roots[4], "SwitchCamera", typeof(Camera));
+            camera.SetActive(false);
+            Set(roots[4].GetComponent<SceenSwitchUI>(), "camera", camera.GetComponent<Camera>());
             // The loading animation's frames: one blank frame.
             Texture2D blank = new Texture2D(2, 2);
             Set(roots[3].GetComponent<LoadingPanel>(), "sprite", new[] { Sprite.Create(blank, new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f)) });
             foreach (GameObject root in roots)
             {
-                root.SetActive(true);
                 UnityEngine.Object.DontDestroyOnLoad(root);
             }
-            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
 
         /// <summary>
@@ -66,6 +78,11 @@ namespace Start
         /// </summary>
         public static void Personal()
         {
+            if (!persistentMade)
+            {
+                persistentMade = true;
+                Persistent();
+            }
             Root("EventSystem", typeof(EventSystem));
             GameObject canvas = Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(UIManger));
             Panels(canvas, typeof(UIView));
@@ -202,18 +219,6 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
-        }
-
-        // A new inactive root object holding the given components.
-        static GameObject Inactive(string name, params Type[] components)
-        {
-            GameObject root = new GameObject(name);
-            root.SetActive(false);
-            foreach (Type type in components)
-            {
-                root.AddComponent(type);
-            }
-            return root;
         }
 
         // A new root object holding the given components.
