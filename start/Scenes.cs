@@ -125,6 +125,8 @@ namespace Start
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The TCP scanning service mode, when the setting tcpScanning asks for it.
+            anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
