@@ -810,9 +810,9 @@ public class PictureLibraryPanel : UIBase
 		this.RenderParent.SetActive(true);
 		this.ShotParent.SetActive(false);
 		this.CADshotParent.SetActive(false);
-		this.RenderBtn.GetComponentInChildren<Text>().color = ZFTools.BrandGreen;
-		this.ShotBtn.GetComponentInChildren<Text>().color = this.TextColor;
-		this.CADshotBtn.GetComponentInChildren<Text>().color = this.TextColor;
+		this.RenderBtn.GetComponentInChildren<Text>(true).color = ZFTools.BrandGreen;
+		this.ShotBtn.GetComponentInChildren<Text>(true).color = this.TextColor;
+		this.CADshotBtn.GetComponentInChildren<Text>(true).color = this.TextColor;
 		this.GreenLine.DOLocalMoveX(-150f, 0.2f, false);
 		base.transform.GetComponent<UiappearAnmiEvent>().CloseWithAnmi();
 		this.mainImageSmallURL = string.Empty;

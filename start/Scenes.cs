@@ -131,6 +131,25 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
+            GlobalObject globals = global.GetComponent<GlobalObject>();
+            globals._bilichiTexture = new Texture2D(64, 28);
+            globals._bilichiObj = Child(global, "Bilichi", typeof(BoxCollider), typeof(BilichiDrag));
+            GameObject length = Child(globals._bilichiObj, "length", typeof(UILabel), typeof(BoxCollider));
+            Child(length, "line", typeof(UITexture));
+            Child(length, "unit", typeof(UILabel));
+            Child(globals._bilichiObj, "ruler", typeof(UITexture));
+            globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
+            foreach (BilichiDrag drag in global.GetComponentsInChildren<BilichiDrag>(true))
+            {
+                drag.CurrentLength = length;
+            }
+            // The traced image: a quad under the background anchor that the scale step resizes.
+            GameObject background = Root("BGanchor");
+            anchor.GetComponent<DrawRoomScript>().BGanchor = background;
+            globals._facsimileTexture = Child(background, "FacsimileTexture", typeof(MeshFilter), typeof(MeshRenderer));
             Root("CUserInterface", typeof(CUserInterface));
             Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -185,6 +204,11 @@ namespace Start
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The picture library's tab buttons with their labels, which closing the panel recolours.
+            foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
+            {
+                Set(Panel(manager, "PictureLibraryPanel"), button, Parts(manager, "PictureLibraryPanel", typeof(Button), button).GetComponent<Button>());
+            }
             foreach (string panel in new[]
             {
                 "CiZhuanViewMessagePanel", "Click3DHolePanel", "Click3DSolriRelPanel", "ClickDoorPanel", "ClickFurnitureGroupPanel",
