@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -65,8 +66,7 @@ namespace Start
             camera.SetActive(false);
             Set(roots[4].GetComponent<SceenSwitchUI>(), "camera", camera.GetComponent<Camera>());
             // The loading animation's frames: one blank frame.
-            Texture2D blank = new Texture2D(2, 2);
-            Set(roots[3].GetComponent<LoadingPanel>(), "sprite", new[] { Sprite.Create(blank, new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f)) });
+            Set(roots[3].GetComponent<LoadingPanel>(), "sprite", new[] { Blank() });
             foreach (GameObject root in roots)
             {
                 UnityEngine.Object.DontDestroyOnLoad(root);
@@ -108,6 +108,11 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
+            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
+            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
+            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
+            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
+            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
@@ -125,12 +130,14 @@ namespace Start
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The drawing cursor is a sprite.
+            Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
             Root("CUserInterface", typeof(CUserInterface));
-            Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
+            GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
                 typeof(DownloadAndCreateAssect), typeof(DiliDownload), typeof(DownloadManage), typeof(DragProductToU3D), typeof(ChangeProduct),
                 typeof(EditSculptureFurredCeiling), typeof(IntelligenceIsPut), typeof(WallCenterLineDrawScript), typeof(WallWithinController),
@@ -140,6 +147,20 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
+            AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
+            for (int i = 1; i <= 4; i++)
+            {
+                Set(lines, "MarkingLine" + i, Part(managers, "MarkingLine" + i, typeof(UITexture)));
+            }
+            foreach (string side in new[] { "Left", "Right", "Up", "Down" })
+            {
+                Set(lines, "Marking3DLine" + side, Part(managers, "Marking3DLine" + side + "/Marking3DLine", typeof(MeshRenderer)).transform.parent.gameObject);
+            }
+            for (int i = 1; i <= 2; i++)
+            {
+                Set(lines, "DoorMarkingLine" + i, Part(managers, "DoorMarkingLine" + i, typeof(UISprite)));
+            }
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
             // The prefabs of the panels HouseUIManger builds when first asked: placeholders carrying their scripts.
             foreach (Type panel in new[] { typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel), typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel) })
@@ -157,6 +178,8 @@ namespace Start
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
             // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
+            // The number entry that wall sizes open, found by name under PCCanvas.
+            Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             GameObject newBuild = Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel));
             newBuild.SetActive(false);
             Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", newBuild.GetComponent<NewBuildPanel>());
@@ -219,6 +242,12 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
+        }
+
+        // A blank picture.
+        static Sprite Blank()
+        {
+            return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
         }
 
         // A new root object holding the given components.
