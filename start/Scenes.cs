@@ -134,10 +134,9 @@ namespace Start
             {
                 drag.CurrentLength = length;
             }
-            // The traced image: a quad under the background anchor that the scale step resizes.
-            GameObject background = Root("BGanchor");
-            anchor.GetComponent<DrawRoomScript>().BGanchor = background;
-            globals._facsimileTexture = Child(background, "FacsimileTexture", typeof(MeshFilter), typeof(MeshRenderer));
+            // The traced image: a quad that loading and the scale step size.
+            Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
+            globals._facsimileTexture.AddComponent<MeshRenderer>();
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
