@@ -130,6 +130,12 @@ namespace Start
             globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
+            globals._leftDragPointObj.GetComponent<BoxCollider>().size = globals._rightDragPointObj.GetComponent<BoxCollider>().size = new Vector3(40f, 60f, 1f);
+            // The magnifier shown over a dragged handle, with its camera.
+            GameObject magnifier = Part(global, "magnifier", null);
+            Set(anchor.GetComponent<DrawRoomScript>(), "magnifierObj", magnifier);
+            Set(anchor.GetComponent<DrawRoomScript>(), "magnifyCamera", Part(magnifier, "Camera", typeof(Camera)).GetComponent<Camera>());
+            magnifier.SetActive(false);
             foreach (BilichiDrag drag in global.GetComponentsInChildren<BilichiDrag>(true))
             {
                 drag.CurrentLength = length;
@@ -177,6 +183,8 @@ namespace Start
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
             // The number entry that wall sizes open, found by name under PCCanvas.
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
+            // The number entry's hint text.
+            Set(Panel(pcCanvas, "InputNumberPanel"), "facText", Part(pcCanvas.transform.Find("InputNumberPanel").gameObject, "facText", typeof(Text)));
             GameObject newBuild = Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel));
             newBuild.SetActive(false);
             Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", newBuild.GetComponent<NewBuildPanel>());
@@ -222,7 +230,11 @@ namespace Start
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
-            Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel)).SetActive(false);
+            GameObject mobileTop = Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel));
+            mobileTop.SetActive(false);
+            // The phone's ruler guide, which the PC's ruler handles check, is not showing.
+            Set(mobileTop.GetComponent<MobileTopBtnPanel>(), "MobileFasGuid", Part(mobileTop, "MobileFasGuid", null));
+            mobileTop.GetComponent<MobileTopBtnPanel>().MobileFasGuid.SetActive(false);
             Root("EventSystem", typeof(EventSystem));
         }
 
