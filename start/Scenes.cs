@@ -163,8 +163,10 @@ namespace Start
             // The left menu's three levels and their buttons.
             GameObject left = manager.transform.Find("LeftMenuManger").gameObject;
             Set(Panel(manager, "LeftMenuManger"), "contentArr", new[] { Part(left, "Level1", null), Part(left, "Level2", null), Part(left, "Level3", null) });
-            GameObject menuButton = Item(typeof(Button), "mask:", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
+            GameObject menuButton = Item(typeof(Button), "mask:Image", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
                 "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
+            menuButton.AddComponent<Image>();
+            menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
