@@ -21,6 +21,7 @@ namespace Start
     ///   show [path]                       the active objects under path (every root without one; a CanvasGroup faded
     ///                                     out hides its objects) as an indented tree with each Text's text,
     ///                                     Toggle's state and InputField's text;
+    ///   where &lt;path&gt;                      the screen point of that object's centre and its rectangle's size;
     ///   quit.
     /// </summary>
     public sealed class HostInput
@@ -128,6 +129,17 @@ namespace Start
                         Show(root.transform, 0, text);
                     }
                     Console.Write(text);
+                    break;
+                case "where":
+                    Transform placed = Find(rest).transform;
+                    RectTransform area = placed as RectTransform;
+                    Vector3[] corners = new Vector3[4];
+                    if (area != null)
+                    {
+                        area.GetWorldCorners(corners);
+                    }
+                    Vector3 centre = area != null ? (corners[0] + corners[2]) / 2f : placed.position;
+                    Console.WriteLine("where " + rest + ": " + centre.x + " " + centre.y + " size " + (corners[2].x - corners[0].x) + " " + (corners[2].y - corners[0].y));
                     break;
                 case "quit":
                     Done = true;

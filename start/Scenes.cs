@@ -112,6 +112,26 @@ namespace Start
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            // The slider check: the slider on the check's own object, which gets its drags after it, as wide as the piece's
+            // travel (330); one puzzle picture on the photo and on the piece; hole and piece drawn as images.
+            GameObject ctr = Parts(canvas, "GetPermissionPanel", typeof(Slider), "ctr");
+            ctr.AddComponent<Image>();
+            GetPermissionCtl check = ctr.AddComponent<GetPermissionCtl>();
+            Set(Panel(canvas, "GetPermissionPanel"), "ctr", check);
+            Set(check, "DragSlider", ctr.GetComponent<Slider>());
+            ((RectTransform)ctr.transform).sizeDelta = new Vector2(330f, 40f);
+            check.images.Add(Sprite.Create(new Texture2D(430, 270), new Rect(0f, 0f, 430f, 270f), new Vector2(0.5f, 0.5f)));
+            foreach (string part in new[] { "PhotoTrans", "MaskPhotoTrans", "PhotoSquare", "MaskTrans" })
+            {
+                Set(check, part, Part(ctr, part, typeof(Image)).transform);
+            }
+            Set(check, "MaskSquareTrans", Part(ctr, "MaskTrans/MaskSquareTrans", null).transform);
+            foreach (string tip in new[] { "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans" })
+            {
+                GameObject shown = Part(ctr, tip, null);
+                shown.SetActive(false);
+                Set(check, tip, shown.transform);
+            }
         }
 
         /// <summary>
