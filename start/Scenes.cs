@@ -126,6 +126,17 @@ namespace Start
                 Set(check, part, Part(ctr, part, typeof(Image)).transform);
             }
             Set(check, "MaskSquareTrans", Part(ctr, "MaskTrans/MaskSquareTrans", null).transform);
+            // The identity picker's tiles, each named with its identity number, with its selection mask.
+            CustomerIdentityPanel identities = (CustomerIdentityPanel)Panel(canvas, "CustomerIdentityPanel");
+            foreach (CustomerIdentity kind in Enum.GetValues(typeof(CustomerIdentity)))
+            {
+                if (kind != CustomerIdentity.None)
+                {
+                    GameObject tile = Part(identities.gameObject, "Tiles/" + (int)kind, typeof(Image));
+                    Part(tile, "Mask", typeof(Image));
+                    identities.initGame.Add(tile);
+                }
+            }
             foreach (string tip in new[] { "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans" })
             {
                 GameObject shown = Part(ctr, tip, null);
