@@ -89,29 +89,31 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
-            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
-            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
-            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
-            // The slider check: the slider on the check's own object, which gets its drags after it, as wide as the piece's
-            // travel (330); one puzzle picture on the photo and on the piece; hole and piece drawn as images.
+            // The slide check before a code is sent: the slider on the check's own object, which gets its drags after it,
+            // as wide as the piece's travel (330); one blank picture on the photo and on the piece; hole and piece drawn as
+            // images; its tips hidden.
             GameObject ctr = Parts(canvas, "GetPermissionPanel", typeof(Slider), "ctr");
             ctr.AddComponent<Image>();
             GetPermissionCtl check = ctr.AddComponent<GetPermissionCtl>();
             Set(Panel(canvas, "GetPermissionPanel"), "ctr", check);
             Set(check, "DragSlider", ctr.GetComponent<Slider>());
             ((RectTransform)ctr.transform).sizeDelta = new Vector2(330f, 40f);
-            check.images.Add(Sprite.Create(new Texture2D(430, 270), new Rect(0f, 0f, 430f, 270f), new Vector2(0.5f, 0.5f)));
+            check.images.Add(Blank());
             foreach (string part in new[] { "PhotoTrans", "MaskPhotoTrans", "PhotoSquare", "MaskTrans" })
             {
                 Set(check, part, Part(ctr, part, typeof(Image)).transform);
             }
             Set(check, "MaskSquareTrans", Part(ctr, "MaskTrans/MaskSquareTrans", null).transform);
+            foreach (string tip in new[] { "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans" })
+            {
+                GameObject shown = Part(ctr, tip, null);
+                shown.SetActive(false);
+                Set(check, tip, shown.transform);
+            }
             // The identity picker's tiles, each named with its identity number, with its selection mask.
             CustomerIdentityPanel identities = (CustomerIdentityPanel)Panel(canvas, "CustomerIdentityPanel");
             foreach (CustomerIdentity kind in Enum.GetValues(typeof(CustomerIdentity)))
@@ -122,12 +124,6 @@ namespace Start
                     Part(tile, "Mask", typeof(Image));
                     identities.initGame.Add(tile);
                 }
-            }
-            foreach (string tip in new[] { "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans" })
-            {
-                GameObject shown = Part(ctr, tip, null);
-                shown.SetActive(false);
-                Set(check, tip, shown.transform);
             }
         }
 
