@@ -44,6 +44,10 @@ namespace Start
                     identities.initGame.Add(tile);
                 }
             }
+            // The activity list's button: a picture with its title.
+            GameObject activity = Item(typeof(Button), "Text");
+            activity.AddComponent<Image>();
+            Set(Panel(canvas, "ActivityPanel"), "buttonPrefab", activity);
         }
     }
 }

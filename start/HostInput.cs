@@ -20,7 +20,7 @@ namespace Start
     ///   wait &lt;seconds&gt;                    frames run that long before the next line;
     ///   show [path]                       the active objects under path (every root without one; a CanvasGroup faded
     ///                                     out hides its objects) as an indented tree with each Text's text,
-    ///                                     Toggle's state and InputField's text;
+    ///                                     Toggle's state, InputField's text and the embedded browser's page;
     ///   where &lt;path&gt;                      the screen point of that object's centre and its rectangle's size;
     ///   quit.
     /// </summary>
@@ -209,6 +209,11 @@ namespace Start
             if (toggle != null)
             {
                 text.Append(toggle.isOn ? " (on)" : " (off)");
+            }
+            ZenFulcrum.EmbeddedBrowser.Browser browser = t.GetComponent<ZenFulcrum.EmbeddedBrowser.Browser>();
+            if (browser != null)
+            {
+                text.Append(" <").Append(browser.Url).Append('>');
             }
             text.AppendLine();
             foreach (Transform child in t)
