@@ -89,15 +89,11 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
-            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
-            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
-            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            AccountParts(canvas);
         }
 
         /// <summary>
