@@ -11,7 +11,7 @@ namespace Start
     /// The program's objects as its scene files would hold them: the persistent roots, the two build scenes and the
     /// prefabs whose script is not named by their path. Inspector references the engine does not fill are set here.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         // Panels whose scripts drive a sliding (PanelMoveXEvent) or fading (UiappearAnmiEvent) open and close.
         static readonly string[] sliding =
@@ -112,6 +112,7 @@ namespace Start
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            SolutionParts(canvas);
         }
 
         /// <summary>
