@@ -40,6 +40,7 @@ namespace Start
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
+            SolutionPrefabs();
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
 
@@ -200,6 +201,7 @@ namespace Start
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
             Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel)).SetActive(false);
             Root("EventSystem", typeof(EventSystem));
+            DesignParts(manager);
         }
 
         // Prefabs whose script is not named by the last part of their path.

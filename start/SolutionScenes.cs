@@ -8,6 +8,12 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
+        // Prefabs of the dialogs these jobs open: the alert is a canvas of its own, its scaler reset on each open.
+        static void SolutionPrefabs()
+        {
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p => Animated(p, typeof(GlobalAlterPanel)).AddComponent<CanvasScaler>());
+        }
+
         // Scene 0: the home panel's solution list with its cards.
         static void SolutionParts(GameObject canvas)
         {
@@ -19,6 +25,17 @@ namespace Start
             GameObject list = Parts(canvas, "PersonHomePanel", typeof(PersonSoluionPanel), "personSolutionGameObject");
             Set(Panel(canvas, "PersonHomePanel"), "personSolutionGameObject", list);
             Set(list.GetComponent<PersonSoluionPanel>(), "solutionPrefab", Item(typeof(SolutionButtonNode), "RangeText"));
+        }
+    
+        // Scene 1: the parts that starting, saving and leaving a design reach.
+        static void DesignParts(GameObject manager)
+        {
+            // The left menu's buttons, built when a design opens, carry the script marking their selection,
+            LeftMenuManger menu = (LeftMenuManger)Panel(manager, "LeftMenuManger");
+            // and their first part and they themselves are pictures.
+            menu.btnType[0].AddComponent<LeftMenuCtor>();
+            menu.btnType[0].AddComponent<Image>();
+            menu.btnType[0].transform.GetChild(0).gameObject.AddComponent<Image>();
         }
     }
 }
