@@ -1,6 +1,5 @@
 using System;
-using System.Linq;
-using System.Reflection;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -13,23 +12,6 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
-        // Panels whose scripts drive a sliding (PanelMoveXEvent) or fading (UiappearAnmiEvent) open and close.
-        static readonly string[] sliding =
-        {
-            "LeftMenuManger", "ScanImagePanel", "ScanImageHandlePanel", "CustomerDataInfoPanel", "SingleProductScanImagePanel",
-            "ChangeMatPadPanel", "ClickPhotoPanel", "ViewSolutionsDetailsPanel", "ActivityPanel", "SingleDetailItem",
-            "ChangePhotoPanel", "AbortUsPanel", "ChangeMatPanel", "RenderMangerPanel",
-        };
-        static readonly string[] fading =
-        {
-            "ProductContactPanel", "PictureLibraryPanel", "RightBottomPanel", "EditQuotationRemarkPanel", "SelectCutomerPanel",
-            "CreateDesignCustomerPanel", "SaveRoomPanel", "CreateProductPanel", "ShowSingleProduct", "SingleProductScanHandlePanel",
-            "GetPermissionPanel", "QrCodeManger", "RenderCreateLightPanel", "SaveWithEditPanel", "SaveWithSolutionPanel",
-            "GenerateKrPanoNavUrlPanel", "SingleSelectCustomerPanel", "PutTheChairPanel", "UpdatePanel", "NoPermissionPanel",
-            "CADExportPanel", "CreateCustomPanel", "NewBuildPanel", "ProductShow3DPanel", "AddLicencePanel", "ChangePhotoBigShowPanel",
-            "CategorySelectPanel", "TopOpratePanel", "GlobalAlterPanel",
-        };
-
         static bool persistentMade;
 
         /// <summary>
@@ -66,8 +48,7 @@ namespace Start
             camera.SetActive(false);
             Set(roots[4].GetComponent<SceenSwitchUI>(), "camera", camera.GetComponent<Camera>());
             // The loading animation's frames: one blank frame.
-            Texture2D blank = new Texture2D(2, 2);
-            Set(roots[3].GetComponent<LoadingPanel>(), "sprite", new[] { Sprite.Create(blank, new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f)) });
+            Set(roots[3].GetComponent<LoadingPanel>(), "sprite", new[] { Blank() });
             foreach (GameObject root in roots)
             {
                 UnityEngine.Object.DontDestroyOnLoad(root);
@@ -109,6 +90,11 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
+            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
+            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
+            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
+            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
+            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
@@ -127,12 +113,14 @@ namespace Start
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The drawing cursor is a sprite.
+            Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
             Root("CUserInterface", typeof(CUserInterface));
-            Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
+            GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
                 typeof(DownloadAndCreateAssect), typeof(DiliDownload), typeof(DownloadManage), typeof(DragProductToU3D), typeof(ChangeProduct),
                 typeof(EditSculptureFurredCeiling), typeof(IntelligenceIsPut), typeof(WallCenterLineDrawScript), typeof(WallWithinController),
@@ -142,12 +130,22 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
-            GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
-            // The prefabs of the panels HouseUIManger builds when first asked: placeholders carrying their scripts.
-            foreach (Type panel in new[] { typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel), typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel) })
+            // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
+            AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
+            for (int i = 1; i <= 4; i++)
             {
-                Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
+                Set(lines, "MarkingLine" + i, Part(managers, "MarkingLine" + i, typeof(UITexture)));
             }
+            foreach (string side in new[] { "Left", "Right", "Up", "Down" })
+            {
+                Set(lines, "Marking3DLine" + side, Part(managers, "Marking3DLine" + side + "/Marking3DLine", typeof(MeshRenderer)).transform.parent.gameObject);
+            }
+            for (int i = 1; i <= 2; i++)
+            {
+                Set(lines, "DoorMarkingLine" + i, Part(managers, "DoorMarkingLine" + i, typeof(UISprite)));
+            }
+            GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
+            // The prefabs of the panels HouseUIManger builds when first asked.
             HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
             Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
@@ -159,6 +157,8 @@ namespace Start
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
             // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
+            // The number entry that wall sizes open, found by name under PCCanvas.
+            Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             GameObject newBuild = Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel));
             newBuild.SetActive(false);
             Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", newBuild.GetComponent<NewBuildPanel>());
@@ -212,7 +212,13 @@ namespace Start
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
             Engine.AddPrefab("PC/3D/QuotationOrder", p => p.AddComponent<QuotationOrderPanel>());
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
-            foreach (Type panel in new[] { typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel) })
+            // Panels made from prefabs named after them, with the animation their scripts drive.
+            foreach (Type panel in new[]
+            {
+                typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
+                typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel),
+                typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel),
+            })
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
@@ -224,104 +230,10 @@ namespace Start
             });
         }
 
-        // A new root object holding the given components.
-        static GameObject Root(string name, params Type[] components)
+        // A blank picture.
+        static Sprite Blank()
         {
-            return new GameObject(name, components);
-        }
-
-        static GameObject Child(GameObject parent, string name, params Type[] components)
-        {
-            GameObject child = new GameObject(name, components);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
-        // One child for each panel class of the program deriving from the given base, but the left-out ones; active, as
-        // in the scene files, until the manager closes them.
-        static void Panels(GameObject parent, Type panelBase, params Type[] leftOut)
-        {
-            foreach (Type type in typeof(UIManger).Assembly.GetTypes()
-                .Where(t => panelBase.IsAssignableFrom(t) && t != panelBase && !t.IsAbstract && !t.ContainsGenericParameters && !leftOut.Contains(t))
-                .OrderBy(t => t.Name))
-            {
-                Animated(Child(parent, type.Name, typeof(RectTransform)), type);
-            }
-        }
-
-        // Adds a panel's script with the animation component its script drives.
-        static GameObject Animated(GameObject panel, Type script)
-        {
-            if (sliding.Contains(script.Name))
-            {
-                panel.AddComponent<PanelMoveXEvent>();
-            }
-            if (fading.Contains(script.Name))
-            {
-                panel.AddComponent<CanvasGroup>();
-                panel.AddComponent<UiappearAnmiEvent>();
-            }
-            panel.AddComponent(script);
-            return panel;
-        }
-
-        // The parts a panel looks up by path (transform.Find), each holding the given component; gives the last.
-        static GameObject Parts(GameObject parent, string panel, Type component, params string[] paths)
-        {
-            GameObject part = null;
-            foreach (string path in paths)
-            {
-                part = Part(parent.transform.Find(panel).gameObject, path, component);
-            }
-            return part;
-        }
-
-        // The object at that path below root, made where missing, with the component (a button with its label).
-        static GameObject Part(GameObject root, string path, Type component)
-        {
-            Transform t = root.transform;
-            foreach (string name in path.Split('/'))
-            {
-                t = t.Find(name) ?? Child(t.gameObject, name, typeof(RectTransform)).transform;
-            }
-            if (component != null)
-            {
-                t.gameObject.AddComponent(component);
-            }
-            if (component == typeof(Button))
-            {
-                Child(t.gameObject, "Text", typeof(RectTransform), typeof(Text));
-            }
-            return t.gameObject;
-        }
-
-        // A list item's prefab: a root holding the given component, with parts given as "path" (a Text),
-        // "path:Type" (a UI or program component, such as path:Image) or "path:" (a plain object).
-        static GameObject Item(Type component, params string[] parts)
-        {
-            return Engine.NewPrefab("Item", p =>
-            {
-                p.AddComponent(component);
-                foreach (string part in parts)
-                {
-                    string[] pair = part.Split(':');
-                    Type type = pair.Length == 1 ? typeof(Text) : pair[1] == "" ? null
-                        : typeof(Image).Assembly.GetType("UnityEngine.UI." + pair[1]) ?? typeof(UIManger).Assembly.GetType(pair[1]);
-                    Part(p, pair[0], type);
-                }
-            });
-        }
-
-        // The panel script on the child of that name.
-        static Component Panel(GameObject parent, string name)
-        {
-            return parent.transform.Find(name).GetComponents<MonoBehaviour>().First(c => c.GetType().Name == name);
-        }
-
-        // Sets an inspector reference (public or [SerializeField]) as the scene file would.
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+            return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
         }
     }
 }
