@@ -30,12 +30,40 @@ namespace Start
         // Scene 1: the parts that starting, saving and leaving a design reach.
         static void DesignParts(GameObject manager)
         {
+            // The 2D plan's prefabs that loading a plan instantiates: points, walls and floors with their label.
+            DrawRoomScript draw = GameObject.Find("HouseAnchor").GetComponent<DrawRoomScript>();
+            draw.pointPrefab = Engine.NewPrefab("Point", p => { p.AddComponent<BoxCollider>(); p.AddComponent<UISprite>(); });
+            draw.wallPrefab = Engine.NewPrefab("Wall", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+                p.AddComponent<MeshCollider>();
+                // The length label with its background, the solid line and the box that takes clicks.
+                Child(Child(Child(p, "Sprite_B", typeof(UISprite), typeof(BoxCollider)), "Label", typeof(UILabel), typeof(BoxCollider)), "bg", typeof(UISprite));
+                Child(p, "Sprite_A", typeof(UISprite));
+                Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
+            });
+            draw.floorPrefab = Engine.NewPrefab("Floor", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/RotateUVs"));
+                Child(p, "NameLabel", typeof(UILabel));
+                Child(p, "AreaLabel", typeof(UILabel));
+            });
             // The left menu's buttons, built when a design opens, carry the script marking their selection,
             LeftMenuManger menu = (LeftMenuManger)Panel(manager, "LeftMenuManger");
             // and their first part and they themselves are pictures.
             menu.btnType[0].AddComponent<LeftMenuCtor>();
             menu.btnType[0].AddComponent<Image>();
             menu.btnType[0].transform.GetChild(0).gameObject.AddComponent<Image>();
+            // The top bar's drawing toggles, which a loaded plan turns off, with their icon and label.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                GameObject t = Parts(manager, "TopOpratePanel", typeof(Toggle), toggle);
+                Part(t, "Image", typeof(Image));
+                Part(t, "Text", typeof(Text));
+                Set(Panel(manager, "TopOpratePanel"), toggle, t.GetComponent<Toggle>());
+            }
         }
     }
 }
