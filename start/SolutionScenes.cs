@@ -30,6 +30,8 @@ namespace Start
         // Scene 1: the parts that starting, saving and leaving a design reach.
         static void DesignParts(GameObject manager)
         {
+            // The roaming camera, turned off while the plan's pictures are taken.
+            Set(GameObject.Find("GlobalObject").GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
             // The 2D plan's prefabs that loading a plan instantiates: points, walls and floors with their label.
             DrawRoomScript draw = GameObject.Find("HouseAnchor").GetComponent<DrawRoomScript>();
             draw.pointPrefab = Engine.NewPrefab("Point", p => { p.AddComponent<BoxCollider>(); p.AddComponent<UISprite>(); });
