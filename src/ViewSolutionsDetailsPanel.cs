@@ -474,7 +474,8 @@ public class ViewSolutionsDetailsPanel : UIView
 
         Result = result;
         FavrioutImage.sprite = result.IsCustomerFavourite ? favrioutSprite : unFavrioutSprite;
-        favrioutnBtn.GetComponentInChildren<Text>().text = result.IsCustomerFavourite ? "已收藏" : "收藏";
+        // The button is still hidden from the last close here, so its label is looked up among inactive objects too.
+        favrioutnBtn.GetComponentInChildren<Text>(true).text = result.IsCustomerFavourite ? "已收藏" : "收藏";
 
         NameText.text = result.Name;
         ProductNum.text = "共" + result.Products.Count.ToString() + "件";

@@ -25,6 +25,10 @@ namespace Start
             GameObject list = Parts(canvas, "PersonHomePanel", typeof(PersonSoluionPanel), "personSolutionGameObject");
             Set(Panel(canvas, "PersonHomePanel"), "personSolutionGameObject", list);
             Set(list.GetComponent<PersonSoluionPanel>(), "solutionPrefab", Item(typeof(SolutionButtonNode), "RangeText"));
+            // The details panel's favourite button shows its state in its icon.
+            GameObject favourite = Parts(canvas, "ViewSolutionsDetailsPanel", typeof(Button), "favrioutnBtn");
+            Part(favourite, "Image", typeof(Image));
+            Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "favrioutnBtn", favourite.GetComponent<Button>());
         }
     
         // Scene 1: the parts that starting, saving and leaving a design reach.
