@@ -106,7 +106,11 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
-            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
+            camera2D.GetComponent<Camera>().orthographic = true;
+            camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
@@ -117,6 +121,7 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            Plan2D(anchor, global.GetComponent<GlobalObject>());
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -181,6 +186,13 @@ namespace Start
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
+            }
+            // The drawing-mode toggles colour their icon and label by state.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             foreach (string panel in new[]

@@ -1,0 +1,63 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The 2D plan view's parts on HouseAnchor: the finger gestures its scripts listen to and the prefabs of the
+    /// plan's points, walls and floors.
+    /// </summary>
+    public static partial class Scenes
+    {
+        static void Plan2D(GameObject anchor, GlobalObject global)
+        {
+            // The default wall and floor materials.
+            foreach (FieldInfo field in typeof(GlobalObject).GetFields().Where(f => f.FieldType == typeof(Material)))
+            {
+                field.SetValue(global, new Material(Shader.Find("Custom/RotateUVs")));
+            }
+            // The traced plan image shows once a picture is loaded.
+            Set(global, "_facsimileTexture", Part(global.gameObject, "_facsimileTexture", typeof(UITexture)));
+            global.transform.Find("_facsimileTexture").gameObject.SetActive(false);
+            // Presses, releases, moves, taps, double taps, long presses and two-finger drags.
+            anchor.AddComponent<FingerDownDetector>();
+            anchor.AddComponent<FingerUpDetector>();
+            anchor.AddComponent<FingerMotionDetector>();
+            anchor.AddComponent<TapRecognizer>();
+            TapRecognizer doubleTap = anchor.AddComponent<TapRecognizer>();
+            doubleTap.RequiredTaps = 2;
+            doubleTap.EventMessageName = "OnDoubleTap";
+            anchor.AddComponent<LongPressRecognizer>();
+            DragRecognizer doubleDrag = anchor.AddComponent<DragRecognizer>();
+            doubleDrag.RequiredFingerCount = 2;
+            doubleDrag.EventMessageName = "OnDoubleDrag";
+            DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
+            // A point: a sprite with its click box.
+            Set(draw, "pointPrefab", Engine.NewPrefab("Point", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+            }));
+            // A wall: its mesh, the length label (Sprite_B with a label and its background), the solid line
+            // (Sprite_A) and the click box (BOX).
+            Set(draw, "wallPrefab", Engine.NewPrefab("Wall", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+                GameObject label = Child(Child(p, "Sprite_B", typeof(UISprite), typeof(BoxCollider)), "Label", typeof(UILabel), typeof(BoxCollider));
+                Child(label, "bg", typeof(UISprite));
+                Child(p, "Sprite_A", typeof(UISprite));
+                Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
+            }));
+            // A floor: its mesh and the room's name and area labels.
+            Set(draw, "floorPrefab", Engine.NewPrefab("Floor", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/RotateUVs"));
+                Child(p, "NameLabel", typeof(UILabel));
+                Child(p, "AreaLabel", typeof(UILabel));
+            }));
+        }
+    }
+}
