@@ -206,6 +206,16 @@ public partial class DrawRoomScript : MonoBehaviour
         StartCoroutine(OpenCurrentDesign());
     }
 
+    // While a wall or a rectangle room is drawn, the drawing cursor follows the mouse over the 2D plan; taps and
+    // drags then place and stretch at the cursor.
+    private void Update()
+    {
+        if ((isDrawRoom || isDrawRectRoom) && !ShareMethods.is3D && !CSencesController.Instance.IsLock2Dand3D)
+        {
+            followMouseGObj.transform.position = ShareMethods.DiliScreenToWorldPoint(Input.mousePosition, GlobalObject.camera2D);
+        }
+    }
+
     /// <summary>
     /// Once every script of the design scene has started, opens the design the personal scene chose
     /// (PCController.curHouseLayoutJson): a new one (solution ID -1, no data) starts from the

@@ -19,7 +19,7 @@ namespace Start
     ///   mouse &lt;x&gt; &lt;y&gt; down|drag|up        the mouse at that screen point, its left button pressed, held or let go;
     ///   wait &lt;seconds&gt;                    frames run that long before the next line;
     ///   show [path]                       the active objects under path (every root without one; a CanvasGroup faded
-    ///                                     out hides its objects) as an indented tree with each Text's text,
+    ///                                     out hides its objects) as an indented tree with each Text's and UILabel's text,
     ///                                     Toggle's state and InputField's text;
     ///   quit.
     /// </summary>
@@ -193,6 +193,11 @@ namespace Start
             else if (label != null)
             {
                 text.Append(" \"").Append(label.text).Append('"');
+            }
+            else if (t.GetComponent<UILabel>() != null)
+            {
+                // The 2D plan's labels (NGUI).
+                text.Append(" \"").Append(t.GetComponent<UILabel>().text).Append('"');
             }
             if (toggle != null)
             {

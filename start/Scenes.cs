@@ -121,7 +121,6 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
-            Plan2D(anchor, global.GetComponent<GlobalObject>());
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -133,6 +132,7 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)

@@ -10,8 +10,11 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
-        static void Plan2D(GameObject anchor, GlobalObject global)
+        static void Plan2D(GameObject anchor, GlobalObject global, CHouse3D house3D, GameObject managers)
         {
+            // The panorama view shows once a panorama is opened.
+            Set(house3D, "quanJingObj", Part(house3D.gameObject, "quanJingObj", null));
+            house3D.quanJingObj.SetActive(false);
             // The default wall and floor materials.
             foreach (FieldInfo field in typeof(GlobalObject).GetFields().Where(f => f.FieldType == typeof(Material)))
             {
@@ -33,6 +36,11 @@ namespace Start
             doubleDrag.RequiredFingerCount = 2;
             doubleDrag.EventMessageName = "OnDoubleDrag";
             DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
+            // The plan's background: the click box under everything drawn, that taps place points on and drags pan.
+            GameObject background = Part(anchor, "BGanchor/BG", typeof(BoxCollider));
+            background.GetComponent<BoxCollider>().size = new Vector3(100000f, 100000f, 1f);
+            background.transform.localPosition = new Vector3(0f, 0f, 10f);
+            Set(draw, "BGanchor", background.transform.parent.gameObject);
             // A point: a sprite with its click box.
             Set(draw, "pointPrefab", Engine.NewPrefab("Point", p =>
             {
@@ -46,9 +54,16 @@ namespace Start
                 p.AddComponent<MeshFilter>();
                 p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
                 GameObject label = Child(Child(p, "Sprite_B", typeof(UISprite), typeof(BoxCollider)), "Label", typeof(UILabel), typeof(BoxCollider));
-                Child(label, "bg", typeof(UISprite));
+                Child(label, "bg", typeof(UITexture));
                 Child(p, "Sprite_A", typeof(UISprite));
                 Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
+            }));
+            // The dashed line and the button that suggest closing a room while walls are drawn.
+            Set(managers.GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
+            Set(managers.GetComponent<CustomDrawCreateObj>(), "ClosingButton", Engine.NewPrefab("ClosingButton", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
             }));
             // A floor: its mesh and the room's name and area labels.
             Set(draw, "floorPrefab", Engine.NewPrefab("Floor", p =>
