@@ -36,6 +36,12 @@ namespace Start
             doubleDrag.RequiredFingerCount = 2;
             doubleDrag.EventMessageName = "OnDoubleDrag";
             DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
+            // The plan's points, walls and floors sit on HouseAnchor, which pans and zooms; the floors' parent is
+            // the one DrawRoomScript builds floors in and GlobalObject lists them from.
+            Set(global, "_points", Part(anchor, "points", null));
+            Set(global, "_lines", Part(anchor, "lines", null));
+            Set(global, "_flools", Part(anchor, "floors", null));
+            Set(draw, "floors", anchor.transform.Find("floors").gameObject);
             // The plan's background: the click box under everything drawn, that taps place points on and drags pan.
             GameObject background = Part(anchor, "BGanchor/BG", typeof(BoxCollider));
             background.GetComponent<BoxCollider>().size = new Vector3(100000f, 100000f, 1f);
