@@ -71,6 +71,23 @@ namespace Start
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
             }));
+            // Precise drawing's door: its sprite, click box and corner points.
+            Set(managers.GetComponent<AccurateDrawCreateGObj>(), "AccurateDrawDoorPrefab", Engine.NewPrefab("Door", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint", "BeginPoint" })
+                {
+                    Child(p, corner, typeof(RectTransform));
+                }
+            }));
+            // Precise drawing's wall: its line texture and click box, with the length label (Sprite_B).
+            Set(managers.GetComponent<AccurateDrawCreateGObj>(), "LinePrefab", Engine.NewPrefab("Line", p =>
+            {
+                p.AddComponent<UITexture>();
+                p.AddComponent<BoxCollider>();
+                Child(Child(p, "Sprite_B", typeof(UISprite)), "Label", typeof(UILabel));
+            }));
             // A floor: its mesh and the room's name and area labels.
             Set(draw, "floorPrefab", Engine.NewPrefab("Floor", p =>
             {

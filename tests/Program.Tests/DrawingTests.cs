@@ -1,0 +1,150 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// 2D drawing from the start: a new design drawn freely with the mouse on the 2D view, and its undo and redo.
+    /// </summary>
+    [Collection("Engine")]
+    public class DrawingTests
+    {
+        private static ReplacementServer server;
+
+        // A new design from the start, drawn freely: the start-a-design dialog's free drawing button.
+        private static TopOpratePanel NewFreeDesign()
+        {
+            if (PCController.pcController == null)
+            {
+                server = new ReplacementServer();
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                Start.Scenes.Boot();
+                ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            }
+            // A scene switch asked for while the last one still fades out is dropped.
+            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
+            HouseUIManger old = HouseUIManger.Instance;
+            PCController.pcController.BeginNewDesign();
+            ReplacementServer.RunUntil(() => HouseUIManger.Instance != old && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+            GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
+            return UIBaseManger.GetWindow<TopOpratePanel>();
+        }
+
+        // The mouse at a screen point, its left button held or not, for a few frames.
+        private static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        private static void Drag(float x1, float y1, float x2, float y2)
+        {
+            Mouse(x1, y1, true);
+            for (int i = 1; i <= 4; i++)
+            {
+                Mouse(x1 + (x2 - x1) * i / 4, y1 + (y2 - y1) * i / 4, true);
+            }
+            Mouse(x2, y2, false);
+        }
+
+        private static RoomDto[] LiveRooms()
+        {
+            return ShareMethods.currentProgramData.RoomList.Where(r => r.DeleteStatus == 0).ToArray();
+        }
+
+        private static string[] FloorAreas()
+        {
+            return GlobalObject.flools.GetComponentsInChildren<UILabel>().Where(l => l.name == "AreaLabel").Select(l => l.text).ToArray();
+        }
+
+        [Fact]
+        public void ARectangleDraggedOnThe2DViewBecomesARoomAndEndsTheRectangleMode()
+        {
+            TopOpratePanel top = NewFreeDesign();
+            Assert.True(top.drawRoomBtn.isOn);
+
+            // 200 by 100 pixels, one pixel a centimetre.
+            Drag(300, 300, 500, 400);
+
+            RoomDto room = Assert.Single(LiveRooms());
+            Assert.Equal(4, room.WallGUIDList.Count);
+            Assert.Equal(new[] { "1.71㎡" }, FloorAreas());
+            Assert.Equal(new[] { "1000", "1000", "2000", "2000" }, GlobalObject.lines.GetComponentsInChildren<UILabel>().Select(l => l.text).OrderBy(t => t));
+            // The end of the rectangle reaches the toolbar, whose rectangle toggle goes off.
+            Assert.False(top.drawRoomBtn.isOn);
+        }
+
+        [Fact]
+        public void WallsClickedRoundFromTheWallToolCloseIntoARoom()
+        {
+            TopOpratePanel top = NewFreeDesign();
+            top.drawWallBtn.isOn = true;
+            Assert.True(DrawRoomScript.drawRoomScript.isDrawRoom);
+
+            foreach (Vector2 corner in new[] { new Vector2(300, 300), new Vector2(600, 300), new Vector2(600, 500), new Vector2(300, 500), new Vector2(300, 300) })
+            {
+                Mouse(corner.x, corner.y, true);
+                Mouse(corner.x, corner.y, false);
+                // Taps closer together than a quarter second count as one.
+                for (int i = 0; i < 20; i++)
+                {
+                    Engine.Step();
+                }
+            }
+
+            RoomDto room = Assert.Single(LiveRooms());
+            Assert.Equal(4, room.WallGUIDList.Count);
+            Assert.Equal(new[] { "5.51㎡" }, FloorAreas());
+            Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+            Assert.False(top.drawWallBtn.isOn);
+        }
+
+        [Fact]
+        public void TheToolbarsUndoRemovesTheDrawnRoomAndRedoBringsItBack()
+        {
+            TopOpratePanel top = NewFreeDesign();
+            Drag(300, 300, 500, 400);
+            Assert.True(top.CanUnDo);
+            Assert.False(top.CanReDo);
+
+            top.lastBtn.onClick.Invoke();
+            Engine.Step();
+
+            Assert.Empty(LiveRooms());
+            Assert.Empty(FloorAreas());
+            Assert.Equal(0, GlobalObject.lines.transform.childCount);
+            Assert.False(top.CanUnDo);
+            Assert.True(top.CanReDo);
+
+            top.nextBtn.onClick.Invoke();
+            Engine.Step();
+
+            Assert.Single(LiveRooms());
+            Assert.Equal(new[] { "1.71㎡" }, FloorAreas());
+            Assert.True(top.CanUnDo);
+        }
+
+        [Fact]
+        public void CtrlZUndoesTheDrawnRoom()
+        {
+            NewFreeDesign();
+            Drag(300, 300, 500, 400);
+            Assert.Single(LiveRooms());
+
+            Input.SetKey(KeyCode.LeftControl, true);
+            Input.SetKey(KeyCode.Z, true);
+            Engine.Step();
+            Input.SetKey(KeyCode.Z, false);
+            Input.SetKey(KeyCode.LeftControl, false);
+            Engine.Step();
+
+            Assert.Empty(LiveRooms());
+        }
+    }
+}
