@@ -104,7 +104,11 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
-            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
+            camera2D.GetComponent<Camera>().orthographic = true;
+            camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
@@ -126,6 +130,7 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
@@ -181,6 +186,13 @@ namespace Start
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
+            }
+            // The drawing-mode toggles colour their icon and label by state.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             foreach (string panel in new[]
