@@ -113,6 +113,31 @@ namespace Start
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            // The plan's points (a sprite with a collider), walls and floors (meshes).
+            Set(anchor.GetComponent<DrawRoomScript>(), "pointPrefab", Engine.NewPrefab("Point", p => { p.AddComponent<BoxCollider>(); p.AddComponent<UISprite>(); }));
+            foreach (string mesh in new[] { "wallPrefab", "floorPrefab" })
+            {
+                Set(anchor.GetComponent<DrawRoomScript>(), mesh, Engine.NewPrefab(mesh, p =>
+                {
+                    p.AddComponent<MeshFilter>();
+                    p.AddComponent<MeshRenderer>();
+                    p.AddComponent<MeshCollider>();
+                    if (mesh == "wallPrefab")
+                    {
+                        // A wall's length label (with its background), its hit box and its solid line.
+                        GameObject label = Child(Child(p, "Sprite_B", typeof(UISprite), typeof(BoxCollider)), "Label", typeof(UILabel), typeof(BoxCollider));
+                        Child(label, "bg", typeof(UISprite));
+                        Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
+                        Child(p, "Sprite_A", typeof(UISprite));
+                    }
+                    else
+                    {
+                        // A room's area and name labels.
+                        Child(p, "AreaLabel", typeof(UILabel));
+                        Child(p, "NameLabel", typeof(UILabel));
+                    }
+                }));
+            }
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
@@ -163,8 +188,10 @@ namespace Start
             // The left menu's three levels and their buttons.
             GameObject left = manager.transform.Find("LeftMenuManger").gameObject;
             Set(Panel(manager, "LeftMenuManger"), "contentArr", new[] { Part(left, "Level1", null), Part(left, "Level2", null), Part(left, "Level3", null) });
-            GameObject menuButton = Item(typeof(Button), "mask:", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
+            GameObject menuButton = Item(typeof(Button), "mask:Image", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
                 "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
+            menuButton.AddComponent<Image>();
+            menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
@@ -181,6 +208,13 @@ namespace Start
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
+            }
+            // The top bar's mode toggles show their state in their icon and label.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             foreach (string panel in new[]

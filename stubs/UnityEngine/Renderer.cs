@@ -22,7 +22,8 @@ namespace UnityEngine
             {
                 if (m_Materials.Length == 0 || m_Materials[0] == null)
                 {
-                    return null;
+                    // A renderer without a material gets a default one of its own, as the engine gives it.
+                    material = new Material(Shader.Find("Standard"));
                 }
                 m_Materials[0] = Own(m_Materials[0]);
                 return m_Materials[0];
