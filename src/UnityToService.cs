@@ -336,7 +336,8 @@ public class UnityToService : MonoBehaviour
     {
         data.ClientOSType = PCClientOSType;
         data.DeviceType = PCDeviceType;
-        Send("GetProducts", data, s, f);
+        // The reply's userInfoStr names the page and menu asked for ("page_menuID"), which the list fills.
+        Send("GetProducts", data, s, f, data.PageIndex + "_" + data.ClientMenuID);
     }
 
     public void personGetProductsByImageOnlineService(GetProductsByImageRequestData data, RequestSuccessCallback s, RequestFailCallback f)

@@ -169,6 +169,10 @@ namespace Start
             }
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
             // The prefabs of the panels HouseUIManger builds when first asked.
+            // The picture that follows the pointer while a product is dragged from the catalogue.
+            GameObject drag = Child(pcCanvas, "DragImage", typeof(RectTransform), typeof(DragImage));
+            Set(drag.GetComponent<DragImage>(), "dragimage", Part(drag, "Image", typeof(Image)));
+            drag.transform.Find("Image").gameObject.AddComponent<CanvasGroup>();
             HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
             Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
@@ -194,6 +198,16 @@ namespace Start
             menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
+            // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            productItem.AddComponent<DragProductItem>();
+            Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
+            // The enlarged product view, closed until a product is pointed at.
+            GameObject bigger = Part(left, "BiggerShow", typeof(CanvasGroup));
+            bigger.AddComponent<UiappearAnmiEvent>();
+            bigger.AddComponent<BigShowEnterOrExit>();
+            Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
+            bigger.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
