@@ -22,6 +22,7 @@ namespace Start
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
+            SolutionPrefabs();
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
 
@@ -89,15 +90,12 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
-            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
-            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
-            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            AccountParts(canvas);
+            SolutionParts(canvas);
         }
 
         /// <summary>
@@ -106,7 +104,11 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
-            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
+            camera2D.GetComponent<Camera>().orthographic = true;
+            camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
@@ -154,6 +156,7 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
@@ -170,6 +173,10 @@ namespace Start
             }
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
             // The prefabs of the panels HouseUIManger builds when first asked.
+            // The picture that follows the pointer while a product is dragged from the catalogue.
+            GameObject drag = Child(pcCanvas, "DragImage", typeof(RectTransform), typeof(DragImage));
+            Set(drag.GetComponent<DragImage>(), "dragimage", Part(drag, "Image", typeof(Image)));
+            drag.transform.Find("Image").gameObject.AddComponent<CanvasGroup>();
             HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
             Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
@@ -191,10 +198,22 @@ namespace Start
             // The left menu's three levels and their buttons.
             GameObject left = manager.transform.Find("LeftMenuManger").gameObject;
             Set(Panel(manager, "LeftMenuManger"), "contentArr", new[] { Part(left, "Level1", null), Part(left, "Level2", null), Part(left, "Level3", null) });
-            GameObject menuButton = Item(typeof(Button), "mask:", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
+            GameObject menuButton = Item(typeof(Button), "mask:Image", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
                 "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
+            menuButton.AddComponent<Image>();
+            menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
+            // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            productItem.AddComponent<DragProductItem>();
+            Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
+            // The enlarged product view, closed until a product is pointed at.
+            GameObject bigger = Part(left, "BiggerShow", typeof(CanvasGroup));
+            bigger.AddComponent<UiappearAnmiEvent>();
+            bigger.AddComponent<BigShowEnterOrExit>();
+            Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
+            bigger.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
@@ -209,6 +228,13 @@ namespace Start
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
+            }
+            // The drawing-mode toggles colour their icon and label by state.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             // The picture library's tab buttons with their labels, which closing the panel recolours.
@@ -236,6 +262,7 @@ namespace Start
             Set(mobileTop.GetComponent<MobileTopBtnPanel>(), "MobileFasGuid", Part(mobileTop, "MobileFasGuid", null));
             mobileTop.GetComponent<MobileTopBtnPanel>().MobileFasGuid.SetActive(false);
             Root("EventSystem", typeof(EventSystem));
+            DesignParts(manager);
         }
 
         // Prefabs whose script is not named by the last part of their path.
