@@ -138,9 +138,9 @@ namespace Start
             Set(anchor.GetComponent<DrawRoomScript>(), "magnifierObj", magnifier);
             Set(anchor.GetComponent<DrawRoomScript>(), "magnifyCamera", Part(magnifier, "Camera", typeof(Camera)).GetComponent<Camera>());
             magnifier.SetActive(false);
-            foreach (BilichiDrag drag in global.GetComponentsInChildren<BilichiDrag>(true))
+            foreach (BilichiDrag handle in global.GetComponentsInChildren<BilichiDrag>(true))
             {
-                drag.CurrentLength = length;
+                handle.CurrentLength = length;
             }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
