@@ -20,6 +20,9 @@ namespace Start
             HostInput input = new HostInput();
             new Thread(input.ReadLines) { IsBackground = true }.Start();
             Engine.Run(() => input.Done);
+            // The window closes: every object hears OnApplicationQuit (the TCP scanning service stops).
+            Application.Quit();
+            Engine.Step();
             return 0;
         }
 
