@@ -1,0 +1,111 @@
+using System;
+using System.Drawing;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Tracing a plan image from the start: the image loaded, the real scale set by the ruler and a typed length, the
+    /// upload and scan on the replacement server, and the recognised walls applied.
+    /// </summary>
+    [Collection("Engine")]
+    public class TracingTests
+    {
+        private static ReplacementServer server;
+
+        // A new design from the start, with the plan scene's start-a-design dialog open.
+        private static void NewDesign()
+        {
+            if (server == null)
+            {
+                server = new ReplacementServer();
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                if (PCController.pcController == null)
+                {
+                    Start.Scenes.Boot();
+                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                }
+                else
+                {
+                    // The program's server address, read again from the settings now naming this server.
+                    UnityToService.unityToService.gameObject.SendMessage("Awake", null, SendMessageOptions.RequireReceiver);
+                }
+            }
+            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
+            HouseUIManger old = HouseUIManger.Instance;
+            PCController.pcController.BeginNewDesign();
+            ReplacementServer.RunUntil(() => HouseUIManger.Instance != old && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+        }
+
+        // The mouse at a screen point, its left button held or not, for a few frames.
+        private static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        // Keys pressed one after the other, each for a frame.
+        private static void Keys(params KeyCode[] keys)
+        {
+            foreach (KeyCode key in keys)
+            {
+                Input.SetKey(key, true);
+                Engine.Step();
+                Input.SetKey(key, false);
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void ATracedImageIsScaledByTheRulerUploadedScannedAndItsWallsApplied()
+        {
+            NewDesign();
+            string image = Path.Combine(Path.GetTempPath(), "trace-" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap plan = new Bitmap(800, 600))
+            {
+                plan.Save(image, System.Drawing.Imaging.ImageFormat.Png);
+            }
+
+            // The picture dialog's choice, as the tracing button's dialog hands it on.
+            CUserInterface.userInterface.facsimileImageFilePath(image);
+            ReplacementServer.RunUntil(() => UIBaseManger.GetWindow<FacsimilePanel>().gameObject.activeSelf && GlobalObject.facsimileTexture.GetComponent<Renderer>().material.mainTexture != null);
+            Assert.Equal(800, GlobalObject.facsimileTexture.GetComponent<Renderer>().material.mainTexture.width);
+
+            // The ruler's left handle (160 apart at the screen's centre) dragged 170 pixels left opens the length entry.
+            Mouse(870, 540, true);
+            Mouse(800, 540, true);
+            Mouse(700, 540, true);
+            Mouse(700, 540, false);
+            Assert.True(InputNumberPanel.Instance.gameObject.activeSelf);
+            // A length under 100 mm is refused; 5000 mm over the ruler's 340 units sets the scale.
+            Keys(KeyCode.Alpha5, KeyCode.Alpha0, KeyCode.Return);
+            Assert.True(InputNumberPanel.Instance.gameObject.activeSelf);
+            Keys(KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Return);
+            ReplacementServer.RunUntil(() => !UIBaseManger.GetWindow<FacsimilePanel>().gameObject.activeSelf);
+
+            HouseLayoutSolutionDiagramDto diagram = ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto;
+            Assert.Equal(500.0 / 680.0, diagram.scale, 3);
+            // The uploaded image's served address is recorded, and the scan's image address after it.
+            Assert.StartsWith(server.Listener.BaseUrl, diagram.downLoadUrlV2);
+            Assert.Equal(diagram.downLoadUrlV2, diagram.downLoadUrl);
+            Assert.Equal(File.ReadAllBytes(image), new System.Net.WebClient().DownloadData(diagram.downLoadUrl));
+
+            // The recognition's walls: a 400 by 300 pixel rectangle, centred on the image.
+            var scan = new
+            {
+                PointList = new[] { new { gUID = "a", x = 200.0, y = 150.0 }, new { gUID = "b", x = 600.0, y = 150.0 }, new { gUID = "c", x = 600.0, y = 450.0 }, new { gUID = "d", x = 200.0, y = 450.0 } },
+                WallList = new[] { new { BeginPointGUID = "a", EndPointGUID = "b" }, new { BeginPointGUID = "b", EndPointGUID = "c" }, new { BeginPointGUID = "c", EndPointGUID = "d" }, new { BeginPointGUID = "d", EndPointGUID = "a" } },
+            };
+            CUserInterface.userInterface.facsimileScanningEndToU3D(JsonConvert.SerializeObject(scan));
+            Assert.Equal(4, ShareMethods.currentProgramData.WallList.Count);
+            Assert.Contains(ShareMethods.currentProgramData.PointList, p => Math.Abs(p.x - (200 - 800 * diagram.scale / 2)) < 0.01 && Math.Abs(p.y + (150 - 600 * diagram.scale / 2)) < 0.01);
+        }
+    }
+}
