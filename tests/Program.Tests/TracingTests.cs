@@ -1,6 +1,9 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -19,6 +22,16 @@ namespace Program.Tests
         // A new design from the start, with the plan scene's start-a-design dialog open.
         private static void NewDesign()
         {
+            StartServer();
+            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
+            HouseUIManger old = HouseUIManger.Instance;
+            PCController.pcController.BeginNewDesign();
+            ReplacementServer.RunUntil(() => HouseUIManger.Instance != old && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+        }
+
+        // The replacement server, and the start's scenes talking to it.
+        private static void StartServer()
+        {
             if (server == null)
             {
                 server = new ReplacementServer();
@@ -34,10 +47,6 @@ namespace Program.Tests
                     UnityToService.unityToService.gameObject.SendMessage("Awake", null, SendMessageOptions.RequireReceiver);
                 }
             }
-            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
-            HouseUIManger old = HouseUIManger.Instance;
-            PCController.pcController.BeginNewDesign();
-            ReplacementServer.RunUntil(() => HouseUIManger.Instance != old && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
         }
 
         // The mouse at a screen point, its left button held or not, for a few frames.
@@ -106,6 +115,59 @@ namespace Program.Tests
             CUserInterface.userInterface.facsimileScanningEndToU3D(JsonConvert.SerializeObject(scan));
             Assert.Equal(4, ShareMethods.currentProgramData.WallList.Count);
             Assert.Contains(ShareMethods.currentProgramData.PointList, p => Math.Abs(p.x - (200 - 800 * diagram.scale / 2)) < 0.01 && Math.Abs(p.y + (150 - 600 * diagram.scale / 2)) < 0.01);
+        }
+    
+
+        [Fact]
+        public void TheStartRunsTheScanningServiceWhenItsSettingAsksAndQuittingEndsIt()
+        {
+            StartServer();
+            // The service's port: a free one of this machine.
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            File.WriteAllText(Path.Combine(server.StreamingAssets, "TCPScanningConfig.xml"), "<TCPScanningConfig><TcpListenPort>" + port + "</TcpListenPort><IsWriteLog>false</IsWriteLog></TCPScanningConfig>");
+            Environment.SetEnvironmentVariable("ENGINE_TCPSCANNING", "true");
+            try
+            {
+                NewDesign();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ENGINE_TCPSCANNING", null);
+            }
+
+            try
+            {
+                // A client on this machine asking for a scan whose input is missing gets the failure reply.
+                using (TcpClient client = new TcpClient())
+                {
+                    client.Connect(IPAddress.Loopback, port);
+                    string missing = Path.Combine(server.StreamingAssets, "none.json");
+                    byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new ExportUnityDataDto { InputJsonFileFullName = missing }) + "__END__");
+                    client.GetStream().Write(body, 0, body.Length);
+                    string reply = "";
+                    byte[] buffer = new byte[4096];
+                    client.ReceiveTimeout = 10000;
+                    while (!reply.EndsWith("__END__"))
+                    {
+                        int read = client.GetStream().Read(buffer, 0, buffer.Length);
+                        Assert.NotEqual(0, read);
+                        reply += Encoding.UTF8.GetString(buffer, 0, read);
+                    }
+                    ScanImageResult result = JsonConvert.DeserializeObject<ScanImageResult>(reply.Substring(0, reply.Length - "__END__".Length));
+                    Assert.False(result.IsSuccess);
+                    Assert.StartsWith("Not Find File : " + missing, result.ErrorMessage);
+                }
+            }
+            finally
+            {
+                // The program quits as the start ends it: every object hears OnApplicationQuit.
+                Application.Quit();
+                Engine.Step();
+            }
+            Assert.Throws<SocketException>(() => new TcpClient().Connect(IPAddress.Loopback, port));
         }
     }
 }
