@@ -13,6 +13,40 @@ namespace Start
         static void CatalogueParts(GameObject canvas)
         {
             Set(Panel(canvas, "PersonHomePanel"), "personSolutionGameObject", Parts(canvas, "PersonHomePanel", typeof(PersonSoluionPanel), "PersonSolution"));
+            // The catalogue filter's options: a toggle with its label and swatch.
+            GameObject option = Item(typeof(SingleProductFilterItem));
+            Set(Panel(canvas, "SingleProductFilter"), "ColorPrefab", option);
+            Set(Panel(canvas, "SingleProductFilter"), "FilterPrefab", option);
+            Set(Panel(canvas, "CreateProductPanel"), "SelectPrefab", option);
+            Set(Panel(canvas, "CreateProductPanel"), "ColorSelectPrefab", option);
+            // A new product's photo: a button whose first child frames the picture.
+            Set(Panel(canvas, "CreateProductPanel"), "photoPrefab", Item(typeof(Button), "Frame/Image:RawImage"));
+            Set(Panel(canvas, "ShowImagesPanel"), "RightImagePrefab", Item(typeof(Toggle), "Image:Image"));
+            // The category picker's rows and their buttons.
+            Set(Panel(canvas, "CategorySelectPanel"), "categoryPrefab", Item(typeof(Button), "Text"));
+            // A brand series' row: its title and a grid of its products' pictures.
+            Set(Panel(canvas, "DeleteSeriesProductPanel"), "SeriesPrefab", Item(typeof(RectTransform), "Title", "Products:GridLayoutGroup"));
+            Set(Panel(canvas, "DeleteSeriesProductPanel"), "ProductPrefab", Item(typeof(RectTransform), "Image:Image"));
+            // The product detail's pictures, price option titles, their grids of choices and price rows.
+            Component detail = Panel(canvas, "SingleDetailItem");
+            Set(detail, "contentImagePrefab", Item(typeof(RectTransform), "RawImage:RawImage"));
+            Set(detail, "titlePrefab", Item(typeof(Text)));
+            Set(detail, "setContentPrefab", Item(typeof(GridLayoutGroup)));
+            GameObject choice = Item(typeof(Button), "Image:Image", "Text");
+            Set(detail, "contentTitlePrefab", choice);
+            Set(detail, "contentPrefab", choice);
+            Set(detail, "priceCellPrefab", Engine.NewPrefab("PriceCell", p =>
+            {
+                PriceDetailNode node = p.AddComponent<PriceDetailNode>();
+                Set(node, "txtPrefab", Part(p, "Details/Text", typeof(Text)));
+                Set(node, "detailParent", p.transform.Find("Details"));
+            }));
+            // The product lists' waiting cover fades out when a page arrives.
+            foreach (string panel in new[] { "ShowSingleProduct", "SingleProductScanImagePanel" })
+            {
+                Parts(canvas, panel, typeof(CanvasGroup), "MaskBG");
+                Set(Panel(canvas, panel), "MaskBG", Parts(canvas, panel, typeof(UiappearAnmiEvent), "MaskBG"));
+            }
             // The branding and price toggles each sit in a row of their own, which range types other than 0 hide.
             foreach (string toggle in new[] { "PhotoBrandTog", "DesignBrandTog", "ShopBrandTog", "NoPriceTog" })
             {
