@@ -94,7 +94,7 @@ namespace UnityEngine.Networking
                 return operation;
             }
             operation = new UnityWebRequestAsyncOperation(this);
-            ThreadPool.QueueUserWorkItem(_ => Transfer());
+            new Thread(Transfer) { IsBackground = true }.Start();
             return operation;
         }
 
