@@ -47,6 +47,11 @@ namespace Start
                 Parts(canvas, panel, typeof(CanvasGroup), "MaskBG");
                 Set(Panel(canvas, panel), "MaskBG", Parts(canvas, panel, typeof(UiappearAnmiEvent), "MaskBG"));
             }
+            // The favourite button shows its state by its picture.
+            Parts(canvas, "SingleDetailItem", typeof(Image), "AddFavBtn");
+            Set(detail, "AddFavBtn", Parts(canvas, "SingleDetailItem", typeof(Button), "AddFavBtn").GetComponent<Button>());
+            Parts(canvas, "SingleDetailItem", typeof(CanvasGroup), "showPriceGame");
+            Set(detail, "showPriceGame", Parts(canvas, "SingleDetailItem", typeof(UiappearAnmiEvent), "showPriceGame"));
             // The branding and price toggles each sit in a row of their own, which range types other than 0 hide.
             foreach (string toggle in new[] { "PhotoBrandTog", "DesignBrandTog", "ShopBrandTog", "NoPriceTog" })
             {
