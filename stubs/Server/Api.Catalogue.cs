@@ -431,6 +431,17 @@ namespace Server
                     ["ID"] = row["PriceID"], ["ProductID"] = id, ["FinallyPrice"] = row["DefaultFinallyPrice"], ["CrossedPrice"] = row["DefaultCrossedPrice"], ["StockCount"] = 100,
                     ["ProductCode"] = row["DefaultProductCode"], ["Description"] = p["DefaultSpecification"], ["MaterialDescription"] = row["MeterialDescription"] ?? row["Meterial"]
                 });
+                // The price's one option, its specification, as the detail panel offers it to choose.
+                JToken option = id * 10 + 1;
+                p["PriceOptions"] = new JArray(new JObject { ["ID"] = option, ["ProductID"] = id, ["DisplayType"] = 0, ["Title"] = "规格" });
+                p["PriceOptionDetails"] = new JArray(new JObject
+                {
+                    ["ID"] = option, ["PriceOptionID"] = option, ["ProductID"] = id, ["DisplayType"] = 0, ["BindType"] = 2, ["Title"] = p["DefaultSpecification"]
+                });
+                p["PriceDetails"] = new JArray(new JObject
+                {
+                    ["ID"] = row["PriceID"], ["PriceID"] = row["PriceID"], ["PriceOptionID"] = option, ["PriceOptionDetailID"] = option, ["PriceOptoinDetailTitle"] = p["DefaultSpecification"]
+                });
             }
             return p;
         }
