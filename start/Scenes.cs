@@ -90,6 +90,7 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
+            CatalogueParts(canvas);
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
@@ -132,9 +133,9 @@ namespace Start
             globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
-            foreach (BilichiDrag drag in global.GetComponentsInChildren<BilichiDrag>(true))
+            foreach (BilichiDrag ruler in global.GetComponentsInChildren<BilichiDrag>(true))
             {
-                drag.CurrentLength = length;
+                ruler.CurrentLength = length;
             }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
