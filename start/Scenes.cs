@@ -117,6 +117,8 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            // The roaming camera, which screenshots turn off while they read the screen.
+            Set(global.GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -194,6 +196,14 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The picture library's tile: its label, shown type and thumbnail.
+            // The toolbar menu's 2D and 3D button groups, shown by its toggle.
+            GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
+            Set(Panel(manager, "RightBottomPanel"), "menu2dPanel", Child(toolbar, "menu2dPanel", typeof(RectTransform), typeof(RightBottomBase)));
+            Set(Panel(manager, "RightBottomPanel"), "menu3dPanel", Child(toolbar, "menu3dPanel", typeof(RectTransform), typeof(RightBottom3DPanel)));
+            GameObject tile = Item(typeof(PictureLibraryNode), "LoadText/Text");
+            Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
+            Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
