@@ -199,10 +199,16 @@ namespace Start
             // The picture library's tile: its label, shown type and thumbnail.
             // The toolbar menu's 2D and 3D button groups, shown by its toggle.
             GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
-            Set(Panel(manager, "RightBottomPanel"), "menu2dPanel", Child(toolbar, "menu2dPanel", typeof(RectTransform), typeof(RightBottomBase)));
-            Set(Panel(manager, "RightBottomPanel"), "menu3dPanel", Child(toolbar, "menu3dPanel", typeof(RectTransform), typeof(RightBottom3DPanel)));
-            GameObject tile = Item(typeof(PictureLibraryNode), "LoadText/Text");
+            foreach (Type menu in new[] { typeof(RightBottomBase), typeof(RightBottom3DPanel) })
+            {
+                GameObject group = Child(toolbar, menu == typeof(RightBottomBase) ? "menu2dPanel" : "menu3dPanel", typeof(RectTransform), typeof(CanvasGroup), typeof(UiappearAnmiEvent), menu);
+                group.SetActive(false);
+                Set(Panel(manager, "RightBottomPanel"), group.name, group);
+                Set(group.GetComponent(menu), "MenuTog", ((RightBottomPanel)Panel(manager, "RightBottomPanel")).menuTog);
+            }
+            GameObject tile = Item(typeof(PictureLibraryNode), "LoadText/Text", "TypeTag/ShowType");
             Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
+            Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
