@@ -210,6 +210,20 @@ namespace Start
             Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
             Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
+            // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
+            RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
+            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            foreach (string frame in new[] { "CutBG", "CutBG2D" })
+            {
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject cut = Part(parent, frame, null);
+                for (int i = 0; i < 4; i++)
+                {
+                    Part(cut, "Corner" + i, null);
+                }
+                Set(render, frame, cut.GetComponent<RectTransform>());
+            }
+            Part(render.center3Dpanel, "Panding", null);
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
