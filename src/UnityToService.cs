@@ -91,7 +91,9 @@ public class UnityToService : MonoBehaviour
                 List<IMultipartFormSection> form = new List<IMultipartFormSection> { new MultipartFormDataSection("json", json) };
                 foreach (string file in files)
                 {
-                    form.Add(new MultipartFormFileSection(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file), Path.GetFileName(file), "application/octet-stream"));
+                    // A file may be named by a local path or by a file:// or http URL (a quotation's cover image).
+                    byte[] bytes = file.Contains("://") ? new System.Net.WebClient().DownloadData(file) : File.ReadAllBytes(file);
+                    form.Add(new MultipartFormFileSection(Path.GetFileNameWithoutExtension(file), bytes, Path.GetFileName(file), "application/octet-stream"));
                 }
                 www = UnityWebRequest.Post(url, form);
             }

@@ -219,6 +219,17 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
+            // The common dialog: its own scaled canvas, its buttons with their labels.
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
+            {
+                p.AddComponent<Canvas>();
+                p.AddComponent<CanvasScaler>();
+                Animated(p, typeof(GlobalAlterPanel));
+                foreach (string button in new[] { "sureBtn", "canBtn", "oneSureBtn" })
+                {
+                    Set(p.GetComponent<GlobalAlterPanel>(), button, Part(p, button, typeof(Button)).GetComponent<Button>());
+                }
+            });
         }
 
         // A new root object holding the given components.
