@@ -129,6 +129,8 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            // The roaming camera, turned off while the quotation's plan picture is taken.
+            Set(global.GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
             Root("CUserInterface", typeof(CUserInterface));
             Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -219,16 +221,33 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
-            // The common dialog: its own scaled canvas, its buttons with their labels.
+            // The common dialog: its own scaled canvas.
             Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
             {
                 p.AddComponent<Canvas>();
                 p.AddComponent<CanvasScaler>();
                 Animated(p, typeof(GlobalAlterPanel));
-                foreach (string button in new[] { "sureBtn", "canBtn", "oneSureBtn" })
+            });
+            // The quotation: fields with their frames, a room block holding product rows.
+            Engine.AddPrefab("PC/3D/QuotationOrder", p =>
+            {
+                QuotationOrderPanel panel = p.AddComponent<QuotationOrderPanel>();
+                Framed(panel, p, "companyInput", "userName", "userNumber", "clientContactName", "clientNumber", "DepositInputText", "disInput");
+                Set(panel, "productContainer", Engine.NewPrefab("Room", r =>
                 {
-                    Set(p.GetComponent<GlobalAlterPanel>(), button, Part(p, button, typeof(Button)).GetComponent<Button>());
-                }
+                    QuotationProductNode room = r.AddComponent<QuotationProductNode>();
+                    // The row whose picture is being changed is chosen at run time: none (a missing object) in the scene file.
+                    GameObject none = Child(r, "None", typeof(QuotationButtonNode));
+                    Set(room, "ChangeImageNode", none.GetComponent<QuotationButtonNode>());
+                    UnityEngine.Object.DestroyImmediate(none);
+                    Set(room, "productPrefab", Engine.NewPrefab("Row", row =>
+                    {
+                        QuotationButtonNode node = row.AddComponent<QuotationButtonNode>();
+                        Framed(node, row, "nameInput", "sizeInput", "numberInput", "priceInput", "describInput");
+                        Part(row, "describInput/Text", null);
+                        Part(row, "describInput/Placeholder", null);
+                    }));
+                }));
             });
         }
 
@@ -324,6 +343,15 @@ namespace Start
         static Component Panel(GameObject parent, string name)
         {
             return parent.transform.Find(name).GetComponents<MonoBehaviour>().First(c => c.GetType().Name == name);
+        }
+
+        // Input fields of a script, each with the frame image its script turns on and off.
+        static void Framed(Component script, GameObject root, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                Set(script, field, Part(root, field, typeof(Image)).AddComponent<InputField>());
+            }
         }
 
         // Sets an inspector reference (public or [SerializeField]) as the scene file would.
