@@ -288,12 +288,11 @@ namespace Start
             Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
             Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
-            Engine.AddPrefab("PC/3D/QuotationOrder", p => p.AddComponent<QuotationOrderPanel>());
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
             // Panels made from prefabs named after them, with the animation their scripts drive.
             foreach (Type panel in new[]
             {
-                typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
+                typeof(ClickPhotoPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
                 typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel),
                 typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel),
             })
@@ -306,12 +305,49 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
+            // The common dialog: its own scaled canvas.
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
+            {
+                p.AddComponent<Canvas>();
+                p.AddComponent<CanvasScaler>();
+                Animated(p, typeof(GlobalAlterPanel));
+            });
+            // The quotation: fields with their frames, a room block holding product rows.
+            Engine.AddPrefab("PC/3D/QuotationOrder", p =>
+            {
+                QuotationOrderPanel panel = p.AddComponent<QuotationOrderPanel>();
+                Framed(panel, p, "companyInput", "userName", "userNumber", "clientContactName", "clientNumber", "DepositInputText", "disInput");
+                Set(panel, "productContainer", Engine.NewPrefab("Room", r =>
+                {
+                    QuotationProductNode room = r.AddComponent<QuotationProductNode>();
+                    // The row whose picture is being changed is chosen at run time: none (a missing object) in the scene file.
+                    GameObject none = Child(r, "None", typeof(QuotationButtonNode));
+                    Set(room, "ChangeImageNode", none.GetComponent<QuotationButtonNode>());
+                    UnityEngine.Object.DestroyImmediate(none);
+                    Set(room, "productPrefab", Engine.NewPrefab("Row", row =>
+                    {
+                        QuotationButtonNode node = row.AddComponent<QuotationButtonNode>();
+                        Framed(node, row, "nameInput", "sizeInput", "numberInput", "priceInput", "describInput");
+                        Part(row, "describInput/Text", null);
+                        Part(row, "describInput/Placeholder", null);
+                    }));
+                }));
+            });
         }
 
         // A blank picture.
         static Sprite Blank()
         {
             return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
+        }
+
+        // Input fields of a script, each with the frame image its script turns on and off.
+        static void Framed(Component script, GameObject root, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                Set(script, field, Part(root, field, typeof(Image)).AddComponent<InputField>());
+            }
         }
     }
 }
