@@ -12,8 +12,6 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
-        static bool persistentMade;
-
         /// <summary>
         /// Registers the scenes and prefabs and loads scene 0.
         /// </summary>
@@ -60,9 +58,9 @@ namespace Start
         /// </summary>
         public static void Personal()
         {
-            if (!persistentMade)
+            // Made once: they stay across scenes until the program ends.
+            if (PCController.pcController == null)
             {
-                persistentMade = true;
                 Persistent();
             }
             Root("EventSystem", typeof(EventSystem));

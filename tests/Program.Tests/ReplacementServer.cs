@@ -63,6 +63,14 @@ namespace Program.Tests
         public void Dispose()
         {
             Listener.Stop();
+            // The next test starts from an empty world, as a new run of the program would.
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                if (go != null && go.transform.parent == null)
+                {
+                    UnityEngine.Object.DestroyImmediate(go);
+                }
+            }
             Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", savedStreamingAssets);
         }
 
