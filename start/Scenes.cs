@@ -12,8 +12,6 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
-        static bool persistentMade;
-
         /// <summary>
         /// Registers the scenes and prefabs and loads scene 0.
         /// </summary>
@@ -60,9 +58,9 @@ namespace Start
         /// </summary>
         public static void Personal()
         {
-            if (!persistentMade)
+            // Made once: they stay across scenes until the program ends.
+            if (PCController.pcController == null)
             {
-                persistentMade = true;
                 Persistent();
             }
             Root("EventSystem", typeof(EventSystem));
@@ -90,6 +88,7 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
+            CatalogueParts(canvas);
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
@@ -138,9 +137,9 @@ namespace Start
             Set(anchor.GetComponent<DrawRoomScript>(), "magnifierObj", magnifier);
             Set(anchor.GetComponent<DrawRoomScript>(), "magnifyCamera", Part(magnifier, "Camera", typeof(Camera)).GetComponent<Camera>());
             magnifier.SetActive(false);
-            foreach (BilichiDrag handle in global.GetComponentsInChildren<BilichiDrag>(true))
+            foreach (BilichiDrag ruler in global.GetComponentsInChildren<BilichiDrag>(true))
             {
-                handle.CurrentLength = length;
+                ruler.CurrentLength = length;
             }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
@@ -251,6 +250,34 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The picture library's tile: its label, shown type and thumbnail.
+            // The toolbar menu's 2D and 3D button groups, shown by its toggle.
+            GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
+            foreach (Type menu in new[] { typeof(RightBottomBase), typeof(RightBottom3DPanel) })
+            {
+                GameObject group = Child(toolbar, menu == typeof(RightBottomBase) ? "menu2dPanel" : "menu3dPanel", typeof(RectTransform), typeof(CanvasGroup), typeof(UiappearAnmiEvent), menu);
+                group.SetActive(false);
+                Set(Panel(manager, "RightBottomPanel"), group.name, group);
+                Set(group.GetComponent(menu), "MenuTog", ((RightBottomPanel)Panel(manager, "RightBottomPanel")).menuTog);
+            }
+            GameObject tile = Item(typeof(PictureLibraryNode), "LoadText/Text", "TypeTag/ShowType");
+            Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
+            Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
+            Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
+            // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
+            RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
+            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            foreach (string frame in new[] { "CutBG", "CutBG2D" })
+            {
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject cut = Part(parent, frame, null);
+                for (int i = 0; i < 4; i++)
+                {
+                    Part(cut, "Corner" + i, null);
+                }
+                Set(render, frame, cut.GetComponent<RectTransform>());
+            }
+            Part(render.center3Dpanel, "Panding", null);
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
@@ -271,12 +298,11 @@ namespace Start
             Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
             Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
-            Engine.AddPrefab("PC/3D/QuotationOrder", p => p.AddComponent<QuotationOrderPanel>());
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
             // Panels made from prefabs named after them, with the animation their scripts drive.
             foreach (Type panel in new[]
             {
-                typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
+                typeof(ClickPhotoPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
                 typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel),
                 typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel),
             })
@@ -289,12 +315,49 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
+            // The common dialog: its own scaled canvas.
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
+            {
+                p.AddComponent<Canvas>();
+                p.AddComponent<CanvasScaler>();
+                Animated(p, typeof(GlobalAlterPanel));
+            });
+            // The quotation: fields with their frames, a room block holding product rows.
+            Engine.AddPrefab("PC/3D/QuotationOrder", p =>
+            {
+                QuotationOrderPanel panel = p.AddComponent<QuotationOrderPanel>();
+                Framed(panel, p, "companyInput", "userName", "userNumber", "clientContactName", "clientNumber", "DepositInputText", "disInput");
+                Set(panel, "productContainer", Engine.NewPrefab("Room", r =>
+                {
+                    QuotationProductNode room = r.AddComponent<QuotationProductNode>();
+                    // The row whose picture is being changed is chosen at run time: none (a missing object) in the scene file.
+                    GameObject none = Child(r, "None", typeof(QuotationButtonNode));
+                    Set(room, "ChangeImageNode", none.GetComponent<QuotationButtonNode>());
+                    UnityEngine.Object.DestroyImmediate(none);
+                    Set(room, "productPrefab", Engine.NewPrefab("Row", row =>
+                    {
+                        QuotationButtonNode node = row.AddComponent<QuotationButtonNode>();
+                        Framed(node, row, "nameInput", "sizeInput", "numberInput", "priceInput", "describInput");
+                        Part(row, "describInput/Text", null);
+                        Part(row, "describInput/Placeholder", null);
+                    }));
+                }));
+            });
         }
 
         // A blank picture.
         static Sprite Blank()
         {
             return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
+        }
+
+        // Input fields of a script, each with the frame image its script turns on and off.
+        static void Framed(Component script, GameObject root, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                Set(script, field, Part(root, field, typeof(Image)).AddComponent<InputField>());
+            }
         }
     }
 }
