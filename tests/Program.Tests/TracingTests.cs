@@ -12,7 +12,8 @@ namespace Program.Tests
 {
     /// <summary>
     /// Tracing a plan image from the start: the image loaded, the real scale set by the ruler and a typed length, the
-    /// upload and scan on the replacement server, and the recognised walls applied.
+    /// upload and scan on the replacement server, and the recognised walls applied; CAD import and the TCP scanning
+    /// service from the start.
     /// </summary>
     [Collection("Engine")]
     public class TracingTests
@@ -168,6 +169,33 @@ namespace Program.Tests
                 Engine.Step();
             }
             Assert.Throws<SocketException>(() => new TcpClient().Connect(IPAddress.Loopback, port));
+        }
+    
+
+        [Fact]
+        public void ACadDrawingChosenOnTheStartDialogIsUploadedConvertedAndImportedAsWalls()
+        {
+            NewDesign();
+            DrawWayPanel dialog = GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>();
+            // Two walls, each drawn as its two faces 200 apart on a wall layer.
+            string[] drawing =
+            {
+                "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "8", "A-wall", "10", "0", "20", "0", "11", "5000", "21", "0",
+                "0", "LINE", "8", "A-wall", "10", "0", "20", "200", "11", "5000", "21", "200",
+                "0", "LINE", "8", "A-wall", "10", "0", "20", "0", "11", "0", "21", "4000",
+                "0", "LINE", "8", "A-wall", "10", "200", "20", "200", "11", "200", "21", "4000",
+                "0", "ENDSEC", "0", "EOF",
+            };
+            string path = Path.Combine(Path.GetTempPath(), "cad-" + Guid.NewGuid().ToString("N") + ".dxf");
+            File.WriteAllText(path, string.Join("\r\n", drawing) + "\r\n");
+
+            // The file dialog's choice, as the CAD button hands it on.
+            dialog.uploadDwgFile(path);
+            ReplacementServer.RunUntil(() => !dialog.gameObject.activeSelf);
+
+            Assert.Contains(ShareMethods.currentProgramData.WallList, w => w.DeleteStatus == 0);
+            Assert.Contains("A-wall", ShareMethods.currentProgramData.dxfDataJsonString);
         }
     }
 }
