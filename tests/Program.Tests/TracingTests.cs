@@ -18,36 +18,14 @@ namespace Program.Tests
     [Collection("Engine")]
     public class TracingTests
     {
-        private static ReplacementServer server;
-
-        // A new design from the start, with the plan scene's start-a-design dialog open.
-        private static void NewDesign()
+        // A new design from the start on this server, with the plan scene's start-a-design dialog open.
+        private static void NewDesign(ReplacementServer server)
         {
-            StartServer();
-            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
-            HouseUIManger old = HouseUIManger.Instance;
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => UIManger.Instance != null);
             PCController.pcController.BeginNewDesign();
-            ReplacementServer.RunUntil(() => HouseUIManger.Instance != old && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
-        }
-
-        // The replacement server, and the start's scenes talking to it.
-        private static void StartServer()
-        {
-            if (server == null)
-            {
-                server = new ReplacementServer();
-                Start.Program.CreateDatabase(server.StreamingAssets);
-                if (PCController.pcController == null)
-                {
-                    Start.Scenes.Boot();
-                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
-                }
-                else
-                {
-                    // The program's server address, read again from the settings now naming this server.
-                    UnityToService.unityToService.gameObject.SendMessage("Awake", null, SendMessageOptions.RequireReceiver);
-                }
-            }
+            ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
         }
 
         // The mouse at a screen point, its left button held or not, for a few frames.
@@ -76,7 +54,15 @@ namespace Program.Tests
         [Fact]
         public void ATracedImageIsScaledByTheRulerUploadedScannedAndItsWallsApplied()
         {
-            NewDesign();
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                Traced(server);
+            }
+        }
+
+        private static void Traced(ReplacementServer server)
+        {
+            NewDesign(server);
             string image = Path.Combine(Path.GetTempPath(), "trace-" + Guid.NewGuid().ToString("N") + ".png");
             using (Bitmap plan = new Bitmap(800, 600))
             {
@@ -122,7 +108,14 @@ namespace Program.Tests
         [Fact]
         public void TheStartRunsTheScanningServiceWhenItsSettingAsksAndQuittingEndsIt()
         {
-            StartServer();
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                ScanningService(server);
+            }
+        }
+
+        private static void ScanningService(ReplacementServer server)
+        {
             // The service's port: a free one of this machine.
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -132,7 +125,7 @@ namespace Program.Tests
             Environment.SetEnvironmentVariable("ENGINE_TCPSCANNING", "true");
             try
             {
-                NewDesign();
+                NewDesign(server);
             }
             finally
             {
@@ -175,7 +168,15 @@ namespace Program.Tests
         [Fact]
         public void ACadDrawingChosenOnTheStartDialogIsUploadedConvertedAndImportedAsWalls()
         {
-            NewDesign();
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                CadImport();
+            }
+        }
+
+        private static void CadImport()
+        {
             DrawWayPanel dialog = GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>();
             // Two walls, each drawn as its two faces 200 apart on a wall layer.
             string[] drawing =
