@@ -131,6 +131,7 @@ namespace Start
             globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
+            // The handles' click boxes, big enough to grab with the mouse.
             globals._leftDragPointObj.GetComponent<BoxCollider>().size = globals._rightDragPointObj.GetComponent<BoxCollider>().size = new Vector3(40f, 60f, 1f);
             // The magnifier shown over a dragged handle, with its camera.
             GameObject magnifier = Part(global, "magnifier", null);
