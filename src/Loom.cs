@@ -62,10 +62,17 @@ public class Loom : MonoBehaviour
             running.AddRange(queued);
             queued.Clear();
         }
-        foreach (Action action in running)
+        try
         {
-            action();
+            foreach (Action action in running)
+            {
+                action();
+            }
         }
-        running.Clear();
+        finally
+        {
+            // An action that throws is not run again next frame.
+            running.Clear();
+        }
     }
 }
