@@ -427,6 +427,13 @@ public class UIManger : MonoBehaviour
     }
     public void openCylelixGiftPack(bool isShow, MutilDeviceLoginReponseResultData.CustomerRegisterFromSourceType giftType, int levelNum)
     {
+        // Offers the registration gift pack of that source once, until it is claimed or closed, at the given canvas order.
+        if (isShow)
+        {
+            RegisterGiftPanel.giftType = giftType;
+            RegisterGiftPanel.Instance.Open(null);
+            RegisterGiftPanel.Instance.setLevel(levelNum);
+        }
     }
 
     /// <summary>
