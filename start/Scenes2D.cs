@@ -1,0 +1,103 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// The 2D plan view's parts on HouseAnchor: the finger gestures its scripts listen to and the prefabs of the
+    /// plan's points, walls and floors.
+    /// </summary>
+    public static partial class Scenes
+    {
+        static void Plan2D(GameObject anchor, GlobalObject global, CHouse3D house3D, GameObject managers)
+        {
+            // The panorama view shows once a panorama is opened.
+            Set(house3D, "quanJingObj", Part(house3D.gameObject, "quanJingObj", null));
+            house3D.quanJingObj.SetActive(false);
+            // The default wall and floor materials.
+            foreach (FieldInfo field in typeof(GlobalObject).GetFields().Where(f => f.FieldType == typeof(Material)))
+            {
+                field.SetValue(global, new Material(Shader.Find("Custom/RotateUVs")));
+            }
+            // The traced plan image shows once a picture is loaded.
+            Set(global, "_facsimileTexture", Part(global.gameObject, "_facsimileTexture", typeof(UITexture)));
+            global.transform.Find("_facsimileTexture").gameObject.SetActive(false);
+            // Presses, releases, moves, taps, double taps, long presses and two-finger drags.
+            anchor.AddComponent<FingerDownDetector>();
+            anchor.AddComponent<FingerUpDetector>();
+            anchor.AddComponent<FingerMotionDetector>();
+            anchor.AddComponent<TapRecognizer>();
+            TapRecognizer doubleTap = anchor.AddComponent<TapRecognizer>();
+            doubleTap.RequiredTaps = 2;
+            doubleTap.EventMessageName = "OnDoubleTap";
+            anchor.AddComponent<LongPressRecognizer>();
+            DragRecognizer doubleDrag = anchor.AddComponent<DragRecognizer>();
+            doubleDrag.RequiredFingerCount = 2;
+            doubleDrag.EventMessageName = "OnDoubleDrag";
+            DrawRoomScript draw = anchor.GetComponent<DrawRoomScript>();
+            // The plan's points, walls and floors sit on HouseAnchor, which pans and zooms; the floors' parent is
+            // the one DrawRoomScript builds floors in and GlobalObject lists them from.
+            Set(global, "_points", Part(anchor, "points", null));
+            Set(global, "_lines", Part(anchor, "lines", null));
+            Set(global, "_flools", Part(anchor, "floors", null));
+            Set(draw, "floors", anchor.transform.Find("floors").gameObject);
+            // The plan's background: the click box under everything drawn, that taps place points on and drags pan.
+            GameObject background = Part(anchor, "BGanchor/BG", typeof(BoxCollider));
+            background.GetComponent<BoxCollider>().size = new Vector3(100000f, 100000f, 1f);
+            background.transform.localPosition = new Vector3(0f, 0f, 10f);
+            Set(draw, "BGanchor", background.transform.parent.gameObject);
+            // A point: a sprite with its click box.
+            Set(draw, "pointPrefab", Engine.NewPrefab("Point", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+            }));
+            // A wall: its mesh, the length label (Sprite_B with a label and its background), the solid line
+            // (Sprite_A) and the click box (BOX).
+            Set(draw, "wallPrefab", Engine.NewPrefab("Wall", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+                p.AddComponent<MeshCollider>();
+                GameObject label = Child(Child(p, "Sprite_B", typeof(UISprite), typeof(BoxCollider)), "Label", typeof(UILabel), typeof(BoxCollider));
+                Child(label, "bg", typeof(UITexture));
+                Child(p, "Sprite_A", typeof(UISprite));
+                Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
+            }));
+            // The dashed line and the button that suggest closing a room while walls are drawn.
+            Set(managers.GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
+            Set(managers.GetComponent<CustomDrawCreateObj>(), "ClosingButton", Engine.NewPrefab("ClosingButton", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+            }));
+            // Precise drawing's door: its sprite, click box and corner points.
+            Set(managers.GetComponent<AccurateDrawCreateGObj>(), "AccurateDrawDoorPrefab", Engine.NewPrefab("Door", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint", "BeginPoint" })
+                {
+                    Child(p, corner, typeof(RectTransform));
+                }
+            }));
+            // Precise drawing's wall: its line texture and click box, with the length label (Sprite_B).
+            Set(managers.GetComponent<AccurateDrawCreateGObj>(), "LinePrefab", Engine.NewPrefab("Line", p =>
+            {
+                p.AddComponent<UITexture>();
+                p.AddComponent<BoxCollider>();
+                Child(Child(p, "Sprite_B", typeof(UISprite)), "Label", typeof(UILabel));
+            }));
+            // A floor: its mesh and the room's name and area labels.
+            Set(draw, "floorPrefab", Engine.NewPrefab("Floor", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/RotateUVs"));
+                p.AddComponent<MeshCollider>();
+                Child(p, "NameLabel", typeof(UILabel));
+                Child(p, "AreaLabel", typeof(UILabel));
+            }));
+        }
+    }
+}
