@@ -38,7 +38,9 @@ namespace Program.Tests
             {
                 // A server answers there.
             }
-            ReplacementServer.RunUntil(() => UIManger.Instance != null && (Open<SignInPanel>() || Open<PersonHomePanel>()));
+            // Every panel is open in the scene until the manager's start closes them all (the slide check fading out) and
+            // opens sign-in or home.
+            ReplacementServer.RunUntil(() => UIManger.Instance != null && !Open<GetPermissionPanel>() && (Open<SignInPanel>() || Open<PersonHomePanel>()));
             if (Open<PersonHomePanel>())
             {
                 // A device signed in before signs in again at the start: the home panel's log off.
