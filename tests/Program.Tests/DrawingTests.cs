@@ -15,10 +15,14 @@ namespace Program.Tests
         // A new design from the start, drawn freely: the start-a-design dialog's free drawing button.
         private static TopOpratePanel NewFreeDesign()
         {
-            if (PCController.pcController == null)
+            // The design scene reads its local database from the StreamingAssets folder set when it loads.
+            if (server == null)
             {
                 server = new ReplacementServer();
                 Start.Program.CreateDatabase(server.StreamingAssets);
+            }
+            if (PCController.pcController == null)
+            {
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
             }
