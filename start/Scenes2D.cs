@@ -93,8 +93,9 @@ namespace Start
             {
                 p.AddComponent<MeshFilter>();
                 p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/RotateUVs"));
-                Child(p, "NameLabel", typeof(UILabel));
+                // The area label comes first: its number decides whether the floor gets a click box.
                 Child(p, "AreaLabel", typeof(UILabel));
+                Child(p, "NameLabel", typeof(UILabel));
             }));
         }
     }
