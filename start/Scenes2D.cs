@@ -59,6 +59,7 @@ namespace Start
             {
                 p.AddComponent<MeshFilter>();
                 p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+                p.AddComponent<MeshCollider>();
                 GameObject label = Child(Child(p, "Sprite_B", typeof(UISprite), typeof(BoxCollider)), "Label", typeof(UILabel), typeof(BoxCollider));
                 Child(label, "bg", typeof(UITexture));
                 Child(p, "Sprite_A", typeof(UISprite));
@@ -93,6 +94,7 @@ namespace Start
             {
                 p.AddComponent<MeshFilter>();
                 p.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/RotateUVs"));
+                p.AddComponent<MeshCollider>();
                 // The area label comes first: its number decides whether the floor gets a click box.
                 Child(p, "AreaLabel", typeof(UILabel));
                 Child(p, "NameLabel", typeof(UILabel));

@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// The scene parts of the solution lists, the start-a-design panels and the save dialogs.
+    /// </summary>
+    public static partial class Scenes
+    {
+        // Prefabs of the dialogs these jobs open: the alert is a canvas of its own, its scaler reset on each open.
+        static void SolutionPrefabs()
+        {
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p => Animated(p, typeof(GlobalAlterPanel)).AddComponent<CanvasScaler>());
+        }
+
+        // Scene 0: the home panel's solution list with its cards.
+        static void SolutionParts(GameObject canvas)
+        {
+            // The display preference toggles sit each in its own row, which the range type shows or hides.
+            foreach (string toggle in new[] { "PhotoBrandTog", "DesignBrandTog", "ShopBrandTog", "NoPriceTog" })
+            {
+                Set(Panel(canvas, "PersonHomePanel"), toggle, Parts(canvas, "PersonHomePanel", typeof(Toggle), toggle + "Row/" + toggle).GetComponent<Toggle>());
+            }
+            GameObject list = Parts(canvas, "PersonHomePanel", typeof(PersonSoluionPanel), "personSolutionGameObject");
+            Set(Panel(canvas, "PersonHomePanel"), "personSolutionGameObject", list);
+            Set(list.GetComponent<PersonSoluionPanel>(), "solutionPrefab", Item(typeof(SolutionButtonNode), "RangeText"));
+            // The details panel's favourite button shows its state in its icon.
+            GameObject favourite = Parts(canvas, "ViewSolutionsDetailsPanel", typeof(Button), "favrioutnBtn");
+            Part(favourite, "Image", typeof(Image));
+            Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "favrioutnBtn", favourite.GetComponent<Button>());
+        }
+    
+        // Scene 1: the parts that starting, saving and leaving a design reach.
+        static void DesignParts(GameObject manager)
+        {
+            // The roaming camera, turned off while the plan's pictures are taken.
+            Set(GameObject.Find("GlobalObject").GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
+        }
+    }
+}
