@@ -135,6 +135,38 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ADoubleClickedRoomsPanelSetsItsHeightAndRefusesOneOutOfRange()
+        {
+            NewFreeDesign();
+            Drag(300, 300, 500, 400);
+            RoomChickMessage2DPanel panel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
+
+            for (int i = 0; i < 2; i++)
+            {
+                Mouse(400, 350, true);
+                Mouse(400, 350, false);
+            }
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Equal("3400", panel.heigtInput.text);
+
+            // Below the 10 mm floor: a toast, and the panel stays open.
+            panel.heigtInput.text = "5";
+            panel.sureBtn.onClick.Invoke();
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Equal("层高:请输入10-100000000之间的数", AlertGlobalTipPanel.Instance.text.text);
+
+            panel.heigtInput.text = "3000";
+            panel.sureBtn.onClick.Invoke();
+            Engine.Step();
+            for (int i = 0; i < 2; i++)
+            {
+                Mouse(400, 350, true);
+                Mouse(400, 350, false);
+            }
+            Assert.Equal("3000", panel.heigtInput.text);
+        }
+
+        [Fact]
         public void CtrlZUndoesTheDrawnRoom()
         {
             NewFreeDesign();
