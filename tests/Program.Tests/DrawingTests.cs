@@ -167,6 +167,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLeftArrowPansThePlanRight()
+        {
+            NewFreeDesign();
+            // The pointer rests on the plan, off the panels.
+            Mouse(400, 350, false);
+            float x = GlobalObject.houseAnchor.transform.localPosition.x;
+
+            Input.SetKey(KeyCode.LeftArrow, true);
+            Engine.Step();
+            Input.SetKey(KeyCode.LeftArrow, false);
+            Engine.Step();
+
+            Assert.True(GlobalObject.houseAnchor.transform.localPosition.x > x);
+        }
+
+        [Fact]
         public void CtrlZUndoesTheDrawnRoom()
         {
             NewFreeDesign();
