@@ -190,7 +190,8 @@ public partial class DrawRoomScript : MonoBehaviour
         shareMathD = new DilitechUnityShare.MathD();
         shareMathD.startMathD();
         houseParent = gameObject;
-        houseAnParent = transform;
+        // The zoom and pinch pivot the plan is hung under while its scale changes.
+        houseAnParent = new GameObject("houseAnParent").transform;
         Loom.Initialize();
     }
 

@@ -13,7 +13,7 @@ namespace Start
     /// The host's input, one command a line, applied on the engine's loop between frames from the first second on;
     /// end of input quits:
     ///   send &lt;object&gt; &lt;method&gt; [argument]   the native host's message to an object (CUserInterface's fn* calls);
-    ///   click &lt;path&gt;                      a pointer click on the active UI object at that path;
+    ///   click &lt;path&gt;                      the pointer over, then a click on, the active UI object at that path;
     ///   type &lt;path&gt; &lt;text&gt;               the InputField at that path gets the text, then its edit ends;
     ///   key &lt;KeyCode&gt;[+&lt;KeyCode&gt;…]        those keys held for one frame;
     ///   mouse &lt;x&gt; &lt;y&gt; down|drag|up        the mouse at that screen point, its left button pressed, held or let go;
@@ -95,6 +95,11 @@ namespace Start
                 case "click":
                     GameObject target = Find(rest);
                     PointerEventData pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+                    // The pointer first comes over the object and each object it sits in, as a mouse moving there.
+                    for (Transform over = target.transform; over != null; over = over.parent)
+                    {
+                        ExecuteEvents.Execute(over.gameObject, pointer, ExecuteEvents.pointerEnterHandler);
+                    }
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);

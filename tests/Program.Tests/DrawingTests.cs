@@ -183,6 +183,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheZoomButtonUnderThePointerEnlargesThePlan()
+        {
+            NewFreeDesign();
+            SetCameraScalePanel zoom = UIBaseManger.GetWindow<SetCameraScalePanel>();
+            float scale = GlobalObject.houseAnchor.transform.lossyScale.x;
+
+            // Away from the panel the button does nothing.
+            zoom.BiggerBtn.onClick.Invoke();
+            Assert.Equal(scale, GlobalObject.houseAnchor.transform.lossyScale.x);
+
+            zoom.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            zoom.BiggerBtn.onClick.Invoke();
+            Engine.Step();
+
+            Assert.True(GlobalObject.houseAnchor.transform.lossyScale.x > scale);
+        }
+
+        [Fact]
         public void CtrlZUndoesTheDrawnRoom()
         {
             NewFreeDesign();
