@@ -10,27 +10,15 @@ namespace Program.Tests
     [Collection("Engine")]
     public class DrawingTests
     {
-        private static ReplacementServer server;
-
-        // A new design from the start, drawn freely: the start-a-design dialog's free drawing button.
-        private static TopOpratePanel NewFreeDesign()
+        // A new design from the start on the server's StreamingAssets, drawn freely: the start-a-design dialog's
+        // free drawing button.
+        private static TopOpratePanel NewFreeDesign(ReplacementServer server)
         {
-            // The design scene reads its local database from the StreamingAssets folder set when it loads.
-            if (server == null)
-            {
-                server = new ReplacementServer();
-                Start.Program.CreateDatabase(server.StreamingAssets);
-            }
-            if (PCController.pcController == null)
-            {
-                Start.Scenes.Boot();
-                ReplacementServer.RunUntil(() => UIManger.Instance != null);
-            }
-            // A scene switch asked for while the last one still fades out is dropped.
-            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
-            HouseUIManger old = HouseUIManger.Instance;
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => UIManger.Instance != null);
             PCController.pcController.BeginNewDesign();
-            ReplacementServer.RunUntil(() => HouseUIManger.Instance != old && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
             GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
             ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
             return UIBaseManger.GetWindow<TopOpratePanel>();
@@ -70,151 +58,172 @@ namespace Program.Tests
         [Fact]
         public void ARectangleDraggedOnThe2DViewBecomesARoomAndEndsTheRectangleMode()
         {
-            TopOpratePanel top = NewFreeDesign();
-            Assert.True(top.drawRoomBtn.isOn);
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                TopOpratePanel top = NewFreeDesign(server);
+                Assert.True(top.drawRoomBtn.isOn);
 
-            // 200 by 100 pixels, one pixel a centimetre.
-            Drag(300, 300, 500, 400);
+                // 200 by 100 pixels, one pixel a centimetre.
+                Drag(300, 300, 500, 400);
 
-            RoomDto room = Assert.Single(LiveRooms());
-            Assert.Equal(4, room.WallGUIDList.Count);
-            Assert.Equal(new[] { "1.71㎡" }, FloorAreas());
-            Assert.Equal(new[] { "1000", "1000", "2000", "2000" }, GlobalObject.lines.GetComponentsInChildren<UILabel>().Select(l => l.text).OrderBy(t => t));
-            // The end of the rectangle reaches the toolbar, whose rectangle toggle goes off.
-            Assert.False(top.drawRoomBtn.isOn);
+                RoomDto room = Assert.Single(LiveRooms());
+                Assert.Equal(4, room.WallGUIDList.Count);
+                Assert.Equal(new[] { "1.71㎡" }, FloorAreas());
+                Assert.Equal(new[] { "1000", "1000", "2000", "2000" }, GlobalObject.lines.GetComponentsInChildren<UILabel>().Select(l => l.text).OrderBy(t => t));
+                // The end of the rectangle reaches the toolbar, whose rectangle toggle goes off.
+                Assert.False(top.drawRoomBtn.isOn);
+            }
         }
 
         [Fact]
         public void WallsClickedRoundFromTheWallToolCloseIntoARoom()
         {
-            TopOpratePanel top = NewFreeDesign();
-            top.drawWallBtn.isOn = true;
-            Assert.True(DrawRoomScript.drawRoomScript.isDrawRoom);
-
-            foreach (Vector2 corner in new[] { new Vector2(300, 300), new Vector2(600, 300), new Vector2(600, 500), new Vector2(300, 500), new Vector2(300, 300) })
+            using (ReplacementServer server = new ReplacementServer())
             {
-                Mouse(corner.x, corner.y, true);
-                Mouse(corner.x, corner.y, false);
-                // Taps closer together than a quarter second count as one.
-                for (int i = 0; i < 20; i++)
-                {
-                    Engine.Step();
-                }
-            }
+                TopOpratePanel top = NewFreeDesign(server);
+                top.drawWallBtn.isOn = true;
+                Assert.True(DrawRoomScript.drawRoomScript.isDrawRoom);
 
-            RoomDto room = Assert.Single(LiveRooms());
-            Assert.Equal(4, room.WallGUIDList.Count);
-            Assert.Equal(new[] { "5.51㎡" }, FloorAreas());
-            Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
-            Assert.False(top.drawWallBtn.isOn);
+                foreach (Vector2 corner in new[] { new Vector2(300, 300), new Vector2(600, 300), new Vector2(600, 500), new Vector2(300, 500), new Vector2(300, 300) })
+                {
+                    Mouse(corner.x, corner.y, true);
+                    Mouse(corner.x, corner.y, false);
+                    // Taps closer together than a quarter second count as one.
+                    for (int i = 0; i < 20; i++)
+                    {
+                        Engine.Step();
+                    }
+                }
+
+                RoomDto room = Assert.Single(LiveRooms());
+                Assert.Equal(4, room.WallGUIDList.Count);
+                Assert.Equal(new[] { "5.51㎡" }, FloorAreas());
+                Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+                Assert.False(top.drawWallBtn.isOn);
+            }
         }
 
         [Fact]
         public void TheToolbarsUndoRemovesTheDrawnRoomAndRedoBringsItBack()
         {
-            TopOpratePanel top = NewFreeDesign();
-            Drag(300, 300, 500, 400);
-            Assert.True(top.CanUnDo);
-            Assert.False(top.CanReDo);
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                TopOpratePanel top = NewFreeDesign(server);
+                Drag(300, 300, 500, 400);
+                Assert.True(top.CanUnDo);
+                Assert.False(top.CanReDo);
 
-            top.lastBtn.onClick.Invoke();
-            Engine.Step();
+                top.lastBtn.onClick.Invoke();
+                Engine.Step();
 
-            Assert.Empty(LiveRooms());
-            Assert.Empty(FloorAreas());
-            Assert.Equal(0, GlobalObject.lines.transform.childCount);
-            Assert.False(top.CanUnDo);
-            Assert.True(top.CanReDo);
+                Assert.Empty(LiveRooms());
+                Assert.Empty(FloorAreas());
+                Assert.Equal(0, GlobalObject.lines.transform.childCount);
+                Assert.False(top.CanUnDo);
+                Assert.True(top.CanReDo);
 
-            top.nextBtn.onClick.Invoke();
-            Engine.Step();
+                top.nextBtn.onClick.Invoke();
+                Engine.Step();
 
-            Assert.Single(LiveRooms());
-            Assert.Equal(new[] { "1.71㎡" }, FloorAreas());
-            Assert.True(top.CanUnDo);
+                Assert.Single(LiveRooms());
+                Assert.Equal(new[] { "1.71㎡" }, FloorAreas());
+                Assert.True(top.CanUnDo);
+            }
         }
 
         [Fact]
         public void ADoubleClickedRoomsPanelSetsItsHeightAndRefusesOneOutOfRange()
         {
-            NewFreeDesign();
-            Drag(300, 300, 500, 400);
-            RoomChickMessage2DPanel panel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
-
-            for (int i = 0; i < 2; i++)
+            using (ReplacementServer server = new ReplacementServer())
             {
-                Mouse(400, 350, true);
-                Mouse(400, 350, false);
-            }
-            Assert.True(panel.gameObject.activeSelf);
-            Assert.Equal("3400", panel.heigtInput.text);
+                NewFreeDesign(server);
+                Drag(300, 300, 500, 400);
+                RoomChickMessage2DPanel panel = UIBaseManger.GetWindow<RoomChickMessage2DPanel>();
 
-            // Below the 10 mm floor: a toast, and the panel stays open.
-            panel.heigtInput.text = "5";
-            panel.sureBtn.onClick.Invoke();
-            Assert.True(panel.gameObject.activeSelf);
-            Assert.Equal("层高:请输入10-100000000之间的数", AlertGlobalTipPanel.Instance.text.text);
+                for (int i = 0; i < 2; i++)
+                {
+                    Mouse(400, 350, true);
+                    Mouse(400, 350, false);
+                }
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.Equal("3400", panel.heigtInput.text);
 
-            panel.heigtInput.text = "3000";
-            panel.sureBtn.onClick.Invoke();
-            Engine.Step();
-            for (int i = 0; i < 2; i++)
-            {
-                Mouse(400, 350, true);
-                Mouse(400, 350, false);
+                // Below the 10 mm floor: a toast, and the panel stays open.
+                panel.heigtInput.text = "5";
+                panel.sureBtn.onClick.Invoke();
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.Equal("层高:请输入10-100000000之间的数", AlertGlobalTipPanel.Instance.text.text);
+
+                panel.heigtInput.text = "3000";
+                panel.sureBtn.onClick.Invoke();
+                Engine.Step();
+                for (int i = 0; i < 2; i++)
+                {
+                    Mouse(400, 350, true);
+                    Mouse(400, 350, false);
+                }
+                Assert.Equal("3000", panel.heigtInput.text);
             }
-            Assert.Equal("3000", panel.heigtInput.text);
         }
 
         [Fact]
         public void TheLeftArrowPansThePlanRight()
         {
-            NewFreeDesign();
-            // The pointer rests on the plan, off the panels.
-            Mouse(400, 350, false);
-            float x = GlobalObject.houseAnchor.transform.localPosition.x;
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                // The pointer rests on the plan, off the panels.
+                Mouse(400, 350, false);
+                float x = GlobalObject.houseAnchor.transform.localPosition.x;
 
-            Input.SetKey(KeyCode.LeftArrow, true);
-            Engine.Step();
-            Input.SetKey(KeyCode.LeftArrow, false);
-            Engine.Step();
+                Input.SetKey(KeyCode.LeftArrow, true);
+                Engine.Step();
+                Input.SetKey(KeyCode.LeftArrow, false);
+                Engine.Step();
 
-            Assert.True(GlobalObject.houseAnchor.transform.localPosition.x > x);
+                Assert.True(GlobalObject.houseAnchor.transform.localPosition.x > x);
+            }
         }
 
         [Fact]
         public void TheZoomButtonUnderThePointerEnlargesThePlan()
         {
-            NewFreeDesign();
-            SetCameraScalePanel zoom = UIBaseManger.GetWindow<SetCameraScalePanel>();
-            float scale = GlobalObject.houseAnchor.transform.lossyScale.x;
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                SetCameraScalePanel zoom = UIBaseManger.GetWindow<SetCameraScalePanel>();
+                float scale = GlobalObject.houseAnchor.transform.lossyScale.x;
 
-            // Away from the panel the button does nothing.
-            zoom.BiggerBtn.onClick.Invoke();
-            Assert.Equal(scale, GlobalObject.houseAnchor.transform.lossyScale.x);
+                // Away from the panel the button does nothing.
+                zoom.BiggerBtn.onClick.Invoke();
+                Assert.Equal(scale, GlobalObject.houseAnchor.transform.lossyScale.x);
 
-            zoom.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
-            zoom.BiggerBtn.onClick.Invoke();
-            Engine.Step();
+                zoom.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+                zoom.BiggerBtn.onClick.Invoke();
+                Engine.Step();
 
-            Assert.True(GlobalObject.houseAnchor.transform.lossyScale.x > scale);
+                Assert.True(GlobalObject.houseAnchor.transform.lossyScale.x > scale);
+            }
         }
 
         [Fact]
         public void CtrlZUndoesTheDrawnRoom()
         {
-            NewFreeDesign();
-            Drag(300, 300, 500, 400);
-            Assert.Single(LiveRooms());
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                Drag(300, 300, 500, 400);
+                Assert.Single(LiveRooms());
 
-            Input.SetKey(KeyCode.LeftControl, true);
-            Input.SetKey(KeyCode.Z, true);
-            Engine.Step();
-            Input.SetKey(KeyCode.Z, false);
-            Input.SetKey(KeyCode.LeftControl, false);
-            Engine.Step();
+                Input.SetKey(KeyCode.LeftControl, true);
+                Input.SetKey(KeyCode.Z, true);
+                Engine.Step();
+                Input.SetKey(KeyCode.Z, false);
+                Input.SetKey(KeyCode.LeftControl, false);
+                Engine.Step();
 
-            Assert.Empty(LiveRooms());
+                Assert.Empty(LiveRooms());
+            }
         }
     }
 }
