@@ -110,9 +110,24 @@ namespace Start
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            // The point the 3D camera orbits and looks at.
+            GameObject target3D = Root("3DTarget", typeof(CHouse3D_Set3DCameraTarget));
+            Set(house3D.GetComponent<CHouse3D>(), "_3DTarget", target3D);
+            camera3D.GetComponent<TBOrbit>().target = target3D.transform;
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            // The loading boxes shown while a product's model downloads: the plan's box with its shape, the 3D box.
+            Set(anchor.GetComponent<CHouse2D>(), "ga2DBox", Engine.NewPrefab("2DBox", p => Child(p, "Box", typeof(MeshFilter), typeof(MeshRenderer))));
+            // A placed product in the plan: its top view, with its size labels.
+            Set(anchor.GetComponent<CHouse2D>(), "_2DTopImage", Engine.NewPrefab("2DTopImage", p =>
+            {
+                p.AddComponent<UITexture>();
+                p.AddComponent<BoxCollider>();
+                Child(p, "leftLabel", typeof(UILabel));
+                Child(p, "bottomLabel", typeof(UILabel));
+            }));
+            Set(anchor.GetComponent<CHouse2D>(), "gaLoadingBox", Engine.NewPrefab("LoadingBox", p => { p.AddComponent<MeshFilter>(); p.AddComponent<MeshRenderer>(); }));
             // The plan's points (a sprite with a collider), walls and floors (meshes).
             Set(anchor.GetComponent<DrawRoomScript>(), "pointPrefab", Engine.NewPrefab("Point", p => { p.AddComponent<BoxCollider>(); p.AddComponent<UISprite>(); }));
             foreach (string mesh in new[] { "wallPrefab", "floorPrefab" })
@@ -142,6 +157,7 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            Set(global.GetComponent<GlobalObject>(), "_camera3DTarget", target3D);
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -154,6 +170,8 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
+            // A placed product's size labels in the plan.
+            Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
             {

@@ -436,8 +436,8 @@ namespace Server
         }
 
         /// <summary>
-        /// The models of a product: the shipped products have one, whose bundle file is served (a material's model
-        /// carries its image as texture); the customer's own products have none.
+        /// The models of a product: the shipped products have one, whose bundle file is served, with the product's
+        /// image as its plan view (a material's model carries its image as texture); the customer's own products have none.
         /// </summary>
         static JArray Models(Store store, JObject row)
         {
@@ -460,14 +460,14 @@ namespace Server
             {
                 ["ID"] = modelID, ["Length"] = row["Length"], ["Width"] = row["Width"], ["Height"] = row["Height"],
                 ["ProductLength"] = row["Length"], ["ProductWidth"] = row["Width"], ["ProductHeight"] = row["Height"],
-                ["U3DFileUrl"] = store.Url(model), ["U3DFileSizeByte"] = new FileInfo(Path.Combine(store.Folder, "files", model)).Length,
+                ["U3DFileUrl"] = store.Url(model), ["PlanformUrl"] = row["Image"] == null ? null : store.Url((string)row["Image"]), ["U3DFileSizeByte"] = new FileInfo(Path.Combine(store.Folder, "files", model)).Length,
                 ["Materials"] = materials, ["Textures"] = textures, ["SubGroups"] = new JArray()
             });
         }
 
         /// <summary>
         /// Once per data folder and run: serves the shipped images under files/catalogue/images and writes the
-        /// shipped products' model bundles (blank placeholders), encrypted with the ModelBundleKey setting as the client
+        /// shipped products' model bundles (blank placeholders naming the product and its size), encrypted with the ModelBundleKey setting as the client
         /// decrypts them (AESEncryption), plain when no key is set.
         /// </summary>
         public static void Prepare(Store store)
@@ -494,7 +494,7 @@ namespace Server
             string key = ModelBundleKey();
             foreach (JObject p in Products(store).Where(p => (int)p["CustomerID"] == 0))
             {
-                byte[] blank = Encoding.ASCII.GetBytes("UnityFS placeholder model " + p["ID"]);
+                byte[] blank = Encoding.ASCII.GetBytes("UnityFS placeholder model " + p["ID"] + " " + p["Length"] + " " + p["Width"] + " " + p["Height"]);
                 store.SaveFile("catalogue/models/" + p["ID"] + ".unity3d", string.IsNullOrEmpty(key) ? blank : Encrypt(blank, key));
             }
         }

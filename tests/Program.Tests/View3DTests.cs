@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Engine")]
+    public class View3DTests
+    {
+        [Fact]
+        public void LoadedPlanGoesTo3DAndADroppedProductIsDownloadedAndPlaced()
+        {
+            Design(server =>
+            {
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count == 4);
+
+                Assert.True(ShareMethods.is3D);
+                Assert.Equal(4, CHouse3D.all3DWallParent.Count(w => w != null));
+                Assert.Equal(2.8f, CHouse3D.all3DCeilingParent.Single().GetComponent<Collider>().bounds.center.y, 1);
+
+                // The sofa is listed from the catalogue, the camera orbits round to the room's far side, the sofa is
+                // dragged onto the floor; its model is downloaded and placed.
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/2");
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
+                ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1001").ID));
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
+                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+                CUserInterface.userInterface.fnDragProduce3DStart("1001");
+                CUserInterface.userInterface.fnMoveingProduce3D("960_310");
+                CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_310");
+                RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+                ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
+
+                GameObject model = ShareMethods.GetProduct3DGObj(sofa.gUID);
+                Assert.Equal(sofa.gUID + "_3D", model.name);
+                Assert.InRange(model.transform.position.x, 0f, 4f);
+                Assert.InRange(model.transform.position.z, 0f, 3f);
+                Bounds size = model.transform.GetChild(0).Find("Mesh").GetComponent<Renderer>().bounds;
+                Assert.Equal(2.1f, size.size.x, 2);
+                Assert.Equal(0.85f, size.size.y, 2);
+            });
+        }
+
+        // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
+        // it as the host does, then runs the body; nothing may be logged as an error.
+        static void Design(Action<ReplacementServer> body)
+        {
+            List<string> errors = new List<string>();
+            Application.LogCallback listen = (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                {
+                    errors.Add(condition + stackTrace);
+                }
+            };
+            Application.logMessageReceived += listen;
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    Start.Program.CreateDatabase(server.StreamingAssets);
+                    Start.Scenes.Boot();
+                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                    PCController.pcController.BeginNewDesign();
+                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                    Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
+                    CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(new PlayU3DData
+                    {
+                        houseLayoutSolutionData = File.ReadAllText(Seed("files/communities/2.json")),
+                        ProviderVersion = 1,
+                    }));
+                    ReplacementServer.RunUntil(() => GlobalObject.lines != null && GlobalObject.lines.transform.childCount >= 4);
+                    body(server);
+                    Assert.Empty(errors);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= listen;
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
+        static void Click(string path)
+        {
+            GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+        }
+
+        static string Seed(string file, [CallerFilePath] string here = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", "Server", "seed", file));
+        }
+    }
+}
