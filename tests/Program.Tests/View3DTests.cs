@@ -46,6 +46,11 @@ namespace Program.Tests
                 Bounds size = model.transform.GetChild(0).Find("Mesh").GetComponent<Renderer>().bounds;
                 Assert.Equal(2.1f, size.size.x, 2);
                 Assert.Equal(0.85f, size.size.y, 2);
+
+                // Back to the plan.
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                Assert.False(ShareMethods.is3D);
             });
         }
 
