@@ -19,7 +19,7 @@ namespace Program.Tests
             Design(server =>
             {
                 Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
-                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count == 4);
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
 
                 Assert.True(ShareMethods.is3D);
                 Assert.Equal(4, CHouse3D.all3DWallParent.Count(w => w != null));
