@@ -102,7 +102,7 @@ namespace Start
         /// </summary>
         public static void HouseLayout()
         {
-            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
+            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer), typeof(HighlightingEffect));
             // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
@@ -111,6 +111,15 @@ namespace Start
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            // Presses, taps, double taps, long presses, drags and pinches in the 3D view.
+            house3D.AddComponent<FingerDownDetector>();
+            house3D.AddComponent<TapRecognizer>();
+            TapRecognizer doubleTap3D = house3D.AddComponent<TapRecognizer>();
+            doubleTap3D.RequiredTaps = 2;
+            doubleTap3D.EventMessageName = "OnDoubleTap";
+            house3D.AddComponent<LongPressRecognizer>();
+            house3D.AddComponent<DragRecognizer>();
+            house3D.AddComponent<PinchRecognizer>();
             // The point the 3D camera orbits and looks at.
             GameObject target3D = Root("3DTarget", typeof(CHouse3D_Set3DCameraTarget));
             Set(house3D.GetComponent<CHouse3D>(), "_3DTarget", target3D);

@@ -18,26 +18,13 @@ namespace Program.Tests
         {
             Design(server =>
             {
-                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
-                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                // The room goes to 3D; the sofa is listed from the catalogue, the camera orbits round to the room's far
+                // side, the sofa is dragged onto the floor; its model is downloaded and placed.
+                RoomProductDto sofa = PlaceSofa();
 
                 Assert.True(ShareMethods.is3D);
                 Assert.Equal(4, CHouse3D.all3DWallParent.Count(w => w != null));
                 Assert.Equal(2.8f, CHouse3D.all3DCeilingParent.Single().GetComponent<Collider>().bounds.center.y, 1);
-
-                // The sofa is listed from the catalogue, the camera orbits round to the room's far side, the sofa is
-                // dragged onto the floor; its model is downloaded and placed.
-                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/2");
-                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
-                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
-                ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1001").ID));
-                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
-                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
-                CUserInterface.userInterface.fnDragProduce3DStart("1001");
-                CUserInterface.userInterface.fnMoveingProduce3D("960_310");
-                CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_310");
-                RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
-                ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
 
                 GameObject model = ShareMethods.GetProduct3DGObj(sofa.gUID);
                 Assert.Equal(sofa.gUID + "_3D", model.name);
@@ -52,6 +39,51 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => !ShareMethods.is3D);
                 Assert.False(ShareMethods.is3D);
             });
+        }
+
+        [Fact]
+        public void ATappedProductIsSelectedRotatedUndoneAndDeleted()
+        {
+            Design(server =>
+            {
+                RoomProductDto sofa = PlaceSofa();
+                // A click on the sofa selects it.
+                Mouse(960, 330, true);
+                Mouse(960, 330, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                Assert.Equal(sofa.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+
+                // The host's rotate button turns it, 3D undo turns it back, the delete button removes it.
+                CUserInterface.userInterface.fnRotationProductFromCClient("90");
+                Assert.Equal(90, sofa.angle, 3);
+                CUserInterface.userInterface.fnUndoOrRedoOperation_Undo3D();
+                RunFor(1);
+                Assert.Equal(0, sofa.angle, 3);
+                CUserInterface.userInterface.fnDeleteProductFromCClient();
+                RunFor(1);
+                Assert.Equal(1, sofa.DeleteStatus);
+                Assert.Null(ShareMethods.GetProduct3DGObj(sofa.gUID));
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
+        // Runs the engine's frames for that many seconds.
+        static void RunFor(int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            ReplacementServer.RunUntil(() => DateTime.Now > end);
+        }
+
+        // The mouse at a screen point, its left button held or not, for a few frames.
+        static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
         }
 
         // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
@@ -93,6 +125,26 @@ namespace Program.Tests
                 Application.logMessageReceived -= listen;
                 Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
             }
+        }
+
+        // Goes to 3D, lists the sofas from the catalogue, orbits the camera round to the room's far side and drags the first sofa
+        // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
+        static RoomProductDto PlaceSofa()
+        {
+            Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+            ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/2");
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
+            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
+            ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1001").ID));
+            GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
+            ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+            CUserInterface.userInterface.fnDragProduce3DStart("1001");
+            CUserInterface.userInterface.fnMoveingProduce3D("960_310");
+            CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_310");
+            RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+            ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
+            return sofa;
         }
 
         static void Click(string path)
