@@ -12,10 +12,22 @@ namespace UnityEngine.UI
             set { m_Texture = value; }
         }
 
+        // Without a texture the engine draws its 4x4 white texture.
         public override Texture mainTexture
         {
-            get { return m_Texture; }
+            get
+            {
+                if (m_Texture == null && white == null)
+                {
+                    white = new Texture2D(4, 4);
+                    white.SetPixels(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(Color.white, 16)));
+                    white.Apply();
+                }
+                return m_Texture == null ? white : m_Texture;
+            }
         }
+
+        private static Texture2D white;
 
         public void SetNativeSize()
         {
