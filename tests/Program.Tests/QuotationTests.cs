@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Program.Tests
@@ -9,6 +11,50 @@ namespace Program.Tests
     [Collection("Engine")]
     public class QuotationTests
     {
+        [Fact]
+        public void PrintDataOfThePlansProductsOpensTheQuotationWithRoomsAndTotal()
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    Start.Program.CreateDatabase(server.StreamingAssets);
+                    Start.Scenes.Boot();
+                    ReplacementServer.RunUntil(() => PCController.pcController != null && UIManger.Instance != null);
+                    PCController.pcController.BeginNewDesign();
+                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                    // The plan's products, fetched into the local product cache as placing them does.
+                    bool fetched = false;
+                    UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
+                    {
+                        fetched = PCDatabase.pcDatabase.insertProductByServiceResponseDatas(JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str).Result.Products);
+                    }, (str, info) => { });
+                    ReplacementServer.RunUntil(() => fetched);
+                    ShareMethods.currentProgramData.RoomProductDtoList.AddRange(new[]
+                    {
+                        new RoomProductDto { productID = "1001", productPriceID = "10011", RoomDtoGuid = "living", realSize = "2100*900*850" },
+                        new RoomProductDto { productID = "1001", productPriceID = "10011", RoomDtoGuid = "living", realSize = "2100*900*850" },
+                        new RoomProductDto { productID = "1002", productPriceID = "10021", RoomDtoGuid = "study", realSize = "2800*1800*850" },
+                        new RoomProductDto { productID = "1002", productPriceID = "10021", RoomDtoGuid = "study", DeleteStatus = 1 },
+                    });
+
+                    CUserInterface.userInterface.fnGetPrintData();
+                    ReplacementServer.RunUntil(() => GameObject.Find("QuotationOrder(Clone)/containerTransform") != null);
+                    QuotationOrderPanel panel = QuotationOrderPanel.Instance;
+                    ReplacementServer.RunUntil(() => panel.productNode.Count == 2);
+
+                    Assert.Equal(2, panel.productNode.Count);
+                    Assert.Equal(new[] { 2, 1 }, panel.productNode.ConvertAll(n => n.NumberCount));
+                    Assert.Contains((2 * 3999 + 8999).ToString("F2"), panel.amountText.text);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
         [Fact]
         public void QuotationCoverNamedByFileUrlOrHttpUrlIsUploaded()
         {
