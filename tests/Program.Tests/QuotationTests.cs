@@ -21,10 +21,13 @@ namespace Program.Tests
                 {
                     Start.Program.CreateDatabase(server.StreamingAssets);
                     Start.Scenes.Boot();
-                    ReplacementServer.RunUntil(() => PCController.pcController != null && UIManger.Instance != null);
+                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                    // Request objects on this server's address (the start's own ones stay from an earlier start in this process).
+                    server.StartServices();
                     PCController.pcController.BeginNewDesign();
                     ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
-                    // The plan's products, fetched into the local product cache as placing them does.
+                    // The plan's products, fetched into this start's local product cache as placing them does.
+                    PCDatabase.pcDatabase = new PCDatabase();
                     bool fetched = false;
                     UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
                     {
