@@ -12,8 +12,6 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
-        static bool persistentMade;
-
         /// <summary>
         /// Registers the scenes and prefabs and loads scene 0.
         /// </summary>
@@ -22,6 +20,7 @@ namespace Start
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
+            SolutionPrefabs();
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
 
@@ -59,9 +58,9 @@ namespace Start
         /// </summary>
         public static void Personal()
         {
-            if (!persistentMade)
+            // Made once: they stay across scenes until the program ends.
+            if (PCController.pcController == null)
             {
-                persistentMade = true;
                 Persistent();
             }
             Root("EventSystem", typeof(EventSystem));
@@ -89,15 +88,13 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
-            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
-            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
-            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
+            CatalogueParts(canvas);
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            AccountParts(canvas);
+            SolutionParts(canvas);
         }
 
         /// <summary>
@@ -106,19 +103,48 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
-            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
+            camera2D.GetComponent<Camera>().orthographic = true;
+            camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            // The TCP scanning service mode, when the setting tcpScanning asks for it.
+            anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
-            // The roaming camera, turned off while the quotation's plan picture is taken.
-            Set(global.GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
+            // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
+            GlobalObject globals = global.GetComponent<GlobalObject>();
+            globals._bilichiTexture = new Texture2D(64, 28);
+            globals._bilichiObj = Child(global, "Bilichi", typeof(BoxCollider), typeof(BilichiDrag));
+            GameObject length = Child(globals._bilichiObj, "length", typeof(UILabel), typeof(BoxCollider));
+            Child(length, "line", typeof(UITexture));
+            Child(length, "unit", typeof(UILabel));
+            Child(globals._bilichiObj, "ruler", typeof(UITexture));
+            globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
+            // The handles' click boxes, big enough to grab with the mouse.
+            globals._leftDragPointObj.GetComponent<BoxCollider>().size = globals._rightDragPointObj.GetComponent<BoxCollider>().size = new Vector3(40f, 60f, 1f);
+            // The magnifier shown over a dragged handle, with its camera.
+            GameObject magnifier = Part(global, "magnifier", null);
+            Set(anchor.GetComponent<DrawRoomScript>(), "magnifierObj", magnifier);
+            Set(anchor.GetComponent<DrawRoomScript>(), "magnifyCamera", Part(magnifier, "Camera", typeof(Camera)).GetComponent<Camera>());
+            magnifier.SetActive(false);
+            foreach (BilichiDrag ruler in global.GetComponentsInChildren<BilichiDrag>(true))
+            {
+                ruler.CurrentLength = length;
+            }
+            // The traced image: a quad that loading and the scale step size.
+            Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
+            globals._facsimileTexture.AddComponent<MeshRenderer>();
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -130,6 +156,7 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
@@ -146,6 +173,10 @@ namespace Start
             }
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
             // The prefabs of the panels HouseUIManger builds when first asked.
+            // The picture that follows the pointer while a product is dragged from the catalogue.
+            GameObject drag = Child(pcCanvas, "DragImage", typeof(RectTransform), typeof(DragImage));
+            Set(drag.GetComponent<DragImage>(), "dragimage", Part(drag, "Image", typeof(Image)));
+            drag.transform.Find("Image").gameObject.AddComponent<CanvasGroup>();
             HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
             Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
@@ -159,6 +190,8 @@ namespace Start
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
             // The number entry that wall sizes open, found by name under PCCanvas.
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
+            // The number entry's hint text.
+            Set(Panel(pcCanvas, "InputNumberPanel"), "facText", Part(pcCanvas.transform.Find("InputNumberPanel").gameObject, "facText", typeof(Text)));
             GameObject newBuild = Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel));
             newBuild.SetActive(false);
             Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", newBuild.GetComponent<NewBuildPanel>());
@@ -171,6 +204,16 @@ namespace Start
             menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
+            // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            productItem.AddComponent<DragProductItem>();
+            Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
+            // The enlarged product view, closed until a product is pointed at.
+            GameObject bigger = Part(left, "BiggerShow", typeof(CanvasGroup));
+            bigger.AddComponent<UiappearAnmiEvent>();
+            bigger.AddComponent<BigShowEnterOrExit>();
+            Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
+            bigger.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
@@ -186,7 +229,19 @@ namespace Start
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
             }
+            // The drawing-mode toggles colour their icon and label by state.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
+            }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The picture library's tab buttons with their labels, which closing the panel recolours.
+            foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
+            {
+                Set(Panel(manager, "PictureLibraryPanel"), button, Parts(manager, "PictureLibraryPanel", typeof(Button), button).GetComponent<Button>());
+            }
             foreach (string panel in new[]
             {
                 "CiZhuanViewMessagePanel", "Click3DHolePanel", "Click3DSolriRelPanel", "ClickDoorPanel", "ClickFurnitureGroupPanel",
@@ -196,13 +251,46 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The picture library's tile: its label, shown type and thumbnail.
+            // The toolbar menu's 2D and 3D button groups, shown by its toggle.
+            GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
+            foreach (Type menu in new[] { typeof(RightBottomBase), typeof(RightBottom3DPanel) })
+            {
+                GameObject group = Child(toolbar, menu == typeof(RightBottomBase) ? "menu2dPanel" : "menu3dPanel", typeof(RectTransform), typeof(CanvasGroup), typeof(UiappearAnmiEvent), menu);
+                group.SetActive(false);
+                Set(Panel(manager, "RightBottomPanel"), group.name, group);
+                Set(group.GetComponent(menu), "MenuTog", ((RightBottomPanel)Panel(manager, "RightBottomPanel")).menuTog);
+            }
+            GameObject tile = Item(typeof(PictureLibraryNode), "LoadText/Text", "TypeTag/ShowType");
+            Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
+            Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
+            Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
+            // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
+            RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
+            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            foreach (string frame in new[] { "CutBG", "CutBG2D" })
+            {
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject cut = Part(parent, frame, null);
+                for (int i = 0; i < 4; i++)
+                {
+                    Part(cut, "Corner" + i, null);
+                }
+                Set(render, frame, cut.GetComponent<RectTransform>());
+            }
+            Part(render.center3Dpanel, "Panding", null);
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
-            Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel)).SetActive(false);
+            GameObject mobileTop = Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel));
+            mobileTop.SetActive(false);
+            // The phone's ruler guide, which the PC's ruler handles check, is not showing.
+            Set(mobileTop.GetComponent<MobileTopBtnPanel>(), "MobileFasGuid", Part(mobileTop, "MobileFasGuid", null));
+            mobileTop.GetComponent<MobileTopBtnPanel>().MobileFasGuid.SetActive(false);
             Root("EventSystem", typeof(EventSystem));
+            DesignParts(manager);
         }
 
         // Prefabs whose script is not named by the last part of their path.
