@@ -21,6 +21,8 @@ public class MyDebugTest:MonoBehaviour
 	UnityEngine.UI.ColorBlock defCB, selCB;
 	public void createAPIListData() //增加新API在这里增加数据
 	{
+		// One button per API call logged so far.
+		createAPIUI();
 	}
 	
 	/// <summary>
@@ -91,6 +93,11 @@ public class MyDebugTest:MonoBehaviour
 	
 	public void callAPI(string name, string jsonValue)
 	{
+		// Logs the host's call and shows its input.
+		curApiData = new apiData { apiName = name, defInputJson = jsonValue };
+		apiList.Add(curApiData);
+		inputJson.text = jsonValue;
+		Debug.Log("MyDebugTest callAPI " + name + " " + jsonValue);
 	}
 	
 	string curunityCallHostStr;
@@ -98,6 +105,10 @@ public class MyDebugTest:MonoBehaviour
 	
 	public void unityCallHost(string apiName, string json) 
 	{
+		// Shows the program's last call to the host.
+		curunityCallHostAPIStr = apiName;
+		curunityCallHostStr = json;
+		returnJson.text = apiName + " " + json;
 	}
 }
 class apiData

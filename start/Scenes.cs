@@ -120,6 +120,8 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            // The debug test canvas the host can open: the API call log's fields.
+            Set(global.GetComponent<GlobalObject>(), "_DebugCanvas", Engine.NewPrefab("MyDebugCanvas", p => { p.AddComponent<Canvas>(); p.AddComponent<MyDebugTest>(); }));
             // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
             GlobalObject globals = global.GetComponent<GlobalObject>();
             globals._bilichiTexture = new Texture2D(64, 28);
@@ -315,13 +317,6 @@ namespace Start
             {
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
-            });
-            // The common dialog: its own scaled canvas.
-            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
-            {
-                p.AddComponent<Canvas>();
-                p.AddComponent<CanvasScaler>();
-                Animated(p, typeof(GlobalAlterPanel));
             });
             // The quotation: fields with their frames, a room block holding product rows.
             Engine.AddPrefab("PC/3D/QuotationOrder", p =>
