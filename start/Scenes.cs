@@ -318,6 +318,7 @@ namespace Start
             // The phone's ruler guide, which the PC's ruler handles check, is not showing.
             Set(mobileTop.GetComponent<MobileTopBtnPanel>(), "MobileFasGuid", Part(mobileTop, "MobileFasGuid", null));
             mobileTop.GetComponent<MobileTopBtnPanel>().MobileFasGuid.SetActive(false);
+            MobilePanels(mobile);
             Root("EventSystem", typeof(EventSystem));
             DesignParts(manager);
         }

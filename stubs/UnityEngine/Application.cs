@@ -1,6 +1,7 @@
 // Stands in for the engine's UnityEngine.Application: a Windows player whose folders come from settings
 // (Engine.Setting: dataRoot, dataPath, streamingAssetsPath, persistentDataPath, version, identifier), log events,
-// and Quit handled at the end of a frame by the loop in Engine.cs.
+// and Quit handled at the end of a frame by the loop in Engine.cs. The setting platform (a RuntimePlatform name such as
+// IPhonePlayer or Android; default WindowsPlayer) makes it report that player instead.
 using System;
 using System.IO;
 using System.Net.NetworkInformation;
@@ -20,7 +21,11 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.WindowsPlayer; }
+            get
+            {
+                string set = Engine.Setting("platform");
+                return set == null ? RuntimePlatform.WindowsPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), set, true);
+            }
         }
 
         public static int targetFrameRate { get; set; } = -1;

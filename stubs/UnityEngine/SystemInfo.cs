@@ -1,5 +1,7 @@
 // Stands in for the engine's UnityEngine.SystemInfo: this machine's processor, memory and operating system;
-// a plain desktop graphics device.
+// a plain desktop graphics device. The device model and type come from the settings (Engine.Setting) deviceModel
+// (e.g. iPhone12,1, iPad8,1; default PC) and deviceType (Handheld, Desktop; default Handheld for an iPhone/iPad
+// model, else Desktop), so the host can run the scripts as the phone or tablet build.
 using System;
 using System.IO;
 using System.Linq;
@@ -12,7 +14,7 @@ namespace UnityEngine
     {
         public static string deviceModel
         {
-            get { return "PC"; }
+            get { return Engine.Setting("deviceModel") ?? "PC"; }
         }
 
         public static string deviceName
@@ -22,7 +24,15 @@ namespace UnityEngine
 
         public static DeviceType deviceType
         {
-            get { return DeviceType.Desktop; }
+            get
+            {
+                string set = Engine.Setting("deviceType");
+                if (set != null)
+                {
+                    return (DeviceType)Enum.Parse(typeof(DeviceType), set, true);
+                }
+                return deviceModel.StartsWith("iP") ? DeviceType.Handheld : DeviceType.Desktop;
+            }
         }
 
         public static string deviceUniqueIdentifier

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// The phone panels of the design scene's MobileCanvas, which the phone build opens through MobileUIManager;
+    /// closed until opened.
+    /// </summary>
+    public static partial class Scenes
+    {
+        static void MobilePanels(GameObject mobile)
+        {
+            Panels(mobile, typeof(MobileUIBase), typeof(MobileTipPanel), typeof(MobileTopBtnPanel));
+            // The start panel's lock masks show only for a first-time user.
+            MobileDrawWay way = (MobileDrawWay)Panel(mobile, "MobileDrawWay");
+            foreach (string mask in new[] { "houseTypeBtnMask", "FacsimileBtnMask" })
+            {
+                Set(way, mask, Part(way.gameObject, mask, typeof(Button)).GetComponent<Button>());
+                Part(way.gameObject, mask, null).SetActive(false);
+            }
+            // The plan search's results: the no-result picture's button and a result cell with its parts.
+            MobileSearchReeultPanel result = (MobileSearchReeultPanel)Panel(mobile, "MobileSearchReeultPanel");
+            Set(result, "noResult", Part(result.gameObject, "noResult", null));
+            Part(result.noResult, "RawImage", typeof(Button));
+            // The plan search: the suggestion list (a grid with its row) and the province, city and district wheels,
+            // each with its row of text.
+            MobileSearchTypePanel search = (MobileSearchTypePanel)Panel(mobile, "MobileSearchTypePanel");
+            GameObject drop = Part(search.gameObject, "dropTemplate", typeof(DropDownTemplate));
+            Set(search, "dropTemplate", drop.GetComponent<DropDownTemplate>());
+            Set(search.dropTemplate, "parent", Part(drop, "parent", typeof(GridLayoutGroup)).transform);
+            Set(search.dropTemplate, "prefab", Part(drop, "parent/prefab", typeof(Button)));
+            GameObject options = Part(search.gameObject, "optionSelector", typeof(OptionSelector));
+            Set(search, "optionSelector", options.GetComponent<OptionSelector>());
+            foreach (string wheel in new[] { "provice", "city", "country" })
+            {
+                GameObject selector = Part(options, wheel, typeof(ProvicialSelector));
+                Set(search.optionSelector, wheel, selector.GetComponent<ProvicialSelector>());
+                Part(selector, "Item", typeof(Text));
+            }
+            Set(result, "prefab", Item(typeof(Button), "houseLocation", "contentImage:Image", "LoadingImage:Image", "Image:Image"));
+            foreach (MobileUIBase panel in mobile.GetComponentsInChildren<MobileUIBase>())
+            {
+                panel.gameObject.SetActive(false);
+            }
+        }
+    }
+}
