@@ -129,7 +129,8 @@ public class DropDownTemplate : MonoBehaviour
             });
             var a = new DropItemTemplate();
             a.item = go;
-            a.contextText = go.transform.GetComponentInChildren<Text>();
+            // The copy of the closed row is itself closed, so its label is looked up among inactive objects too.
+            a.contextText = go.transform.GetComponentInChildren<Text>(true);
             items.Add(a);
         }
 

@@ -19,7 +19,7 @@ namespace Start
                 Set(way, mask, Part(way.gameObject, mask, typeof(Button)).GetComponent<Button>());
                 Part(way.gameObject, mask, null).SetActive(false);
             }
-            // The plan search's results: the no-result picture's button and a result cell with its parts.
+            // The plan search's results: the no-result picture's button and the result cell (the grid's first, closed child).
             MobileSearchReeultPanel result = (MobileSearchReeultPanel)Panel(mobile, "MobileSearchReeultPanel");
             Set(result, "noResult", Part(result.gameObject, "noResult", null));
             Part(result.noResult, "RawImage", typeof(Button));
@@ -38,7 +38,15 @@ namespace Start
                 Set(search.optionSelector, wheel, selector.GetComponent<ProvicialSelector>());
                 Part(selector, "Item", typeof(Text));
             }
-            Set(result, "prefab", Item(typeof(Button), "houseLocation", "contentImage:Image", "LoadingImage:Image", "Image:Image"));
+            Set(result, "parent", Part(result.gameObject, "parent", null).transform);
+            GameObject cell = Part(result.gameObject, "parent/prefab", typeof(Button));
+            Part(cell, "houseLocation", typeof(Text));
+            foreach (string image in new[] { "contentImage", "LoadingImage", "Image" })
+            {
+                Part(cell, image, typeof(Image));
+            }
+            cell.SetActive(false);
+            Set(result, "prefab", cell);
             foreach (MobileUIBase panel in mobile.GetComponentsInChildren<MobileUIBase>())
             {
                 panel.gameObject.SetActive(false);

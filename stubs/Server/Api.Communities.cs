@@ -40,10 +40,11 @@ namespace Server
             return Reply.Ok(new { Result = new { RecordCount = rows.Count, SolutionJsons = plans } });
         }
 
-        // The community plans of the request's city (with or without its 市) whose community name holds the given field.
+        // The community plans of the request's city (with or without its 市; the phone panels send "province-city")
+        // whose community name holds the given field.
         static IEnumerable<JObject> CommunityRows(Request r, string nameField)
         {
-            string city = ((string)r.Body["CityName"] ?? "").Trim().TrimEnd('市');
+            string city = ((string)r.Body["CityName"] ?? "").Split('-').Last().Trim().TrimEnd('市');
             return r.Store.Table("communities").Children<JObject>()
                 .Where(c => city.Length == 0 || string.Equals(((string)c["CityName"]).TrimEnd('市'), city, StringComparison.OrdinalIgnoreCase))
                 .Where(c => Listing.Matches((string)r.Body[nameField], c, "CommunityName"))
