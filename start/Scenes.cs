@@ -22,6 +22,7 @@ namespace Start
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
+            SolutionPrefabs();
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
 
@@ -89,15 +90,12 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
-            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
-            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
-            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            AccountParts(canvas);
+            SolutionParts(canvas);
         }
 
         /// <summary>
@@ -106,19 +104,43 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
-            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
+            camera2D.GetComponent<Camera>().orthographic = true;
+            camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            // The TCP scanning service mode, when the setting tcpScanning asks for it.
+            anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
             // The roaming camera, which screenshots turn off while they read the screen.
             Set(global.GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
+            // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
+            GlobalObject globals = global.GetComponent<GlobalObject>();
+            globals._bilichiTexture = new Texture2D(64, 28);
+            globals._bilichiObj = Child(global, "Bilichi", typeof(BoxCollider), typeof(BilichiDrag));
+            GameObject length = Child(globals._bilichiObj, "length", typeof(UILabel), typeof(BoxCollider));
+            Child(length, "line", typeof(UITexture));
+            Child(length, "unit", typeof(UILabel));
+            Child(globals._bilichiObj, "ruler", typeof(UITexture));
+            globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
+            foreach (BilichiDrag drag in global.GetComponentsInChildren<BilichiDrag>(true))
+            {
+                drag.CurrentLength = length;
+            }
+            // The traced image: a quad that loading and the scale step size.
+            Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
+            globals._facsimileTexture.AddComponent<MeshRenderer>();
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -130,6 +152,7 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
@@ -186,7 +209,19 @@ namespace Start
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
             }
+            // The drawing-mode toggles colour their icon and label by state.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
+            }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The picture library's tab buttons with their labels, which closing the panel recolours.
+            foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
+            {
+                Set(Panel(manager, "PictureLibraryPanel"), button, Parts(manager, "PictureLibraryPanel", typeof(Button), button).GetComponent<Button>());
+            }
             foreach (string panel in new[]
             {
                 "CiZhuanViewMessagePanel", "Click3DHolePanel", "Click3DSolriRelPanel", "ClickDoorPanel", "ClickFurnitureGroupPanel",
@@ -231,6 +266,7 @@ namespace Start
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
             Animated(Child(mobile, "MobileTopBtnPanel", typeof(RectTransform)), typeof(MobileTopBtnPanel)).SetActive(false);
             Root("EventSystem", typeof(EventSystem));
+            DesignParts(manager);
         }
 
         // Prefabs whose script is not named by the last part of their path.
