@@ -121,8 +121,6 @@ namespace Start
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
-            // The roaming camera, which screenshots turn off while they read the screen.
-            Set(global.GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
             // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
             GlobalObject globals = global.GetComponent<GlobalObject>();
             globals._bilichiTexture = new Texture2D(64, 28);
