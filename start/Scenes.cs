@@ -90,6 +90,7 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
+            CatalogueParts(canvas);
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
@@ -132,9 +133,9 @@ namespace Start
             globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
             globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
-            foreach (BilichiDrag drag in global.GetComponentsInChildren<BilichiDrag>(true))
+            foreach (BilichiDrag ruler in global.GetComponentsInChildren<BilichiDrag>(true))
             {
-                drag.CurrentLength = length;
+                ruler.CurrentLength = length;
             }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
@@ -167,6 +168,10 @@ namespace Start
             }
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
             // The prefabs of the panels HouseUIManger builds when first asked.
+            // The picture that follows the pointer while a product is dragged from the catalogue.
+            GameObject drag = Child(pcCanvas, "DragImage", typeof(RectTransform), typeof(DragImage));
+            Set(drag.GetComponent<DragImage>(), "dragimage", Part(drag, "Image", typeof(Image)));
+            drag.transform.Find("Image").gameObject.AddComponent<CanvasGroup>();
             HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
             Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
@@ -192,6 +197,16 @@ namespace Start
             menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
+            // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            productItem.AddComponent<DragProductItem>();
+            Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
+            // The enlarged product view, closed until a product is pointed at.
+            GameObject bigger = Part(left, "BiggerShow", typeof(CanvasGroup));
+            bigger.AddComponent<UiappearAnmiEvent>();
+            bigger.AddComponent<BigShowEnterOrExit>();
+            Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
+            bigger.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
@@ -273,12 +288,11 @@ namespace Start
             Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
             Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
-            Engine.AddPrefab("PC/3D/QuotationOrder", p => p.AddComponent<QuotationOrderPanel>());
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
             // Panels made from prefabs named after them, with the animation their scripts drive.
             foreach (Type panel in new[]
             {
-                typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
+                typeof(ClickPhotoPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
                 typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel),
                 typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel),
             })
@@ -291,12 +305,49 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
+            // The common dialog: its own scaled canvas.
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
+            {
+                p.AddComponent<Canvas>();
+                p.AddComponent<CanvasScaler>();
+                Animated(p, typeof(GlobalAlterPanel));
+            });
+            // The quotation: fields with their frames, a room block holding product rows.
+            Engine.AddPrefab("PC/3D/QuotationOrder", p =>
+            {
+                QuotationOrderPanel panel = p.AddComponent<QuotationOrderPanel>();
+                Framed(panel, p, "companyInput", "userName", "userNumber", "clientContactName", "clientNumber", "DepositInputText", "disInput");
+                Set(panel, "productContainer", Engine.NewPrefab("Room", r =>
+                {
+                    QuotationProductNode room = r.AddComponent<QuotationProductNode>();
+                    // The row whose picture is being changed is chosen at run time: none (a missing object) in the scene file.
+                    GameObject none = Child(r, "None", typeof(QuotationButtonNode));
+                    Set(room, "ChangeImageNode", none.GetComponent<QuotationButtonNode>());
+                    UnityEngine.Object.DestroyImmediate(none);
+                    Set(room, "productPrefab", Engine.NewPrefab("Row", row =>
+                    {
+                        QuotationButtonNode node = row.AddComponent<QuotationButtonNode>();
+                        Framed(node, row, "nameInput", "sizeInput", "numberInput", "priceInput", "describInput");
+                        Part(row, "describInput/Text", null);
+                        Part(row, "describInput/Placeholder", null);
+                    }));
+                }));
+            });
         }
 
         // A blank picture.
         static Sprite Blank()
         {
             return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
+        }
+
+        // Input fields of a script, each with the frame image its script turns on and off.
+        static void Framed(Component script, GameObject root, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                Set(script, field, Part(root, field, typeof(Image)).AddComponent<InputField>());
+            }
         }
     }
 }
