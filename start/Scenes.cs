@@ -105,6 +105,8 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The point the 3D camera orbits.
+            camera3D.GetComponent<TBOrbit>().target = Root("Camera3DTarget").transform;
             // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
@@ -272,6 +274,28 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
+            // and outside pictures, custom light packages, saved cameras.
+            GameObject size = Item(typeof(Toggle), "Label");
+            Set(size.AddComponent<ResolutionPrefabNode>(), "Toggle", size.GetComponent<Toggle>());
+            Set(render, "ResolutionPrefab", size);
+            Set(render, "ProportionPrefab", Item(typeof(Toggle), "Label"));
+            Set(render, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(render, "CusRenderLightPrefab", Item(typeof(CusRenderlightNode)));
+            Set(render, "SaveCameraPrefab", Item(typeof(SaveCameraPrefabNode)));
+            // The field-of-view marks, coloured as the angle passes them.
+            foreach (string dot in new[] { "CameraFovStandDotBtn", "CameraFovSingleDotBtn" })
+            {
+                GameObject mark = Part(render.gameObject, dot, typeof(Button));
+                mark.AddComponent<Image>();
+                Set(render, dot, mark.GetComponent<Button>());
+            }
+            // The 3D camera's orbit, which the render panel moves.
+            Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
+            // The camera angle dial with its field-of-view wedge.
+            GameObject dial = Part(render.gameObject, "CameraAngleSlider", typeof(RenderAngleScalerController));
+            Set(render, "CameraAngleSlider", dial.GetComponent<RenderAngleScalerController>());
+            Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
