@@ -283,6 +283,11 @@ namespace Start
             Set(render, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
             Set(render, "CusRenderLightPrefab", Item(typeof(CusRenderlightNode)));
             Set(render, "SaveCameraPrefab", Item(typeof(SaveCameraPrefabNode)));
+            // The lists whose toggles choose one item each.
+            foreach (string list in new[] { "ResolutionTrans", "ProportionTrans", "LightTrans", "CusLightTrans", "OutsideImageTrans" })
+            {
+                Set(render, list, Part(render.gameObject, list, typeof(ToggleGroup)).transform);
+            }
             // The field-of-view marks, coloured as the angle passes them.
             foreach (string dot in new[] { "CameraFovStandDotBtn", "CameraFovSingleDotBtn" })
             {
