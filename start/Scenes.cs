@@ -274,6 +274,8 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // The picture that flies to the library button when a render starts.
+            Set(render, "BeginRenderAnimiImage", Part(render.gameObject, "BeginRenderAnimiImage", null).transform);
             // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
             // and outside pictures, custom light packages, saved cameras.
             GameObject size = Item(typeof(Toggle), "Label");
