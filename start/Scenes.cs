@@ -262,10 +262,15 @@ namespace Start
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
-            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            // Its 3D and 2D views and the contents the plan picture moves between.
+            foreach (string view in new[] { "center3Dpanel", "center2Dpanel", "ImageContent", "centerImageContent" })
+            {
+                GameObject part = Part(render.gameObject, view, null);
+                Set(render, view, view.StartsWith("center") && view.EndsWith("panel") ? (object)part : part.transform);
+            }
             foreach (string frame in new[] { "CutBG", "CutBG2D" })
             {
-                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : render.center2Dpanel;
                 GameObject cut = Part(parent, frame, null);
                 for (int i = 0; i < 4; i++)
                 {
