@@ -279,6 +279,10 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // The saved views' list begins with the button that saves one more.
+            GameObject views = Part(render.gameObject, "SaveCameraTrans", null);
+            Set(render, "SaveCameraTrans", views.transform);
+            Set(render, "SaveCameraLocatedBtn", Part(views, "SaveCameraLocatedBtn", typeof(Button)).GetComponent<Button>());
             // The picture that flies to the library button when a render starts.
             Set(render, "BeginRenderAnimiImage", Part(render.gameObject, "BeginRenderAnimiImage", null).transform);
             // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
