@@ -337,6 +337,22 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The render viewer with its thumbnails and its list of larger sizes.
+            Engine.AddPrefab("PC/3D/ClickPhotoPanel", p =>
+            {
+                ClickPhotoPanel viewer = (ClickPhotoPanel)Animated(p, typeof(ClickPhotoPanel)).GetComponent<ClickPhotoPanel>();
+                viewer.RightImagePrefab = Item(typeof(ClickPhotoRightNode), "TypeText", "SelectToggle:Toggle", "image:Image");
+                ClickPhotoRightNode thumb = viewer.RightImagePrefab.GetComponent<ClickPhotoRightNode>();
+                thumb.TypeText = thumb.transform.Find("TypeText").GetComponent<Text>();
+                thumb.SelectToggle = thumb.transform.Find("SelectToggle").GetComponent<Toggle>();
+                thumb.image = thumb.transform.Find("image").GetComponent<Image>();
+                viewer.UpGraphPrefab = Item(typeof(UpGrapPrefabNode), "toggle:Toggle", "image:Image", "PropText", "CoinText");
+                UpGrapPrefabNode size = viewer.UpGraphPrefab.GetComponent<UpGrapPrefabNode>();
+                size.toggle = size.transform.Find("toggle").GetComponent<Toggle>();
+                size.image = size.transform.Find("image").GetComponent<Image>();
+                size.PropText = size.transform.Find("PropText").GetComponent<Text>();
+                size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
