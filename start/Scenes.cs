@@ -296,10 +296,15 @@ namespace Start
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
-            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            // Its 3D and 2D views and the contents the plan picture moves between.
+            foreach (string view in new[] { "center3Dpanel", "center2Dpanel", "ImageContent", "centerImageContent" })
+            {
+                GameObject part = Part(render.gameObject, view, null);
+                Set(render, view, view.StartsWith("center") && view.EndsWith("panel") ? (object)part : part.transform);
+            }
             foreach (string frame in new[] { "CutBG", "CutBG2D" })
             {
-                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : render.center2Dpanel;
                 GameObject cut = Part(parent, frame, null);
                 for (int i = 0; i < 4; i++)
                 {
@@ -308,6 +313,39 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // The saved views' list begins with the button that saves one more.
+            GameObject views = Part(render.gameObject, "SaveCameraTrans", null);
+            Set(render, "SaveCameraTrans", views.transform);
+            Set(render, "SaveCameraLocatedBtn", Part(views, "SaveCameraLocatedBtn", typeof(Button)).GetComponent<Button>());
+            // The picture that flies to the library button when a render starts.
+            Set(render, "BeginRenderAnimiImage", Part(render.gameObject, "BeginRenderAnimiImage", null).transform);
+            // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
+            // and outside pictures, custom light packages, saved cameras.
+            GameObject size = Item(typeof(Toggle), "Label");
+            Set(size.AddComponent<ResolutionPrefabNode>(), "Toggle", size.GetComponent<Toggle>());
+            Set(render, "ResolutionPrefab", size);
+            Set(render, "ProportionPrefab", Item(typeof(Toggle), "Label"));
+            Set(render, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(render, "CusRenderLightPrefab", Item(typeof(CusRenderlightNode)));
+            Set(render, "SaveCameraPrefab", Item(typeof(SaveCameraPrefabNode)));
+            // The lists whose toggles choose one item each.
+            foreach (string list in new[] { "ResolutionTrans", "ProportionTrans", "LightTrans", "CusLightTrans", "OutsideImageTrans" })
+            {
+                Set(render, list, Part(render.gameObject, list, typeof(ToggleGroup)).transform);
+            }
+            // The field-of-view marks, coloured as the angle passes them.
+            foreach (string dot in new[] { "CameraFovStandDotBtn", "CameraFovSingleDotBtn" })
+            {
+                GameObject mark = Part(render.gameObject, dot, typeof(Button));
+                mark.AddComponent<Image>();
+                Set(render, dot, mark.GetComponent<Button>());
+            }
+            // The 3D camera's orbit, which the render panel moves.
+            Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
+            // The camera angle dial with its field-of-view wedge.
+            GameObject dial = Part(render.gameObject, "CameraAngleSlider", typeof(RenderAngleScalerController));
+            Set(render, "CameraAngleSlider", dial.GetComponent<RenderAngleScalerController>());
+            Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
@@ -340,6 +378,22 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The render viewer with its thumbnails and its list of larger sizes.
+            Engine.AddPrefab("PC/3D/ClickPhotoPanel", p =>
+            {
+                ClickPhotoPanel viewer = (ClickPhotoPanel)Animated(p, typeof(ClickPhotoPanel)).GetComponent<ClickPhotoPanel>();
+                viewer.RightImagePrefab = Item(typeof(ClickPhotoRightNode), "TypeText", "SelectToggle:Toggle", "image:Image");
+                ClickPhotoRightNode thumb = viewer.RightImagePrefab.GetComponent<ClickPhotoRightNode>();
+                thumb.TypeText = thumb.transform.Find("TypeText").GetComponent<Text>();
+                thumb.SelectToggle = thumb.transform.Find("SelectToggle").GetComponent<Toggle>();
+                thumb.image = thumb.transform.Find("image").GetComponent<Image>();
+                viewer.UpGraphPrefab = Item(typeof(UpGrapPrefabNode), "toggle:Toggle", "image:Image", "PropText", "CoinText");
+                UpGrapPrefabNode size = viewer.UpGraphPrefab.GetComponent<UpGrapPrefabNode>();
+                size.toggle = size.transform.Find("toggle").GetComponent<Toggle>();
+                size.image = size.transform.Find("image").GetComponent<Image>();
+                size.PropText = size.transform.Find("PropText").GetComponent<Text>();
+                size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
