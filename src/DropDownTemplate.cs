@@ -129,8 +129,7 @@ public class DropDownTemplate : MonoBehaviour
             });
             var a = new DropItemTemplate();
             a.item = go;
-            // The copy of the closed row is itself closed, so its label is looked up among inactive objects too.
-            a.contextText = go.transform.GetComponentInChildren<Text>(true);
+            a.contextText = go.transform.GetComponentInChildren<Text>();
             items.Add(a);
         }
 

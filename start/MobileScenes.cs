@@ -29,7 +29,7 @@ namespace Start
             GameObject drop = Part(search.gameObject, "dropTemplate", typeof(DropDownTemplate));
             Set(search, "dropTemplate", drop.GetComponent<DropDownTemplate>());
             Set(search.dropTemplate, "parent", Part(drop, "parent", typeof(GridLayoutGroup)).transform);
-            Set(search.dropTemplate, "prefab", Part(drop, "parent/prefab", typeof(Button)));
+            Set(search.dropTemplate, "prefab", LabelButton(Part(drop, "parent", null), "prefab"));
             GameObject options = Part(search.gameObject, "optionSelector", typeof(OptionSelector));
             Set(search, "optionSelector", options.GetComponent<OptionSelector>());
             foreach (string wheel in new[] { "provice", "city", "country" })
@@ -47,10 +47,27 @@ namespace Start
             }
             cell.SetActive(false);
             Set(result, "prefab", cell);
+            // The trace image's show and hide buttons, labelled on themselves (the bar relabels them while they are closed).
+            MobileTopBtnPanel top = (MobileTopBtnPanel)Panel(mobile, "MobileTopBtnPanel");
+            foreach (string button in new[] { "ShowFasmile", "HideFasmile" })
+            {
+                Set(top, button, LabelButton(top.gameObject, button).GetComponent<Button>());
+            }
+            // The tracing tip, whose animation the tracing panel starts.
+            MobileTipPanel tips = (MobileTipPanel)Panel(mobile, "MobileTipPanel");
+            Set(tips, "FascimileTip", Part(tips.gameObject, "FascimileTip", typeof(Animator)));
+            // The draw-wall guide, whose steps the drawing scripts move on while it runs.
+            Child(mobile, "MobileGuid", typeof(RectTransform), typeof(MobileGuid));
             foreach (MobileUIBase panel in mobile.GetComponentsInChildren<MobileUIBase>())
             {
                 panel.gameObject.SetActive(false);
             }
+        }
+
+        // A button whose label is on its own object, found by its scripts even while it is closed.
+        static GameObject LabelButton(GameObject parent, string name)
+        {
+            return Child(parent, name, typeof(RectTransform), typeof(Text), typeof(Button));
         }
     }
 }

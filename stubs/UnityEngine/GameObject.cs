@@ -145,9 +145,10 @@ namespace UnityEngine
             return GetComponentInChildren<T>(false);
         }
 
+        // This object is always searched, active or not; below it, active objects unless includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return Below<T>(includeInactive).FirstOrDefault();
+            return GetComponents<T>().Concat(Below<T>(includeInactive)).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>()
