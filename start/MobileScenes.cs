@@ -56,6 +56,16 @@ namespace Start
             // The tracing tip, whose animation the tracing panel starts.
             MobileTipPanel tips = (MobileTipPanel)Panel(mobile, "MobileTipPanel");
             Set(tips, "FascimileTip", Part(tips.gameObject, "FascimileTip", typeof(Animator)));
+            // The single-product viewer under the plan's product stage, with its camera.
+            DrawRoomScript draw = GameObject.Find("HouseAnchor").GetComponent<DrawRoomScript>();
+            Set(draw, "singleProductModelGObj", Part(draw.gameObject, "singleProductModelGObj", null));
+            GameObject viewer = Part(draw.singleProductModelGObj, "MobelSingleModelUI", typeof(MobelSingleModelUI));
+            GameObject camera = Part(viewer, "singleProductCamCtl", typeof(Camera));
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
+            SingleProductCamCtl orbit = camera.AddComponent<SingleProductCamCtl>();
+            Set(orbit, "cam_TF", camera.transform);
+            Set(viewer.GetComponent<MobelSingleModelUI>(), "singleProductCamCtl", orbit);
+            draw.singleProductModelGObj.SetActive(false);
             // The draw-wall guide, whose steps the drawing scripts move on while it runs.
             Child(mobile, "MobileGuid", typeof(RectTransform), typeof(MobileGuid));
             foreach (MobileUIBase panel in mobile.GetComponentsInChildren<MobileUIBase>())
