@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    // The phone and tablet builds' path: the start run with the engine's device model and platform settings.
+    [Collection("Engine")]
+    public class PhoneTests
+    {
+        // Boots the start as the given device, opens a new design and runs the test with the errors logged meanwhile.
+        static void AsDevice(string model, Action<ReplacementServer, List<string>> test)
+        {
+            List<string> errors = new List<string>();
+            Application.LogCallback listen = (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                {
+                    errors.Add(condition + stackTrace);
+                }
+            };
+            Application.logMessageReceived += listen;
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            Environment.SetEnvironmentVariable("ENGINE_DEVICEMODEL", model);
+            Environment.SetEnvironmentVariable("ENGINE_PLATFORM", "IPhonePlayer");
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    Start.Program.CreateDatabase(server.StreamingAssets);
+                    Start.Scenes.Boot();
+                    ReplacementServer.RunUntil(() => UIManger.Instance != null && PCController.pcController != null);
+                    PCController.pcController.BeginNewDesign();
+                    ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && DrawRoomScript.drawRoomScript != null && CUserInterface.userInterface != null);
+                    ReplacementServer.RunUntil(() => GameObject.Find("MobileCanvas/MobileDrawWay") != null || GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                    test(server, errors);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= listen;
+                QualitySettings.masterTextureLimit = 0;
+                foreach (string key in new[] { "ENGINE_REACHABILITY", "ENGINE_DEVICEMODEL", "ENGINE_PLATFORM" })
+                {
+                    Environment.SetEnvironmentVariable(key, null);
+                }
+            }
+        }
+
+        [Fact]
+        public void PhoneStartsWithTheDrawWayAndDirectDesignOpensTheShapeTemplates()
+        {
+            AsDevice("iPhone12,1", (server, errors) =>
+            {
+                Assert.Equal(MyDeviceType.iPhone, ShareMethods.curDeviceType);
+                MobileDrawWay way = MobileUIManager.GetWindow<MobileDrawWay>();
+                Assert.True(way.gameObject.activeInHierarchy);
+                Assert.NotNull(GameObject.Find("PCCanvas"));
+
+                way.desingBtn.onClick.Invoke();
+                MobileSelectHouseType shapes = MobileUIManager.GetWindow<MobileSelectHouseType>();
+                Assert.True(shapes.gameObject.activeInHierarchy);
+                Assert.False(way.gameObject.activeSelf);
+
+                // Closing the templates goes back to the choice of how to start.
+                shapes.closeBtn.onClick.Invoke();
+                Assert.True(way.gameObject.activeInHierarchy);
+                Assert.Empty(errors);
+            });
+        }
+
+        [Fact]
+        public void TabletKeepsThePcPanelsAndLowMemoryLowersTextureQuality()
+        {
+            AsDevice("iPad8,1", (server, errors) =>
+            {
+                Assert.Equal(MyDeviceType.iPad, ShareMethods.curDeviceType);
+                Assert.NotNull(GameObject.Find("PCCanvas/DrawWayPanel(Clone)"));
+                Assert.Null(GameObject.Find("MobileCanvas"));
+
+                CUserInterface.userInterface.fnGetMemoryFromIOS("60");
+                Assert.Equal(0, QualitySettings.masterTextureLimit);
+                CUserInterface.userInterface.fnGetMemoryFromIOS("30");
+                Assert.Equal(PlatformDefaultValue.lowTextureQuality, QualitySettings.masterTextureLimit);
+                Assert.Empty(errors);
+            });
+        }
+
+        [Fact]
+        public void PlanSearchSuggestsAndListsTheCommunitysPlansOfTheChosenCity()
+        {
+            AsDevice("iPhone12,1", (server, errors) =>
+            {
+                CUserInterface.userInterface.BeginDesign("{\"CurDevice\":\"iPhone\",\"CompanyRangeType\":1}");
+                MobileUIManager.GetWindow<MobileDrawWay>().houseTypeBtn.onClick.Invoke();
+                MobileSearchTypePanel search = MobileUIManager.GetWindow<MobileSearchTypePanel>();
+                Assert.True(search.gameObject.activeInHierarchy);
+
+                // No city yet: typing asks the server nothing.
+                search.searchInput.text = "阳光";
+                Transform suggestions = search.dropTemplate.parent;
+                CUserInterface.userInterface.fnGetMobileLocation("{\"IsOperationSuccess\":true,\"MobileLocationData\":{\"ProvienceName\":\"上海市\",\"CityName\":\"上海市\"}}");
+                Assert.Equal("上海市-上海市", search.localInput.text);
+                ReplacementServer.RunUntil(() => suggestions.childCount > 1);
+                Assert.Equal("阳光花园", suggestions.GetChild(1).GetComponentInChildren<Text>().text);
+
+                search.searchBtn.onClick.Invoke();
+                MobileSearchReeultPanel result = MobileUIManager.GetWindow<MobileSearchReeultPanel>();
+                ReplacementServer.RunUntil(() => result.parent.childCount > 2);
+                Assert.Equal(new[] { "1", "2" }, new[] { result.parent.GetChild(1).name, result.parent.GetChild(2).name });
+                Assert.Contains("34㎡", result.parent.GetChild(1).Find("houseLocation").GetComponent<Text>().text);
+                Assert.Empty(errors);
+            });
+        }
+
+        [Fact]
+        public void TracingAPhotoOpensTheScaleStepOfTheTopBar()
+        {
+            AsDevice("iPhone12,1", (server, errors) =>
+            {
+                string photo = System.IO.Path.Combine(server.StreamingAssets, "plan.png");
+                Texture2D texture = new Texture2D(4, 4);
+                System.IO.File.WriteAllBytes(photo, texture.EncodeToPNG());
+                CUserInterface.userInterface.fnChoosePhotoImgPath("{\"ImageURLPath\":\"" + photo.Replace("\\", "/") + "\"}");
+                MobileTopBtnPanel top = MobileUIManager.GetWindow<MobileTopBtnPanel>();
+                Assert.Equal(OpenType.Fasmile, top.CurrentOpenType);
+                Assert.True(top.ReturnBtn.gameObject.activeInHierarchy);
+                Assert.False(top.UndoAndRedo.activeSelf);
+                Assert.True(MobileUIManager.GetWindow<MobileFacsimilePanel>().gameObject.activeInHierarchy);
+                Assert.False(MobileUIManager.GetWindow<MobileDrawWay>().gameObject.activeSelf);
+                Assert.Empty(errors);
+            });
+        }
+
+        [Fact]
+        public void SingleProductViewerLoadsTheProductAndRefusesIdZero()
+        {
+            AsDevice("iPhone12,1", (server, errors) =>
+            {
+                CUserInterface.userInterface.fnDisplaySingleModelByProID("0");
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.myMobelSingleModelUIScript != null && DrawRoomScript.drawRoomScript.myMobelSingleModelUIScript.AlertBG.activeSelf);
+                MobelSingleModelUI viewer = DrawRoomScript.drawRoomScript.myMobelSingleModelUIScript;
+                Assert.True(viewer.AlertBG.activeSelf);
+
+                CUserInterface.userInterface.fnDisplaySingleModelByProID("1002");
+                Transform stage = DrawRoomScript.drawRoomScript.singleProductModelGObj.transform;
+                ReplacementServer.RunUntil(() => stage.Find("Model1002(Clone)") != null);
+                Assert.NotNull(stage.Find("Model1002(Clone)"));
+                Assert.False(viewer.AlertBG.activeSelf);
+                Assert.Equal("真皮转角沙发", viewer.TitleText.text);
+                Assert.Empty(errors);
+            });
+        }
+    }
+}
