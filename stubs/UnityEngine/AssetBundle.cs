@@ -1,5 +1,6 @@
 // Stands in for the engine's UnityEngine.AssetBundle: the engine's bundle format cannot be read here, so a bundle
-// only holds the bytes it was given and has no main asset.
+// holds the bytes it was given; its main asset is the texture those bytes hold when they are an image, else a
+// placeholder model.
 namespace UnityEngine
 {
     public sealed class AssetBundle : Object
@@ -11,10 +12,30 @@ namespace UnityEngine
             this.data = data;
         }
 
-        // The asset the bundle was built around; none, as the stand-in does not read bundles.
+        // The asset the bundle was built around: the image its bytes hold, else a blank model in the shape the
+        // program's models have (a root, its model, and the hidden Furniture_XNT box that gives its size).
         public Object mainAsset
         {
-            get { return null; }
+            get
+            {
+                if (data == null)
+                {
+                    return null;
+                }
+                // A PNG or JPEG file's first bytes.
+                bool image = data.Length > 4 && ((data[0] == 0x89 && data[1] == 0x50) || (data[0] == 0xFF && data[1] == 0xD8));
+                Texture2D texture = new Texture2D(2, 2);
+                if (image && texture.LoadImage(data))
+                {
+                    return texture;
+                }
+                return Engine.NewPrefab("Model", p =>
+                {
+                    GameObject model = new GameObject("Model", typeof(MeshFilter), typeof(MeshRenderer));
+                    model.transform.SetParent(p.transform, false);
+                    new GameObject("Furniture_XNT", typeof(BoxCollider)).transform.SetParent(model.transform, false);
+                });
+            }
         }
 
         // Loads a bundle from bytes; the request is done at once.
