@@ -52,6 +52,16 @@ namespace Start
             Set(detail, "AddFavBtn", Parts(canvas, "SingleDetailItem", typeof(Button), "AddFavBtn").GetComponent<Button>());
             Parts(canvas, "SingleDetailItem", typeof(CanvasGroup), "showPriceGame");
             Set(detail, "showPriceGame", Parts(canvas, "SingleDetailItem", typeof(UiappearAnmiEvent), "showPriceGame"));
+            // The new product form: the category buttons in rows of a form (a category without sub-categories hides
+            // its row), the brand and series lists in scrolling views, each with its row for a new name.
+            Component create = Panel(canvas, "CreateProductPanel");
+            Set(create, "CatBtn", Parts(canvas, "CreateProductPanel", typeof(Button), "Form/CatRow/CatBtn").GetComponent<Button>());
+            Set(create, "abcCatBtn", Parts(canvas, "CreateProductPanel", typeof(Button), "Form/AbcRow/abcCatBtn").GetComponent<Button>());
+            foreach (string list in new[] { "Brand", "Series" })
+            {
+                Set(create, list + "PopContent", Parts(canvas, "CreateProductPanel", null, list + "Pop/View/" + list + "PopContent").transform);
+                Set(create, list + "AddInput", Parts(canvas, "CreateProductPanel", typeof(InputField), list + "Pop/AddRow/" + list + "AddInput").GetComponent<InputField>());
+            }
             // The branding and price toggles each sit in a row of their own, which range types other than 0 hide.
             foreach (string toggle in new[] { "PhotoBrandTog", "DesignBrandTog", "ShopBrandTog", "NoPriceTog" })
             {
