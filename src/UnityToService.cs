@@ -91,6 +91,11 @@ public class UnityToService : MonoBehaviour
                 List<IMultipartFormSection> form = new List<IMultipartFormSection> { new MultipartFormDataSection("json", json) };
                 foreach (string file in files)
                 {
+                    // A file already on the server (an edited product's kept photo) is named in the request, not sent again.
+                    if (file.StartsWith("http://") || file.StartsWith("https://"))
+                    {
+                        continue;
+                    }
                     form.Add(new MultipartFormFileSection(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file), Path.GetFileName(file), "application/octet-stream"));
                 }
                 www = UnityWebRequest.Post(url, form);
