@@ -91,12 +91,9 @@ public class UnityToService : MonoBehaviour
                 List<IMultipartFormSection> form = new List<IMultipartFormSection> { new MultipartFormDataSection("json", json) };
                 foreach (string file in files)
                 {
-                    // A file already on the server (an edited product's kept photo) is named in the request, not sent again.
-                    if (file.StartsWith("http://") || file.StartsWith("https://"))
-                    {
-                        continue;
-                    }
-                    form.Add(new MultipartFormFileSection(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file), Path.GetFileName(file), "application/octet-stream"));
+                    // A file may be named by a local path or by a file:// or http URL (a quotation's cover image).
+                    byte[] bytes = file.Contains("://") ? new System.Net.WebClient().DownloadData(file) : File.ReadAllBytes(file);
+                    form.Add(new MultipartFormFileSection(Path.GetFileNameWithoutExtension(file), bytes, Path.GetFileName(file), "application/octet-stream"));
                 }
                 www = UnityWebRequest.Post(url, form);
             }
@@ -341,7 +338,8 @@ public class UnityToService : MonoBehaviour
     {
         data.ClientOSType = PCClientOSType;
         data.DeviceType = PCDeviceType;
-        Send("GetProducts", data, s, f);
+        // The reply's userInfoStr names the page and menu asked for ("page_menuID"), which the list fills.
+        Send("GetProducts", data, s, f, data.PageIndex + "_" + data.ClientMenuID);
     }
 
     public void personGetProductsByImageOnlineService(GetProductsByImageRequestData data, RequestSuccessCallback s, RequestFailCallback f)

@@ -19,8 +19,9 @@ namespace Start
     ///   mouse &lt;x&gt; &lt;y&gt; down|drag|up        the mouse at that screen point, its left button pressed, held or let go;
     ///   wait &lt;seconds&gt;                    frames run that long before the next line;
     ///   show [path]                       the active objects under path (every root without one; a CanvasGroup faded
-    ///                                     out hides its objects) as an indented tree with each Text's text,
-    ///                                     Toggle's state and InputField's text;
+    ///                                     out hides its objects) as an indented tree with each Text's and UILabel's text,
+    ///                                     Toggle's state, InputField's text and the embedded browser's page;
+    ///   where &lt;path&gt;                      the screen point of that object's centre and its rectangle's size;
     ///   quit.
     /// </summary>
     public sealed class HostInput
@@ -129,6 +130,17 @@ namespace Start
                     }
                     Console.Write(text);
                     break;
+                case "where":
+                    Transform placed = Find(rest).transform;
+                    RectTransform area = placed as RectTransform;
+                    Vector3[] corners = new Vector3[4];
+                    if (area != null)
+                    {
+                        area.GetWorldCorners(corners);
+                    }
+                    Vector3 centre = area != null ? (corners[0] + corners[2]) / 2f : placed.position;
+                    Console.WriteLine("where " + rest + ": " + centre.x + " " + centre.y + " size " + (corners[2].x - corners[0].x) + " " + (corners[2].y - corners[0].y));
+                    break;
                 case "quit":
                     Done = true;
                     break;
@@ -194,9 +206,19 @@ namespace Start
             {
                 text.Append(" \"").Append(label.text).Append('"');
             }
+            else if (t.GetComponent<UILabel>() != null)
+            {
+                // The 2D plan's labels (NGUI).
+                text.Append(" \"").Append(t.GetComponent<UILabel>().text).Append('"');
+            }
             if (toggle != null)
             {
                 text.Append(toggle.isOn ? " (on)" : " (off)");
+            }
+            ZenFulcrum.EmbeddedBrowser.Browser browser = t.GetComponent<ZenFulcrum.EmbeddedBrowser.Browser>();
+            if (browser != null)
+            {
+                text.Append(" <").Append(browser.Url).Append('>');
             }
             text.AppendLine();
             foreach (Transform child in t)
