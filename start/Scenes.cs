@@ -198,7 +198,8 @@ namespace Start
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
-            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:",
+                "Tip:MouseEnterOrExit");
             productItem.AddComponent<DragProductItem>();
             Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
             // The enlarged product view, closed until a product is pointed at.
