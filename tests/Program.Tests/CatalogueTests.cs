@@ -1,0 +1,110 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The product catalogue from the start: the single-product catalogue and its detail in scene 0, the 3D preview
+    /// with its model download and product cache, and the design scene's left catalogue.
+    /// </summary>
+    [Collection("Engine")]
+    public class CatalogueTests
+    {
+        private static ReplacementServer server;
+
+        // The program from the start on this class's server, in the given scene, with no one signed in.
+        private static void Open(int scene)
+        {
+            if (server == null)
+            {
+                server = new ReplacementServer();
+                Start.Program.CreateDatabase(server.StreamingAssets);
+            }
+            PlayerPrefs.SetInt("CustomerID", 0);
+            if (UIManger.Instance == null && HouseUIManger.Instance == null)
+            {
+                Start.Scenes.Boot();
+                ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            }
+            else
+            {
+                // The program started earlier on another server: its requests go to this one.
+                UnityToService.unityToService.gameObject.SendMessage("Awake", null, SendMessageOptions.RequireReceiver);
+            }
+            ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
+            if (SceneManager.GetActiveScene().buildIndex != scene)
+            {
+                SceneSwitchEventHandler.CallSwitchScenes(scene);
+                ReplacementServer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == scene && GameObject.Find("SceneSwitch/SwitchCamera") == null);
+            }
+        }
+
+        private static string[] Titles(Transform list)
+        {
+            return list.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("idText").GetComponent<UnityEngine.UI.Text>().text).ToArray();
+        }
+
+        [Fact]
+        public void CatalogueListsFiltersByColourAndOpensAProductWithItsPriceChoice()
+        {
+            Open(0);
+            ShowSingleProduct catalogue = UIManger.Instance.OpenPanel<ShowSingleProduct>();
+            catalogue.Open();
+            ReplacementServer.RunUntil(() => Titles(catalogue.productSummariesParent).Length == 18);
+            Assert.Equal(18, Titles(catalogue.productSummariesParent).Length);
+
+            SingleProductFilter filter = UIManger.Instance.OpenPanel<SingleProductFilter>();
+            ReplacementServer.RunUntil(() => filter.ColorfilterItems.Count > 1);
+            filter.ColorfilterItems.Values.First(i => i.tex.text == "灰色").tog.isOn = true;
+            ReplacementServer.RunUntil(() => Titles(catalogue.productSummariesParent).Length == 6);
+            Assert.Contains("灰色强化复合地板", Titles(catalogue.productSummariesParent));
+
+            // A search that finds nothing says so.
+            catalogue.ShowFilterData(null, null, "无此品牌", null, false, false);
+            ReplacementServer.RunUntil(() => Titles(catalogue.productSummariesParent).Length == 0 && catalogue.showResult.text != "");
+            Assert.Equal("当前类别没有产品", catalogue.showResult.text);
+
+            SingleDetailItem detail = UIManger.Instance.OpenPanel<SingleDetailItem>();
+            detail.InitItemData("1018");
+            detail.Open();
+            ReplacementServer.RunUntil(() => detail.productName.text == "灰色强化复合地板");
+            detail.sureOrderBtn.onClick.Invoke();
+            Assert.Equal("灰色强化复合地板", detail.productName.text);
+            Assert.Equal(new[] { "1220*200*12" }, detail.priceParent.GetComponentsInChildren<PriceOptionButtonNode>().Select(b => b.ContextTitle));
+        }
+
+        [Fact]
+        public void ThreeDPreviewPlacesTheDownloadedModelAndCachesTheProduct()
+        {
+            Open(0);
+            ProductShow3DPanel preview = UIManger.Instance.OpenPanel<ProductShow3DPanel>();
+            preview.OpenShow3D("布艺三人沙发", "北欧家", 1001);
+            ReplacementServer.RunUntil(() => !preview.LoadingImage.activeSelf);
+
+            Assert.False(preview.LoadingImage.activeSelf);
+            Assert.NotNull(preview.download.TargetTransform.Find("Model(Clone)/Model/Furniture_XNT"));
+            // The details fetched for the preview are in the local product cache.
+            Products cached = PCDatabase.pcDatabase.fnGetProducts("1001", null, null);
+            Assert.Equal("布艺三人沙发", cached.Name);
+            preview.Close();
+        }
+
+        [Fact]
+        public void DesignSceneLeftCatalogueListsAMenusProducts()
+        {
+            Open(1);
+            LeftMenuManger left = UIBaseManger.GetWindow<LeftMenuManger>();
+            ReplacementServer.RunUntil(() => left.contentArr[0].transform.Find("3") != null);
+            // The door and window menu, then its doors.
+            left.contentArr[0].transform.Find("3").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            ReplacementServer.RunUntil(() => left.contentArr[1].transform.Find("0") != null);
+            left.contentArr[1].transform.Find("0").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            ReplacementServer.RunUntil(() => left.ProductParent.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.Find("recordID/1012") != null) == 1);
+
+            string[] shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
+            Assert.Equal(new[] { "1012", "1011" }, shown);
+        }
+    }
+}
