@@ -9,6 +9,20 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
+        // Scene 1's single-product viewer (the host's fnDisplaySingleModelByProID), closed: its panel and its camera,
+        // which holds the model it shows.
+        static void SingleModelViewer(GameObject anchor)
+        {
+            GameObject viewer = Root("SingleProductModel");
+            GameObject camera = Part(viewer, "CamCtl", typeof(Camera));
+            SingleProductCamCtl control = camera.AddComponent<SingleProductCamCtl>();
+            Set(control, "cam_TF", camera.transform);
+            Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            Set(Part(viewer, "MobelSingleModelUI", typeof(MobelSingleModelUI)).GetComponent<MobelSingleModelUI>(), "singleProductCamCtl", control);
+            Set(anchor.GetComponent<DrawRoomScript>(), "singleProductModelGObj", viewer);
+            viewer.SetActive(false);
+        }
+
         // Scene 0's catalogue parts under Canvas.
         static void CatalogueParts(GameObject canvas)
         {

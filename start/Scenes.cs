@@ -114,6 +114,7 @@ namespace Start
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            SingleModelViewer(anchor);
             // The TCP scanning service mode, when the setting tcpScanning asks for it.
             anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));

@@ -13,7 +13,7 @@ namespace UnityEngine
         }
 
         // The asset the bundle was built around: the image its bytes hold, else a blank model in the shape the
-        // program's models have (a root, its model, and the hidden Furniture_XNT box that gives its size).
+        // program's models have (a root, its model, and the Furniture_XNT box that gives its size, hidden when shown).
         public Object mainAsset
         {
             get
@@ -33,7 +33,7 @@ namespace UnityEngine
                 {
                     GameObject model = new GameObject("Model", typeof(MeshFilter), typeof(MeshRenderer));
                     model.transform.SetParent(p.transform, false);
-                    new GameObject("Furniture_XNT", typeof(BoxCollider)).transform.SetParent(model.transform, false);
+                    new GameObject("Furniture_XNT", typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider)).transform.SetParent(model.transform, false);
                 });
             }
         }
