@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
@@ -26,7 +27,8 @@ namespace Program.Tests
             if (UIManger.Instance == null && HouseUIManger.Instance == null)
             {
                 Start.Scenes.Boot();
-                ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                // Until the failed auto-login has opened sign-in.
+                ReplacementServer.RunUntil(() => UIManger.Instance != null && UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeInHierarchy);
             }
             else
             {
@@ -43,7 +45,7 @@ namespace Program.Tests
 
         private static string[] Titles(Transform list)
         {
-            return list.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("idText").GetComponent<UnityEngine.UI.Text>().text).ToArray();
+            return list.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("idText").GetComponent<Text>().text).ToArray();
         }
 
         [Fact]
@@ -92,15 +94,51 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void OwnBrandAndSeriesAreCreatedAndChosenInTheNewProductForm()
+        {
+            Open(0);
+            PlayerPrefs.SetInt("CustomerID", 5);
+            UIManger.Instance.OpenPanel<ShowSingleProduct>().CreateProductBtn.onClick.Invoke();
+            CreateProductPanel form = UIManger.Instance.OpenPanel<CreateProductPanel>();
+
+            form.BrandAddTog.isOn = true;
+            form.BrandAddInput.text = "自有品牌";
+            form.BrandAddSureBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => form.BrandText.text == "自有品牌");
+            form.SeriesAddTog.isOn = true;
+            form.SeriesAddInput.text = "自有系列";
+            form.SeriesAddSureBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => form.SeriesText.text == "自有系列");
+            Assert.Equal("自有品牌", form.BrandText.text);
+            Assert.Equal("自有系列", form.SeriesText.text);
+
+            form.Close();
+        }
+
+        [Fact]
+        public void HostOpensTheSingleProductViewerWithTheDownloadedModel()
+        {
+            Open(1);
+            CUserInterface.userInterface.fnDisplaySingleModelByProID("1002");
+            GameObject viewer = DrawRoomScript.drawRoomScript.singleProductModelGObj;
+            ReplacementServer.RunUntil(() => viewer.transform.Find("Model(Clone)") != null);
+
+            Assert.True(viewer.activeSelf);
+            Assert.Equal("真皮转角沙发", viewer.GetComponentInChildren<MobelSingleModelUI>().TitleText.text);
+            Assert.NotNull(viewer.transform.Find("Model(Clone)/Model/Furniture_XNT"));
+            DrawRoomScript.drawRoomScript.closeSingleProductModel();
+        }
+
+        [Fact]
         public void DesignSceneLeftCatalogueListsAMenusProducts()
         {
             Open(1);
             LeftMenuManger left = UIBaseManger.GetWindow<LeftMenuManger>();
             ReplacementServer.RunUntil(() => left.contentArr[0].transform.Find("3") != null);
             // The door and window menu, then its doors.
-            left.contentArr[0].transform.Find("3").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            left.contentArr[0].transform.Find("3").GetComponent<Button>().onClick.Invoke();
             ReplacementServer.RunUntil(() => left.contentArr[1].transform.Find("0") != null);
-            left.contentArr[1].transform.Find("0").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            left.contentArr[1].transform.Find("0").GetComponent<Button>().onClick.Invoke();
             ReplacementServer.RunUntil(() => left.ProductParent.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.Find("recordID/1012") != null) == 1);
 
             string[] shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
