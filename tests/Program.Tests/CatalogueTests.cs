@@ -86,7 +86,7 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => !preview.LoadingImage.activeSelf);
 
             Assert.False(preview.LoadingImage.activeSelf);
-            Assert.Contains(preview.download.TargetTransform.GetComponentsInChildren<Transform>(), t => t.name == "Furniture_XNT");
+            Assert.Contains(preview.download.TargetTransform.GetComponentsInChildren<Transform>(true), t => t.name == "Furniture_XNT");
             // The details fetched for the preview are in the local product cache.
             Products cached = PCDatabase.pcDatabase.fnGetProducts("1001", null, null);
             Assert.Equal("布艺三人沙发", cached.Name);
@@ -121,11 +121,11 @@ namespace Program.Tests
             Open(1);
             CUserInterface.userInterface.fnDisplaySingleModelByProID("1002");
             GameObject viewer = DrawRoomScript.drawRoomScript.singleProductModelGObj;
-            ReplacementServer.RunUntil(() => viewer.GetComponentsInChildren<Transform>().Any(t => t.name == "Furniture_XNT"));
+            ReplacementServer.RunUntil(() => viewer.GetComponentsInChildren<Transform>(true).Any(t => t.name == "Furniture_XNT"));
 
             Assert.True(viewer.activeSelf);
             Assert.Equal("真皮转角沙发", viewer.GetComponentInChildren<MobelSingleModelUI>().TitleText.text);
-            Assert.Contains(viewer.GetComponentsInChildren<Transform>(), t => t.name == "Furniture_XNT");
+            Assert.Contains(viewer.GetComponentsInChildren<Transform>(true), t => t.name == "Furniture_XNT");
             DrawRoomScript.drawRoomScript.closeSingleProductModel();
         }
 
