@@ -66,8 +66,16 @@ namespace Start
             Set(orbit, "cam_TF", camera.transform);
             Set(viewer.GetComponent<MobelSingleModelUI>(), "singleProductCamCtl", orbit);
             draw.singleProductModelGObj.SetActive(false);
-            // The draw-wall guide, whose steps the drawing scripts move on while it runs.
-            Child(mobile, "MobileGuid", typeof(RectTransform), typeof(MobileGuid));
+            // The draw-wall guide, whose steps (closed until it runs) the drawing scripts move on.
+            MobileGuid guide = Child(mobile, "MobileGuid", typeof(RectTransform), typeof(MobileGuid)).GetComponent<MobileGuid>();
+            foreach (System.Reflection.FieldInfo step in typeof(MobileGuid).GetFields())
+            {
+                if (step.FieldType == typeof(GameObject))
+                {
+                    step.SetValue(guide, Part(guide.gameObject, step.Name, null));
+                    ((GameObject)step.GetValue(guide)).SetActive(false);
+                }
+            }
             foreach (MobileUIBase panel in mobile.GetComponentsInChildren<MobileUIBase>())
             {
                 panel.gameObject.SetActive(false);
