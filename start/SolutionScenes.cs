@@ -34,8 +34,14 @@ namespace Start
         // Scene 1: the parts that starting, saving and leaving a design reach.
         static void DesignParts(GameObject manager)
         {
+            // The default wall and floor materials that a plan's rooms get.
+            GlobalObject global = GameObject.Find("GlobalObject").GetComponent<GlobalObject>();
+            foreach (string material in new[] { "_defWallMat", "_defWallColorMat", "_defFloorColorMat", "_floor52856", "_floor124396", "_floor52838", "_floor127113", "_floor68455" })
+            {
+                Set(global, material, new Material(Shader.Find("Custom/RotateUVs")));
+            }
             // The roaming camera, turned off while the plan's pictures are taken.
-            Set(GameObject.Find("GlobalObject").GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
+            Set(global, "_cameraRoam", Root("CameraRoam", typeof(Camera)));
             // The 2D plan's prefabs that loading a plan instantiates: points, walls and floors with their label.
             DrawRoomScript draw = GameObject.Find("HouseAnchor").GetComponent<DrawRoomScript>();
             draw.pointPrefab = Engine.NewPrefab("Point", p => { p.AddComponent<BoxCollider>(); p.AddComponent<UISprite>(); });
