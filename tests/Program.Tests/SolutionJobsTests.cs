@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Solutions, starting, saving and leaving a design, run through the start's scenes against the replacement server.
+    /// </summary>
+    [Collection("Engine")]
+    public class SolutionJobsTests
+    {
+        // Binds this device to a designer through the server's sign-in, then builds the program's scenes as the start
+        // does (anew when an earlier test built them) and waits for the home panel.
+        private static PersonHomePanel SignedInStart(ReplacementServer server)
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            ZFTools.SetDeviceID();
+            using (WebClient web = new WebClient { Encoding = System.Text.Encoding.UTF8 })
+            {
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                JObject sent = JObject.Parse(web.UploadString(server.Listener.BaseUrl + "api/DeviceSendPhoneVerifyCode", "{\"PhoneNumber\":\"13800000002\"}"));
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                web.UploadString(server.Listener.BaseUrl + "api/DeviceLoginAndRegister", JsonConvert.SerializeObject(new
+                {
+                    PhoneNumber = "13800000002",
+                    VerifyCode = (string)sent.SelectToken("Result.VerificationCode"),
+                    DeviceID = ZFTools.GetDeviceID(),
+                }));
+            }
+            // A designer, so the home panel opens rather than the identity picker.
+            server.Listener.Store.Table("customers")[0]["IdentityType"] = 40;
+            server.Listener.Store.Save("customers");
+            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray())
+            {
+                UnityEngine.Object.DestroyImmediate(root.gameObject);
+            }
+            typeof(Start.Scenes).GetField("persistentMade", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            return GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
+        }
+
+        // The seeded floor plan of a one-bedroom flat as the host hands it to the design scene.
+        private static string PlanMessage(string plan)
+        {
+            return JsonConvert.SerializeObject(new PlayU3DData { houseLayoutSolutionID = -1, houseLayoutSolutionData = plan, ProviderVersion = 1, UserCompanyRange = "1" });
+        }
+
+        private static string SeedPlan()
+        {
+            return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed", "files", "communities", "1.json"));
+        }
+
+        [Fact]
+        public void ANewDesignLoadedSavedWithANameAndLeftIsListedInMySolutions()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.solutionBtn.onClick.Invoke();
+                PersonSoluionPanel list = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>();
+                list.NewSolutionBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+
+                CUserInterface.userInterface.fnLoadProgectList(PlanMessage(SeedPlan()));
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                save.NameField.text = "Flat one";
+                save.SaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
+
+                JToken saved = server.Listener.Store.Table("solutions").Single();
+                Assert.Equal("Flat one", (string)saved["Name"]);
+                Assert.Equal(2, saved["Rooms"].Count());
+                Assert.True(File.Exists(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")));
+
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+                home = GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
+                home.solutionBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1") != null);
+                Assert.Equal("Scene_Personal", SceneManager.GetActiveScene().name);
+                Assert.Equal("Flat one", GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1").GetComponent<SolutionButtonNode>().nameText.text);
+            }
+        }
+    }
+}
