@@ -22,7 +22,6 @@ namespace Start
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
-            SolutionPrefabs();
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
 
@@ -90,15 +89,12 @@ namespace Start
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "furPrefab", Item(typeof(Button), "TitleText", "BrandText", "Image:Image"));
             // The licence change field sits in its own group, which the panel hides.
             Set(Panel(canvas, "CustomerDataInfoPanel"), "ChangeLicenseField", Parts(canvas, "CustomerDataInfoPanel", typeof(InputField), "ChangeLicense/Field").GetComponent<InputField>());
-            // The slide check before a code is sent: its picture, the hole's copy of it and one blank picture to show.
-            GameObject check = Parts(canvas, "GetPermissionPanel", typeof(GetPermissionCtl), "Check");
-            Set(check.GetComponent<GetPermissionCtl>(), "PhotoTrans", Part(check, "Photo", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "MaskPhotoTrans", Part(check, "MaskPhoto", typeof(Image)).transform);
-            Set(check.GetComponent<GetPermissionCtl>(), "images", new List<Sprite> { Blank() });
+            CatalogueParts(canvas);
             GameObject camera = Parts(canvas, "ProductShow3DPanel", typeof(Camera), "CamCtl/Camera");
             camera.transform.parent.gameObject.AddComponent<SingleProductCamCtl>();
             Set(camera.GetComponentInParent<SingleProductCamCtl>(), "cam_TF", camera.transform);
             Child(camera, "Volume", typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume));
+            AccountParts(canvas);
             SolutionParts(canvas);
         }
 
@@ -108,17 +104,41 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
-            GameObject camera2D = Root("Camera2D", typeof(Camera));
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
+            camera2D.GetComponent<Camera>().orthographic = true;
+            camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            // The TCP scanning service mode, when the setting tcpScanning asks for it.
+            anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
+            GlobalObject globals = global.GetComponent<GlobalObject>();
+            globals._bilichiTexture = new Texture2D(64, 28);
+            globals._bilichiObj = Child(global, "Bilichi", typeof(BoxCollider), typeof(BilichiDrag));
+            GameObject length = Child(globals._bilichiObj, "length", typeof(UILabel), typeof(BoxCollider));
+            Child(length, "line", typeof(UITexture));
+            Child(length, "unit", typeof(UILabel));
+            Child(globals._bilichiObj, "ruler", typeof(UITexture));
+            globals._leftDragPointObj = Child(global, "LeftDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._rightDragPointObj = Child(global, "RightDragPoint", typeof(UISprite), typeof(BoxCollider), typeof(BilichiDrag));
+            globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
+            foreach (BilichiDrag ruler in global.GetComponentsInChildren<BilichiDrag>(true))
+            {
+                ruler.CurrentLength = length;
+            }
+            // The traced image: a quad that loading and the scale step size.
+            Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
+            globals._facsimileTexture.AddComponent<MeshRenderer>();
             Root("CUserInterface", typeof(CUserInterface));
             GameObject managers = Root("Managers", typeof(ShareMethods), typeof(CHouse2D_UndoAndRedo), typeof(CHous3D_UndoAndRedo), typeof(DrawLineTo2D),
                 typeof(DrawWallSizeInfo), typeof(AccurateDrawCreateGObj), typeof(AccurateDrawShareMathods), typeof(AccurateDrawRoom),
@@ -130,6 +150,7 @@ namespace Start
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
@@ -146,6 +167,10 @@ namespace Start
             }
             GameObject pcCanvas = Root("PCCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(HouseUIManger));
             // The prefabs of the panels HouseUIManger builds when first asked.
+            // The picture that follows the pointer while a product is dragged from the catalogue.
+            GameObject drag = Child(pcCanvas, "DragImage", typeof(RectTransform), typeof(DragImage));
+            Set(drag.GetComponent<DragImage>(), "dragimage", Part(drag, "Image", typeof(Image)));
+            drag.transform.Find("Image").gameObject.AddComponent<CanvasGroup>();
             HouseUIManger house = pcCanvas.GetComponent<HouseUIManger>();
             Set(house, "drawObj", Resources.Load<GameObject>("PC/3D/DrawWayPanel"));
             Set(house, "houseTypeObj", Resources.Load<GameObject>("PC/3D/HouseTypeSearchPanel"));
@@ -165,10 +190,22 @@ namespace Start
             // The left menu's three levels and their buttons.
             GameObject left = manager.transform.Find("LeftMenuManger").gameObject;
             Set(Panel(manager, "LeftMenuManger"), "contentArr", new[] { Part(left, "Level1", null), Part(left, "Level2", null), Part(left, "Level3", null) });
-            GameObject menuButton = Item(typeof(Button), "mask:", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
+            GameObject menuButton = Item(typeof(Button), "mask:Image", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
                 "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
+            menuButton.AddComponent<Image>();
+            menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
+            // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            productItem.AddComponent<DragProductItem>();
+            Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
+            // The enlarged product view, closed until a product is pointed at.
+            GameObject bigger = Part(left, "BiggerShow", typeof(CanvasGroup));
+            bigger.AddComponent<UiappearAnmiEvent>();
+            bigger.AddComponent<BigShowEnterOrExit>();
+            Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
+            bigger.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
@@ -184,7 +221,19 @@ namespace Start
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
                 Parts(manager, "TopOpratePanel", typeof(Image), button + "/Image");
             }
+            // The drawing-mode toggles colour their icon and label by state.
+            foreach (string toggle in new[] { "drawRoomBtn", "drawWallBtn", "planedisBtn" })
+            {
+                Set(Panel(manager, "TopOpratePanel"), toggle, Parts(manager, "TopOpratePanel", typeof(Toggle), toggle).GetComponent<Toggle>());
+                Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
+                Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
+            }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The picture library's tab buttons with their labels, which closing the panel recolours.
+            foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
+            {
+                Set(Panel(manager, "PictureLibraryPanel"), button, Parts(manager, "PictureLibraryPanel", typeof(Button), button).GetComponent<Button>());
+            }
             foreach (string panel in new[]
             {
                 "CiZhuanViewMessagePanel", "Click3DHolePanel", "Click3DSolriRelPanel", "ClickDoorPanel", "ClickFurnitureGroupPanel",
@@ -194,6 +243,34 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The picture library's tile: its label, shown type and thumbnail.
+            // The toolbar menu's 2D and 3D button groups, shown by its toggle.
+            GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
+            foreach (Type menu in new[] { typeof(RightBottomBase), typeof(RightBottom3DPanel) })
+            {
+                GameObject group = Child(toolbar, menu == typeof(RightBottomBase) ? "menu2dPanel" : "menu3dPanel", typeof(RectTransform), typeof(CanvasGroup), typeof(UiappearAnmiEvent), menu);
+                group.SetActive(false);
+                Set(Panel(manager, "RightBottomPanel"), group.name, group);
+                Set(group.GetComponent(menu), "MenuTog", ((RightBottomPanel)Panel(manager, "RightBottomPanel")).menuTog);
+            }
+            GameObject tile = Item(typeof(PictureLibraryNode), "LoadText/Text", "TypeTag/ShowType");
+            Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
+            Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
+            Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
+            // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
+            RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
+            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            foreach (string frame in new[] { "CutBG", "CutBG2D" })
+            {
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject cut = Part(parent, frame, null);
+                for (int i = 0; i < 4; i++)
+                {
+                    Part(cut, "Corner" + i, null);
+                }
+                Set(render, frame, cut.GetComponent<RectTransform>());
+            }
+            Part(render.center3Dpanel, "Panding", null);
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
@@ -210,12 +287,11 @@ namespace Start
             Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
             Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
-            Engine.AddPrefab("PC/3D/QuotationOrder", p => p.AddComponent<QuotationOrderPanel>());
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
             // Panels made from prefabs named after them, with the animation their scripts drive.
             foreach (Type panel in new[]
             {
-                typeof(ClickPhotoPanel), typeof(GlobalAlterPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
+                typeof(ClickPhotoPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
                 typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel),
                 typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel),
             })
@@ -228,12 +304,49 @@ namespace Start
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
             });
+            // The common dialog: its own scaled canvas.
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
+            {
+                p.AddComponent<Canvas>();
+                p.AddComponent<CanvasScaler>();
+                Animated(p, typeof(GlobalAlterPanel));
+            });
+            // The quotation: fields with their frames, a room block holding product rows.
+            Engine.AddPrefab("PC/3D/QuotationOrder", p =>
+            {
+                QuotationOrderPanel panel = p.AddComponent<QuotationOrderPanel>();
+                Framed(panel, p, "companyInput", "userName", "userNumber", "clientContactName", "clientNumber", "DepositInputText", "disInput");
+                Set(panel, "productContainer", Engine.NewPrefab("Room", r =>
+                {
+                    QuotationProductNode room = r.AddComponent<QuotationProductNode>();
+                    // The row whose picture is being changed is chosen at run time: none (a missing object) in the scene file.
+                    GameObject none = Child(r, "None", typeof(QuotationButtonNode));
+                    Set(room, "ChangeImageNode", none.GetComponent<QuotationButtonNode>());
+                    UnityEngine.Object.DestroyImmediate(none);
+                    Set(room, "productPrefab", Engine.NewPrefab("Row", row =>
+                    {
+                        QuotationButtonNode node = row.AddComponent<QuotationButtonNode>();
+                        Framed(node, row, "nameInput", "sizeInput", "numberInput", "priceInput", "describInput");
+                        Part(row, "describInput/Text", null);
+                        Part(row, "describInput/Placeholder", null);
+                    }));
+                }));
+            });
         }
 
         // A blank picture.
         static Sprite Blank()
         {
             return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
+        }
+
+        // Input fields of a script, each with the frame image its script turns on and off.
+        static void Framed(Component script, GameObject root, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                Set(script, field, Part(root, field, typeof(Image)).AddComponent<InputField>());
+            }
         }
     }
 }
