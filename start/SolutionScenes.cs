@@ -18,6 +18,8 @@ namespace Start
             GameObject favourite = Parts(canvas, "ViewSolutionsDetailsPanel", typeof(Button), "favrioutnBtn");
             Part(favourite, "Image", typeof(Image));
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "favrioutnBtn", favourite.GetComponent<Button>());
+            // The client picker is the panel that creating a client looks up by its scene name.
+            canvas.transform.Find("SingleSelectCustomerPanel").name = "MyCustomPanel";
         }
 
         // Scene 1: the parts that starting, saving and leaving a design reach.
