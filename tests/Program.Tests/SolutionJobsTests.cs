@@ -96,5 +96,58 @@ namespace Program.Tests
                 Assert.Equal("Flat one", GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1").GetComponent<SolutionButtonNode>().nameText.text);
             }
         }
+            [Fact]
+        public void SavingAPlanWithoutWallsAsksForARoomAndUploadsNothing()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.solutionBtn.onClick.Invoke();
+                home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().NewSolutionBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !GameObject.Find("PCCanvas/DrawWayPanel(Clone)"));
+
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text == "请创建您的户型房间");
+
+                Assert.Equal("请创建您的户型房间", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
+                Assert.Empty(server.Listener.Store.Table("solutions"));
+            }
+        }
+
+        [Fact]
+        public void ASavedSolutionsDetailsFillInButItsExpiredTrialKeepsItFromBeingDeleted()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                // A solution of this designer, saved on an earlier day.
+                server.Listener.Store.Table("solutions").Add(new JObject
+                {
+                    ["ID"] = 7, ["GUID"] = "flat-two", ["CustomerID"] = 1, ["Status"] = 1, ["Name"] = "Flat two", ["SolutionRangeType"] = 1,
+                    ["ProviderType"] = 1, ["ProviderVersion"] = 1, ["SolutionLayoutType"] = 0, ["DecorationStyle"] = 0, ["FavoriteCount"] = 0,
+                    ["Authority"] = 0, ["CreatedOn"] = "2026-12-01 10:00:00", ["UpdatedOn"] = "2026-12-01 10:00:00",
+                    ["Images"] = new JArray(), ["Rooms"] = new JArray(), ["Products"] = new JArray(),
+                });
+                home.solutionBtn.onClick.Invoke();
+                PersonSoluionPanel list = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>();
+                list.mInput.text = "Flat";
+                list.SearchBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1") != null);
+                // The card takes clicks from its first frame on.
+                Engine.Step();
+                GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1").GetComponent<SolutionButtonNode>().button.onClick.Invoke();
+                ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+                ReplacementServer.RunUntil(() => details.NameText.text == "Flat two");
+
+                Assert.Equal("Flat two", details.NameText.text);
+                Assert.Equal("体验已过期，请升级会员获取操作权限→", details.TimeRemaingText.text);
+                details.DeleteBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => NoPermissionPanel.Instance.gameObject.activeInHierarchy);
+                Assert.True(NoPermissionPanel.Instance.gameObject.activeInHierarchy);
+                Assert.Single(server.Listener.Store.Table("solutions"));
+            }
+        }
     }
 }
