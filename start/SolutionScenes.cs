@@ -18,8 +18,40 @@ namespace Start
             GameObject favourite = Parts(canvas, "ViewSolutionsDetailsPanel", typeof(Button), "favrioutnBtn");
             Part(favourite, "Image", typeof(Image));
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "favrioutnBtn", favourite.GetComponent<Button>());
+            LibrarySearchPrefabs();
             // The client picker is the panel that creating a client looks up by its scene name.
             canvas.transform.Find("SingleSelectCustomerPanel").name = "MyCustomPanel";
+        }
+
+        // The floor-plan library's search and result panels, which the design scene builds when first asked: the city
+        // picker's province and city wheels (each with its item template), the community name suggestions and the
+        // result list with its template item.
+        static void LibrarySearchPrefabs()
+        {
+            Engine.AddPrefab("PC/3D/HouseTypeSearchPanel", p =>
+            {
+                Part(p, "BG", null);
+                GameObject city = Part(p, "cityPanel", null);
+                GameObject picker = Part(city, "OptionSelector", typeof(OptionSelector));
+                foreach (string wheel in new[] { "provice", "city", "country" })
+                {
+                    Part(picker, wheel + "/0", typeof(Text));
+                    Set(picker.GetComponent<OptionSelector>(), wheel, picker.transform.Find(wheel).gameObject.AddComponent<ProvicialSelector>());
+                }
+                GameObject drop = Part(p, "DropDown", typeof(DropDownTemplate));
+                Set(drop.GetComponent<DropDownTemplate>(), "parent", Part(drop, "Grid", typeof(GridLayoutGroup)).transform);
+                Set(drop.GetComponent<DropDownTemplate>(), "prefab", Item(typeof(Button), "Text"));
+                Set(drop.GetComponent<DropDownTemplate>(), "rect", drop.GetComponent<RectTransform>());
+                Animated(p, typeof(HouseTypeSearchPanel));
+                Set(p.GetComponent<HouseTypeSearchPanel>(), "cityPanel", city);
+            });
+            Engine.AddPrefab("PC/3D/HouseSearchResultPanel", p =>
+            {
+                HouseSearchResultPanel result = (HouseSearchResultPanel)Animated(p, typeof(HouseSearchResultPanel)).GetComponent(typeof(HouseSearchResultPanel));
+                Set(result, "parent", Part(Part(p, "List", null), "Image", null).transform.parent);
+                Set(result, "prefab", Item(typeof(Button), "houseType", "houseLocation", "contentImage:Image", "LoadingImage:Image", "bg:"));
+                Set(result, "ToDesignBtn", Part(p, "ToDesign/ToDesignBtn", typeof(Button)).GetComponent<Button>());
+            });
         }
 
         // Scene 1: the parts that starting, saving and leaving a design reach.

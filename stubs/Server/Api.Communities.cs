@@ -43,7 +43,9 @@ namespace Server
         // The community plans of the request's city (with or without its 市) whose community name holds the given field.
         static IEnumerable<JObject> CommunityRows(Request r, string nameField)
         {
-            string city = ((string)r.Body["CityName"] ?? "").Trim().TrimEnd('市');
+            // The program names the city as "province-city" (its picker's text); the city is the last part.
+            string city = ((string)r.Body["CityName"] ?? "").Trim();
+            city = city.Substring(city.LastIndexOf('-') + 1).TrimEnd('市');
             return r.Store.Table("communities").Children<JObject>()
                 .Where(c => city.Length == 0 || string.Equals(((string)c["CityName"]).TrimEnd('市'), city, StringComparison.OrdinalIgnoreCase))
                 .Where(c => Listing.Matches((string)r.Body[nameField], c, "CommunityName"))
