@@ -149,5 +149,22 @@ namespace Program.Tests
                 Assert.Single(server.Listener.Store.Table("solutions"));
             }
         }
+            [Fact]
+        public void TheLibrarySearchFindsCommunitiesOfTheCityItsPickerNamesWithItsProvince()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PCController pc = server.StartServices();
+                GetCommunityReponseResultData shanghai = null, beijing = null;
+                // One reply is awaited at a time: the controller keeps one callback.
+                pc.personalCommunityNames("上海市-上海市", "阳光", (ok, data) => shanghai = data);
+                ReplacementServer.RunUntil(() => shanghai != null);
+                pc.personalCommunityNames("北京市-北京市", "阳光", (ok, data) => beijing = data);
+                ReplacementServer.RunUntil(() => beijing != null);
+
+                Assert.Equal(new[] { "阳光花园" }, shanghai.Result.Select(c => c.CommunityName));
+                Assert.Empty(beijing.Result);
+            }
+        }
     }
 }
