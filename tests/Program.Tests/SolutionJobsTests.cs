@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -19,7 +18,7 @@ namespace Program.Tests
     public class SolutionJobsTests
     {
         // Binds this device to a designer through the server's sign-in, then builds the program's scenes as the start
-        // does (anew when an earlier test built them) and waits for the home panel.
+        // does and waits for the home panel.
         private static PersonHomePanel SignedInStart(ReplacementServer server)
         {
             Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
@@ -39,11 +38,6 @@ namespace Program.Tests
             // A designer, so the home panel opens rather than the identity picker.
             server.Listener.Store.Table("customers")[0]["IdentityType"] = 40;
             server.Listener.Store.Save("customers");
-            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray())
-            {
-                UnityEngine.Object.DestroyImmediate(root.gameObject);
-            }
-            typeof(Start.Scenes).GetField("persistentMade", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
             ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
@@ -75,6 +69,13 @@ namespace Program.Tests
 
                 CUserInterface.userInterface.fnLoadProgectList(PlanMessage(SeedPlan()));
                 ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+                // Quitting with the plan's records asks whether to save it, and the program stays.
+                Application.Quit();
+                NewBuildPanel ask = UIBaseManger.GetWindow<NewBuildPanel>();
+                ReplacementServer.RunUntil(() => ask.gameObject.activeInHierarchy);
+                Assert.Equal("是否保存当前样板方案？", ask.text.text);
+                Assert.True(ask.IsExitPCApp);
+
                 UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
