@@ -11,8 +11,8 @@ namespace Start
         // Scene 0: the home panel's solution list with its cards.
         static void SolutionParts(GameObject canvas)
         {
-            GameObject list = Parts(canvas, "PersonHomePanel", typeof(PersonSoluionPanel), "personSolutionGameObject");
-            Set(Panel(canvas, "PersonHomePanel"), "personSolutionGameObject", list);
+            // The list (made with the catalogue parts) gets its card prefab.
+            GameObject list = ((PersonHomePanel)Panel(canvas, "PersonHomePanel")).personSolutionGameObject;
             Set(list.GetComponent<PersonSoluionPanel>(), "solutionPrefab", Item(typeof(SolutionButtonNode), "RangeText"));
             // The details panel's favourite button shows its state in its icon.
             GameObject favourite = Parts(canvas, "ViewSolutionsDetailsPanel", typeof(Button), "favrioutnBtn");

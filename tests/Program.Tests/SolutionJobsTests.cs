@@ -92,9 +92,9 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
                 home = GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
                 home.solutionBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1") != null);
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1") != null);
                 Assert.Equal("Scene_Personal", SceneManager.GetActiveScene().name);
-                Assert.Equal("Flat one", GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1").GetComponent<SolutionButtonNode>().nameText.text);
+                Assert.Equal("Flat one", GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1").GetComponent<SolutionButtonNode>().nameText.text);
             }
         }
             [Fact]
@@ -135,10 +135,10 @@ namespace Program.Tests
                 PersonSoluionPanel list = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>();
                 list.mInput.text = "Flat";
                 list.SearchBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1") != null);
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1") != null);
                 // The card takes clicks from its first frame on.
                 Engine.Step();
-                GameObject.Find("Canvas/PersonHomePanel/personSolutionGameObject/solutionParent/1").GetComponent<SolutionButtonNode>().button.onClick.Invoke();
+                GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1").GetComponent<SolutionButtonNode>().button.onClick.Invoke();
                 ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
                 ReplacementServer.RunUntil(() => details.NameText.text == "Flat two");
 
