@@ -8,6 +8,12 @@ namespace Start
     /// </summary>
     public static partial class Scenes
     {
+        // Prefabs of the dialogs these jobs open: the alert is a canvas of its own, its scaler reset on each open.
+        static void SolutionPrefabs()
+        {
+            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p => Animated(p, typeof(GlobalAlterPanel)).AddComponent<CanvasScaler>());
+        }
+
         // Scene 0: the home panel's solution list with its cards.
         static void SolutionParts(GameObject canvas)
         {
