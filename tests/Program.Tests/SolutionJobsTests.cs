@@ -15,8 +15,17 @@ namespace Program.Tests
     /// Solutions, starting, saving and leaving a design, run through the start's scenes against the replacement server.
     /// </summary>
     [Collection("Engine")]
-    public class SolutionJobsTests
+    public class SolutionJobsTests : IDisposable
     {
+        // The next test finds this machine signed out again, in the office range, as a new user.
+        public void Dispose()
+        {
+            PlayerPrefs.DeleteKey("CustomerID");
+            PlayerPrefs.DeleteKey("LoginD3UserDataJsonStr");
+            PCController.CurrentRangeType = 0;
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+        }
+
         // Binds this device to a designer through the server's sign-in, then builds the program's scenes as the start
         // does and waits for the home panel.
         private static PersonHomePanel SignedInStart(ReplacementServer server)
@@ -114,6 +123,10 @@ namespace Program.Tests
 
                 Assert.Equal("请创建您的户型房间", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
                 Assert.Empty(server.Listener.Store.Table("solutions"));
+
+                // The design is left as its user leaves it, which clears the plan.
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
             }
         }
 
