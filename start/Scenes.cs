@@ -102,7 +102,7 @@ namespace Start
         /// </summary>
         public static void HouseLayout()
         {
-            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
+            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer), typeof(HighlightingEffect));
             // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
@@ -111,15 +111,40 @@ namespace Start
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            // Presses, taps, double taps, long presses, drags and pinches in the 3D view.
+            house3D.AddComponent<FingerDownDetector>();
+            house3D.AddComponent<TapRecognizer>();
+            TapRecognizer doubleTap3D = house3D.AddComponent<TapRecognizer>();
+            doubleTap3D.RequiredTaps = 2;
+            doubleTap3D.EventMessageName = "OnDoubleTap";
+            house3D.AddComponent<LongPressRecognizer>();
+            house3D.AddComponent<DragRecognizer>();
+            house3D.AddComponent<PinchRecognizer>();
+            // The point the 3D camera orbits and looks at.
+            GameObject target3D = Root("3DTarget", typeof(CHouse3D_Set3DCameraTarget));
+            Set(house3D.GetComponent<CHouse3D>(), "_3DTarget", target3D);
+            camera3D.GetComponent<TBOrbit>().target = target3D.transform;
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            // The loading boxes shown while a product's model downloads: the plan's box with its shape, the 3D box.
+            Set(anchor.GetComponent<CHouse2D>(), "ga2DBox", Engine.NewPrefab("2DBox", p => Child(p, "Box", typeof(MeshFilter), typeof(MeshRenderer))));
+            // A placed product in the plan: its top view, with its size labels.
+            Set(anchor.GetComponent<CHouse2D>(), "_2DTopImage", Engine.NewPrefab("2DTopImage", p =>
+            {
+                p.AddComponent<UITexture>();
+                p.AddComponent<BoxCollider>();
+                Child(p, "leftLabel", typeof(UILabel));
+                Child(p, "bottomLabel", typeof(UILabel));
+            }));
+            Set(anchor.GetComponent<CHouse2D>(), "gaLoadingBox", Engine.NewPrefab("LoadingBox", p => { p.AddComponent<MeshFilter>(); p.AddComponent<MeshRenderer>(); }));
             // The TCP scanning service mode, when the setting tcpScanning asks for it.
             anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            Set(global.GetComponent<GlobalObject>(), "_camera3DTarget", target3D);
             // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
             GlobalObject globals = global.GetComponent<GlobalObject>();
             globals._bilichiTexture = new Texture2D(64, 28);
@@ -162,6 +187,8 @@ namespace Start
             UnityEngine.Object.DestroyImmediate(picked);
             Set(managers.GetComponent<DrawLineTo2D>(), "currentDrawLine2DProductObj", picked);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
+            // A placed product's size labels in the plan.
+            Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
             {
