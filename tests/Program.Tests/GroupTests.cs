@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Groups and arrangements from the start: products placed in a loaded room in 3D, grouped on the combine bar,
+    /// favourited and split on the group panel, chairs set round a table and in an array.
+    /// </summary>
+    [Collection("Engine")]
+    public class GroupTests
+    {
+        [Fact]
+        public void TwoProductsTappedOnTheCombineBarBecomeAGroupThatIsFavouritedAndSplit()
+        {
+            Design(server =>
+            {
+                RoomProductDto table = Place("1007", 960, 310);
+                RoomProductDto chair = Place("1009", 760, 330);
+                // The toolbar's combine bar: one tapped product is refused, two become one group.
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/worldCombineBtn");
+                Tap(table);
+                Click("PCCanvas/UIBaseManger/CombinePanel/completBtn");
+                Assert.Empty(ShareMethods.currentProgramData.groupProductList);
+                Assert.True(UIBaseManger.GetWindow<CombinePanel>().gameObject.activeSelf);
+                Tap(chair);
+                Click("PCCanvas/UIBaseManger/CombinePanel/completBtn");
+                RunFor(1);
+                HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single();
+                Assert.Equal(new[] { chair.gUID, table.gUID }.OrderBy(g => g), group.Products.Split(',').OrderBy(g => g));
+                Assert.False(UIBaseManger.GetWindow<CombinePanel>().gameObject.activeSelf);
+
+                // A double click on a member opens the group panel, whose favourite button uploads the group.
+                Tap(table, 2);
+                Assert.True(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().gameObject.activeSelf);
+                Click("PCCanvas/UIBaseManger/ClickFurnitureGroupPanel/favroiteBtn");
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("favoriteGroups").Count == 1);
+                Newtonsoft.Json.Linq.JToken favourite = server.Listener.Store.Table("favoriteGroups").Single();
+                Assert.Equal(group.GUID, (string)favourite["GroupGUID"]);
+                Assert.Equal(2, ((Newtonsoft.Json.Linq.JArray)favourite["Products"]).Count);
+
+                // Splitting asks first; confirmed, the products stand alone again.
+                Click("PCCanvas/UIBaseManger/ClickFurnitureGroupPanel/UndoGroupBtn");
+                Click("PCCanvas/UIBaseManger/DeleteMessagePanel/delBtn");
+                RunFor(1);
+                Assert.Empty(ShareMethods.currentProgramData.groupProductList.Where(g => g.DeleteStatus == 0));
+                Assert.Null(GroupController.Instance.GetHouseGroupProductByGUID(group.GUID));
+                Assert.NotNull(ShareMethods.GetProduct3DGObj(chair.gUID));
+            });
+        }
+
+        // Runs the engine's frames for that many seconds.
+        static void RunFor(float seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            ReplacementServer.RunUntil(() => DateTime.Now > end);
+        }
+
+        // The mouse at a screen point, its left button held or not, for a few frames.
+        static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        // Clicks (one, or two for a double click) at a product's place on the screen.
+        static void Tap(RoomProductDto product, int clicks = 1)
+        {
+            Vector3 s = GlobalObject.camera3D.WorldToScreenPoint(ShareMethods.GetProduct3DGObj(product.gUID).transform.position);
+            for (int i = 0; i < clicks; i++)
+            {
+                Mouse(s.x, s.y, true);
+                Mouse(s.x, s.y, false);
+            }
+            RunFor(0.5f);
+        }
+
+        static void Click(string path)
+        {
+            GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+        }
+
+        // The program against the replacement server with a new design, a seeded four-wall room loaded as the host
+        // does, in 3D with the dining menus listed and the camera round at the room's far side; nothing may be logged
+        // as an error.
+        static void Design(Action<ReplacementServer> body)
+        {
+            List<string> errors = new List<string>();
+            Application.LogCallback listen = (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                {
+                    errors.Add(condition + stackTrace);
+                }
+            };
+            Application.logMessageReceived += listen;
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    Start.Program.CreateDatabase(server.StreamingAssets);
+                    Start.Scenes.Boot();
+                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                    PCController.pcController.BeginNewDesign();
+                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                    Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
+                    CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(new PlayU3DData
+                    {
+                        houseLayoutSolutionData = File.ReadAllText(Seed("files/communities/2.json")),
+                        ProviderVersion = 1,
+                    }));
+                    ReplacementServer.RunUntil(() => GlobalObject.lines != null && GlobalObject.lines.transform.childCount >= 4);
+                    Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                    ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                    Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/2");
+                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/4") != null);
+                    foreach (string menu in new[] { "3", "4" })
+                    {
+                        Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/" + menu);
+                        string listed = menu == "3" ? "1007" : "1009";
+                        ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts(listed).ID));
+                    }
+                    GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
+                    ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+                    // A signed-in customer, whose favourites the server keeps.
+                    PlayerPrefs.SetInt("CustomerID", 7);
+                    body(server);
+                    Assert.Empty(errors);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= listen;
+                PlayerPrefs.DeleteKey("CustomerID");
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
+        // A listed product dragged onto the floor at that screen point, as the host sends the drag; given once its model
+        // stands in the room.
+        static RoomProductDto Place(string id, int x, int y)
+        {
+            int before = ShareMethods.currentProgramData.RoomProductDtoList.Count;
+            CUserInterface.userInterface.fnDragProduce3DStart(id);
+            CUserInterface.userInterface.fnMoveingProduce3D(x + "_" + y);
+            CUserInterface.userInterface.fnDragProduce3DEnd(id + "_" + x + "_" + y);
+            RoomProductDto product = ShareMethods.currentProgramData.RoomProductDtoList[before];
+            ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(product.gUID) != null);
+            RunFor(0.5f);
+            return product;
+        }
+
+        static string Seed(string file, [CallerFilePath] string here = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", "Server", "seed", file));
+        }
+    }
+}
