@@ -268,9 +268,12 @@ namespace Start
                 Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
-            // The group panel's favourite button shows its state in a picture.
-            Set(Panel(manager, "ClickFurnitureGroupPanel"), "favroiteBtn", Parts(manager, "ClickFurnitureGroupPanel", typeof(Button), "favroiteBtn").GetComponent<Button>());
-            Parts(manager, "ClickFurnitureGroupPanel", typeof(Image), "favroiteBtn/Image");
+            // The group and product panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel" })
+            {
+                Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
+                Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
+            }
             // The picture library's tab buttons with their labels, which closing the panel recolours.
             foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
             {

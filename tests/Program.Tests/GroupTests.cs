@@ -56,6 +56,39 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AChairsArrayIsPreviewedFromTheSlidersAndConfirmedIntoAnArrayGroup()
+        {
+            Design(server =>
+            {
+                RoomProductDto chair = Place("1009", 860, 330);
+                // A double click on the chair opens its panel, whose array button opens the array panel with its ranges.
+                Tap(chair, 2);
+                Click("PCCanvas/UIBaseManger/HouseChick3DEventPanel/ChairArrayBtn");
+                ChairArrayPanel panel = UIBaseManger.GetWindow<ChairArrayPanel>();
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.Equal(20, panel.ArcNumSlider.maxValue);
+                // A count past the range is set back to its largest.
+                panel.ArcNumInput.text = "50";
+                panel.ArcNumInput.onEndEdit.Invoke("50");
+                Assert.Equal(20, panel.ArcNumSlider.value);
+                // The arc tab with four chairs previews three copies beside the chair; confirmed, they are one array group.
+                panel.ArcToggle.isOn = true;
+                panel.ArcNumSlider.value = 4;
+                RunFor(1);
+                Assert.Equal(4, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.DeleteStatus == 0));
+                Click("PCCanvas/UIBaseManger/ChairArrayPanel/SureBtn");
+                RunFor(1);
+                HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single(g => g.DeleteStatus == 0);
+                Assert.Equal(4, group.Products.Split(',').Length);
+                Assert.Contains(chair.gUID, group.Products.Split(','));
+                Assert.True(group.ChairArraymsg.IsArc);
+                Assert.Equal(4, group.ChairArraymsg.ArcNum);
+                Assert.Equal(chair.gUID, group.ChairArraymsg.ChairArrayNodeGUID);
+                Assert.False(panel.gameObject.activeSelf);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(float seconds)
         {
