@@ -184,10 +184,11 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
-            // The product picked in the plan: none (a missing object) until one is clicked.
+            // The product picked in the plan and in 3D: none (a missing object) until one is clicked.
             GameObject picked = Child(managers, "None", typeof(RectTransform));
             UnityEngine.Object.DestroyImmediate(picked);
             Set(managers.GetComponent<DrawLineTo2D>(), "currentDrawLine2DProductObj", picked);
+            Set(house3D.GetComponent<CHouse3D>(), "currentChooseProduct", picked);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             // A placed product's size labels in the plan.
             Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));

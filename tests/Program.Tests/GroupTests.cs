@@ -62,6 +62,10 @@ namespace Program.Tests
             Design(server =>
             {
                 RoomProductDto chair = Place("1009", 860, 330);
+                // Asked with nothing picked, the array gives no ranges and builds nothing.
+                Assert.True(CHouse3D.cHouse3D.currentChooseProduct == null);
+                CUserInterface.userInterface.fnGetChairArrayRange("");
+                Assert.Equal(1, ShareMethods.currentProgramData.RoomProductDtoList.Count);
                 // A double click on the chair opens its panel, whose array button opens the array panel with its ranges.
                 Tap(chair, 2);
                 Click("PCCanvas/UIBaseManger/HouseChick3DEventPanel/ChairArrayBtn");
