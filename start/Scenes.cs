@@ -127,6 +127,7 @@ namespace Start
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            SingleModelViewer(anchor);
             // The loading boxes shown while a product's model downloads: the plan's box with its shape, the 3D box.
             Set(anchor.GetComponent<CHouse2D>(), "ga2DBox", Engine.NewPrefab("2DBox", p => Child(p, "Box", typeof(MeshFilter), typeof(MeshRenderer))));
             // A placed product in the plan: its top view, with its size labels.
@@ -239,7 +240,8 @@ namespace Start
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
-            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:",
+                "Tip:MouseEnterOrExit");
             productItem.AddComponent<DragProductItem>();
             Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
             // The enlarged product view, closed until a product is pointed at.
