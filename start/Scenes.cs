@@ -185,6 +185,11 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
+            // The product picked in the plan and in 3D: none (a missing object) until one is clicked.
+            GameObject picked = Child(managers, "None", typeof(RectTransform));
+            UnityEngine.Object.DestroyImmediate(picked);
+            Set(managers.GetComponent<DrawLineTo2D>(), "currentDrawLine2DProductObj", picked);
+            Set(house3D.GetComponent<CHouse3D>(), "currentChooseProduct", picked);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             // A placed product's size labels in the plan.
             Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));
@@ -268,6 +273,12 @@ namespace Start
                 Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The group and product panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel" })
+            {
+                Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
+                Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
+            }
             // The picture library's tab buttons with their labels, which closing the panel recolours.
             foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
             {
