@@ -23,6 +23,15 @@ namespace Start
             MobileSearchReeultPanel result = (MobileSearchReeultPanel)Panel(mobile, "MobileSearchReeultPanel");
             Set(result, "noResult", Part(result.gameObject, "noResult", null));
             Part(result.noResult, "RawImage", typeof(Button));
+            Set(result, "parent", Part(result.gameObject, "parent", null).transform);
+            GameObject cell = Part(result.gameObject, "parent/prefab", typeof(Button));
+            Part(cell, "houseLocation", typeof(Text));
+            foreach (string image in new[] { "contentImage", "LoadingImage", "Image" })
+            {
+                Part(cell, image, typeof(Image));
+            }
+            cell.SetActive(false);
+            Set(result, "prefab", cell);
             // The plan search: the suggestion list (a grid with its row) and the province, city and district wheels,
             // each with its row of text.
             MobileSearchTypePanel search = (MobileSearchTypePanel)Panel(mobile, "MobileSearchTypePanel");
@@ -38,15 +47,6 @@ namespace Start
                 Set(search.optionSelector, wheel, selector.GetComponent<ProvicialSelector>());
                 Part(selector, "Item", typeof(Text));
             }
-            Set(result, "parent", Part(result.gameObject, "parent", null).transform);
-            GameObject cell = Part(result.gameObject, "parent/prefab", typeof(Button));
-            Part(cell, "houseLocation", typeof(Text));
-            foreach (string image in new[] { "contentImage", "LoadingImage", "Image" })
-            {
-                Part(cell, image, typeof(Image));
-            }
-            cell.SetActive(false);
-            Set(result, "prefab", cell);
             // The trace image's show and hide buttons, labelled on themselves (the bar relabels them while they are closed).
             MobileTopBtnPanel top = (MobileTopBtnPanel)Panel(mobile, "MobileTopBtnPanel");
             foreach (string button in new[] { "ShowFasmile", "HideFasmile" })
