@@ -65,6 +65,8 @@ namespace Start
                 Child(p, "Sprite_A", typeof(UISprite));
                 Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
             }));
+            // The marker shown on the ends of a selected wall.
+            Set(draw, "wallSelectAlertAnimationPrefab", Engine.NewPrefab("WallSelectAlert", p => p.AddComponent<UISprite>()));
             // The dashed line and the button that suggest closing a room while walls are drawn.
             Set(managers.GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
             Set(managers.GetComponent<CustomDrawCreateObj>(), "ClosingButton", Engine.NewPrefab("ClosingButton", p =>

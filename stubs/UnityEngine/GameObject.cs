@@ -145,9 +145,10 @@ namespace UnityEngine
             return GetComponentInChildren<T>(false);
         }
 
+        // The object itself is always searched, as the engine does; its children only when active or asked.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return Below<T>(includeInactive).FirstOrDefault();
+            return GetComponents<T>().Concat(Below<T>(includeInactive)).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>()

@@ -12,25 +12,37 @@ namespace UnityEngine
             {
                 if (sharedMesh == null)
                 {
-                    sharedMesh = new Mesh { owner = this };
+                    Follow(new Mesh { owner = this });
                 }
                 else if (sharedMesh.owner != this)
                 {
                     Mesh copy = Instantiate(sharedMesh);
                     copy.name = sharedMesh.name + " Instance";
                     copy.owner = this;
-                    sharedMesh = copy;
+                    Follow(copy);
                 }
                 return sharedMesh;
             }
             set
             {
-                sharedMesh = value;
+                Follow(value);
                 if (value != null)
                 {
                     value.owner = this;
                 }
             }
+        }
+
+        // The object's own mesh replaces the one it had; a mesh collider of the object that held the old one
+        // (or none) takes the new one, so the object is hit where it is drawn.
+        void Follow(Mesh next)
+        {
+            MeshCollider collider = gameObject != null ? gameObject.GetComponent<MeshCollider>() : null;
+            if (collider != null && collider.sharedMesh == sharedMesh)
+            {
+                collider.sharedMesh = next;
+            }
+            sharedMesh = next;
         }
     }
 }
