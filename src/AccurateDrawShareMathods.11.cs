@@ -53,7 +53,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 				// least two walls.
 				GameObject spriteB = ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, walls[1].GUID), "Sprite_B");
 				if (spriteB != null) {
-					UILabel label = spriteB.GetComponentInChildren<UILabel>();
+					// A closed room hides the labels of walls with no set size, so the hidden label is searched too.
+					UILabel label = spriteB.GetComponentInChildren<UILabel>(true);
 					GameObject tmpGObj = new GameObject();
 					tmpGObj.transform.parent = spriteB.transform;
 					tmpGObj.transform.localPosition = new Vector2(label.transform.localPosition.x, 30);

@@ -84,12 +84,27 @@ namespace Start
                     Child(p, corner, typeof(RectTransform));
                 }
             }));
-            // Precise drawing's wall: its line texture and click box, with the length label (Sprite_B).
+            // Precise drawing's closing suggestions: three points and their close buttons (tagged, named as the
+            // taps and biHeRoom tell them apart) in the drawing's parent.
+            AccurateDrawCreateGObj accurate = managers.GetComponent<AccurateDrawCreateGObj>();
+            GameObject drawing = Part(managers, "accurateDraw2DParent", null);
+            Set(accurate, "accurateDraw2DParent", drawing);
+            foreach (string[] closing in new[] { new[] { "biHePoint1", "biHeBtn", "biheBtn" }, new[] { "biHePoint11", "biHeBtn1", "biheBtn1" }, new[] { "biHePoint3", "biHeBtn3", "biheBtn3" } })
+            {
+                Set(accurate, closing[0], Child(drawing, closing[0], typeof(UIWidget)));
+                GameObject button = Child(drawing, closing[2], typeof(UISprite), typeof(BoxCollider));
+                button.tag = "biheBtn";
+                button.SetActive(false);
+                Set(accurate, closing[1], button);
+            }
+            // Precise drawing's wall: its line texture and click box, with the length label (Sprite_B) and the
+            // marker at the open end of a room being drawn (Point).
             Set(managers.GetComponent<AccurateDrawCreateGObj>(), "LinePrefab", Engine.NewPrefab("Line", p =>
             {
                 p.AddComponent<UITexture>();
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Sprite_B", typeof(UISprite)), "Label", typeof(UILabel));
+                Child(p, "Point", typeof(UISprite));
             }));
             // A floor: its mesh and the room's name and area labels.
             Set(draw, "floorPrefab", Engine.NewPrefab("Floor", p =>

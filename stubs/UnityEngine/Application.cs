@@ -40,9 +40,15 @@ namespace UnityEngine
             get { return Engine.Setting("dataRoot") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EngineData"); }
         }
 
+        // The player's data folder, which is there as long as the player is.
         public static string dataPath
         {
-            get { return Engine.Setting("dataPath") ?? Path.Combine(Root, "Data"); }
+            get
+            {
+                string path = Engine.Setting("dataPath") ?? Path.Combine(Root, "Data");
+                Directory.CreateDirectory(path);
+                return path;
+            }
         }
 
         public static string streamingAssetsPath

@@ -1,0 +1,87 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// 2D plans from the start: rooms from a template type, and taps on drawn walls.
+    /// </summary>
+    [Collection("Engine")]
+    public class PlanEditTests
+    {
+        // A new design from the start on the server's StreamingAssets, drawn freely.
+        private static void NewFreeDesign(ReplacementServer server)
+        {
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            PCController.pcController.BeginNewDesign();
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+            GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
+        }
+
+        private static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void AnLTemplateBuildsAClosedSixWallRoomAndAnUnknownTypeNone()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                CUserInterface.userInterface.fnCreateOneRoomByType("x");
+                Assert.Empty(AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetRooms());
+
+                CUserInterface.userInterface.fnCreateOneRoomByType(((int)CreateRoomType.RoomTypeL) + "_0");
+                Engine.Step();
+
+                GaiaDrawingEnginee.GaiaRoom room = Assert.Single(AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetRooms());
+                Assert.True(room.IsClosed);
+                Assert.Equal(6, room.GetWalls().Count);
+                Assert.All(room.GetWalls(), w => Assert.NotNull(AccurateDrawShareMathods.current.get2DWallGObjByName(w.GUID)));
+                Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+            }
+        }
+
+        [Fact]
+        public void ATapOnADrawnWallOpensTheWallPanelWithItsThickness()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                // A 200 by 100 pixel rectangle; its top wall runs along y = 300.
+                Mouse(300, 300, true);
+                for (int i = 1; i <= 4; i++)
+                {
+                    Mouse(300 + 50 * i, 300 + 25 * i, true);
+                }
+                Mouse(500, 400, false);
+                for (int i = 0; i < 30; i++)
+                {
+                    Engine.Step();
+                }
+                Click2dWallpanel panel = UIBaseManger.GetWindow<Click2dWallpanel>();
+                Assert.False(panel.gameObject.activeSelf);
+
+                Mouse(430, 300, true);
+                Mouse(430, 300, false);
+                for (int i = 0; i < 30; i++)
+                {
+                    Engine.Step();
+                }
+
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.Equal("Wall", DrawRoomScript.drawRoomScript.ontapGObj.tag);
+            }
+        }
+    }
+}
