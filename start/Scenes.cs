@@ -102,7 +102,7 @@ namespace Start
         /// </summary>
         public static void HouseLayout()
         {
-            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
+            GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer), typeof(HighlightingEffect));
             // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
@@ -111,15 +111,43 @@ namespace Start
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            // Presses, taps, double taps, long presses, drags and pinches in the 3D view.
+            house3D.AddComponent<FingerDownDetector>();
+            house3D.AddComponent<TapRecognizer>();
+            TapRecognizer doubleTap3D = house3D.AddComponent<TapRecognizer>();
+            doubleTap3D.RequiredTaps = 2;
+            doubleTap3D.EventMessageName = "OnDoubleTap";
+            house3D.AddComponent<LongPressRecognizer>();
+            house3D.AddComponent<DragRecognizer>();
+            house3D.AddComponent<PinchRecognizer>();
+            // The point the 3D camera orbits and looks at.
+            GameObject target3D = Root("3DTarget", typeof(CHouse3D_Set3DCameraTarget));
+            Set(house3D.GetComponent<CHouse3D>(), "_3DTarget", target3D);
+            camera3D.GetComponent<TBOrbit>().target = target3D.transform;
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            SingleModelViewer(anchor);
+            // The loading boxes shown while a product's model downloads: the plan's box with its shape, the 3D box.
+            Set(anchor.GetComponent<CHouse2D>(), "ga2DBox", Engine.NewPrefab("2DBox", p => Child(p, "Box", typeof(MeshFilter), typeof(MeshRenderer))));
+            // A placed product in the plan: its top view, with its size labels.
+            Set(anchor.GetComponent<CHouse2D>(), "_2DTopImage", Engine.NewPrefab("2DTopImage", p =>
+            {
+                p.AddComponent<UITexture>();
+                p.AddComponent<BoxCollider>();
+                Child(p, "leftLabel", typeof(UILabel));
+                Child(p, "bottomLabel", typeof(UILabel));
+            }));
+            Set(anchor.GetComponent<CHouse2D>(), "gaLoadingBox", Engine.NewPrefab("LoadingBox", p => { p.AddComponent<MeshFilter>(); p.AddComponent<MeshRenderer>(); }));
             // The TCP scanning service mode, when the setting tcpScanning asks for it.
             anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));
             Set(global.GetComponent<GlobalObject>(), "_camera3D", camera3D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_camera2D", camera2D.GetComponent<Camera>());
             Set(global.GetComponent<GlobalObject>(), "_houseAnchor", anchor);
+            Set(global.GetComponent<GlobalObject>(), "_camera3DTarget", target3D);
+            // The debug test canvas the host can open: the API call log's fields.
+            Set(global.GetComponent<GlobalObject>(), "_DebugCanvas", Engine.NewPrefab("MyDebugCanvas", p => { p.AddComponent<Canvas>(); p.AddComponent<MyDebugTest>(); }));
             // The tracing scale: a ruler (blank ruler texture) with its length label first, its two drag points, its background.
             GlobalObject globals = global.GetComponent<GlobalObject>();
             globals._bilichiTexture = new Texture2D(64, 28);
@@ -158,6 +186,8 @@ namespace Start
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
+            // A placed product's size labels in the plan.
+            Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
             {
@@ -205,7 +235,8 @@ namespace Start
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
-            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:",
+                "Tip:MouseEnterOrExit");
             productItem.AddComponent<DragProductItem>();
             Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
             // The enlarged product view, closed until a product is pointed at.
@@ -267,10 +298,15 @@ namespace Start
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
-            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            // Its 3D and 2D views and the contents the plan picture moves between.
+            foreach (string view in new[] { "center3Dpanel", "center2Dpanel", "ImageContent", "centerImageContent" })
+            {
+                GameObject part = Part(render.gameObject, view, null);
+                Set(render, view, view.StartsWith("center") && view.EndsWith("panel") ? (object)part : part.transform);
+            }
             foreach (string frame in new[] { "CutBG", "CutBG2D" })
             {
-                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : render.center2Dpanel;
                 GameObject cut = Part(parent, frame, null);
                 for (int i = 0; i < 4; i++)
                 {
@@ -279,6 +315,39 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // The saved views' list begins with the button that saves one more.
+            GameObject views = Part(render.gameObject, "SaveCameraTrans", null);
+            Set(render, "SaveCameraTrans", views.transform);
+            Set(render, "SaveCameraLocatedBtn", Part(views, "SaveCameraLocatedBtn", typeof(Button)).GetComponent<Button>());
+            // The picture that flies to the library button when a render starts.
+            Set(render, "BeginRenderAnimiImage", Part(render.gameObject, "BeginRenderAnimiImage", null).transform);
+            // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
+            // and outside pictures, custom light packages, saved cameras.
+            GameObject size = Item(typeof(Toggle), "Label");
+            Set(size.AddComponent<ResolutionPrefabNode>(), "Toggle", size.GetComponent<Toggle>());
+            Set(render, "ResolutionPrefab", size);
+            Set(render, "ProportionPrefab", Item(typeof(Toggle), "Label"));
+            Set(render, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(render, "CusRenderLightPrefab", Item(typeof(CusRenderlightNode)));
+            Set(render, "SaveCameraPrefab", Item(typeof(SaveCameraPrefabNode)));
+            // The lists whose toggles choose one item each.
+            foreach (string list in new[] { "ResolutionTrans", "ProportionTrans", "LightTrans", "CusLightTrans", "OutsideImageTrans" })
+            {
+                Set(render, list, Part(render.gameObject, list, typeof(ToggleGroup)).transform);
+            }
+            // The field-of-view marks, coloured as the angle passes them.
+            foreach (string dot in new[] { "CameraFovStandDotBtn", "CameraFovSingleDotBtn" })
+            {
+                GameObject mark = Part(render.gameObject, dot, typeof(Button));
+                mark.AddComponent<Image>();
+                Set(render, dot, mark.GetComponent<Button>());
+            }
+            // The 3D camera's orbit, which the render panel moves.
+            Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
+            // The camera angle dial with its field-of-view wedge.
+            GameObject dial = Part(render.gameObject, "CameraAngleSlider", typeof(RenderAngleScalerController));
+            Set(render, "CameraAngleSlider", dial.GetComponent<RenderAngleScalerController>());
+            Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
@@ -310,18 +379,27 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The render viewer with its thumbnails and its list of larger sizes.
+            Engine.AddPrefab("PC/3D/ClickPhotoPanel", p =>
+            {
+                ClickPhotoPanel viewer = (ClickPhotoPanel)Animated(p, typeof(ClickPhotoPanel)).GetComponent<ClickPhotoPanel>();
+                viewer.RightImagePrefab = Item(typeof(ClickPhotoRightNode), "TypeText", "SelectToggle:Toggle", "image:Image");
+                ClickPhotoRightNode thumb = viewer.RightImagePrefab.GetComponent<ClickPhotoRightNode>();
+                thumb.TypeText = thumb.transform.Find("TypeText").GetComponent<Text>();
+                thumb.SelectToggle = thumb.transform.Find("SelectToggle").GetComponent<Toggle>();
+                thumb.image = thumb.transform.Find("image").GetComponent<Image>();
+                viewer.UpGraphPrefab = Item(typeof(UpGrapPrefabNode), "toggle:Toggle", "image:Image", "PropText", "CoinText");
+                UpGrapPrefabNode size = viewer.UpGraphPrefab.GetComponent<UpGrapPrefabNode>();
+                size.toggle = size.transform.Find("toggle").GetComponent<Toggle>();
+                size.image = size.transform.Find("image").GetComponent<Image>();
+                size.PropText = size.transform.Find("PropText").GetComponent<Text>();
+                size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
-            });
-            // The common dialog: its own scaled canvas.
-            Engine.AddPrefab("PC/3D/GlobalAlterPanel", p =>
-            {
-                p.AddComponent<Canvas>();
-                p.AddComponent<CanvasScaler>();
-                Animated(p, typeof(GlobalAlterPanel));
             });
             // The quotation: fields with their frames, a room block holding product rows.
             Engine.AddPrefab("PC/3D/QuotationOrder", p =>
