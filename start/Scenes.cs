@@ -218,6 +218,7 @@ namespace Start
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
             // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
+            Panels2D(manager);
             // The number entry that wall sizes open, found by name under PCCanvas.
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             // The number entry's hint text.

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -116,6 +117,16 @@ namespace Start
                 Child(p, "AreaLabel", typeof(UILabel));
                 Child(p, "NameLabel", typeof(UILabel));
             }));
+        }
+
+        // The 2D property panels' parts.
+        static void Panels2D(GameObject manager)
+        {
+            // The wall panel's thickness slider spans the thicknesses (mm) that its box accepts.
+            Slider thickness = Part(manager.transform.Find("Click2dWallpanel").gameObject, "thicknessSlider", typeof(Slider)).GetComponent<Slider>();
+            thickness.minValue = 10f;
+            thickness.maxValue = 1000f;
+            Set(Panel(manager, "Click2dWallpanel"), "thicknessSlider", thickness);
         }
     }
 }

@@ -32,6 +32,11 @@ namespace Program.Tests
             }
         }
 
+        private static int LiveWalls()
+        {
+            return ShareMethods.currentProgramData.WallList.Count(w => w.DeleteStatus == 0);
+        }
+
         [Fact]
         public void AnLTemplateBuildsAClosedSixWallRoomAndAnUnknownTypeNone()
         {
@@ -53,7 +58,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ATapOnADrawnWallOpensTheWallPanelWithItsThickness()
+        public void ATapOnADrawnWallOpensTheWallPanelWhichSplitsAndDeletesIt()
         {
             using (ReplacementServer server = new ReplacementServer())
             {
@@ -81,6 +86,27 @@ namespace Program.Tests
 
                 Assert.True(panel.gameObject.activeSelf);
                 Assert.Equal("Wall", DrawRoomScript.drawRoomScript.ontapGObj.tag);
+                // The wall is 5 cm thick: the box shows twice that in mm, in the slider's range.
+                Assert.Equal("100", panel.thicknessInput.text);
+
+                // Split: the wall becomes two, the room stays.
+                panel.splitBtn.onClick.Invoke();
+                Engine.Step();
+                Assert.Equal(5, LiveWalls());
+                Assert.Single(ShareMethods.currentProgramData.RoomList.Where(r => r.DeleteStatus == 0));
+
+                // Delete the wall tapped next: the room opens and goes.
+                Mouse(430, 300, true);
+                Mouse(430, 300, false);
+                for (int i = 0; i < 30; i++)
+                {
+                    Engine.Step();
+                }
+                panel.delBtn.onClick.Invoke();
+                Engine.Step();
+                Assert.Equal(4, LiveWalls());
+                Assert.Empty(ShareMethods.currentProgramData.RoomList.Where(r => r.DeleteStatus == 0));
+                Assert.Equal(4, GlobalObject.lines.GetComponentsInChildren<MeshFilter>().Length);
             }
         }
     }
