@@ -80,15 +80,17 @@ namespace Start
             {
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
-                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint", "BeginPoint" })
+                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint" })
                 {
                     Child(p, corner, typeof(RectTransform));
                 }
+                // The green point at the door's left corner that a tap starts a room from.
+                Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
             }));
-            // Precise drawing's closing suggestions: three points and their close buttons (tagged, named as the
-            // taps and biHeRoom tell them apart) in the drawing's parent.
+            // Precise drawing's parent sits on HouseAnchor, in whose frame taps add points; in it the closing
+            // suggestions: three points and their close buttons (tagged, named as the taps and biHeRoom tell them apart).
             AccurateDrawCreateGObj accurate = managers.GetComponent<AccurateDrawCreateGObj>();
-            GameObject drawing = Part(managers, "accurateDraw2DParent", null);
+            GameObject drawing = Part(anchor, "accurateDraw2DParent", null);
             Set(accurate, "accurateDraw2DParent", drawing);
             foreach (string[] closing in new[] { new[] { "biHePoint1", "biHeBtn", "biheBtn" }, new[] { "biHePoint11", "biHeBtn1", "biheBtn1" }, new[] { "biHePoint3", "biHeBtn3", "biheBtn3" } })
             {
