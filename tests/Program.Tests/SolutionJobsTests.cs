@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Solutions, starting, saving and leaving a design, run through the start's scenes against the replacement server.
+    /// </summary>
+    [Collection("Engine")]
+    public class SolutionJobsTests : IDisposable
+    {
+        // The next test finds this machine signed out again, in the office range, as a new user.
+        public void Dispose()
+        {
+            PlayerPrefs.DeleteKey("CustomerID");
+            PlayerPrefs.DeleteKey("LoginD3UserDataJsonStr");
+            PCController.CurrentRangeType = 0;
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+        }
+
+        // Binds this device to a designer through the server's sign-in, then builds the program's scenes as the start
+        // does and waits for the home panel.
+        private static PersonHomePanel SignedInStart(ReplacementServer server)
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            ZFTools.SetDeviceID();
+            using (WebClient web = new WebClient { Encoding = System.Text.Encoding.UTF8 })
+            {
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                JObject sent = JObject.Parse(web.UploadString(server.Listener.BaseUrl + "api/DeviceSendPhoneVerifyCode", "{\"PhoneNumber\":\"13800000002\"}"));
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                web.UploadString(server.Listener.BaseUrl + "api/DeviceLoginAndRegister", JsonConvert.SerializeObject(new
+                {
+                    PhoneNumber = "13800000002",
+                    VerifyCode = (string)sent.SelectToken("Result.VerificationCode"),
+                    DeviceID = ZFTools.GetDeviceID(),
+                }));
+            }
+            // A designer, so the home panel opens rather than the identity picker.
+            server.Listener.Store.Table("customers")[0]["IdentityType"] = 40;
+            server.Listener.Store.Save("customers");
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            return GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
+        }
+
+        // The seeded floor plan of a one-bedroom flat as the host hands it to the design scene.
+        private static string PlanMessage(string plan)
+        {
+            return JsonConvert.SerializeObject(new PlayU3DData { houseLayoutSolutionID = -1, houseLayoutSolutionData = plan, ProviderVersion = 1, UserCompanyRange = "1" });
+        }
+
+        private static string SeedPlan()
+        {
+            return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed", "files", "communities", "1.json"));
+        }
+
+        [Fact]
+        public void ANewDesignLoadedSavedWithANameAndLeftIsListedInMySolutions()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.solutionBtn.onClick.Invoke();
+                PersonSoluionPanel list = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>();
+                list.NewSolutionBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+
+                CUserInterface.userInterface.fnLoadProgectList(PlanMessage(SeedPlan()));
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+                // Quitting with the plan's records asks whether to save it, and the program stays.
+                Application.Quit();
+                NewBuildPanel ask = UIBaseManger.GetWindow<NewBuildPanel>();
+                ReplacementServer.RunUntil(() => ask.gameObject.activeInHierarchy);
+                Assert.Equal("是否保存当前样板方案？", ask.text.text);
+                Assert.True(ask.IsExitPCApp);
+
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                save.NameField.text = "Flat one";
+                save.SaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
+
+                JToken saved = server.Listener.Store.Table("solutions").Single();
+                Assert.Equal("Flat one", (string)saved["Name"]);
+                Assert.Equal(2, saved["Rooms"].Count());
+                Assert.True(File.Exists(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")));
+
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+                home = GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
+                home.solutionBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1") != null);
+                Assert.Equal("Scene_Personal", SceneManager.GetActiveScene().name);
+                Assert.Equal("Flat one", GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1").GetComponent<SolutionButtonNode>().nameText.text);
+            }
+        }
+            [Fact]
+        public void SavingAPlanWithoutWallsAsksForARoomAndUploadsNothing()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.solutionBtn.onClick.Invoke();
+                home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().NewSolutionBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !GameObject.Find("PCCanvas/DrawWayPanel(Clone)"));
+
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text == "请创建您的户型房间");
+
+                Assert.Equal("请创建您的户型房间", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
+                Assert.Empty(server.Listener.Store.Table("solutions"));
+
+                // The design is left as its user leaves it, which clears the plan.
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            }
+        }
+
+        [Fact]
+        public void ASavedSolutionsDetailsFillInButItsExpiredTrialKeepsItFromBeingDeleted()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                // A solution of this designer, saved on an earlier day.
+                server.Listener.Store.Table("solutions").Add(new JObject
+                {
+                    ["ID"] = 7, ["GUID"] = "flat-two", ["CustomerID"] = 1, ["Status"] = 1, ["Name"] = "Flat two", ["SolutionRangeType"] = 1,
+                    ["ProviderType"] = 1, ["ProviderVersion"] = 1, ["SolutionLayoutType"] = 0, ["DecorationStyle"] = 0, ["FavoriteCount"] = 0,
+                    ["Authority"] = 0, ["CreatedOn"] = "2026-12-01 10:00:00", ["UpdatedOn"] = "2026-12-01 10:00:00",
+                    ["Images"] = new JArray(), ["Rooms"] = new JArray(), ["Products"] = new JArray(),
+                });
+                home.solutionBtn.onClick.Invoke();
+                PersonSoluionPanel list = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>();
+                list.mInput.text = "Flat";
+                list.SearchBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1") != null);
+                // The card takes clicks from its first frame on.
+                Engine.Step();
+                GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1").GetComponent<SolutionButtonNode>().button.onClick.Invoke();
+                ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+                ReplacementServer.RunUntil(() => details.NameText.text == "Flat two");
+
+                Assert.Equal("Flat two", details.NameText.text);
+                Assert.Equal("体验已过期，请升级会员获取操作权限→", details.TimeRemaingText.text);
+                details.DeleteBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => NoPermissionPanel.Instance.gameObject.activeInHierarchy);
+                Assert.True(NoPermissionPanel.Instance.gameObject.activeInHierarchy);
+                Assert.Single(server.Listener.Store.Table("solutions"));
+            }
+        }
+            [Fact]
+        public void TheLibrarySearchFindsCommunitiesOfTheCityItsPickerNamesWithItsProvince()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PCController pc = server.StartServices();
+                GetCommunityReponseResultData shanghai = null, beijing = null;
+                // One reply is awaited at a time: the controller keeps one callback.
+                pc.personalCommunityNames("上海市-上海市", "阳光", (ok, data) => shanghai = data);
+                ReplacementServer.RunUntil(() => shanghai != null);
+                pc.personalCommunityNames("北京市-北京市", "阳光", (ok, data) => beijing = data);
+                ReplacementServer.RunUntil(() => beijing != null);
+
+                Assert.Equal(new[] { "阳光花园" }, shanghai.Result.Select(c => c.CommunityName));
+                Assert.Empty(beijing.Result);
+            }
+        }
+    }
+}
