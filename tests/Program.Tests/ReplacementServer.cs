@@ -79,6 +79,8 @@ namespace Program.Tests
                     UnityEngine.Object.DestroyImmediate(go);
                 }
             }
+            // A new run starts in 2D.
+            ShareMethods.is3D = false;
         }
 
         private static int FreePort()
