@@ -103,6 +103,8 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The point the 3D camera orbits.
+            camera3D.GetComponent<TBOrbit>().target = Root("Camera3DTarget").transform;
             // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
@@ -267,10 +269,15 @@ namespace Start
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
-            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            // Its 3D and 2D views and the contents the plan picture moves between.
+            foreach (string view in new[] { "center3Dpanel", "center2Dpanel", "ImageContent", "centerImageContent" })
+            {
+                GameObject part = Part(render.gameObject, view, null);
+                Set(render, view, view.StartsWith("center") && view.EndsWith("panel") ? (object)part : part.transform);
+            }
             foreach (string frame in new[] { "CutBG", "CutBG2D" })
             {
-                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : render.center2Dpanel;
                 GameObject cut = Part(parent, frame, null);
                 for (int i = 0; i < 4; i++)
                 {
@@ -279,6 +286,39 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // The saved views' list begins with the button that saves one more.
+            GameObject views = Part(render.gameObject, "SaveCameraTrans", null);
+            Set(render, "SaveCameraTrans", views.transform);
+            Set(render, "SaveCameraLocatedBtn", Part(views, "SaveCameraLocatedBtn", typeof(Button)).GetComponent<Button>());
+            // The picture that flies to the library button when a render starts.
+            Set(render, "BeginRenderAnimiImage", Part(render.gameObject, "BeginRenderAnimiImage", null).transform);
+            // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
+            // and outside pictures, custom light packages, saved cameras.
+            GameObject size = Item(typeof(Toggle), "Label");
+            Set(size.AddComponent<ResolutionPrefabNode>(), "Toggle", size.GetComponent<Toggle>());
+            Set(render, "ResolutionPrefab", size);
+            Set(render, "ProportionPrefab", Item(typeof(Toggle), "Label"));
+            Set(render, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(render, "CusRenderLightPrefab", Item(typeof(CusRenderlightNode)));
+            Set(render, "SaveCameraPrefab", Item(typeof(SaveCameraPrefabNode)));
+            // The lists whose toggles choose one item each.
+            foreach (string list in new[] { "ResolutionTrans", "ProportionTrans", "LightTrans", "CusLightTrans", "OutsideImageTrans" })
+            {
+                Set(render, list, Part(render.gameObject, list, typeof(ToggleGroup)).transform);
+            }
+            // The field-of-view marks, coloured as the angle passes them.
+            foreach (string dot in new[] { "CameraFovStandDotBtn", "CameraFovSingleDotBtn" })
+            {
+                GameObject mark = Part(render.gameObject, dot, typeof(Button));
+                mark.AddComponent<Image>();
+                Set(render, dot, mark.GetComponent<Button>());
+            }
+            // The 3D camera's orbit, which the render panel moves.
+            Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
+            // The camera angle dial with its field-of-view wedge.
+            GameObject dial = Part(render.gameObject, "CameraAngleSlider", typeof(RenderAngleScalerController));
+            Set(render, "CameraAngleSlider", dial.GetComponent<RenderAngleScalerController>());
+            Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
