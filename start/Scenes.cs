@@ -321,6 +321,23 @@ namespace Start
             Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
+            // The custom light package dialog: its package list (one toggle on), its item, and the render panel it hides.
+            RenderCreateLightPanel createLight = (RenderCreateLightPanel)Panel(manager, "RenderCreateLightPanel");
+            Set(createLight, "LightTrans", Part(createLight.gameObject, "LightTrans", typeof(ToggleGroup)).transform);
+            Set(createLight, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(createLight, "RenderImagePanelObj", render.gameObject);
+            // The light setting panel's lamp item, dragged into the room.
+            GameObject lamp = Item(typeof(RenderDragLightPrefabNode));
+            lamp.AddComponent<DragLight>();
+            RenderImageLightSettingPanel lightSetting = (RenderImageLightSettingPanel)Panel(manager, "RenderImageLightSettingPanel");
+            Set(lightSetting, "LightPrefab", lamp);
+            // The sun's two dials: where it stands round the room (type 2) and how high (type 3).
+            foreach (string sunDial in new[] { "SunLocateDragBtn", "SunAngleDragBtn" })
+            {
+                GameObject handle = Part(lightSetting.gameObject, sunDial, typeof(Button));
+                handle.AddComponent<RenderAngleScalerController>().type = sunDial == "SunLocateDragBtn" ? 2 : 3;
+                Set(lightSetting, sunDial, handle.GetComponent<Button>());
+            }
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);

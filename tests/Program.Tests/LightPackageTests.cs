@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Light packages from the start: a room drawn on a new design, clicked, and its own light packages created,
+    /// copied and deleted through the host's messages.
+    /// </summary>
+    [Collection("Engine")]
+    public class LightPackageTests
+    {
+        // The mouse at a screen point, its left button held or not, for a few frames.
+        private static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void AClickedRoomKeepsItsCreatedCopiedAndDeletedLightPackages()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                Start.Scenes.Boot();
+                ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                PCController.pcController.BeginNewDesign();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
+                Mouse(300, 300, true);
+                for (int i = 1; i <= 4; i++)
+                {
+                    Mouse(300 + 50 * i, 300 + 25 * i, true);
+                }
+                Mouse(500, 400, false);
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single(r => r.DeleteStatus == 0);
+
+                // The drawn room is the clicked one; a package type that is no number creates nothing.
+                Assert.Equal(room.gUID, ShareMethods.currentClickRoomGUID);
+                CUserInterface.userInterface.fnCreateCustomLightPackage("Warm");
+                Assert.Empty(room.customerLightModeList);
+
+                CUserInterface.userInterface.fnCreateCustomLightPackage("1_Warm");
+                CUserInterface.userInterface.fnCreateCustomLightPackage("2");
+                // The newest comes first.
+                Assert.Equal(new[] { "我的灯光2", "Warm" }, room.customerLightModeList.Select(m => m.name));
+                CUserInterface.userInterface.fnCopyCustomLightPackage(room.customerLightModeList[1].GUID);
+                CUserInterface.userInterface.fnDeleteCustomLightPackage(room.customerLightModeList.Single(m => m.name == "我的灯光2").GUID);
+                Assert.Equal(new[] { "Warm", "Warm副本" }, room.customerLightModeList.Select(m => m.name).OrderBy(n => n.Length));
+
+                // In 3D an owner opens the render panel's custom lights and creates one from a listed package.
+                Engine.Step();
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D);
+                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+                try
+                {
+                    UIBaseManger.GetWindow<TopOpratePanel>().worldRenderBtn.onClick.Invoke();
+                    RenderImagePanel render = UIBaseManger.GetWindow<RenderImagePanel>();
+                    ReplacementServer.RunUntil(() => render.gameObject.activeInHierarchy);
+                    render.CusLightBtn.isOn = true;
+                    Engine.Step();
+                    render.CreatCusLightBtn.onClick.Invoke();
+                    RenderCreateLightPanel create = UIBaseManger.GetWindow<RenderCreateLightPanel>();
+                    ReplacementServer.RunUntil(() => create.gameObject.activeInHierarchy);
+                    RenderImageItemNode[] items = create.LightTrans.GetComponentsInChildren<RenderImageItemNode>();
+                    Assert.True(items.Length > 1);
+                    items[1].Toggle.isOn = true;
+                    create.ConfirmBtn.onClick.Invoke();
+                    Engine.Step();
+                    Assert.Equal(3, room.customerLightModeList.Count);
+                    Assert.True(UIBaseManger.GetWindow<RenderImageLightSettingPanel>().gameObject.activeInHierarchy);
+                }
+                finally
+                {
+                    ZFTools.SetCutomerIdentity(null);
+                }
+            }
+        }
+    }
+}
