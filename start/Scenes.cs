@@ -338,6 +338,14 @@ namespace Start
                 handle.AddComponent<RenderAngleScalerController>().type = sunDial == "SunLocateDragBtn" ? 2 : 3;
                 Set(lightSetting, sunDial, handle.GetComponent<Button>());
             }
+            // The sun's colour temperature in hundreds of kelvin (sunrise 20 to afternoon 65) and its brightness in percent.
+            Slider sunTemperature = Part(lightSetting.gameObject, "SunColorTemSlider", typeof(Slider)).GetComponent<Slider>();
+            sunTemperature.minValue = 20;
+            sunTemperature.maxValue = 65;
+            Set(lightSetting, "SunColorTemSlider", sunTemperature);
+            Slider sunBrightness = Part(lightSetting.gameObject, "SunLightnessSlider", typeof(Slider)).GetComponent<Slider>();
+            sunBrightness.maxValue = 100;
+            Set(lightSetting, "SunLightnessSlider", sunBrightness);
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);

@@ -76,7 +76,24 @@ namespace Program.Tests
                     create.ConfirmBtn.onClick.Invoke();
                     Engine.Step();
                     Assert.Equal(3, room.customerLightModeList.Count);
-                    Assert.True(UIBaseManger.GetWindow<RenderImageLightSettingPanel>().gameObject.activeInHierarchy);
+                    RenderImageLightSettingPanel setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+                    Assert.True(setting.gameObject.activeInHierarchy);
+
+                    // The sun: a typed temperature past the range stops at the afternoon's, the morning button sets
+                    // 3500 K; done saves it with that temperature's colour on the room's sun.
+                    setting.SunColorTemField.text = "9000";
+                    setting.SunColorTemField.onEndEdit.Invoke(setting.SunColorTemField.text);
+                    Assert.Equal("6500", setting.SunColorTemField.text);
+                    setting.MorningBtn.onClick.Invoke();
+                    setting.SunLightnessField.text = "50";
+                    setting.SunLightnessField.onEndEdit.Invoke("50");
+                    setting.AccomplishBtn.onClick.Invoke();
+                    Engine.Step();
+                    SunDto sun = ShareMethods.getSunDtoByRoom(room.gUID);
+                    Assert.Equal(3500, sun.kNum);
+                    ColorTempNode colour = RoomStyleAndType.Instance.ColorTempList.Single(c => c.Knum == 3500);
+                    Assert.Equal(new double[] { colour.R, colour.G, colour.B }, new[] { sun.r, sun.g, sun.b });
+                    Assert.True(sun.SunBrightness > 0);
                 }
                 finally
                 {
