@@ -280,6 +280,11 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The 3D product panel's favourite button shows its state on its image.
+            Component productPanel = Panel(manager, "HouseChick3DEventPanel");
+            GameObject favourite = Part(productPanel.gameObject, "favroiteBtn", typeof(Button));
+            Part(favourite, "Image", typeof(Image));
+            Set(productPanel, "favroiteBtn", favourite.GetComponent<Button>());
             // The picture library's tile: its label, shown type and thumbnail.
             // The toolbar menu's 2D and 3D button groups, shown by its toggle.
             GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
@@ -373,6 +378,28 @@ namespace Start
             Slider sunBrightness = Part(lightSetting.gameObject, "SunLightnessSlider", typeof(Slider)).GetComponent<Slider>();
             sunBrightness.maxValue = 100;
             Set(lightSetting, "SunLightnessSlider", sunBrightness);
+            // The per-part material editor: its sliding lists, the category columns (one toggle on each) with their
+            // item, and a page list of materials for each tab with its material item.
+            ChangeMatPanel materials = (ChangeMatPanel)Panel(manager, "ChangeMatPanel");
+            foreach (string side in new[] { "MatsCatePanel", "MatCateSubPanel", "MatsPanel", "FavPanel", "MinePanel", "SearchPanel" })
+            {
+                Set(materials, side, Part(materials.gameObject, side, typeof(PanelMoveXEvent)));
+            }
+            foreach (string column in new[] { "MatCateContentTrans", "MatCateSubContentTrans" })
+            {
+                Set(materials, column, Part(materials.gameObject, column, typeof(ToggleGroup)).transform);
+            }
+            // A subcategory's toggle switches itself off once chosen.
+            materials.MatCateSubContentTrans.GetComponent<ToggleGroup>().allowSwitchOff = true;
+            Set(materials, "CatePrefabs", Item(typeof(Toggle), "Label"));
+            GameObject material = Item(typeof(ChangeMatItem));
+            foreach (string[] list in new[] { new[] { "MatPageCtl", "MatsPanel" }, new[] { "FavPageCrl", "FavPanel" }, new[] { "MinePageCrl", "MinePanel" }, new[] { "SearchPageCtl", "SearchPanel" } })
+            {
+                GameObject pages = Part(materials.gameObject, list[1] + "/Pages", typeof(ChangeMatPageCtl));
+                Set(pages.GetComponent<ChangeMatPageCtl>(), "ChangeMatPrefab", material);
+                Set(pages.GetComponent<ChangeMatPageCtl>(), "ParentTrans", Part(pages, "Content", null).transform);
+                Set(materials, list[0], pages.GetComponent<ChangeMatPageCtl>());
+            }
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);

@@ -66,6 +66,8 @@ namespace UnityEngine
                     GameObject mesh = new GameObject(part, typeof(MeshFilter), typeof(MeshRenderer));
                     mesh.transform.SetParent(model.transform, false);
                     mesh.GetComponent<MeshFilter>().sharedMesh = Box(size);
+                    // Each part has its own material, as a real model's parts have.
+                    mesh.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = part };
                 }
             });
         }

@@ -30,10 +30,13 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                // A scene switch asked for while the last one still fades out is dropped.
+                ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
                 PCController.pcController.BeginNewDesign();
                 ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
                 GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
+                Mouse(300, 300, false);
                 Mouse(300, 300, true);
                 for (int i = 1; i <= 4; i++)
                 {
@@ -94,6 +97,11 @@ namespace Program.Tests
                     ColorTempNode colour = RoomStyleAndType.Instance.ColorTempList.Single(c => c.Knum == 3500);
                     Assert.Equal(new double[] { colour.R, colour.G, colour.B }, new[] { sun.r, sun.g, sun.b });
                     Assert.True(sun.SunBrightness > 0);
+
+                    // Back to the plan.
+                    UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                    Assert.False(ShareMethods.is3D);
                 }
                 finally
                 {
