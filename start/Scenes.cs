@@ -127,6 +127,7 @@ namespace Start
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            SingleModelViewer(anchor);
             // The loading boxes shown while a product's model downloads: the plan's box with its shape, the 3D box.
             Set(anchor.GetComponent<CHouse2D>(), "ga2DBox", Engine.NewPrefab("2DBox", p => Child(p, "Box", typeof(MeshFilter), typeof(MeshRenderer))));
             // A placed product in the plan: its top view, with its size labels.
@@ -184,6 +185,11 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
+            // The product picked in the plan and in 3D: none (a missing object) until one is clicked.
+            GameObject picked = Child(managers, "None", typeof(RectTransform));
+            UnityEngine.Object.DestroyImmediate(picked);
+            Set(managers.GetComponent<DrawLineTo2D>(), "currentDrawLine2DProductObj", picked);
+            Set(house3D.GetComponent<CHouse3D>(), "currentChooseProduct", picked);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             // A placed product's size labels in the plan.
             Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));
@@ -234,7 +240,8 @@ namespace Start
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
-            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:",
+                "Tip:MouseEnterOrExit");
             productItem.AddComponent<DragProductItem>();
             Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
             // The enlarged product view, closed until a product is pointed at.
@@ -266,6 +273,12 @@ namespace Start
                 Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The group and product panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel" })
+            {
+                Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
+                Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
+            }
             // The picture library's tab buttons with their labels, which closing the panel recolours.
             foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
             {
@@ -429,6 +442,22 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The render viewer with its thumbnails and its list of larger sizes.
+            Engine.AddPrefab("PC/3D/ClickPhotoPanel", p =>
+            {
+                ClickPhotoPanel viewer = (ClickPhotoPanel)Animated(p, typeof(ClickPhotoPanel)).GetComponent<ClickPhotoPanel>();
+                viewer.RightImagePrefab = Item(typeof(ClickPhotoRightNode), "TypeText", "SelectToggle:Toggle", "image:Image");
+                ClickPhotoRightNode thumb = viewer.RightImagePrefab.GetComponent<ClickPhotoRightNode>();
+                thumb.TypeText = thumb.transform.Find("TypeText").GetComponent<Text>();
+                thumb.SelectToggle = thumb.transform.Find("SelectToggle").GetComponent<Toggle>();
+                thumb.image = thumb.transform.Find("image").GetComponent<Image>();
+                viewer.UpGraphPrefab = Item(typeof(UpGrapPrefabNode), "toggle:Toggle", "image:Image", "PropText", "CoinText");
+                UpGrapPrefabNode size = viewer.UpGraphPrefab.GetComponent<UpGrapPrefabNode>();
+                size.toggle = size.transform.Find("toggle").GetComponent<Toggle>();
+                size.image = size.transform.Find("image").GetComponent<Image>();
+                size.PropText = size.transform.Find("PropText").GetComponent<Text>();
+                size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
