@@ -223,6 +223,7 @@ namespace Start
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
             // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
+            Panels2D(manager);
             // The number entry that wall sizes open, found by name under PCCanvas.
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             // The number entry's hint text.
@@ -421,6 +422,7 @@ namespace Start
             // The phone's ruler guide, which the PC's ruler handles check, is not showing.
             Set(mobileTop.GetComponent<MobileTopBtnPanel>(), "MobileFasGuid", Part(mobileTop, "MobileFasGuid", null));
             mobileTop.GetComponent<MobileTopBtnPanel>().MobileFasGuid.SetActive(false);
+            MobilePanels(mobile);
             Root("EventSystem", typeof(EventSystem));
             DesignParts(manager);
         }

@@ -1,6 +1,7 @@
 // Stands in for the engine's UnityEngine.Application: a Windows player whose folders come from settings
 // (Engine.Setting: dataRoot, dataPath, streamingAssetsPath, persistentDataPath, version, identifier), log events,
-// and Quit handled at the end of a frame by the loop in Engine.cs.
+// and Quit handled at the end of a frame by the loop in Engine.cs. The setting platform (a RuntimePlatform name such as
+// IPhonePlayer or Android; default WindowsPlayer) makes it report that player instead.
 using System;
 using System.IO;
 using System.Net.NetworkInformation;
@@ -20,7 +21,11 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.WindowsPlayer; }
+            get
+            {
+                string set = Engine.Setting("platform");
+                return set == null ? RuntimePlatform.WindowsPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), set, true);
+            }
         }
 
         public static int targetFrameRate { get; set; } = -1;
@@ -40,9 +45,15 @@ namespace UnityEngine
             get { return Engine.Setting("dataRoot") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EngineData"); }
         }
 
+        // The player's data folder, which is there as long as the player is.
         public static string dataPath
         {
-            get { return Engine.Setting("dataPath") ?? Path.Combine(Root, "Data"); }
+            get
+            {
+                string path = Engine.Setting("dataPath") ?? Path.Combine(Root, "Data");
+                Directory.CreateDirectory(path);
+                return path;
+            }
         }
 
         public static string streamingAssetsPath

@@ -22,6 +22,7 @@ namespace Program.Tests
 
         public ReplacementServer()
         {
+            EmptyWorld();
             int port = FreePort();
             string root = Path.Combine(Path.GetTempPath(), "replacement-server-" + Guid.NewGuid().ToString("N"));
             DataFolder = Path.Combine(root, "data");
@@ -63,7 +64,14 @@ namespace Program.Tests
         public void Dispose()
         {
             Listener.Stop();
-            // The next test starts from an empty world, as a new run of the program would.
+            EmptyWorld();
+            Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", savedStreamingAssets);
+        }
+
+        // Each test starts from an empty world, as a new run of the program would, even after a test class that kept
+        // its started program for its own tests.
+        private static void EmptyWorld()
+        {
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
             {
                 if (go != null && go.transform.parent == null)
@@ -71,7 +79,6 @@ namespace Program.Tests
                     UnityEngine.Object.DestroyImmediate(go);
                 }
             }
-            Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", savedStreamingAssets);
         }
 
         private static int FreePort()
