@@ -294,6 +294,11 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The 3D product panel's favourite button shows its state on its image.
+            Component productPanel = Panel(manager, "HouseChick3DEventPanel");
+            GameObject favourite = Part(productPanel.gameObject, "favroiteBtn", typeof(Button));
+            Part(favourite, "Image", typeof(Image));
+            Set(productPanel, "favroiteBtn", favourite.GetComponent<Button>());
             // The picture library's tile: its label, shown type and thumbnail.
             // The toolbar menu's 2D and 3D button groups, shown by its toggle.
             GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;
@@ -362,6 +367,53 @@ namespace Start
             Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
+            // The custom light package dialog: its package list (one toggle on), its item, and the render panel it hides.
+            RenderCreateLightPanel createLight = (RenderCreateLightPanel)Panel(manager, "RenderCreateLightPanel");
+            Set(createLight, "LightTrans", Part(createLight.gameObject, "LightTrans", typeof(ToggleGroup)).transform);
+            Set(createLight, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(createLight, "RenderImagePanelObj", render.gameObject);
+            // The light setting panel's lamp item, dragged into the room.
+            GameObject lamp = Item(typeof(RenderDragLightPrefabNode));
+            lamp.AddComponent<DragLight>();
+            RenderImageLightSettingPanel lightSetting = (RenderImageLightSettingPanel)Panel(manager, "RenderImageLightSettingPanel");
+            Set(lightSetting, "LightPrefab", lamp);
+            // The sun's two dials: where it stands round the room (type 2) and how high (type 3).
+            foreach (string sunDial in new[] { "SunLocateDragBtn", "SunAngleDragBtn" })
+            {
+                GameObject handle = Part(lightSetting.gameObject, sunDial, typeof(Button));
+                handle.AddComponent<RenderAngleScalerController>().type = sunDial == "SunLocateDragBtn" ? 2 : 3;
+                Set(lightSetting, sunDial, handle.GetComponent<Button>());
+            }
+            // The sun's colour temperature in hundreds of kelvin (sunrise 20 to afternoon 65) and its brightness in percent.
+            Slider sunTemperature = Part(lightSetting.gameObject, "SunColorTemSlider", typeof(Slider)).GetComponent<Slider>();
+            sunTemperature.minValue = 20;
+            sunTemperature.maxValue = 65;
+            Set(lightSetting, "SunColorTemSlider", sunTemperature);
+            Slider sunBrightness = Part(lightSetting.gameObject, "SunLightnessSlider", typeof(Slider)).GetComponent<Slider>();
+            sunBrightness.maxValue = 100;
+            Set(lightSetting, "SunLightnessSlider", sunBrightness);
+            // The per-part material editor: its sliding lists, the category columns (one toggle on each) with their
+            // item, and a page list of materials for each tab with its material item.
+            ChangeMatPanel materials = (ChangeMatPanel)Panel(manager, "ChangeMatPanel");
+            foreach (string side in new[] { "MatsCatePanel", "MatCateSubPanel", "MatsPanel", "FavPanel", "MinePanel", "SearchPanel" })
+            {
+                Set(materials, side, Part(materials.gameObject, side, typeof(PanelMoveXEvent)));
+            }
+            foreach (string column in new[] { "MatCateContentTrans", "MatCateSubContentTrans" })
+            {
+                Set(materials, column, Part(materials.gameObject, column, typeof(ToggleGroup)).transform);
+            }
+            // A subcategory's toggle switches itself off once chosen.
+            materials.MatCateSubContentTrans.GetComponent<ToggleGroup>().allowSwitchOff = true;
+            Set(materials, "CatePrefabs", Item(typeof(Toggle), "Label"));
+            GameObject material = Item(typeof(ChangeMatItem));
+            foreach (string[] list in new[] { new[] { "MatPageCtl", "MatsPanel" }, new[] { "FavPageCrl", "FavPanel" }, new[] { "MinePageCrl", "MinePanel" }, new[] { "SearchPageCtl", "SearchPanel" } })
+            {
+                GameObject pages = Part(materials.gameObject, list[1] + "/Pages", typeof(ChangeMatPageCtl));
+                Set(pages.GetComponent<ChangeMatPageCtl>(), "ChangeMatPrefab", material);
+                Set(pages.GetComponent<ChangeMatPageCtl>(), "ParentTrans", Part(pages, "Content", null).transform);
+                Set(materials, list[0], pages.GetComponent<ChangeMatPageCtl>());
+            }
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
