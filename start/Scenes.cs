@@ -103,11 +103,12 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer), typeof(HighlightingEffect));
-            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders; it stands
+            // within the 100 units that the plan's drop rays reach (the plan lies between z -40 and 5).
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
             camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
-            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
+            camera2D.transform.position = new Vector3(0f, 0f, -50f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
@@ -278,6 +279,9 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The product panel's favourite button shows its state on its icon.
+            Set(Panel(manager, "HouseClickMessagePanel"), "favroiteBtn", Parts(manager, "HouseClickMessagePanel", typeof(Button), "favroiteBtn").GetComponent<Button>());
+            Parts(manager, "HouseClickMessagePanel", typeof(Image), "favroiteBtn/Image");
             // The picture library's tile: its label, shown type and thumbnail.
             // The toolbar menu's 2D and 3D button groups, shown by its toggle.
             GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;

@@ -69,14 +69,14 @@ namespace Program.Tests
         }
 
         // Runs the engine's frames for that many seconds.
-        static void RunFor(int seconds)
+        internal static void RunFor(int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             ReplacementServer.RunUntil(() => DateTime.Now > end);
         }
 
         // The mouse at a screen point, its left button held or not, for a few frames.
-        static void Mouse(float x, float y, bool down)
+        internal static void Mouse(float x, float y, bool down)
         {
             Input.SetMousePosition(new Vector3(x, y, 0f));
             Input.SetMouseButton(0, down);
@@ -88,7 +88,7 @@ namespace Program.Tests
 
         // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
         // it as the host does, then runs the body; nothing may be logged as an error.
-        static void Design(Action<ReplacementServer> body)
+        internal static void Design(Action<ReplacementServer> body)
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -129,7 +129,7 @@ namespace Program.Tests
 
         // Goes to 3D, lists the sofas from the catalogue, orbits the camera round to the room's far side and drags the first sofa
         // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
-        static RoomProductDto PlaceSofa()
+        internal static RoomProductDto PlaceSofa()
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
@@ -147,7 +147,7 @@ namespace Program.Tests
             return sofa;
         }
 
-        static void Click(string path)
+        internal static void Click(string path)
         {
             GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
         }
