@@ -68,15 +68,72 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AProductDraggedOntoThePlanIsPlacedIn2DAndNotOffIt()
+        {
+            Design(server =>
+            {
+                // The sofas are listed in 3D, then the host drags one onto the plan's room and one off the plan.
+                ListSofas();
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "100_60", "970_510" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                }
+                RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+                ReplacementServer.RunUntil(() => ShareMethods.GetProductGObj(sofa.gUID, null) != null);
+                Assert.NotNull(ShareMethods.GetProductGObj(sofa.gUID, null));
+                Assert.InRange(float.Parse(sofa.coordinate.Split('_')[0]), 0f, 400f);
+                Assert.InRange(float.Parse(sofa.coordinate.Split('_')[1]), 0f, 300f);
+            });
+        }
+
+        [Fact]
+        public void TheSelectedProductIsEditedByCommandJsonResizedAndPickedFromAStack()
+        {
+            Design(server =>
+            {
+                RoomProductDto sofa = PlaceSofa();
+                Mouse(960, 330, true);
+                Mouse(960, 330, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                string x = sofa.coordinate.Split('_')[0];
+
+                // One nudge left, a mirror and a copy through the command JSON; then a new size.
+                CUserInterface.userInterface.fnModifyProduce3D("{\"methodType\":\"finetuning_3DProduct\",\"paramsAry\":{\"changeType\":\"left\"}}");
+                Assert.Equal(float.Parse(x) - 5f, float.Parse(sofa.coordinate.Split('_')[0]), 2);
+                CUserInterface.userInterface.fnModifyProduce3D("{\"methodType\":\"mirror_3DProduct\",\"paramsAry\":{\"MirrorValue\":\"10\"}}");
+                Assert.Equal("10", sofa.FlipStatus);
+                CUserInterface.userInterface.fnModifyProduce3D("{\"methodType\":\"copy_3DProduct\",\"paramsAry\":{}}");
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count == 2);
+                Assert.Equal(2, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.productID == "1001"));
+                CUserInterface.userInterface.fnClickToModifyTheProductSize("{\"paramsAry\":{\"length\":1500,\"width\":800,\"height\":700}}");
+                Assert.Equal("1500_800_700", sofa.realSize);
+                Bounds size = ShareMethods.GetProduct3DGObj(sofa.gUID).transform.GetChild(0).Find("Mesh").GetComponent<Renderer>().bounds;
+                Assert.Equal(1.5f, size.size.x, 2);
+
+                // Picking the sofa from the stacked items' list selects it and opens its panel.
+                CUserInterface.userInterface.fnSelectDoubleClickFurGUIDToU3D(sofa.gUID);
+                RunFor(1);
+                Assert.Equal(sofa.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+                Assert.True(GameObject.Find("PCCanvas/UIBaseManger/HouseClickMessagePanel") != null);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
-        internal static void RunFor(int seconds)
+        static void RunFor(int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             ReplacementServer.RunUntil(() => DateTime.Now > end);
         }
 
         // The mouse at a screen point, its left button held or not, for a few frames.
-        internal static void Mouse(float x, float y, bool down)
+        static void Mouse(float x, float y, bool down)
         {
             Input.SetMousePosition(new Vector3(x, y, 0f));
             Input.SetMouseButton(0, down);
@@ -88,7 +145,7 @@ namespace Program.Tests
 
         // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
         // it as the host does, then runs the body; nothing may be logged as an error.
-        internal static void Design(Action<ReplacementServer> body)
+        static void Design(Action<ReplacementServer> body)
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -129,14 +186,11 @@ namespace Program.Tests
 
         // Goes to 3D, lists the sofas from the catalogue, orbits the camera round to the room's far side and drags the first sofa
         // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
-        internal static RoomProductDto PlaceSofa()
+        static RoomProductDto PlaceSofa()
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
-            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/2");
-            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
-            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
-            ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1001").ID));
+            ListSofas();
             GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
             ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
             CUserInterface.userInterface.fnDragProduce3DStart("1001");
@@ -147,7 +201,21 @@ namespace Program.Tests
             return sofa;
         }
 
-        internal static void Click(string path)
+        // Lists the sofas from the 3D view's catalogue, so their data is in the local database.
+        static void ListSofas()
+        {
+            if (!ShareMethods.is3D)
+            {
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+            }
+            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/2");
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
+            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
+            ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1001").ID));
+        }
+
+        static void Click(string path)
         {
             GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
         }
