@@ -125,6 +125,34 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ADoorDroppedOnAWallOfThePlanSitsInItAndGivesTheWallsLengthAndRoomHeight()
+        {
+            Design(server =>
+            {
+                // The doors are listed in 3D (their category's kind as sign-in stores it), then one is dropped on the top wall.
+                PCDatabase.pcDatabase.insertCategoryProperties(new List<CategoryConfigResponseDataCategoryConfig> { new CategoryConfigResponseDataCategoryConfig { ID = 5, Mark = "门", CategoryIDText = "201" } });
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/3");
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
+                ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1011").ID));
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                CUserInterface.userInterface.fnDragProduce2DStart("1011");
+                CUserInterface.userInterface.fnMoveingProduce2D("1011_960_182");
+                CUserInterface.userInterface.fnDragProduce2DEnd("1011_960_182");
+                RoomWallDto wall = ShareMethods.currentProgramData.WallList.First(w => w.gUID.EndsWith("-w1"));
+                ReplacementServer.RunUntil(() => wall.WallDoorList != null && wall.WallDoorList.Count == 1);
+                RoomWallDoorDto door = wall.WallDoorList.Single();
+
+                // With the door chosen, the 4 m wall and the 2.8 m room are read in millimetres, "1" marking a door.
+                DrawLineTo2D.current.currentDrawLine2DProductObj = GameObject.Find(door.gUID);
+                Assert.Equal("4000_2800_1", CUserInterface.userInterface.fnGetWallLengthAndRoomHeight("1"));
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
