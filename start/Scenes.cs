@@ -128,6 +128,7 @@ namespace Start
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
+            SingleModelViewer(anchor);
             // The loading boxes shown while a product's model downloads: the plan's box with its shape, the 3D box.
             Set(anchor.GetComponent<CHouse2D>(), "ga2DBox", Engine.NewPrefab("2DBox", p => Child(p, "Box", typeof(MeshFilter), typeof(MeshRenderer))));
             // A placed product in the plan: its top view, with its size labels.
@@ -185,6 +186,11 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
+            // The product picked in the plan and in 3D: none (a missing object) until one is clicked.
+            GameObject picked = Child(managers, "None", typeof(RectTransform));
+            UnityEngine.Object.DestroyImmediate(picked);
+            Set(managers.GetComponent<DrawLineTo2D>(), "currentDrawLine2DProductObj", picked);
+            Set(house3D.GetComponent<CHouse3D>(), "currentChooseProduct", picked);
             // The plan's marking lines: coloured textures in 2D, rendered lines in 3D, sprites by doors.
             // A placed product's size labels in the plan.
             Set(managers.GetComponent<FurnitureSize2D>(), "labelPrefab", Engine.NewPrefab("SizeLabel", p => p.AddComponent<UILabel>()));
@@ -235,7 +241,8 @@ namespace Start
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
             // A product of the list: its picture, ID and image URL kept as names, brand logo; dragged into the plan.
-            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:");
+            GameObject productItem = Item(typeof(Button), "Image:Image", "recordID/ID:", "recordID/ButtonImageUrl:", "mutiMat:", "logo:Image", "logo/logo:RawImage", "Vip:",
+                "Tip:MouseEnterOrExit");
             productItem.AddComponent<DragProductItem>();
             Set(Panel(manager, "LeftMenuManger"), "productPerfab", productItem);
             // The enlarged product view, closed until a product is pointed at.
@@ -267,6 +274,12 @@ namespace Start
                 Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The group and product panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel" })
+            {
+                Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
+                Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
+            }
             // The picture library's tab buttons with their labels, which closing the panel recolours.
             foreach (string button in new[] { "RenderBtn", "ShotBtn", "CADshotBtn" })
             {
@@ -300,10 +313,15 @@ namespace Start
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
-            Set(render, "center3Dpanel", Part(render.gameObject, "center3Dpanel", null));
+            // Its 3D and 2D views and the contents the plan picture moves between.
+            foreach (string view in new[] { "center3Dpanel", "center2Dpanel", "ImageContent", "centerImageContent" })
+            {
+                GameObject part = Part(render.gameObject, view, null);
+                Set(render, view, view.StartsWith("center") && view.EndsWith("panel") ? (object)part : part.transform);
+            }
             foreach (string frame in new[] { "CutBG", "CutBG2D" })
             {
-                GameObject parent = frame == "CutBG" ? render.center3Dpanel : Part(render.gameObject, "center2Dpanel", null);
+                GameObject parent = frame == "CutBG" ? render.center3Dpanel : render.center2Dpanel;
                 GameObject cut = Part(parent, frame, null);
                 for (int i = 0; i < 4; i++)
                 {
@@ -312,6 +330,39 @@ namespace Start
                 Set(render, frame, cut.GetComponent<RectTransform>());
             }
             Part(render.center3Dpanel, "Panding", null);
+            // The saved views' list begins with the button that saves one more.
+            GameObject views = Part(render.gameObject, "SaveCameraTrans", null);
+            Set(render, "SaveCameraTrans", views.transform);
+            Set(render, "SaveCameraLocatedBtn", Part(views, "SaveCameraLocatedBtn", typeof(Button)).GetComponent<Button>());
+            // The picture that flies to the library button when a render starts.
+            Set(render, "BeginRenderAnimiImage", Part(render.gameObject, "BeginRenderAnimiImage", null).transform);
+            // Its list items: sizes (a toggle with name, pixels and coins), proportions (a labelled toggle), light packages
+            // and outside pictures, custom light packages, saved cameras.
+            GameObject size = Item(typeof(Toggle), "Label");
+            Set(size.AddComponent<ResolutionPrefabNode>(), "Toggle", size.GetComponent<Toggle>());
+            Set(render, "ResolutionPrefab", size);
+            Set(render, "ProportionPrefab", Item(typeof(Toggle), "Label"));
+            Set(render, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(render, "CusRenderLightPrefab", Item(typeof(CusRenderlightNode)));
+            Set(render, "SaveCameraPrefab", Item(typeof(SaveCameraPrefabNode)));
+            // The lists whose toggles choose one item each.
+            foreach (string list in new[] { "ResolutionTrans", "ProportionTrans", "LightTrans", "CusLightTrans", "OutsideImageTrans" })
+            {
+                Set(render, list, Part(render.gameObject, list, typeof(ToggleGroup)).transform);
+            }
+            // The field-of-view marks, coloured as the angle passes them.
+            foreach (string dot in new[] { "CameraFovStandDotBtn", "CameraFovSingleDotBtn" })
+            {
+                GameObject mark = Part(render.gameObject, dot, typeof(Button));
+                mark.AddComponent<Image>();
+                Set(render, dot, mark.GetComponent<Button>());
+            }
+            // The 3D camera's orbit, which the render panel moves.
+            Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
+            // The camera angle dial with its field-of-view wedge.
+            GameObject dial = Part(render.gameObject, "CameraAngleSlider", typeof(RenderAngleScalerController));
+            Set(render, "CameraAngleSlider", dial.GetComponent<RenderAngleScalerController>());
+            Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
@@ -343,6 +394,22 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The render viewer with its thumbnails and its list of larger sizes.
+            Engine.AddPrefab("PC/3D/ClickPhotoPanel", p =>
+            {
+                ClickPhotoPanel viewer = (ClickPhotoPanel)Animated(p, typeof(ClickPhotoPanel)).GetComponent<ClickPhotoPanel>();
+                viewer.RightImagePrefab = Item(typeof(ClickPhotoRightNode), "TypeText", "SelectToggle:Toggle", "image:Image");
+                ClickPhotoRightNode thumb = viewer.RightImagePrefab.GetComponent<ClickPhotoRightNode>();
+                thumb.TypeText = thumb.transform.Find("TypeText").GetComponent<Text>();
+                thumb.SelectToggle = thumb.transform.Find("SelectToggle").GetComponent<Toggle>();
+                thumb.image = thumb.transform.Find("image").GetComponent<Image>();
+                viewer.UpGraphPrefab = Item(typeof(UpGrapPrefabNode), "toggle:Toggle", "image:Image", "PropText", "CoinText");
+                UpGrapPrefabNode size = viewer.UpGraphPrefab.GetComponent<UpGrapPrefabNode>();
+                size.toggle = size.transform.Find("toggle").GetComponent<Toggle>();
+                size.image = size.transform.Find("image").GetComponent<Image>();
+                size.PropText = size.transform.Find("PropText").GetComponent<Text>();
+                size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
