@@ -64,11 +64,8 @@ namespace Start
                 Child(label, "bg", typeof(UITexture));
                 Child(p, "Sprite_A", typeof(UISprite));
                 Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
-                // The label and the click box count as the wall for hits (a door or window dropped on it).
-                foreach (string part in new[] { "Sprite_B", "Sprite_B/Label", "BOX" })
-                {
-                    p.transform.Find(part).tag = "Wall";
-                }
+                // The click box counts as the wall for hits (a door or window dropped on it).
+                p.transform.Find("BOX").tag = "Wall";
             }));
             // The dashed line and the button that suggest closing a room while walls are drawn.
             Set(managers.GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
