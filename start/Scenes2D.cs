@@ -65,6 +65,8 @@ namespace Start
                 Child(label, "bg", typeof(UITexture));
                 Child(p, "Sprite_A", typeof(UISprite));
                 Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
+                // The click box counts as the wall for hits (a door or window dropped on it).
+                p.transform.Find("BOX").tag = "Wall";
             }));
             // The marker shown on the ends of a selected wall.
             Set(draw, "wallSelectAlertAnimationPrefab", Engine.NewPrefab("WallSelectAlert", p => p.AddComponent<UISprite>()));
