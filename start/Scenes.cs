@@ -294,6 +294,9 @@ namespace Start
             Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
             Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
+            // The panorama tour's row, and its first-look toggle group two levels above the rows.
+            Set(Panel(manager, "GenerateKrPanoNavUrlPanel"), "PanoImageprefab", Item(typeof(KrPanoPrefab)));
+            Part(Panel(manager, "GenerateKrPanoNavUrlPanel").gameObject, "FirstLookGrouop", typeof(ToggleGroup));
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
             // Its 3D and 2D views and the contents the plan picture moves between.
