@@ -343,6 +343,11 @@ namespace Start
                 mark.AddComponent<Image>();
                 Set(render, dot, mark.GetComponent<Button>());
             }
+            // The field-of-view slider's range, 45 to 120 as the panel's input box clamps it.
+            Slider fov = Part(render.gameObject, "CameraFovSlider", typeof(Slider)).GetComponent<Slider>();
+            fov.minValue = 45;
+            fov.maxValue = 120;
+            Set(render, "CameraFovSlider", fov);
             // The 3D camera's orbit, which the render panel moves.
             Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
             // The camera angle dial with its field-of-view wedge.
