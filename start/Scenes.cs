@@ -74,6 +74,9 @@ namespace Start
             Parts(canvas, "RegisterPanel", typeof(InputField), "CenterPoint/PhoneInput", "CenterPoint/CheckImage/CheckInput", "CenterPoint/InviteInput");
             Parts(canvas, "RegisterPanel", typeof(Button), "CenterPoint/CheckImage/VeriCodeBtn", "Bottom/RegisterBtn", "Top/CloseBtn");
             Set(Panel(canvas, "PersonHomePanel"), "customItemPrefab", Item(typeof(Button), "CustomerName", "Category", "Number", "UpdateTime"));
+            // The quotation notes editor's rows: a note, and a bank account with its five fields.
+            Set(Panel(canvas, "EditQuotationRemarkPanel"), "RemarkPrefab", Item(typeof(QuotationRemarkPrefabNode)));
+            Set(Panel(canvas, "EditQuotationRemarkPanel"), "PaymentPrefab", Item(typeof(QuotationPaymentPrefabNode)));
             Set(Panel(canvas, "RenderMangerPanel"), "textPerfab", Item(typeof(Button), "1", "2", "3"));
             Set(Panel(canvas, "SaveWithSolutionPanel"), "imagePrefab", Item(typeof(Button), "image:Image", "select:", "Type/Text"));
             GameObject product = Item(typeof(Button), "idText", "Bottom/finnalPriceText", "Bottom/crossPriceText", "MaskImage/contentImage:RawImage", "3D:Button", "brand:RawImage");
