@@ -6,7 +6,8 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The panorama tour from the toolbar's menu: finished panoramas listed, chosen with a cover, sent, shown as a QR.
+    /// The panorama tour from the toolbar's menu (finished panoramas chosen with a cover, the link as a QR) and the render
+    /// panel's saved views.
     /// </summary>
     [Collection("Engine")]
     public class PanoramaTourTests
