@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -65,6 +66,8 @@ namespace Start
                 Child(p, "Sprite_A", typeof(UISprite));
                 Child(p, "BOX", typeof(UISprite), typeof(BoxCollider));
             }));
+            // The marker shown on the ends of a selected wall.
+            Set(draw, "wallSelectAlertAnimationPrefab", Engine.NewPrefab("WallSelectAlert", p => p.AddComponent<UISprite>()));
             // The dashed line and the button that suggest closing a room while walls are drawn.
             Set(managers.GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
             Set(managers.GetComponent<CustomDrawCreateObj>(), "ClosingButton", Engine.NewPrefab("ClosingButton", p =>
@@ -77,17 +80,34 @@ namespace Start
             {
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
-                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint", "BeginPoint" })
+                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint" })
                 {
                     Child(p, corner, typeof(RectTransform));
                 }
+                // The green point at the door's left corner that a tap starts a room from.
+                Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
             }));
-            // Precise drawing's wall: its line texture and click box, with the length label (Sprite_B).
+            // Precise drawing's parent sits on HouseAnchor, in whose frame taps add points; in it the closing
+            // suggestions: three points and their close buttons (tagged, named as the taps and biHeRoom tell them apart).
+            AccurateDrawCreateGObj accurate = managers.GetComponent<AccurateDrawCreateGObj>();
+            GameObject drawing = Part(anchor, "accurateDraw2DParent", null);
+            Set(accurate, "accurateDraw2DParent", drawing);
+            foreach (string[] closing in new[] { new[] { "biHePoint1", "biHeBtn", "biheBtn" }, new[] { "biHePoint11", "biHeBtn1", "biheBtn1" }, new[] { "biHePoint3", "biHeBtn3", "biheBtn3" } })
+            {
+                Set(accurate, closing[0], Child(drawing, closing[0], typeof(UIWidget)));
+                GameObject button = Child(drawing, closing[2], typeof(UISprite), typeof(BoxCollider));
+                button.tag = "biheBtn";
+                button.SetActive(false);
+                Set(accurate, closing[1], button);
+            }
+            // Precise drawing's wall: its line texture and click box, with the length label (Sprite_B) and the
+            // marker at the open end of a room being drawn (Point).
             Set(managers.GetComponent<AccurateDrawCreateGObj>(), "LinePrefab", Engine.NewPrefab("Line", p =>
             {
                 p.AddComponent<UITexture>();
                 p.AddComponent<BoxCollider>();
                 Child(Child(p, "Sprite_B", typeof(UISprite)), "Label", typeof(UILabel));
+                Child(p, "Point", typeof(UISprite));
             }));
             // A floor: its mesh and the room's name and area labels.
             Set(draw, "floorPrefab", Engine.NewPrefab("Floor", p =>
@@ -99,6 +119,16 @@ namespace Start
                 Child(p, "AreaLabel", typeof(UILabel));
                 Child(p, "NameLabel", typeof(UILabel));
             }));
+        }
+
+        // The 2D property panels' parts.
+        static void Panels2D(GameObject manager)
+        {
+            // The wall panel's thickness slider spans the thicknesses (mm) that its box accepts.
+            Slider thickness = Part(manager.transform.Find("Click2dWallpanel").gameObject, "thicknessSlider", typeof(Slider)).GetComponent<Slider>();
+            thickness.minValue = 10f;
+            thickness.maxValue = 1000f;
+            Set(Panel(manager, "Click2dWallpanel"), "thicknessSlider", thickness);
         }
     }
 }
