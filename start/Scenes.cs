@@ -361,7 +361,7 @@ namespace Start
                 Set(render, dot, mark.GetComponent<Button>());
             }
             // The field-of-view slider's range, 45 to 120 as the panel's input box clamps it.
-            Slider fov = Part(render.gameObject, "CameraFovSlider", typeof(Slider)).GetComponent<Slider>();
+            Slider fov = Part(render.gameObject, "CameraFov/CameraFovSlider", typeof(Slider)).GetComponent<Slider>();
             fov.minValue = 45;
             fov.maxValue = 120;
             Set(render, "CameraFovSlider", fov);
