@@ -106,11 +106,12 @@ namespace Start
         public static void HouseLayout()
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer), typeof(HighlightingEffect));
-            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders.
+            // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders; it stands
+            // within the 100 units that the plan's drop rays reach (the plan lies between z -40 and 5).
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
             camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
-            camera2D.transform.position = new Vector3(0f, 0f, -1000f);
+            camera2D.transform.position = new Vector3(0f, 0f, -50f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
@@ -278,7 +279,7 @@ namespace Start
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             // The group and product panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel" })
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
@@ -373,6 +374,53 @@ namespace Start
             Set(dial.GetComponent<RenderAngleScalerController>(), "fovImage", Part(dial, "fovImage", typeof(Image)));
             GameObject colors = Parts(manager, "RenderImageLightSettingPanel", typeof(RenderColorSelectPanel), "ColorSelect");
             Set(colors.GetComponent<RenderColorSelectPanel>(), "ColorMat", new Material(Shader.Find("UI/Default")));
+            // The custom light package dialog: its package list (one toggle on), its item, and the render panel it hides.
+            RenderCreateLightPanel createLight = (RenderCreateLightPanel)Panel(manager, "RenderCreateLightPanel");
+            Set(createLight, "LightTrans", Part(createLight.gameObject, "LightTrans", typeof(ToggleGroup)).transform);
+            Set(createLight, "ImageSelectPrefab", Item(typeof(RenderImageItemNode)));
+            Set(createLight, "RenderImagePanelObj", render.gameObject);
+            // The light setting panel's lamp item, dragged into the room.
+            GameObject lamp = Item(typeof(RenderDragLightPrefabNode));
+            lamp.AddComponent<DragLight>();
+            RenderImageLightSettingPanel lightSetting = (RenderImageLightSettingPanel)Panel(manager, "RenderImageLightSettingPanel");
+            Set(lightSetting, "LightPrefab", lamp);
+            // The sun's two dials: where it stands round the room (type 2) and how high (type 3).
+            foreach (string sunDial in new[] { "SunLocateDragBtn", "SunAngleDragBtn" })
+            {
+                GameObject handle = Part(lightSetting.gameObject, sunDial, typeof(Button));
+                handle.AddComponent<RenderAngleScalerController>().type = sunDial == "SunLocateDragBtn" ? 2 : 3;
+                Set(lightSetting, sunDial, handle.GetComponent<Button>());
+            }
+            // The sun's colour temperature in hundreds of kelvin (sunrise 20 to afternoon 65) and its brightness in percent.
+            Slider sunTemperature = Part(lightSetting.gameObject, "SunColorTemSlider", typeof(Slider)).GetComponent<Slider>();
+            sunTemperature.minValue = 20;
+            sunTemperature.maxValue = 65;
+            Set(lightSetting, "SunColorTemSlider", sunTemperature);
+            Slider sunBrightness = Part(lightSetting.gameObject, "SunLightnessSlider", typeof(Slider)).GetComponent<Slider>();
+            sunBrightness.maxValue = 100;
+            Set(lightSetting, "SunLightnessSlider", sunBrightness);
+            // The per-part material editor: its sliding lists, the category columns (one toggle on each) with their
+            // item, and a page list of materials for each tab with its material item.
+            ChangeMatPanel materials = (ChangeMatPanel)Panel(manager, "ChangeMatPanel");
+            foreach (string side in new[] { "MatsCatePanel", "MatCateSubPanel", "MatsPanel", "FavPanel", "MinePanel", "SearchPanel" })
+            {
+                Set(materials, side, Part(materials.gameObject, side, typeof(PanelMoveXEvent)));
+            }
+            foreach (string column in new[] { "MatCateContentTrans", "MatCateSubContentTrans" })
+            {
+                Set(materials, column, Part(materials.gameObject, column, typeof(ToggleGroup)).transform);
+            }
+            // A subcategory's toggle switches itself off once chosen.
+            materials.MatCateSubContentTrans.GetComponent<ToggleGroup>().allowSwitchOff = true;
+            Set(materials, "CatePrefabs", Item(typeof(Toggle), "Label"));
+            GameObject material = Item(typeof(ChangeMatItem));
+            foreach (string[] list in new[] { new[] { "MatPageCtl", "MatsPanel" }, new[] { "FavPageCrl", "FavPanel" }, new[] { "MinePageCrl", "MinePanel" }, new[] { "SearchPageCtl", "SearchPanel" } })
+            {
+                GameObject pages = Part(materials.gameObject, list[1] + "/Pages", typeof(ChangeMatPageCtl));
+                Set(pages.GetComponent<ChangeMatPageCtl>(), "ChangeMatPrefab", material);
+                Set(pages.GetComponent<ChangeMatPageCtl>(), "ParentTrans", Part(pages, "Content", null).transform);
+                Set(materials, list[0], pages.GetComponent<ChangeMatPageCtl>());
+            }
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
