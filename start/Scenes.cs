@@ -74,6 +74,9 @@ namespace Start
             Parts(canvas, "RegisterPanel", typeof(InputField), "CenterPoint/PhoneInput", "CenterPoint/CheckImage/CheckInput", "CenterPoint/InviteInput");
             Parts(canvas, "RegisterPanel", typeof(Button), "CenterPoint/CheckImage/VeriCodeBtn", "Bottom/RegisterBtn", "Top/CloseBtn");
             Set(Panel(canvas, "PersonHomePanel"), "customItemPrefab", Item(typeof(Button), "CustomerName", "Category", "Number", "UpdateTime"));
+            // The quotation notes editor's rows: a note, and a bank account with its five fields.
+            Set(Panel(canvas, "EditQuotationRemarkPanel"), "RemarkPrefab", Item(typeof(QuotationRemarkPrefabNode)));
+            Set(Panel(canvas, "EditQuotationRemarkPanel"), "PaymentPrefab", Item(typeof(QuotationPaymentPrefabNode)));
             Set(Panel(canvas, "RenderMangerPanel"), "textPerfab", Item(typeof(Button), "1", "2", "3"));
             Set(Panel(canvas, "SaveWithSolutionPanel"), "imagePrefab", Item(typeof(Button), "image:Image", "select:", "Type/Text"));
             GameObject product = Item(typeof(Button), "idText", "Bottom/finnalPriceText", "Bottom/crossPriceText", "MaskImage/contentImage:RawImage", "3D:Button", "brand:RawImage");
@@ -309,6 +312,9 @@ namespace Start
             Set(tile.GetComponent<PictureLibraryNode>(), "LoadText", tile.transform.Find("LoadText").gameObject);
             Set(tile.GetComponent<PictureLibraryNode>(), "ShowType", tile.transform.Find("TypeTag/ShowType").GetComponent<Text>());
             Set(Panel(manager, "PictureLibraryPanel"), "picturePrefab", tile);
+            // The panorama tour's row, and its first-look toggle group two levels above the rows.
+            Set(Panel(manager, "GenerateKrPanoNavUrlPanel"), "PanoImageprefab", Item(typeof(KrPanoPrefab)));
+            Part(Panel(manager, "GenerateKrPanoNavUrlPanel").gameObject, "FirstLookGrouop", typeof(ToggleGroup));
             // The render panel's capture frames, each with its four corner markers, and the padding beside the 3D one.
             RenderImagePanel render = (RenderImagePanel)Panel(manager, "RenderImagePanel");
             // Its 3D and 2D views and the contents the plan picture moves between.
@@ -355,6 +361,11 @@ namespace Start
                 mark.AddComponent<Image>();
                 Set(render, dot, mark.GetComponent<Button>());
             }
+            // The field-of-view slider's range, 45 to 120 as the panel's input box clamps it.
+            Slider fov = Part(render.gameObject, "CameraFov/CameraFovSlider", typeof(Slider)).GetComponent<Slider>();
+            fov.minValue = 45;
+            fov.maxValue = 120;
+            Set(render, "CameraFovSlider", fov);
             // The 3D camera's orbit, which the render panel moves.
             Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
             // The camera angle dial with its field-of-view wedge.
