@@ -173,7 +173,7 @@ namespace Program.Tests
 
         // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
         // it as the host does, then runs the body; nothing may be logged as an error.
-        static void Design(Action<ReplacementServer> body)
+        internal static void Design(Action<ReplacementServer> body)
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -214,7 +214,7 @@ namespace Program.Tests
 
         // Goes to 3D, lists the sofas from the catalogue, orbits the camera round to the room's far side and drags the first sofa
         // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
-        static RoomProductDto PlaceSofa()
+        internal static RoomProductDto PlaceSofa()
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);

@@ -1,0 +1,74 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Materials from the start: a sofa placed in 3D, its per-part material editor opened, a part clicked in the
+    /// edit view and a material of the server's list put on it.
+    /// </summary>
+    [Collection("Engine")]
+    public class MaterialTests
+    {
+        [Fact]
+        public void AClickedPartOfAProductTakesAListedMaterial()
+        {
+            View3DTests.Design(server =>
+            {
+                RoomProductDto sofa = View3DTests.PlaceSofa();
+                Click(new Vector3(960, 330, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+                try
+                {
+                    CUserInterface.userInterface.fnEditMiniModelMaterial();
+                    ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
+                    ReplacementServer.RunUntil(() => panel.MatCateContentTrans.childCount > 0);
+                    panel.MatCateContentTrans.GetChild(0).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+                    ReplacementServer.RunUntil(() => panel.MatCateSubContentTrans.childCount > 0);
+                    panel.MatCateSubContentTrans.GetChild(0).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+                    ReplacementServer.RunUntil(() => panel.MatPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>().Length > 1);
+                    ChangeMatItem[] items = panel.MatPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
+
+                    // A material clicked before a part is chosen changes nothing.
+                    items[0].ClickBtn.onClick.Invoke();
+                    Assert.Empty(sofa.miniModelChangeMat ?? new System.Collections.Generic.List<RoomProductMiniModelChangeMat>());
+
+                    // In the edit view the model's part, not its hidden picking mesh, is what a click finds.
+                    // (Clicked beside the middle, where the panel's controls lie over the view.)
+                    ChangeMatNodePanel parts = UIBaseManger.GetWindow<ChangeMatNodePanel>();
+                    Renderer mesh = ShareMethods.GetProduct3DGObj(sofa.gUID).transform.GetChild(0).Find("Mesh").GetComponent<Renderer>();
+                    ReplacementServer.RunUntil(() =>
+                    {
+                        Click(GlobalObject.camera3D.GetComponent<Camera>().WorldToScreenPoint(mesh.bounds.center + new Vector3(mesh.bounds.size.x * 0.4f, 0f, 0f)));
+                        return parts.CurSelectMat != null;
+                    });
+                    Assert.Equal("Mesh", parts.CurSelectMat.materialName.Replace(" (Instance)", ""));
+                    items[1].ClickBtn.onClick.Invoke();
+                    RoomProductMiniModelChangeMat changed = sofa.miniModelChangeMat.Single();
+                    Assert.Equal(items[1].ID, changed.matLibraryID);
+                    Assert.True(ShareMethods.shareMethods.miniModelChangMaterial.getMiniModelIsModified());
+                }
+                finally
+                {
+                    ZFTools.SetCutomerIdentity(null);
+                }
+            });
+        }
+
+        // A click of the left button at that screen point.
+        static void Click(Vector3 point)
+        {
+            Input.SetMousePosition(point);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            for (int i = 0; i < 5; i++)
+            {
+                Engine.Step();
+            }
+        }
+    }
+}
