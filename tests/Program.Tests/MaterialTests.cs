@@ -57,6 +57,29 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TheSelectedProductsSpacingLinesRunToTheWallsAndClose()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.PlaceSofa();
+                Click(new Vector3(960, 330, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+
+                // The first margin line runs along x to the wall, the second along z; closing hides the line.
+                CUserInterface.userInterface.fnDisplayBianJu1Line();
+                Assert.True(GlobalObject.weiTiao3DLine.activeSelf);
+                Assert.Equal(0f, GlobalObject.weiTiao3DLine.transform.localRotation.eulerAngles.y, 1);
+                float left = GlobalObject.weiTiao3DLine.transform.localScale.x;
+                Assert.True(left > 0f);
+                CUserInterface.userInterface.fnDisplayBianJu2Line();
+                Assert.Equal(90f, GlobalObject.weiTiao3DLine.transform.localRotation.eulerAngles.y, 1);
+                Assert.NotEqual(left, GlobalObject.weiTiao3DLine.transform.localScale.x);
+                CUserInterface.userInterface.fnCloseBianJuLine();
+                Assert.False(GlobalObject.weiTiao3DLine.activeSelf);
+            });
+        }
+
         // A click of the left button at that screen point.
         static void Click(Vector3 point)
         {
