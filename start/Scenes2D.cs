@@ -121,6 +121,14 @@ namespace Start
                 Child(p, "AreaLabel", typeof(UILabel));
                 Child(p, "NameLabel", typeof(UILabel));
             }));
+            // A measuring line: its sprite, its click box and its length label.
+            Set(draw, "biaoChiPrefab", Engine.NewPrefab("BiaoChi", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<UIButtonMessage>();
+                p.AddComponent<BoxCollider>();
+                Child(p, "Label", typeof(UILabel));
+            }));
         }
 
         // The 2D property panels' parts.

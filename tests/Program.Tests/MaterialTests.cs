@@ -80,6 +80,42 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TheRulerMeasuresBetweenTwoClickedProductsOnThePlan()
+        {
+            View3DTests.Design(server =>
+            {
+                // Two sofas side by side on the plan, the ruler turned on from the top bar.
+                View3DTests.ListSofas();
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "900_400", "1060_400" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                }
+                GameObject[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => ShareMethods.GetProductGObj(p.gUID, null)).ToArray();
+                ReplacementServer.RunUntil(() => sofas.All(g => g != null && g.CompareTag("Furniture")));
+                UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = true;
+
+                // One sofa clicked, then the other: the ruler's label gives their distance in millimetres.
+                foreach (GameObject sofa in sofas)
+                {
+                    System.Threading.Thread.Sleep(300);
+                    Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position));
+                }
+                float[] x = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => float.Parse(p.coordinate.Split('_')[0])).ToArray();
+                Assert.Single(ShareMethods.currentProgramData.preceptBiaoChiDto);
+                UILabel label = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UILabel>();
+                Assert.Equal(((x[1] - x[0]) * 10f).ToString("0"), label.text);
+
+                // Turning the ruler off hides the measure.
+                UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = false;
+                Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
+            });
+        }
+
         // A click of the left button at that screen point.
         static void Click(Vector3 point)
         {

@@ -230,7 +230,7 @@ namespace Program.Tests
         }
 
         // Lists the sofas from the 3D view's catalogue, so their data is in the local database.
-        static void ListSofas()
+        internal static void ListSofas()
         {
             if (!ShareMethods.is3D)
             {
