@@ -1,0 +1,133 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Materials from the start: a sofa placed in 3D, its per-part material editor opened, a part clicked in the
+    /// edit view and a material of the server's list put on it.
+    /// </summary>
+    [Collection("Engine")]
+    public class MaterialTests
+    {
+        [Fact]
+        public void AClickedPartOfAProductTakesAListedMaterial()
+        {
+            View3DTests.Design(server =>
+            {
+                RoomProductDto sofa = View3DTests.PlaceSofa();
+                Click(new Vector3(960, 330, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+                try
+                {
+                    CUserInterface.userInterface.fnEditMiniModelMaterial();
+                    ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
+                    ReplacementServer.RunUntil(() => panel.MatCateContentTrans.childCount > 0);
+                    panel.MatCateContentTrans.GetChild(0).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+                    ReplacementServer.RunUntil(() => panel.MatCateSubContentTrans.childCount > 0);
+                    panel.MatCateSubContentTrans.GetChild(0).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+                    ReplacementServer.RunUntil(() => panel.MatPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>().Length > 1);
+                    ChangeMatItem[] items = panel.MatPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
+
+                    // A material clicked before a part is chosen changes nothing.
+                    items[0].ClickBtn.onClick.Invoke();
+                    Assert.Empty(sofa.miniModelChangeMat ?? new System.Collections.Generic.List<RoomProductMiniModelChangeMat>());
+
+                    // In the edit view the model's part, not its hidden picking mesh, is what a click finds.
+                    // (Clicked beside the middle, where the panel's controls lie over the view.)
+                    ChangeMatNodePanel parts = UIBaseManger.GetWindow<ChangeMatNodePanel>();
+                    Renderer mesh = ShareMethods.GetProduct3DGObj(sofa.gUID).transform.GetChild(0).Find("Mesh").GetComponent<Renderer>();
+                    ReplacementServer.RunUntil(() =>
+                    {
+                        Click(GlobalObject.camera3D.GetComponent<Camera>().WorldToScreenPoint(mesh.bounds.center + new Vector3(mesh.bounds.size.x * 0.4f, 0f, 0f)));
+                        return parts.CurSelectMat != null;
+                    });
+                    Assert.Equal("Mesh", parts.CurSelectMat.materialName.Replace(" (Instance)", ""));
+                    items[1].ClickBtn.onClick.Invoke();
+                    RoomProductMiniModelChangeMat changed = sofa.miniModelChangeMat.Single();
+                    Assert.Equal(items[1].ID, changed.matLibraryID);
+                    Assert.True(ShareMethods.shareMethods.miniModelChangMaterial.getMiniModelIsModified());
+                }
+                finally
+                {
+                    ZFTools.SetCutomerIdentity(null);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheSelectedProductsSpacingLinesRunToTheWallsAndClose()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.PlaceSofa();
+                Click(new Vector3(960, 330, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+
+                // The first margin line runs along x to the wall, the second along z; closing hides the line.
+                CUserInterface.userInterface.fnDisplayBianJu1Line();
+                Assert.True(GlobalObject.weiTiao3DLine.activeSelf);
+                Assert.Equal(0f, GlobalObject.weiTiao3DLine.transform.localRotation.eulerAngles.y, 1);
+                float left = GlobalObject.weiTiao3DLine.transform.localScale.x;
+                Assert.True(left > 0f);
+                CUserInterface.userInterface.fnDisplayBianJu2Line();
+                Assert.Equal(90f, GlobalObject.weiTiao3DLine.transform.localRotation.eulerAngles.y, 1);
+                Assert.NotEqual(left, GlobalObject.weiTiao3DLine.transform.localScale.x);
+                CUserInterface.userInterface.fnCloseBianJuLine();
+                Assert.False(GlobalObject.weiTiao3DLine.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void TheRulerMeasuresBetweenTwoClickedProductsOnThePlan()
+        {
+            View3DTests.Design(server =>
+            {
+                // Two sofas side by side on the plan, the ruler turned on from the top bar.
+                View3DTests.ListSofas();
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "900_400", "1060_400" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                }
+                GameObject[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => ShareMethods.GetProductGObj(p.gUID, null)).ToArray();
+                ReplacementServer.RunUntil(() => sofas.All(g => g != null && g.CompareTag("Furniture")));
+                UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = true;
+
+                // One sofa clicked, then the other: the ruler's label gives their distance in millimetres.
+                foreach (GameObject sofa in sofas)
+                {
+                    System.Threading.Thread.Sleep(300);
+                    Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position));
+                }
+                float[] x = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => float.Parse(p.coordinate.Split('_')[0])).ToArray();
+                Assert.Single(ShareMethods.currentProgramData.preceptBiaoChiDto);
+                UILabel label = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UILabel>();
+                Assert.Equal(((x[1] - x[0]) * 10f).ToString("0"), label.text);
+
+                // Turning the ruler off hides the measure.
+                UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = false;
+                Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
+            });
+        }
+
+        // A click of the left button at that screen point.
+        static void Click(Vector3 point)
+        {
+            Input.SetMousePosition(point);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            for (int i = 0; i < 5; i++)
+            {
+                Engine.Step();
+            }
+        }
+    }
+}
