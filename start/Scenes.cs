@@ -444,13 +444,20 @@ namespace Start
             // Panels made from prefabs named after them, with the animation their scripts drive.
             foreach (Type panel in new[]
             {
-                typeof(ClickPhotoPanel), typeof(QrCodeManger), typeof(NoPermissionPanel), typeof(ProductContactPanel),
+                typeof(ClickPhotoPanel), typeof(QrCodeManger), typeof(ProductContactPanel),
                 typeof(DrawWayPanel), typeof(HouseTypeSearchPanel), typeof(HouseSearchResultPanel), typeof(ChangeMatPadPanel),
                 typeof(ChangeMatNodePadPanel), typeof(ClickMeasurPanel),
             })
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The upgrade panel, whose main part and enquiry form slide in and out.
+            Engine.AddPrefab("PC/3D/NoPermissionPanel", p =>
+            {
+                NoPermissionPanel upgrade = Animated(p, typeof(NoPermissionPanel)).GetComponent<NoPermissionPanel>();
+                upgrade.MainPanel = Child(p, "MainPanel", typeof(RectTransform), typeof(PanelMoveYEvent));
+                upgrade.FormPanel = Child(p, "FormPanel", typeof(RectTransform), typeof(PanelMoveYEvent));
+            });
             // The render viewer with its thumbnails and its list of larger sizes.
             Engine.AddPrefab("PC/3D/ClickPhotoPanel", p =>
             {
