@@ -24,6 +24,8 @@ namespace Start
             GameObject favourite = Parts(canvas, "ViewSolutionsDetailsPanel", typeof(Button), "favrioutnBtn");
             Part(favourite, "Image", typeof(Image));
             Set(Panel(canvas, "ViewSolutionsDetailsPanel"), "favrioutnBtn", favourite.GetComponent<Button>());
+            // The store's card, its parts filled as a scene fills them.
+            Set(Panel(canvas, "SolutionStorePanel"), "SolutionPrefab", Item(typeof(SolutionStoreItemNode)));
             LibrarySearchPrefabs();
             // The client picker is the panel that creating a client looks up by its scene name.
             canvas.transform.Find("SingleSelectCustomerPanel").name = "MyCustomPanel";

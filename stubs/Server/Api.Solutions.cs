@@ -153,11 +153,15 @@ namespace Server
                 ["SolutionLayoutType"] = s["SolutionLayoutType"],
                 ["DecorationStyle"] = s["DecorationStyle"],
                 ["SolutionUserGUID"] = s["ClientGUID"],
-                ["JsonUrl"] = s["JsonUrl"],
+                ["JsonUrl"] = SolutionBook.Link(r.Store, (string)s["JsonUrl"]),
                 ["SolutionRangeType"] = s["SolutionRangeType"],
                 ["Rooms"] = s["Rooms"],
                 ["Products"] = s["Products"],
-                ["Images"] = s["Images"],
+                ["Images"] = new JArray((s["Images"] as JArray ?? new JArray()).Children<JObject>().Select(i => new JObject(i)
+                {
+                    ["ImageURL"] = SolutionBook.Link(r.Store, (string)i["ImageURL"]),
+                    ["SmallImageURL"] = SolutionBook.Link(r.Store, (string)i["SmallImageURL"])
+                })),
                 ["Authority"] = s["Authority"],
                 ["Description"] = s["Description"],
                 ["Introduction"] = s["Introduction"],
@@ -246,6 +250,12 @@ namespace Server
             return string.IsNullOrEmpty(sent) ? old : sent;
         }
 
+        // A stored URL; a seeded row names its file under files/ by a relative path.
+        public static string Link(Store store, string path)
+        {
+            return string.IsNullOrEmpty(path) || path.Contains("://") ? path : store.Url(path);
+        }
+
         // GetHouseLayoutMutiData of a row.
         public static JObject Summary(Store store, JObject s)
         {
@@ -261,8 +271,8 @@ namespace Server
                 ["CreatedOn"] = s["CreatedOn"],
                 ["UpdatedOn"] = s["UpdatedOn"],
                 ["CreatedTime"] = s["CreatedOn"],
-                ["MainImageFullName"] = main?["ImageURL"],
-                ["SmallImageFullName"] = (string)main?["SmallImageURL"] ?? (string)main?["ImageURL"],
+                ["MainImageFullName"] = Link(store, (string)main?["ImageURL"]),
+                ["SmallImageFullName"] = Link(store, (string)main?["SmallImageURL"] ?? (string)main?["ImageURL"]),
                 ["SolutionLayoutType"] = s["SolutionLayoutType"],
                 ["DecorationStyle"] = s["DecorationStyle"],
                 ["Status"] = s["Status"],

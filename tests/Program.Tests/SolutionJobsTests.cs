@@ -90,9 +90,9 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
                 save.NameField.text = "Flat one";
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0));
 
-                JToken saved = server.Listener.Store.Table("solutions").Single();
+                JToken saved = server.Listener.Store.Table("solutions").Single(s => (int)s["CustomerID"] != 0);
                 Assert.Equal("Flat one", (string)saved["Name"]);
                 Assert.Equal(2, saved["Rooms"].Count());
                 Assert.True(File.Exists(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")));
@@ -122,7 +122,7 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text == "请创建您的户型房间");
 
                 Assert.Equal("请创建您的户型房间", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
-                Assert.Empty(server.Listener.Store.Table("solutions"));
+                Assert.DoesNotContain(server.Listener.Store.Table("solutions"), s => (int)s["CustomerID"] != 0);
 
                 // The design is left as its user leaves it, which clears the plan.
                 CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
@@ -160,7 +160,7 @@ namespace Program.Tests
                 details.DeleteBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => NoPermissionPanel.Instance.gameObject.activeInHierarchy);
                 Assert.True(NoPermissionPanel.Instance.gameObject.activeInHierarchy);
-                Assert.Single(server.Listener.Store.Table("solutions"));
+                Assert.Contains(server.Listener.Store.Table("solutions"), s => (string)s["GUID"] == "flat-two");
             }
         }
             [Fact]
