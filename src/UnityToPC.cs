@@ -647,6 +647,9 @@ public class UnityToPC : MonoBehaviour
     }
     public void _UserReturnSaveAsNewHouse(string str)
     {
+        // The copy with new GUIDs goes to the save dialog, which saves it as a new solution.
+        ZFTools.CloseLoadingPanel();
+        UIBaseManger.GetWindow<SaveWithEditPanel>().Open(str);
     }
     public void _UserReturnAiRoomComplete()
     {

@@ -22,7 +22,8 @@ namespace Start
     ///                                     out hides its objects) as an indented tree with each Text's and UILabel's text,
     ///                                     Toggle's state, InputField's text and the embedded browser's page;
     ///   where &lt;path&gt;                      the screen point of that object's centre and its rectangle's size;
-    ///   quit.
+    ///   quit                              the window's close button: the program hears OnApplicationQuit and may keep
+    ///                                     running (it asks to save a changed plan); the next lines then answer it.
     /// </summary>
     public sealed class HostInput
     {
@@ -31,7 +32,7 @@ namespace Start
         KeyCode[] heldKeys;
 
         /// <summary>
-        /// True once quit was given or the input ended.
+        /// True once the input ended.
         /// </summary>
         public bool Done { get; private set; }
 
@@ -47,7 +48,7 @@ namespace Start
             {
                 lines.Add(line);
             }
-            lines.Add("quit");
+            lines.Add(null);
         }
 
         // Runs on the loop: applies lines until one has to wait for frames.
@@ -64,6 +65,11 @@ namespace Start
             string line;
             while (!Done && !waiting && lines.TryTake(out line))
             {
+                if (line == null)
+                {
+                    Done = true;
+                    break;
+                }
                 try
                 {
                     Apply(line.Trim());
@@ -147,7 +153,8 @@ namespace Start
                     Console.WriteLine("where " + rest + ": " + centre.x + " " + centre.y + " size " + (corners[2].x - corners[0].x) + " " + (corners[2].y - corners[0].y));
                     break;
                 case "quit":
-                    Done = true;
+                    Application.Quit();
+                    Pause(0f);
                     break;
                 default:
                     Console.WriteLine("host: unknown command " + words[0]);

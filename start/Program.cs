@@ -20,9 +20,12 @@ namespace Start
             HostInput input = new HostInput();
             new Thread(input.ReadLines) { IsBackground = true }.Start();
             Engine.Run(() => input.Done);
-            // The window closes: every object hears OnApplicationQuit (the TCP scanning service stops).
-            Application.Quit();
-            Engine.Step();
+            // At the input's end the window closes: every object hears OnApplicationQuit (the TCP scanning service stops).
+            if (input.Done)
+            {
+                Application.Quit();
+                Engine.Step();
+            }
             return 0;
         }
 

@@ -27,6 +27,7 @@ namespace Start
             // The store's card, its parts filled as a scene fills them.
             Set(Panel(canvas, "SolutionStorePanel"), "SolutionPrefab", Item(typeof(SolutionStoreItemNode)));
             LibrarySearchPrefabs();
+            ClientTypePicker(canvas, "CreateCustomPanel");
             // The client picker is the panel that creating a client looks up by its scene name.
             canvas.transform.Find("SingleSelectCustomerPanel").name = "MyCustomPanel";
         }
@@ -62,9 +63,18 @@ namespace Start
             });
         }
 
+        // A client panel's type picker with its options, the types ClientData names.
+        static void ClientTypePicker(GameObject parent, string panel)
+        {
+            Dropdown types = Parts(parent, panel, typeof(Dropdown), "CustomerTypeList").GetComponent<Dropdown>();
+            types.AddOptions(new System.Collections.Generic.List<string> { "老客户", "潜在客户" });
+            Set(Panel(parent, panel), "CustomerTypeList", types);
+        }
+
         // Scene 1: the parts that starting, saving and leaving a design reach.
         static void DesignParts(GameObject manager)
         {
+            ClientTypePicker(manager, "CreateDesignCustomerPanel");
             // The roaming camera, turned off while the plan's pictures are taken.
             Set(GameObject.Find("GlobalObject").GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
         }

@@ -1,13 +1,15 @@
 // Stands in for the engine's UnityEngine.UI.Dropdown: a list of options and the chosen index, shown in the caption.
-// Setting value calls onValueChanged when it changes; the open list is not drawn.
+// Setting value calls onValueChanged when it changes; a click opens the list (not drawn) as a child "Dropdown List" with
+// a button "Item <n>: <text>" for each option, whose click picks that option and closes the list.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Dropdown : Selectable
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -95,6 +97,32 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> options)
         {
             AddOptions(options.Select(s => new OptionData(s)).ToList());
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            Transform shown = transform.Find("Dropdown List");
+            if (shown != null || !interactable)
+            {
+                if (shown != null)
+                {
+                    Destroy(shown.gameObject);
+                }
+                return;
+            }
+            GameObject list = new GameObject("Dropdown List", typeof(RectTransform));
+            list.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                int index = i;
+                GameObject item = new GameObject("Item " + i + ": " + m_Options[i].text, typeof(RectTransform), typeof(Button));
+                item.transform.SetParent(list.transform, false);
+                item.GetComponent<Button>().onClick.AddListener(() =>
+                {
+                    value = index;
+                    Destroy(list);
+                });
+            }
         }
 
         public void ClearOptions()
