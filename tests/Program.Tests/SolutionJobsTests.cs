@@ -5,6 +5,7 @@ using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -163,6 +164,104 @@ namespace Program.Tests
                 Assert.Contains(server.Listener.Store.Table("solutions"), s => (string)s["GUID"] == "flat-two");
             }
         }
+        [Fact]
+        public void TheStoreListsThePublishedSamplesAndOpensOneAsANewDesign()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.SolutionStoreBtn.isOn = true;
+                SolutionStorePanel store = UIManger.Instance.OpenPanel<SolutionStorePanel>();
+                ReplacementServer.RunUntil(() => store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>().Length == 2);
+                SolutionStoreItemNode[] cards = store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>();
+                Assert.Equal(new[] { "滨江苑两室样板间", "阳光花园一室一厅样板间" }, cards.Select(c => c.name.text));
+
+                cards[0].clickBtn.onClick.Invoke();
+                ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+                ReplacementServer.RunUntil(() => details.NameText.text == "滨江苑两室样板间");
+                details.enterBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+
+                // A published sample opens as a design of this user's own, saved as a new solution.
+                Assert.Equal(2, DrawRoomScript.drawRoomScript.floors.transform.childCount);
+                Assert.Equal(-1, JsonConvert.DeserializeObject<PlayU3DData>(PCController.pcController.curHouseLayoutJson).houseLayoutSolutionID);
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            }
+        }
+
+        [Fact]
+        public void SaveAsGivesTheCopyNewGuidsAndSavesItAsASecondSolutionWhoseSaveClearsTheRecords()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                PCController.pcController.BeginNewDesign();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                CUserInterface.userInterface.fnLoadProgectList(PlanMessage(SeedPlan()));
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+                string original = ShareMethods.currentProgramData.gUID;
+
+                for (int copy = 1; copy <= 2; copy++)
+                {
+                    CUserInterface.userInterface.fnSaveAsNewHouse();
+                    SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                    ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                    save.NameField.text = "Copy " + copy;
+                    save.SaveBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (string)s["Name"] == "Copy " + copy));
+                }
+
+                string[] guids = server.Listener.Store.Table("solutions").Where(s => (int)s["CustomerID"] != 0).Select(s => (string)s["GUID"]).ToArray();
+                Assert.Equal(2, guids.Distinct().Count());
+                Assert.DoesNotContain(original, guids);
+                // The saves were acknowledged: nothing is left to ask about when the program is left.
+                Assert.False(CHouse2D_UndoAndRedo.isRecordHave2D || CHous3D_UndoAndRedo.isRecordHave3D);
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            }
+        }
+
+        [Fact]
+        public void AGarbledLayoutMessageLoadsAnEmptyPlanWithItsMessage()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                SignedInStart(server);
+                PCController.pcController.BeginNewDesign();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+
+                CUserInterface.userInterface.fnLoadProgectList("{garbled");
+                ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text.StartsWith("样板间读取失败"));
+
+                Assert.StartsWith("样板间读取失败 : ", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
+                Assert.Equal(0, DrawRoomScript.drawRoomScript.floors.transform.childCount);
+                Assert.NotNull(ShareMethods.currentProgramData);
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            }
+        }
+
+        [Fact]
+        public void ANewClientGetsTheTypePickedFromItsPanelsList()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.createBtn.onClick.Invoke();
+                CreateCustomPanel create = UIManger.Instance.OpenPanel<CreateCustomPanel>();
+                create.NameInput.text = "Mr Wang";
+                ExecuteEvents.Execute(create.CustomerTypeList.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+                create.CustomerTypeList.transform.Find("Dropdown List/Item 1: 潜在客户").GetComponent<Button>().onClick.Invoke();
+                create.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("clients").Any());
+
+                Assert.Equal("潜在客户", (string)server.Listener.Store.Table("clients").Single()["Category"]);
+            }
+        }
+
             [Fact]
         public void TheLibrarySearchFindsCommunitiesOfTheCityItsPickerNamesWithItsProvince()
         {
