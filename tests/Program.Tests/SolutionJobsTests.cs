@@ -54,6 +54,14 @@ namespace Program.Tests
             return GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
         }
 
+        // A new design from the home's solution list, up to the choice of how to start it.
+        private static void NewDesign(PersonHomePanel home)
+        {
+            home.solutionBtn.onClick.Invoke();
+            home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().NewSolutionBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+        }
+
         // The seeded floor plan of a one-bedroom flat as the host hands it to the design scene.
         private static string PlanMessage(string plan)
         {
@@ -195,9 +203,7 @@ namespace Program.Tests
         {
             using (ReplacementServer server = new ReplacementServer())
             {
-                PersonHomePanel home = SignedInStart(server);
-                PCController.pcController.BeginNewDesign();
-                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                NewDesign(SignedInStart(server));
                 GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
                 CUserInterface.userInterface.fnLoadProgectList(PlanMessage(SeedPlan()));
                 ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
@@ -205,9 +211,10 @@ namespace Program.Tests
 
                 for (int copy = 1; copy <= 2; copy++)
                 {
-                    CUserInterface.userInterface.fnSaveAsNewHouse();
                     SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
-                    ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                    save.NameField.text = "";
+                    CUserInterface.userInterface.fnSaveAsNewHouse();
+                    ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.NameField.text != "");
                     save.NameField.text = "Copy " + copy;
                     save.SaveBtn.onClick.Invoke();
                     ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (string)s["Name"] == "Copy " + copy));
@@ -224,13 +231,36 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AHomeOwnerRequestBoundBeforeANewDesignIsSavedWithIt()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(SignedInStart(server));
+                CUserInterface.userInterface.fnSetHouseOwnerRequestID("owner-request-7");
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData != null);
+                CUserInterface.userInterface.fnCreateOneRoomByType("1_0");
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 1);
+
+                SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                save.NameField.text = "";
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.NameField.text != "");
+                save.SaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0));
+
+                JToken saved = server.Listener.Store.Table("solutions").Single(s => (int)s["CustomerID"] != 0);
+                string json = File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt"));
+                Assert.Equal("owner-request-7", (string)JObject.Parse(json)["HouseOwnerRequestID"]);
+            }
+        }
+
+        [Fact]
         public void AGarbledLayoutMessageLoadsAnEmptyPlanWithItsMessage()
         {
             using (ReplacementServer server = new ReplacementServer())
             {
-                SignedInStart(server);
-                PCController.pcController.BeginNewDesign();
-                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                NewDesign(SignedInStart(server));
                 GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
 
                 CUserInterface.userInterface.fnLoadProgectList("{garbled");
@@ -239,8 +269,6 @@ namespace Program.Tests
                 Assert.StartsWith("样板间读取失败 : ", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
                 Assert.Equal(0, DrawRoomScript.drawRoomScript.floors.transform.childCount);
                 Assert.NotNull(ShareMethods.currentProgramData);
-                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
-                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
             }
         }
 
