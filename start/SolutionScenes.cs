@@ -75,6 +75,8 @@ namespace Start
         static void DesignParts(GameObject manager)
         {
             ClientTypePicker(manager, "CreateDesignCustomerPanel");
+            // The client form's backdrop, made clear as the form opens.
+            manager.transform.Find("CreateDesignCustomerPanel").gameObject.AddComponent<Image>();
             // The roaming camera, turned off while the plan's pictures are taken.
             Set(GameObject.Find("GlobalObject").GetComponent<GlobalObject>(), "_cameraRoam", Root("CameraRoam", typeof(Camera)));
         }
