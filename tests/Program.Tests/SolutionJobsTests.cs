@@ -5,6 +5,7 @@ using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -53,6 +54,14 @@ namespace Program.Tests
             return GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
         }
 
+        // A new design from the home's solution list, up to the choice of how to start it.
+        private static void NewDesign(PersonHomePanel home)
+        {
+            home.solutionBtn.onClick.Invoke();
+            home.personSolutionGameObject.GetComponent<PersonSoluionPanel>().NewSolutionBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+        }
+
         // The seeded floor plan of a one-bedroom flat as the host hands it to the design scene.
         private static string PlanMessage(string plan)
         {
@@ -90,9 +99,9 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
                 save.NameField.text = "Flat one";
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0));
 
-                JToken saved = server.Listener.Store.Table("solutions").Single();
+                JToken saved = server.Listener.Store.Table("solutions").Single(s => (int)s["CustomerID"] != 0);
                 Assert.Equal("Flat one", (string)saved["Name"]);
                 Assert.Equal(2, saved["Rooms"].Count());
                 Assert.True(File.Exists(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")));
@@ -122,7 +131,7 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text == "请创建您的户型房间");
 
                 Assert.Equal("请创建您的户型房间", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
-                Assert.Empty(server.Listener.Store.Table("solutions"));
+                Assert.DoesNotContain(server.Listener.Store.Table("solutions"), s => (int)s["CustomerID"] != 0);
 
                 // The design is left as its user leaves it, which clears the plan.
                 CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
@@ -160,9 +169,127 @@ namespace Program.Tests
                 details.DeleteBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => NoPermissionPanel.Instance.gameObject.activeInHierarchy);
                 Assert.True(NoPermissionPanel.Instance.gameObject.activeInHierarchy);
-                Assert.Single(server.Listener.Store.Table("solutions"));
+                Assert.Contains(server.Listener.Store.Table("solutions"), s => (string)s["GUID"] == "flat-two");
             }
         }
+        [Fact]
+        public void TheStoreListsThePublishedSamplesAndOpensOneAsANewDesign()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.SolutionStoreBtn.isOn = true;
+                SolutionStorePanel store = UIManger.Instance.OpenPanel<SolutionStorePanel>();
+                ReplacementServer.RunUntil(() => store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>().Length == 2);
+                SolutionStoreItemNode[] cards = store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>();
+                Assert.Equal(new[] { "滨江苑两室样板间", "阳光花园一室一厅样板间" }, cards.Select(c => c.name.text));
+
+                cards[0].clickBtn.onClick.Invoke();
+                ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+                ReplacementServer.RunUntil(() => details.NameText.text == "滨江苑两室样板间");
+                details.enterBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+
+                // A published sample opens as a design of this user's own, saved as a new solution.
+                Assert.Equal(2, DrawRoomScript.drawRoomScript.floors.transform.childCount);
+                Assert.Equal(-1, JsonConvert.DeserializeObject<PlayU3DData>(PCController.pcController.curHouseLayoutJson).houseLayoutSolutionID);
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            }
+        }
+
+        [Fact]
+        public void SaveAsGivesTheCopyNewGuidsAndSavesItAsASecondSolutionWhoseSaveClearsTheRecords()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(SignedInStart(server));
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                CUserInterface.userInterface.fnLoadProgectList(PlanMessage(SeedPlan()));
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 2);
+                string original = ShareMethods.currentProgramData.gUID;
+
+                for (int copy = 1; copy <= 2; copy++)
+                {
+                    SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                    save.NameField.text = "";
+                    CUserInterface.userInterface.fnSaveAsNewHouse();
+                    ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.NameField.text != "");
+                    save.NameField.text = "Copy " + copy;
+                    save.SaveBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (string)s["Name"] == "Copy " + copy));
+                }
+
+                string[] guids = server.Listener.Store.Table("solutions").Where(s => (int)s["CustomerID"] != 0).Select(s => (string)s["GUID"]).ToArray();
+                Assert.Equal(2, guids.Distinct().Count());
+                Assert.DoesNotContain(original, guids);
+                // The saves were acknowledged: nothing is left to ask about when the program is left.
+                Assert.False(CHouse2D_UndoAndRedo.isRecordHave2D || CHous3D_UndoAndRedo.isRecordHave3D);
+                CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
+            }
+        }
+
+        [Fact]
+        public void AHomeOwnerRequestBoundBeforeANewDesignIsSavedWithIt()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(SignedInStart(server));
+                CUserInterface.userInterface.fnSetHouseOwnerRequestID("owner-request-7");
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData != null);
+                CUserInterface.userInterface.fnCreateOneRoomByType("1_0");
+                ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.floors.transform.childCount == 1);
+
+                SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                save.NameField.text = "";
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.NameField.text != "");
+                save.SaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0));
+
+                JToken saved = server.Listener.Store.Table("solutions").Single(s => (int)s["CustomerID"] != 0);
+                string json = File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt"));
+                Assert.Equal("owner-request-7", (string)JObject.Parse(json)["HouseOwnerRequestID"]);
+            }
+        }
+
+        [Fact]
+        public void AGarbledLayoutMessageLoadsAnEmptyPlanWithItsMessage()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(SignedInStart(server));
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+
+                CUserInterface.userInterface.fnLoadProgectList("{garbled");
+                ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text.StartsWith("样板间读取失败"));
+
+                Assert.StartsWith("样板间读取失败 : ", AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text);
+                Assert.Equal(0, DrawRoomScript.drawRoomScript.floors.transform.childCount);
+                Assert.NotNull(ShareMethods.currentProgramData);
+            }
+        }
+
+        [Fact]
+        public void ANewClientGetsTheTypePickedFromItsPanelsList()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.createBtn.onClick.Invoke();
+                CreateCustomPanel create = UIManger.Instance.OpenPanel<CreateCustomPanel>();
+                create.NameInput.text = "Mr Wang";
+                ExecuteEvents.Execute(create.CustomerTypeList.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+                create.CustomerTypeList.transform.Find("Dropdown List/Item 1: 潜在客户").GetComponent<Button>().onClick.Invoke();
+                create.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("clients").Any());
+
+                Assert.Equal("潜在客户", (string)server.Listener.Store.Table("clients").Single()["Category"]);
+            }
+        }
+
             [Fact]
         public void TheLibrarySearchFindsCommunitiesOfTheCityItsPickerNamesWithItsProvince()
         {
