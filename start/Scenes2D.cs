@@ -77,18 +77,26 @@ namespace Start
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
             }));
-            // Precise drawing's door: its sprite, click box and corner points.
-            Set(managers.GetComponent<AccurateDrawCreateGObj>(), "AccurateDrawDoorPrefab", Engine.NewPrefab("Door", p =>
+            // Precise drawing's doors, windows and holes: the sprite, click box, the attachment they draw and their
+            // corner points. The default entrance door is 85 long and 20 thick: its ends at plus and minus half the
+            // length, the closing flange point the thickness below its centre (as changeEntranceDoorSize places them).
+            AccurateDrawCreateGObj attachments = managers.GetComponent<AccurateDrawCreateGObj>();
+            foreach (string[] prefab in new[] { new[] { "AccurateDrawDoorPrefab", "2DDefaultDoorTag" }, new[] { "AccurateDrawWinPingKaiPrefab", "2DDefaultWinTag" },
+                new[] { "AccurateDrawWinLuoDiPrefab", "2DDefaultWinTag" }, new[] { "AccurateDrawWinPiaoChuangPrefab", "2DDefaultWinTag" }, new[] { "AccurateDrawHolePrefab", "2DDefaultYaKouTag" } })
             {
-                p.AddComponent<UISprite>();
-                p.AddComponent<BoxCollider>();
-                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint" })
+                Set(attachments, prefab[0], Engine.NewPrefab(prefab[0].Substring(12, prefab[0].Length - 18), p =>
                 {
-                    Child(p, corner, typeof(RectTransform));
-                }
-                // The green point at the door's left corner that a tap starts a room from.
-                Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
-            }));
+                    p.AddComponent<UISprite>();
+                    p.AddComponent<BoxCollider>();
+                    p.AddComponent<DoubleFaceAttachmentData>();
+                    p.tag = prefab[1];
+                    Child(p, "rightpoint", typeof(RectTransform)).transform.localPosition = new Vector3(85 / 2, 0f, 0f);
+                    Child(p, "leftpoint", typeof(RectTransform)).transform.localPosition = new Vector3(-85 / 2, 0f, 0f);
+                    Child(p, "closingfalngpoint", typeof(RectTransform)).transform.localPosition = new Vector3(0f, -20f, 0f);
+                    // The green point at the left corner that a tap starts a room from.
+                    Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
+                }));
+            }
             // Precise drawing's parent sits on HouseAnchor, in whose frame taps add points; in it the closing
             // suggestions: three points and their close buttons (tagged, named as the taps and biHeRoom tell them apart).
             AccurateDrawCreateGObj accurate = managers.GetComponent<AccurateDrawCreateGObj>();
