@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -49,25 +50,30 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ARoomDrawnFromTheEntranceDoor()
+        public void ARoomDrawnFromTheEntranceDoorIsClosedAndSavedAsTheEngineeXml()
         {
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewPreciseDesign(server);
-                GameObject begin = AccurateDrawRoom.current.entranceDoor.transform.Find("leftpoint/BeginPoint").gameObject;
-                System.Console.WriteLine("rect " + DrawRoomScript.drawRoomScript.isDrawRectRoom + " pause " + ShareMethods.shareMethods.isPauseUnity + " fast " + FastLoadShowRoom.current.isFastLoad + " force " + AccurateDrawShareMathods.current.isForceSetwalllength + " 3d " + ShareMethods.is3D + " facs " + DrawRoomScript.drawRoomScript.isBeginFacsimileScanning);
-                Tap(begin.transform.position);
-                System.Console.WriteLine("hit " + (UICamera.lastHit.collider == null ? "none" : UICamera.lastHit.collider.name) + " ugui " + PanelManger.IsClickOnUGUI + " drawing " + DrawRoomScript.drawRoomScript.isDrawRoom);
-                var room = AccurateDrawCreateGObj.current.drawingEnginee.Result.CurrentRoom;
-                System.Console.WriteLine("room " + string.Join(" ", room.GetPoints().Select(p => p.ToVector3().ToString())));
+                Tap(AccurateDrawRoom.current.entranceDoor.transform.Find("leftpoint/BeginPoint").transform.position);
+                GaiaDrawingEnginee.GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.CurrentRoom;
+                Assert.NotNull(room);
+                // The door's wall runs from its right end to its left, 85 long.
+                Assert.Equal(new[] { new Vector3(42f, 0f, -300f), new Vector3(-42f, 0f, -300f) }, room.GetPoints().Select(p => p.ToVector3()));
+
                 TapPlan(-400, -300);
                 TapPlan(-400, 200);
                 TapPlan(400, 200);
-                System.Console.WriteLine("room " + string.Join(" ", room.GetPoints().Select(p => p.ToVector3().ToString())) + " closed " + room.IsClosed);
-                foreach (Transform t in AccurateDrawCreateGObj.current.accurateDraw2DParent.transform) if (t.name.StartsWith("bi")) System.Console.WriteLine(" child " + t.name + " " + t.gameObject.activeSelf + " " + t.localPosition);
+                // The suggested closing corner's button closes the room.
                 Tap(AccurateDrawCreateGObj.current.biHeBtn.transform.position);
-                System.Console.WriteLine("room " + string.Join(" ", room.GetPoints().Select(p => p.ToVector3().ToString())) + " closed " + room.IsClosed);
                 Assert.True(room.IsClosed);
+                Assert.Equal(6, room.GetWalls().Count);
+
+                UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
+                SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                string xml = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(save.JsonValue).GaiaHouseSolutionDataString;
+                Assert.Contains(room.GUID, xml);
             }
         }
     }
