@@ -97,6 +97,42 @@ namespace Start
                     Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
                 }));
             }
+            // Precise drawing's floor marks (a sprite with its click box and its size box), wall marks (a sprite with
+            // its click box and end points) and comments (the text, its anchor and the line between them).
+            Set(attachments, "FloorMark_2DPrefab", Engine.NewPrefab("FloorMark", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<FloorMarkData>();
+                p.tag = "2DFloorMarkTag";
+                Child(p, "BoxSize", typeof(BoxCollider));
+            }));
+            Set(attachments, "WallMark_2DPrefab", Engine.NewPrefab("WallMark", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<WallMarkData>();
+                p.tag = "2DWallMark";
+                foreach (string point in new[] { "rightpoint", "leftpoint", "closingfalngpoint", "rightpointS", "leftpointS" })
+                {
+                    Child(p, point, typeof(RectTransform));
+                }
+            }));
+            Set(attachments, "BeiZhuLabelPrefab", Engine.NewPrefab("CommentLabel", p =>
+            {
+                p.AddComponent<UILabel>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<CommentData>();
+                p.tag = "BeiZhuLabelTag";
+            }));
+            Set(attachments, "BeiZhuAnchorPrefab", Engine.NewPrefab("CommentAnchor", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<CommentData>();
+                p.tag = "BeiZhuAnchorTag";
+            }));
+            Set(attachments, "BeiZhuLinePrefab", Engine.NewPrefab("CommentLine", p => p.AddComponent<UITexture>()));
             // Precise drawing's parent sits on HouseAnchor, in whose frame taps add points; in it the closing
             // suggestions: three points and their close buttons (tagged, named as the taps and biHeRoom tell them apart).
             AccurateDrawCreateGObj accurate = managers.GetComponent<AccurateDrawCreateGObj>();

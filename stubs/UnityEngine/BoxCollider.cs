@@ -36,6 +36,12 @@ namespace UnityEngine
             {
                 yield return Outward(corners[f[0]], corners[f[1]], corners[f[2]], middle);
                 yield return Outward(corners[f[0]], corners[f[2]], corners[f[3]], middle);
+                // A flat box (one size 0) is struck from either side, as the engine's box is.
+                if (Mathf.Abs(Vector3.Dot(Vector3.Cross(corners[f[1]] - corners[f[0]], corners[f[2]] - corners[f[0]]), corners[f[0]] - middle)) < 1e-6f)
+                {
+                    yield return new[] { corners[f[0]], corners[f[2]], corners[f[1]] };
+                    yield return new[] { corners[f[0]], corners[f[3]], corners[f[2]] };
+                }
             }
         }
 

@@ -69,6 +69,22 @@ namespace Program.Tests
                 Assert.True(room.IsClosed);
                 Assert.Equal(6, room.GetWalls().Count);
 
+                foreach (Transform t in AccurateDrawCreateGObj.current.accurateDraw2DParent.transform) if (t.CompareTag("Wall")) System.Console.WriteLine(" wall " + t.name + " " + t.localPosition + " " + t.localEulerAngles + " " + t.GetComponent<BoxCollider>().bounds + " " + t.GetComponent<BoxCollider>().enabled + " " + t.gameObject.activeInHierarchy);
+                // A door, a window, a hole, a pillar, a wall mark, a comment and an arc wall dragged in.
+                foreach (int[] mark in new[] { new[] { 4, -200, 200 }, new[] { 5, -400, 0 }, new[] { 6, 400, 0 }, new[] { 1, -200, 0 }, new[] { 2, -250, -300 }, new[] { 3, 200, 0 }, new[] { 10, 200, 200 } })
+                {
+                    Vector3 screen = GlobalObject.camera2D.WorldToScreenPoint(GlobalObject.houseAnchor.transform.TransformPoint(new Vector3(mark[1], mark[2], 0f)));
+                    string at = screen.x + "_" + screen.y;
+                    CUserInterface.userInterface.fnMarkDragBegin("{\"Length\":900,\"Width\":200,\"Height\":2100,\"Length2\":600,\"Width2\":600,\"Margin\":0,\"MarkType\":" + mark[0] + "}");
+                    CUserInterface.userInterface.fnMarkDragUpDate(at);
+                    Engine.Step();
+                    foreach (var h in Physics.RaycastAll(ShareMethods.EvnorenScreenPointToRay(new Vector3(screen.x, screen.y, 0), GlobalObject.camera2D), 100)) System.Console.WriteLine("  ray " + h.collider.name + " " + h.collider.tag);
+                    System.Console.WriteLine("hit " + (DragProductToU3D.dragProductToU3D.curHitObj == null ? "null" : DragProductToU3D.dragProductToU3D.curHitObj.name + " " + DragProductToU3D.dragProductToU3D.curHitObj.tag));
+                    CUserInterface.userInterface.fnMarkDragEnd(at);
+                    Engine.Step();
+                    var dc = AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext;
+                    System.Console.WriteLine("type " + mark[0] + " att " + dc.GetDoubleFaceAttachments().Count + " " + string.Join(",", dc.GetDoubleFaceAttachments().Select(x => x.Type)) + " fm " + dc.GetRoomFloorMarks().Count + " wm " + dc.GetWallMarks().Count + " c " + dc.GetComments().Count + " arc " + dc.GetWalls().Count(w => w.isArcWall));
+                }
                 UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
