@@ -200,7 +200,13 @@ namespace Start
             AccurateDrawCreateGObj lines = managers.GetComponent<AccurateDrawCreateGObj>();
             for (int i = 1; i <= 4; i++)
             {
-                Set(lines, "MarkingLine" + i, Part(managers, "MarkingLine" + i, typeof(UITexture)));
+                // Each with its click box and, first, its length title's sprite and label.
+                GameObject marking = Part(managers, "MarkingLine" + i, typeof(UITexture));
+                marking.AddComponent<BoxCollider>();
+                marking.tag = "MarkingLine";
+                Part(marking, "title", typeof(UISprite));
+                Part(marking, "title/Label", typeof(UILabel));
+                Set(lines, "MarkingLine" + i, marking);
             }
             foreach (string side in new[] { "Left", "Right", "Up", "Down" })
             {
