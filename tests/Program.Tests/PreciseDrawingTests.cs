@@ -1,6 +1,7 @@
+using System.IO;
 using System.Linq;
 using GaiaDrawingEnginee;
-using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -101,10 +102,14 @@ namespace Program.Tests
                 CUserInterface.userInterface.fnDeleteFloorOrWallMark();
                 Assert.Empty(AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetRoomFloorMarks());
 
+                // Saved with the name the save panel offers, the layout holds the engine's XML.
                 top.planeSaveBtn.onClick.Invoke();
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
-                string xml = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(save.JsonValue).GaiaHouseSolutionDataString;
+                save.SaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any());
+                JToken saved = server.Listener.Store.Table("solutions").Single();
+                string xml = (string)JObject.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")))["GaiaHouseSolutionDataString"];
                 Assert.Contains("<DrawingEnginee>", xml);
                 Assert.Contains(room.GUID, xml);
             }
