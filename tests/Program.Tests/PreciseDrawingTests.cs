@@ -55,23 +55,29 @@ namespace Program.Tests
             Tap(GlobalObject.houseAnchor.transform.TransformPoint(new Vector3(x, y, 0f)));
         }
 
+        // A room begun on the entrance door's left end, three corners tapped, closed by the suggested corner's button.
+        private static GaiaRoom DrawRoom()
+        {
+            Tap(AccurateDrawRoom.current.entranceDoor.transform.Find("leftpoint/BeginPoint").position);
+            GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.CurrentRoom;
+            TapPlan(-400, -300);
+            TapPlan(-400, 200);
+            TapPlan(400, 200);
+            Tap(AccurateDrawCreateGObj.current.biHeBtn.transform.position);
+            return room;
+        }
+
         [Fact]
         public void ARoomDrawnFromTheEntranceDoorTakesMarksUndoRedoAndDeleteAndIsSavedAsTheEngineeXml()
         {
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewPreciseDesign(server);
-                Tap(AccurateDrawRoom.current.entranceDoor.transform.Find("leftpoint/BeginPoint").position);
-                GaiaRoom room = AccurateDrawCreateGObj.current.drawingEnginee.Result.CurrentRoom;
-                // The door's wall runs from its right end to its left, 85 long.
-                Assert.Equal(new[] { new Vector3(42f, 0f, -300f), new Vector3(-42f, 0f, -300f) }, room.GetPoints().Select(p => p.ToVector3()));
-                TapPlan(-400, -300);
-                TapPlan(-400, 200);
-                TapPlan(400, 200);
-                // The suggested closing corner's button closes the room.
-                Tap(AccurateDrawCreateGObj.current.biHeBtn.transform.position);
+                GaiaRoom room = DrawRoom();
                 Assert.True(room.IsClosed);
-                Assert.Equal(6, room.GetWalls().Count);
+                // The door's wall runs from its right end to its left, 85 long; the room closes on the suggested corner.
+                Assert.Equal(new[] { new Vector3(42f, 0f, -300f), new Vector3(-42f, 0f, -300f), new Vector3(-400f, 0f, -300f), new Vector3(-400f, 0f, 200f), new Vector3(400f, 0f, 200f), new Vector3(400f, 0f, -300f) },
+                    room.GetPoints().Select(p => p.ToVector3()));
 
                 // A door, a window, a hole, a pillar, a wall mark, a comment and an arc wall dragged in.
                 foreach (int[] mark in new[] { new[] { 4, -200, 200 }, new[] { 5, -400, 0 }, new[] { 6, 400, 0 }, new[] { 1, -200, 0 }, new[] { 2, -250, -300 }, new[] { 3, 200, 0 }, new[] { 10, 200, 200 } })
@@ -112,6 +118,25 @@ namespace Program.Tests
                 string xml = (string)JObject.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")))["GaiaHouseSolutionDataString"];
                 Assert.Contains("<DrawingEnginee>", xml);
                 Assert.Contains(room.GUID, xml);
+            }
+        }
+    
+        [Fact]
+        public void TheEntranceDoorTurnsAndAClosedRoomEntersDecorationAsRoomAndWallRecords()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewPreciseDesign(server);
+                CUserInterface.userInterface.fnChangeEntranceDoorAngle("90.5");
+                Assert.Equal(90f, AccurateDrawRoom.current.entranceDoor.transform.localEulerAngles.z, 3);
+                CUserInterface.userInterface.fnChangeEntranceDoorAngle("0");
+                DrawRoom();
+
+                CUserInterface.userInterface.fnEnterDeco("7");
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.id == 7);
+                Assert.Equal((int)ProgramShowType.ShowRoom, ShareMethods.currentProgramData.DisplayType);
+                Assert.Single(ShareMethods.currentProgramData.RoomList);
+                Assert.Equal(6, ShareMethods.currentProgramData.WallList.Count);
             }
         }
     }
