@@ -77,18 +77,62 @@ namespace Start
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
             }));
-            // Precise drawing's door: its sprite, click box and corner points.
-            Set(managers.GetComponent<AccurateDrawCreateGObj>(), "AccurateDrawDoorPrefab", Engine.NewPrefab("Door", p =>
+            // Precise drawing's doors, windows and holes: the sprite, click box, the attachment they draw and their
+            // corner points. The default entrance door is 85 long and 20 thick: its ends at plus and minus half the
+            // length, the closing flange point the thickness below its centre (as changeEntranceDoorSize places them).
+            AccurateDrawCreateGObj attachments = managers.GetComponent<AccurateDrawCreateGObj>();
+            foreach (string[] prefab in new[] { new[] { "AccurateDrawDoorPrefab", "2DDefaultDoorTag" }, new[] { "AccurateDrawWinPingKaiPrefab", "2DDefaultWinTag" },
+                new[] { "AccurateDrawWinLuoDiPrefab", "2DDefaultWinTag" }, new[] { "AccurateDrawWinPiaoChuangPrefab", "2DDefaultWinTag" }, new[] { "AccurateDrawHolePrefab", "2DDefaultYaKouTag" } })
+            {
+                Set(attachments, prefab[0], Engine.NewPrefab(prefab[0].Substring(12, prefab[0].Length - 18), p =>
+                {
+                    p.AddComponent<UISprite>();
+                    p.AddComponent<BoxCollider>();
+                    p.AddComponent<DoubleFaceAttachmentData>();
+                    p.tag = prefab[1];
+                    Child(p, "rightpoint", typeof(RectTransform)).transform.localPosition = new Vector3(85 / 2, 0f, 0f);
+                    Child(p, "leftpoint", typeof(RectTransform)).transform.localPosition = new Vector3(-85 / 2, 0f, 0f);
+                    Child(p, "closingfalngpoint", typeof(RectTransform)).transform.localPosition = new Vector3(0f, -20f, 0f);
+                    // The green point at the left corner that a tap starts a room from.
+                    Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
+                }));
+            }
+            // Precise drawing's floor marks (a sprite with its click box and its size box), wall marks (a sprite with
+            // its click box and end points) and comments (the text, its anchor and the line between them).
+            Set(attachments, "FloorMark_2DPrefab", Engine.NewPrefab("FloorMark", p =>
             {
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
-                foreach (string corner in new[] { "rightpoint", "leftpoint", "closingfalngpoint" })
-                {
-                    Child(p, corner, typeof(RectTransform));
-                }
-                // The green point at the door's left corner that a tap starts a room from.
-                Child(p.transform.Find("leftpoint").gameObject, "BeginPoint", typeof(UISprite), typeof(BoxCollider)).tag = "2DBeginPoint";
+                p.AddComponent<FloorMarkData>();
+                p.tag = "2DFloorMarkTag";
+                Child(p, "BoxSize", typeof(BoxCollider));
             }));
+            Set(attachments, "WallMark_2DPrefab", Engine.NewPrefab("WallMark", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<WallMarkData>();
+                p.tag = "2DWallMark";
+                foreach (string point in new[] { "rightpoint", "leftpoint", "closingfalngpoint", "rightpointS", "leftpointS" })
+                {
+                    Child(p, point, typeof(RectTransform));
+                }
+            }));
+            Set(attachments, "BeiZhuLabelPrefab", Engine.NewPrefab("CommentLabel", p =>
+            {
+                p.AddComponent<UILabel>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<CommentData>();
+                p.tag = "BeiZhuLabelTag";
+            }));
+            Set(attachments, "BeiZhuAnchorPrefab", Engine.NewPrefab("CommentAnchor", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                p.AddComponent<CommentData>();
+                p.tag = "BeiZhuAnchorTag";
+            }));
+            Set(attachments, "BeiZhuLinePrefab", Engine.NewPrefab("CommentLine", p => p.AddComponent<UITexture>()));
             // Precise drawing's parent sits on HouseAnchor, in whose frame taps add points; in it the closing
             // suggestions: three points and their close buttons (tagged, named as the taps and biHeRoom tell them apart).
             AccurateDrawCreateGObj accurate = managers.GetComponent<AccurateDrawCreateGObj>();
