@@ -153,6 +153,36 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void WhileTheOrbitIsHeldTheUpArrowLiftsTheSelectedProductToTheCeilingAndBack()
+        {
+            Design(server =>
+            {
+                RoomProductDto sofa = PlaceSofa();
+                Mouse(960, 330, true);
+                Mouse(960, 330, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                Transform model = ShareMethods.GetProduct3DGObj(sofa.gUID).transform;
+
+                // The host holds the orbit while the item moves on its elevation: "1" hangs the 0.85 m sofa under the
+                // 2.8 m ceiling, "0" sets it back on the floor, the plan data following.
+                CUserInterface.userInterface.fnCancelDragEnabled_False();
+                Assert.False(GlobalObject.camera3D.GetComponent<TBOrbit>().enabled);
+                CUserInterface.userInterface.fnSetUpArrowProductPosition("1_" + sofa.gUID);
+                Assert.Equal(1.95f, model.localPosition.y, 2);
+                Assert.Equal(195.0, sofa.marginFloor, 0);
+                CUserInterface.userInterface.fnSetUpArrowProductPosition("0_" + sofa.gUID);
+                Assert.Equal(0f, model.localPosition.y, 2);
+
+                // Letting the orbit go drops the selection.
+                CUserInterface.userInterface.fnCancelDragEnabled_True();
+                Assert.True(GlobalObject.camera3D.GetComponent<TBOrbit>().enabled);
+                Assert.Null(DrawWallSizeInfo.current.currentObj);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
