@@ -124,6 +124,10 @@ namespace Start
                     Input.SetMouseButton(0, mouse[2] != "up");
                     Pause(0f);
                     break;
+                case "wheel":
+                    Input.SetAxis("Mouse ScrollWheel", float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    Pause(0f);
+                    break;
                 case "wait":
                     Pause(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
                     break;

@@ -189,6 +189,17 @@ namespace Start
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
+            // The plan's world (its camera, HouseAnchor, the tracing ruler and image) stands apart from the 3D house: above
+            // it, so the plan camera's rays pass over it, and beyond the 3D view's rays (10000 units), so that the plan's
+            // colliders and its background's click box never catch a 3D click or drop.
+            GameObject planWorld = Root("PlanWorld");
+            planWorld.transform.position = new Vector3(0f, 5000f, -20000f);
+            camera2D.transform.position += planWorld.transform.position;
+            anchor.transform.SetParent(planWorld.transform, false);
+            foreach (string part in new[] { "Bilichi", "LeftDragPoint", "RightDragPoint", "FasDragBG", "magnifier", "_facsimileTexture" })
+            {
+                global.transform.Find(part).SetParent(planWorld.transform, false);
+            }
             // The product picked in the plan and in 3D: none (a missing object) until one is clicked.
             GameObject picked = Child(managers, "None", typeof(RectTransform));
             UnityEngine.Object.DestroyImmediate(picked);

@@ -183,6 +183,44 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TheMouseDragsTheSelectedProductAnArrowKeyNudgesItAndTheWheelZooms()
+        {
+            Design(server =>
+            {
+                RoomProductDto sofa = PlaceSofa();
+                Mouse(960, 330, true);
+                Mouse(960, 330, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+
+                // Dragged by the mouse across the screen, the sofa moves across the floor.
+                float x = float.Parse(sofa.coordinate.Split('_')[0]);
+                for (float at = 960f; at <= 1040f; at += 20f)
+                {
+                    Mouse(at, 330, true);
+                }
+                Mouse(1040, 330, false);
+                float dragged = float.Parse(sofa.coordinate.Split('_')[0]);
+                Assert.NotEqual(x, dragged, 0);
+
+                // The right arrow key nudges it 5 cm along the plan's x.
+                Input.SetKey(KeyCode.RightArrow, true);
+                Engine.Step();
+                Input.SetKey(KeyCode.RightArrow, false);
+                Engine.Step();
+                Assert.Equal(dragged + 5f, float.Parse(sofa.coordinate.Split('_')[0]), 1);
+
+                // The mouse wheel brings the camera nearer.
+                TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+                float distance = orbit.IdealDistance;
+                Input.SetAxis("Mouse ScrollWheel", 0.5f);
+                Engine.Step();
+                Assert.True(orbit.IdealDistance < distance);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
