@@ -48,8 +48,8 @@ namespace Program.Tests
             {
                 RoomProductDto sofa = PlaceSofa();
                 // A click on the sofa selects it.
-                Mouse(960, 330, true);
-                Mouse(960, 330, false);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 Assert.Equal(sofa.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
 
@@ -97,8 +97,8 @@ namespace Program.Tests
             Design(server =>
             {
                 RoomProductDto sofa = PlaceSofa();
-                Mouse(960, 330, true);
-                Mouse(960, 330, false);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 string x = sofa.coordinate.Split('_')[0];
 
@@ -159,8 +159,8 @@ namespace Program.Tests
             Design(server =>
             {
                 RoomProductDto sofa = PlaceSofa();
-                Mouse(960, 330, true);
-                Mouse(960, 330, false);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 Transform model = ShareMethods.GetProduct3DGObj(sofa.gUID).transform;
 
@@ -189,17 +189,17 @@ namespace Program.Tests
             Design(server =>
             {
                 RoomProductDto sofa = PlaceSofa();
-                Mouse(960, 330, true);
-                Mouse(960, 330, false);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
 
                 // Dragged by the mouse across the screen, the sofa moves across the floor.
                 float x = float.Parse(sofa.coordinate.Split('_')[0]);
                 for (float at = 960f; at <= 1040f; at += 20f)
                 {
-                    Mouse(at, 330, true);
+                    Mouse(at, 400, true);
                 }
-                Mouse(1040, 330, false);
+                Mouse(1040, 400, false);
                 float dragged = float.Parse(sofa.coordinate.Split('_')[0]);
                 Assert.NotEqual(x, dragged, 0);
 
@@ -280,18 +280,18 @@ namespace Program.Tests
             }
         }
 
-        // Goes to 3D, lists the sofas from the catalogue, orbits the camera round to the room's far side and drags the first sofa
+        // Goes to 3D, lists the sofas from the catalogue, tilts the camera to look down into the room and drags the first sofa
         // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
         static RoomProductDto PlaceSofa()
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
             ListSofas();
-            GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
-            ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+            GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
+            ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
             CUserInterface.userInterface.fnDragProduce3DStart("1001");
-            CUserInterface.userInterface.fnMoveingProduce3D("960_310");
-            CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_310");
+            CUserInterface.userInterface.fnMoveingProduce3D("960_400");
+            CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_400");
             RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
             ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
             return sofa;
