@@ -48,8 +48,8 @@ namespace Program.Tests
             {
                 RoomProductDto sofa = PlaceSofa();
                 // A click on the sofa selects it.
-                Mouse(960, 330, true);
-                Mouse(960, 330, false);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 Assert.Equal(sofa.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
 
@@ -97,8 +97,8 @@ namespace Program.Tests
             Design(server =>
             {
                 RoomProductDto sofa = PlaceSofa();
-                Mouse(960, 330, true);
-                Mouse(960, 330, false);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 string x = sofa.coordinate.Split('_')[0];
 
@@ -150,6 +150,74 @@ namespace Program.Tests
                 // With the door chosen, the 4 m wall and the 2.8 m room are read in millimetres, "1" marking a door.
                 DrawLineTo2D.current.currentDrawLine2DProductObj = GameObject.Find(door.gUID);
                 Assert.Equal("4000_2800_1", CUserInterface.userInterface.fnGetWallLengthAndRoomHeight("1"));
+            });
+        }
+
+        [Fact]
+        public void WhileTheOrbitIsHeldTheUpArrowLiftsTheSelectedProductToTheCeilingAndBack()
+        {
+            Design(server =>
+            {
+                RoomProductDto sofa = PlaceSofa();
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                Transform model = ShareMethods.GetProduct3DGObj(sofa.gUID).transform;
+
+                // The host holds the orbit while the item moves on its elevation: "1" hangs the 0.85 m sofa under the
+                // 2.8 m ceiling, "0" sets it back on the floor, the plan data following.
+                CUserInterface.userInterface.fnCancelDragEnabled_False();
+                Assert.False(GlobalObject.camera3D.GetComponent<TBOrbit>().enabled);
+                CUserInterface.userInterface.fnSetUpArrowProductPosition("1_" + sofa.gUID);
+                Assert.Equal(1.95f, model.localPosition.y, 2);
+                Assert.Equal(195.0, sofa.marginFloor, 0);
+                CUserInterface.userInterface.fnSetUpArrowProductPosition("0_" + sofa.gUID);
+                Assert.Equal(0f, model.localPosition.y, 2);
+
+                // Letting the orbit go drops the selection.
+                CUserInterface.userInterface.fnCancelDragEnabled_True();
+                Assert.True(GlobalObject.camera3D.GetComponent<TBOrbit>().enabled);
+                Assert.Null(DrawWallSizeInfo.current.currentObj);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
+        [Fact]
+        public void TheMouseDragsTheSelectedProductAnArrowKeyNudgesItAndTheWheelZooms()
+        {
+            Design(server =>
+            {
+                RoomProductDto sofa = PlaceSofa();
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+
+                // Dragged by the mouse across the screen, the sofa moves across the floor.
+                float x = float.Parse(sofa.coordinate.Split('_')[0]);
+                for (float at = 960f; at <= 1040f; at += 20f)
+                {
+                    Mouse(at, 400, true);
+                }
+                Mouse(1040, 400, false);
+                float dragged = float.Parse(sofa.coordinate.Split('_')[0]);
+                Assert.NotEqual(x, dragged, 0);
+
+                // The right arrow key nudges it 5 cm along the plan's x.
+                Input.SetKey(KeyCode.RightArrow, true);
+                Engine.Step();
+                Input.SetKey(KeyCode.RightArrow, false);
+                Engine.Step();
+                Assert.Equal(dragged + 5f, float.Parse(sofa.coordinate.Split('_')[0]), 1);
+
+                // The mouse wheel brings the camera nearer.
+                TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+                float distance = orbit.IdealDistance;
+                Input.SetAxis("Mouse ScrollWheel", 0.5f);
+                Engine.Step();
+                Assert.True(orbit.IdealDistance < distance);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
             });
         }
 
@@ -212,18 +280,18 @@ namespace Program.Tests
             }
         }
 
-        // Goes to 3D, lists the sofas from the catalogue, orbits the camera round to the room's far side and drags the first sofa
+        // Goes to 3D, lists the sofas from the catalogue, tilts the camera to look down into the room and drags the first sofa
         // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
         internal static RoomProductDto PlaceSofa()
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
             ListSofas();
-            GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
-            ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+            GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
+            ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
             CUserInterface.userInterface.fnDragProduce3DStart("1001");
-            CUserInterface.userInterface.fnMoveingProduce3D("960_310");
-            CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_310");
+            CUserInterface.userInterface.fnMoveingProduce3D("960_400");
+            CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_400");
             RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
             ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
             return sofa;
