@@ -264,7 +264,7 @@ namespace Start
                 Set(Panel(manager, panel), "imagePrefab", image);
             }
             Set(Panel(manager, "SelectCutomerPanel"), "customItemPrefab", Item(typeof(Button), "Name", "Time"));
-            Set(Panel(manager, "PutTheChairPanel"), "chairPrefab", Item(typeof(RectTransform), "bottom/Text", "Mask:Button", "Mask/MaskGame:", "Image:"));
+            Set(Panel(manager, "PutTheChairPanel"), "chairPrefab", Item(typeof(Image), "bottom/Text", "Mask:Button", "Mask/MaskGame:", "Image:"));
             foreach (string button in new[] { "planeLockBtn", "worldLockBtn", "ShowFasBtn", "planAndWorldBtn" })
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());

@@ -93,6 +93,33 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ChairsPickedOnTheChairPanelArePutRoundTheTable()
+        {
+            Design(server =>
+            {
+                RoomProductDto table = Place("1007", 960, 310);
+                // The table's panel offers chairs, as the signed-in category settings name its category a table.
+                Tap(table, 2);
+                Click("PCCanvas/UIBaseManger/HouseChick3DEventPanel/putChiarBtn");
+                PutTheChairPanel panel = UIBaseManger.GetWindow<PutTheChairPanel>();
+                Transform cards = panel.chairParent;
+                ReplacementServer.RunUntil(() => cards.childCount > 0 && cards.GetChild(0).gameObject.activeSelf);
+                Assert.Equal(1200, panel.Dto.MainProLength);
+                // Nothing picked: refused.
+                Click("PCCanvas/UIBaseManger/PutTheChairPanel/createBtn");
+                Assert.Equal(1, ShareMethods.currentProgramData.RoomProductDtoList.Count);
+                EventTriggerListener.Get(cards.GetChild(0).Find("Mask").gameObject).onClick(cards.GetChild(0).Find("Mask").gameObject);
+                GameObject.Find("PCCanvas/UIBaseManger/PutTheChairPanel/verticalToggle").GetComponent<Toggle>().isOn = true;
+                InputField count = GameObject.Find("PCCanvas/UIBaseManger/PutTheChairPanel/chairNumInput").GetComponent<InputField>();
+                count.text = "1";
+                count.onEndEdit.Invoke("1");
+                Click("PCCanvas/UIBaseManger/PutTheChairPanel/createBtn");
+                RunFor(2);
+                Assert.Equal(3, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.DeleteStatus == 0));
+            }, true);
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(float seconds)
         {
@@ -131,7 +158,7 @@ namespace Program.Tests
         // The program against the replacement server with a new design, a seeded four-wall room loaded as the host
         // does, in 3D with the dining menus listed and the camera round at the room's far side; nothing may be logged
         // as an error.
-        static void Design(Action<ReplacementServer> body)
+        static void Design(Action<ReplacementServer> body, bool categories = false)
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -150,6 +177,17 @@ namespace Program.Tests
                     Start.Program.CreateDatabase(server.StreamingAssets);
                     Start.Scenes.Boot();
                     ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                    if (categories)
+                    {
+                        // The category settings that sign-in fetches into the local database.
+                        bool stored = false;
+                        PCController.pcController.personGetCategory((ok, data) =>
+                        {
+                            PCDatabase.pcDatabase.insertCategoryProperties(data.CategoryConfig);
+                            stored = true;
+                        });
+                        ReplacementServer.RunUntil(() => stored);
+                    }
                     PCController.pcController.BeginNewDesign();
                     ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
                     Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
