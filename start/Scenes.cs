@@ -265,6 +265,11 @@ namespace Start
             }
             Set(Panel(manager, "SelectCutomerPanel"), "customItemPrefab", Item(typeof(Button), "Name", "Time"));
             Set(Panel(manager, "PutTheChairPanel"), "chairPrefab", Item(typeof(Image), "bottom/Text", "Mask:Button", "Mask/MaskGame:", "Image:"));
+            // The chair set's bend, 1 to 10 tenths of the widest arc its chairs can take.
+            Slider bend = Parts(manager, "PutChairGroupPanel", typeof(Slider), "arroundSlider").GetComponent<Slider>();
+            Set(Panel(manager, "PutChairGroupPanel"), "arroundSlider", bend);
+            bend.minValue = 1;
+            bend.maxValue = 10;
             foreach (string button in new[] { "planeLockBtn", "worldLockBtn", "ShowFasBtn", "planAndWorldBtn" })
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
@@ -279,7 +284,7 @@ namespace Start
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             // The group and product panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel" })
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");

@@ -98,25 +98,38 @@ namespace Program.Tests
         {
             Design(server =>
             {
-                RoomProductDto table = Place("1007", 960, 310);
+                RoomProductDto table = Place("1008", 960, 310);
                 // The table's panel offers chairs, as the signed-in category settings name its category a table.
                 Tap(table, 2);
                 Click("PCCanvas/UIBaseManger/HouseChick3DEventPanel/putChiarBtn");
                 PutTheChairPanel panel = UIBaseManger.GetWindow<PutTheChairPanel>();
                 Transform cards = panel.chairParent;
                 ReplacementServer.RunUntil(() => cards.childCount > 0 && cards.GetChild(0).gameObject.activeSelf);
-                Assert.Equal(1200, panel.Dto.MainProLength);
+                Assert.Equal(1600, panel.Dto.MainProLength);
                 // Nothing picked: refused.
                 Click("PCCanvas/UIBaseManger/PutTheChairPanel/createBtn");
                 Assert.Equal(1, ShareMethods.currentProgramData.RoomProductDtoList.Count);
                 EventTriggerListener.Get(cards.GetChild(0).Find("Mask").gameObject).onClick(cards.GetChild(0).Find("Mask").gameObject);
                 GameObject.Find("PCCanvas/UIBaseManger/PutTheChairPanel/verticalToggle").GetComponent<Toggle>().isOn = true;
                 InputField count = GameObject.Find("PCCanvas/UIBaseManger/PutTheChairPanel/chairNumInput").GetComponent<InputField>();
-                count.text = "1";
-                count.onEndEdit.Invoke("1");
+                count.text = "2";
+                count.onEndEdit.Invoke("2");
                 Click("PCCanvas/UIBaseManger/PutTheChairPanel/createBtn");
                 RunFor(2);
-                Assert.Equal(3, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.DeleteStatus == 0));
+                // Two chairs on each long side, each pair a set of its own.
+                Assert.Equal(5, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.DeleteStatus == 0));
+                Assert.Equal(2, ShareMethods.currentProgramData.proAroundList.Count);
+                // A set's chair opens the set's panel, whose slider bends the chairs round the table.
+                HouseProAround around = ShareMethods.currentProgramData.proAroundList[0];
+                RoomProductDto chair = ShareMethods.GetProductDataByGUID(around.SubProGUIDs.Split(',')[0]);
+                Vector3 before = ShareMethods.GetProduct3DGObj(chair.gUID).transform.position;
+                Tap(chair, 2);
+                PutChairGroupPanel set = UIBaseManger.GetWindow<PutChairGroupPanel>();
+                Assert.True(set.gameObject.activeSelf);
+                set.arroundSlider.value = 5;
+                RunFor(0.5f);
+                Assert.Equal(5, around.AroundRadian);
+                Assert.NotEqual(before, ShareMethods.GetProduct3DGObj(chair.gUID).transform.position);
             }, true);
         }
 
