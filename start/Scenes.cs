@@ -255,6 +255,10 @@ namespace Start
             bigger.AddComponent<BigShowEnterOrExit>();
             Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
             bigger.SetActive(false);
+            // The AI rooms' page of the left menu: one tile per room, its picture dragged onto the plan.
+            GameObject aiRooms = Child(left, "AIRoomPanel", typeof(RectTransform), typeof(AIRoomPanel));
+            Set(aiRooms.GetComponent<AIRoomPanel>(), "roomItem", Item(typeof(DragAIRoomImage), "Image:Image"));
+            aiRooms.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
