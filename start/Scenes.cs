@@ -272,6 +272,10 @@ namespace Start
             bigger.AddComponent<BigShowEnterOrExit>();
             Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
             bigger.SetActive(false);
+            // The AI rooms' page of the left menu: one tile per room, its picture dragged onto the plan.
+            GameObject aiRooms = Child(left, "AIRoomPanel", typeof(RectTransform), typeof(AIRoomPanel));
+            Set(aiRooms.GetComponent<AIRoomPanel>(), "roomItem", Item(typeof(DragAIRoomImage), "Image:Image"));
+            aiRooms.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
             Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
@@ -281,7 +285,12 @@ namespace Start
                 Set(Panel(manager, panel), "imagePrefab", image);
             }
             Set(Panel(manager, "SelectCutomerPanel"), "customItemPrefab", Item(typeof(Button), "Name", "Time"));
-            Set(Panel(manager, "PutTheChairPanel"), "chairPrefab", Item(typeof(RectTransform), "bottom/Text", "Mask:Button", "Mask/MaskGame:", "Image:"));
+            Set(Panel(manager, "PutTheChairPanel"), "chairPrefab", Item(typeof(Image), "bottom/Text", "Mask:Button", "Mask/MaskGame:", "Image:"));
+            // The chair set's bend, 1 to 10 tenths of the widest arc its chairs can take.
+            Slider bend = Parts(manager, "PutChairGroupPanel", typeof(Slider), "arroundSlider").GetComponent<Slider>();
+            Set(Panel(manager, "PutChairGroupPanel"), "arroundSlider", bend);
+            bend.minValue = 1;
+            bend.maxValue = 10;
             foreach (string button in new[] { "planeLockBtn", "worldLockBtn", "ShowFasBtn", "planAndWorldBtn" })
             {
                 Set(Panel(manager, "TopOpratePanel"), button, Parts(manager, "TopOpratePanel", typeof(Button), button).GetComponent<Button>());
@@ -296,7 +305,7 @@ namespace Start
             }
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             // The group and product panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel" })
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
