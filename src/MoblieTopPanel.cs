@@ -58,8 +58,7 @@ public class MoblieTopPanel : MonoBehaviour {
 
         Enter2DOr3D ();
 
-        CUserInterface fasCUserInterface = new CUserInterface();
-        fasCUserInterface.HideSplash();
+        CUserInterface.userInterface.HideSplash();
     }
 
     /// <summary>

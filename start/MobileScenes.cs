@@ -76,6 +76,14 @@ namespace Start
                     ((GameObject)step.GetValue(guide)).SetActive(false);
                 }
             }
+            // The old top bar of the phone builds, which copies its closed button prefab (its image and label on itself)
+            // into its row.
+            if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
+            {
+                MoblieTopPanel bar = Child(mobile, "MoblieTopPanel", typeof(RectTransform), typeof(MoblieTopPanel)).GetComponent<MoblieTopPanel>();
+                Set(bar, "prefab", Child(bar.gameObject, "prefab", typeof(RectTransform), typeof(Image), typeof(Text), typeof(Button)));
+                Set(bar, "parent", Part(bar.gameObject, "parent", null).transform);
+            }
             foreach (MobileUIBase panel in mobile.GetComponentsInChildren<MobileUIBase>())
             {
                 panel.gameObject.SetActive(false);

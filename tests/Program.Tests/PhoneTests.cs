@@ -153,5 +153,23 @@ namespace Program.Tests
                 Assert.Empty(errors);
             });
         }
+
+        [Fact]
+        public void OldTopBarShowsThePlanSetAndItsDrawWallButtonPlacesTheFirstPoint()
+        {
+            AsDevice("iPhone12,1", (server, errors) =>
+            {
+                CUserInterface.userInterface.BeginDesign("{\"CurDevice\":\"iPhone\",\"CompanyRangeType\":1}");
+                MoblieTopPanel bar = GameObject.Find("MobileCanvas/MoblieTopPanel").GetComponent<MoblieTopPanel>();
+                Button[] buttons = bar.parent.GetComponentsInChildren<Button>();
+                Assert.Equal(new[] { "后退", "前进", "画墙", "效果图", "保存", "工具", "3D" }, Array.ConvertAll(buttons, b => b.GetComponent<Text>().text));
+
+                Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+                buttons[2].onClick.Invoke();
+                Assert.True(DrawRoomScript.drawRoomScript.isDrawRoom);
+                Assert.True(MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.activeSelf);
+                Assert.Empty(errors);
+            });
+        }
     }
 }
