@@ -53,6 +53,15 @@ namespace Start
             {
                 Set(top, button, LabelButton(top.gameObject, button).GetComponent<Button>());
             }
+            // The undo and redo buttons with their images, in the holder the bar shows while walls are drawn.
+            GameObject undoRedo = Part(top.gameObject, "UndoAndRedo", null);
+            Set(top, "UndoAndRedo", undoRedo);
+            foreach (string button in new[] { "Undo", "Redo" })
+            {
+                GameObject b = Part(undoRedo, button + "Btn", typeof(Button));
+                Set(top, button + "Btn", b.GetComponent<Button>());
+                Set(top, button + "Image", Part(b, "Image", typeof(Image)).GetComponent<Image>());
+            }
             // The tracing tip, whose animation the tracing panel starts.
             MobileTipPanel tips = (MobileTipPanel)Panel(mobile, "MobileTipPanel");
             Set(tips, "FascimileTip", Part(tips.gameObject, "FascimileTip", typeof(Animator)));

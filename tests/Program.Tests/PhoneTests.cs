@@ -171,5 +171,36 @@ namespace Program.Tests
                 Assert.Empty(errors);
             });
         }
+            [Fact]
+        public void DrawWallBarUndoesAndRedoesTheLastWall()
+        {
+            AsDevice("iPhone12,1", (server, errors) =>
+            {
+                // The shell names the local database, then starts wall drawing: the first point is placed.
+                CUserInterface.userInterface.fnSetDataBase(System.IO.Path.Combine(server.StreamingAssets, "app.sqlite3"));
+                CUserInterface.userInterface.fnCommonFromIOS("DrawHouse");
+                MobileTopBtnPanel top = MobileUIManager.GetWindow<MobileTopBtnPanel>();
+                Assert.Equal(OpenType.DrawWall, top.CurrentOpenType);
+                Assert.True(top.UndoBtn.gameObject.activeInHierarchy);
+                Assert.False(top.CanUnDo);
+                Func<int> walls = () => ShareMethods.currentProgramData.WallList.FindAll(w => w != null && w.DeleteStatus == 0).Count;
+                for (int y = 300; y <= 600; y += 300)
+                {
+                    WallCenterLineDrawScript.current.OnTapDrawRoomPoint(new Vector2(300, y));
+                    ReplacementServer.RunUntil(() => walls() == y / 300);
+                }
+                Assert.Equal(2, walls());
+
+                top.UndoBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => walls() == 1);
+                Assert.Equal(1, walls());
+                Assert.True(top.CanReDo);
+                top.RedoBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => walls() == 2);
+                Assert.Equal(2, walls());
+                Assert.False(top.CanReDo);
+                Assert.Empty(errors);
+            });
+        }
     }
 }
