@@ -79,8 +79,9 @@ namespace Program.Tests
                     UnityEngine.Object.DestroyImmediate(go);
                 }
             }
-            // A new run starts in 2D.
+            // A new run starts in 2D, with an empty plan.
             ShareMethods.is3D = false;
+            ShareMethods.currentProgramData = new HouseLayoutSolutionDto();
         }
 
         private static int FreePort()
