@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -11,6 +12,44 @@ namespace Program.Tests
     [Collection("Engine")]
     public class QuotationTests
     {
+        // A new design whose plan holds two sofas in the living room and a bed in the study (a third line deleted),
+        // its print data opened as the quotation, as the right-bottom menu's quotation button does.
+        private static QuotationOrderPanel OpenQuotation(ReplacementServer server)
+        {
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            // Request objects on this server's address (the start's own ones stay from an earlier start in this process).
+            server.StartServices();
+            PCController.pcController.BeginNewDesign();
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+            // The plan's products, fetched into this start's local product cache as placing them does.
+            PCDatabase.pcDatabase = new PCDatabase();
+            bool fetched = false;
+            UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
+            {
+                fetched = PCDatabase.pcDatabase.insertProductByServiceResponseDatas(JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str).Result.Products);
+            }, (str, info) => { });
+            ReplacementServer.RunUntil(() => fetched);
+            // Products placed by an earlier test of this process are not this plan's.
+            ShareMethods.currentProgramData.RoomProductDtoList.Clear();
+            ShareMethods.currentProgramData.RoomProductDtoList.AddRange(new[]
+            {
+                new RoomProductDto { productID = "1001", productPriceID = "10011", RoomDtoGuid = "living", realSize = "2100*900*850" },
+                new RoomProductDto { productID = "1001", productPriceID = "10011", RoomDtoGuid = "living", realSize = "2100*900*850" },
+                new RoomProductDto { productID = "1002", productPriceID = "10021", RoomDtoGuid = "study", realSize = "2800*1800*850" },
+                new RoomProductDto { productID = "1002", productPriceID = "10021", RoomDtoGuid = "study", DeleteStatus = 1 },
+            });
+
+            // The quotation's edits kept from an earlier run for this plan (the panel writes them when it goes).
+            File.Delete(Path.Combine(ZFTools.GeneralPath, ShareMethods.currentProgramData.gUID + ".txt"));
+            CUserInterface.userInterface.fnGetPrintData();
+            ReplacementServer.RunUntil(() => GameObject.Find("QuotationOrder(Clone)/containerTransform") != null);
+            QuotationOrderPanel panel = QuotationOrderPanel.Instance;
+            ReplacementServer.RunUntil(() => panel.productNode.Count == 2);
+            return panel;
+        }
+
         [Fact]
         public void PrintDataOfThePlansProductsOpensTheQuotationWithRoomsAndTotal()
         {
@@ -19,37 +58,57 @@ namespace Program.Tests
             {
                 using (ReplacementServer server = new ReplacementServer())
                 {
-                    Start.Program.CreateDatabase(server.StreamingAssets);
-                    Start.Scenes.Boot();
-                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
-                    // Request objects on this server's address (the start's own ones stay from an earlier start in this process).
-                    server.StartServices();
-                    PCController.pcController.BeginNewDesign();
-                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
-                    // The plan's products, fetched into this start's local product cache as placing them does.
-                    PCDatabase.pcDatabase = new PCDatabase();
-                    bool fetched = false;
-                    UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
-                    {
-                        fetched = PCDatabase.pcDatabase.insertProductByServiceResponseDatas(JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str).Result.Products);
-                    }, (str, info) => { });
-                    ReplacementServer.RunUntil(() => fetched);
-                    ShareMethods.currentProgramData.RoomProductDtoList.AddRange(new[]
-                    {
-                        new RoomProductDto { productID = "1001", productPriceID = "10011", RoomDtoGuid = "living", realSize = "2100*900*850" },
-                        new RoomProductDto { productID = "1001", productPriceID = "10011", RoomDtoGuid = "living", realSize = "2100*900*850" },
-                        new RoomProductDto { productID = "1002", productPriceID = "10021", RoomDtoGuid = "study", realSize = "2800*1800*850" },
-                        new RoomProductDto { productID = "1002", productPriceID = "10021", RoomDtoGuid = "study", DeleteStatus = 1 },
-                    });
-
-                    CUserInterface.userInterface.fnGetPrintData();
-                    ReplacementServer.RunUntil(() => GameObject.Find("QuotationOrder(Clone)/containerTransform") != null);
-                    QuotationOrderPanel panel = QuotationOrderPanel.Instance;
-                    ReplacementServer.RunUntil(() => panel.productNode.Count == 2);
+                    QuotationOrderPanel panel = OpenQuotation(server);
 
                     Assert.Equal(2, panel.productNode.Count);
                     Assert.Equal(new[] { 2, 1 }, panel.productNode.ConvertAll(n => n.NumberCount));
                     Assert.Contains((2 * 3999 + 8999).ToString("F2"), panel.amountText.text);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
+        [Fact]
+        public void RoomsAddedRenamedAndDeletedAreKeptLocallyAndTheSavedSheetIsListedThenDeleted()
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    QuotationOrderPanel panel = OpenQuotation(server);
+                    panel.NewRoomBtn.onClick.Invoke();
+                    QuotationProductNode added = panel.productNode[0];
+                    added.titlefield.text = "阳台";
+                    added.titlefield.onEndEdit.Invoke("阳台");
+                    // The study is deleted through the common dialog's confirm button.
+                    panel.productNode.Find(n => n.RoomGuid == "study").DeleteBtn.onClick.Invoke();
+                    GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+                    panel.clientName.text = "王先生";
+                    panel.completeBtn.onClick.Invoke();
+
+                    Assert.Equal("阳台", added.title.text);
+                    string saved = Path.Combine(ZFTools.GeneralPath, ShareMethods.currentProgramData.gUID + ".txt");
+                    List<DetailsInfo> lines = JsonConvert.DeserializeObject<WriteData>(File.ReadAllText(saved)).info;
+                    Assert.Equal(new[] { "living" }, lines.ConvertAll(l => l.RoomGUID).Distinct());
+
+                    // The quote sheet saved on the server, listed, deleted, and gone from the list.
+                    panel.geneQuoSheetBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => File.Exists(Path.Combine(server.DataFolder, "quotationOrders.json")));
+                    List<List<OrdersData>> listed = new List<List<OrdersData>>();
+                    PCController.pcController.personGetQuotationOrder(null, null, 1, 10, (ok, data) => listed.Add(data.Result.Orders));
+                    ReplacementServer.RunUntil(() => listed.Count == 1);
+                    OrdersData order = Assert.Single(listed[0]);
+                    Assert.Equal(2, order.Details.Sum(d => d.ProductCount));
+                    bool deleted = false;
+                    PCController.pcController.personDeleteOrder(order.GUID, (ok, data) => deleted = ok);
+                    ReplacementServer.RunUntil(() => deleted);
+                    PCController.pcController.personGetQuotationOrder(null, null, 1, 10, (ok, data) => listed.Add(data.Result.Orders));
+                    ReplacementServer.RunUntil(() => listed.Count == 2);
+                    Assert.Empty(listed[1]);
                 }
             }
             finally
