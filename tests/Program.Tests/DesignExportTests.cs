@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Engine")]
+    public class DesignExportTests
+    {
+        private static void NewDesign(ReplacementServer server)
+        {
+            Start.Program.CreateDatabase(server.StreamingAssets);
+            Start.Scenes.Boot();
+            ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            PCController.pcController.BeginNewDesign();
+            ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+            GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
+        }
+
+        private static void Mouse(float x, float y, bool down)
+        {
+            Input.SetMousePosition(new Vector3(x, y, 0f));
+            Input.SetMouseButton(0, down);
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void CadPanelsExportIsMadeOnTheServerAsDwgAndPdf()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                CUserInterface.userInterface.fnCreateOneRoomByType("1_0");
+                CADExportPanel panel = UIBaseManger.GetWindow<CADExportPanel>();
+                panel.Open("");
+                panel.WallAllethicMapTog.isOn = true;
+                panel.formatDwgTog.isOn = true;
+                panel.formatPDFTog.isOn = true;
+                // Without an address nothing is sent.
+                panel.ConfirmBtn.onClick.Invoke();
+                Assert.Empty(CreateCADdata.createCADdata.CadExportingIDs);
+
+                panel.EmailInput.text = "designer@example.com";
+                panel.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => CreateCADdata.createCADdata.CadExportingID != 0);
+                int id = CreateCADdata.createCADdata.CadExportingID;
+                // The folder dialog that the next poll opens is left out; the poll's answer is asked here.
+                CreateCADdata.createCADdata.CadExportingEnd();
+                List<GetURLsForDwgGeneratedResponseData> answers = new List<GetURLsForDwgGeneratedResponseData>();
+                PCController.pcController.personGetURLsForDwgGenerated(id, (ok, data) => answers.Add(data));
+                ReplacementServer.RunUntil(() => answers.Count == 1);
+
+                var result = Assert.Single(answers[0].Result, r => r.DwgID == id);
+                Assert.EndsWith(".dwg", result.DwgDownloadURL);
+                Assert.EndsWith(".pdf", result.PDFDownloadURL);
+                Assert.Equal("designer@example.com", ZFTools.getCADEmailAddress());
+            }
+        }
+
+        [Fact]
+        public void DetailedListOfADrawnRoomTakesThePlansPictureAndItsArea()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                for (int i = 0; i <= 4; i++)
+                {
+                    Mouse(300 + 50 * i, 300 + 25 * i, true);
+                }
+                Mouse(500, 400, false);
+                ShareMethods.currentProgramData.DetailedList = null;
+
+                CUserInterface.userInterface.fnReturnHouselayoutGetDetailedList();
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.DetailedList != null && ShareMethods.currentProgramData.DetailedList.Rooms.Count > 0);
+
+                DetailedList list = ShareMethods.currentProgramData.DetailedList;
+                Assert.True(File.Exists(list.MainImage.Replace("file://", "")));
+                Assert.Equal(1.71, Assert.Single(list.Rooms).FloorArea, 2);
+            }
+        }
+
+        [Fact]
+        public void StartDialogsCloseGoesBackToTheHomeAndAToastShowsItsMessage()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                Start.Scenes.Boot();
+                ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                PCController.pcController.BeginNewDesign();
+                ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                CSencesController.Instance.fnNewAlertCommonToast3DToIOS("开始定位", 2);
+                Assert.Equal("开始定位", AlertGlobalTipPanel.Instance.text.text);
+
+                // The switch into the design ends with a second's fade, before which another switch is dropped.
+                float shown = Time.time;
+                ReplacementServer.RunUntil(() => Time.time > shown + 1.5f);
+                GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().closeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 0 && UIManger.Instance != null);
+                Assert.Equal("Scene_Personal", SceneManager.GetActiveScene().name);
+            }
+        }
+    }
+}
