@@ -17,7 +17,7 @@ namespace Program.Tests
             View3DTests.Design(server =>
             {
                 RoomProductDto sofa = View3DTests.PlaceSofa();
-                Click(new Vector3(960, 330, 0f));
+                Click(new Vector3(960, 400, 0f));
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
                 try
@@ -63,7 +63,7 @@ namespace Program.Tests
             View3DTests.Design(server =>
             {
                 View3DTests.PlaceSofa();
-                Click(new Vector3(960, 330, 0f));
+                Click(new Vector3(960, 400, 0f));
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
 
                 // The first margin line runs along x to the wall, the second along z; closing hides the line.
