@@ -142,7 +142,13 @@ namespace Start
                 Child(p, "leftLabel", typeof(UILabel));
                 Child(p, "bottomLabel", typeof(UILabel));
             }));
-            Set(anchor.GetComponent<CHouse2D>(), "gaLoadingBox", Engine.NewPrefab("LoadingBox", p => { p.AddComponent<MeshFilter>(); p.AddComponent<MeshRenderer>(); }));
+            // The 3D loading box: its cube first, by which a tap knows a box waiting for its model.
+            Set(anchor.GetComponent<CHouse2D>(), "gaLoadingBox", Engine.NewPrefab("LoadingBox", p =>
+            {
+                p.AddComponent<MeshFilter>();
+                p.AddComponent<MeshRenderer>();
+                Child(p, "Cube", typeof(MeshFilter), typeof(MeshRenderer));
+            }));
             // The TCP scanning service mode, when the setting tcpScanning asks for it.
             anchor.GetComponent<DrawRoomScript>().isTcpScanningService = Engine.Setting("tcpScanning") == "true";
             GameObject global = Root("GlobalObject", typeof(GlobalObject));

@@ -221,6 +221,43 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ALoadingBoxWaitingForItsModelIsTappedAndDeleted()
+        {
+            Design(server =>
+            {
+                // The server stops answering (a listener that never replies stands on its port), so the sofa's model
+                // never comes and its loading box stays in the room.
+                int port = int.Parse(System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(server.StreamingAssets, "ServiceConfig.xml")), @"127\.0\.0\.1:(\d+)").Groups[1].Value);
+                System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port);
+                try
+                {
+                    RoomProductDto sofa = PlaceSofa(() =>
+                    {
+                        server.Listener.Stop();
+                        silent.Start();
+                    });
+                    RunFor(1);
+                    Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.ContainsKey(sofa.gUID));
+
+                    // A tap on the box asks to delete it; confirmed, the box and its product go.
+                    Mouse(960, 400, true);
+                    Mouse(960, 400, false);
+                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/DeleteLoadingBoxPanel") != null);
+                    Click("PCCanvas/UIBaseManger/DeleteLoadingBoxPanel/delBtn");
+                    Engine.Step();
+                    Assert.Equal(1, sofa.DeleteStatus);
+                    Assert.False(DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(sofa.gUID));
+                    Assert.Null(GameObject.Find(sofa.gUID + "_3D"));
+                }
+                finally
+                {
+                    silent.Stop();
+                }
+                RunFor(1);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
@@ -281,19 +318,21 @@ namespace Program.Tests
         }
 
         // Goes to 3D, lists the sofas from the catalogue, tilts the camera to look down into the room and drags the first sofa
-        // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
-        static RoomProductDto PlaceSofa()
+        // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room (at once when
+        // something is done before the drop).
+        static RoomProductDto PlaceSofa(Action beforeDrop = null)
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
             ListSofas();
             GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
             ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
+            beforeDrop?.Invoke();
             CUserInterface.userInterface.fnDragProduce3DStart("1001");
             CUserInterface.userInterface.fnMoveingProduce3D("960_400");
             CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_400");
             RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
-            ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
+            ReplacementServer.RunUntil(() => beforeDrop != null || ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
             return sofa;
         }
 
