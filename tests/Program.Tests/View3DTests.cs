@@ -258,6 +258,58 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AUserImageOfTheLoadedPlanIsPlacedOnAWallAndDeleted()
+        {
+            string image = Guid.NewGuid().ToString("N");
+            Design(server =>
+            {
+                // The plan's image comes with the user's uploads into the local table; the host places it again on the far wall.
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
+                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
+                Assert.Equal(800, CSencesController.Instance.fnGetUserCustomImageLocal(image).DefaultWidth);
+                CUserInterface.userInterface.fnsendCreateCustomObject(image + "_960_540");
+                HouseUsedCustomImage placed = ShareMethods.currentProgramData.HouseUsedCustomImage.Last();
+                Assert.Equal(2, ShareMethods.currentProgramData.HouseUsedCustomImage.Count);
+                Assert.EndsWith("-w3", placed.WallGUID);
+                ReplacementServer.RunUntil(() => ShareMethods.GetSubGameObjectBySubName(GlobalObject.furniturePanel, placed.gUID) != null);
+
+                // A click chooses it, the host deletes it.
+                Mouse(960, 540, true);
+                Mouse(960, 540, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null && CHouse3D.cHouse3D.currentChooseProduct.name == placed.gUID);
+                CUserInterface.userInterface.fnsendDeleteCustomObject("");
+                Engine.Step();
+                Assert.Equal(1, placed.State);
+                Assert.Null(ShareMethods.GetSubGameObjectBySubName(GlobalObject.furniturePanel, placed.gUID));
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            }, (server, plan) =>
+            {
+                // The user's uploaded 800 by 600 image on the server, and the plan's north wall showing it.
+                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(800, 600);
+                MemoryStream png = new MemoryStream();
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                string path = "uploads/" + ZFTools.GetCustomerID() + "/" + image + "/wall.png";
+                server.Listener.Store.Table("uploads").Add(new Newtonsoft.Json.Linq.JObject
+                {
+                    ["ID"] = 1, ["GUID"] = image, ["CustomerID"] = ZFTools.GetCustomerID(), ["Name"] = "wall.png", ["Path"] = path,
+                    ["Url"] = server.Listener.Store.SaveFile(path, png.ToArray()), ["IsImage"] = true, ["Width"] = 800, ["Height"] = 600,
+                    ["CreatedOn"] = "2026-01-01 00:00:00",
+                });
+                Newtonsoft.Json.Linq.JObject house = Newtonsoft.Json.Linq.JObject.Parse(plan);
+                Newtonsoft.Json.Linq.JToken wall = house["WallList"].First(w => ((string)w["gUID"]).EndsWith("-w1"));
+                wall["WallCustomImageList"] = new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject
+                {
+                    ["gUID"] = Guid.NewGuid().ToString(), ["ImageGUID"] = image, ["WallGUID"] = wall["gUID"], ["WallMeshName"] = "WallMesh_A",
+                    ["Width"] = 800, ["Height"] = 600, ["ShowType"] = 2,
+                });
+                return house.ToString();
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
@@ -277,8 +329,8 @@ namespace Program.Tests
         }
 
         // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
-        // it as the host does, then runs the body; nothing may be logged as an error.
-        static void Design(Action<ReplacementServer> body)
+        // it as the host does (edited by plan when given), then runs the body; nothing may be logged as an error.
+        static void Design(Action<ReplacementServer> body, Func<ReplacementServer, string, string> plan = null)
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -302,7 +354,7 @@ namespace Program.Tests
                     Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
                     CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(new PlayU3DData
                     {
-                        houseLayoutSolutionData = File.ReadAllText(Seed("files/communities/2.json")),
+                        houseLayoutSolutionData = plan == null ? File.ReadAllText(Seed("files/communities/2.json")) : plan(server, File.ReadAllText(Seed("files/communities/2.json"))),
                         ProviderVersion = 1,
                     }));
                     ReplacementServer.RunUntil(() => GlobalObject.lines != null && GlobalObject.lines.transform.childCount >= 4);
