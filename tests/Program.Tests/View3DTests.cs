@@ -24,7 +24,7 @@ namespace Program.Tests
 
                 Assert.True(ShareMethods.is3D);
                 Assert.Equal(4, CHouse3D.all3DWallParent.Count(w => w != null));
-                Assert.Equal(2.8f, CHouse3D.all3DCeilingParent.Single().GetComponent<Collider>().bounds.center.y, 1);
+                Assert.Equal(2.8f, CHouse3D.all3DCeilingParent.Single(c => c != null).GetComponent<Collider>().bounds.center.y, 1);
 
                 GameObject model = ShareMethods.GetProduct3DGObj(sofa.gUID);
                 Assert.Equal(sofa.gUID + "_3D", model.name);
