@@ -24,7 +24,7 @@ namespace Program.Tests
 
                 Assert.True(ShareMethods.is3D);
                 Assert.Equal(4, CHouse3D.all3DWallParent.Count(w => w != null));
-                Assert.Equal(2.8f, CHouse3D.all3DCeilingParent.Single().GetComponent<Collider>().bounds.center.y, 1);
+                Assert.Equal(2.8f, CHouse3D.all3DCeilingParent.Single(c => c != null).GetComponent<Collider>().bounds.center.y, 1);
 
                 GameObject model = ShareMethods.GetProduct3DGObj(sofa.gUID);
                 Assert.Equal(sofa.gUID + "_3D", model.name);
@@ -221,6 +221,95 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ALoadingBoxWaitingForItsModelIsTappedAndDeleted()
+        {
+            Design(server =>
+            {
+                // The server stops answering (a listener that never replies stands on its port), so the sofa's model
+                // never comes and its loading box stays in the room.
+                int port = int.Parse(System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(server.StreamingAssets, "ServiceConfig.xml")), @"127\.0\.0\.1:(\d+)").Groups[1].Value);
+                System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port);
+                try
+                {
+                    RoomProductDto sofa = PlaceSofa(() =>
+                    {
+                        server.Listener.Stop();
+                        silent.Start();
+                    });
+                    RunFor(1);
+                    Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.ContainsKey(sofa.gUID));
+
+                    // A tap on the box asks to delete it; confirmed, the box and its product go.
+                    Mouse(960, 400, true);
+                    Mouse(960, 400, false);
+                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/DeleteLoadingBoxPanel") != null);
+                    Click("PCCanvas/UIBaseManger/DeleteLoadingBoxPanel/delBtn");
+                    Engine.Step();
+                    Assert.Equal(1, sofa.DeleteStatus);
+                    Assert.False(DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(sofa.gUID));
+                    Assert.Null(GameObject.Find(sofa.gUID + "_3D"));
+                }
+                finally
+                {
+                    silent.Stop();
+                }
+                RunFor(1);
+            });
+        }
+
+        [Fact]
+        public void AUserImageOfTheLoadedPlanIsPlacedOnAWallAndDeleted()
+        {
+            string image = Guid.NewGuid().ToString("N");
+            Design(server =>
+            {
+                // The plan's image comes with the user's uploads into the local table; the host places it again on the far wall.
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
+                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
+                Assert.Equal(800, CSencesController.Instance.fnGetUserCustomImageLocal(image).DefaultWidth);
+                CUserInterface.userInterface.fnsendCreateCustomObject(image + "_960_540");
+                HouseUsedCustomImage placed = ShareMethods.currentProgramData.HouseUsedCustomImage.Last();
+                Assert.Equal(2, ShareMethods.currentProgramData.HouseUsedCustomImage.Count);
+                Assert.EndsWith("-w3", placed.WallGUID);
+                ReplacementServer.RunUntil(() => ShareMethods.GetSubGameObjectBySubName(GlobalObject.furniturePanel, placed.gUID) != null);
+
+                // A click chooses it, the host deletes it.
+                Mouse(960, 540, true);
+                Mouse(960, 540, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null && CHouse3D.cHouse3D.currentChooseProduct.name == placed.gUID);
+                CUserInterface.userInterface.fnsendDeleteCustomObject("");
+                Engine.Step();
+                Assert.Equal(1, placed.State);
+                Assert.Null(ShareMethods.GetSubGameObjectBySubName(GlobalObject.furniturePanel, placed.gUID));
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            }, (server, plan) =>
+            {
+                // The user's uploaded 800 by 600 image on the server, and the plan's north wall showing it.
+                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(800, 600);
+                MemoryStream png = new MemoryStream();
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                string path = "uploads/" + ZFTools.GetCustomerID() + "/" + image + "/wall.png";
+                server.Listener.Store.Table("uploads").Add(new Newtonsoft.Json.Linq.JObject
+                {
+                    ["ID"] = 1, ["GUID"] = image, ["CustomerID"] = ZFTools.GetCustomerID(), ["Name"] = "wall.png", ["Path"] = path,
+                    ["Url"] = server.Listener.Store.SaveFile(path, png.ToArray()), ["IsImage"] = true, ["Width"] = 800, ["Height"] = 600,
+                    ["CreatedOn"] = "2026-01-01 00:00:00",
+                });
+                Newtonsoft.Json.Linq.JObject house = Newtonsoft.Json.Linq.JObject.Parse(plan);
+                Newtonsoft.Json.Linq.JToken wall = house["WallList"].First(w => ((string)w["gUID"]).EndsWith("-w1"));
+                wall["WallCustomImageList"] = new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject
+                {
+                    ["gUID"] = Guid.NewGuid().ToString(), ["ImageGUID"] = image, ["WallGUID"] = wall["gUID"], ["WallMeshName"] = "WallMesh_A",
+                    ["Width"] = 800, ["Height"] = 600, ["ShowType"] = 2,
+                });
+                return house.ToString();
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
@@ -240,8 +329,8 @@ namespace Program.Tests
         }
 
         // Starts the program against the replacement server, opens a new design, loads a saved four-wall room into
-        // it as the host does, then runs the body; nothing may be logged as an error.
-        internal static void Design(Action<ReplacementServer> body)
+        // it as the host does (edited by plan when given), then runs the body; nothing may be logged as an error.
+        internal static void Design(Action<ReplacementServer> body, Func<ReplacementServer, string, string> plan = null)
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -265,7 +354,7 @@ namespace Program.Tests
                     Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
                     CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(new PlayU3DData
                     {
-                        houseLayoutSolutionData = File.ReadAllText(Seed("files/communities/2.json")),
+                        houseLayoutSolutionData = plan == null ? File.ReadAllText(Seed("files/communities/2.json")) : plan(server, File.ReadAllText(Seed("files/communities/2.json"))),
                         ProviderVersion = 1,
                     }));
                     ReplacementServer.RunUntil(() => GlobalObject.lines != null && GlobalObject.lines.transform.childCount >= 4);
@@ -281,19 +370,21 @@ namespace Program.Tests
         }
 
         // Goes to 3D, lists the sofas from the catalogue, tilts the camera to look down into the room and drags the first sofa
-        // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room.
-        internal static RoomProductDto PlaceSofa()
+        // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room (at once when
+        // something is done before the drop).
+        internal static RoomProductDto PlaceSofa(Action beforeDrop = null)
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
             ListSofas();
             GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
             ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
+            beforeDrop?.Invoke();
             CUserInterface.userInterface.fnDragProduce3DStart("1001");
             CUserInterface.userInterface.fnMoveingProduce3D("960_400");
             CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_400");
             RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
-            ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
+            ReplacementServer.RunUntil(() => beforeDrop != null || ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
             return sofa;
         }
 
