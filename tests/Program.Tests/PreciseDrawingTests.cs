@@ -95,6 +95,9 @@ namespace Program.Tests
                 Assert.Single(data.GetWallMarks());
                 Assert.Single(data.GetComments());
                 Assert.Single(data.GetWalls().Where(w => w.isArcWall));
+                // The CAD outline places the window where its 2D object stands, on the left wall.
+                CUserInterface.userInterface.fnExportCadGetHouseData();
+                Assert.Equal(-400f, data.GetDoubleFaceAttachments().Single(a => a.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window).CADPosition.x, 3);
 
                 TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
                 top.lastBtn.onClick.Invoke();
@@ -113,7 +116,7 @@ namespace Program.Tests
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any());
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
                 JToken saved = server.Listener.Store.Table("solutions").Single();
                 string xml = (string)JObject.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")))["GaiaHouseSolutionDataString"];
                 Assert.Contains("<DrawingEnginee>", xml);
