@@ -18,6 +18,8 @@ namespace Program.Tests
         // dialog closed as that button closes it, and precise drawing started, which ends the PC's rectangle mode.
         private static void NewPreciseDesign(ReplacementServer server)
         {
+            // No customer picked by an earlier design, so saving asks for the solution's name.
+            ZFTools.SetCurSelectClientDataJsonStr(null);
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
             ReplacementServer.RunUntil(() => UIManger.Instance != null);
@@ -114,7 +116,7 @@ namespace Program.Tests
                 // Saved with the name the save panel offers, the layout holds the engine's XML.
                 top.planeSaveBtn.onClick.Invoke();
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
-                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.JsonValue != null);
                 save.SaveBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
                 JToken saved = server.Listener.Store.Table("solutions").Single();
