@@ -18,6 +18,8 @@ namespace Program.Tests
         // dialog closed as that button closes it, and precise drawing started, which ends the PC's rectangle mode.
         private static void NewPreciseDesign(ReplacementServer server)
         {
+            // No customer picked by an earlier design, so saving asks for the solution's name.
+            ZFTools.SetCurSelectClientDataJsonStr(null);
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
             ReplacementServer.RunUntil(() => UIManger.Instance != null);
@@ -95,6 +97,9 @@ namespace Program.Tests
                 Assert.Single(data.GetWallMarks());
                 Assert.Single(data.GetComments());
                 Assert.Single(data.GetWalls().Where(w => w.isArcWall));
+                // The CAD outline places the window where its 2D object stands, on the left wall.
+                CUserInterface.userInterface.fnExportCadGetHouseData();
+                Assert.Equal(-400f, data.GetDoubleFaceAttachments().Single(a => a.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window).CADPosition.x, 3);
 
                 TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
                 top.lastBtn.onClick.Invoke();
@@ -111,9 +116,9 @@ namespace Program.Tests
                 // Saved with the name the save panel offers, the layout holds the engine's XML.
                 top.planeSaveBtn.onClick.Invoke();
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
-                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
+                ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.JsonValue != null);
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any());
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
                 JToken saved = server.Listener.Store.Table("solutions").Single();
                 string xml = (string)JObject.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")))["GaiaHouseSolutionDataString"];
                 Assert.Contains("<DrawingEnginee>", xml);
