@@ -117,9 +117,10 @@ namespace Program.Tests
                 top.planeSaveBtn.onClick.Invoke();
                 SaveWithEditPanel save = UIBaseManger.GetWindow<SaveWithEditPanel>();
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.JsonValue != null);
+                int stored = server.Listener.Store.Table("solutions").Count;
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => s["UpdatedOn"] != null));
-                JToken saved = server.Listener.Store.Table("solutions").Single();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Count > stored);
+                JToken saved = server.Listener.Store.Table("solutions").Last();
                 string xml = (string)JObject.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")))["GaiaHouseSolutionDataString"];
                 Assert.Contains("<DrawingEnginee>", xml);
                 Assert.Contains(room.GUID, xml);
