@@ -133,6 +133,26 @@ namespace Program.Tests
             }, true);
         }
 
+        [Fact]
+        public void AnAIRoomFromTheLeftMenuDroppedOnARoomWithoutDoorsIsRefused()
+        {
+            Design(server =>
+            {
+                // The left menu's AI-room page lists the server's living rooms, one tile each, kept in the local database.
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/6");
+                AIRoomPanel page = UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>();
+                ReplacementServer.RunUntil(() => page.roomContent.childCount == 1);
+                string room = page.roomContent.GetChild(0).GetComponent<DragAIRoomImage>().guid;
+                // Dropped on the room's floor, as the host sends the drag.
+                CUserInterface.userInterface.fnAIRoomDragUpDate("960_330");
+                CUserInterface.userInterface.fnAIRoomDragEnd(room);
+                // The room has no door or window to lay the furniture out from.
+                Assert.Equal("当前房间内未创建“门窗”，无法进行智能摆放，请返回创建", GlobalAlterPanel.Instance.contentText.text);
+                Assert.True(GlobalAlterPanel.Instance.gameObject.activeSelf);
+                GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(float seconds)
         {
