@@ -116,6 +116,67 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ProductDetailAddsToTheCartOfTheChosenClient()
+        {
+            Open(0);
+            PlayerPrefs.SetInt("CustomerID", 5);
+            ZFTools.SetSingleItemClientJsonStr("");
+            Server.ClientBook.Write(server.Listener.Store, 5, null, new Newtonsoft.Json.Linq.JObject { ["Name"] = "王先生" });
+            SingleDetailItem detail = UIManger.Instance.OpenPanel<SingleDetailItem>();
+            detail.InitItemData("1017");
+            detail.Open();
+            ReplacementServer.RunUntil(() => detail.productName.text == "橡木实木地板");
+            detail.sureOrderBtn.onClick.Invoke();
+            detail.plusBtn.onClick.Invoke();
+
+            // With no client chosen the cart asks for one first.
+            detail.sureGoodsBtn.onClick.Invoke();
+            SingleSelectCustomerPanel clients = UIManger.Instance.OpenPanel<SingleSelectCustomerPanel>();
+            ReplacementServer.RunUntil(() => clients.viewParent.Cast<Transform>().Any(t => t.gameObject.activeSelf));
+            GameObject first = clients.viewParent.GetChild(0).gameObject;
+            first.GetComponent<EventTriggerListener>().onClick(first);
+            Assert.Equal("", detail.orderNumberText.text);
+            detail.sureGoodsBtn.onClick.Invoke();
+
+            // The client's cart file holds two of the product, and the count shows on the detail.
+            Assert.Equal("2", detail.orderNumberText.text);
+            Newtonsoft.Json.Linq.JObject cart = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(detail.TxtPath));
+            Assert.Equal("1017", (string)cart["info"][0]["ID"]);
+            Assert.Equal(2, (int)cart["info"][0]["count"]);
+            detail.closeBtn.onClick.Invoke();
+        }
+
+        [Fact]
+        public void OwnProductIsDeletedFromItsDetailAfterTheQuestion()
+        {
+            Open(0);
+            PlayerPrefs.SetInt("CustomerID", 5);
+            // One of this customer's products in the server's catalogue.
+            Newtonsoft.Json.Linq.JArray products = server.Listener.Store.Table("catalogue/products");
+            Newtonsoft.Json.Linq.JObject own = (Newtonsoft.Json.Linq.JObject)products.First(p => (int)p["ID"] == 1003).DeepClone();
+            own["ID"] = 1901;
+            own["CustomerID"] = 5;
+            own["Title"] = own["Name"] = "自建茶几";
+            products.Add(own);
+            SingleDetailItem detail = UIManger.Instance.OpenPanel<SingleDetailItem>();
+            detail.InitItemData("1901");
+            detail.Open();
+            ReplacementServer.RunUntil(() => detail.productName.text == "自建茶几");
+            Assert.True(detail.DeleteBtn.gameObject.activeSelf);
+
+            // Declined, it stays; confirmed, the server drops it and the detail closes.
+            detail.DeleteBtn.onClick.Invoke();
+            GlobalAlterPanel.Instance.canBtn.onClick.Invoke();
+            detail.DeleteBtn.onClick.Invoke();
+            Assert.Equal("是否删除自建产品?", GlobalAlterPanel.Instance.contentText.text);
+            GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => !products.Any(p => (int)p["ID"] == 1901));
+            Assert.DoesNotContain(products, p => (int)p["ID"] == 1901);
+            ReplacementServer.RunUntil(() => !detail.gameObject.activeSelf);
+            Assert.False(detail.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void HostOpensTheSingleProductViewerWithTheDownloadedModel()
         {
             Open(1);
