@@ -153,6 +153,41 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AQuickCopiedShowroomSetReplacesTheRoomsFurniture()
+        {
+            Design(server =>
+            {
+                RoomProductDto table = Place("1007", 960, 310);
+                RoomProductDto chair = Place("1009", 760, 330);
+                // The set the host sends: the table and chair as one group, as a showroom holds them.
+                HouseGroupProduct group = new HouseGroupProduct { GUID = Guid.NewGuid().ToString(), Products = table.gUID + "," + chair.gUID, Level = 1, coordinate = "0_0_0" };
+                group.key = "_" + group.GUID + "_";
+                table.GroupGUID = chair.GroupGUID = group.GUID;
+                string set = JsonConvert.SerializeObject(new RoomGroupDto
+                {
+                    groupList = { group },
+                    groupProList = { JsonConvert.DeserializeObject<RoomProductDto>(JsonConvert.SerializeObject(table)), JsonConvert.DeserializeObject<RoomProductDto>(JsonConvert.SerializeObject(chair)) },
+                });
+                CUserInterface.userInterface.fnQuickCopyShowroomDragUpDate("960_330");
+                CUserInterface.userInterface.fnQuickCopyShowroomDragEnd("960_330");
+                CUserInterface.userInterface.fnLoadQuickCopy(set);
+                RunFor(3);
+                // The room's own table and chair give way to copies with their own GUIDs, grouped as the set was.
+                List<RoomProductDto> live = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0).ToList();
+                Assert.Equal(new[] { "1007", "1009" }, live.Select(p => p.productID));
+                Assert.DoesNotContain(live, p => p.gUID == table.gUID || p.gUID == chair.gUID);
+                HouseGroupProduct copied = ShareMethods.currentProgramData.groupProductList.Single();
+                Assert.Equal(live.Select(p => p.gUID), copied.Products.Split(','));
+                Assert.NotNull(ShareMethods.GetProduct3DGObj(live[0].gUID));
+                // Cancelled, the room is as it was.
+                CUserInterface.userInterface.fnCancelSuDa();
+                RunFor(2);
+                Assert.Equal(new[] { table.gUID, chair.gUID }, ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0).Select(p => p.gUID));
+                Assert.NotNull(ShareMethods.GetProduct3DGObj(table.gUID));
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(float seconds)
         {
