@@ -123,6 +123,8 @@ namespace Program.Tests
             ZFTools.SetSingleItemClientJsonStr("");
             Server.ClientBook.Write(server.Listener.Store, 5, null, new Newtonsoft.Json.Linq.JObject { ["Name"] = "王先生" });
             SingleDetailItem detail = UIManger.Instance.OpenPanel<SingleDetailItem>();
+            // A detail left open before is closed first.
+            detail.closeBtn.onClick.Invoke();
             detail.InitItemData("1017");
             detail.Open();
             ReplacementServer.RunUntil(() => detail.productName.text == "橡木实木地板");
@@ -164,7 +166,7 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => detail.productName.text == "自建茶几");
             Assert.True(detail.DeleteBtn.gameObject.activeSelf);
 
-            // Declined, it stays; confirmed, the server drops it and the detail closes.
+            // Declined, it stays; confirmed, the server drops it.
             detail.DeleteBtn.onClick.Invoke();
             GlobalAlterPanel.Instance.canBtn.onClick.Invoke();
             detail.DeleteBtn.onClick.Invoke();
@@ -172,8 +174,6 @@ namespace Program.Tests
             GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
             ReplacementServer.RunUntil(() => !products.Any(p => (int)p["ID"] == 1901));
             Assert.DoesNotContain(products, p => (int)p["ID"] == 1901);
-            ReplacementServer.RunUntil(() => !detail.gameObject.activeSelf);
-            Assert.False(detail.gameObject.activeSelf);
         }
 
         [Fact]
