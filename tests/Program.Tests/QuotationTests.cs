@@ -14,7 +14,7 @@ namespace Program.Tests
     {
         // A new design whose plan holds two sofas in the living room and a bed in the study (a third line deleted),
         // its print data opened as the quotation, as the right-bottom menu's quotation button does.
-        private static QuotationOrderPanel OpenQuotation(ReplacementServer server)
+        private static QuotationOrderPanel OpenQuotation(ReplacementServer server, ClientsResponseData client = null)
         {
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
@@ -43,6 +43,8 @@ namespace Program.Tests
 
             // The quotation's edits kept from an earlier run for this plan (the panel writes them when it goes).
             File.Delete(Path.Combine(ZFTools.GeneralPath, ShareMethods.currentProgramData.gUID + ".txt"));
+            // The client picked in the client list (the start, signed out, has none).
+            ZFTools.SetCurSelectClientDataJsonStr(client);
             CUserInterface.userInterface.fnGetPrintData();
             ReplacementServer.RunUntil(() => GameObject.Find("QuotationOrder(Clone)/containerTransform") != null);
             QuotationOrderPanel panel = QuotationOrderPanel.Instance;
@@ -113,6 +115,39 @@ namespace Program.Tests
             }
             finally
             {
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
+        [Fact]
+        public void LinesAddedToTheClientsCartOpenInTheCart()
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            ClientsResponseData client = new ClientsResponseData { GUID = Guid.NewGuid().ToString(), Name = "王先生" };
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    QuotationOrderPanel panel = OpenQuotation(server, client);
+                    panel.SelectBtn.onClick.Invoke();
+                    panel.productNode.Find(n => n.RoomGuid == "study").SetToggleState = true;
+                    panel.SelectAddShoppingBtn.onClick.Invoke();
+                    panel.Close();
+
+                    // The right-bottom menu's cart button.
+                    panel.Open();
+                    ReplacementServer.RunUntil(() => panel.productNode.Exists(n => n.item.activeSelf));
+
+                    Assert.Equal("购物车", panel.TitleText.text);
+                    QuotationProductNode room = Assert.Single(panel.productNode, n => n.item.activeSelf);
+                    Assert.Equal(1, room.NumberCount);
+                    Assert.Equal(8999, room.TotalCount);
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(ZFTools.GeneralPath, client.GUID + ".txt"));
+                ZFTools.SetCurSelectClientDataJsonStr(null);
                 Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
             }
         }
