@@ -64,6 +64,43 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void CancellingThe3DLoadOfAFurnishedPlanReturnsTo2D()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                for (int i = 0; i <= 4; i++)
+                {
+                    Mouse(300 + 50 * i, 300 + 25 * i, true);
+                }
+                Mouse(500, 400, false);
+                PCDatabase.pcDatabase = new PCDatabase();
+                bool fetched = false;
+                UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
+                {
+                    fetched = PCDatabase.pcDatabase.insertProductByServiceResponseDatas(Newtonsoft.Json.JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str).Result.Products);
+                }, (str, info) => { });
+                ReplacementServer.RunUntil(() => fetched);
+                string room = ShareMethods.currentProgramData.RoomList[0].gUID;
+                ShareMethods.currentProgramData.RoomProductDtoList.Clear();
+                ShareMethods.currentProgramData.RoomProductDtoList.AddRange(new[]
+                {
+                    new RoomProductDto { gUID = System.Guid.NewGuid().ToString(), productID = "1001", productPriceID = "10011", RoomDtoGuid = room, realSize = "2100*900*850" },
+                    new RoomProductDto { gUID = System.Guid.NewGuid().ToString(), productID = "1002", productPriceID = "10021", RoomDtoGuid = room, realSize = "2800*1800*850" },
+                });
+
+                CUserInterface.userInterface.fnGo3D();
+                ReplacementServer.RunUntil(() => LoadingPanel.loadingPanel.cancel3dBtn.gameObject.activeInHierarchy);
+                Assert.True(LoadingPanel.loadingPanel.cancel3dBtn.gameObject.activeInHierarchy);
+                LoadingPanel.loadingPanel.cancel3dBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D && !LoadingPanel.loadingPanel.cancel3dBtn.gameObject.activeInHierarchy);
+
+                Assert.False(ShareMethods.is3D);
+                Assert.False(DrawRoomScript.drawRoomScript.load2DOrGo3DScene);
+            }
+        }
+
+        [Fact]
         public void DetailedListOfADrawnRoomTakesThePlansPictureAndItsArea()
         {
             using (ReplacementServer server = new ReplacementServer())
