@@ -30,13 +30,23 @@ namespace Program.Tests
             }
         }
 
+        // A 2 m by 1 m room dragged on the plan in the rectangle mode.
+        private static void DrawRoom()
+        {
+            for (int i = 0; i <= 4; i++)
+            {
+                Mouse(300 + 50 * i, 300 + 25 * i, true);
+            }
+            Mouse(500, 400, false);
+        }
+
         [Fact]
         public void CadPanelsExportIsMadeOnTheServerAsDwgAndPdf()
         {
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewDesign(server);
-                CUserInterface.userInterface.fnCreateOneRoomByType("1_0");
+                DrawRoom();
                 CADExportPanel panel = UIBaseManger.GetWindow<CADExportPanel>();
                 panel.Open("");
                 panel.WallAllethicMapTog.isOn = true;
@@ -60,6 +70,9 @@ namespace Program.Tests
                 Assert.EndsWith(".dwg", result.DwgDownloadURL);
                 Assert.EndsWith(".pdf", result.PDFDownloadURL);
                 Assert.Equal("designer@example.com", ZFTools.getCADEmailAddress());
+                // The plan sent for the drawing: the room's walls as lines.
+                string plan = File.ReadAllText(Path.Combine(server.DataFolder, "files", "cad", id.ToString(), "plan.json"));
+                Assert.NotEmpty(Newtonsoft.Json.Linq.JObject.Parse(plan)["WallLineList"]);
             }
         }
 
@@ -69,11 +82,7 @@ namespace Program.Tests
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewDesign(server);
-                for (int i = 0; i <= 4; i++)
-                {
-                    Mouse(300 + 50 * i, 300 + 25 * i, true);
-                }
-                Mouse(500, 400, false);
+                DrawRoom();
                 PCDatabase.pcDatabase = new PCDatabase();
                 bool fetched = false;
                 UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
@@ -106,11 +115,7 @@ namespace Program.Tests
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewDesign(server);
-                for (int i = 0; i <= 4; i++)
-                {
-                    Mouse(300 + 50 * i, 300 + 25 * i, true);
-                }
-                Mouse(500, 400, false);
+                DrawRoom();
                 ShareMethods.currentProgramData.DetailedList = null;
 
                 CUserInterface.userInterface.fnReturnHouselayoutGetDetailedList();
