@@ -74,7 +74,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void RoomsAddedRenamedAndDeletedAreKeptLocallyAndTheSavedSheetIsListedThenDeleted()
+        public void RoomsAddedRenamedMovedIntoAndDeletedAreKeptLocallyAndTheSavedSheetIsListedThenDeleted()
         {
             Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
             try
@@ -86,6 +86,9 @@ namespace Program.Tests
                     QuotationProductNode added = panel.productNode[0];
                     added.titlefield.text = "阳台";
                     added.titlefield.onEndEdit.Invoke("阳台");
+                    // The living room's sofas dragged into the new room.
+                    QuotationProductNode living = panel.productNode.Find(n => n.RoomGuid == "living");
+                    panel.DragNodeEnd(living.node[0], added, living, 0, 0);
                     // The study is deleted through the common dialog's confirm button.
                     panel.productNode.Find(n => n.RoomGuid == "study").DeleteBtn.onClick.Invoke();
                     GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
@@ -95,7 +98,8 @@ namespace Program.Tests
                     Assert.Equal("阳台", added.title.text);
                     string saved = Path.Combine(ZFTools.GeneralPath, ShareMethods.currentProgramData.gUID + ".txt");
                     List<DetailsInfo> lines = JsonConvert.DeserializeObject<WriteData>(File.ReadAllText(saved)).info;
-                    Assert.Equal(new[] { "living" }, lines.ConvertAll(l => l.RoomGUID).Distinct());
+                    DetailsInfo line = Assert.Single(lines);
+                    Assert.Equal(new[] { added.RoomGuid, "阳台", "2" }, new[] { line.RoomGUID, line.RoomName, line.count.ToString() });
 
                     // The quote sheet saved on the server, listed, deleted, and gone from the list.
                     panel.geneQuoSheetBtn.onClick.Invoke();
