@@ -110,6 +110,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ADrawnRoomIsKeptInTheTemporaryFileForRecovery()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                string temporary = ZFTools.GetTemporaryTxtPath();
+                File.Delete(temporary);
+                DrawRoom();
+                string room = ShareMethods.currentProgramData.RoomList[0].gUID;
+                ReplacementServer.RunUntil(() => File.Exists(temporary) && File.ReadAllText(temporary).Contains(room));
+
+                HouseLayoutSolutionDto kept = Newtonsoft.Json.JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(temporary));
+                Assert.Equal(room, Assert.Single(kept.RoomList).gUID);
+            }
+        }
+
+        [Fact]
         public void DetailedListOfADrawnRoomTakesThePlansPictureAndItsArea()
         {
             using (ReplacementServer server = new ReplacementServer())
