@@ -95,7 +95,9 @@ namespace Program.Tests
                 Assert.Equal(5, LiveWalls());
                 Assert.Single(ShareMethods.currentProgramData.RoomList.Where(r => r.DeleteStatus == 0));
 
-                // Delete the wall tapped next: the room opens and goes.
+                // Delete the wall tapped next: the room opens and goes. (A tap within 0.25 s, real time, of the last one
+                // at that spot is ignored.)
+                System.Threading.Thread.Sleep(300);
                 Mouse(430, 300, true);
                 Mouse(430, 300, false);
                 for (int i = 0; i < 30; i++)
