@@ -30,13 +30,23 @@ namespace Program.Tests
             }
         }
 
+        // A 2 m by 1 m room dragged on the plan in the rectangle mode.
+        private static void DrawRoom()
+        {
+            for (int i = 0; i <= 4; i++)
+            {
+                Mouse(300 + 50 * i, 300 + 25 * i, true);
+            }
+            Mouse(500, 400, false);
+        }
+
         [Fact]
         public void CadPanelsExportIsMadeOnTheServerAsDwgAndPdf()
         {
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewDesign(server);
-                CUserInterface.userInterface.fnCreateOneRoomByType("1_0");
+                DrawRoom();
                 CADExportPanel panel = UIBaseManger.GetWindow<CADExportPanel>();
                 panel.Open("");
                 panel.WallAllethicMapTog.isOn = true;
@@ -60,6 +70,59 @@ namespace Program.Tests
                 Assert.EndsWith(".dwg", result.DwgDownloadURL);
                 Assert.EndsWith(".pdf", result.PDFDownloadURL);
                 Assert.Equal("designer@example.com", ZFTools.getCADEmailAddress());
+                // The plan sent for the drawing: the room's walls as lines.
+                string plan = File.ReadAllText(Path.Combine(server.DataFolder, "files", "cad", id.ToString(), "plan.json"));
+                Assert.NotEmpty(Newtonsoft.Json.Linq.JObject.Parse(plan)["WallLineList"]);
+            }
+        }
+
+        [Fact]
+        public void CancellingThe3DLoadOfAFurnishedPlanReturnsTo2D()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                DrawRoom();
+                PCDatabase.pcDatabase = new PCDatabase();
+                bool fetched = false;
+                UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001", "1002" }, 0, (str, info) =>
+                {
+                    fetched = PCDatabase.pcDatabase.insertProductByServiceResponseDatas(Newtonsoft.Json.JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str).Result.Products);
+                }, (str, info) => { });
+                ReplacementServer.RunUntil(() => fetched);
+                string room = ShareMethods.currentProgramData.RoomList[0].gUID;
+                ShareMethods.currentProgramData.RoomProductDtoList.Clear();
+                ShareMethods.currentProgramData.RoomProductDtoList.AddRange(new[]
+                {
+                    new RoomProductDto { gUID = System.Guid.NewGuid().ToString(), productID = "1001", productPriceID = "10011", RoomDtoGuid = room, realSize = "2100*900*850" },
+                    new RoomProductDto { gUID = System.Guid.NewGuid().ToString(), productID = "1002", productPriceID = "10021", RoomDtoGuid = room, realSize = "2800*1800*850" },
+                });
+
+                CUserInterface.userInterface.fnGo3D();
+                ReplacementServer.RunUntil(() => LoadingPanel.loadingPanel.cancel3dBtn.gameObject.activeInHierarchy);
+                Assert.True(LoadingPanel.loadingPanel.cancel3dBtn.gameObject.activeInHierarchy);
+                LoadingPanel.loadingPanel.cancel3dBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D && !LoadingPanel.loadingPanel.cancel3dBtn.gameObject.activeInHierarchy);
+
+                Assert.False(ShareMethods.is3D);
+                Assert.False(DrawRoomScript.drawRoomScript.load2DOrGo3DScene);
+            }
+        }
+
+        [Fact]
+        public void ADrawnRoomIsKeptInTheTemporaryFileForRecovery()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewDesign(server);
+                string temporary = ZFTools.GetTemporaryTxtPath();
+                File.Delete(temporary);
+                DrawRoom();
+                string room = ShareMethods.currentProgramData.RoomList[0].gUID;
+                ReplacementServer.RunUntil(() => File.Exists(temporary) && File.ReadAllText(temporary).Contains(room));
+
+                HouseLayoutSolutionDto kept = Newtonsoft.Json.JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(temporary));
+                Assert.Equal(room, Assert.Single(kept.RoomList).gUID);
             }
         }
 
@@ -69,11 +132,7 @@ namespace Program.Tests
             using (ReplacementServer server = new ReplacementServer())
             {
                 NewDesign(server);
-                for (int i = 0; i <= 4; i++)
-                {
-                    Mouse(300 + 50 * i, 300 + 25 * i, true);
-                }
-                Mouse(500, 400, false);
+                DrawRoom();
                 ShareMethods.currentProgramData.DetailedList = null;
 
                 CUserInterface.userInterface.fnReturnHouselayoutGetDetailedList();
