@@ -166,6 +166,8 @@ namespace Program.Tests
             newer["InternalVersion"] = 910;
             versions.Add(newer);
             UpdatePanel update = UIManger.Instance.OpenPanel<UpdatePanel>();
+            // The start's closing of every panel fades the update panel out first.
+            ReplacementServer.RunUntil(() => !Open<UpdatePanel>());
             try
             {
                 home.versionBtn.onClick.Invoke();
