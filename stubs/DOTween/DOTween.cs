@@ -10,7 +10,7 @@ namespace DG.Tweening
         static readonly List<Tween> tweens = new List<Tween>();
         static bool ticking;
 
-        // Nothing to set up: recycling, safe mode and logging make no difference here.
+        // Nothing to set up: recycling and logging make no difference here; safe mode is always on.
         public static void Init(bool recycleAllByDefault, bool useSafeMode, LogBehaviour logBehaviour)
         {
         }
@@ -45,7 +45,19 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (!tween.Step(Time.deltaTime))
+                bool running;
+                try
+                {
+                    running = tween.Step(Time.deltaTime);
+                }
+                catch (System.Exception e)
+                {
+                    // Safe mode: a tween that throws (a missing target, its callback) is dropped with a warning; the others
+                    // run on.
+                    Debug.LogWarning(e.Message);
+                    running = false;
+                }
+                if (!running)
                 {
                     tweens.Remove(tween);
                 }

@@ -171,8 +171,9 @@ namespace Program.Tests
             try
             {
                 home.versionBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => Open<UpdatePanel>());
+                ReplacementServer.RunUntil(() => update.AlertText.text != "");
                 Assert.StartsWith("有新版本(9.1.0)", update.AlertText.text);
+                Assert.True(Open<UpdatePanel>());
             }
             finally
             {
@@ -246,7 +247,9 @@ namespace Program.Tests
         public void HidePricesIsKeptByTheServer()
         {
             // The brand and price toggles belong to range 0: the customer starts in it.
-            SignedIn(CustomerIdentity.Designer);
+            // (A new user's identity sets the range first.)
+            PersonHomePanel signedIn = SignedIn(CustomerIdentity.Designer);
+            ReplacementServer.RunUntil(() => signedIn.VersionChangeBtn.interactable);
             Customer()["CustomerCurrentRangeType"] = 0;
             Started();
             PersonHomePanel home = UIManger.Instance.OpenPanel<PersonHomePanel>();
