@@ -166,11 +166,14 @@ namespace Program.Tests
             newer["InternalVersion"] = 910;
             versions.Add(newer);
             UpdatePanel update = UIManger.Instance.OpenPanel<UpdatePanel>();
+            // The start's closing of every panel fades the update panel out first.
+            ReplacementServer.RunUntil(() => !Open<UpdatePanel>());
             try
             {
                 home.versionBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => Open<UpdatePanel>());
+                ReplacementServer.RunUntil(() => update.AlertText.text != "");
                 Assert.StartsWith("有新版本(9.1.0)", update.AlertText.text);
+                Assert.True(Open<UpdatePanel>());
             }
             finally
             {
@@ -244,7 +247,9 @@ namespace Program.Tests
         public void HidePricesIsKeptByTheServer()
         {
             // The brand and price toggles belong to range 0: the customer starts in it.
-            SignedIn(CustomerIdentity.Designer);
+            // (A new user's identity sets the range first.)
+            PersonHomePanel signedIn = SignedIn(CustomerIdentity.Designer);
+            ReplacementServer.RunUntil(() => signedIn.VersionChangeBtn.interactable);
             Customer()["CustomerCurrentRangeType"] = 0;
             Started();
             PersonHomePanel home = UIManger.Instance.OpenPanel<PersonHomePanel>();
