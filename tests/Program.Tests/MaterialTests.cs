@@ -99,11 +99,14 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => sofas.All(g => g != null && g.CompareTag("Furniture")));
                 UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = true;
 
-                // One sofa clicked, then the other: the ruler's label gives their distance in millimetres.
-                foreach (GameObject sofa in sofas)
+                // One sofa clicked, then the other: the ruler's label gives their distance in millimetres. The two overlap
+                // at one depth, where either may take the click, so each is clicked near its outer end, where it lies alone.
+                for (int i = 0; i < sofas.Length; i++)
                 {
                     System.Threading.Thread.Sleep(300);
-                    Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position));
+                    GameObject sofa = ShareMethods.GetProductGObj(sofas[i].name, null);
+                    float reach = sofa.GetComponent<UIWidget>().width * 0.4f * sofa.transform.lossyScale.x;
+                    Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position + new Vector3(i == 0 ? -reach : reach, 0f, 0f)));
                 }
                 float[] x = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => float.Parse(p.coordinate.Split('_')[0])).ToArray();
                 Assert.Single(ShareMethods.currentProgramData.preceptBiaoChiDto);
