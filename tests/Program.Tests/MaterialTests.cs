@@ -116,6 +116,51 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AWallpaperDroppedOnAWallAndAFlooringOnTheFloorFinishThem()
+        {
+            View3DTests.Design(server =>
+            {
+                // The signed-in program's category settings say which products are wallpaper and flooring.
+                UIManger.Instance.LoginSucessGetCommonData();
+                View3DTests.PlaceSofa();
+                Find("Level1/4").onClick.Invoke();
+                ReplacementServer.RunUntil(() => Find("Level2/0") != null && Find("Level2/0").GetComponentInChildren<UnityEngine.UI.Text>().text == "墙纸");
+                Find("Level2/0").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1015").proSort == ProduceSortList.defaultQiangZhiID);
+
+                // Dropped beside the room's far wall, nothing changes; on its inner face, the face takes the wallpaper.
+                Drop("1015", "1100_1000");
+                Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.True(string.IsNullOrEmpty(w.WallmeshBTextureID)));
+                Drop("1015", "1100_600");
+                RoomWallDto papered = ShareMethods.currentProgramData.WallList.Single(w => w.WallmeshBTextureID == "1015");
+                Assert.Equal(1, papered.isTextureB);
+
+                Find("Level2/1").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1017").proSort == ProduceSortList.defaultDiBanID);
+                Drop("1017", "1100_280");
+                Assert.Equal("1017", ShareMethods.currentProgramData.RoomList.Single().floorTextureID);
+            });
+        }
+
+        static UnityEngine.UI.Button Find(string path)
+        {
+            GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
+            return found == null ? null : found.GetComponent<UnityEngine.UI.Button>();
+        }
+
+        // A catalogue product dragged in 3D and let go at that screen point ("x_y"), as the host sends the drag.
+        static void Drop(string product, string point)
+        {
+            CUserInterface.userInterface.fnDragProduce3DStart(product);
+            CUserInterface.userInterface.fnMoveingProduce3D(point);
+            CUserInterface.userInterface.fnDragProduce3DEnd(product + "_" + point);
+            for (int i = 0; i < 30; i++)
+            {
+                Engine.Step();
+            }
+        }
+
         // A click of the left button at that screen point.
         static void Click(Vector3 point)
         {
