@@ -2447,7 +2447,8 @@ public class CHouse3D_DragObject : MonoBehaviour
 
             // The door, window, hole or product data is chosen by myType (1, 2, 3 or 0) on the
             // Furniture_XNT child of the first child. The matching saved mini-model material
-            // changes are then applied.
+            // changes are then applied over the defaults just set (only the changes, as the defaults
+            // would set them again and come back here).
             FurnitureInfo3D _fInfo3dC =
                 ShareMethods.GetSubGameObjectBySubName(furniture.transform.GetChild(0).gameObject, "Furniture_XNT")
                     .GetComponent<FurnitureInfo3D>();
@@ -2457,7 +2458,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                 if (mydoor != null)
                 {
                     MiniModelChangeMaterial mmcm = new MiniModelChangeMaterial();
-                    mmcm.setMiniModelMatByData(furniture, mydoor.miniModelChangeMat, mydoor.doorProductID);
+                    mmcm.setMiniModelMatByData(furniture, mydoor.miniModelChangeMat, mydoor.doorProductID, true);
                 }
             }
             else if (_fInfo3dC.myType == 2)
@@ -2466,7 +2467,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                 if (mywindow != null)
                 {
                     MiniModelChangeMaterial mmcm = new MiniModelChangeMaterial();
-                    mmcm.setMiniModelMatByData(furniture, mywindow.miniModelChangeMat, mywindow.doorProductID);
+                    mmcm.setMiniModelMatByData(furniture, mywindow.miniModelChangeMat, mywindow.doorProductID, true);
                 }
             }
             else if (_fInfo3dC.myType == 3)
@@ -2475,7 +2476,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                 if (myhole != null)
                 {
                     MiniModelChangeMaterial mmcm = new MiniModelChangeMaterial();
-                    mmcm.setMiniModelMatByData(furniture, myhole.miniModelChangeMat, myhole.doorProductID);
+                    mmcm.setMiniModelMatByData(furniture, myhole.miniModelChangeMat, myhole.doorProductID, true);
                 }
             }
             else if (_fInfo3dC.myType == 0)
@@ -2484,7 +2485,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                 if (mypro != null)
                 {
                     MiniModelChangeMaterial mmcm = new MiniModelChangeMaterial();
-                    mmcm.setMiniModelMatByData(furniture, mypro.miniModelChangeMat, mypro.productID);
+                    mmcm.setMiniModelMatByData(furniture, mypro.miniModelChangeMat, mypro.productID, true);
                 }
             }
       

@@ -117,6 +117,33 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ApplySameGivesTheChosenSofasPartMaterialsToTheRoomsOtherSofa()
+        {
+            View3DTests.Design(server =>
+            {
+                // Two sofas whose models take per-part materials; the first is clicked.
+                RoomProductDto chosen = View3DTests.PlaceSofa();
+                Drop("1001", "1150_310");
+                RoomProductDto other = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p != chosen);
+                ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(other.gUID) != null);
+                Click(new Vector3(960, 330, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                Assert.StartsWith(chosen.gUID, CHouse3D.cHouse3D.currentChooseProduct.name);
+                HouseChick3DEventPanel buttons = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
+                Assert.True(buttons.editMatBtn.gameObject.activeSelf);
+                Assert.True(buttons.ApplySameBtn.gameObject.activeSelf);
+
+                chosen.miniModelChangeMat = new System.Collections.Generic.List<RoomProductMiniModelChangeMat>
+                {
+                    new RoomProductMiniModelChangeMat { subModelMatName = "Mesh", matLibraryID = 2, RGBColor = "110,140,170" },
+                };
+                buttons.ApplySameBtn.onClick.Invoke();
+                Assert.Equal(2, other.miniModelChangeMat.Single().matLibraryID);
+                Assert.NotSame(chosen.miniModelChangeMat, other.miniModelChangeMat);
+            });
+        }
+
+        [Fact]
         public void AWallpaperDroppedOnAWallAndAFlooringOnTheFloorFinishThem()
         {
             View3DTests.Design(server =>
