@@ -170,6 +170,54 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ACeilingPartitionIsDrawnByDraggingOverTheRoomSeenFromAbove()
+        {
+            View3DTests.Design(server =>
+            {
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                CUserInterface.userInterface.fnDrawCeiling();
+                Engine.Step();
+                Assert.True(GlobalObject.camera3D.GetComponent<Camera>().orthographic);
+
+                // A drag before drawing begins draws nothing; after, it draws a rectangle from where it starts to where it ends.
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                Drag(900, 480, 1100, 640);
+                Assert.Empty(room.CeilingPartitionList);
+                CUserInterface.userInterface.fnBeginOrEndDrawCeilingPartition("true");
+                Drag(900, 480, 1100, 640);
+                CeilingPartitionDto drawn = room.CeilingPartitionList.Single();
+                Vector3 end = ShareMethods.DiliScreenToWorldPoint(new Vector3(1100, 640, 0f), GlobalObject.camera3D);
+                Assert.Equal(end.x, (float)drawn.CeilingPartitionPointList[2].x, 2);
+                Assert.Equal(end.z, (float)drawn.CeilingPartitionPointList[2].y, 2);
+                Assert.True(drawn.CeilingPartitionPointList[0].x < drawn.CeilingPartitionPointList[2].x);
+
+                CUserInterface.userInterface.fnBeginOrEndDrawCeilingPartition("false");
+                CUserInterface.userInterface.fnCompleteDrawCeilingPartition();
+                Assert.False(GlobalObject.camera3D.GetComponent<Camera>().orthographic);
+            });
+        }
+
+        // The left button pressed at one screen point, moved in steps and let go at another.
+        static void Drag(float x0, float y0, float x1, float y1)
+        {
+            for (int i = 0; i <= 6; i++)
+            {
+                Input.SetMousePosition(new Vector3(x0 + (x1 - x0) * i / 6f, y0 + (y1 - y0) * i / 6f, 0f));
+                Input.SetMouseButton(0, i > 0);
+                for (int f = 0; f < 3; f++)
+                {
+                    Engine.Step();
+                }
+            }
+            Input.SetMouseButton(0, false);
+            for (int f = 0; f < 3; f++)
+            {
+                Engine.Step();
+            }
+        }
+
         static UnityEngine.UI.Button Find(string path)
         {
             GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
