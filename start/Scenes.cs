@@ -174,6 +174,11 @@ namespace Start
             {
                 ruler.CurrentLength = length;
             }
+            // The added lights (spot lights, panel light, ball light): each a lamp with its click box under the light's root.
+            foreach (string light in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
+            {
+                Set(globals, light, Engine.NewPrefab(light.Substring(1), p => Child(p, "Lamp", typeof(BoxCollider)).tag = "MyLightTag"));
+            }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
             globals._facsimileTexture.AddComponent<MeshRenderer>();

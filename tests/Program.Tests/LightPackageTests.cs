@@ -23,6 +23,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnAddedLampStandsInTheRoomAndACurtainLightNeedsAWindow()
+        {
+            View3DTests.Design(server =>
+            {
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                CUserInterface.userInterface.fnOpenOrCloseAddLight("Open");
+                Transform lights = GlobalObject.lightsParent.transform;
+                int before = lights.childCount;
+
+                // A curtain light dropped where no window is adds nothing; a down light is hung 2.6 m up.
+                CUserInterface.userInterface.fnAddLight("{\"LightType\":\"204\",\"brightness\":500,\"pos\":\"960_540\",\"color\":\"255_255_255\",\"intensityType\":\"LM\"}");
+                Assert.Equal(before, lights.childCount);
+                CUserInterface.userInterface.fnAddLight("{\"LightType\":\"102\",\"brightness\":600,\"pos\":\"960_540\",\"color\":\"255_241_230\",\"intensityType\":\"LM\"}");
+                Transform lamp = lights.GetChild(lights.childCount - 1);
+                Assert.Equal(before + 1, lights.childCount);
+                Assert.True(lamp.CompareTag("MyLightTag"));
+                Assert.Equal(2600f / ShareMethods.exceptNum / ShareMethods.furnitureScale, lamp.localPosition.y, 3);
+                Assert.NotNull(lamp.GetChild(0).GetComponent<BoxCollider>());
+                CUserInterface.userInterface.fnOpenOrCloseAddLight("Close");
+            });
+        }
+
+        [Fact]
         public void AClickedRoomKeepsItsCreatedCopiedAndDeletedLightPackages()
         {
             using (ReplacementServer server = new ReplacementServer())
