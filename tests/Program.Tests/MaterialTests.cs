@@ -49,6 +49,10 @@ namespace Program.Tests
                     RoomProductMiniModelChangeMat changed = sofa.miniModelChangeMat.Single();
                     Assert.Equal(items[1].ID, changed.matLibraryID);
                     Assert.True(ShareMethods.shareMethods.miniModelChangMaterial.getMiniModelIsModified());
+
+                    // The panel's reset takes the change off again (the default textures put back once).
+                    panel.ResetBtn.onClick.Invoke();
+                    Assert.Empty(sofa.miniModelChangeMat);
                 }
                 finally
                 {
