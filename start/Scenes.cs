@@ -303,6 +303,10 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The tile panel's favourite button shows its state in its icon.
+            GameObject tileFavourite = Parts(manager, "CiZhuanViewMessagePanel", typeof(Button), "favroiteBtn");
+            Part(tileFavourite, "Image", typeof(Image));
+            Set(Panel(manager, "CiZhuanViewMessagePanel"), "favroiteBtn", tileFavourite.GetComponent<Button>());
             // The picture library's tile: its label, shown type and thumbnail.
             // The toolbar menu's 2D and 3D button groups, shown by its toggle.
             GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;

@@ -222,6 +222,36 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void ADoubleClickedFlooringsTilesShiftFromItsTilePanel()
+        {
+            View3DTests.Design(server =>
+            {
+                UIManger.Instance.LoginSucessGetCommonData();
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
+                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+                Find("Level1/4").onClick.Invoke();
+                ReplacementServer.RunUntil(() => Find("Level2/1") != null);
+                Find("Level2/1").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1017").proSort == ProduceSortList.defaultDiBanID);
+                Drop("1017", "1100_280");
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+
+                // The floor double-clicked shows its tile size; the arrows shift the tiles half a step each.
+                System.Threading.Thread.Sleep(300);
+                Click(new Vector3(1100, 280, 0f));
+                Click(new Vector3(1100, 280, 0f));
+                CiZhuanViewMessagePanel tiles = UIBaseManger.GetWindow<CiZhuanViewMessagePanel>();
+                Assert.True(tiles.gameObject.activeInHierarchy);
+                Assert.Equal(room.FloorTex.TexSize.Split('_')[0], tiles.lengthInput.text);
+                tiles.rightBtn.onClick.Invoke();
+                tiles.upBtn.onClick.Invoke();
+                Assert.Equal("0.5_-0.5", room.FloorTex.TexOffset);
+            });
+        }
+
         static UnityEngine.UI.Button Find(string path)
         {
             GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
