@@ -180,6 +180,11 @@ namespace Start
             {
                 ruler.CurrentLength = length;
             }
+            // The added lights (spot lights, panel light, ball light): each a lamp with its click box under the light's root.
+            foreach (string light in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
+            {
+                Set(globals, light, Engine.NewPrefab(light.Substring(1), p => Child(p, "Lamp", typeof(BoxCollider)).tag = "MyLightTag"));
+            }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
             globals._facsimileTexture.AddComponent<MeshRenderer>();
@@ -330,6 +335,10 @@ namespace Start
             {
                 Parts(manager, panel, typeof(Image), "Image");
             }
+            // The tile panel's favourite button shows its state in its icon.
+            GameObject tileFavourite = Parts(manager, "CiZhuanViewMessagePanel", typeof(Button), "favroiteBtn");
+            Part(tileFavourite, "Image", typeof(Image));
+            Set(Panel(manager, "CiZhuanViewMessagePanel"), "favroiteBtn", tileFavourite.GetComponent<Button>());
             // The picture library's tile: its label, shown type and thumbnail.
             // The toolbar menu's 2D and 3D button groups, shown by its toggle.
             GameObject toolbar = manager.transform.Find("RightBottomPanel").gameObject;

@@ -49,6 +49,10 @@ namespace Program.Tests
                     RoomProductMiniModelChangeMat changed = sofa.miniModelChangeMat.Single();
                     Assert.Equal(items[1].ID, changed.matLibraryID);
                     Assert.True(ShareMethods.shareMethods.miniModelChangMaterial.getMiniModelIsModified());
+
+                    // The panel's reset takes the change off again (the default textures put back once).
+                    panel.ResetBtn.onClick.Invoke();
+                    Assert.Empty(sofa.miniModelChangeMat);
                 }
                 finally
                 {
@@ -117,6 +121,156 @@ namespace Program.Tests
                 UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = false;
                 Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
             });
+        }
+
+        [Fact]
+        public void ApplySameGivesTheChosenSofasPartMaterialsToTheRoomsOtherSofa()
+        {
+            View3DTests.Design(server =>
+            {
+                // Two sofas whose models take per-part materials; the first is clicked.
+                RoomProductDto chosen = View3DTests.PlaceSofa();
+                Drop("1001", "1150_310");
+                RoomProductDto other = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p != chosen);
+                ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(other.gUID) != null);
+                Click(new Vector3(960, 330, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                Assert.StartsWith(chosen.gUID, CHouse3D.cHouse3D.currentChooseProduct.name);
+                HouseChick3DEventPanel buttons = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
+                Assert.True(buttons.editMatBtn.gameObject.activeSelf);
+                Assert.True(buttons.ApplySameBtn.gameObject.activeSelf);
+
+                chosen.miniModelChangeMat = new System.Collections.Generic.List<RoomProductMiniModelChangeMat>
+                {
+                    new RoomProductMiniModelChangeMat { subModelMatName = "Mesh", matLibraryID = 2, RGBColor = "110,140,170" },
+                };
+                buttons.ApplySameBtn.onClick.Invoke();
+                Assert.Equal(2, other.miniModelChangeMat.Single().matLibraryID);
+                Assert.NotSame(chosen.miniModelChangeMat, other.miniModelChangeMat);
+            });
+        }
+
+        [Fact]
+        public void AWallpaperDroppedOnAWallAndAFlooringOnTheFloorFinishThem()
+        {
+            View3DTests.Design(server =>
+            {
+                // The signed-in program's category settings say which products are wallpaper and flooring.
+                UIManger.Instance.LoginSucessGetCommonData();
+                View3DTests.PlaceSofa();
+                Find("Level1/4").onClick.Invoke();
+                ReplacementServer.RunUntil(() => Find("Level2/0") != null && Find("Level2/0").GetComponentInChildren<UnityEngine.UI.Text>().text == "墙纸");
+                Find("Level2/0").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1015").proSort == ProduceSortList.defaultQiangZhiID);
+
+                // Dropped beside the room's far wall, nothing changes; on its inner face, the face takes the wallpaper.
+                Drop("1015", "1100_1000");
+                Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.True(string.IsNullOrEmpty(w.WallmeshBTextureID)));
+                Drop("1015", "1100_600");
+                RoomWallDto papered = ShareMethods.currentProgramData.WallList.Single(w => w.WallmeshBTextureID == "1015");
+                Assert.Equal(1, papered.isTextureB);
+
+                Find("Level2/1").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1017").proSort == ProduceSortList.defaultDiBanID);
+                Drop("1017", "1100_280");
+                Assert.Equal("1017", ShareMethods.currentProgramData.RoomList.Single().floorTextureID);
+            });
+        }
+
+        [Fact]
+        public void ACeilingPartitionIsDrawnByDraggingOverTheRoomSeenFromAbove()
+        {
+            View3DTests.Design(server =>
+            {
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                CUserInterface.userInterface.fnDrawCeiling();
+                Engine.Step();
+                Assert.True(GlobalObject.camera3D.GetComponent<Camera>().orthographic);
+
+                // A drag before drawing begins draws nothing; after, it draws a rectangle from where it starts to where it ends.
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                Drag(900, 480, 1100, 640);
+                Assert.Empty(room.CeilingPartitionList);
+                CUserInterface.userInterface.fnBeginOrEndDrawCeilingPartition("true");
+                Drag(900, 480, 1100, 640);
+                CeilingPartitionDto drawn = room.CeilingPartitionList.Single();
+                Vector3 end = ShareMethods.DiliScreenToWorldPoint(new Vector3(1100, 640, 0f), GlobalObject.camera3D);
+                Assert.Equal(end.x, (float)drawn.CeilingPartitionPointList[2].x, 2);
+                Assert.Equal(end.z, (float)drawn.CeilingPartitionPointList[2].y, 2);
+                Assert.True(drawn.CeilingPartitionPointList[0].x < drawn.CeilingPartitionPointList[2].x);
+
+                CUserInterface.userInterface.fnBeginOrEndDrawCeilingPartition("false");
+                CUserInterface.userInterface.fnCompleteDrawCeilingPartition();
+                Assert.False(GlobalObject.camera3D.GetComponent<Camera>().orthographic);
+            });
+        }
+
+        // The left button pressed at one screen point, moved in steps and let go at another.
+        static void Drag(float x0, float y0, float x1, float y1)
+        {
+            for (int i = 0; i <= 6; i++)
+            {
+                Input.SetMousePosition(new Vector3(x0 + (x1 - x0) * i / 6f, y0 + (y1 - y0) * i / 6f, 0f));
+                Input.SetMouseButton(0, i > 0);
+                for (int f = 0; f < 3; f++)
+                {
+                    Engine.Step();
+                }
+            }
+            Input.SetMouseButton(0, false);
+            for (int f = 0; f < 3; f++)
+            {
+                Engine.Step();
+            }
+        }
+
+        [Fact]
+        public void ADoubleClickedFlooringsTilesShiftFromItsTilePanel()
+        {
+            View3DTests.Design(server =>
+            {
+                UIManger.Instance.LoginSucessGetCommonData();
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealYaw = 180f;
+                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.z > 7f);
+                Find("Level1/4").onClick.Invoke();
+                ReplacementServer.RunUntil(() => Find("Level2/1") != null);
+                Find("Level2/1").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1017").proSort == ProduceSortList.defaultDiBanID);
+                Drop("1017", "1100_280");
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+
+                // The floor double-clicked shows its tile size; the arrows shift the tiles half a step each.
+                System.Threading.Thread.Sleep(300);
+                Click(new Vector3(1100, 280, 0f));
+                Click(new Vector3(1100, 280, 0f));
+                CiZhuanViewMessagePanel tiles = UIBaseManger.GetWindow<CiZhuanViewMessagePanel>();
+                Assert.True(tiles.gameObject.activeInHierarchy);
+                Assert.Equal(room.FloorTex.TexSize.Split('_')[0], tiles.lengthInput.text);
+                tiles.rightBtn.onClick.Invoke();
+                tiles.upBtn.onClick.Invoke();
+                Assert.Equal("0.5_-0.5", room.FloorTex.TexOffset);
+            });
+        }
+
+        static UnityEngine.UI.Button Find(string path)
+        {
+            GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
+            return found == null ? null : found.GetComponent<UnityEngine.UI.Button>();
+        }
+
+        // A catalogue product dragged in 3D and let go at that screen point ("x_y"), as the host sends the drag.
+        static void Drop(string product, string point)
+        {
+            CUserInterface.userInterface.fnDragProduce3DStart(product);
+            CUserInterface.userInterface.fnMoveingProduce3D(point);
+            CUserInterface.userInterface.fnDragProduce3DEnd(product + "_" + point);
+            for (int i = 0; i < 30; i++)
+            {
+                Engine.Step();
+            }
         }
 
         // A click of the left button at that screen point.
