@@ -130,10 +130,10 @@ namespace Program.Tests
             {
                 // Two sofas whose models take per-part materials; the first is clicked.
                 RoomProductDto chosen = View3DTests.PlaceSofa();
-                Drop("1001", "1150_310");
+                Drop("1001", "1150_400");
                 RoomProductDto other = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p != chosen);
                 ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(other.gUID) != null);
-                Click(new Vector3(960, 330, 0f));
+                Click(new Vector3(960, 400, 0f));
                 ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
                 Assert.StartsWith(chosen.gUID, CHouse3D.cHouse3D.currentChooseProduct.name);
                 HouseChick3DEventPanel buttons = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
