@@ -43,6 +43,8 @@ namespace Start
             Set(global, "_lines", Part(anchor, "lines", null));
             Set(global, "_flools", Part(anchor, "floors", null));
             Set(draw, "floors", anchor.transform.Find("floors").gameObject);
+            // The marker that the pick among overlapping products moves to the tapped point.
+            Part(anchor, "OverlapProductPoint", null);
             // The plan's background: the click box under everything drawn, that taps place points on and drags pan.
             GameObject background = Part(anchor, "BGanchor/BG", typeof(BoxCollider));
             background.GetComponent<BoxCollider>().size = new Vector3(100000f, 100000f, 1f);
