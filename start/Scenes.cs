@@ -309,6 +309,10 @@ namespace Start
                 Parts(manager, "TopOpratePanel", typeof(Image), toggle + "/Image");
                 Parts(manager, "TopOpratePanel", typeof(Text), toggle + "/Text");
             }
+            // The 3D wall-height list fades out when a height is picked.
+            GameObject wallHeights = Parts(manager, "TopOpratePanel", typeof(CanvasGroup), "selectwallpanel");
+            wallHeights.AddComponent<UiappearAnmiEvent>();
+            Set(Panel(manager, "TopOpratePanel"), "selectwallpanel", wallHeights);
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
             // The group and product panels' favourite buttons show their state in a picture.
             foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel" })

@@ -310,6 +310,87 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ADoubleClickOnAPlacedProductOpensItsPanelWhoseSizeIsConfirmed()
+        {
+            Design(server =>
+            {
+                // On the PC a double click, not a click, opens the product's panel with its size in millimetres.
+                RoomProductDto sofa = PlaceSofa();
+                for (int tap = 0; tap < 2; tap++)
+                {
+                    Mouse(960, 400, true);
+                    Mouse(960, 400, false);
+                }
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/HouseChick3DEventPanel") != null);
+                InputField length = GameObject.Find("PCCanvas/UIBaseManger/HouseChick3DEventPanel/lengthInput").GetComponent<InputField>();
+                Assert.Equal("2100", length.text);
+
+                // A new length, confirmed, resizes the sofa and closes the panel.
+                length.text = "1500";
+                Click("PCCanvas/UIBaseManger/HouseChick3DEventPanel/sureBtn");
+                Assert.Equal("1500_900_850", sofa.realSize);
+                Assert.Null(GameObject.Find("PCCanvas/UIBaseManger/HouseChick3DEventPanel"));
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
+        [Fact]
+        public void TheWallHeightButtonsLowerAndHideTheWallBeforeTheCamera()
+        {
+            Design(server =>
+            {
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
+                ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
+                // The south wall stands between the camera and the room; the others stay whole.
+                Transform near = CHouse3D.all3DWallParent.First(w => w != null && w.name.EndsWith("-w1")).transform;
+                Transform far = CHouse3D.all3DWallParent.First(w => w != null && w.name.EndsWith("-w3")).transform;
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/halfwallBtn");
+                Assert.Equal(0.3f, near.localScale.y, 3);
+                Assert.Equal(1f, far.localScale.y, 3);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/nonewallBtn");
+                Assert.False(near.Find("WallMesh_A").gameObject.activeSelf);
+                Assert.True(far.Find("WallMesh_A").gameObject.activeSelf);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/fullwallBtn");
+                Assert.Equal(1f, near.localScale.y, 3);
+                Assert.True(near.Find("WallMesh_A").gameObject.activeSelf);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
+        [Fact]
+        public void ProductsDroppedOnThePlanLoadIn3DUnderTheLoadingPanelsProgress()
+        {
+            Design(server =>
+            {
+                // Two sofas dropped onto the plan's room have no 3D model yet.
+                ListSofas();
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "1010_600", "1200_700" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                }
+                Assert.Equal(2, ShareMethods.currentProgramData.RoomProductDtoList.Count);
+
+                // Going to 3D, the loading panel counts their downloads up to 100% and fades once both stand in the room.
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                LoadingPanel loading = LoadingPanel.loadingPanel;
+                Assert.Equal("正在进入3d...", loading.titleMsg.text);
+                ReplacementServer.RunUntil(() => loading.LoadingProgress.text == "100%");
+                ReplacementServer.RunUntil(() => loading.GetComponent<CanvasGroup>().alpha == 0f);
+                Assert.Equal(2, GlobalObject.furniturePanel.transform.childCount);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
