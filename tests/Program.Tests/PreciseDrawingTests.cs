@@ -16,7 +16,7 @@ namespace Program.Tests
     {
         // A new design from the start, then precise drawing by the host's route: the hidden button's message, the
         // dialog closed as that button closes it, and precise drawing started, which ends the PC's rectangle mode.
-        private static void NewPreciseDesign(ReplacementServer server)
+        internal static void NewPreciseDesign(ReplacementServer server)
         {
             // No customer picked by an earlier design, so saving asks for the solution's name.
             ZFTools.SetCurSelectClientDataJsonStr(null);

@@ -391,6 +391,63 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ADoubleTapOnTheEntranceDoorOpensItsSizeEditorIn3DWhichTheHostSteersAndCloses()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                // A double tap on the precise plan's entrance door turns to the door's size editor in 3D.
+                PreciseDrawingTests.NewPreciseDesign(server);
+                Vector3 door = GlobalObject.camera2D.WorldToScreenPoint(AccurateDrawRoom.current.entranceDoor.transform.position);
+                for (int tap = 0; tap < 2; tap++)
+                {
+                    Mouse(door.x, door.y, true);
+                    Mouse(door.x, door.y, false);
+                }
+                AccurateDrawShareMathods editor = AccurateDrawShareMathods.current;
+                ReplacementServer.RunUntil(() => editor.EditView.activeSelf && ShareMethods.is3D);
+                Assert.Equal(29998f, GlobalObject.camera3DTarget.transform.localPosition.x, 0);
+
+                // The host names the size being edited: its guide alone shows.
+                CUserInterface.userInterface.fnCurChangeDoorWinHoleSizeType("height");
+                Assert.True(editor.EditViewHeightLine.activeSelf);
+                Assert.False(editor.EditViewLengthLine.activeSelf);
+
+                // Closed, the plan comes back.
+                CUserInterface.userInterface.fnCloseDoorWinHoleEditView();
+                Assert.False(editor.EditView.activeSelf);
+                Assert.False(ShareMethods.is3D);
+            }
+        }
+
+        [Fact]
+        public void ADropOffTheFloorPlacesNothingAndHoldsTheViewUntilTheHostOpensIt()
+        {
+            Design(server =>
+            {
+                // A second sofa dropped low on the screen lands on the near wall: nothing is placed, and the view
+                // ignores clicks while it waits for the host.
+                RoomProductDto sofa = PlaceSofa();
+                CUserInterface.userInterface.fnDragProduce3DStart("1001");
+                CUserInterface.userInterface.fnMoveingProduce3D("960_150");
+                CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_150");
+                Assert.Single(ShareMethods.currentProgramData.RoomProductDtoList);
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
+                RunFor(1);
+                Assert.True(CHouse3D.cHouse3D.currentChooseProduct == null);
+
+                // The host's fnOpenUnityFinger lets the next click choose the sofa.
+                CUserInterface.userInterface.fnOpenUnityFinger("");
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                Assert.Equal(sofa.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            });
+        }
+
         // Runs the engine's frames for that many seconds.
         static void RunFor(int seconds)
         {
