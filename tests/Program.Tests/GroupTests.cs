@@ -138,10 +138,10 @@ namespace Program.Tests
         {
             Design(server =>
             {
-                // The left menu's AI-room page lists the server's living rooms, one tile each, kept in the local database.
+                // The left menu's AI-room page lists the server's rooms of its first type, the bedrooms, one tile each, kept in the local database.
                 Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/6");
                 AIRoomPanel page = UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>();
-                ReplacementServer.RunUntil(() => page.roomContent.childCount == 1);
+                ReplacementServer.RunUntil(() => page.roomContent.childCount == 2);
                 string room = page.roomContent.GetChild(0).GetComponent<DragAIRoomImage>().guid;
                 // Dropped on the room's floor, as the host sends the drag.
                 CUserInterface.userInterface.fnAIRoomDragUpDate("960_330");
@@ -151,6 +151,67 @@ namespace Program.Tests
                 Assert.True(GlobalAlterPanel.Instance.gameObject.activeSelf);
                 GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
             });
+        }
+
+        [Fact]
+        public void AnAIRoomDraggedOntoARoomWithADoorAndAWindowIsFurnishedAfterThePromptAndUndone()
+        {
+            Design(server =>
+            {
+                // A door on the top wall and a window on the right one, listed from the left menu and dropped on the plan.
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/3");
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/2") == null);
+                foreach (string menu in new[] { "0", "1" })
+                {
+                    Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/" + menu);
+                    string listed = menu == "0" ? "1011" : "1013";
+                    ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts(listed).ID));
+                }
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string drop in new[] { "1011_480_700", "1013_1440_540" })
+                {
+                    string id = drop.Substring(0, 4);
+                    CUserInterface.userInterface.fnDragProduce2DStart(id);
+                    CUserInterface.userInterface.fnMoveingProduce2D(drop);
+                    CUserInterface.userInterface.fnDragProduce2DEnd(drop);
+                    ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.WallList.Any(w => (id == "1011" ? w.WallDoorList.Count : w.WallWindowList.Count) == 1));
+                }
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+                RunFor(1);
+
+                // The living room picked on the AI-room page, its tile dragged onto the bedroom's floor.
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/6");
+                AIRoomPanel page = UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>();
+                ReplacementServer.RunUntil(() => page.typeDropdown.options.Count == 2 && page.roomContent.childCount > 0);
+                page.typeDropdown.value = page.typeDropdown.options.FindIndex(o => o.text == "客厅");
+                ReplacementServer.RunUntil(() => page.roomContent.childCount == 1);
+                DragAIRoomImage tile = page.roomContent.GetChild(0).GetComponent<DragAIRoomImage>();
+                UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(960, 330) };
+                Input.SetMousePosition(new Vector3(960, 330, 0));
+                tile.OnBeginDrag(drag);
+                tile.OnDrag(drag);
+                tile.OnEndDrag(drag);
+                // The bedroom becomes a living room only once the user goes on.
+                ReplacementServer.RunUntil(() => GlobalAlterPanel.Instance.contentText.text != "");
+                Assert.Equal("该操作会清空房间中除门，窗，垭口外的所有家具并且修改房间内功能及风格，是否继续？", GlobalAlterPanel.Instance.contentText.text);
+                GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => page.usedPanel.activeSelf);
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                Assert.Equal("101", room.romeTypeCode);
+                List<RoomProductDto> placed = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0).ToList();
+                Assert.Equal(new[] { "1001", "1003" }, placed.Select(p => p.productID).OrderBy(p => p));
+                Assert.All(placed, p => Assert.NotNull(ShareMethods.GetProduct3DGObj(p.gUID)));
+                Assert.Equal("已摆放2件，未摆放0件", page.usedText.text);
+                // Undone from the toolbar, the AI room is cancelled: the bedroom stands empty again.
+                RunFor(0.5f);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/_3dLastBtn");
+                RunFor(2);
+                Assert.Equal("100", ShareMethods.currentProgramData.RoomList.Single().romeTypeCode);
+                Assert.Empty(ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0));
+                Assert.All(placed, p => Assert.Null(ShareMethods.GetProduct3DGObj(p.gUID)));
+            }, true);
         }
 
         [Fact]
