@@ -143,6 +143,10 @@ namespace Program.Tests
                 AIRoomPanel page = UIBaseManger.GetWindow<LeftMenuManger>().OpenSinglePanel<AIRoomPanel>();
                 ReplacementServer.RunUntil(() => page.roomContent.childCount == 2);
                 string room = page.roomContent.GetChild(0).GetComponent<DragAIRoomImage>().guid;
+                // Dropped above the room, off its floor: the user is asked to drag it into a room.
+                CUserInterface.userInterface.fnAIRoomDragUpDate("960_1060");
+                CUserInterface.userInterface.fnAIRoomDragEnd(room);
+                Assert.Equal("请拖动到房间中", GlobalAlterPanel.Instance.contentText.text);
                 // Dropped on the room's floor, as the host sends the drag.
                 CUserInterface.userInterface.fnAIRoomDragUpDate("960_330");
                 CUserInterface.userInterface.fnAIRoomDragEnd(room);
