@@ -162,7 +162,7 @@ namespace Program.Tests
         {
             Design(server =>
             {
-                // A door on the top wall and a window on the right one, listed from the left menu and dropped on the plan.
+                // A door on the left wall and a window on the right one, listed from the left menu and dropped on the plan.
                 Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/3");
                 ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/2") == null);
                 foreach (string menu in new[] { "0", "1" })
