@@ -225,5 +225,28 @@ namespace Program.Tests
                 Assert.Empty(LiveRooms());
             }
         }
+
+        [Fact]
+        public void ASofaFoundByTheCatalogueSearchIsDroppedIntoTheDrawnRoom()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                Drag(700, 300, 1100, 500);
+                // The plan's left catalogue searches for sofas; the host drags one into the room's middle.
+                GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level1/0").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                UnityEngine.UI.InputField search = UIBaseManger.GetWindow<LeftMenuManger>().searchInput;
+                search.text = "沙发";
+                search.onEndEdit.Invoke(search.text);
+                ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1002").ID));
+                CUserInterface.userInterface.fnDragProduce2DStart("1002");
+                CUserInterface.userInterface.fnMoveingProduce2D("1002_900_400");
+                CUserInterface.userInterface.fnDragProduce2DEnd("1002_900_400");
+
+                RoomProductDto sofa = Assert.Single(ShareMethods.currentProgramData.RoomProductDtoList);
+                ReplacementServer.RunUntil(() => ShareMethods.GetProductGObj(sofa.gUID, null) != null);
+                Assert.Equal("-60_-140", sofa.coordinate);
+            }
+        }
     }
 }
