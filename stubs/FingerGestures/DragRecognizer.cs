@@ -11,6 +11,8 @@ public class DragRecognizer : GestureRecognizer
     public DragRecognizer()
     {
         EventMessageName = "OnDrag";
+        // A drag starts within a point's click box, where the plan picks what it drags on the first move.
+        MoveTolerance = 5f;
     }
 
     void Update()

@@ -11,7 +11,7 @@ public abstract class GestureRecognizer : MonoBehaviour
     public int RequiredFingerCount = 1;
 
     // Pixels a finger may move and still count as held still.
-    protected const float MoveTolerance = 10f;
+    public float MoveTolerance = 10f;
 
     protected void Send(object gesture)
     {

@@ -111,5 +111,45 @@ namespace Program.Tests
                 Assert.Equal(4, GlobalObject.lines.GetComponentsInChildren<MeshFilter>().Length);
             }
         }
+
+        // A press, moves by the given steps from it and a release; the last drag ended more than the quarter second
+        // within which OnTap drops a tap at the same place.
+        private static void Drag(float x, float y, float dx, float dy)
+        {
+            System.Threading.Thread.Sleep(300);
+            Mouse(x, y, true);
+            foreach (float step in new[] { 0.1f, 0.17f, 0.5f, 1f })
+            {
+                Mouse(x + dx * step, y + dy * step, true);
+            }
+            Mouse(x + dx, y + dy, false);
+        }
+
+        private static string Corners()
+        {
+            return string.Join(" ", ShareMethods.currentProgramData.PointList.Select(p => p.x + "," + p.y).OrderBy(p => p));
+        }
+
+        [Fact]
+        public void ATappedCornerAndATappedWallDraggedWithTheMouseMoveInThePlan()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                Drag(300, 300, 200, 100);
+                Assert.Equal("-460,-140 -460,-240 -660,-140 -660,-240", Corners());
+                // The bottom left corner, tapped then dragged 60 right: its walls stay square, so the top left follows.
+                Mouse(300, 300, true);
+                Mouse(300, 300, false);
+                Drag(300, 300, 60, 0);
+                Assert.Equal("-460,-140 -460,-240 -600,-140 -600,-240", Corners());
+
+                // The bottom wall, tapped then dragged 60 up.
+                Mouse(430, 300, true);
+                Mouse(430, 300, false);
+                Drag(430, 300, 0, 60);
+                Assert.Equal("-460,-140 -460,-180 -600,-140 -600,-180", Corners());
+            }
+        }
     }
 }
