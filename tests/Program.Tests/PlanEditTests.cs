@@ -151,5 +151,40 @@ namespace Program.Tests
                 Assert.Equal("-460,-140 -460,-180 -600,-140 -600,-180", Corners());
             }
         }
+
+        [Fact]
+        public void AProductTappedOnThePlanIsTurnedInRotationModeAndUndoTurnsItBack()
+        {
+            View3DTests.Design(server =>
+            {
+                // The sofa listed in 3D, dropped on the plan's room; a drop off the plan comes first and places nothing.
+                View3DTests.ListSofas();
+                GameObject.Find("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "100_60", "970_510" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                }
+                RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+                View3DTests.RunFor(3);
+                GameObject top = ShareMethods.GetProductGObj(sofa.gUID, null);
+
+                // A tap on its left part, off the panels over the screen's centre, selects it.
+                Mouse(820, 510, true);
+                Mouse(820, 510, false);
+                Assert.Equal(top, DrawRoomScript.drawRoomScript.currentChooseProduct);
+                CUserInterface.userInterface.fnIsRotateProductIn2D("0");
+                CUserInterface.userInterface.fnModifyProduce2D("{\"methodType\":\"rotation_2DProduct\",\"paramsAry\":{\"angle\":90}}");
+                CUserInterface.userInterface.fnIsRotateProductIn2D("1");
+                Assert.Equal(90, sofa.angle, 3);
+                Assert.Equal(90f, top.transform.localEulerAngles.z, 3);
+
+                UIBaseManger.GetWindow<TopOpratePanel>().lastBtn.onClick.Invoke();
+                Engine.Step();
+                Assert.Equal(0, sofa.angle, 3);
+            });
+        }
     }
 }

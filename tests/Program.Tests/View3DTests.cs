@@ -311,7 +311,7 @@ namespace Program.Tests
         }
 
         // Runs the engine's frames for that many seconds.
-        static void RunFor(int seconds)
+        internal static void RunFor(int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             ReplacementServer.RunUntil(() => DateTime.Now > end);
