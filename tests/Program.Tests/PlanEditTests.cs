@@ -186,5 +186,33 @@ namespace Program.Tests
                 Assert.Equal(0, sofa.angle, 3);
             });
         }
+
+        [Fact]
+        public void TheCombineButtonsTurnOnWithASecondProductOnThePlanAndOffWhenItIsUndone()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.ListSofas();
+                TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+                top.planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "970_510", "900_560" })
+                {
+                    Assert.False(top.planeCombineBtn.interactable);
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                    View3DTests.RunFor(2);
+                }
+                Assert.True(top.planeCombineBtn.interactable);
+                Assert.True(top.worldCombineBtn.interactable);
+
+                top.lastBtn.onClick.Invoke();
+                Engine.Step();
+                Assert.Single(ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0));
+                Assert.False(top.planeCombineBtn.interactable);
+                Assert.True(top.CanReDo);
+            });
+        }
     }
 }
