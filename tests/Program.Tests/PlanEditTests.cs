@@ -111,5 +111,108 @@ namespace Program.Tests
                 Assert.Equal(4, GlobalObject.lines.GetComponentsInChildren<MeshFilter>().Length);
             }
         }
+
+        // A press, moves by the given steps from it and a release; the last drag ended more than the quarter second
+        // within which OnTap drops a tap at the same place.
+        private static void Drag(float x, float y, float dx, float dy)
+        {
+            System.Threading.Thread.Sleep(300);
+            Mouse(x, y, true);
+            foreach (float step in new[] { 0.1f, 0.17f, 0.5f, 1f })
+            {
+                Mouse(x + dx * step, y + dy * step, true);
+            }
+            Mouse(x + dx, y + dy, false);
+        }
+
+        private static string Corners()
+        {
+            return string.Join(" ", ShareMethods.currentProgramData.PointList.Select(p => p.x + "," + p.y).OrderBy(p => p));
+        }
+
+        [Fact]
+        public void ATappedCornerAndATappedWallDraggedWithTheMouseMoveInThePlan()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                Drag(300, 300, 200, 100);
+                Assert.Equal("-460,-140 -460,-240 -660,-140 -660,-240", Corners());
+                // The bottom left corner, tapped then dragged 60 right: its walls stay square, so the top left follows.
+                Mouse(300, 300, true);
+                Mouse(300, 300, false);
+                Drag(300, 300, 60, 0);
+                Assert.Equal("-460,-140 -460,-240 -600,-140 -600,-240", Corners());
+
+                // The bottom wall, tapped then dragged 60 up.
+                Mouse(430, 300, true);
+                Mouse(430, 300, false);
+                Drag(430, 300, 0, 60);
+                Assert.Equal("-460,-140 -460,-180 -600,-140 -600,-180", Corners());
+            }
+        }
+
+        [Fact]
+        public void AProductTappedOnThePlanIsTurnedInRotationModeAndUndoTurnsItBack()
+        {
+            View3DTests.Design(server =>
+            {
+                // The sofa listed in 3D, dropped on the plan's room; a drop off the plan comes first and places nothing.
+                View3DTests.ListSofas();
+                GameObject.Find("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "100_60", "970_510" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                }
+                RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+                View3DTests.RunFor(3);
+                GameObject top = ShareMethods.GetProductGObj(sofa.gUID, null);
+
+                // A tap on its left part, off the panels over the screen's centre, selects it.
+                Mouse(820, 510, true);
+                Mouse(820, 510, false);
+                Assert.Equal(top, DrawRoomScript.drawRoomScript.currentChooseProduct);
+                CUserInterface.userInterface.fnIsRotateProductIn2D("0");
+                CUserInterface.userInterface.fnModifyProduce2D("{\"methodType\":\"rotation_2DProduct\",\"paramsAry\":{\"angle\":90}}");
+                CUserInterface.userInterface.fnIsRotateProductIn2D("1");
+                Assert.Equal(90, sofa.angle, 3);
+                Assert.Equal(90f, top.transform.localEulerAngles.z, 3);
+
+                UIBaseManger.GetWindow<TopOpratePanel>().lastBtn.onClick.Invoke();
+                Engine.Step();
+                Assert.Equal(0, sofa.angle, 3);
+            });
+        }
+
+        [Fact]
+        public void TheCombineButtonsTurnOnWithASecondProductOnThePlanAndOffWhenItIsUndone()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.ListSofas();
+                TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+                top.planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string point in new[] { "970_510", "900_560" })
+                {
+                    Assert.False(top.planeCombineBtn.interactable);
+                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+                    View3DTests.RunFor(2);
+                }
+                Assert.True(top.planeCombineBtn.interactable);
+                Assert.True(top.worldCombineBtn.interactable);
+
+                top.lastBtn.onClick.Invoke();
+                Engine.Step();
+                Assert.Single(ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0));
+                Assert.False(top.planeCombineBtn.interactable);
+                Assert.True(top.CanReDo);
+            });
+        }
     }
 }
