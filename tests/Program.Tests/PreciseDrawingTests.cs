@@ -119,7 +119,8 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.JsonValue != null);
                 int stored = server.Listener.Store.Table("solutions").Count;
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Count > stored);
+                // The server adds the row first and stamps its update last, after the files and the fields.
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Count > stored && server.Listener.Store.Table("solutions").Last()["UpdatedOn"] != null);
                 JToken saved = server.Listener.Store.Table("solutions").Last();
                 string xml = (string)JObject.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt")))["GaiaHouseSolutionDataString"];
                 Assert.Contains("<DrawingEnginee>", xml);

@@ -99,7 +99,8 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy);
                 save.NameField.text = "Flat one";
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0));
+                // The server adds the row first and stamps its update last, after the files and the fields.
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0 && s["UpdatedOn"] != null));
 
                 JToken saved = server.Listener.Store.Table("solutions").Single(s => (int)s["CustomerID"] != 0);
                 Assert.Equal("Flat one", (string)saved["Name"]);
@@ -110,7 +111,8 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
                 home = GameObject.Find("Canvas/PersonHomePanel").GetComponent<PersonHomePanel>();
                 home.solutionBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1") != null);
+                // Until the list's reply has named its first card.
+                ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1")?.GetComponent<SolutionButtonNode>().nameText.text == "Flat one");
                 Assert.Equal("Scene_Personal", SceneManager.GetActiveScene().name);
                 Assert.Equal("Flat one", GameObject.Find("Canvas/PersonHomePanel/PersonSolution/solutionParent/1").GetComponent<SolutionButtonNode>().nameText.text);
             }
@@ -247,7 +249,8 @@ namespace Program.Tests
                 UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => save.gameObject.activeInHierarchy && save.NameField.text != "");
                 save.SaveBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0));
+                // The server adds the row first and stamps its update last, after the files and the fields.
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("solutions").Any(s => (int)s["CustomerID"] != 0 && s["UpdatedOn"] != null));
 
                 JToken saved = server.Listener.Store.Table("solutions").Single(s => (int)s["CustomerID"] != 0);
                 string json = File.ReadAllText(Path.Combine(server.DataFolder, "files", "solutions", (string)saved["ID"], (string)saved["GUID"] + ".txt"));
