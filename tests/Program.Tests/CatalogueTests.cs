@@ -172,7 +172,8 @@ namespace Program.Tests
             detail.DeleteBtn.onClick.Invoke();
             Assert.Equal("是否删除自建产品?", GlobalAlterPanel.Instance.contentText.text);
             GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
-            ReplacementServer.RunUntil(() => !products.Any(p => (int)p["ID"] == 1901));
+            // Until the reply has closed the detail too: a later reply would close the next test's detail.
+            ReplacementServer.RunUntil(() => !products.Any(p => (int)p["ID"] == 1901) && detail.ItemData == null);
             Assert.DoesNotContain(products, p => (int)p["ID"] == 1901);
         }
 
