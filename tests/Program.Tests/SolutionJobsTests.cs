@@ -287,7 +287,8 @@ namespace Program.Tests
                 ExecuteEvents.Execute(create.CustomerTypeList.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
                 create.CustomerTypeList.transform.Find("Dropdown List/Item 1: 潜在客户").GetComponent<Button>().onClick.Invoke();
                 create.ConfirmBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => server.Listener.Store.Table("clients").Any());
+                // The server adds the row first and stamps its update last, after the fields.
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("clients").Any(c => c["UpdatedOn"] != null));
 
                 Assert.Equal("潜在客户", (string)server.Listener.Store.Table("clients").Single()["Category"]);
             }
