@@ -115,6 +115,9 @@ namespace Program.Tests
             tile.GetComponent<EventTriggerListener>().onClick(tile);
             identity.completeBtn.onClick.Invoke();
             ReplacementServer.RunUntil(() => Open<PersonHomePanel>());
+            // The identity switches the new user's range; its menu reply says so with a tip that would otherwise
+            // overwrite the tip of the test's own step.
+            ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.text.text == "切换成功,基础数据获得成功");
         }
 
         private static bool Open<T>() where T : UIView
@@ -193,6 +196,8 @@ namespace Program.Tests
             Assert.False(Directory.Exists(models));
 
             // The range switch: the range the server keeps, and the categories of that range loaded.
+            // The sign-in's own switch may have left the same tip.
+            AlertGlobalTipPanel.Instance.text.text = "";
             home.VersionChangeBtn.onClick.Invoke();
             ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.text.text.StartsWith("切换成功"));
             Assert.Equal("切换成功,基础数据获得成功", AlertGlobalTipPanel.Instance.text.text);
