@@ -185,6 +185,11 @@ namespace Start
             {
                 Set(globals, light, Engine.NewPrefab(light.Substring(1), p => Child(p, "Lamp", typeof(BoxCollider)).tag = "MyLightTag"));
             }
+            // The skirting and crown strips: a mesh the wall's edge is drawn into, with its click box.
+            foreach (string strip in new[] { "_tijiaoxian", "_dingxian" })
+            {
+                Set(globals, strip, Engine.NewPrefab(strip.Substring(1), p => { p.AddComponent<MeshFilter>(); p.AddComponent<MeshRenderer>(); p.AddComponent<BoxCollider>(); }));
+            }
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
             globals._facsimileTexture.AddComponent<MeshRenderer>();

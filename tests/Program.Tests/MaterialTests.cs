@@ -255,6 +255,33 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ASkirtingDroppedInTheRoomRunsAlongItsWallsAndTakesANewHeight()
+        {
+            View3DTests.Design(server =>
+            {
+                UIManger.Instance.LoginSucessGetCommonData();
+                View3DTests.PlaceSofa();
+                Find("Level1/4").onClick.Invoke();
+                ReplacementServer.RunUntil(() => Find("Level2/2") != null && Find("Level2/2").GetComponentInChildren<UnityEngine.UI.Text>().text == "线条");
+                Find("Level2/2").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1019").proSort == ProduceSortList.defaultTiJiaoXian);
+                Drop("1019", "1100_600");
+
+                // The drop lines every inner wall face of the room; a chosen strip then takes a new height (mm) or goes.
+                Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.Equal("1019", w.WallMeshBTiJiaoXianID));
+                CHouse3D.cHouse3D.curTiJiaoXianAndDingXian = GlobalObject.tijiaoxianParent.transform.GetChild(0).gameObject;
+                RoomWallDto wall = ShareMethods.GetWallDataByGUID(CHouse3D.cHouse3D.curTiJiaoXianAndDingXian.name.Split('_')[0]);
+                CUserInterface.userInterface.fnChangeTiJiaoXianAndDingXian("120");
+                Assert.Equal(12, wall.WallMeshBTiJiaoXianHeight);
+                GameObject strip = CHouse3D.cHouse3D.curTiJiaoXianAndDingXian = GlobalObject.tijiaoxianParent.transform.GetChild(0).gameObject;
+                CUserInterface.userInterface.fnChangeTiJiaoXianAndDingXian("Delete");
+                Engine.Step();
+                Assert.True(strip == null);
+                Assert.True(string.IsNullOrEmpty(wall.WallMeshBTiJiaoXianID));
+            });
+        }
+
         static UnityEngine.UI.Button Find(string path)
         {
             GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
