@@ -260,12 +260,7 @@ namespace Program.Tests
         {
             View3DTests.Design(server =>
             {
-                UIManger.Instance.LoginSucessGetCommonData();
-                View3DTests.PlaceSofa();
-                Find("Level1/4").onClick.Invoke();
-                ReplacementServer.RunUntil(() => Find("Level2/2") != null && Find("Level2/2").GetComponentInChildren<UnityEngine.UI.Text>().text == "线条");
-                Find("Level2/2").onClick.Invoke();
-                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1019").proSort == ProduceSortList.defaultTiJiaoXian);
+                ShowLines("1019", ProduceSortList.defaultTiJiaoXian);
                 Drop("1019", "1100_600");
 
                 // The drop lines every inner wall face of the room; a chosen strip then takes a new height (mm) or goes.
@@ -280,6 +275,45 @@ namespace Program.Tests
                 Assert.True(strip == null);
                 Assert.True(string.IsNullOrEmpty(wall.WallMeshBTiJiaoXianID));
             });
+        }
+
+        [Fact]
+        public void ABorderLineDroppedOnTheFloorIsLaidAtTheEnteredDistanceFromTheWalls()
+        {
+            View3DTests.Design(server =>
+            {
+                ShowLines("1021", ProduceSortList.defaultBoDaXian);
+                Drop("1021", "1100_280");
+                ClickCreateBoDaXianPanel panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
+                Assert.True(panel.gameObject.activeInHierarchy);
+                panel.autoBtn.onClick.Invoke();
+
+                // A distance the room has no room for gives no border; one it has gives a closed four-cornered border of that product.
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                panel.disInput.text = "5000";
+                panel.enterSureBtn.onClick.Invoke();
+                Assert.Empty(room.BoDaXianList ?? new System.Collections.Generic.List<BoDaXianDto>());
+                UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().Open("");
+                panel.autoBtn.onClick.Invoke();
+                panel.disInput.text = "20";
+                panel.enterSureBtn.onClick.Invoke();
+                BoDaXianDto border = room.BoDaXianList.Single();
+                Assert.Equal(20, border.DistanceWall);
+                Assert.Equal(4, border.BoDaXianWalls.Count);
+                Assert.Equal("1021", border.BoDaXianTex.ProductID);
+                Assert.True(GlobalObject.boDaXianParent.transform.childCount > 0);
+            });
+        }
+
+        // The catalogue's lines menu listed, with that product of it known as that kind.
+        static void ShowLines(string product, ProduceSortList sort)
+        {
+            UIManger.Instance.LoginSucessGetCommonData();
+            View3DTests.PlaceSofa();
+            Find("Level1/4").onClick.Invoke();
+            ReplacementServer.RunUntil(() => Find("Level2/2") != null && Find("Level2/2").GetComponentInChildren<UnityEngine.UI.Text>().text == "线条");
+            Find("Level2/2").onClick.Invoke();
+            ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts(product).proSort == sort);
         }
 
         static UnityEngine.UI.Button Find(string path)
