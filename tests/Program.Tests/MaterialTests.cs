@@ -305,6 +305,28 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AWaistLineDroppedOnAWallTakesANewWidthAndHeight()
+        {
+            View3DTests.Design(server =>
+            {
+                ShowLines("1022", ProduceSortList.defaultYaoXian);
+                Drop("1022", "1100_600");
+                ReplacementServer.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Count > 0);
+                YaoXianDto line = DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Single();
+                Assert.Equal("b", line.WallMeshName);
+
+                // The line clicked in the view is chosen; the host's width_height_1 then reshapes it (mm).
+                GameObject strip = Object.FindObjectsOfType<FurnitureInfo3D>().First(f => f.yaoXianDto == line && f.GetComponent<Renderer>() != null).gameObject;
+                Click(GlobalObject.camera3D.GetComponent<Camera>().WorldToScreenPoint(strip.GetComponent<Renderer>().bounds.center));
+                Assert.Same(strip, CHouse3D.cHouse3D.currentChooseProduct);
+                CUserInterface.userInterface.fnSetYaoXianType("80_1200_1");
+                Assert.Equal(80, line.Width);
+                Assert.Equal(1200, line.MarginFloor);
+                Assert.Equal(1.24f, strip.GetComponent<Renderer>().bounds.center.y, 2);
+            });
+        }
+
         // The catalogue's lines menu listed, with that product of it known as that kind.
         static void ShowLines(string product, ProduceSortList sort)
         {
