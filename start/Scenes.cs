@@ -190,6 +190,13 @@ namespace Start
             {
                 Set(globals, strip, Engine.NewPrefab(strip.Substring(1), p => { p.AddComponent<MeshFilter>(); p.AddComponent<MeshRenderer>(); p.AddComponent<BoxCollider>(); }));
             }
+            // The diatom-mud finish laid on a wall: its model holds the surface mesh and the click box that knows the product.
+            Set(globals, "_GuiZaoNiSuCai", Engine.NewPrefab("GuiZaoNiSuCai", p =>
+            {
+                GameObject model = Child(p, "Model");
+                Child(model, "Furniture01", typeof(MeshFilter), typeof(MeshRenderer));
+                Child(model, "Furniture_XNT", typeof(BoxCollider), typeof(FurnitureInfo3D));
+            }));
             // The traced image: a quad that loading and the scale step size.
             Set(globals, "_facsimileTexture", Part(global, "_facsimileTexture", typeof(MeshFilter)));
             globals._facsimileTexture.AddComponent<MeshRenderer>();

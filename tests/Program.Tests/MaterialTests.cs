@@ -327,14 +327,37 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ADiatomMudDroppedOnAWallSpreadsOverIt()
+        {
+            View3DTests.Design(server =>
+            {
+                ShowLines("1023", ProduceSortList.defaultGuiZaoNiChanPin, "Level2/3", "硅藻泥");
+                Drop("1023", "1100_600");
+                RoomProductDto mud = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1023");
+                Assert.Equal(ShareMethods.currentProgramData.WallList[2].gUID, mud.wallGUID);
+                ReplacementServer.RunUntil(() => GlobalObject.furniturePanel.transform.Find(mud.gUID + "_3D") != null);
+
+                // Chosen in the view, it turns by the host's angle; spread full, it lies square over the wall again; then it goes.
+                Click(new Vector3(1100, 600, 0f));
+                Assert.Equal(mud.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+                CUserInterface.userInterface.fnRotationGuiZaoNiTuAn("90");
+                Assert.Equal(90, mud.GuiZaoNiAngel);
+                CUserInterface.userInterface.fnSetGuiZaoNiFull();
+                Assert.Equal(0, mud.GuiZaoNiAngel);
+                CUserInterface.userInterface.fnDeleteGuiZaoNi();
+                Assert.Equal(1, mud.DeleteStatus);
+            });
+        }
+
         // The catalogue's lines menu listed, with that product of it known as that kind.
-        static void ShowLines(string product, ProduceSortList sort)
+        static void ShowLines(string product, ProduceSortList sort, string menu = "Level2/2", string title = "线条")
         {
             UIManger.Instance.LoginSucessGetCommonData();
             View3DTests.PlaceSofa();
             Find("Level1/4").onClick.Invoke();
-            ReplacementServer.RunUntil(() => Find("Level2/2") != null && Find("Level2/2").GetComponentInChildren<UnityEngine.UI.Text>().text == "线条");
-            Find("Level2/2").onClick.Invoke();
+            ReplacementServer.RunUntil(() => Find(menu) != null && Find(menu).GetComponentInChildren<UnityEngine.UI.Text>().text == title);
+            Find(menu).onClick.Invoke();
             ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts(product).proSort == sort);
         }
 
