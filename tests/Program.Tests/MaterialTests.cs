@@ -332,15 +332,9 @@ namespace Program.Tests
         {
             View3DTests.Design(server =>
             {
-                ShowLines("1023", ProduceSortList.defaultGuiZaoNiChanPin, "Level2/3", "硅藻泥");
-                Drop("1023", "1100_600");
-                RoomProductDto mud = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1023");
-                Assert.Equal(ShareMethods.currentProgramData.WallList[2].gUID, mud.wallGUID);
-                ReplacementServer.RunUntil(() => GlobalObject.furniturePanel.transform.Find(mud.gUID + "_3D") != null);
-
                 // Chosen in the view, it turns by the host's angle; spread full, it lies square over the wall again; then it goes.
-                Click(new Vector3(1100, 600, 0f));
-                Assert.Equal(mud.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+                RoomProductDto mud = LayDiatomMud();
+                Assert.Equal(ShareMethods.currentProgramData.WallList[2].gUID, mud.wallGUID);
                 CUserInterface.userInterface.fnRotationGuiZaoNiTuAn("90");
                 Assert.Equal(90, mud.GuiZaoNiAngel);
                 CUserInterface.userInterface.fnSetGuiZaoNiFull();
@@ -348,6 +342,18 @@ namespace Program.Tests
                 CUserInterface.userInterface.fnDeleteGuiZaoNi();
                 Assert.Equal(1, mud.DeleteStatus);
             });
+        }
+
+        // A diatom-mud finish dropped on the room's far wall, shown and chosen in the view.
+        static RoomProductDto LayDiatomMud()
+        {
+            ShowLines("1023", ProduceSortList.defaultGuiZaoNiChanPin, "Level2/3", "硅藻泥");
+            Drop("1023", "1100_600");
+            RoomProductDto mud = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1023");
+            ReplacementServer.RunUntil(() => GlobalObject.furniturePanel.transform.Find(mud.gUID + "_3D") != null);
+            Click(new Vector3(1100, 600, 0f));
+            Assert.Equal(mud.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+            return mud;
         }
 
         // The catalogue's lines menu listed, with that product of it known as that kind.
