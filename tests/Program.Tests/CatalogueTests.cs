@@ -54,8 +54,8 @@ namespace Program.Tests
             Open(0);
             ShowSingleProduct catalogue = UIManger.Instance.OpenPanel<ShowSingleProduct>();
             catalogue.Open();
-            ReplacementServer.RunUntil(() => Titles(catalogue.productSummariesParent).Length == 18);
-            Assert.Equal(18, Titles(catalogue.productSummariesParent).Length);
+            ReplacementServer.RunUntil(() => Titles(catalogue.productSummariesParent).Length == 24);
+            Assert.Equal(24, Titles(catalogue.productSummariesParent).Length);
 
             SingleProductFilter filter = UIManger.Instance.OpenPanel<SingleProductFilter>();
             ReplacementServer.RunUntil(() => filter.ColorfilterItems.Count > 1);
