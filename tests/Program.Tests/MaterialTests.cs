@@ -255,6 +255,118 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ASkirtingDroppedInTheRoomRunsAlongItsWallsAndTakesANewHeight()
+        {
+            View3DTests.Design(server =>
+            {
+                ShowLines("1019", ProduceSortList.defaultTiJiaoXian);
+                Drop("1019", "1100_600");
+
+                // The drop lines every inner wall face of the room; a chosen strip then takes a new height (mm) or goes.
+                Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.Equal("1019", w.WallMeshBTiJiaoXianID));
+                CHouse3D.cHouse3D.curTiJiaoXianAndDingXian = GlobalObject.tijiaoxianParent.transform.GetChild(0).gameObject;
+                RoomWallDto wall = ShareMethods.GetWallDataByGUID(CHouse3D.cHouse3D.curTiJiaoXianAndDingXian.name.Split('_')[0]);
+                CUserInterface.userInterface.fnChangeTiJiaoXianAndDingXian("120");
+                Assert.Equal(12, wall.WallMeshBTiJiaoXianHeight);
+                GameObject strip = CHouse3D.cHouse3D.curTiJiaoXianAndDingXian = GlobalObject.tijiaoxianParent.transform.GetChild(0).gameObject;
+                CUserInterface.userInterface.fnChangeTiJiaoXianAndDingXian("Delete");
+                Engine.Step();
+                Assert.True(strip == null);
+                Assert.True(string.IsNullOrEmpty(wall.WallMeshBTiJiaoXianID));
+            });
+        }
+
+        [Fact]
+        public void ABorderLineDroppedOnTheFloorIsLaidAtTheEnteredDistanceFromTheWalls()
+        {
+            View3DTests.Design(server =>
+            {
+                ShowLines("1021", ProduceSortList.defaultBoDaXian);
+                Drop("1021", "1100_280");
+                ClickCreateBoDaXianPanel panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
+                Assert.True(panel.gameObject.activeInHierarchy);
+                panel.autoBtn.onClick.Invoke();
+
+                // A distance the room has no room for gives no border; one it has gives a closed four-cornered border of that product.
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                panel.disInput.text = "5000";
+                panel.enterSureBtn.onClick.Invoke();
+                Assert.Empty(room.BoDaXianList ?? new System.Collections.Generic.List<BoDaXianDto>());
+                UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().Open("");
+                panel.autoBtn.onClick.Invoke();
+                panel.disInput.text = "20";
+                panel.enterSureBtn.onClick.Invoke();
+                BoDaXianDto border = room.BoDaXianList.Single();
+                Assert.Equal(20, border.DistanceWall);
+                Assert.Equal(4, border.BoDaXianWalls.Count);
+                Assert.Equal("1021", border.BoDaXianTex.ProductID);
+                Assert.True(GlobalObject.boDaXianParent.transform.childCount > 0);
+            });
+        }
+
+        [Fact]
+        public void AWaistLineDroppedOnAWallTakesANewWidthAndHeight()
+        {
+            View3DTests.Design(server =>
+            {
+                ShowLines("1022", ProduceSortList.defaultYaoXian);
+                Drop("1022", "1100_600");
+                ReplacementServer.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Count > 0);
+                YaoXianDto line = DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Single();
+                Assert.Equal("b", line.WallMeshName);
+
+                // The line clicked in the view is chosen; the host's width_height_1 then reshapes it (mm).
+                GameObject strip = Object.FindObjectsOfType<FurnitureInfo3D>().First(f => f.yaoXianDto == line && f.GetComponent<Renderer>() != null).gameObject;
+                Click(GlobalObject.camera3D.GetComponent<Camera>().WorldToScreenPoint(strip.GetComponent<Renderer>().bounds.center));
+                Assert.Same(strip, CHouse3D.cHouse3D.currentChooseProduct);
+                CUserInterface.userInterface.fnSetYaoXianType("80_1200_1");
+                Assert.Equal(80, line.Width);
+                Assert.Equal(1200, line.MarginFloor);
+                Assert.Equal(1.24f, strip.GetComponent<Renderer>().bounds.center.y, 2);
+            });
+        }
+
+        [Fact]
+        public void ADiatomMudDroppedOnAWallSpreadsOverIt()
+        {
+            View3DTests.Design(server =>
+            {
+                // Chosen in the view, it turns by the host's angle; spread full, it lies square over the wall again; then it goes.
+                RoomProductDto mud = LayDiatomMud();
+                Assert.Equal(ShareMethods.currentProgramData.WallList[2].gUID, mud.wallGUID);
+                CUserInterface.userInterface.fnRotationGuiZaoNiTuAn("90");
+                Assert.Equal(90, mud.GuiZaoNiAngel);
+                CUserInterface.userInterface.fnSetGuiZaoNiFull();
+                Assert.Equal(0, mud.GuiZaoNiAngel);
+                CUserInterface.userInterface.fnDeleteGuiZaoNi();
+                Assert.Equal(1, mud.DeleteStatus);
+            });
+        }
+
+        // A diatom-mud finish dropped on the room's far wall, shown and chosen in the view.
+        static RoomProductDto LayDiatomMud()
+        {
+            ShowLines("1023", ProduceSortList.defaultGuiZaoNiChanPin, "Level2/3", "硅藻泥");
+            Drop("1023", "1100_600");
+            RoomProductDto mud = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1023");
+            ReplacementServer.RunUntil(() => GlobalObject.furniturePanel.transform.Find(mud.gUID + "_3D") != null);
+            Click(new Vector3(1100, 600, 0f));
+            Assert.Equal(mud.gUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+            return mud;
+        }
+
+        // The catalogue's lines menu listed, with that product of it known as that kind.
+        static void ShowLines(string product, ProduceSortList sort, string menu = "Level2/2", string title = "线条")
+        {
+            UIManger.Instance.LoginSucessGetCommonData();
+            View3DTests.PlaceSofa();
+            Find("Level1/4").onClick.Invoke();
+            ReplacementServer.RunUntil(() => Find(menu) != null && Find(menu).GetComponentInChildren<UnityEngine.UI.Text>().text == title);
+            Find(menu).onClick.Invoke();
+            ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts(product).proSort == sort);
+        }
+
         static UnityEngine.UI.Button Find(string path)
         {
             GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
