@@ -456,12 +456,13 @@ namespace Start
             Slider sunBrightness = Part(lightSetting.gameObject, "SunLightnessSlider", typeof(Slider)).GetComponent<Slider>();
             sunBrightness.maxValue = 100;
             Set(lightSetting, "SunLightnessSlider", sunBrightness);
-            // The per-part material editor: its sliding lists, the category columns (one toggle on each) with their
+            // The per-part material editor: its sliding lists (closed until their tab opens them), the category columns (one toggle on each) with their
             // item, and a page list of materials for each tab with its material item.
             ChangeMatPanel materials = (ChangeMatPanel)Panel(manager, "ChangeMatPanel");
             foreach (string side in new[] { "MatsCatePanel", "MatCateSubPanel", "MatsPanel", "FavPanel", "MinePanel", "SearchPanel" })
             {
                 Set(materials, side, Part(materials.gameObject, side, typeof(PanelMoveXEvent)));
+                materials.transform.Find(side).gameObject.SetActive(false);
             }
             foreach (string column in new[] { "MatCateContentTrans", "MatCateSubContentTrans" })
             {

@@ -150,7 +150,7 @@ namespace Server
 
         /// <summary>
         /// Materials of a category and its subcategories (-1 or 0 all), matching a search text, paged; Type 6 the
-        /// customer's favourite materials, 7 the customer's own (none ship), 1 material packages (none ship).
+        /// customer's favourite materials, 7 those the customer has used, 1 material packages (none ship).
         /// </summary>
         public static object GetMaterials(Request r)
         {
@@ -161,13 +161,13 @@ namespace Server
             JArray categories = r.Store.Table("catalogue/materialCategories");
             Catalogue.Prepare(r.Store);
             IEnumerable<JToken> materials = r.Store.Table("catalogue/materials");
-            if (type == 6)
+            if (type == Catalogue.MaterialFavorite || type == Catalogue.MaterialUsed)
             {
-                materials = materials.Where(m => Catalogue.IsFavorite(r.Store, customerID, Catalogue.MaterialFavorite, (int)m["ID"]));
+                materials = materials.Where(m => Catalogue.IsFavorite(r.Store, customerID, type, (int)m["ID"]));
             }
             else if (type != 0)
             {
-                materials = materials.Where(m => (int?)m["CustomerID"] == customerID && type == 7);
+                materials = Enumerable.Empty<JToken>();
             }
             if (category > 0)
             {
@@ -198,9 +198,10 @@ namespace Server
     /// </summary>
     static partial class Catalogue
     {
-        // Favourite types as the client sends them: 1 a product, 7 a material.
+        // Favourite types as the client sends them: 1 a product, 6 a material, 7 a material the customer has used.
         public const int ProductFavorite = 1;
-        public const int MaterialFavorite = 7;
+        public const int MaterialFavorite = 6;
+        public const int MaterialUsed = 7;
 
         static readonly HashSet<string> prepared = new HashSet<string>();
 

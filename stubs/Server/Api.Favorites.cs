@@ -10,7 +10,7 @@ namespace Server
     public static partial class Api
     {
         /// <summary>
-        /// Marks a product (Type 1), a material (Type 7) or another object as one of the customer's favourites.
+        /// Marks a product (Type 1), a material (Type 6, or 7 once used) or another object as one of the customer's favourites.
         /// </summary>
         public static object AddFavorite(Request r)
         {
@@ -22,7 +22,7 @@ namespace Server
                 return Reply.Fail("请先登录");
             }
             if ((type == Catalogue.ProductFavorite && !Catalogue.Visible(r.Store, customerID).Any(p => (int)p["ID"] == id))
-                || (type == Catalogue.MaterialFavorite && !r.Store.Table("catalogue/materials").Any(m => (int)m["ID"] == id)))
+                || ((type == Catalogue.MaterialFavorite || type == Catalogue.MaterialUsed) && !r.Store.Table("catalogue/materials").Any(m => (int)m["ID"] == id)))
             {
                 return Reply.Fail("收藏的对象不存在");
             }

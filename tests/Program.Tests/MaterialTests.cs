@@ -62,6 +62,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheEditorsSearchListsTheMaterialsWhoseNameHoldsTheText()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.PlaceSofa();
+                Click(new Vector3(960, 400, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+                try
+                {
+                    CUserInterface.userInterface.fnEditMiniModelMaterial();
+                    ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
+                    ReplacementServer.RunUntil(() => panel.MatCateContentTrans.childCount > 0);
+                    panel.SearchTog.isOn = true;
+                    panel.SearchInput.text = "木纹";
+                    panel.SearchBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => panel.SearchPageCtl.ParentTrans.childCount > 0);
+                    ChangeMatItem[] found = panel.SearchPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
+                    Assert.Equal(new[] { "胡桃木纹", "白橡木纹" }, found.Select(i => i.NameText.text));
+                }
+                finally
+                {
+                    ZFTools.SetCutomerIdentity(null);
+                }
+            });
+        }
+
+        [Fact]
         public void TheSelectedProductsSpacingLinesRunToTheWallsAndClose()
         {
             View3DTests.Design(server =>
