@@ -9,35 +9,14 @@ namespace Program.Tests
     [Collection("Engine")]
     public class DesignExportTests
     {
-        private static void NewDesign(ReplacementServer server)
-        {
-            Start.Program.CreateDatabase(server.StreamingAssets);
-            Start.Scenes.Boot();
-            ReplacementServer.RunUntil(() => UIManger.Instance != null);
-            PCController.pcController.BeginNewDesign();
-            ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
-            GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
-            ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
-        }
-
-        private static void Mouse(float x, float y, bool down)
-        {
-            Input.SetMousePosition(new Vector3(x, y, 0f));
-            Input.SetMouseButton(0, down);
-            for (int i = 0; i < 3; i++)
-            {
-                Engine.Step();
-            }
-        }
-
         // A 2 m by 1 m room dragged on the plan in the rectangle mode.
         private static void DrawRoom()
         {
             for (int i = 0; i <= 4; i++)
             {
-                Mouse(300 + 50 * i, 300 + 25 * i, true);
+                PlanEditTests.Mouse(300 + 50 * i, 300 + 25 * i, true);
             }
-            Mouse(500, 400, false);
+            PlanEditTests.Mouse(500, 400, false);
         }
 
         [Fact]
@@ -45,7 +24,7 @@ namespace Program.Tests
         {
             using (ReplacementServer server = new ReplacementServer())
             {
-                NewDesign(server);
+                PlanEditTests.NewFreeDesign(server);
                 DrawRoom();
                 CADExportPanel panel = UIBaseManger.GetWindow<CADExportPanel>();
                 panel.Open("");
@@ -81,7 +60,7 @@ namespace Program.Tests
         {
             using (ReplacementServer server = new ReplacementServer())
             {
-                NewDesign(server);
+                PlanEditTests.NewFreeDesign(server);
                 DrawRoom();
                 PCDatabase.pcDatabase = new PCDatabase();
                 bool fetched = false;
@@ -114,7 +93,7 @@ namespace Program.Tests
         {
             using (ReplacementServer server = new ReplacementServer())
             {
-                NewDesign(server);
+                PlanEditTests.NewFreeDesign(server);
                 string temporary = ZFTools.GetTemporaryTxtPath();
                 File.Delete(temporary);
                 DrawRoom();
@@ -131,7 +110,7 @@ namespace Program.Tests
         {
             using (ReplacementServer server = new ReplacementServer())
             {
-                NewDesign(server);
+                PlanEditTests.NewFreeDesign(server);
                 DrawRoom();
                 ShareMethods.currentProgramData.DetailedList = null;
 

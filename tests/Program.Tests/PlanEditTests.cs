@@ -11,7 +11,7 @@ namespace Program.Tests
     public class PlanEditTests
     {
         // A new design from the start on the server's StreamingAssets, drawn freely.
-        private static void NewFreeDesign(ReplacementServer server)
+        internal static void NewFreeDesign(ReplacementServer server)
         {
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
@@ -22,7 +22,7 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => DrawRoomScript.drawRoomScript.isDrawRectRoom);
         }
 
-        private static void Mouse(float x, float y, bool down)
+        internal static void Mouse(float x, float y, bool down)
         {
             Input.SetMousePosition(new Vector3(x, y, 0f));
             Input.SetMouseButton(0, down);
