@@ -346,10 +346,10 @@ public class EditSculptureFurredCeiling : MonoBehaviour
 					}
 				}
 			}
-			changeSubObjMeshCollider (true);
 		} else {
 			CHouse3D.cHouse3D._3DCamera.GetComponent<TBOrbit> ().idealYaw = 180f;
 		}
+		changeSubObjMeshCollider (true);
 	}
 
 	private void SetSubObj ()

@@ -331,6 +331,9 @@ namespace Start
             wallHeights.AddComponent<UiappearAnmiEvent>();
             Set(Panel(manager, "TopOpratePanel"), "selectwallpanel", wallHeights);
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
+            // The sculpture panel's favourite button shows its state in a picture.
+            Set(Panel(manager, "HouseChickScuplature3DPanel"), "favrioutBtn", Parts(manager, "HouseChickScuplature3DPanel", typeof(Button), "favrioutBtn").GetComponent<Button>());
+            Parts(manager, "HouseChickScuplature3DPanel", typeof(Image), "favrioutBtn/Image");
             // The group and product panels' favourite buttons show their state in a picture.
             foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel" })
             {

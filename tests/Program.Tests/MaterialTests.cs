@@ -385,7 +385,7 @@ namespace Program.Tests
         }
 
         // The catalogue's lines menu listed, with that product of it known as that kind.
-        static void ShowLines(string product, ProduceSortList sort, string menu = "Level2/2", string title = "线条")
+        internal static void ShowLines(string product, ProduceSortList sort, string menu = "Level2/2", string title = "线条")
         {
             UIManger.Instance.LoginSucessGetCommonData();
             View3DTests.PlaceSofa();
@@ -395,14 +395,14 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts(product).proSort == sort);
         }
 
-        static UnityEngine.UI.Button Find(string path)
+        internal static UnityEngine.UI.Button Find(string path)
         {
             GameObject found = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/" + path);
             return found == null ? null : found.GetComponent<UnityEngine.UI.Button>();
         }
 
         // A catalogue product dragged in 3D and let go at that screen point ("x_y"), as the host sends the drag.
-        static void Drop(string product, string point)
+        internal static void Drop(string product, string point)
         {
             CUserInterface.userInterface.fnDragProduce3DStart(product);
             CUserInterface.userInterface.fnMoveingProduce3D(point);
@@ -414,7 +414,7 @@ namespace Program.Tests
         }
 
         // A click of the left button at that screen point.
-        static void Click(Vector3 point)
+        internal static void Click(Vector3 point)
         {
             Input.SetMousePosition(point);
             Input.SetMouseButton(0, true);
