@@ -128,6 +128,8 @@ namespace Start
             GameObject target3D = Root("3DTarget", typeof(CHouse3D_Set3DCameraTarget));
             Set(house3D.GetComponent<CHouse3D>(), "_3DTarget", target3D);
             camera3D.GetComponent<TBOrbit>().target = target3D.transform;
+            // The plan opens in 2D, where the 3D camera's orbit is off until going to 3D turns it on, so plan drags leave it be.
+            camera3D.GetComponent<TBOrbit>().enabled = false;
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
@@ -331,8 +333,8 @@ namespace Start
             wallHeights.AddComponent<UiappearAnmiEvent>();
             Set(Panel(manager, "TopOpratePanel"), "selectwallpanel", wallHeights);
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
-            // The group and product panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel" })
+            // The group, product and skirting panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
