@@ -269,6 +269,7 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
                 GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
                 ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
+                RunFor(2);
                 Assert.Equal(800, CSencesController.Instance.fnGetUserCustomImageLocal(image).DefaultWidth);
                 CUserInterface.userInterface.fnsendCreateCustomObject(image + "_960_540");
                 HouseUsedCustomImage placed = ShareMethods.currentProgramData.HouseUsedCustomImage.Last();
