@@ -1571,10 +1571,10 @@ public class DrawLineTo2D : MonoBehaviour
                 Vector3 origin = new Vector3(currentDrawLine2DProductObj.transform.position.x,
                     currentDrawLine2DProductObj.transform.position.y,
                     currentDrawLine2DProductObj.transform.position.z + currentDrawLine2DProductObj.GetComponent<BoxCollider>().bounds.size.z / 2);
-                // The ray starts 10 units behind the front face and points along the furniture's
-                // rotated back axis, so it finds the floor under the item.
+                // The ray starts 10 units in front of the item and points along the furniture's
+                // rotated forward axis, into the plan, so it finds the floor under the item.
                 Ray box = new Ray(origin + cubeTs.TransformDirection(Vector3.back * 10),
-                                origin + cubeTs.TransformDirection(Vector3.back * -10));
+                                cubeTs.TransformDirection(Vector3.back * -10));
                 ShareMethods.shareMethods.AddLogStrMessage("refreshWallSize 222");
                 GameObject parentWallObj = null;
                 RaycastHit[] hits = Physics.RaycastAll(box);

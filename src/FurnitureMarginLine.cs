@@ -327,7 +327,7 @@ public class FurnitureMarginLine : MonoBehaviour {
         }
         line.name = name;
         MargineLineValue(start, end, line, quaternion);
-        SetTriggerCallBack(line.GetComponentInChildren<UILabel>().gameObject);
+        SetTriggerCallBack(line.GetComponentInChildren<UILabel>(true).gameObject);
     }
 
     /// <summary>

@@ -192,10 +192,10 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj 2", false);
                         float hasWallArea = ShareMethods.GetWinDoorHoleAreaInWall(_wall);
                         int aLength = 0;
                         int.TryParse(length, out aLength);
-                        // Example: a length of "3000" gives 30 times the room height, and the
+                        // Example: a length of "3000" (mm) gives 3 times the room height, and the
                         // window, door and hole area is then subtracted. The F format shows the
                         // remainder with the culture's default decimals, e.g. "3000mm,7.50m²".
-                        float area = (aLength / 100f) * ShareMethods.returnRoomHeight(newRoom);
+                        float area = (aLength / 1000f) * ShareMethods.returnRoomHeight(newRoom);
                         string leftArea = string.Format("{0:F}", area - hasWallArea);
                         label1.text = (length + "mm," + leftArea + "m²");
                     }
@@ -266,7 +266,7 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj 2", false);
                         float hasWallArea = ShareMethods.GetWinDoorHoleAreaInWall(_wall);
                         int aLength = 0;
                         int.TryParse(length, out aLength);
-                        float area = (aLength / 100f) * ShareMethods.returnRoomHeight(newRoom);
+                        float area = (aLength / 1000f) * ShareMethods.returnRoomHeight(newRoom);
                         string leftArea = string.Format("{0:F}", area - hasWallArea);
                         label2.text = (length + "mm," + leftArea + "m²");
                     }
@@ -517,7 +517,7 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj end", false);
             UISprite sprite = wallWithin_1.GetComponent<UISprite>();
             if (sprite != null)
             {
-                UILabel label = sprite.GetComponentInChildren<UILabel>();
+                UILabel label = sprite.GetComponentInChildren<UILabel>(true);
                 // Everything before the first 'm' is the length, whether or not an area suffix is
                 // present.
                 string length = (label.text.Split('m'))[0];
@@ -546,7 +546,7 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj end", false);
                     float hasWallArea = ShareMethods.GetWinDoorHoleAreaInWall(wallDto);
                     int aLength = 0;
                     int.TryParse(length, out aLength);
-                    float area = (aLength / 100f) * ShareMethods.returnRoomHeight(newRoom);
+                    float area = (aLength / 1000f) * ShareMethods.returnRoomHeight(newRoom);
                     string leftArea = string.Format("{0:F}", area - hasWallArea);
                     label.text = (length + "mm," + leftArea + "m²");
                 }
@@ -562,7 +562,7 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj end", false);
             UISprite sprite = wallWithin_2.GetComponent<UISprite>();
             if (sprite != null)
             {
-                UILabel label = sprite.GetComponentInChildren<UILabel>();
+                UILabel label = sprite.GetComponentInChildren<UILabel>(true);
                 string length = (label.text.Split('m'))[0];
                 if (DrawRoomScript.drawRoomScript.IsAreaShow)
                 {
@@ -589,7 +589,7 @@ ShareMethods.shareMethods.AddLogStrMessage("refreshWallWithinGObj end", false);
                     float hasWallArea = ShareMethods.GetWinDoorHoleAreaInWall(wallDto);
                     int aLength = 0;
                     int.TryParse(length, out aLength);
-                    float area = (aLength / 100f) * ShareMethods.returnRoomHeight(newRoom);
+                    float area = (aLength / 1000f) * ShareMethods.returnRoomHeight(newRoom);
                     string leftArea = string.Format("{0:F}", area - hasWallArea);
                     label.text = (length + "mm," + leftArea + "m²");
                 }

@@ -272,6 +272,18 @@ namespace Start
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             // The number entry's hint text.
             Set(Panel(pcCanvas, "InputNumberPanel"), "facText", Part(pcCanvas.transform.Find("InputNumberPanel").gameObject, "facText", typeof(Text)));
+            // The size labels' GUI skin in 2D and 3D; the 3D view's gap boxes (a button with its number) on PCCanvas; the
+            // 3D fine-adjust line hidden until shown.
+            Set(managers.GetComponent<DrawLineTo2D>(), "skin", new GUISkin());
+            Set(managers.GetComponent<DrawWallSizeInfo>(), "skin", managers.GetComponent<DrawLineTo2D>().skin);
+            Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputParent", Part(pcCanvas, "MarginInputParent", null).transform);
+            Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputPrefab", Engine.NewPrefab("MarginInput", p =>
+            {
+                p.AddComponent<Button>();
+                Child(p, "Text", typeof(RectTransform), typeof(Text));
+            }));
+            globals._weiTiao3DLine = Part(global, "weiTiao3DLine", null);
+            globals._weiTiao3DLine.SetActive(false);
             GameObject newBuild = Animated(Child(pcCanvas, "NewBulidTipPanel", typeof(RectTransform)), typeof(NewBuildPanel));
             newBuild.SetActive(false);
             Set(manager.GetComponent<UIBaseManger>(), "NewBulidTipPanel", newBuild.GetComponent<NewBuildPanel>());
@@ -535,8 +547,9 @@ namespace Start
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
+                p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();
-                Child(Child(p, "Label", typeof(UILabel)), "Texture", typeof(UITexture));
+                Child(Child(p, "Label", typeof(UILabel), typeof(BoxCollider)), "Texture", typeof(UITexture));
             });
             // The quotation: fields with their frames, a room block holding product rows.
             Engine.AddPrefab("PC/3D/QuotationOrder", p =>

@@ -70,6 +70,16 @@ namespace Start
                 // The click box counts as the wall for hits (a door or window dropped on it).
                 p.transform.Find("BOX").tag = "Wall";
             }));
+            // The walls' inner-face length labels on HouseAnchor: a sprite with its click box, the label (its click box
+            // and background) and the point it stands on.
+            Set(managers.GetComponent<WallWithinController>(), "parentGObj", Part(anchor, "wallWithin", null));
+            Set(managers.GetComponent<WallWithinController>(), "wallWithinPrefab", Engine.NewPrefab("WallWithin", p =>
+            {
+                p.AddComponent<UISprite>();
+                p.AddComponent<BoxCollider>();
+                Child(Child(p, "Label", typeof(UILabel), typeof(BoxCollider)), "bg", typeof(UITexture));
+                Child(p, "BottomPoint", typeof(RectTransform));
+            }));
             // The marker shown on the ends of a selected wall.
             Set(draw, "wallSelectAlertAnimationPrefab", Engine.NewPrefab("WallSelectAlert", p => p.AddComponent<UISprite>()));
             // The dashed line and the button that suggest closing a room while walls are drawn.

@@ -4,7 +4,7 @@
 //                                             what it creates comes to life together once it returns, as a loaded scene
 //                                             does: serialized references, Awake/OnEnable, sceneLoaded, Start next frame;
 //   Engine.Step(deltaTime)                    runs one frame: posted actions, Start, FixedUpdate (fixed step), Update,
-//                                             InvokeRepeating, coroutines, LateUpdate, WaitForEndOfFrame, deferred Destroy;
+//                                             InvokeRepeating, coroutines, LateUpdate, OnGUI, WaitForEndOfFrame, deferred Destroy;
 //   Engine.Run(until)                         runs frames in real time until Application.Quit goes through or until();
 //   Engine.Post(action)                       queues an action from any thread to run on the loop at the next frame
 //                                             (web requests and other stand-ins complete through it);
@@ -52,6 +52,7 @@ namespace UnityEngine
             internal Action Update;
             internal Action LateUpdate;
             internal Action FixedUpdate;
+            internal Action OnGUI;
         }
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -205,6 +206,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(0);
             ForEachStarted(m => m.LateUpdate);
+            ForEachStarted(m => m.OnGUI);
             ResumeCoroutines(1);
             RunDestroys();
             Input.EndFrame();
@@ -702,7 +704,7 @@ namespace UnityEngine
                 }
                 if (mb.messages == null)
                 {
-                    mb.messages = new Messages { Update = Bind(mb, "Update"), LateUpdate = Bind(mb, "LateUpdate"), FixedUpdate = Bind(mb, "FixedUpdate") };
+                    mb.messages = new Messages { Update = Bind(mb, "Update"), LateUpdate = Bind(mb, "LateUpdate"), FixedUpdate = Bind(mb, "FixedUpdate"), OnGUI = Bind(mb, "OnGUI") };
                 }
                 Action a = pick(mb.messages);
                 if (a != null)
