@@ -18,6 +18,7 @@ namespace Program.Tests
                 // The plan's drag draws the room and does not turn the 3D camera, which opens level on it.
                 PlanEditTests.NewFreeDesign(server);
                 PlanEditTests.Mouse(760, 340, true);
+                PlanEditTests.Mouse(800, 380, true);
                 PlanEditTests.Mouse(900, 480, true);
                 PlanEditTests.Mouse(1160, 740, true);
                 PlanEditTests.Mouse(1160, 740, false);
