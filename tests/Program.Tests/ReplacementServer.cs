@@ -82,6 +82,8 @@ namespace Program.Tests
             // A new run starts in 2D, with an empty plan.
             ShareMethods.is3D = false;
             ShareMethods.currentProgramData = new HouseLayoutSolutionDto();
+            // The autosave's clock starts again, as in a new run.
+            AutoSave.autoSaveCurTimer = 0;
         }
 
         private static int FreePort()
