@@ -130,27 +130,91 @@ namespace Program.Tests
         {
             Design(server =>
             {
-                // The doors are listed in 3D (their category's kind as sign-in stores it), then one is dropped on the top wall.
-                PCDatabase.pcDatabase.insertCategoryProperties(new List<CategoryConfigResponseDataCategoryConfig> { new CategoryConfigResponseDataCategoryConfig { ID = 5, Mark = "门", CategoryIDText = "201" } });
-                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
-                ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
-                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/3");
-                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
-                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
-                ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1011").ID));
-                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
-                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
-                CUserInterface.userInterface.fnDragProduce2DStart("1011");
-                CUserInterface.userInterface.fnMoveingProduce2D("1011_960_182");
-                CUserInterface.userInterface.fnDragProduce2DEnd("1011_960_182");
-                RoomWallDto wall = ShareMethods.currentProgramData.WallList.First(w => w.gUID.EndsWith("-w1"));
-                ReplacementServer.RunUntil(() => wall.WallDoorList != null && wall.WallDoorList.Count == 1);
-                RoomWallDoorDto door = wall.WallDoorList.Single();
+                // The doors are listed in 3D, then one is dropped on the top wall.
+                RoomWallDoorDto door = DropDoor("182", "-w1");
 
                 // With the door chosen, the 4 m wall and the 2.8 m room are read in millimetres, "1" marking a door.
                 DrawLineTo2D.current.currentDrawLine2DProductObj = GameObject.Find(door.gUID);
                 Assert.Equal("4000_2800_1", CUserInterface.userInterface.fnGetWallLengthAndRoomHeight("1"));
             });
+        }
+
+        [Fact]
+        public void ADoubleClickOnADoorInTheFarWallOpensItsPanelWhoseWidthIsConfirmed()
+        {
+            Design(server =>
+            {
+                // A door dropped on the bottom wall stands in the far wall of the 3D view; a double click on it hits the
+                // wall first, whose door along the ray opens its panel with the door's size in millimetres.
+                RoomWallDoorDto door = DropDoor("898", "-w3");
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+                ReplacementServer.RunUntil(() => ShareMethods.is3D && ShareMethods.GetWinAndDoor3DGObj(door.gUID) != null);
+                RunFor(1);
+                for (int tap = 0; tap < 2; tap++)
+                {
+                    Mouse(997, 415, true);
+                    Mouse(997, 415, false);
+                }
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/ClickWinsowAndDoorMessag3DPanel") != null);
+                ClickWinsowAndDoorMessag3DPanel panel = GameObject.Find("PCCanvas/UIBaseManger/ClickWinsowAndDoorMessag3DPanel").GetComponent<ClickWinsowAndDoorMessag3DPanel>();
+                Assert.Equal("900", panel.widthInput.text);
+
+                // A new width, confirmed, resizes the door.
+                panel.widthInput.text = "800";
+                panel.sureBtn.onClick.Invoke();
+                Assert.Equal("800_50_2100", door.realSize);
+            });
+        }
+
+        [Fact]
+        public void AFavouriteGroupDraggedFromTheFavouritesIsDownloadedAndBuiltWhereItIsDropped()
+        {
+            Design(server =>
+            {
+                // Two sofas are combined on the combine bar and the group is favourited from its panel.
+                PlayerPrefs.SetInt("CustomerID", 7);
+                PlaceSofa();
+                CUserInterface.userInterface.fnDragProduce3DStart("1001");
+                CUserInterface.userInterface.fnMoveingProduce3D("960_250");
+                CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_250");
+                ReplacementServer.RunUntil(() => GlobalObject.furniturePanel.transform.childCount == 2);
+                RunFor(1);
+                Click("PCCanvas/UIBaseManger/TopOpratePanel/worldCombineBtn");
+                Mouse(960, 400, true);
+                Mouse(960, 400, false);
+                RunFor(1);
+                Mouse(960, 250, true);
+                Mouse(960, 250, false);
+                RunFor(1);
+                Click("PCCanvas/UIBaseManger/CombinePanel/completBtn");
+                for (int tap = 0; tap < 2; tap++)
+                {
+                    Mouse(960, 400, true);
+                    Mouse(960, 400, false);
+                }
+                RunFor(1);
+                Click("PCCanvas/UIBaseManger/ClickFurnitureGroupPanel/favroiteBtn");
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("favoriteGroups").Count == 1);
+
+                // The favourites' group tab lists it; dragged into the room, its loading box waits for the group's
+                // download, then the group is built there with its own two sofas.
+                Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/1");
+                GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/favrioutGroBtn").GetComponent<Toggle>().isOn = true;
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/ProductParent/1_0") != null);
+                DragProductItem item = GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/ProductParent/1_0").GetComponent<DragProductItem>();
+                UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+                Input.SetMousePosition(new Vector3(700, 400, 0));
+                item.OnBeginDrag(drag);
+                item.OnDrag(drag);
+                item.OnEndDrag(drag);
+                Assert.Single(DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic);
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.groupProductList.Count == 2);
+                RunFor(1);
+                Assert.Empty(DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic);
+                Assert.Equal(4, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => ShareMethods.GetProduct3DGObj(p.gUID) != null));
+                Assert.InRange(float.Parse(ShareMethods.currentProgramData.groupProductList[1].coordinate.Split('_')[0]), 0f, 100f);
+            });
+            PlayerPrefs.DeleteKey("CustomerID");
         }
 
         [Fact]
@@ -538,6 +602,27 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
             Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
             ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1001").ID));
+        }
+
+        // Lists the doors from the 3D view's catalogue (their category's kind as sign-in stores it), then drops door
+        // 1011 on the plan's wall at that screen height and gives it once the wall holds it.
+        static RoomWallDoorDto DropDoor(string y, string wallEnd)
+        {
+            PCDatabase.pcDatabase.insertCategoryProperties(new List<CategoryConfigResponseDataCategoryConfig> { new CategoryConfigResponseDataCategoryConfig { ID = 5, Mark = "门", CategoryIDText = "201" } });
+            Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+            ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
+            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level1/3");
+            ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0") != null);
+            Click("PCCanvas/UIBaseManger/LeftMenuManger/Level2/0");
+            ReplacementServer.RunUntil(() => !string.IsNullOrEmpty(CSencesController.Instance.fnGetProducts("1011").ID));
+            Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
+            ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            CUserInterface.userInterface.fnDragProduce2DStart("1011");
+            CUserInterface.userInterface.fnMoveingProduce2D("1011_960_" + y);
+            CUserInterface.userInterface.fnDragProduce2DEnd("1011_960_" + y);
+            RoomWallDto wall = ShareMethods.currentProgramData.WallList.First(w => w.gUID.EndsWith(wallEnd));
+            ReplacementServer.RunUntil(() => wall.WallDoorList != null && wall.WallDoorList.Count == 1);
+            return wall.WallDoorList.Single();
         }
 
         static void Click(string path)
