@@ -348,8 +348,8 @@ namespace Start
             // The sculpture panel's favourite button shows its state in a picture.
             Set(Panel(manager, "HouseChickScuplature3DPanel"), "favrioutBtn", Parts(manager, "HouseChickScuplature3DPanel", typeof(Button), "favrioutBtn").GetComponent<Button>());
             Parts(manager, "HouseChickScuplature3DPanel", typeof(Image), "favrioutBtn/Image");
-            // The group, product and skirting panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
+            // The group, product, skirting and 3D door/window panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
