@@ -109,6 +109,7 @@ public class MyDebugTest:MonoBehaviour
 		curunityCallHostAPIStr = apiName;
 		curunityCallHostStr = json;
 		returnJson.text = apiName + " " + json;
+		Debug.Log("MyDebugTest unityCallHost " + apiName + " " + json);
 	}
 }
 class apiData

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -90,6 +91,52 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void MaterialsFavouritedInTheEditorAreListedUnderFavouritesUntilUnfavourited()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.PlaceSofa();
+                Click(new Vector3(960, 400, 0f));
+                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
+                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+                PlayerPrefs.SetInt("CustomerID", 5);
+                try
+                {
+                    // Two materials found by search, each favourited with its star.
+                    CUserInterface.userInterface.fnEditMiniModelMaterial();
+                    ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
+                    ReplacementServer.RunUntil(() => panel.MatCateContentTrans.childCount > 0);
+                    panel.SearchTog.isOn = true;
+                    panel.SearchInput.text = "木纹";
+                    panel.SearchBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => panel.SearchPageCtl.ParentTrans.childCount > 1);
+                    Engine.Step();
+                    ChangeMatItem[] found = panel.SearchPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
+                    foreach (ChangeMatItem item in found)
+                    {
+                        item.Fav.onClick.Invoke();
+                    }
+                    ReplacementServer.RunUntil(() => found.All(i => i.FavrioutState));
+
+                    // The favourites tab lists both; unfavouriting one there takes it off the list.
+                    panel.FavTog.isOn = true;
+                    ReplacementServer.RunUntil(() => panel.FavPageCrl.ParentTrans.childCount == 2);
+                    ChangeMatItem[] favourites = panel.FavPageCrl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
+                    Assert.Equal(found.Select(i => i.ID).OrderBy(i => i), favourites.Select(i => i.ID).OrderBy(i => i));
+                    Assert.All(favourites, i => Assert.True(i.FavrioutState));
+                    Engine.Step();
+                    favourites[0].Fav.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => panel.FavPageCrl.ParentTrans.childCount == 1 && panel.FavPageCrl.ParentTrans.GetChild(0).GetComponent<ChangeMatItem>().ID == favourites[1].ID);
+                }
+                finally
+                {
+                    ZFTools.SetCutomerIdentity(null);
+                    PlayerPrefs.SetInt("CustomerID", 0);
+                }
+            });
+        }
+
+        [Fact]
         public void TheSelectedProductsSpacingLinesRunToTheWallsAndClose()
         {
             View3DTests.Design(server =>
@@ -175,6 +222,48 @@ namespace Program.Tests
                 buttons.ApplySameBtn.onClick.Invoke();
                 Assert.Equal(2, other.miniModelChangeMat.Single().matLibraryID);
                 Assert.NotSame(chosen.miniModelChangeMat, other.miniModelChangeMat);
+            });
+        }
+
+        [Fact]
+        public void BatchTexturesListTheRoomsSharedColourAndPutItOnBothSofas()
+        {
+            View3DTests.Design(server =>
+            {
+                // Two sofas whose product offers two colours bound to textures, as a server's details give them.
+                View3DTests.PlaceSofa();
+                Drop("1001", "1150_400");
+                ServiceResponseProductData product = null;
+                UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001" }, 0,
+                    (body, user) => product = Newtonsoft.Json.JsonConvert.DeserializeObject<GetProductDetailsResponseData>(body).Result.Products[0], null);
+                ReplacementServer.RunUntil(() => product != null);
+                string spec = product.PriceDetails[0].PriceOptoinDetailTitle;
+                product.Prices.Add(new ServiceResponseProductPriceData { ID = 10012, FinallyPrice = 4299 });
+                foreach (int i in new[] { 1, 2 })
+                {
+                    string colour = i == 1 ? "蓝色" : "灰色";
+                    product.Models[0].Textures.Add(new ServiceResponseProductModelTextureData { ID = i, ModelID = product.Models[0].ID });
+                    product.PriceOptionDetails.Add(new ServiceResponseProductPriceOptionDetailData { ID = i, PriceOptionID = 9, BindType = ProductPriceOptionDetailDtoBindType.ProductPriceOptionDetailDtoTexture, TextureID = i, Title = colour });
+                    product.PriceDetails.Add(new ServiceResponseProductPriceDetailData { ID = 9000 + i, PriceID = 10010 + i, PriceOptionID = 9, PriceOptionDetailID = i, PriceOptoinDetailTitle = colour });
+                }
+                product.PriceDetails.Add(new ServiceResponseProductPriceDetailData { ID = 9003, PriceID = 10012, PriceOptionDetailID = product.PriceDetails[0].PriceOptionDetailID, PriceOptoinDetailTitle = spec });
+                PCDatabase.pcDatabase.insertProductByServiceResponseDatas(new List<ServiceResponseProductData> { product }, false);
+                PCDatabase.pcDatabase.insertProductCategoryByResponseDatas(new List<ProductCategoryABCs> { new ProductCategoryABCs { ID = 1000 }, new ProductCategoryABCs { ID = 10, ParentID = 1000 }, new ProductCategoryABCs { ID = 101, ParentID = 10 } });
+
+                // The host's list names each colour two products share; a colour no option has changes nothing.
+                string reply = null;
+                Application.LogCallback listen = (text, trace, type) => reply = text.StartsWith("MyDebugTest unityCallHost _BatchChangeReturnTextures") ? text : reply;
+                Application.logMessageReceived += listen;
+                CUserInterface.userInterface.fnOpenOrCloseDebugTestUI("Open");
+                CUserInterface.userInterface.fnGetProductTitleList();
+                CUserInterface.userInterface.fnOpenOrCloseDebugTestUI("Close");
+                Application.logMessageReceived -= listen;
+                Assert.Equal(new[] { "蓝色", "灰色" }, Newtonsoft.Json.JsonConvert.DeserializeObject<ProductTitleData>(reply.Split(new[] { ' ' }, 4)[3]).textures.Select(t => t.title));
+                CUserInterface.userInterface.fnBatchChangeTexture("红色");
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("10011", p.productPriceID));
+                CUserInterface.userInterface.fnBatchChangeTexture("灰色");
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("2_10012", p.MakeupID + "_" + p.productPriceID));
+                ReplacementServer.RunUntil(() => !ShareMethods.shareMethods.beginBatchChangeTexture);
             });
         }
 
