@@ -4,6 +4,7 @@
 // groupCategories, categoryConfig, colors.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -449,7 +450,8 @@ namespace Server
 
         /// <summary>
         /// The models of a product: the shipped products have one, whose bundle file is served, with the product's
-        /// image as its plan view (a material's model carries its image as texture); the customer's own products have none.
+        /// image as its plan view (a material's model carries its image as texture, of the image's pixel size); the
+        /// customer's own products have none.
         /// </summary>
         static JArray Models(Store store, JObject row)
         {
@@ -465,7 +467,10 @@ namespace Server
             if ((bool)row["IsMaterial"])
             {
                 string url = store.Url((string)row["Image"]);
-                textures.Add(new JObject { ["ID"] = modelID, ["ModelID"] = modelID, ["ProductID"] = id, ["Width"] = row["Length"], ["Height"] = row["Height"], ["ImageUrl"] = url, ["SmallImageUrl"] = url });
+                using (Bitmap image = new Bitmap(Path.Combine(store.Folder, "files", (string)row["Image"])))
+                {
+                    textures.Add(new JObject { ["ID"] = modelID, ["ModelID"] = modelID, ["ProductID"] = id, ["Width"] = image.Width, ["Height"] = image.Height, ["ImageUrl"] = url, ["SmallImageUrl"] = url });
+                }
                 materials.Add(new JObject { ["ID"] = modelID, ["Name"] = row["Name"], ["ModelTextureID"] = modelID });
             }
             return new JArray(new JObject
