@@ -401,7 +401,7 @@ namespace Server
             int id = (int)p["ID"];
             string image = (string)p["Image"];
             JArray images = (JArray)p["Images"] ?? new JArray(new JObject { ["Path"] = image, ["Main"] = true });
-            foreach (string name in new[] { "Image", "Images", "Extras", "PriceID", "Note" })
+            foreach (string name in new[] { "Image", "Images", "Extras", "PriceID", "Colours", "Note" })
             {
                 p.Remove(name);
             }
@@ -428,22 +428,30 @@ namespace Server
             if (details)
             {
                 p["Models"] = Models(store, row);
-                p["Prices"] = new JArray(new JObject
+                // One price per colour (the default price alone when the product has none), each of the specification and
+                // its colour; a colour is an option detail bound to its texture of the model (see Models).
+                JArray colours = (JArray)row["Colours"] ?? new JArray();
+                List<JToken> prices = colours.Count > 0 ? colours.ToList() : new List<JToken> { new JObject { ["PriceID"] = row["PriceID"], ["FinallyPrice"] = row["DefaultFinallyPrice"] } };
+                int option = id * 10 + 1;
+                int colour = id * 10 + 2;
+                p["Prices"] = new JArray(prices.Select(c => new JObject
                 {
-                    ["ID"] = row["PriceID"], ["ProductID"] = id, ["FinallyPrice"] = row["DefaultFinallyPrice"], ["CrossedPrice"] = row["DefaultCrossedPrice"], ["StockCount"] = 100,
+                    ["ID"] = c["PriceID"], ["ProductID"] = id, ["FinallyPrice"] = c["FinallyPrice"], ["CrossedPrice"] = row["DefaultCrossedPrice"], ["StockCount"] = 100,
                     ["ProductCode"] = row["DefaultProductCode"], ["Description"] = p["DefaultSpecification"], ["MaterialDescription"] = row["MeterialDescription"] ?? row["Meterial"]
-                });
-                // The price's one option, its specification, as the detail panel offers it to choose.
-                JToken option = id * 10 + 1;
-                p["PriceOptions"] = new JArray(new JObject { ["ID"] = option, ["ProductID"] = id, ["DisplayType"] = 0, ["Title"] = "规格" });
-                p["PriceOptionDetails"] = new JArray(new JObject
+                }));
+                // The price's options, its specification and colour, as the detail panel offers them to choose.
+                p["PriceOptions"] = new JArray(new[] { new JObject { ["ID"] = option, ["ProductID"] = id, ["DisplayType"] = 0, ["Title"] = "规格" } }
+                    .Concat(colours.Take(1).Select(c => new JObject { ["ID"] = colour, ["ProductID"] = id, ["DisplayType"] = 0, ["Title"] = "颜色" })));
+                p["PriceOptionDetails"] = new JArray(new[] { new JObject { ["ID"] = option, ["PriceOptionID"] = option, ["ProductID"] = id, ["DisplayType"] = 0, ["BindType"] = 2, ["Title"] = p["DefaultSpecification"] } }
+                    .Concat(colours.Select((c, i) => new JObject
+                    {
+                        ["ID"] = colour * 10 + i + 1, ["PriceOptionID"] = colour, ["ProductID"] = id, ["DisplayType"] = 0, ["BindType"] = 1, ["TextureID"] = option * 10 + i + 1, ["Title"] = c["Title"]
+                    })));
+                p["PriceDetails"] = new JArray(prices.SelectMany((c, i) => new[]
                 {
-                    ["ID"] = option, ["PriceOptionID"] = option, ["ProductID"] = id, ["DisplayType"] = 0, ["BindType"] = 2, ["Title"] = p["DefaultSpecification"]
-                });
-                p["PriceDetails"] = new JArray(new JObject
-                {
-                    ["ID"] = row["PriceID"], ["PriceID"] = row["PriceID"], ["PriceOptionID"] = option, ["PriceOptionDetailID"] = option, ["PriceOptoinDetailTitle"] = p["DefaultSpecification"]
-                });
+                    new JObject { ["ID"] = c["PriceID"], ["PriceID"] = c["PriceID"], ["PriceOptionID"] = option, ["PriceOptionDetailID"] = option, ["PriceOptoinDetailTitle"] = p["DefaultSpecification"] },
+                    new JObject { ["ID"] = (int)c["PriceID"] * 10 + 2, ["PriceID"] = c["PriceID"], ["PriceOptionID"] = colour, ["PriceOptionDetailID"] = colour * 10 + i + 1, ["PriceOptoinDetailTitle"] = c["Title"] }
+                }.Take(colours.Count > 0 ? 2 : 1)));
             }
             return p;
         }
@@ -464,6 +472,15 @@ namespace Server
             string model = "catalogue/models/" + id + ".unity3d";
             JArray textures = new JArray();
             JArray materials = new JArray();
+            // A colour's texture: its swatch image, of the image's pixel size, for the colour option bound to it.
+            foreach (var c in ((JArray)row["Colours"] ?? new JArray()).Select((c, i) => new { Image = (string)c["Image"], ID = modelID * 10 + i + 1 }))
+            {
+                string url = store.Url(c.Image);
+                using (Bitmap image = new Bitmap(Path.Combine(store.Folder, "files", c.Image)))
+                {
+                    textures.Add(new JObject { ["ID"] = c.ID, ["ModelID"] = modelID, ["ProductID"] = id, ["Width"] = image.Width, ["Height"] = image.Height, ["ImageU3DUrl"] = url, ["ImageUrl"] = url, ["SmallImageUrl"] = url });
+                }
+            }
             if ((bool)row["IsMaterial"])
             {
                 string url = store.Url((string)row["Image"]);

@@ -230,25 +230,15 @@ namespace Program.Tests
         {
             View3DTests.Design(server =>
             {
-                // Two sofas whose product offers two colours bound to textures, as a server's details give them.
+                // Two sofas whose served product offers two colours bound to textures; the signed-in program's categories
+                // hold it, and the first sofa's options tab (its panel opened by a double click) stores its options.
+                UIManger.Instance.LoginSucessGetCommonData();
                 View3DTests.PlaceSofa();
                 Drop("1001", "1150_400");
-                ServiceResponseProductData product = null;
-                UnityToService.unityToService.GetProductDetailsService(new List<string> { "1001" }, 0,
-                    (body, user) => product = Newtonsoft.Json.JsonConvert.DeserializeObject<GetProductDetailsResponseData>(body).Result.Products[0], null);
-                ReplacementServer.RunUntil(() => product != null);
-                string spec = product.PriceDetails[0].PriceOptoinDetailTitle;
-                product.Prices.Add(new ServiceResponseProductPriceData { ID = 10012, FinallyPrice = 4299 });
-                foreach (int i in new[] { 1, 2 })
-                {
-                    string colour = i == 1 ? "蓝色" : "灰色";
-                    product.Models[0].Textures.Add(new ServiceResponseProductModelTextureData { ID = i, ModelID = product.Models[0].ID });
-                    product.PriceOptionDetails.Add(new ServiceResponseProductPriceOptionDetailData { ID = i, PriceOptionID = 9, BindType = ProductPriceOptionDetailDtoBindType.ProductPriceOptionDetailDtoTexture, TextureID = i, Title = colour });
-                    product.PriceDetails.Add(new ServiceResponseProductPriceDetailData { ID = 9000 + i, PriceID = 10010 + i, PriceOptionID = 9, PriceOptionDetailID = i, PriceOptoinDetailTitle = colour });
-                }
-                product.PriceDetails.Add(new ServiceResponseProductPriceDetailData { ID = 9003, PriceID = 10012, PriceOptionDetailID = product.PriceDetails[0].PriceOptionDetailID, PriceOptoinDetailTitle = spec });
-                PCDatabase.pcDatabase.insertProductByServiceResponseDatas(new List<ServiceResponseProductData> { product }, false);
-                PCDatabase.pcDatabase.insertProductCategoryByResponseDatas(new List<ProductCategoryABCs> { new ProductCategoryABCs { ID = 1000 }, new ProductCategoryABCs { ID = 10, ParentID = 1000 }, new ProductCategoryABCs { ID = 101, ParentID = 10 } });
+                Click(new Vector3(960, 400, 0f));
+                Click(new Vector3(960, 400, 0f));
+                UIBaseManger.GetWindow<HouseChick3DEventPanel>().orderTog.isOn = true;
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetD3ProductPriceOptionDetailByProductIDs("1001").Count == 2);
 
                 // The host's list names each colour two products share; a colour no option has changes nothing.
                 string reply = null;
@@ -262,8 +252,11 @@ namespace Program.Tests
                 CUserInterface.userInterface.fnBatchChangeTexture("红色");
                 Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("10011", p.productPriceID));
                 CUserInterface.userInterface.fnBatchChangeTexture("灰色");
-                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("2_10012", p.MakeupID + "_" + p.productPriceID));
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("100112_10012", p.MakeupID + "_" + p.productPriceID));
+                // Both sofas then wear the grey colour's texture.
                 ReplacementServer.RunUntil(() => !ShareMethods.shareMethods.beginBatchChangeTexture);
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal(new Color32(128, 128, 128, 255), (Color32)
+                    ((Texture2D)ShareMethods.GetProduct3DGObj(p.gUID).GetComponentsInChildren<Renderer>().Single(r => r.name == "Mesh").material.mainTexture).GetPixel(8, 8)));
             });
         }
 
