@@ -345,9 +345,12 @@ namespace Start
             wallHeights.AddComponent<UiappearAnmiEvent>();
             Set(Panel(manager, "TopOpratePanel"), "selectwallpanel", wallHeights);
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
-            // The sculpture panel's favourite button shows its state in a picture.
-            Set(Panel(manager, "HouseChickScuplature3DPanel"), "favrioutBtn", Parts(manager, "HouseChickScuplature3DPanel", typeof(Button), "favrioutBtn").GetComponent<Button>());
-            Parts(manager, "HouseChickScuplature3DPanel", typeof(Image), "favrioutBtn/Image");
+            // The sculpture and furred-ceiling panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "HouseChickScuplature3DPanel", "HouseChick3DFurrMessagePanel" })
+            {
+                Set(Panel(manager, panel), "favrioutBtn", Parts(manager, panel, typeof(Button), "favrioutBtn").GetComponent<Button>());
+                Parts(manager, panel, typeof(Image), "favrioutBtn/Image");
+            }
             // The group, product, skirting and 3D door/window panels' favourite buttons show their state in a picture.
             foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
             {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// A sculpture wall's edit view from the start: its part takes a dropped diatom material, kept on save, rolled back on close.
+    /// A sculpture wall's and a furred ceiling's edit view from the start: a part takes a dropped diatom material, kept on save, rolled back on close.
     /// </summary>
     [Collection("Engine")]
     public class SculptureEditTests
@@ -70,6 +70,46 @@ namespace Program.Tests
                 CUserInterface.userInterface.fnSaveEdit();
                 Assert.Equal(0, pattern.DeleteStatus);
                 Assert.Contains(pattern, ShareMethods.currentProgramData.roomProSubTexs);
+            });
+        }
+
+        [Fact]
+        public void AMaterialDroppedOnAFurredCeilingsPartIsKeptOnSaveAndRolledBackOnClose()
+        {
+            View3DTests.Design(server =>
+            {
+                // The furred ceiling dropped on the ceiling, seen level, spans the room below it; chosen and edited, it is
+                // shown alone, above the view's target.
+                MaterialTests.ShowLines("1027", ProduceSortList.defaultDiaoDing, "Level2/5", "吊顶");
+                GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 0f;
+                View3DTests.RunFor(2);
+                MaterialTests.Drop("1027", "800_800");
+                RoomProductDto ceiling = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1027");
+                ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(ceiling.gUID) != null);
+                Transform model = ShareMethods.GetProduct3DGObj(ceiling.gUID).transform;
+                Assert.Equal(280, ceiling.marginFloor);
+                System.Threading.Thread.Sleep(300);
+                MaterialTests.Click(new Vector3(800, 800, 0f));
+                CUserInterface.userInterface.fnEditFurredCeiling();
+                Assert.Equal(10002f, model.localPosition.y);
+
+                // A material dropped beside its part is not laid, one dropped on it is; saving hangs it again and opens its panel.
+                MaterialTests.Find("Level2/3").onClick.Invoke();
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1025").proSort == ProduceSortList.defaultGuiZaoNiCaiZhi);
+                MaterialTests.Drop("1025", "100_100");
+                Assert.Empty(ShareMethods.currentProgramData.roomProSubTexs);
+                MaterialTests.Drop("1025", "960_900");
+                Assert.Equal(ceiling.gUID, ShareMethods.currentProgramData.roomProSubTexs.Single().roomProductGUID);
+                CUserInterface.userInterface.fnSaveEdit();
+                View3DTests.RunFor(1);
+                Assert.Equal(2.8f, model.localPosition.y, 3);
+                Assert.True(GameObject.Find("PCCanvas/UIBaseManger/HouseChick3DFurrMessagePanel").activeSelf);
+
+                // Edited again, another material on the part is taken back by closing.
+                CUserInterface.userInterface.fnEditFurredCeiling();
+                MaterialTests.Drop("1023", "960_900");
+                CUserInterface.userInterface.fnCloseEdit();
+                Assert.Equal("1025", ShareMethods.currentProgramData.roomProSubTexs.Single().productID);
             });
         }
 
