@@ -274,11 +274,12 @@ namespace Start
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             // The number entry's hint text.
             Set(Panel(pcCanvas, "InputNumberPanel"), "facText", Part(pcCanvas.transform.Find("InputNumberPanel").gameObject, "facText", typeof(Text)));
-            // The size labels' GUI skin in 2D and 3D; the 3D view's gap boxes (a button with its number) on PCCanvas; the
-            // 3D fine-adjust line hidden until shown.
+            // The size labels' GUI skin in 2D and 3D; the 3D view's gap boxes (a button with its number) on PCCanvas, under
+            // their own raycaster, which a drag turns off so that the boxes do not catch it; the 3D fine-adjust line hidden
+            // until shown.
             Set(managers.GetComponent<DrawLineTo2D>(), "skin", new GUISkin());
             Set(managers.GetComponent<DrawWallSizeInfo>(), "skin", managers.GetComponent<DrawLineTo2D>().skin);
-            Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputParent", Part(pcCanvas, "MarginInputParent", null).transform);
+            Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputParent", Part(pcCanvas, "MarginInputParent", typeof(GraphicRaycaster)).transform);
             Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputPrefab", Engine.NewPrefab("MarginInput", p =>
             {
                 p.AddComponent<Button>();

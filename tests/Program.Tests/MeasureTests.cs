@@ -50,6 +50,43 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void AChosenProductsGapBoxesFollowItWhileItIsDraggedOverThemAndGoAtTheRelease()
+        {
+            View3DTests.Design(server =>
+            {
+                // A sofa dropped in the loaded room's 3D view and chosen by a click.
+                View3DTests.ListSofas();
+                CUserInterface.userInterface.fnDragProduce3DStart("1001");
+                CUserInterface.userInterface.fnMoveingProduce3D("850_320");
+                CUserInterface.userInterface.fnDragProduce3DEnd("1001_850_320");
+                RoomProductDto dto = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+                ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(dto.gUID) != null);
+                Transform sofa = ShareMethods.GetProduct3DGObj(dto.gUID).transform;
+                Tap(new Vector3(850, 320));
+
+                // Dragged right from under its gap boxes, it moves, and its left box grows by as much.
+                Transform boxes = GameObject.Find("PCCanvas/MarginInputParent").transform;
+                PlanEditTests.Mouse(850, 320, true);
+                PlanEditTests.Mouse(860, 320, true);
+                PlanEditTests.Mouse(870, 320, true);
+                float x = sofa.position.x;
+                int left = Gap(boxes, "left");
+                PlanEditTests.Mouse(900, 320, true);
+                Assert.True(sofa.position.x > x + 0.05f);
+                Assert.InRange(Gap(boxes, "left") - left, (sofa.position.x - x) * 1000f - 2f, (sofa.position.x - x) * 1000f + 2f);
+                PlanEditTests.Mouse(900, 320, false);
+                View3DTests.RunFor(1);
+                Assert.False(boxes.Find("left").gameObject.activeSelf);
+            });
+        }
+
+        // The millimetres a 3D gap box gives.
+        static int Gap(Transform boxes, string side)
+        {
+            return int.Parse(boxes.Find(side + "/Text").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
         // A tap at that screen point (apart from the last tap in time).
         static void Tap(Vector3 point)
         {
