@@ -274,11 +274,12 @@ namespace Start
             Child(pcCanvas, "InputNumberPanel", typeof(RectTransform), typeof(InputNumberPanel)).SetActive(false);
             // The number entry's hint text.
             Set(Panel(pcCanvas, "InputNumberPanel"), "facText", Part(pcCanvas.transform.Find("InputNumberPanel").gameObject, "facText", typeof(Text)));
-            // The size labels' GUI skin in 2D and 3D; the 3D view's gap boxes (a button with its number) on PCCanvas; the
-            // 3D fine-adjust line hidden until shown.
+            // The size labels' GUI skin in 2D and 3D; the 3D view's gap boxes (a button with its number) on PCCanvas, under
+            // their own raycaster, which a drag turns off so that the boxes do not catch it; the 3D fine-adjust line hidden
+            // until shown.
             Set(managers.GetComponent<DrawLineTo2D>(), "skin", new GUISkin());
             Set(managers.GetComponent<DrawWallSizeInfo>(), "skin", managers.GetComponent<DrawLineTo2D>().skin);
-            Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputParent", Part(pcCanvas, "MarginInputParent", null).transform);
+            Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputParent", Part(pcCanvas, "MarginInputParent", typeof(GraphicRaycaster)).transform);
             Set(managers.GetComponent<DrawWallSizeInfo>(), "MarginInputPrefab", Engine.NewPrefab("MarginInput", p =>
             {
                 p.AddComponent<Button>();
@@ -345,9 +346,12 @@ namespace Start
             wallHeights.AddComponent<UiappearAnmiEvent>();
             Set(Panel(manager, "TopOpratePanel"), "selectwallpanel", wallHeights);
             Parts(manager, "HouseChick3DFurrMessagePanel", null, "center/orderPanel", "center/movePanel");
-            // The sculpture panel's favourite button shows its state in a picture.
-            Set(Panel(manager, "HouseChickScuplature3DPanel"), "favrioutBtn", Parts(manager, "HouseChickScuplature3DPanel", typeof(Button), "favrioutBtn").GetComponent<Button>());
-            Parts(manager, "HouseChickScuplature3DPanel", typeof(Image), "favrioutBtn/Image");
+            // The sculpture and furred-ceiling panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "HouseChickScuplature3DPanel", "HouseChick3DFurrMessagePanel" })
+            {
+                Set(Panel(manager, panel), "favrioutBtn", Parts(manager, panel, typeof(Button), "favrioutBtn").GetComponent<Button>());
+                Parts(manager, panel, typeof(Image), "favrioutBtn/Image");
+            }
             // The group, product, skirting and 3D door/window panels' favourite buttons show their state in a picture.
             foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
             {
