@@ -233,12 +233,12 @@ namespace Program.Tests
                 // Two sofas whose served product offers two colours bound to textures; the signed-in program's categories
                 // hold it, and the first sofa's options tab (its panel opened by a double click) stores its options.
                 UIManger.Instance.LoginSucessGetCommonData();
-                View3DTests.PlaceSofa();
-                Drop("1001", "1150_400");
+                View3DTests.PlaceSofa(product: "1002");
+                Drop("1002", "1150_400");
                 Click(new Vector3(960, 400, 0f));
                 Click(new Vector3(960, 400, 0f));
                 UIBaseManger.GetWindow<HouseChick3DEventPanel>().orderTog.isOn = true;
-                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetD3ProductPriceOptionDetailByProductIDs("1001").Count == 2);
+                ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetD3ProductPriceOptionDetailByProductIDs("1002").Count == 2);
 
                 // The host's list names each colour two products share; a colour no option has changes nothing.
                 string reply = null;
@@ -250,9 +250,9 @@ namespace Program.Tests
                 Application.logMessageReceived -= listen;
                 Assert.Equal(new[] { "蓝色", "灰色" }, Newtonsoft.Json.JsonConvert.DeserializeObject<ProductTitleData>(reply.Split(new[] { ' ' }, 4)[3]).textures.Select(t => t.title));
                 CUserInterface.userInterface.fnBatchChangeTexture("红色");
-                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("10011", p.productPriceID));
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("10021", p.productPriceID));
                 CUserInterface.userInterface.fnBatchChangeTexture("灰色");
-                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("100112_10012", p.MakeupID + "_" + p.productPriceID));
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal("100212_10022", p.MakeupID + "_" + p.productPriceID));
                 // Both sofas then wear the grey colour's texture.
                 ReplacementServer.RunUntil(() => !ShareMethods.shareMethods.beginBatchChangeTexture);
                 Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal(new Color32(128, 128, 128, 255), (Color32)

@@ -573,9 +573,9 @@ namespace Program.Tests
         }
 
         // Goes to 3D, lists the sofas from the catalogue, tilts the camera to look down into the room and drags the first sofa
-        // onto the floor, as the host sends the drag; gives the placed product once its model stands in the room (at once when
-        // something is done before the drop).
-        internal static RoomProductDto PlaceSofa(Action beforeDrop = null)
+        // (or that product) onto the floor, as the host sends the drag; gives the placed product once its model stands in the
+        // room (at once when something is done before the drop).
+        internal static RoomProductDto PlaceSofa(Action beforeDrop = null, string product = "1001")
         {
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
             ReplacementServer.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count(w => w != null) == 4);
@@ -583,9 +583,9 @@ namespace Program.Tests
             GlobalObject.camera3D.GetComponent<TBOrbit>().IdealPitch = 40f;
             ReplacementServer.RunUntil(() => GlobalObject.camera3D.transform.position.y > 5f);
             beforeDrop?.Invoke();
-            CUserInterface.userInterface.fnDragProduce3DStart("1001");
+            CUserInterface.userInterface.fnDragProduce3DStart(product);
             CUserInterface.userInterface.fnMoveingProduce3D("960_400");
-            CUserInterface.userInterface.fnDragProduce3DEnd("1001_960_400");
+            CUserInterface.userInterface.fnDragProduce3DEnd(product + "_960_400");
             RoomProductDto sofa = ShareMethods.currentProgramData.RoomProductDtoList.Single();
             ReplacementServer.RunUntil(() => beforeDrop != null || ShareMethods.GetProduct3DGObj(sofa.gUID) != null);
             return sofa;
