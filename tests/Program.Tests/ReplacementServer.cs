@@ -82,8 +82,9 @@ namespace Program.Tests
             // A new run starts in 2D, with an empty plan.
             ShareMethods.is3D = false;
             ShareMethods.currentProgramData = new HouseLayoutSolutionDto();
-            // The autosave's clock starts again, as in a new run.
+            // The autosave's clock starts again, and the 3D view hides the walls before its camera, as in a new run.
             AutoSave.autoSaveCurTimer = 0;
+            CHouse3D.isShowHideWallSwitch = true;
         }
 
         private static int FreePort()
