@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -14,6 +15,8 @@ namespace Start
     /// end of input quits:
     ///   send &lt;object&gt; &lt;method&gt; [argument]   the native host's message to an object (CUserInterface's fn* calls);
     ///   click &lt;path&gt;                      the pointer over, then a click on, the active UI object at that path;
+    ///   drag &lt;path&gt; &lt;x&gt; &lt;y&gt;             the pointer down on, and a drag from, the active UI object at that path to that
+    ///                                     screen point over five frames, the button held, then let go there;
     ///   type &lt;path&gt; &lt;text&gt;               the InputField at that path gets the text, then its edit ends;
     ///   key &lt;KeyCode&gt;[+&lt;KeyCode&gt;…]        those keys held for one frame;
     ///   mouse &lt;x&gt; &lt;y&gt; down|drag|up        the mouse at that screen point, its left button pressed, held or let go;
@@ -110,6 +113,20 @@ namespace Start
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
                     ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
                     break;
+                case "drag":
+                    string[] drag = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    GameObject dragged = Find(drag[0]);
+                    Vector2 from = Centre(dragged.transform);
+                    PointerEventData held = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = from, pressPosition = from };
+                    // The handlers read the mouse: it stays pressed there, as under a real drag.
+                    Input.SetMousePosition(from);
+                    Input.SetMouseButton(0, true);
+                    held.pointerPress = ExecuteEvents.ExecuteHierarchy(dragged, held, ExecuteEvents.pointerDownHandler);
+                    held.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(dragged);
+                    ExecuteEvents.Execute(held.pointerDrag, held, ExecuteEvents.beginDragHandler);
+                    held.dragging = true;
+                    Drag(held, from, new Vector2(float.Parse(drag[1]), float.Parse(drag[2])), 1);
+                    break;
                 case "type":
                     string[] type = rest.Split(new[] { ' ' }, 2);
                     InputField field = Find(type[0]).GetComponent<InputField>();
@@ -146,14 +163,8 @@ namespace Start
                     Console.Write(text);
                     break;
                 case "where":
-                    Transform placed = Find(rest).transform;
-                    RectTransform area = placed as RectTransform;
                     Vector3[] corners = new Vector3[4];
-                    if (area != null)
-                    {
-                        area.GetWorldCorners(corners);
-                    }
-                    Vector3 centre = area != null ? (corners[0] + corners[2]) / 2f : placed.position;
+                    Vector3 centre = Centre(Find(rest).transform, corners);
                     Console.WriteLine("where " + rest + ": " + centre.x + " " + centre.y + " size " + (corners[2].x - corners[0].x) + " " + (corners[2].y - corners[0].y));
                     break;
                 case "quit":
@@ -185,6 +196,47 @@ namespace Start
                 }
             };
             Engine.Post(check);
+        }
+
+        // Moves the dragged pointer a fifth of the way each frame over what lies there, then lets it go at the end.
+        void Drag(PointerEventData held, Vector2 from, Vector2 to, int step)
+        {
+            waiting = true;
+            Engine.Post(() =>
+            {
+                Vector2 at = from + (to - from) * (step / 5f);
+                held.delta = at - held.position;
+                held.position = at;
+                Input.SetMousePosition(at);
+                List<RaycastResult> hits = new List<RaycastResult>();
+                EventSystem.current.RaycastAll(held, hits);
+                held.pointerCurrentRaycast = hits.Count > 0 ? hits[0] : new RaycastResult();
+                held.pointerEnter = held.pointerCurrentRaycast.gameObject;
+                ExecuteEvents.Execute(held.pointerDrag, held, ExecuteEvents.dragHandler);
+                if (step < 5)
+                {
+                    Drag(held, from, to, step + 1);
+                    return;
+                }
+                Input.SetMouseButton(0, false);
+                ExecuteEvents.Execute(held.pointerPress, held, ExecuteEvents.pointerUpHandler);
+                ExecuteEvents.Execute(held.pointerDrag, held, ExecuteEvents.endDragHandler);
+                waiting = false;
+                Next();
+            });
+        }
+
+        // The screen point of an object's centre (a UI object's rectangle's corners go into corners).
+        static Vector3 Centre(Transform placed, Vector3[] corners = null)
+        {
+            RectTransform area = placed as RectTransform;
+            if (area == null)
+            {
+                return placed.position;
+            }
+            corners = corners ?? new Vector3[4];
+            area.GetWorldCorners(corners);
+            return (corners[0] + corners[2]) / 2f;
         }
 
         static GameObject Find(string path)
