@@ -63,35 +63,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheEditorsSearchListsTheMaterialsWhoseNameHoldsTheText()
-        {
-            View3DTests.Design(server =>
-            {
-                View3DTests.PlaceSofa();
-                Click(new Vector3(960, 400, 0f));
-                ReplacementServer.RunUntil(() => CHouse3D.cHouse3D.currentChooseProduct != null);
-                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
-                try
-                {
-                    CUserInterface.userInterface.fnEditMiniModelMaterial();
-                    ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
-                    ReplacementServer.RunUntil(() => panel.MatCateContentTrans.childCount > 0);
-                    panel.SearchTog.isOn = true;
-                    panel.SearchInput.text = "木纹";
-                    panel.SearchBtn.onClick.Invoke();
-                    ReplacementServer.RunUntil(() => panel.SearchPageCtl.ParentTrans.childCount > 0);
-                    ChangeMatItem[] found = panel.SearchPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
-                    Assert.Equal(new[] { "胡桃木纹", "白橡木纹" }, found.Select(i => i.NameText.text));
-                }
-                finally
-                {
-                    ZFTools.SetCutomerIdentity(null);
-                }
-            });
-        }
-
-        [Fact]
-        public void MaterialsFavouritedInTheEditorAreListedUnderFavouritesUntilUnfavourited()
+        public void MaterialsFoundByNameAndFavouritedInTheEditorAreListedUnderFavouritesUntilUnfavourited()
         {
             View3DTests.Design(server =>
             {
@@ -102,7 +74,7 @@ namespace Program.Tests
                 PlayerPrefs.SetInt("CustomerID", 5);
                 try
                 {
-                    // Two materials found by search, each favourited with its star.
+                    // The search lists the materials whose name holds the text; each is favourited with its star.
                     CUserInterface.userInterface.fnEditMiniModelMaterial();
                     ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
                     ReplacementServer.RunUntil(() => panel.MatCateContentTrans.childCount > 0);
@@ -112,11 +84,14 @@ namespace Program.Tests
                     ReplacementServer.RunUntil(() => panel.SearchPageCtl.ParentTrans.childCount > 1);
                     Engine.Step();
                     ChangeMatItem[] found = panel.SearchPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
+                    Assert.Equal(new[] { "胡桃木纹", "白橡木纹" }, found.Select(i => i.NameText.text));
                     foreach (ChangeMatItem item in found)
                     {
+                        // One favourite request at a time: the controller keeps a single reply callback.
                         item.Fav.onClick.Invoke();
+                        ReplacementServer.RunUntil(() => item.FavrioutState);
+                        Assert.True(item.FavrioutState);
                     }
-                    ReplacementServer.RunUntil(() => found.All(i => i.FavrioutState));
 
                     // The favourites tab lists both; unfavouriting one there takes it off the list.
                     panel.FavTog.isOn = true;
@@ -127,6 +102,7 @@ namespace Program.Tests
                     Engine.Step();
                     favourites[0].Fav.onClick.Invoke();
                     ReplacementServer.RunUntil(() => panel.FavPageCrl.ParentTrans.childCount == 1 && panel.FavPageCrl.ParentTrans.GetChild(0).GetComponent<ChangeMatItem>().ID == favourites[1].ID);
+                    Assert.Equal(favourites[1].ID, Assert.Single(panel.FavPageCrl.ParentTrans.GetComponentsInChildren<ChangeMatItem>()).ID);
                 }
                 finally
                 {
