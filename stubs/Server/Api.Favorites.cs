@@ -1,5 +1,6 @@
 // The replacement server's favourite kinds: favourite products and materials (stored in favorites), favourite groups
-// of placed products with their uploaded preview (stored in favoriteGroups), and the group categories.
+// of placed products with their uploaded preview (stored in favoriteGroups), the group categories, and favourite
+// solutions (stored in solutionFavorites).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -153,6 +154,62 @@ namespace Server
             {
                 Result = new { FavoriteGroups = group["Groups"], FavoriteGroupRelations = new[] { GroupRelation(r, group) }, FavoriteGroupProducts = group["Products"], CoreProducts = core }
             });
+        }
+
+        /// <summary>
+        /// Keeps a solution as one of the customer's favourites (table solutionFavorites) and counts it on the solution.
+        /// </summary>
+        public static object AddSolutionFavorite(Request r)
+        {
+            return SolutionFavorite(r, true);
+        }
+
+        /// <summary>
+        /// Removes a solution from the customer's favourites.
+        /// </summary>
+        public static object RemoveSolutionFavorite(Request r)
+        {
+            return SolutionFavorite(r, false);
+        }
+
+        static object SolutionFavorite(Request r, bool add)
+        {
+            int customerID = Catalogue.Int(r.Body, "CustomerID");
+            JObject solution = SolutionBook.ByGuid(r.Store, Catalogue.Str(r.Body, "SolutionGUID"));
+            if (customerID == 0)
+            {
+                return Reply.Fail("请先登录");
+            }
+            if (solution == null)
+            {
+                return Reply.Fail("方案不存在");
+            }
+            JArray favorites = r.Store.Table("solutionFavorites");
+            JToken favorite = favorites.FirstOrDefault(f => (int)f["CustomerID"] == customerID && (string)f["SolutionGUID"] == (string)solution["GUID"]);
+            if (!add && favorite == null)
+            {
+                return Reply.Fail("未收藏该方案");
+            }
+            if (add && favorite == null)
+            {
+                favorites.Add(new JObject { ["CustomerID"] = customerID, ["SolutionGUID"] = solution["GUID"], ["CreatedOn"] = DateTime.Now.ToString("s") });
+            }
+            else if (!add)
+            {
+                favorite.Remove();
+            }
+            solution["FavoriteCount"] = favorites.Count(f => (string)f["SolutionGUID"] == (string)solution["GUID"]);
+            r.Store.Save("solutionFavorites");
+            r.Store.Save(SolutionBook.Table);
+            return Reply.Ok();
+        }
+
+        /// <summary>
+        /// Whether the customer keeps the solution of that GUID among their favourites.
+        /// </summary>
+        public static bool IsSolutionFavorite(Store store, int customerID, string solutionGUID)
+        {
+            return store.Table("solutionFavorites").Any(f => (int)f["CustomerID"] == customerID && (string)f["SolutionGUID"] == solutionGUID);
         }
 
         static JObject FavoriteGroup(Request r)

@@ -166,6 +166,7 @@ namespace Server
                 ["Description"] = s["Description"],
                 ["Introduction"] = s["Introduction"],
                 ["FavouriteCount"] = s["FavoriteCount"],
+                ["IsCustomerFavourite"] = IsSolutionFavorite(r.Store, (int?)r.Body["CustomerID"] ?? 0, (string)s["GUID"]),
                 ["SummaryItem"] = SolutionBook.Summary(r.Store, s),
                 ["ProviderType"] = s["ProviderType"],
                 ["ProviderVersion"] = s["ProviderVersion"]
