@@ -1,8 +1,9 @@
 // The replacement server's billing kinds (a stand-in of the billing service, which answers unpaid): render coin
 // balance (RenderCoinAccountBalance on the customer's row of `customers`, 0 as nothing is ever paid) and its
-// history (`renderCoinHistory`), the upgrade fee configurations (`account/feeConfs`, shipped in seed/account/), and
+// history (`renderCoinHistory`, rows by ChangeType), the upgrade fee configurations (`account/feeConfs`, shipped in seed/account/), and
 // membership orders (`memberShipOrders`) whose QR image is a blank image and whose two status URLs are stored files
 // that say the order waits for payment: nothing here ever marks an order paid.
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -35,14 +36,17 @@ namespace Server
                 .Where(h => (int)h["CustomerID"] == (int)c["CustomerID"])
                 .OrderByDescending(h => (string)h["CreatedOn"])
                 .ToList();
+            // ChangeTypeFlag asks for the rows of one kind (the panel's tabs: 1 purchases, 2 usage, 3 earnings).
+            int? kind = (int?)r.Body["ChangeTypeFlag"];
+            List<JObject> listed = kind == null ? rows : rows.Where(h => (int)h["ChangeType"] == kind).ToList();
             int size = (int?)r.Body["PageSize"] > 0 ? (int)r.Body["PageSize"] : 50;
             int page = (int?)r.Body["PageIndex"] > 0 ? (int)r.Body["PageIndex"] : 1;
             JObject result = new JObject
             {
                 ["ChangeItems"] = new JObject
                 {
-                    ["RecordCount"] = rows.Count,
-                    ["Items"] = new JArray(rows.Skip((page - 1) * size).Take(size).Select(h => new JObject
+                    ["RecordCount"] = listed.Count,
+                    ["Items"] = new JArray(listed.Skip((page - 1) * size).Take(size).Select(h => new JObject
                     {
                         ["CreatedOn"] = h["CreatedOn"],
                         ["ChangeType"] = h["ChangeType"],

@@ -275,7 +275,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void RenderCoinsShowTheBalanceAndThePurchases()
+        public void RenderCoinsShowTheBalanceAndEachTabItsKindOfRows()
         {
             PersonHomePanel home = SignedIn(CustomerIdentity.Designer);
             Store().Table("renderCoinHistory").Add(new JObject
@@ -288,12 +288,29 @@ namespace Program.Tests
                 ["ChangeAmount"] = 50.0,
                 ["AfterBalance"] = 0.0
             });
+            Store().Table("renderCoinHistory").Add(new JObject
+            {
+                ["CustomerID"] = ZFTools.GetCustomerID(),
+                ["CreatedOn"] = "2026-01-03 10:00",
+                ["ChangeType"] = 2,
+                ["Note"] = "高清图渲染",
+                ["BeforeBalance"] = 50.0,
+                ["ChangeAmount"] = -10.0,
+                ["AfterBalance"] = 40.0
+            });
             home.renderBtn.onClick.Invoke();
             RenderMangerPanel coins = UIManger.Instance.OpenPanel<RenderMangerPanel>();
             ReplacementServer.RunUntil(() => coins.parent.childCount > 0 && coins.parent.GetChild(0).gameObject.activeSelf);
             Assert.Equal("0", coins.ownText.text);
             Assert.Equal("50", coins.buyText.text);
             Assert.Equal("50", coins.parent.GetChild(0).Find("1").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Single(coins.parent.Cast<Transform>(), t => t.gameObject.activeSelf);
+
+            // The usage tab lists the usage row alone.
+            coins.useRdToggle.isOn = true;
+            ReplacementServer.RunUntil(() => coins.parent.GetChild(0).Find("1").GetComponent<UnityEngine.UI.Text>().text == "10");
+            Assert.Equal("10", coins.parent.GetChild(0).Find("1").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Single(coins.parent.Cast<Transform>(), t => t.gameObject.activeSelf);
             coins.Close();
         }
 
