@@ -1,10 +1,12 @@
 // Stands in for the engine's UnityEngine.Application: a Windows player whose folders come from settings
-// (Engine.Setting: dataRoot, dataPath, streamingAssetsPath, persistentDataPath, version, identifier), log events,
+// (Engine.Setting: dataRoot, dataPath, streamingAssetsPath, persistentDataPath, version, identifier; in the
+// persistent folder "APP" and "App" are one folder, as on Windows), log events,
 // and Quit handled at the end of a frame by the loop in Engine.cs. The setting platform (a RuntimePlatform name such as
 // IPhonePlayer or Android; default WindowsPlayer) makes it report that player instead.
 using System;
 using System.IO;
 using System.Net.NetworkInformation;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -67,7 +69,39 @@ namespace UnityEngine
             {
                 string path = Engine.Setting("persistentDataPath") ?? Path.Combine(Root, "Persistent");
                 Directory.CreateDirectory(path);
+                JoinAppFolders(path);
                 return path;
+            }
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        static extern int symlink(string target, string linkPath);
+
+        // The program writes its data under both "App" and "APP", one folder on Windows, whose names ignore case:
+        // "APP" is made a link to "App"; an "APP" folder made before gives its entries that "App" lacks to "App" first.
+        static void JoinAppFolders(string root)
+        {
+            string app = Path.Combine(root, "App");
+            string upper = Path.Combine(root, "APP");
+            Directory.CreateDirectory(app);
+            if (Directory.Exists(upper) && (File.GetAttributes(upper) & FileAttributes.ReparsePoint) == 0)
+            {
+                foreach (string entry in Directory.GetFileSystemEntries(upper))
+                {
+                    string target = Path.Combine(app, Path.GetFileName(entry));
+                    if (!Directory.Exists(target) && !File.Exists(target))
+                    {
+                        Directory.Move(entry, target);
+                    }
+                }
+                if (Directory.GetFileSystemEntries(upper).Length == 0)
+                {
+                    Directory.Delete(upper);
+                }
+            }
+            if (!Directory.Exists(upper) && Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                symlink("App", upper);
             }
         }
 

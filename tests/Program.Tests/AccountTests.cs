@@ -189,7 +189,8 @@ namespace Program.Tests
         public void ClearCacheDeletesTheModelFilesTheRangeSwitchIsKeptAndLogOffSignsOut()
         {
             PersonHomePanel home = SignedIn(CustomerIdentity.Designer);
-            string models = Application.persistentDataPath + "/APP/Furnitures";
+            // The model cache is written under App, the clearing deletes under APP: one folder, as on Windows.
+            string models = Application.persistentDataPath + "/App/Furnitures";
             Directory.CreateDirectory(models + "/1");
             home.ClearCacheBtn.onClick.Invoke();
             GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
