@@ -1,7 +1,8 @@
 // The replacement server's render kinds: fees, sizes, submissions and their status, new resolutions, filtered
 // images, panorama pages and tours. The renderer is a plain stand-in: a submission becomes finished on its second
 // status poll with a blank image of the asked size. Billing answers unpaid: a size that costs coins is refused
-// unless the customer's RenderCoinAccountBalance (table customers) covers it.
+// unless the customer's RenderCoinAccountBalance (table customers) covers it; a size with free images
+// (FreeImageNum) costs nothing until the customer has used them.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -23,13 +24,17 @@ namespace Server
 
         public static object GetRenderConfig(Request r)
         {
+            int customerID = OutputWork.CustomerOf(r);
             JArray scales = new JArray();
             foreach (JObject scale in r.Store.Table("renderConfig"))
             {
                 JObject copy = (JObject)scale.DeepClone();
                 foreach (JObject resolution in copy["Resolution"])
                 {
-                    resolution["Coin"] = OutputWork.RenderFee(r.Store, (int)resolution["ImageType"]);
+                    // FreeImageNum is what the customer has left of the size's free images; while some are left it costs nothing.
+                    int left = OutputWork.FreeImagesLeft(r.Store, customerID, resolution);
+                    resolution["FreeImageNum"] = left;
+                    resolution["Coin"] = left > 0 ? 0 : OutputWork.RenderFee(r.Store, (int)resolution["ImageType"]);
                 }
                 scales.Add(copy);
             }
@@ -55,7 +60,8 @@ namespace Server
             {
                 return Reply.Fail("未知的渲染尺寸");
             }
-            string refusal = OutputWork.Charge(r.Store, customerID, OutputWork.RenderFee(r.Store, (int)resolution["ImageType"]));
+            bool free = OutputWork.FreeImagesLeft(r.Store, customerID, resolution) > 0;
+            string refusal = free ? null : OutputWork.Charge(r.Store, customerID, OutputWork.RenderFee(r.Store, (int)resolution["ImageType"]));
             if (refusal != null)
             {
                 return Reply.Fail(refusal);
@@ -63,6 +69,7 @@ namespace Server
             JArray renders = r.Store.Table("renders");
             int pending = renders.Count(x => (int)x["CustomerID"] == customerID && (int)x["Status"] != 3);
             JObject render = OutputWork.NewRender(r.Store, customerID, resolution, 0);
+            render["Free"] = free;
             render["SolutionGUID"] = r.Body["SolutionGUID"];
             render["RoomGUID"] = r.Body["RoomGUID"];
             render["ImageGUID"] = r.Body["ImageGUID"];
@@ -300,6 +307,16 @@ namespace Server
         {
             JToken fee = store.Table("renderFees").FirstOrDefault(x => (int)x["ImageType"] == imageType);
             return fee == null ? 0 : (double)fee["Price"];
+        }
+
+        /// <summary>
+        /// How many of a size's free images (its FreeImageNum in renderConfig, shared by the sizes of its image type)
+        /// the customer has not used yet.
+        /// </summary>
+        public static int FreeImagesLeft(Store store, int customerID, JObject resolution)
+        {
+            int used = store.Table("renders").Count(x => (int)x["CustomerID"] == customerID && (bool?)x["Free"] == true && (int)x["ExportImageType"] == (int)resolution["ImageType"]);
+            return Math.Max(0, ((int?)Resolution(store, (int)resolution["ID"])["FreeImageNum"] ?? 0) - used);
         }
 
         /// <summary>

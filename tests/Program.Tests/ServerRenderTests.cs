@@ -50,6 +50,33 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ACustomersFreePreviewsAreCountedAndTheFourthCostsCoinsAndIsRefused()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PlayerPrefs.SetInt("CustomerID", Customer);
+                PCController pc = server.StartServices();
+                SubmitRenderReponseResultData reply = null;
+                for (int left = 3; left >= 0; left--)
+                {
+                    GetRenderConfigReponseData config = null;
+                    pc.personGetRenderConfig(Customer, (ok, data) => config = data);
+                    ReplacementServer.RunUntil(() => config != null);
+                    GetRenderConfigReponseData.RenderImageScale.RenderImageResolution preview = config.Result.ImageScale.SelectMany(s => s.Resolution).First(x => x.ImageType == 1);
+                    // FreeImageNum is what is left; the last preview costs coins like the other sizes.
+                    Assert.Equal(left, preview.FreeImageNum);
+                    Assert.Equal(left == 0, preview.Coin > 0);
+
+                    reply = null;
+                    pc.personSubmitRender(new SubmitRenderRequestData { CustomerID = Customer, ExportImageType = 1, ExportImageResolutionID = preview.ID }, (ok, data) => reply = data);
+                    ReplacementServer.RunUntil(() => reply != null);
+                    Assert.Equal(left > 0, reply.IsOperationSuccess);
+                }
+                Assert.Contains("渲染币不足", reply.ErrorMessage);
+            }
+        }
+
+        [Fact]
         public void FreeRenderFinishesOnPollWithAnImageOfItsSize()
         {
             using (ReplacementServer server = new ReplacementServer())
