@@ -139,7 +139,6 @@ uint32_t WindowsApiTakeMouseEvent(void)
 #define E_OUTOFMEMORY ((int32_t)0x8007000E)
 #define HRESULT_FILE_NOT_FOUND ((int32_t)0x80070002)
 #define KF_FLAG_DONT_VERIFY 0x4000
-#define KF_FLAG_CREATE 0x8000
 
 /* FOLDERID_Downloads, {374DE290-123F-4565-9164-39C4925E467B}, in the GUID's memory layout. */
 static const unsigned char FolderIdDownloads[16] =
@@ -178,7 +177,7 @@ static uint16_t *ToUtf16(const char *text)
     return result;
 }
 
-/* Gives the Downloads folder of the user's home for FOLDERID_Downloads, verified or created as the flags ask. */
+/* Gives the Downloads folder of the user's home for FOLDERID_Downloads, which is there as on Windows (made when missing). */
 int32_t SHGetKnownFolderPath(const unsigned char *folderId, uint32_t flags, void *token, uint16_t **path)
 {
     const char *home = getenv("HOME");
@@ -199,10 +198,7 @@ int32_t SHGetKnownFolderPath(const unsigned char *folderId, uint32_t flags, void
     {
         return HRESULT_FILE_NOT_FOUND;
     }
-    if (flags & KF_FLAG_CREATE)
-    {
-        mkdir(downloads, 0755);
-    }
+    mkdir(downloads, 0755);
     if (!(flags & KF_FLAG_DONT_VERIFY) && (stat(downloads, &st) != 0 || !S_ISDIR(st.st_mode)))
     {
         free(downloads);

@@ -23,6 +23,7 @@ namespace Program.Tests
             };
             Application.logMessageReceived += hook;
             GameObject go = new GameObject("PCController");
+            string homeBefore = Environment.GetEnvironmentVariable("HOME");
             try
             {
                 // Over 10 s of fixed steps: FixedUpdate polls kernel32's GlobalMemoryStatus once.
@@ -39,17 +40,20 @@ namespace Program.Tests
                 int expectedLimit = availableMb > 2000 ? PCController.GraphyMemorize : availableMb < 800 ? 2 : 5;
                 Assert.Equal(expectedLimit, QualitySettings.masterTextureLimit);
 
-                // Shell32's SHGetKnownFolderPath gives the Downloads folder of the home directory.
+                // Shell32's SHGetKnownFolderPath gives the Downloads folder of the home directory, there in a new home too.
                 GameObject panelObject = new GameObject("UpdatePanel");
                 panelObject.AddComponent<CanvasGroup>();
                 panelObject.AddComponent<UiappearAnmiEvent>();
                 UpdatePanel panel = panelObject.AddComponent<UpdatePanel>();
-                string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+                Environment.SetEnvironmentVariable("HOME", home);
                 Assert.Equal(Path.Combine(home, "Downloads"), panel.GetDownloadsPath());
+                Assert.True(Directory.Exists(Path.Combine(home, "Downloads")));
                 UnityEngine.Object.DestroyImmediate(panelObject);
             }
             finally
             {
+                Environment.SetEnvironmentVariable("HOME", homeBefore);
                 Application.logMessageReceived -= hook;
                 UnityEngine.Object.DestroyImmediate(go);
             }
