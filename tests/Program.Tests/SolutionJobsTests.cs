@@ -201,6 +201,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AStoreSolutionIsFavouritedFromItsDetailsWhichSayItOnReopeningAndUnfavourited()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                PersonHomePanel home = SignedInStart(server);
+                home.SolutionStoreBtn.isOn = true;
+                SolutionStorePanel store = UIManger.Instance.OpenPanel<SolutionStorePanel>();
+                ReplacementServer.RunUntil(() => store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>().Length == 2);
+                SolutionStoreItemNode card = store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>()[0];
+                card.clickBtn.onClick.Invoke();
+                ViewSolutionsDetailsPanel details = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+                ReplacementServer.RunUntil(() => details.NameText.text == "滨江苑两室样板间");
+                Text label = details.favrioutnBtn.GetComponentInChildren<Text>();
+                details.favrioutnBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => label.text == "已收藏");
+                Assert.Equal("已收藏", label.text);
+
+                // Opened again, the details say it is a favourite, so the button takes it off.
+                details.NameText.text = "";
+                card.clickBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => details.NameText.text == "滨江苑两室样板间");
+                details.favrioutnBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => label.text == "收藏");
+                Assert.Equal("收藏", label.text);
+                Assert.Empty(server.Listener.Store.Table("solutionFavorites"));
+            }
+        }
+
+        [Fact]
         public void SaveAsGivesTheCopyNewGuidsAndSavesItAsASecondSolutionWhoseSaveClearsTheRecords()
         {
             using (ReplacementServer server = new ReplacementServer())
