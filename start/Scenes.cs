@@ -580,6 +580,15 @@ namespace Start
                         Part(row, "describInput/Placeholder", null);
                     }));
                 }));
+                // The PPT picture choice, closed until opened: block titles, and a picture tile (a toggle on its image, its type label).
+                SelectPPTphotoPanel ppt = Child(p, "pptImagePanel", typeof(RectTransform), typeof(SelectPPTphotoPanel)).GetComponent<SelectPPTphotoPanel>();
+                ppt.gameObject.SetActive(false);
+                Set(panel, "pptImagePanel", ppt);
+                GameObject tile = Item(typeof(Toggle), "Type/Text");
+                tile.AddComponent<Image>();
+                Set(ppt, "imagePrefab", tile);
+                Set(ppt, "ImageNameTitletextObj", Item(typeof(Text)));
+                Set(ppt, "ImageNametextObj", Item(typeof(Text)));
             });
         }
 
