@@ -500,6 +500,16 @@ namespace Start
                 Set(pages.GetComponent<ChangeMatPageCtl>(), "ParentTrans", Part(pages, "Content", null).transform);
                 Set(materials, list[0], pages.GetComponent<ChangeMatPageCtl>());
             }
+            // The chosen part's sliders in the ranges its input fields clamp to: scale 10 to 300 percent (as factors), rotation
+            // 0 to 360 degrees, offsets 0 to 360.
+            ChangeMatNodePanel matPart = (ChangeMatNodePanel)Panel(manager, "ChangeMatNodePanel");
+            foreach (string name in new[] { "ScaleHorizonSlider", "ScaleVerticleSlder", "RotateSlider", "MoveHorizonSlider", "MoveVerticleSlder" })
+            {
+                Slider slider = Part(matPart.gameObject, name, typeof(Slider)).GetComponent<Slider>();
+                slider.minValue = name.StartsWith("Scale") ? 0.1f : 0f;
+                slider.maxValue = name.StartsWith("Scale") ? 3f : 360f;
+                Set(matPart, name, slider);
+            }
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
