@@ -444,6 +444,21 @@ namespace Start
             fov.minValue = 45;
             fov.maxValue = 120;
             Set(render, "CameraFovSlider", fov);
+            // The field of view's box in its row; the near clip's row with its box and slider, 0.01 to 3 as the box clamps it.
+            Set(render, "CameraFovInput", Part(render.gameObject, "CameraFov/CameraFovInput", typeof(InputField)).GetComponent<InputField>());
+            Set(render, "CameraCutDeepInput", Part(render.gameObject, "CameraCutDeep/CameraCutDeepInput", typeof(InputField)).GetComponent<InputField>());
+            Slider clip = Part(render.gameObject, "CameraCutDeep/CameraCutDeepSlider", typeof(Slider)).GetComponent<Slider>();
+            clip.minValue = 0.01f;
+            clip.maxValue = 3;
+            Set(render, "CameraCutDeepSlider", clip);
+            // The normal and panorama toggles choose one of the two.
+            ToggleGroup kinds = Part(render.gameObject, "RenderType", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            foreach (string kind in new[] { "NormalRenderTog", "PanoRenderTog" })
+            {
+                Toggle toggle = Part(kinds.gameObject, kind, typeof(Toggle)).GetComponent<Toggle>();
+                toggle.group = kinds;
+                Set(render, kind, toggle);
+            }
             // The 3D camera's orbit, which the render panel moves.
             Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
             // The camera angle dial with its field-of-view wedge.
