@@ -541,7 +541,18 @@ namespace Start
         // Prefabs whose script is not named by the last part of their path.
         static void Prefabs()
         {
-            Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
+            // The picture beautifier: its filter shader, and its sliders from 0 to 2 with 1 neutral, as its fields map them.
+            Engine.AddPrefab("PC/3D/ChangePotoPanel", p =>
+            {
+                ChangePhotoPanel photo = Animated(p, typeof(ChangePhotoPanel)).GetComponent<ChangePhotoPanel>();
+                photo.ProcessShader = Shader.Find("Hidden/PhotoFilter");
+                foreach (string name in new[] { "LightSlider", "ContrastSlider", "SaturabilitySlider", "GradationSlider" })
+                {
+                    Slider slider = Part(p, name, typeof(Slider)).GetComponent<Slider>();
+                    slider.maxValue = 2;
+                    Set(photo, name, slider);
+                }
+            });
             Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
