@@ -589,6 +589,21 @@ namespace Start
                 size.PropText = size.transform.Find("PropText").GetComponent<Text>();
                 size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
             });
+            // The QR card, on its own canvas over the others: its background at the screen's centre, which the download captures, holding the code's picture
+            // (256 pixels, as the code makes it) and the title.
+            Engine.AddPrefab("PC/3D/QrCodeManger", p =>
+            {
+                p.AddComponent<Canvas>().sortingOrder = 10;
+                p.AddComponent<CanvasScaler>();
+                p.AddComponent<GraphicRaycaster>();
+                QrCodeManger qr = Animated(p, typeof(QrCodeManger)).GetComponent<QrCodeManger>();
+                GameObject card = Part(p, "BG", typeof(Image));
+                card.GetComponent<RectTransform>().sizeDelta = new Vector2(320f, 360f);
+                qr.BG = card.transform;
+                qr.image = Part(card, "image", typeof(Image)).GetComponent<Image>();
+                qr.image.rectTransform.sizeDelta = new Vector2(256f, 256f);
+                qr.TitleText = Part(card, "TitleText", typeof(Text)).GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {

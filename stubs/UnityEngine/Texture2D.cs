@@ -299,7 +299,7 @@ namespace UnityEngine
             return rects;
         }
 
-        // Copies a rectangle of the active render texture (or the blank screen) into this texture.
+        // Copies a rectangle of the active render texture (or the screen) into this texture.
         public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
@@ -323,6 +323,68 @@ namespace UnityEngine
                         c = rt.Buffer.pixels[ry * rt.width + rx];
                     }
                     SetPixel(destX + i, destY + j, c);
+                }
+            }
+            if (rt == null)
+            {
+                ReadScreen(source, destX, destY);
+            }
+        }
+
+        // True under a fully faded canvas group.
+        static bool Faded(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.alpha == 0f)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // The screen as the overlay canvases show it: black, with each active image's sprite and raw image's texture
+        // drawn over its rectangle, canvases by sorting order, graphics in hierarchy order; nothing else is drawn.
+        void ReadScreen(Rect source, int destX, int destY)
+        {
+            foreach (Canvas canvas in System.Linq.Enumerable.OrderBy(FindObjectsOfType<Canvas>(), c => c.sortingOrder))
+            {
+                if (!canvas.isRootCanvas || canvas.worldCamera != null || !canvas.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                foreach (UI.Graphic g in canvas.GetComponentsInChildren<UI.Graphic>())
+                {
+                    Sprite sprite = (g as UI.Image)?.sprite;
+                    Texture2D picture = sprite != null ? sprite.texture : (g as UI.RawImage)?.texture as Texture2D;
+                    if (picture == null || !g.enabled || Faded(g.transform))
+                    {
+                        continue;
+                    }
+                    Rect area = sprite != null ? sprite.rect : new Rect(0f, 0f, picture.width, picture.height);
+                    Vector3[] corners = new Vector3[4];
+                    g.rectTransform.GetWorldCorners(corners);
+                    float width = corners[2].x - corners[0].x;
+                    float height = corners[2].y - corners[0].y;
+                    // Only the pixels of the read rectangle that the graphic covers.
+                    int i0 = Math.Max(0, (int)Math.Floor(corners[0].x - source.x));
+                    int i1 = Math.Min((int)source.width, (int)Math.Ceiling(corners[2].x - source.x));
+                    int j0 = Math.Max(0, (int)Math.Floor(corners[0].y - source.y));
+                    int j1 = Math.Min((int)source.height, (int)Math.Ceiling(corners[2].y - source.y));
+                    for (int j = j0; j < j1; j++)
+                    {
+                        for (int i = i0; i < i1; i++)
+                        {
+                            float u = (source.x + i + 0.5f - corners[0].x) / width;
+                            float v = (source.y + j + 0.5f - corners[0].y) / height;
+                            if (u >= 0f && u < 1f && v >= 0f && v < 1f)
+                            {
+                                SetPixel(destX + i, destY + j, picture.GetPixel((int)(area.x + u * area.width), (int)(area.y + v * area.height)));
+                            }
+                        }
+                    }
                 }
             }
         }
