@@ -124,6 +124,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PptExportListsThePlansPicturesForChoice()
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            try
+            {
+                using (ReplacementServer server = new ReplacementServer())
+                {
+                    QuotationOrderPanel panel = OpenQuotation(server);
+                    // A shot from the toolbar is the plan's picture.
+                    RightBottomPanel toolbar = UIBaseManger.GetWindow<RightBottomPanel>();
+                    toolbar.menuTog.isOn = true;
+                    Engine.Step();
+                    toolbar.menu2dPanel.GetComponent<RightBottomBase>().captureBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Count == 1 && GameObject.Find("PCCanvas") != null);
+
+                    panel.exportPpt.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => panel.pptImagePanel.PhotoContent.GetComponentsInChildren<UnityEngine.UI.Toggle>().Length > 0);
+
+                    UnityEngine.UI.Toggle tile = Assert.Single(panel.pptImagePanel.PhotoContent.GetComponentsInChildren<UnityEngine.UI.Toggle>());
+                    Assert.Equal("快照图", tile.transform.Find("Type").GetComponentInChildren<UnityEngine.UI.Text>().text);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
+        [Fact]
         public void LinesAddedToTheClientsCartOpenInTheCart()
         {
             Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
