@@ -444,6 +444,21 @@ namespace Start
             fov.minValue = 45;
             fov.maxValue = 120;
             Set(render, "CameraFovSlider", fov);
+            // The field of view's box in its row; the near clip's row with its box and slider, 0.01 to 3 as the box clamps it.
+            Set(render, "CameraFovInput", Part(render.gameObject, "CameraFov/CameraFovInput", typeof(InputField)).GetComponent<InputField>());
+            Set(render, "CameraCutDeepInput", Part(render.gameObject, "CameraCutDeep/CameraCutDeepInput", typeof(InputField)).GetComponent<InputField>());
+            Slider clip = Part(render.gameObject, "CameraCutDeep/CameraCutDeepSlider", typeof(Slider)).GetComponent<Slider>();
+            clip.minValue = 0.01f;
+            clip.maxValue = 3;
+            Set(render, "CameraCutDeepSlider", clip);
+            // The normal and panorama toggles choose one of the two.
+            ToggleGroup kinds = Part(render.gameObject, "RenderType", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            foreach (string kind in new[] { "NormalRenderTog", "PanoRenderTog" })
+            {
+                Toggle toggle = Part(kinds.gameObject, kind, typeof(Toggle)).GetComponent<Toggle>();
+                toggle.group = kinds;
+                Set(render, kind, toggle);
+            }
             // The 3D camera's orbit, which the render panel moves.
             Set(render, "Camera3dTBorbit", GameObject.Find("Camera3D").GetComponent<TBOrbit>());
             // The camera angle dial with its field-of-view wedge.
@@ -500,6 +515,16 @@ namespace Start
                 Set(pages.GetComponent<ChangeMatPageCtl>(), "ParentTrans", Part(pages, "Content", null).transform);
                 Set(materials, list[0], pages.GetComponent<ChangeMatPageCtl>());
             }
+            // The chosen part's sliders in the ranges its input fields clamp to: scale 10 to 300 percent (as factors), rotation
+            // 0 to 360 degrees, offsets 0 to 360.
+            ChangeMatNodePanel matPart = (ChangeMatNodePanel)Panel(manager, "ChangeMatNodePanel");
+            foreach (string name in new[] { "ScaleHorizonSlider", "ScaleVerticleSlder", "RotateSlider", "MoveHorizonSlider", "MoveVerticleSlder" })
+            {
+                Slider slider = Part(matPart.gameObject, name, typeof(Slider)).GetComponent<Slider>();
+                slider.minValue = name.StartsWith("Scale") ? 0.1f : 0f;
+                slider.maxValue = name.StartsWith("Scale") ? 3f : 360f;
+                Set(matPart, name, slider);
+            }
             GameObject mobile = Root("MobileCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(MobileUIManager));
             // Of the phone panels, the two the PC scripts reach; closed on a PC.
             Animated(Child(mobile, "MobileTipPanel", typeof(RectTransform)), typeof(MobileTipPanel)).SetActive(false);
@@ -516,7 +541,18 @@ namespace Start
         // Prefabs whose script is not named by the last part of their path.
         static void Prefabs()
         {
-            Engine.AddPrefab("PC/3D/ChangePotoPanel", p => Animated(p, typeof(ChangePhotoPanel)));
+            // The picture beautifier: its filter shader, and its sliders from 0 to 2 with 1 neutral, as its fields map them.
+            Engine.AddPrefab("PC/3D/ChangePotoPanel", p =>
+            {
+                ChangePhotoPanel photo = Animated(p, typeof(ChangePhotoPanel)).GetComponent<ChangePhotoPanel>();
+                photo.ProcessShader = Shader.Find("Hidden/PhotoFilter");
+                foreach (string name in new[] { "LightSlider", "ContrastSlider", "SaturabilitySlider", "GradationSlider" })
+                {
+                    Slider slider = Part(p, name, typeof(Slider)).GetComponent<Slider>();
+                    slider.maxValue = 2;
+                    Set(photo, name, slider);
+                }
+            });
             Engine.AddPrefab("PC/3D/BigShowPanel", p => Animated(p, typeof(ChangePhotoBigShowPanel)));
             Engine.AddPrefab("PC/3D/RegisterGiftCanvas", p => { p.AddComponent<Canvas>(); Child(p, "RegisterGiftPanel", typeof(RegisterGiftPanel)); });
             Engine.AddPrefab("PC/3D/NotPassCommit", p => p.AddComponent<NotPassCommitPanel>());
@@ -553,6 +589,21 @@ namespace Start
                 size.PropText = size.transform.Find("PropText").GetComponent<Text>();
                 size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
             });
+            // The QR card, on its own canvas over the others: its background at the screen's centre, which the download captures, holding the code's picture
+            // (256 pixels, as the code makes it) and the title.
+            Engine.AddPrefab("PC/3D/QrCodeManger", p =>
+            {
+                p.AddComponent<Canvas>().sortingOrder = 10;
+                p.AddComponent<CanvasScaler>();
+                p.AddComponent<GraphicRaycaster>();
+                QrCodeManger qr = Animated(p, typeof(QrCodeManger)).GetComponent<QrCodeManger>();
+                GameObject card = Part(p, "BG", typeof(Image));
+                card.GetComponent<RectTransform>().sizeDelta = new Vector2(320f, 360f);
+                qr.BG = card.transform;
+                qr.image = Part(card, "image", typeof(Image)).GetComponent<Image>();
+                qr.image.rectTransform.sizeDelta = new Vector2(256f, 256f);
+                qr.TitleText = Part(card, "TitleText", typeof(Text)).GetComponent<Text>();
+            });
             Engine.AddPrefab("UnityCore/3DDragArrowParent", p => p.AddComponent<My3DDragArrow>());
             Engine.AddPrefab("UnityCore/MargineLine", p =>
             {
@@ -580,6 +631,15 @@ namespace Start
                         Part(row, "describInput/Placeholder", null);
                     }));
                 }));
+                // The PPT picture choice, closed until opened: block titles, and a picture tile (a toggle on its image, its type label).
+                SelectPPTphotoPanel ppt = Child(p, "pptImagePanel", typeof(RectTransform), typeof(SelectPPTphotoPanel)).GetComponent<SelectPPTphotoPanel>();
+                ppt.gameObject.SetActive(false);
+                Set(panel, "pptImagePanel", ppt);
+                GameObject tile = Item(typeof(Toggle), "Type/Text");
+                tile.AddComponent<Image>();
+                Set(ppt, "imagePrefab", tile);
+                Set(ppt, "ImageNameTitletextObj", Item(typeof(Text)));
+                Set(ppt, "ImageNametextObj", Item(typeof(Text)));
             });
         }
 
