@@ -157,6 +157,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PdfContractWrittenAfterItsSaveDialogHoldsThePricesAndTheClientsPhone()
+        {
+            // Windows' SimHei, which the export reads from the working folder, as start/run links it.
+            Directory.CreateDirectory("C:/Windows/Fonts");
+            File.Copy("/usr/share/fonts/truetype/arphic-gbsn00lp/gbsn00lp.ttf", "C:/Windows/Fonts/simhei.ttf", true);
+            string pdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                QuotationOrderPanel panel = OpenQuotation(server);
+                panel.clientNumber.text = "13812345678";
+                // The rows' product images are in.
+                ReplacementServer.RunUntil(() => panel.productNode.All(n => n.node.All(r => !r.item.activeSelf || r.image.sprite != null)));
+                // The export's data as the panel gives it, written where the save dialog was answered.
+                ExportData data = new ExportData { clientName = panel.clientName.text, clientPhone = panel.clientNumber.text, totalCount = "16997", Notes = new List<string>() };
+                panel.productNode.ForEach(n => data.dicProducts.Add(n.RoomGuid, n.TempData));
+                GeneratingPdf.Instance.Open(data, pdf);
+
+                System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout " + pdf + " -") { UseShellExecute = false, RedirectStandardOutput = true });
+                string contract = text.StandardOutput.ReadToEnd();
+                text.WaitForExit();
+                File.Delete(pdf);
+                Assert.Contains("联系方式:13812345678", contract);
+                Assert.Contains("3999", contract);
+                Assert.Contains("8999", contract);
+            }
+        }
+
+        [Fact]
         public void QuotationCoverNamedByFileUrlOrHttpUrlIsUploaded()
         {
             using (ReplacementServer server = new ReplacementServer())
