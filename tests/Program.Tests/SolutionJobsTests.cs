@@ -219,9 +219,10 @@ namespace Program.Tests
                 Assert.Equal("已收藏", label.text);
 
                 // Opened again, the details say it is a favourite, so the button takes it off.
-                details.NameText.text = "";
+                label.text = "";
                 card.clickBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => details.NameText.text == "滨江苑两室样板间");
+                ReplacementServer.RunUntil(() => label.text != "");
+                Assert.Equal("已收藏", label.text);
                 details.favrioutnBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => label.text == "收藏");
                 Assert.Equal("收藏", label.text);
