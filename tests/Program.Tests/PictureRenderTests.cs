@@ -75,6 +75,52 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARenderBeautifiedFromTheLibraryIsUploadedAndTakesItsPlace()
+        {
+            Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
+            NewDesign();
+            ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+            try
+            {
+                // An owner's free preview (the first size), rendered from the render panel.
+                UIBaseManger.GetWindow<TopOpratePanel>().renderBtn.onClick.Invoke();
+                RenderImagePanel render = UIBaseManger.GetWindow<RenderImagePanel>();
+                ReplacementServer.RunUntil(() => render.ResolutionTrans.GetComponentsInChildren<ResolutionPrefabNode>().Length > 0);
+                render.BeginRenderBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderProgress == 100));
+                render.PotographBtn.onClick.Invoke();
+                PictureLibraryPanel library = UIBaseManger.GetWindow<PictureLibraryPanel>();
+                ReplacementServer.RunUntil(() => Tiles(library.renderParent).Length == 1);
+                // A tile answers once its thumbnail is in.
+                PictureLibraryNode tile = Tiles(library.renderParent)[0].GetComponent<PictureLibraryNode>();
+                ReplacementServer.RunUntil(() => tile.ImageShow.sprite != null);
+                tile.button.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ClickPhotoPanel.Instance.GetComponentsInChildren<ClickPhotoRightNode>().Length == 1);
+                ClickPhotoPanel.Instance.ChangePhotoBtn.onClick.Invoke();
+                ChangePhotoPanel photo = ChangePhotoPanel.Instance;
+                ReplacementServer.RunUntil(() => photo.Photo.texture != null);
+
+                // Brightened by 30 percent and kept.
+                photo.LightValue.text = "30";
+                photo.LightValue.onEndEdit.Invoke("30");
+                photo.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => server.Listener.Store.Table("filteredImages").Any());
+
+                Assert.Equal(1.3f, photo.LightSlider.value, 3);
+                string filtered = (string)server.Listener.Store.Table("filteredImages").Single()["ImageURL"];
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.downLoadUrl == filtered));
+                Assert.Contains(ShareMethods.currentProgramData.solutionTextures, t => t.downLoadUrl == filtered);
+                Assert.True(File.Exists(server.Listener.Store.LocalFile(filtered.Substring(server.Listener.BaseUrl.Length))));
+                photo.CloseBtn.onClick.Invoke();
+            }
+            finally
+            {
+                ZFTools.SetCutomerIdentity(null);
+                Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", null);
+            }
+        }
+
+        [Fact]
         public void RenderPanelRefusesASizeWithoutCoinsAndRendersAnOwnersFreePreview()
         {
             NewDesign();
