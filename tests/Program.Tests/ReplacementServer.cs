@@ -4,8 +4,10 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
+using Xunit;
 
 namespace Program.Tests
 {
@@ -33,7 +35,8 @@ namespace Program.Tests
                 File.Copy(file, Path.Combine(StreamingAssets, Path.GetFileName(file)));
             }
             string config = Path.Combine(StreamingAssets, "ServiceConfig.xml");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("18080", port.ToString()));
+            // The server's address names this port, whatever port the repository's file names.
+            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), @"127\.0\.0\.1:\d+", "127.0.0.1:" + port));
             Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", StreamingAssets);
             Listener = Server.Listener.Start("http://127.0.0.1:" + port + "/", DataFolder);
         }
@@ -49,13 +52,18 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// Runs the engine's frames until done() holds (15 s at most).
+        /// Runs the engine's frames until done() holds; fails the test, naming what it waited for (the caller's
+        /// expression), when 15 s go by first.
         /// </summary>
-        public static void RunUntil(Func<bool> done)
+        public static void RunUntil(Func<bool> done, [CallerArgumentExpression("done")] string waitedFor = "")
         {
             Stopwatch clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(15))
+            while (!done())
             {
+                if (clock.Elapsed >= TimeSpan.FromSeconds(15))
+                {
+                    Assert.Fail("15 s went by waiting for " + waitedFor);
+                }
                 Engine.Step();
                 Thread.Sleep(5);
             }
@@ -100,5 +108,20 @@ namespace Program.Tests
         {
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "StreamingAssets"));
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    // The compiler's caller-expression attribute, which .NET Framework 4.8 lacks: RunUntil names what it waited for.
+    [AttributeUsage(AttributeTargets.Parameter)]
+    internal sealed class CallerArgumentExpressionAttribute : Attribute
+    {
+        public CallerArgumentExpressionAttribute(string parameterName)
+        {
+            ParameterName = parameterName;
+        }
+
+        public string ParameterName { get; }
     }
 }

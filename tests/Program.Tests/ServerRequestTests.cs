@@ -87,7 +87,7 @@ namespace Program.Tests
         {
             string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string config = File.ReadAllText(System.IO.Path.Combine(RepoStreamingAssets(), "ServiceConfig.xml")).Replace("18080", port.ToString());
+            string config = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(System.IO.Path.Combine(RepoStreamingAssets(), "ServiceConfig.xml")), @"127\.0\.0\.1:\d+", "127.0.0.1:" + port);
             File.WriteAllText(System.IO.Path.Combine(dir, "ServiceConfig.xml"), config);
             File.Copy(System.IO.Path.Combine(RepoStreamingAssets(), "PCDatabase.sql"), System.IO.Path.Combine(dir, "PCDatabase.sql"));
             Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", dir);
