@@ -150,8 +150,9 @@ namespace Program.Tests
                     CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
                     CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
                 }
-                GameObject[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => ShareMethods.GetProductGObj(p.gUID, null)).ToArray();
-                ReplacementServer.RunUntil(() => sofas.All(g => g != null && g.CompareTag("Furniture")));
+                // Until each sofa's plan object (which replaces its loading box) stands as furniture.
+                string[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToArray();
+                ReplacementServer.RunUntil(() => sofas.All(s => ShareMethods.GetProductGObj(s, "Furniture") != null));
                 UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = true;
 
                 // One sofa clicked, then the other: the ruler's label gives their distance in millimetres. The two overlap
@@ -159,7 +160,7 @@ namespace Program.Tests
                 for (int i = 0; i < sofas.Length; i++)
                 {
                     System.Threading.Thread.Sleep(300);
-                    GameObject sofa = ShareMethods.GetProductGObj(sofas[i].name, null);
+                    GameObject sofa = ShareMethods.GetProductGObj(sofas[i], null);
                     float reach = sofa.GetComponent<UIWidget>().width * 0.4f * sofa.transform.lossyScale.x;
                     Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position + new Vector3(i == 0 ? -reach : reach, 0f, 0f)));
                 }

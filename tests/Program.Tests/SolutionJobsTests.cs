@@ -128,6 +128,8 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
                 GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => !GameObject.Find("PCCanvas/DrawWayPanel(Clone)"));
+                // Until the scene switch's cover has faded from the design (a leave during the switch is dropped).
+                ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
 
                 UIBaseManger.GetWindow<TopOpratePanel>().planeSaveBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => AlertGlobalTipPanel.Instance.GetComponentInChildren<Text>().text == "请创建您的户型房间");

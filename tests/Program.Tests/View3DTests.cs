@@ -318,7 +318,8 @@ namespace Program.Tests
                 {
                     silent.Stop();
                 }
-                RunFor(1);
+                // The model's download, cut off with the silent listener, fails and leaves no box waiting for it.
+                ReplacementServer.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.Count == 0);
             });
         }
 
