@@ -169,6 +169,7 @@ namespace UnityEngine
             {
                 double now = clock.Elapsed.TotalSeconds;
                 float dt = Math.Max(0.0001f, Math.Min((float)(now - last), Time.maximumDeltaTime));
+                Time.realtime += now - last - dt;
                 last = now;
                 Step(dt);
                 double frame = 1d / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
@@ -186,6 +187,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.frameDeltaTime = deltaTime;
             Time.time += deltaTime;
+            Time.realtime += deltaTime;
             int count = posted.Count;
             Action action;
             for (int i = 0; i < count && posted.TryDequeue(out action); i++)

@@ -1,16 +1,14 @@
 // Stands in for the engine's UnityEngine.Time: frame time kept by the loop in Engine.cs.
-using System.Diagnostics;
-
 namespace UnityEngine
 {
     public static class Time
     {
-        static readonly Stopwatch clock = Stopwatch.StartNew();
         internal static float frameDeltaTime = 1f / 60f;
         internal static float fixedDeltaTime = 0.02f;
         internal static float maximumDeltaTime = 1f / 3f;
         internal static int frameCount;
         internal static bool inFixedStep;
+        internal static double realtime;
 
         public static float deltaTime
         {
@@ -19,9 +17,11 @@ namespace UnityEngine
 
         public static float time { get; internal set; }
 
+        // The real time the frames have taken: Engine.Run counts the clock's time, a host stepping the frames itself
+        // (the tests) their steps, so its frames give the same times however busy the machine is.
         public static float realtimeSinceStartup
         {
-            get { return (float)clock.Elapsed.TotalSeconds; }
+            get { return (float)realtime; }
         }
     }
 }

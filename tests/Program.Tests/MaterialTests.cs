@@ -159,7 +159,7 @@ namespace Program.Tests
                 // at one depth, where either may take the click, so each is clicked near its outer end, where it lies alone.
                 for (int i = 0; i < sofas.Length; i++)
                 {
-                    System.Threading.Thread.Sleep(300);
+                    Engine.Step(0.3f);
                     GameObject sofa = ShareMethods.GetProductGObj(sofas[i], null);
                     float reach = sofa.GetComponent<UIWidget>().width * 0.4f * sofa.transform.lossyScale.x;
                     Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position + new Vector3(i == 0 ? -reach : reach, 0f, 0f)));
@@ -330,7 +330,7 @@ namespace Program.Tests
                 RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
 
                 // The floor double-clicked shows its tile size; the arrows shift the tiles half a step each.
-                System.Threading.Thread.Sleep(300);
+                Engine.Step(0.3f);
                 Click(new Vector3(1100, 280, 0f));
                 Click(new Vector3(1100, 280, 0f));
                 CiZhuanViewMessagePanel tiles = UIBaseManger.GetWindow<CiZhuanViewMessagePanel>();

@@ -90,7 +90,7 @@ namespace Program.Tests
         // A tap at that screen point (apart from the last tap in time).
         static void Tap(Vector3 point)
         {
-            System.Threading.Thread.Sleep(300);
+            Engine.Step(0.3f);
             PlanEditTests.Mouse(point.x, point.y, true);
             PlanEditTests.Mouse(point.x, point.y, false);
             View3DTests.RunFor(1);

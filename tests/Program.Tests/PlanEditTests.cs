@@ -96,8 +96,8 @@ namespace Program.Tests
                 Assert.Single(ShareMethods.currentProgramData.RoomList.Where(r => r.DeleteStatus == 0));
 
                 // Delete the wall tapped next: the room opens and goes. OnTap drops a tap at the same place within
-                // 0.25 s of real time.
-                System.Threading.Thread.Sleep(300);
+                // 0.25 s of the frames' time: one 0.3 s frame sets the taps apart.
+                Engine.Step(0.3f);
                 Mouse(430, 300, true);
                 Mouse(430, 300, false);
                 for (int i = 0; i < 30; i++)
@@ -116,7 +116,7 @@ namespace Program.Tests
         // within which OnTap drops a tap at the same place.
         private static void Drag(float x, float y, float dx, float dy)
         {
-            System.Threading.Thread.Sleep(300);
+            Engine.Step(0.3f);
             Mouse(x, y, true);
             foreach (float step in new[] { 0.1f, 0.17f, 0.5f, 1f })
             {

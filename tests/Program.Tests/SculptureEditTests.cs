@@ -21,7 +21,7 @@ namespace Program.Tests
                 RoomProductDto wall = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1026");
                 ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(wall.gUID) != null);
                 Transform model = ShareMethods.GetProduct3DGObj(wall.gUID).transform;
-                System.Threading.Thread.Sleep(300);
+                Engine.Step(0.3f);
                 MaterialTests.Click(new Vector3(1100, 600, 0f));
                 CUserInterface.userInterface.fnEditSculpture();
                 Assert.Equal(10000f, model.localPosition.x);
@@ -88,7 +88,7 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(ceiling.gUID) != null);
                 Transform model = ShareMethods.GetProduct3DGObj(ceiling.gUID).transform;
                 Assert.Equal(280, ceiling.marginFloor);
-                System.Threading.Thread.Sleep(300);
+                Engine.Step(0.3f);
                 MaterialTests.Click(new Vector3(800, 800, 0f));
                 CUserInterface.userInterface.fnEditFurredCeiling();
                 Assert.Equal(10002f, model.localPosition.y);
@@ -120,7 +120,7 @@ namespace Program.Tests
             MaterialTests.Drop("1026", "1100_600");
             RoomProductDto wall = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "1026");
             ReplacementServer.RunUntil(() => ShareMethods.GetProduct3DGObj(wall.gUID) != null);
-            System.Threading.Thread.Sleep(300);
+            Engine.Step(0.3f);
             MaterialTests.Click(new Vector3(1100, 600, 0f));
             CUserInterface.userInterface.fnEditSculpture();
             return wall;

@@ -514,11 +514,12 @@ namespace Program.Tests
             });
         }
 
-        // Runs the engine's frames for that many seconds.
+        // Runs the engine's frames for that many seconds, on the clock and in the frames' own time.
         internal static void RunFor(int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
-            ReplacementServer.RunUntil(() => DateTime.Now > end);
+            float until = Time.time + seconds;
+            ReplacementServer.RunUntil(() => DateTime.Now > end && Time.time >= until);
         }
 
         // The mouse at a screen point, its left button held or not, for a few frames.
