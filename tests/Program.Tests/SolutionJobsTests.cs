@@ -220,7 +220,9 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => label.text == "已收藏");
                 Assert.Equal("已收藏", label.text);
 
-                // Opened again, the details say it is a favourite, so the button takes it off.
+                // Closed and opened again, the details say it is a favourite, so the button takes it off.
+                details.closeBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !details.gameObject.activeInHierarchy);
                 label.text = "";
                 card.clickBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => label.text != "");
