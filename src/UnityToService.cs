@@ -353,7 +353,8 @@ public class UnityToService : MonoBehaviour
     {
         data.ClientOSType = PCClientOSType;
         data.DeviceType = PCDeviceType;
-        Send("GetCustomerMiniProducts", data, s, f);
+        // The reply's userInfoStr names the page asked for, which the list fills.
+        Send("GetCustomerMiniProducts", data, s, f, data.PageIndex.ToString());
     }
 
     public void tepmPersonGetProductsOnlineService(TempGetProductsRequestData data, RequestSuccessCallback s, RequestFailCallback f)
