@@ -342,7 +342,17 @@ public partial class DrawRoomScript : MonoBehaviour
         dxfTemppath = Path.Combine(Application.persistentDataPath, "cadImport.dxf");
         File.WriteAllBytes(dxfTemppath, www.bytes);
         DXFConvert.DXFStructure dxfData = new DXFConvert.DXFStructure(dxfTemppath);
-        dxfData.Load();
+        try
+        {
+            dxfData.Load();
+        }
+        catch (FormatException)
+        {
+            // A file that does not read as DXF fails as one that cannot be fetched.
+            ZFTools.AlertTips("CAD文件导入失败，请重试", 1f);
+            callBack?.Invoke(false);
+            yield break;
+        }
         ShareMethods.currentProgramData.dxfDataJsonString = JsonConvert.SerializeObject(dxfData);
         CADParentGObj.gameObject.SetActive(true);
         CADParentGObj.Set(dxfData);
