@@ -307,7 +307,7 @@ public class ChairArrayController : MonoBehaviour
         }
     }
 
-    // A copy of the chair product at the given plan pose, shown in the plan.
+    // A copy of the chair product at the given plan pose, shown in the plan, and in 3D when there.
     private void copyProduct(Vector2 position, float angle)
     {
         RoomProductDto chair = ShareMethods.GetProductDataByGUID(node.ChairArrayNodeGUID);
@@ -336,6 +336,10 @@ public class ChairArrayController : MonoBehaviour
         {
             CHouse2D.cHouse2D.SetProductInRoomByGUID(copyObj.name, copy.RoomDtoGuid);
         }
+        if (ShareMethods.is3D)
+        {
+            DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj3D(copy, CSencesController.Instance.fnGetProducts(copy.productID, copy.ModelID, copy.MakeupID));
+        }
         proObjs.Add(copy);
     }
 
@@ -350,6 +354,11 @@ public class ChairArrayController : MonoBehaviour
             if (copyObj != null)
             {
                 DestroyImmediate(copyObj);
+            }
+            GameObject copy3D = ShareMethods.GetProduct3DGObj(copy.gUID);
+            if (copy3D != null)
+            {
+                DestroyImmediate(copy3D);
             }
         }
         proObjs.Clear();

@@ -81,6 +81,8 @@ namespace Program.Tests
                 panel.ArcNumSlider.value = 4;
                 RunFor(1);
                 Assert.Equal(4, ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.DeleteStatus == 0));
+                // The copies stand in 3D at once.
+                Assert.All(ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0), p => Assert.NotNull(ShareMethods.GetProduct3DGObj(p.gUID)));
                 Click("PCCanvas/UIBaseManger/ChairArrayPanel/SureBtn");
                 RunFor(1);
                 HouseGroupProduct group = ShareMethods.currentProgramData.groupProductList.Single(g => g.DeleteStatus == 0);
