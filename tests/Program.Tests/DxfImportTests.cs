@@ -101,6 +101,17 @@ namespace Program.Tests
             Assert.Equal(2, ShareMethods.currentProgramData.PointList.Count);
             Assert.All(ShareMethods.currentProgramData.PointList, p => Assert.Equal(10f, p.y, 1));
             Assert.Equal(500f, System.Math.Abs(ShareMethods.currentProgramData.PointList[0].x - ShareMethods.currentProgramData.PointList[1].x), 1);
+
+            // A text file that does not read as DXF fails as a file that cannot be fetched.
+            File.WriteAllText(path, "a shopping list\r\nmilk\r\n");
+            loaded = null;
+            draw.StartCoroutine(draw.LoadDXF(ok => loaded = ok, "file://" + path));
+            for (int i = 0; i < 500 && loaded == null; i++)
+            {
+                Engine.Step(0.02f);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.False(loaded);
         }
     }
 }
