@@ -53,6 +53,14 @@ public partial class DrawRoomScript : MonoBehaviour {
 					DrawLineTo2D.current.clearAllTapGObj();
 					DrawLineTo2D.current.lastTapPos = gesturePosition;
 				}
+				// The furniture under the tap joins the tap stack that the list of stacked products reads.
+				foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(gesturePosition, GlobalObject.camera2D), 1000f))
+				{
+					if (hit.collider.CompareTag("Furniture") && !DrawLineTo2D.current.allTapGObjs.Contains(hit.collider.gameObject))
+					{
+						DrawLineTo2D.current.allTapGObjs.Add(hit.collider.gameObject);
+					}
+				}
 				// The object name is looked up as a floor-mark GUID first; only objects that are
 				// not floor marks get the furniture menu.
 				RoomFloorMark cFloorMark = AccurateDrawShareMathods.current.GetRoomFloorMarkByGUID(hitGameObject.name);

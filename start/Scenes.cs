@@ -315,7 +315,12 @@ namespace Start
             Set(aiRooms.GetComponent<AIRoomPanel>(), "roomItem", Item(typeof(DragAIRoomImage), "Image:Image"));
             aiRooms.SetActive(false);
             Parts(manager, "ClickSunPanel", null, "center/brightToggle", "center/OutDoorGroup");
-            Set(Panel(manager, "MultipleFurniturePanel"), "parent", Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", null).transform.parent);
+            // The stacked products' list: its row template, a button with the product's picture, ID and name.
+            GameObject stackedRow = Part(Part(manager.transform.Find("MultipleFurniturePanel").gameObject, "List", null), "Row", typeof(Button));
+            Part(stackedRow, "BottomBg/idTxt", typeof(Text));
+            Part(stackedRow, "BottomBg/nameTxt", typeof(Text));
+            Part(stackedRow, "Content", typeof(Image));
+            Set(Panel(manager, "MultipleFurniturePanel"), "parent", stackedRow.transform.parent);
             Parts(manager, "MultipleFurniturePanel", typeof(Button), "Top/CloseBtn");
             GameObject image = Item(typeof(Button), "image:Image", "select:", "Type/Text");
             foreach (string panel in new[] { "SaveClientSolutionPanel", "SaveWithEditPanel", "YeZhuSolutionPanel" })

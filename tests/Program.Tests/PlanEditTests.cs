@@ -214,5 +214,37 @@ namespace Program.Tests
                 Assert.True(top.CanReDo);
             });
         }
+
+        [Fact]
+        public void ADoubleTapOnThreeStackedProductsListsThemAndTheOnePickedOpensItsPanel()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.ListSofas();
+                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+                foreach (string id in new[] { "1001", "1002", "1001" })
+                {
+                    CUserInterface.userInterface.fnDragProduce2DStart(id);
+                    CUserInterface.userInterface.fnMoveingProduce2D(id + "_800_400");
+                    CUserInterface.userInterface.fnDragProduce2DEnd(id + "_800_400");
+                }
+                ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count(p => ShareMethods.GetProductGObj(p.gUID) != null) == 3);
+                for (int i = 0; i < 2; i++)
+                {
+                    Mouse(800, 400, true);
+                    Mouse(800, 400, false);
+                }
+                MultipleFurniturePanel list = UIBaseManger.GetWindow<MultipleFurniturePanel>();
+                Assert.True(list.gameObject.activeSelf);
+                Transform[] rows = list.parent.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
+                Assert.Equal(3, rows.Length);
+                RoomProductDto picked = ShareMethods.GetProductDataByGUID(rows.Single(r => r.Find("BottomBg/idTxt").GetComponent<UnityEngine.UI.Text>().text == "1002").name);
+                rows.Single(r => r.name == picked.gUID).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.False(list.gameObject.activeSelf);
+                Assert.True(UIBaseManger.GetWindow<HouseClickMessagePanel>().gameObject.activeSelf);
+                Assert.Equal(picked.gUID, DrawLineTo2D.current.currentDrawLine2DProductObj.name);
+            });
+        }
     }
 }
