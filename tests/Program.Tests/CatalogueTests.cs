@@ -206,5 +206,37 @@ namespace Program.Tests
             string[] shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
             Assert.Equal(new[] { "1012", "1011" }, shown);
         }
+
+        [Fact]
+        public void DesignSceneLeftCataloguesMyProductsListsTheCustomersOwnProductsOnOnePage()
+        {
+            Open(0);
+            PlayerPrefs.SetInt("CustomerID", 5);
+            // Two chairs of this customer's own in the server's catalogue.
+            Newtonsoft.Json.Linq.JArray products = server.Listener.Store.Table("catalogue/products");
+            foreach (int id in new[] { 1911, 1912 })
+            {
+                Newtonsoft.Json.Linq.JObject own = (Newtonsoft.Json.Linq.JObject)products.First(p => (int)p["ID"] == 1009).DeepClone();
+                own["ID"] = id;
+                own["CustomerID"] = 5;
+                products.Add(own);
+            }
+            SceneSwitchEventHandler.CallSwitchScenes(1);
+            ReplacementServer.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && GameObject.Find("SceneSwitch/SwitchCamera") == null);
+            LeftMenuManger left = UIBaseManger.GetWindow<LeftMenuManger>();
+            ReplacementServer.RunUntil(() => left.contentArr[0].transform.Find("5") != null && left.contentArr[0].transform.Find("5").GetComponent<LeftMenuCtor>().data != null);
+            // 我的, then its category (dining) and sub-category (chairs).
+            for (int level = 0; level < 3; level++)
+            {
+                Transform button = left.contentArr[level].transform.Find(level == 0 ? "5" : "0");
+                button.GetComponent<Button>().onClick.Invoke();
+                ReplacementServer.RunUntil(() => level == 2 || left.contentArr[level + 1].transform.Find("0") != null);
+            }
+            ReplacementServer.RunUntil(() => left.ProductParent.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.Find("recordID").childCount > 0 && t.Find("recordID").GetChild(0).name.StartsWith("191")) == 2);
+
+            string[] shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
+            Assert.Equal(new[] { "1911", "1912" }, shown.OrderBy(n => n));
+            PlayerPrefs.SetInt("CustomerID", 0);
+        }
     }
 }
