@@ -10,8 +10,9 @@ public enum AppMode
     NormalMode,
     HomeMode,
     Edit,
-    Mode_2DOperation,
-    AccurateMode,
+    // The plan's own mode, NormalMode, as the lights' code names it.
+    Mode_2DOperation = NormalMode,
+    AccurateMode = 4,
 }
 
 /// <summary>

@@ -467,6 +467,8 @@ namespace Start
             lamp.AddComponent<DragLight>();
             RenderImageLightSettingPanel lightSetting = (RenderImageLightSettingPanel)Panel(manager, "RenderImageLightSettingPanel");
             Set(lightSetting, "LightPrefab", lamp);
+            // The more-colours toggle shows the chosen lamp's colour on its image.
+            Set(lightSetting, "MoreColorTog", Part(lightSetting.gameObject, "MoreColorTog", typeof(Image)).AddComponent<Toggle>());
             // The sun's two dials: where it stands round the room (type 2) and how high (type 3).
             foreach (string sunDial in new[] { "SunLocateDragBtn", "SunAngleDragBtn" })
             {
