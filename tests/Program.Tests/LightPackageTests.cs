@@ -106,6 +106,19 @@ namespace Program.Tests
                     RenderImageLightSettingPanel setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
                     Assert.True(setting.gameObject.activeInHierarchy);
 
+                    // A lamp dropped in the room: a double click on it opens its settings, whose copy adds a second one.
+                    CUserInterface.userInterface.fnAddLight("{\"LightType\":\"102\",\"brightness\":600,\"pos\":\"1300_300\",\"color\":\"255_241_230\",\"intensityType\":\"LM\"}");
+                    Transform lights = GlobalObject.lightsParent.transform;
+                    Vector3 lamp = GlobalObject.camera3D.WorldToScreenPoint(lights.GetChild(lights.childCount - 1).GetChild(0).position);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        Mouse(lamp.x, lamp.y, true);
+                        Mouse(lamp.x, lamp.y, false);
+                    }
+                    Assert.True(setting.RightPanel.activeSelf);
+                    setting.LightCopybtn.onClick.Invoke();
+                    Assert.Equal(2, room.addLightList.Count);
+
                     // The sun: a typed temperature past the range stops at the afternoon's, the morning button sets
                     // 3500 K; done saves it with that temperature's colour on the room's sun.
                     setting.SunColorTemField.text = "9000";
