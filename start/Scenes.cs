@@ -115,6 +115,11 @@ namespace Start
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            // The traced image in 3D: a quad that takes the plan image's texture and mesh, hidden until shown.
+            GameObject facsimile3D = Part(house3D, "facsimile3D", typeof(MeshFilter));
+            facsimile3D.AddComponent<MeshRenderer>();
+            Set(house3D.GetComponent<CHouse3D>(), "facsimile3D", facsimile3D);
+            facsimile3D.SetActive(false);
             // Presses, taps, double taps, long presses, drags and pinches in the 3D view.
             house3D.AddComponent<FingerDownDetector>();
             house3D.AddComponent<TapRecognizer>();
@@ -352,8 +357,9 @@ namespace Start
                 Set(Panel(manager, panel), "favrioutBtn", Parts(manager, panel, typeof(Button), "favrioutBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favrioutBtn/Image");
             }
-            // The group, product, skirting and 3D door/window panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
+            // The group, product, skirting and 2D and 3D door/window panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel",
+                "ClickDoorPanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
