@@ -136,6 +136,8 @@ namespace Start
             // The plan opens in 2D, where the 3D camera's orbit is off until going to 3D turns it on, so plan drags leave it be.
             camera3D.GetComponent<TBOrbit>().enabled = false;
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The measuring lines' controller, on the object their clicks are sent to.
+            anchor.AddComponent<DistanceLineController>();
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
             SingleModelViewer(anchor);
@@ -536,6 +538,18 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The measure panel: its distance box and buttons, and the toggles of the two products it measures between,
+            // each with the picture of its product.
+            Engine.AddPrefab("PC/3D/ClickMeasurPanel", p =>
+            {
+                ClickMeasurPanel measure = Animated(p, typeof(ClickMeasurPanel)).GetComponent<ClickMeasurPanel>();
+                measure.toggles = new Toggle[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    measure.toggles[i] = Part(p, "Toggle" + i, typeof(Toggle)).GetComponent<Toggle>();
+                    Part(measure.toggles[i].gameObject, "Background", typeof(Image));
+                }
+            });
             // The upgrade panel, whose main part and enquiry form slide in and out.
             Engine.AddPrefab("PC/3D/NoPermissionPanel", p =>
             {

@@ -177,12 +177,15 @@ namespace Start
                 Child(p, "AreaLabel", typeof(UILabel));
                 Child(p, "NameLabel", typeof(UILabel));
             }));
-            // A measuring line: its sprite, its click box and its length label.
+            // The measuring lines' parent on the plan, over the products, so that a click on a line reaches it.
+            Set(draw, "biaoChi", Part(anchor, "biaoChi", null));
+            draw.biaoChi.transform.localPosition = new Vector3(0f, 0f, -8f);
+            // A measuring line: its sprite, its click box and its length label; a click on it opens the measure panel.
             Set(draw, "biaoChiPrefab", Engine.NewPrefab("BiaoChi", p =>
             {
                 p.AddComponent<UISprite>();
-                p.AddComponent<UIButtonMessage>();
-                p.AddComponent<BoxCollider>();
+                p.AddComponent<UIButtonMessage>().functionName = "ClickMeasurMent";
+                p.AddComponent<BoxCollider>().size = new Vector3(1f, 20f, 1f);
                 Child(p, "Label", typeof(UILabel));
             }));
         }
