@@ -346,7 +346,8 @@ public class UnityToService : MonoBehaviour
     {
         data.ClientOSType = PCClientOSType;
         data.DeviceType = PCDeviceType;
-        Send("GetProductsByImage", data, s, f);
+        // The reply's userInfoStr names the page asked for, which the design scene's image search fills.
+        Send("GetProductsByImage", data, s, f, data.PageIndex.ToString());
     }
 
     public void personGetCustomerMiniProductsOnlineService(GetCustomerMiniProductsRequestData data, RequestSuccessCallback s, RequestFailCallback f)

@@ -1,4 +1,6 @@
+using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Start
@@ -23,9 +25,30 @@ namespace Start
             viewer.SetActive(false);
         }
 
+        // A photo search's crop panel, closed, on a 450 unit square: its four corner handles in the order the panel places
+        // them (lower left, upper left, upper right, lower right), each measured from the square's lower left corner,
+        // from which the crop reads the photo.
+        static Component CropPanel(GameObject search, Type script)
+        {
+            GameObject panel = Animated(Child(search, "Handlepanel", typeof(RectTransform)), script);
+            panel.GetComponent<RectTransform>().sizeDelta = new Vector2(450f, 450f);
+            EventTrigger[] handles = new EventTrigger[4];
+            for (int i = 0; i < 4; i++)
+            {
+                RectTransform handle = Part(panel, "Handle" + i, typeof(EventTrigger)).GetComponent<RectTransform>();
+                handle.anchorMin = handle.anchorMax = Vector2.zero;
+                handles[i] = handle.GetComponent<EventTrigger>();
+            }
+            Set(panel.GetComponent(script), "dragHandles", handles);
+            panel.SetActive(false);
+            return panel.GetComponent(script);
+        }
+
         // Scene 0's catalogue parts under Canvas.
         static void CatalogueParts(GameObject canvas)
         {
+            // The photo search's crop panel.
+            Set(Panel(canvas, "SingleProductScanImagePanel"), "Handlepanel", CropPanel(canvas.transform.Find("SingleProductScanImagePanel").gameObject, typeof(SingleProductScanHandlePanel)));
             Set(Panel(canvas, "PersonHomePanel"), "personSolutionGameObject", Parts(canvas, "PersonHomePanel", typeof(PersonSoluionPanel), "PersonSolution"));
             // The catalogue filter's options: a toggle with its label and swatch.
             GameObject option = Item(typeof(SingleProductFilterItem));

@@ -317,6 +317,15 @@ namespace Start
             bigger.AddComponent<BigShowEnterOrExit>();
             Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
             bigger.SetActive(false);
+            // The left menu's image search, closed until a photo is chosen: the photo's products in pages of the list's
+            // product item, their enlarged view, and its crop panel.
+            GameObject scan = Animated(Child(left, "ScanImagePanel", typeof(RectTransform)), typeof(ScanImagePanel));
+            Set(scan.GetComponent<ScanImagePanel>(), "parent", Part(scan, "Products/Page", null).transform.parent);
+            Set(scan.GetComponent<ScanImagePanel>(), "productPerfab", productItem);
+            Set(scan.GetComponent<ScanImagePanel>(), "BiggerShow", bigger);
+            Set(scan.GetComponent<ScanImagePanel>(), "Handlepanel", CropPanel(scan, typeof(ScanImageHandlePanel)));
+            Set(Panel(manager, "LeftMenuManger"), "ScanImagePanel", scan.GetComponent<ScanImagePanel>());
+            scan.SetActive(false);
             // The AI rooms' page of the left menu: one tile per room, its picture dragged onto the plan.
             GameObject aiRooms = Child(left, "AIRoomPanel", typeof(RectTransform), typeof(AIRoomPanel));
             Set(aiRooms.GetComponent<AIRoomPanel>(), "roomItem", Item(typeof(DragAIRoomImage), "Image:Image"));
