@@ -25,13 +25,18 @@ namespace Start
             viewer.SetActive(false);
         }
 
-        // A photo search's crop panel, closed, on a 450 unit square: its four corner handles in the order the panel places
-        // them (lower left, upper left, upper right, lower right), each measured from the square's lower left corner,
-        // from which the crop reads the photo.
+        // A photo search's crop panel, closed, on a 450 unit square: the photo (fitted to 450) and its selection box shown
+        // at three quarters, within the 350 units that the handles may span, and its four corner handles in the order the
+        // panel places them (lower left, upper left, upper right, lower right), each measured from the square's lower left
+        // corner, from which the crop reads the photo.
         static Component CropPanel(GameObject search, Type script)
         {
             GameObject panel = Animated(Child(search, "Handlepanel", typeof(RectTransform)), script);
             panel.GetComponent<RectTransform>().sizeDelta = new Vector2(450f, 450f);
+            GameObject photo = Part(panel, "Photo", null);
+            photo.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
+            Set(panel.GetComponent(script), "scanImage", Part(photo, "scanImage", typeof(RawImage)).GetComponent<RawImage>());
+            Set(panel.GetComponent(script), "selectionBox", Part(photo, "selectionBox", null).GetComponent<RectTransform>());
             EventTrigger[] handles = new EventTrigger[4];
             for (int i = 0; i < 4; i++)
             {
