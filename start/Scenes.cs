@@ -317,6 +317,18 @@ namespace Start
             bigger.AddComponent<BigShowEnterOrExit>();
             Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
             bigger.SetActive(false);
+            // The product list, which slides away for the filter panel; the filter panel with its loading note, shown until
+            // the category's choices arrive, and where they go: a title (a text), a row, and a choice (a button with its label).
+            Set(Panel(manager, "LeftMenuManger"), "showItem", Part(left, "showItem", typeof(PanelMoveXEvent)));
+            GameObject filter = Part(left, "filterPanel", null);
+            Set(Panel(manager, "LeftMenuManger"), "filterPanel", filter);
+            Part(filter, "FilterLoadingAlert", null);
+            Set(Panel(manager, "LeftMenuManger"), "filtParent", Part(filter, "filtParent", null).transform);
+            Set(Panel(manager, "LeftMenuManger"), "filtTitleText", Engine.NewPrefab("FilterTitle", p => p.AddComponent<Text>()));
+            Set(Panel(manager, "LeftMenuManger"), "filterContentPanel", Engine.NewPrefab("FilterRow", p => { }));
+            GameObject choice = Item(typeof(Button), "Text");
+            choice.AddComponent<Image>();
+            Set(Panel(manager, "LeftMenuManger"), "filtButton", choice);
             // The left menu's image search, closed until a photo is chosen: the photo's products in pages of the list's
             // product item, their enlarged view, and its crop panel.
             GameObject scan = Animated(Child(left, "ScanImagePanel", typeof(RectTransform)), typeof(ScanImagePanel));
