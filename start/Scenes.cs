@@ -317,6 +317,14 @@ namespace Start
             bigger.AddComponent<BigShowEnterOrExit>();
             Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
             bigger.SetActive(false);
+            // The matching-products part of each product panel: a list of the left menu's product item, with its enlarged view.
+            foreach (string panel in new[] { "HouseChick3DEventPanel", "HouseClickMessagePanel", "HouseChickWallDecorMessagePanel", "ClickCeilLightPanel", "HouseChickScuplature3DPanel", "HouseChick3DFurrMessagePanel" })
+            {
+                AssortPanelCtl assort = Parts(manager, panel, typeof(AssortPanelCtl), "assortPanelCtl").GetComponent<AssortPanelCtl>();
+                assort.ProductItem = productItem;
+                assort.BiggerShow = bigger;
+                Set(Panel(manager, panel), "assortPanelCtl", assort);
+            }
             // The product list, which slides away for the filter panel; the filter panel with its loading note, shown until
             // the category's choices arrive, and where they go: a title (a text), a row, and a choice (a button with its label).
             Set(Panel(manager, "LeftMenuManger"), "showItem", Part(left, "showItem", typeof(PanelMoveXEvent)));
