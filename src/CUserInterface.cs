@@ -152,8 +152,8 @@ public class CUserInterface : MonoBehaviour
         Debug.Log("fnSetCurLanguage = " + strPath);
         callUnityAPIAddLog("fnSetCurLanguage",strPath);
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetCurLanguage =" + strPath);
-        MobileUIManager.GetWindow<MobileTipPanel>().changeUILanguage();
         CSencesController.curLanguageStr = strPath;
+        MobileUIManager.GetWindow<MobileTipPanel>().changeUILanguage();
         Debug.Log("CSencesController.curLanguageStr = " + CSencesController.curLanguageStr);
     }
     public void fnLoadProgectList(string strProgectName)

@@ -65,6 +65,15 @@ namespace Start
             // The tracing tip, whose animation the tracing panel starts.
             MobileTipPanel tips = (MobileTipPanel)Panel(mobile, "MobileTipPanel");
             Set(tips, "FascimileTip", Part(tips.gameObject, "FascimileTip", typeof(Animator)));
+            // The tips and buttons each hold their label, which a change of language relabels while the panel is closed.
+            foreach (string tip in new[] { "FascimileTip", "FacDragDotTip", "SliderDrawTip", "DragDotTip", "DragDotPop", "ResetAnchorTip" })
+            {
+                Set(tips, tip, Part(tips.gameObject, tip, typeof(Text)));
+            }
+            foreach (string button in new[] { "MobileGuidePanel", "FasSetAnchorBtn" })
+            {
+                Set(tips, button, Part(tips.gameObject, button, typeof(Text)).AddComponent<Button>());
+            }
             // The single-product viewer under the plan's product stage, with its camera.
             DrawRoomScript draw = GameObject.Find("HouseAnchor").GetComponent<DrawRoomScript>();
             Set(draw, "singleProductModelGObj", Part(draw.gameObject, "singleProductModelGObj", null));
