@@ -303,6 +303,8 @@ namespace Start
             GameObject menuButton = Item(typeof(Button), "mask:Image", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
                 "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
             menuButton.AddComponent<Image>();
+            // Its title is on the button itself, where the menu finds it while the closed menu is rebuilt.
+            menuButton.AddComponent<Text>();
             menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
