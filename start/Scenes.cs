@@ -115,6 +115,11 @@ namespace Start
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
+            // The traced image in 3D: a quad that takes the plan image's texture and mesh, hidden until shown.
+            GameObject facsimile3D = Part(house3D, "facsimile3D", typeof(MeshFilter));
+            facsimile3D.AddComponent<MeshRenderer>();
+            Set(house3D.GetComponent<CHouse3D>(), "facsimile3D", facsimile3D);
+            facsimile3D.SetActive(false);
             // Presses, taps, double taps, long presses, drags and pinches in the 3D view.
             house3D.AddComponent<FingerDownDetector>();
             house3D.AddComponent<TapRecognizer>();
@@ -131,6 +136,8 @@ namespace Start
             // The plan opens in 2D, where the 3D camera's orbit is off until going to 3D turns it on, so plan drags leave it be.
             camera3D.GetComponent<TBOrbit>().enabled = false;
             GameObject anchor = Root("HouseAnchor", typeof(DrawRoomScript), typeof(CHouse2D), typeof(CSencesController), typeof(DragRecognizer), typeof(PinchRecognizer));
+            // The measuring lines' controller, on the object their clicks are sent to.
+            anchor.AddComponent<DistanceLineController>();
             // The drawing cursor is a sprite.
             Set(anchor.GetComponent<DrawRoomScript>(), "followMouseGObj", Part(anchor, "followMouseGObj", typeof(UISprite)));
             SingleModelViewer(anchor);
@@ -296,6 +303,8 @@ namespace Start
             GameObject menuButton = Item(typeof(Button), "mask:Image", "Text", "Image:Image", "Image1:Image", "recordID/ID:", "recordID/ButtonImageUrl:",
                 "logo/logo:Image", "mutiMat:", "Tip:MouseEnterOrExit", "Vip:");
             menuButton.AddComponent<Image>();
+            // Its title is on the button itself, where the menu finds it while the closed menu is rebuilt.
+            menuButton.AddComponent<Text>();
             menuButton.AddComponent<LeftMenuCtor>();
             Set(Panel(manager, "LeftMenuManger"), "btnType", new[] { menuButton, menuButton, menuButton });
             Set(Panel(manager, "LeftMenuManger"), "parent", Part(left, "Products/Page", null).transform.parent);
@@ -310,6 +319,35 @@ namespace Start
             bigger.AddComponent<BigShowEnterOrExit>();
             Set(Panel(manager, "LeftMenuManger"), "BiggerShow", bigger);
             bigger.SetActive(false);
+            // The matching-products part of each product panel: a list of the left menu's product item, with its enlarged view.
+            foreach (string panel in new[] { "HouseChick3DEventPanel", "HouseClickMessagePanel", "HouseChickWallDecorMessagePanel", "ClickCeilLightPanel", "HouseChickScuplature3DPanel", "HouseChick3DFurrMessagePanel" })
+            {
+                AssortPanelCtl assort = Parts(manager, panel, typeof(AssortPanelCtl), "assortPanelCtl").GetComponent<AssortPanelCtl>();
+                assort.ProductItem = productItem;
+                assort.BiggerShow = bigger;
+                Set(Panel(manager, panel), "assortPanelCtl", assort);
+            }
+            // The product list, which slides away for the filter panel; the filter panel with its loading note, shown until
+            // the category's choices arrive, and where they go: a title (a text), a row, and a choice (a button with its label).
+            Set(Panel(manager, "LeftMenuManger"), "showItem", Part(left, "showItem", typeof(PanelMoveXEvent)));
+            GameObject filter = Part(left, "filterPanel", null);
+            Set(Panel(manager, "LeftMenuManger"), "filterPanel", filter);
+            Part(filter, "FilterLoadingAlert", null);
+            Set(Panel(manager, "LeftMenuManger"), "filtParent", Part(filter, "filtParent", null).transform);
+            Set(Panel(manager, "LeftMenuManger"), "filtTitleText", Engine.NewPrefab("FilterTitle", p => p.AddComponent<Text>()));
+            Set(Panel(manager, "LeftMenuManger"), "filterContentPanel", Engine.NewPrefab("FilterRow", p => { }));
+            GameObject choice = Item(typeof(Button), "Text");
+            choice.AddComponent<Image>();
+            Set(Panel(manager, "LeftMenuManger"), "filtButton", choice);
+            // The left menu's image search, closed until a photo is chosen: the photo's products in pages of the list's
+            // product item, their enlarged view, and its crop panel.
+            GameObject scan = Animated(Child(left, "ScanImagePanel", typeof(RectTransform)), typeof(ScanImagePanel));
+            Set(scan.GetComponent<ScanImagePanel>(), "parent", Part(scan, "Products/Page", null).transform.parent);
+            Set(scan.GetComponent<ScanImagePanel>(), "productPerfab", productItem);
+            Set(scan.GetComponent<ScanImagePanel>(), "BiggerShow", bigger);
+            Set(scan.GetComponent<ScanImagePanel>(), "Handlepanel", CropPanel(scan, typeof(ScanImageHandlePanel)));
+            Set(Panel(manager, "LeftMenuManger"), "ScanImagePanel", scan.GetComponent<ScanImagePanel>());
+            scan.SetActive(false);
             // The AI rooms' page of the left menu: one tile per room, its picture dragged onto the plan.
             GameObject aiRooms = Child(left, "AIRoomPanel", typeof(RectTransform), typeof(AIRoomPanel));
             Set(aiRooms.GetComponent<AIRoomPanel>(), "roomItem", Item(typeof(DragAIRoomImage), "Image:Image"));
@@ -357,8 +395,9 @@ namespace Start
                 Set(Panel(manager, panel), "favrioutBtn", Parts(manager, panel, typeof(Button), "favrioutBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favrioutBtn/Image");
             }
-            // The group, product, skirting and 3D door/window panels' favourite buttons show their state in a picture.
-            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel" })
+            // The group, product, skirting and 2D and 3D door/window panels' favourite buttons show their state in a picture.
+            foreach (string panel in new[] { "ClickFurnitureGroupPanel", "ClickWinsowAndDoorMessag3DPanel", "HouseChick3DEventPanel", "HouseClickMessagePanel", "PutChairGroupPanel", "HouseClickTiJiaoXian3DPanel",
+                "ClickDoorPanel" })
             {
                 Set(Panel(manager, panel), "favroiteBtn", Parts(manager, panel, typeof(Button), "favroiteBtn").GetComponent<Button>());
                 Parts(manager, panel, typeof(Image), "favroiteBtn/Image");
@@ -573,6 +612,18 @@ namespace Start
             {
                 Engine.AddPrefab("PC/3D/" + panel.Name, p => Animated(p, panel));
             }
+            // The measure panel: its distance box and buttons, and the toggles of the two products it measures between,
+            // each with the picture of its product.
+            Engine.AddPrefab("PC/3D/ClickMeasurPanel", p =>
+            {
+                ClickMeasurPanel measure = Animated(p, typeof(ClickMeasurPanel)).GetComponent<ClickMeasurPanel>();
+                measure.toggles = new Toggle[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    measure.toggles[i] = Part(p, "Toggle" + i, typeof(Toggle)).GetComponent<Toggle>();
+                    Part(measure.toggles[i].gameObject, "Background", typeof(Image));
+                }
+            });
             // The upgrade panel, whose main part and enquiry form slide in and out.
             Engine.AddPrefab("PC/3D/NoPermissionPanel", p =>
             {
