@@ -589,8 +589,8 @@ namespace Start
                 size.PropText = size.transform.Find("PropText").GetComponent<Text>();
                 size.CoinText = size.transform.Find("CoinText").GetComponent<Text>();
             });
-            // The QR card, on its own canvas over the others: its background at the screen's centre, which the download captures, holding the code's picture
-            // (256 pixels, as the code makes it) and the title.
+            // The QR card, on its own canvas over the others: its background at the screen's centre, which the download
+            // captures, holding the code's picture (256 pixels, as the code makes it) and the title.
             Engine.AddPrefab("PC/3D/QrCodeManger", p =>
             {
                 p.AddComponent<Canvas>().sortingOrder = 10;
