@@ -1,15 +1,68 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
 {
     /// <summary>
-    /// Parts of the design scene that a click reaches from the start: the tracing image in 3D and the tip panel's language.
+    /// The design scene's parts that a click reaches from the start: the tracing image in 3D, the menu after bird view, the
+    /// image search and its crop, the catalogue filter, a product's matching products and the tip panel's language.
     /// </summary>
     [Collection("Engine")]
     public class DesignPartsTests
     {
+        // A photo of that many pixels whose upper half is near white and lower half purple, saved as PNG; gives its path.
+        private static string Photo(int size)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "photo-" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap photo = new Bitmap(size, size, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(photo))
+            {
+                g.FillRectangle(new SolidBrush(System.Drawing.Color.FromArgb(250, 250, 250)), 0, 0, size, size / 2);
+                g.FillRectangle(new SolidBrush(System.Drawing.Color.FromArgb(130, 60, 150)), 0, size / 2, size, size - size / 2);
+                photo.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return path;
+        }
+
+        private static Texture2D Load(string path)
+        {
+            Texture2D texture = new Texture2D(2, 2);
+            texture.LoadImage(File.ReadAllBytes(path));
+            return texture;
+        }
+
+        // A double click of the left button at that screen point.
+        private static void DoubleClick(Vector3 point)
+        {
+            for (int tap = 0; tap < 2; tap++)
+            {
+                PlanEditTests.Mouse(point.x, point.y, true);
+                PlanEditTests.Mouse(point.x, point.y, false);
+            }
+        }
+
+        // A crop panel's handle dragged down by that much, as its event trigger takes a drag.
+        private static void DragDown(EventTrigger handle, float by)
+        {
+            for (int step = 0; step < 5; step++)
+            {
+                ExecuteEvents.Execute(handle.gameObject, new PointerEventData(EventSystem.current) { delta = new Vector2(0f, -by / 5f) }, ExecuteEvents.dragHandler);
+            }
+        }
+
+        // The product IDs a list's items carry (under recordID), in order.
+        private static string[] Listed(Transform list)
+        {
+            return list.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.Find("recordID") != null)
+                .Select(t => t.Find("recordID").GetChild(0).name).Where(n => n != "ID").ToArray();
+        }
+
         [Fact]
         public void TheTracingImageButtonShowsTheImageIn3DAndHidesItAgain()
         {
@@ -23,6 +76,81 @@ namespace Program.Tests
                 Assert.Same(GlobalObject.facsimileTexture.GetComponent<MeshRenderer>().material.mainTexture, CHouse3D.cHouse3D.facsimile3D.GetComponent<MeshRenderer>().material.mainTexture);
                 top.ShowFasBtn.onClick.Invoke();
                 Assert.False(CHouse3D.cHouse3D.facsimile3D.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void AfterBirdViewThePlanAndWorldButtonRebuildsTheMenuWithItsTitles()
+        {
+            View3DTests.Design(server =>
+            {
+                TopOpratePanel top = UIBaseManger.GetWindow<TopOpratePanel>();
+                top.planAndWorldBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => ShareMethods.is3D);
+                top.BirdViewBtn.onClick.Invoke();
+                View3DTests.RunFor(1);
+                top.planAndWorldBtn.onClick.Invoke();
+                View3DTests.RunFor(1);
+                Transform menu = UIBaseManger.GetWindow<LeftMenuManger>().contentArr[0].transform;
+                Assert.True(menu.gameObject.activeInHierarchy);
+                Assert.All(menu.Cast<Transform>().Where(b => b.gameObject.activeSelf), b => Assert.NotEqual("", b.GetComponentInChildren<Text>().text));
+            });
+        }
+
+        [Fact]
+        public void TheDesignScenesImageSearchListsProductsAndItsCropSearchesAgain()
+        {
+            View3DTests.Design(server =>
+            {
+                ScanImagePanel search = UIBaseManger.GetWindow<LeftMenuManger>().ScanImagePanel;
+                string photo = Photo(450);
+                search.Open(photo, Load(photo));
+                ReplacementServer.RunUntil(() => Listed(search.ProductParent).Length == 8);
+                string[] whole = Listed(search.ProductParent);
+                Assert.Equal(8, whole.Length);
+
+                search.HandleBtn.onClick.Invoke();
+                View3DTests.RunFor(1);
+                DragDown(search.Handlepanel.dragHandles[1], 225f);
+                search.Handlepanel.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => Listed(search.ProductParent).Length == 8 && !Listed(search.ProductParent).SequenceEqual(whole));
+                Assert.Equal(whole[0], Listed(search.ProductParent)[0]);
+                Assert.NotEqual(whole, Listed(search.ProductParent));
+            });
+        }
+
+        [Fact]
+        public void AFilterChoiceNarrowsTheLeftCatalogue()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.ListSofas();
+                LeftMenuManger menu = UIBaseManger.GetWindow<LeftMenuManger>();
+                ReplacementServer.RunUntil(() => Listed(menu.ProductParent).Length > 1);
+                int all = Listed(menu.ProductParent).Length;
+                menu.filtBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => menu.filtParent.Find("FilterRow(Clone)") != null);
+                Assert.False(menu.filterPanel.transform.Find("FilterLoadingAlert").gameObject.activeSelf);
+                menu.filtParent.Find("FilterRow(Clone)/1").GetComponent<Button>().onClick.Invoke();
+                menu.sureBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => Listed(menu.ProductParent).Length > 0 && Listed(menu.ProductParent).Length < all);
+                Assert.InRange(Listed(menu.ProductParent).Length, 1, all - 1);
+            });
+        }
+
+        [Fact]
+        public void ASofasPanelListsItsMatchingProductsInItsOwnList()
+        {
+            View3DTests.Design(server =>
+            {
+                View3DTests.PlaceSofa();
+                DoubleClick(new Vector3(960, 400, 0f));
+                HouseChick3DEventPanel panel = UIBaseManger.GetWindow<HouseChick3DEventPanel>();
+                ReplacementServer.RunUntil(() => panel.gameObject.activeSelf);
+                Assert.Same(panel.transform, panel.assortPanelCtl.transform.parent);
+                panel.assortPanelCtl.assortTog.isOn = true;
+                ReplacementServer.RunUntil(() => Listed(panel.assortPanelCtl.AssortTrans).Length > 0);
+                Assert.NotEmpty(Listed(panel.assortPanelCtl.AssortTrans));
             });
         }
 
