@@ -26,6 +26,8 @@ namespace Server
         /// </summary>
         public static object GetProductsByImage(Request r)
         {
+            // The shipped images are served first, so a search before any product list ranks them too.
+            Catalogue.Prepare(r.Store);
             string image = ProductImages.Resolve(r.Store, Catalogue.Str(r.Body, "SearchImagePath"));
             if (image == null)
             {
