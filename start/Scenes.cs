@@ -17,6 +17,11 @@ namespace Start
         /// </summary>
         public static void Boot()
         {
+            // The Android shell names its files' folder (fnSetFilePathFromAndroid) before the design scene's scripts start.
+            if (Application.platform == RuntimePlatform.Android)
+            {
+                CSencesController.strAndroidPath = Application.persistentDataPath + "/APP/";
+            }
             Engine.AddScene(0, "Scene_Personal", Personal);
             Engine.AddScene(1, "Scene_HouseLayout", HouseLayout);
             Prefabs();
@@ -107,11 +112,12 @@ namespace Start
         {
             GameObject camera3D = Root("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(DragRecognizer), typeof(PinchRecognizer), typeof(HighlightingEffect));
             // The 2D view's camera: orthographic, one unit a pixel, NGUI's ray caster of the plan's colliders; it stands
-            // within the 100 units that the plan's drop rays reach (the plan lies between z -40 and 5).
+            // within the 100 units that the plan's drop rays reach (the plan lies between z -40 and 5, a phone's drawn
+            // points with their click boxes between -57.5 and -42.5).
             GameObject camera2D = Root("Camera2D", typeof(Camera), typeof(UICamera));
             camera2D.GetComponent<Camera>().orthographic = true;
             camera2D.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
-            camera2D.transform.position = new Vector3(0f, 0f, -50f);
+            camera2D.transform.position = new Vector3(0f, 0f, -60f);
             Root("Initial", typeof(ChangeDoorWin));
             GameObject house3D = Root("CHouse3D", typeof(CHouse3D));
             Set(house3D.GetComponent<CHouse3D>(), "_3DCamera", camera3D);
@@ -180,8 +186,9 @@ namespace Start
             globals._fasDragBG = Child(global, "FasDragBG", typeof(UISprite));
             // The handles' click boxes, big enough to grab with the mouse.
             globals._leftDragPointObj.GetComponent<BoxCollider>().size = globals._rightDragPointObj.GetComponent<BoxCollider>().size = new Vector3(40f, 60f, 1f);
-            // The magnifier shown over a dragged handle, with its camera.
+            // The magnifier shown over a dragged handle, with its camera and background.
             GameObject magnifier = Part(global, "magnifier", null);
+            Part(magnifier, "magnifybg", null);
             Set(anchor.GetComponent<DrawRoomScript>(), "magnifierObj", magnifier);
             Set(anchor.GetComponent<DrawRoomScript>(), "magnifyCamera", Part(magnifier, "Camera", typeof(Camera)).GetComponent<Camera>());
             magnifier.SetActive(false);
@@ -216,10 +223,12 @@ namespace Start
                 typeof(EditSculptureFurredCeiling), typeof(IntelligenceIsPut), typeof(WallCenterLineDrawScript), typeof(WallWithinController),
                 typeof(DrawCeilingPartition), typeof(CHouse3D_Drag), typeof(CHouse3D_DragObject), typeof(DragPoingOrWall),
                 typeof(DragFurnitureOrDoorWin), typeof(FreeDrawRoom), typeof(DrawHouseImage), typeof(FastLoadShowRoom), typeof(GroupController),
-                typeof(AlignController), typeof(ReplaceProductScript), typeof(FurnitureSize2D), typeof(CustomDrawCreateObj),
+                typeof(AlignController), typeof(ReplaceProductScript), typeof(FurnitureSize2D),
                 typeof(DrawCastingBase), typeof(CreateCADdata), typeof(DXFToCyleLix), typeof(SaveasHouseScript), typeof(UnityDownloadTexture),
                 typeof(RenderCameraController), typeof(ToCSelectState), typeof(AIRoomManager), typeof(DrawHouseV2SenseController),
                 typeof(ExportPPTv2), typeof(PlatformDefaultValue), typeof(ShortCutKeys));
+            // The room-closing suggestions' maker, on its own object, which a phone's point drag hides meanwhile.
+            Root("CustomDrawCreateObj", typeof(CustomDrawCreateObj));
             Plan2D(anchor, global.GetComponent<GlobalObject>(), house3D.GetComponent<CHouse3D>(), managers);
             // The plan's world (its camera, HouseAnchor, the tracing ruler and image) stands apart from the 3D house: above
             // it, so the plan camera's rays pass over it, and beyond the 3D view's rays (10000 units), so that the plan's

@@ -83,8 +83,8 @@ namespace Start
             // The marker shown on the ends of a selected wall.
             Set(draw, "wallSelectAlertAnimationPrefab", Engine.NewPrefab("WallSelectAlert", p => p.AddComponent<UISprite>()));
             // The dashed line and the button that suggest closing a room while walls are drawn.
-            Set(managers.GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
-            Set(managers.GetComponent<CustomDrawCreateObj>(), "ClosingButton", Engine.NewPrefab("ClosingButton", p =>
+            Set(GameObject.Find("CustomDrawCreateObj").GetComponent<CustomDrawCreateObj>(), "LinePreab", Engine.NewPrefab("ClosingLine", p => p.AddComponent<UITexture>()));
+            Set(GameObject.Find("CustomDrawCreateObj").GetComponent<CustomDrawCreateObj>(), "ClosingButton", Engine.NewPrefab("ClosingButton", p =>
             {
                 p.AddComponent<UISprite>();
                 p.AddComponent<BoxCollider>();

@@ -11,7 +11,7 @@ namespace Program.Tests
     public class PhoneTests
     {
         // Boots the start as the given device, opens a new design and runs the test with the errors logged meanwhile.
-        static void AsDevice(string model, Action<ReplacementServer, List<string>> test)
+        static void AsDevice(string model, Action<ReplacementServer, List<string>> test, string platform = "IPhonePlayer")
         {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
@@ -24,7 +24,7 @@ namespace Program.Tests
             Application.logMessageReceived += listen;
             Environment.SetEnvironmentVariable("ENGINE_REACHABILITY", "ReachableViaLocalAreaNetwork");
             Environment.SetEnvironmentVariable("ENGINE_DEVICEMODEL", model);
-            Environment.SetEnvironmentVariable("ENGINE_PLATFORM", "IPhonePlayer");
+            Environment.SetEnvironmentVariable("ENGINE_PLATFORM", platform);
             try
             {
                 using (ReplacementServer server = new ReplacementServer())
@@ -201,6 +201,43 @@ namespace Program.Tests
                 Assert.False(top.CanReDo);
                 Assert.Empty(errors);
             });
+        }
+
+        [Fact]
+        public void AndroidPhoneDrawsWallsByDraggingTheLastPointAndClosesTheRoom()
+        {
+            AsDevice("MI 9", (server, errors) =>
+            {
+                CUserInterface.userInterface.fnSetDataBase(System.IO.Path.Combine(server.StreamingAssets, "app.sqlite3"));
+                CUserInterface.userInterface.fnCommonFromIOS("DrawHouse");
+                Func<int> walls = () => ShareMethods.currentProgramData.WallList.FindAll(w => w != null && w.DeleteStatus == 0).Count;
+                Action step = () => { for (int i = 0; i < 3; i++) Engine.Step(); };
+                // Each drag of the last point's dot adds a wall; the fourth, onto the first point, closes the room.
+                Vector3 from = GlobalObject.camera2D.WorldToScreenPoint(GlobalObject.points.transform.GetChild(0).position);
+                foreach (Vector2 move in new[] { new Vector2(0, 300), new Vector2(300, 0), new Vector2(0, -300), new Vector2(-300, 0) })
+                {
+                    foreach (float part in new[] { 0f, 0.02f, 0.04f, 0.3f, 0.7f, 1f })
+                    {
+                        Input.SetMousePosition(from + (Vector3)(move * part));
+                        Input.SetMouseButton(0, true);
+                        step();
+                    }
+                    Input.SetMouseButton(0, false);
+                    step();
+                    from += (Vector3)move;
+                }
+                Assert.Equal(4, walls());
+                Assert.Single(ShareMethods.currentProgramData.RoomList.FindAll(r => r.DeleteStatus == 0));
+
+                MobileTopBtnPanel top = MobileUIManager.GetWindow<MobileTopBtnPanel>();
+                top.UndoBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => walls() == 3);
+                Assert.Empty(ShareMethods.currentProgramData.RoomList.FindAll(r => r.DeleteStatus == 0));
+                top.RedoBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => walls() == 4);
+                Assert.Equal(4, walls());
+                Assert.Empty(errors);
+            }, "Android");
         }
     }
 }
