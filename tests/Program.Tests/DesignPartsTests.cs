@@ -155,6 +155,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ADoubleClickOnADoorOfThePlanOpensItsPanelWhoseNewWidthIsConfirmed()
+        {
+            View3DTests.Logged(server =>
+            {
+                // A room drawn by mouse on the plan, a door dropped on its top wall.
+                PlanEditTests.NewFreeDesign(server);
+                PlanEditTests.Mouse(700, 340, false);
+                PlanEditTests.Mouse(700, 340, true);
+                for (int i = 1; i <= 4; i++)
+                {
+                    PlanEditTests.Mouse(700 + 130 * i, 340 + 100 * i, true);
+                }
+                PlanEditTests.Mouse(1220, 740, false);
+                RoomWallDoorDto door = View3DTests.DropDoor("340", "");
+                View3DTests.RunFor(1);
+                DoubleClick(new Vector3(960, 340, 0f));
+                ClickDoorPanel panel = UIBaseManger.GetWindow<ClickDoorPanel>();
+                ReplacementServer.RunUntil(() => panel.gameObject.activeSelf);
+                Assert.Equal("900", panel.widthInput.text);
+                // Its favourite state comes back from the server before the new width is confirmed.
+                View3DTests.RunFor(1);
+                panel.widthInput.text = "1000";
+                panel.sureBtn.onClick.Invoke();
+                Assert.StartsWith("1000_", door.realSize);
+            });
+        }
+
+        [Fact]
         public void AChangeOfLanguageRelabelsTheTips()
         {
             View3DTests.Design(server =>

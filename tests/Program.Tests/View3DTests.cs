@@ -537,6 +537,27 @@ namespace Program.Tests
         // it as the host does (edited by plan when given), then runs the body; nothing may be logged as an error.
         internal static void Design(Action<ReplacementServer> body, Func<ReplacementServer, string, string> plan = null)
         {
+            Logged(server =>
+            {
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                Start.Scenes.Boot();
+                ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                PCController.pcController.BeginNewDesign();
+                ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
+                Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
+                CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(new PlayU3DData
+                {
+                    houseLayoutSolutionData = plan == null ? File.ReadAllText(Seed("files/communities/2.json")) : plan(server, File.ReadAllText(Seed("files/communities/2.json"))),
+                    ProviderVersion = 1,
+                }));
+                ReplacementServer.RunUntil(() => GlobalObject.lines != null && GlobalObject.lines.transform.childCount >= 4);
+                body(server);
+            });
+        }
+
+        // Runs the body with a replacement server; nothing may be logged as an error.
+        internal static void Logged(Action<ReplacementServer> body)
+        {
             List<string> errors = new List<string>();
             Application.LogCallback listen = (condition, stackTrace, type) =>
             {
@@ -551,18 +572,6 @@ namespace Program.Tests
             {
                 using (ReplacementServer server = new ReplacementServer())
                 {
-                    Start.Program.CreateDatabase(server.StreamingAssets);
-                    Start.Scenes.Boot();
-                    ReplacementServer.RunUntil(() => UIManger.Instance != null);
-                    PCController.pcController.BeginNewDesign();
-                    ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
-                    Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
-                    CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(new PlayU3DData
-                    {
-                        houseLayoutSolutionData = plan == null ? File.ReadAllText(Seed("files/communities/2.json")) : plan(server, File.ReadAllText(Seed("files/communities/2.json"))),
-                        ProviderVersion = 1,
-                    }));
-                    ReplacementServer.RunUntil(() => GlobalObject.lines != null && GlobalObject.lines.transform.childCount >= 4);
                     body(server);
                     Assert.Empty(errors);
                 }
@@ -608,8 +617,8 @@ namespace Program.Tests
         }
 
         // Lists the doors from the 3D view's catalogue (their category's kind as sign-in stores it), then drops door
-        // 1011 on the plan's wall at that screen height and gives it once the wall holds it.
-        static RoomWallDoorDto DropDoor(string y, string wallEnd)
+        // 1011 on the plan's wall at that screen height and gives it once the wall (whose GUID ends so) holds it.
+        internal static RoomWallDoorDto DropDoor(string y, string wallEnd)
         {
             PCDatabase.pcDatabase.insertCategoryProperties(new List<CategoryConfigResponseDataCategoryConfig> { new CategoryConfigResponseDataCategoryConfig { ID = 5, Mark = "门", CategoryIDText = "201" } });
             Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
@@ -623,9 +632,9 @@ namespace Program.Tests
             CUserInterface.userInterface.fnDragProduce2DStart("1011");
             CUserInterface.userInterface.fnMoveingProduce2D("1011_960_" + y);
             CUserInterface.userInterface.fnDragProduce2DEnd("1011_960_" + y);
-            RoomWallDto wall = ShareMethods.currentProgramData.WallList.First(w => w.gUID.EndsWith(wallEnd));
-            ReplacementServer.RunUntil(() => wall.WallDoorList != null && wall.WallDoorList.Count == 1);
-            return wall.WallDoorList.Single();
+            Func<RoomWallDto> wall = () => ShareMethods.currentProgramData.WallList.FirstOrDefault(w => w.gUID.EndsWith(wallEnd) && w.WallDoorList != null && w.WallDoorList.Count == 1);
+            ReplacementServer.RunUntil(() => wall() != null);
+            return wall().WallDoorList.Single();
         }
 
         static void Click(string path)
