@@ -183,6 +183,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheRulersClickOpensTheMeasurePanelWhichRefusesADistancePastTheRoom()
+        {
+            View3DTests.Design(server =>
+            {
+                string[] before = MaterialTests.MeasureTwoSofas().Select(x => x.ToString()).ToArray();
+                string measured = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UILabel>().text;
+                Transform line = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UIButtonMessage>().transform;
+                MaterialTests.Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(line.position));
+                ClickMeasurPanel panel = HouseUIManger.Instance.MeaasurePanel;
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.Equal(measured, panel.disInput.text);
+
+                // A distance that puts the sofa outside the room is refused; the sofas stay where they were.
+                panel.disInput.text = "50000";
+                panel.sureBtn.onClick.Invoke();
+                Assert.Equal("输入距离过大，导致产品在房间外，请重新输入", AlertGlobalTipPanel.Instance.text.text);
+                Assert.Equal(before, ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.coordinate.Split('_')[0]));
+            });
+        }
+
+        [Fact]
         public void AChangeOfLanguageRelabelsTheTips()
         {
             View3DTests.Design(server =>

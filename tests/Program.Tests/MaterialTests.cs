@@ -140,31 +140,7 @@ namespace Program.Tests
         {
             View3DTests.Design(server =>
             {
-                // Two sofas side by side on the plan, the ruler turned on from the top bar.
-                View3DTests.ListSofas();
-                UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
-                ReplacementServer.RunUntil(() => !ShareMethods.is3D);
-                foreach (string point in new[] { "900_400", "1060_400" })
-                {
-                    CUserInterface.userInterface.fnDragProduce2DStart("1001");
-                    CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
-                    CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
-                }
-                // Until each sofa's plan object (which replaces its loading box) stands as furniture.
-                string[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToArray();
-                ReplacementServer.RunUntil(() => sofas.All(s => ShareMethods.GetProductGObj(s, "Furniture") != null));
-                UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = true;
-
-                // One sofa clicked, then the other: the ruler's label gives their distance in millimetres. The two overlap
-                // at one depth, where either may take the click, so each is clicked near its outer end, where it lies alone.
-                for (int i = 0; i < sofas.Length; i++)
-                {
-                    Engine.Step(0.3f);
-                    GameObject sofa = ShareMethods.GetProductGObj(sofas[i], null);
-                    float reach = sofa.GetComponent<UIWidget>().width * 0.4f * sofa.transform.lossyScale.x;
-                    Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position + new Vector3(i == 0 ? -reach : reach, 0f, 0f)));
-                }
-                float[] x = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => float.Parse(p.coordinate.Split('_')[0])).ToArray();
+                float[] x = MeasureTwoSofas();
                 Assert.Single(ShareMethods.currentProgramData.preceptBiaoChiDto);
                 UILabel label = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UILabel>();
                 Assert.Equal(((x[1] - x[0]) * 10f).ToString("0"), label.text);
@@ -173,6 +149,36 @@ namespace Program.Tests
                 UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = false;
                 Assert.False(DrawRoomScript.drawRoomScript.biaoChi.activeSelf);
             });
+        }
+
+        // Two sofas dropped side by side on the plan and measured with the top bar's ruler; gives their plan x.
+        internal static float[] MeasureTwoSofas()
+        {
+            // Two sofas side by side on the plan, the ruler turned on from the top bar.
+            View3DTests.ListSofas();
+            UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.onClick.Invoke();
+            ReplacementServer.RunUntil(() => !ShareMethods.is3D);
+            foreach (string point in new[] { "900_400", "1060_400" })
+            {
+                CUserInterface.userInterface.fnDragProduce2DStart("1001");
+                CUserInterface.userInterface.fnMoveingProduce2D("1001_" + point);
+                CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
+            }
+            // Until each sofa's plan object (which replaces its loading box) stands as furniture.
+            string[] sofas = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToArray();
+            ReplacementServer.RunUntil(() => sofas.All(s => ShareMethods.GetProductGObj(s, "Furniture") != null));
+            UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn.isOn = true;
+
+            // One sofa clicked, then the other: the ruler's label gives their distance in millimetres. The two overlap
+            // at one depth, where either may take the click, so each is clicked near its outer end, where it lies alone.
+            for (int i = 0; i < sofas.Length; i++)
+            {
+                Engine.Step(0.3f);
+                GameObject sofa = ShareMethods.GetProductGObj(sofas[i], null);
+                float reach = sofa.GetComponent<UIWidget>().width * 0.4f * sofa.transform.lossyScale.x;
+                Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(sofa.transform.position + new Vector3(i == 0 ? -reach : reach, 0f, 0f)));
+            }
+            return ShareMethods.currentProgramData.RoomProductDtoList.Select(p => float.Parse(p.coordinate.Split('_')[0])).ToArray();
         }
 
         [Fact]
