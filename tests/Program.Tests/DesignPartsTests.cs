@@ -120,6 +120,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheCataloguesPhotoSearchCropSearchesAgain()
+        {
+            View3DTests.Logged(server =>
+            {
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                Start.Scenes.Boot();
+                // Until the start has closed the panels (the search's slide out done) and the failed auto-login opened sign-in.
+                ReplacementServer.RunUntil(() => UIManger.Instance != null && UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeInHierarchy);
+                SingleProductScanImagePanel search = UIManger.Instance.OpenPanel<SingleProductScanImagePanel>();
+                ReplacementServer.RunUntil(() => !search.gameObject.activeSelf);
+                Func<string[]> listed = () => search.productSummariesParent.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+                    .Select(t => t.Find("idText").GetComponent<Text>().text).ToArray();
+                string photo = Photo(450);
+                search.Open(photo, Load(photo));
+                ReplacementServer.RunUntil(() => listed().Length > 1);
+                string[] whole = listed();
+
+                // The photo's purple lower half alone finds the products in another order.
+                search.HandleBtn.onClick.Invoke();
+                View3DTests.RunFor(1);
+                DragDown(search.Handlepanel.dragHandles[1], 225f);
+                search.Handlepanel.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => listed().Length == whole.Length && !listed().SequenceEqual(whole));
+                Assert.NotEqual(whole, listed());
+            });
+        }
+
+        [Fact]
         public void AFilterChoiceNarrowsTheLeftCatalogue()
         {
             View3DTests.Design(server =>
