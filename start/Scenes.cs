@@ -203,7 +203,12 @@ namespace Start
             Set(globals, "_GuiZaoNiSuCai", Engine.NewPrefab("GuiZaoNiSuCai", p =>
             {
                 GameObject model = Child(p, "Model");
-                Child(model, "Furniture01", typeof(MeshFilter), typeof(MeshRenderer));
+                // A unit square across the wall's plane, whose four corners the finish's panel is drawn from.
+                Child(model, "Furniture01", typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().mesh = new Mesh
+                {
+                    vertices = new[] { new Vector3(-0.5f, 0f, 0.5f), new Vector3(0.5f, 0f, 0.5f), new Vector3(-0.5f, 0f, -0.5f), new Vector3(0.5f, 0f, -0.5f) },
+                    triangles = new[] { 0, 1, 2, 2, 1, 3 },
+                };
                 Child(model, "Furniture_XNT", typeof(BoxCollider), typeof(FurnitureInfo3D));
             }));
             // The traced image: a quad that loading and the scale step size.

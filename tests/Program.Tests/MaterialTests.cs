@@ -425,11 +425,14 @@ namespace Program.Tests
         {
             View3DTests.Design(server =>
             {
-                // Chosen in the view, it turns by the host's angle; spread full, it lies square over the wall again; then it goes.
+                // Chosen in the view, it turns by the host's angle and takes the host's colour; spread full, it lies square over
+                // the wall again; then it goes.
                 RoomProductDto mud = LayDiatomMud();
                 Assert.Equal(ShareMethods.currentProgramData.WallList[2].gUID, mud.wallGUID);
                 CUserInterface.userInterface.fnRotationGuiZaoNiTuAn("90");
                 Assert.Equal(90, mud.GuiZaoNiAngel);
+                CUserInterface.userInterface.fnChangeGuiZaoNiColor("200_100_50");
+                Assert.Equal("200_100_50", mud.guiZaoNiSuCaiColor);
                 CUserInterface.userInterface.fnSetGuiZaoNiFull();
                 Assert.Equal(0, mud.GuiZaoNiAngel);
                 CUserInterface.userInterface.fnDeleteGuiZaoNi();
