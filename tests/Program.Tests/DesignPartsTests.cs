@@ -120,6 +120,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheCataloguesPhotoSearchCropSearchesAgain()
+        {
+            View3DTests.Logged(server =>
+            {
+                Start.Program.CreateDatabase(server.StreamingAssets);
+                Start.Scenes.Boot();
+                // Until the start has closed the panels (the search's slide out done) and the failed auto-login opened sign-in.
+                ReplacementServer.RunUntil(() => UIManger.Instance != null && UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeInHierarchy);
+                SingleProductScanImagePanel search = UIManger.Instance.OpenPanel<SingleProductScanImagePanel>();
+                ReplacementServer.RunUntil(() => !search.gameObject.activeSelf);
+                Func<string[]> listed = () => search.productSummariesParent.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+                    .Select(t => t.Find("idText").GetComponent<Text>().text).ToArray();
+                string photo = Photo(450);
+                search.Open(photo, Load(photo));
+                ReplacementServer.RunUntil(() => listed().Length > 1);
+                string[] whole = listed();
+
+                // The photo's purple lower half alone finds the products in another order.
+                search.HandleBtn.onClick.Invoke();
+                View3DTests.RunFor(1);
+                DragDown(search.Handlepanel.dragHandles[1], 225f);
+                search.Handlepanel.ConfirmBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => listed().Length == whole.Length && !listed().SequenceEqual(whole));
+                Assert.NotEqual(whole, listed());
+            });
+        }
+
+        [Fact]
         public void AFilterChoiceNarrowsTheLeftCatalogue()
         {
             View3DTests.Design(server =>
@@ -151,6 +179,55 @@ namespace Program.Tests
                 panel.assortPanelCtl.assortTog.isOn = true;
                 ReplacementServer.RunUntil(() => Listed(panel.assortPanelCtl.AssortTrans).Length > 0);
                 Assert.NotEmpty(Listed(panel.assortPanelCtl.AssortTrans));
+            });
+        }
+
+        [Fact]
+        public void ADoubleClickOnADoorOfThePlanOpensItsPanelWhoseNewWidthIsConfirmed()
+        {
+            View3DTests.Logged(server =>
+            {
+                // A room drawn by mouse on the plan, a door dropped on its top wall.
+                PlanEditTests.NewFreeDesign(server);
+                PlanEditTests.Mouse(700, 340, false);
+                PlanEditTests.Mouse(700, 340, true);
+                for (int i = 1; i <= 4; i++)
+                {
+                    PlanEditTests.Mouse(700 + 130 * i, 340 + 100 * i, true);
+                }
+                PlanEditTests.Mouse(1220, 740, false);
+                RoomWallDoorDto door = View3DTests.DropDoor("340", "");
+                View3DTests.RunFor(1);
+                DoubleClick(new Vector3(960, 340, 0f));
+                ClickDoorPanel panel = UIBaseManger.GetWindow<ClickDoorPanel>();
+                ReplacementServer.RunUntil(() => panel.gameObject.activeSelf);
+                Assert.Equal("900", panel.widthInput.text);
+                // Its favourite state comes back from the server before the new width is confirmed.
+                View3DTests.RunFor(1);
+                panel.widthInput.text = "1000";
+                panel.sureBtn.onClick.Invoke();
+                Assert.StartsWith("1000_", door.realSize);
+            });
+        }
+
+        [Fact]
+        public void TheRulersClickOpensTheMeasurePanelWhichRefusesADistancePastTheRoom()
+        {
+            View3DTests.Design(server =>
+            {
+                string[] before = MaterialTests.MeasureTwoSofas().Select(x => x.ToString()).ToArray();
+                string measured = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UILabel>().text;
+                Transform line = DrawRoomScript.drawRoomScript.biaoChi.GetComponentInChildren<UIButtonMessage>().transform;
+                MaterialTests.Click(GlobalObject.camera2D.GetComponent<Camera>().WorldToScreenPoint(line.position));
+                ClickMeasurPanel panel = HouseUIManger.Instance.MeaasurePanel;
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.Equal(measured, panel.disInput.text);
+
+                // A distance that puts the sofa outside the room is refused; the sofas stay where they were.
+                panel.disInput.text = "50000";
+                panel.sureBtn.onClick.Invoke();
+                Assert.Equal("输入距离过大，导致产品在房间外，请重新输入", AlertGlobalTipPanel.Instance.text.text);
+                Assert.Equal(before, ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.coordinate.Split('_')[0]));
             });
         }
 
