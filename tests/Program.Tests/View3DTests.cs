@@ -634,7 +634,11 @@ namespace Program.Tests
             CUserInterface.userInterface.fnDragProduce2DEnd("1011_960_" + y);
             Func<RoomWallDto> wall = () => ShareMethods.currentProgramData.WallList.FirstOrDefault(w => w.gUID.EndsWith(wallEnd) && w.WallDoorList != null && w.WallDoorList.Count == 1);
             ReplacementServer.RunUntil(() => wall() != null);
-            return wall().WallDoorList.Single();
+            // The door stands in the wall's data at once; its loading box gives way to the door when the product's
+            // models come back, and only then does the 3D view know how to build it.
+            RoomWallDoorDto door = wall().WallDoorList.Single();
+            ReplacementServer.RunUntil(() => !DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(door.gUID));
+            return door;
         }
 
         static void Click(string path)

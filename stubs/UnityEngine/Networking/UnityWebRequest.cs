@@ -144,8 +144,6 @@ namespace UnityEngine.Networking
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
             request.Method = method;
-            // One connection a request: under Mono a kept-alive connection to the local server at times leaves a request unanswered.
-            request.KeepAlive = false;
             if (timeout > 0)
             {
                 request.Timeout = timeout * 1000;
