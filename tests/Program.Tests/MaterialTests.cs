@@ -479,6 +479,7 @@ namespace Program.Tests
             {
                 Engine.Step();
             }
+            View3DTests.DropsLoaded();
         }
 
         // A click of the left button at that screen point.

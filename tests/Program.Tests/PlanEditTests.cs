@@ -230,6 +230,7 @@ namespace Program.Tests
                     CUserInterface.userInterface.fnDragProduce2DEnd(id + "_800_400");
                 }
                 ReplacementServer.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count(p => ShareMethods.GetProductGObj(p.gUID) != null) == 3);
+                View3DTests.DropsLoaded();
                 for (int i = 0; i < 2; i++)
                 {
                     Mouse(800, 400, true);

@@ -260,7 +260,7 @@ namespace Program.Tests
                 Assert.Equal(2, guids.Distinct().Count());
                 Assert.DoesNotContain(original, guids);
                 // The saves were acknowledged: nothing is left to ask about when the program is left.
-                Assert.False(CHouse2D_UndoAndRedo.isRecordHave2D || CHous3D_UndoAndRedo.isRecordHave3D);
+                ReplacementServer.RunUntil(() => !(CHouse2D_UndoAndRedo.isRecordHave2D || CHous3D_UndoAndRedo.isRecordHave3D));
                 CUserInterface.userInterface.fnClearCurrentProgramData("QuitUnity");
                 ReplacementServer.RunUntil(() => GameObject.Find("Canvas/PersonHomePanel") != null);
             }

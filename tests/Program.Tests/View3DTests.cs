@@ -444,6 +444,7 @@ namespace Program.Tests
                     CUserInterface.userInterface.fnDragProduce2DEnd("1001_" + point);
                 }
                 Assert.Equal(2, ShareMethods.currentProgramData.RoomProductDtoList.Count);
+                DropsLoaded();
 
                 // Going to 3D, the loading panel counts their downloads up to 100% and fades once both stand in the room.
                 Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
@@ -634,11 +635,16 @@ namespace Program.Tests
             CUserInterface.userInterface.fnDragProduce2DEnd("1011_960_" + y);
             Func<RoomWallDto> wall = () => ShareMethods.currentProgramData.WallList.FirstOrDefault(w => w.gUID.EndsWith(wallEnd) && w.WallDoorList != null && w.WallDoorList.Count == 1);
             ReplacementServer.RunUntil(() => wall() != null);
-            // The door stands in the wall's data at once; its loading box gives way to the door when the product's
-            // models come back, and only then does the 3D view know how to build it.
-            RoomWallDoorDto door = wall().WallDoorList.Single();
-            ReplacementServer.RunUntil(() => !DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(door.gUID));
-            return door;
+            // The door stands in the wall's data at once; the 3D view builds it only from the models that its drop's reply brings.
+            DropsLoaded();
+            return wall().WallDoorList.Single();
+        }
+
+        // Runs the frames until each drop's loading box has given way to its product: the program's list of waiting
+        // loads is empty once the drops' model replies are in.
+        internal static void DropsLoaded()
+        {
+            ReplacementServer.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0);
         }
 
         static void Click(string path)
