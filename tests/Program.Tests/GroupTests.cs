@@ -313,6 +313,7 @@ namespace Program.Tests
                     Start.Program.CreateDatabase(server.StreamingAssets);
                     Start.Scenes.Boot();
                     ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                    View3DTests.SignInAnswered();
                     if (categories)
                     {
                         // The category settings that sign-in fetches into the local database.

@@ -32,6 +32,7 @@ namespace Program.Tests
                     Start.Program.CreateDatabase(server.StreamingAssets);
                     Start.Scenes.Boot();
                     ReplacementServer.RunUntil(() => UIManger.Instance != null && PCController.pcController != null);
+                    View3DTests.SignInAnswered();
                     PCController.pcController.BeginNewDesign();
                     ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && DrawRoomScript.drawRoomScript != null && CUserInterface.userInterface != null);
                     ReplacementServer.RunUntil(() => GameObject.Find("MobileCanvas/MobileDrawWay") != null || GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);

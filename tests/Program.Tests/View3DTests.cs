@@ -543,6 +543,7 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                SignInAnswered();
                 PCController.pcController.BeginNewDesign();
                 ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
                 Click("PCCanvas/DrawWayPanel(Clone)/freeBtn");
@@ -638,6 +639,13 @@ namespace Program.Tests
             // The door stands in the wall's data at once; the 3D view builds it only from the models that its drop's reply brings.
             DropsLoaded();
             return wall().WallDoorList.Single();
+        }
+
+        // Runs the frames until the start's version check and automatic sign-in are answered: the loading view that says it
+        // is signing in has closed, as its user sees before a design begins.
+        internal static void SignInAnswered()
+        {
+            ReplacementServer.RunUntil(() => LoadingPanel.loadingPanel != null && LoadingPanel.loadingPanel.titleMsg.text == "正在登录，请稍候...." && LoadingPanel.loadingPanel.GetComponent<CanvasGroup>().alpha == 0f);
         }
 
         // Runs the frames until each drop's loading box has given way to its product: the program's list of waiting
