@@ -29,6 +29,7 @@ namespace Program.Tests
                 Start.Scenes.Boot();
                 // Until the failed auto-login has opened sign-in.
                 ReplacementServer.RunUntil(() => UIManger.Instance != null && UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeInHierarchy);
+                View3DTests.SignInAnswered();
             }
             else
             {

@@ -131,6 +131,7 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                View3DTests.SignInAnswered();
                 PCController.pcController.BeginNewDesign();
                 ReplacementServer.RunUntil(() => HouseUIManger.Instance != null && GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
                 CSencesController.Instance.fnNewAlertCommonToast3DToIOS("开始定位", 2);

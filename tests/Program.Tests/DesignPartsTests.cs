@@ -128,6 +128,7 @@ namespace Program.Tests
                 Start.Scenes.Boot();
                 // Until the start has closed the panels (the search's slide out done) and the failed auto-login opened sign-in.
                 ReplacementServer.RunUntil(() => UIManger.Instance != null && UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeInHierarchy);
+                View3DTests.SignInAnswered();
                 SingleProductScanImagePanel search = UIManger.Instance.OpenPanel<SingleProductScanImagePanel>();
                 ReplacementServer.RunUntil(() => !search.gameObject.activeSelf);
                 Func<string[]> listed = () => search.productSummariesParent.Cast<Transform>().Where(t => t.gameObject.activeSelf)

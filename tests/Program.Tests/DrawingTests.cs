@@ -17,6 +17,7 @@ namespace Program.Tests
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
             ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            View3DTests.SignInAnswered();
             PCController.pcController.BeginNewDesign();
             ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
             GameObject.Find("PCCanvas/DrawWayPanel(Clone)").GetComponent<DrawWayPanel>().freeBtn.onClick.Invoke();

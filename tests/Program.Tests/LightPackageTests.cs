@@ -54,6 +54,7 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                View3DTests.SignInAnswered();
                 // A scene switch asked for while the last one still fades out is dropped.
                 ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
                 PCController.pcController.BeginNewDesign();

@@ -25,6 +25,7 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                View3DTests.SignInAnswered();
             }
             ReplacementServer.RunUntil(() => GameObject.Find("SceneSwitch/SwitchCamera") == null);
             HouseUIManger old = HouseUIManger.Instance;

@@ -23,6 +23,7 @@ namespace Program.Tests
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
             ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            View3DTests.SignInAnswered();
             PCController.pcController.BeginNewDesign();
             ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
             PCController.pcController.BeginDesignByDesignHouseLayoutInfoData("{\"ProvideVersion\":2,\"mobileSelectDrawType\":-1}");

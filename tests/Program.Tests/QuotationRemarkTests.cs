@@ -19,6 +19,7 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null && UIManger.Instance.OpenPanel<SignInPanel>().gameObject.activeInHierarchy);
+                View3DTests.SignInAnswered();
                 server.StartServices();
                 EditQuotationRemarkPanel remarks = UIManger.Instance.OpenPanel<EditQuotationRemarkPanel>();
                 UIManger.Instance.OpenPanel<PersonHomePanel>().editRemarkBtn.onClick.Invoke();

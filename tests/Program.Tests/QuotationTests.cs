@@ -19,6 +19,7 @@ namespace Program.Tests
             Start.Program.CreateDatabase(server.StreamingAssets);
             Start.Scenes.Boot();
             ReplacementServer.RunUntil(() => UIManger.Instance != null);
+            View3DTests.SignInAnswered();
             // Request objects on this server's address (the start's own ones stay from an earlier start in this process).
             server.StartServices();
             PCController.pcController.BeginNewDesign();

@@ -19,6 +19,7 @@ namespace Program.Tests
                 Start.Program.CreateDatabase(server.StreamingAssets);
                 Start.Scenes.Boot();
                 ReplacementServer.RunUntil(() => UIManger.Instance != null);
+                View3DTests.SignInAnswered();
                 server.StartServices();
                 PCController.pcController.BeginNewDesign();
                 ReplacementServer.RunUntil(() => GameObject.Find("PCCanvas/DrawWayPanel(Clone)") != null);
