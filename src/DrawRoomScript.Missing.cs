@@ -346,9 +346,9 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             dxfData.Load();
         }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is OverflowException)
         {
-            // A file that does not read as DXF fails as one that cannot be fetched.
+            // A file that does not read as DXF (a bad or too long number) fails as one that cannot be fetched.
             ZFTools.AlertTips("CAD文件导入失败，请重试", 1f);
             callBack?.Invoke(false);
             yield break;

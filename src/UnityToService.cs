@@ -409,7 +409,7 @@ public class UnityToService : MonoBehaviour
 
     public void personGetRecommedingProductsServie(int customerID, int productID, int seriesID, int pageIndex, RequestSuccessCallback s, RequestFailCallback f)
     {
-        Send("GetRecommedProducts", new GetRecommedProductRequestData { CustomerID = customerID, ProductID = productID, SeriesID = seriesID, ClientOSType = PCClientOSType, DeviceType = PCDeviceType, PageIndex = pageIndex, PageSize = 50 }, s, f);
+        Send("GetRecommedProducts", new GetRecommedProductRequestData { CustomerID = customerID, ProductID = productID, SeriesID = seriesID, ClientOSType = PCClientOSType, DeviceType = PCDeviceType, PageIndex = pageIndex, PageSize = 6 }, s, f);
     }
 
     public void personAddFavoriteSerivice(int customerID, int type, int objectID, RequestSuccessCallback s, RequestFailCallback f)

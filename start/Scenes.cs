@@ -83,6 +83,16 @@ namespace Start
             Set(Panel(canvas, "EditQuotationRemarkPanel"), "RemarkPrefab", Item(typeof(QuotationRemarkPrefabNode)));
             Set(Panel(canvas, "EditQuotationRemarkPanel"), "PaymentPrefab", Item(typeof(QuotationPaymentPrefabNode)));
             Set(Panel(canvas, "RenderMangerPanel"), "textPerfab", Item(typeof(Button), "1", "2", "3"));
+            // The purchase, usage and earnings tabs choose one of the three; purchases, which the panel opens on, is on.
+            RenderMangerPanel coins = (RenderMangerPanel)Panel(canvas, "RenderMangerPanel");
+            ToggleGroup kinds = Part(coins.gameObject, "RecordType", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            foreach (string kind in new[] { "buyRdToggle", "useRdToggle", "earnRdToggle" })
+            {
+                Toggle tab = Part(kinds.gameObject, kind, typeof(Toggle)).GetComponent<Toggle>();
+                tab.isOn = kind == "buyRdToggle";
+                tab.group = kinds;
+                Set(coins, kind, tab);
+            }
             Set(Panel(canvas, "SaveWithSolutionPanel"), "imagePrefab", Item(typeof(Button), "image:Image", "select:", "Type/Text"));
             GameObject product = Item(typeof(Button), "idText", "Bottom/finnalPriceText", "Bottom/crossPriceText", "MaskImage/contentImage:RawImage", "3D:Button", "brand:RawImage");
             Set(Panel(canvas, "ShowSingleProduct"), "productSummariesPrefab", product);

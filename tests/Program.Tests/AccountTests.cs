@@ -312,6 +312,14 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => coins.parent.GetChild(0).Find("1").GetComponent<UnityEngine.UI.Text>().text == "10");
             Assert.Equal("10", coins.parent.GetChild(0).Find("1").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Single(coins.parent.Cast<Transform>(), t => t.gameObject.activeSelf);
+
+            // The tabs are one choice: after the earnings tab (no rows), a click back on purchases lists the purchase.
+            coins.earnRdToggle.isOn = true;
+            ReplacementServer.RunUntil(() => !coins.parent.Cast<Transform>().Any(t => t.gameObject.activeSelf));
+            coins.buyRdToggle.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            ReplacementServer.RunUntil(() => coins.parent.GetChild(0).gameObject.activeSelf);
+            Assert.Equal("50", coins.parent.GetChild(0).Find("1").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(new[] { true, false, false }, new[] { coins.buyRdToggle.isOn, coins.useRdToggle.isOn, coins.earnRdToggle.isOn });
             coins.Close();
         }
 

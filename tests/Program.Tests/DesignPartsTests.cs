@@ -178,8 +178,16 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => panel.gameObject.activeSelf);
                 Assert.Same(panel.transform, panel.assortPanelCtl.transform.parent);
                 panel.assortPanelCtl.assortTog.isOn = true;
-                ReplacementServer.RunUntil(() => Listed(panel.assortPanelCtl.AssortTrans).Length > 0);
-                Assert.NotEmpty(Listed(panel.assortPanelCtl.AssortTrans));
+                AssortPanelCtl assort = panel.assortPanelCtl;
+                ReplacementServer.RunUntil(() => Listed(assort.AssortTrans).Length > 0);
+                // Six a page, as the page count reckons them: the next page lists the ones after.
+                Assert.Equal(6, Listed(assort.AssortTrans).Length);
+                string first = Listed(assort.AssortTrans)[0];
+                assort.nextBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => Listed(assort.AssortTrans).Length > 0);
+                Assert.InRange(Listed(assort.AssortTrans).Length, 1, 6);
+                Assert.DoesNotContain(first, Listed(assort.AssortTrans));
+                Assert.Equal("/2页", assort.PageCountText.text);
             });
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
@@ -30,7 +31,8 @@ namespace Program.Tests
             DataFolder = Path.Combine(root, "data");
             StreamingAssets = Path.Combine(root, "StreamingAssets");
             Directory.CreateDirectory(StreamingAssets);
-            foreach (string file in Directory.GetFiles(RepoStreamingAssets()))
+            // The shipped files, not the local database that a run of the start leaves there (the program makes it anew).
+            foreach (string file in Directory.GetFiles(RepoStreamingAssets()).Where(f => Path.GetFileName(f) != "app.sqlite3"))
             {
                 File.Copy(file, Path.Combine(StreamingAssets, Path.GetFileName(file)));
             }
