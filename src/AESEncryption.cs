@@ -89,7 +89,7 @@ public class AESEncryption
     {
         SymmetricAlgorithm sa = Rijndael.Create();
 
-        if (strKey.Length == 16)
+        if (strKey.Length == 16 || strKey.Length == 24 || strKey.Length == 32)
         {
             sa.Key = Encoding.UTF8.GetBytes(strKey);
         }
@@ -105,7 +105,12 @@ public class AESEncryption
 
             try
             {
-                int readCount = _cStream.Read(C, 0, C.Length);
+                int readCount = 0;
+                int n;
+                while (readCount < C.Length && (n = _cStream.Read(C, readCount, C.Length - readCount)) > 0)
+                {
+                    readCount += n;
+                }
                 int AddCount = Convert.ToInt32(C[readCount - 1]);//获取补位量  
                 byte[] tempDec = new byte[readCount - 1 - AddCount];
                 Buffer.BlockCopy(C, 0, tempDec, 0, tempDec.Length);
