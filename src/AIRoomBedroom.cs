@@ -226,15 +226,15 @@ public class AIRoomBedroom : AIRoomBuilderBase
         bool isCreateYiGui = false;
         bool isCreateBackYiGui = false;
 
-        // lastWall and nextWall are dereferenced here without a null check. The wardrobe goes on
+        // A missing lastWall or nextWall is skipped. The wardrobe goes on
         // an adjacent wall that is long enough for its width and is not the bed wall; the previous
         // wall is tried before the next one.
-        if (lastWall.WallLength() * 10 >= yiGuiWIDTH &&
+        if (lastWall != null && lastWall.WallLength() * 10 >= yiGuiWIDTH &&
             lastWall.gUID != bottomID)
         {
             isCreateYiGui = true;
         }
-        else if (nextWall.WallLength() * 10 >= yiGuiWIDTH &&
+        else if (nextWall != null && nextWall.WallLength() * 10 >= yiGuiWIDTH &&
             nextWall.gUID != bottomID)
         {
             isCreateBackYiGui = true;
@@ -424,9 +424,8 @@ public class AIRoomBedroom : AIRoomBuilderBase
         
         if (isCreateBackYiGui && yiGuiPro != null)
         {
-            // The back-wardrobe angle also comes from lastWall, even though isCreateBackYiGui is
-            // only set when the next wall qualifies.
-            float yiguiWallAngle = ShareMethods.GetWallAngle(lastWall);
+            // The back-wardrobe angle comes from nextWall because it stands against that wall.
+            float yiguiWallAngle = ShareMethods.GetWallAngle(nextWall);
             if (isclockwise)
             {
                 yiguiWallAngle = yiguiWallAngle + 180;
@@ -451,9 +450,9 @@ public class AIRoomBedroom : AIRoomBuilderBase
 
             Vector2 zaoxingQiangOrign;
 
-            // If no bed was placed, bedMidPoint is still Vector2.zero, so the feature wall is
-            // anchored from the origin.
-            zaoxingQiangOrign = bedMidPoint;
+            // If no bed was placed, the feature wall is anchored from the middle of the headboard
+            // wall.
+            zaoxingQiangOrign = (isCreateChuangTouGui && bedPro != null) ? bedMidPoint : Vector2.MoveTowards(left, right, Vector2.Distance(left, right) / 2f);
             zaoxingQiangOrign = GetStartPointExtendPointInRoom(zaoxingQiangOrign, left, zaoXingQiangWidth / 10 / 2, wallThickness);
 
             CreateZaoXingQiangOrChuangLianDto(zaoxingQiangOrign, zaoXingQiangPro, biggestWall, zaoxingQiangAngle);
