@@ -525,7 +525,7 @@ public class AIRoomBoss : AIRoomBuilderBase
 
                     if (wallslightlyOversize)
                     {
-                        pingfeng_startPoint = Vector2.MoveTowards(tvWall_bp, tvWall_ep, (float)(caJiChangDu / 10 / 2));
+                        pingfeng_startPoint = Vector2.MoveTowards(tvWall_bp, tvWall_ep, (float)(shaFaChangDu / 10 + caJiChangDu / 10 / 2));
                     }
                 }
                 else
