@@ -299,10 +299,10 @@ public abstract class AIRoomBuilderBase
 				maxdis = 2 * Mathf.Asin(0.5f * widthzhuo / avgrad) * avgdis;
 				maxdis -= lengthyizi;
 			}
-			// The chair count is recomputed from the arc. maxdis then becomes the span from the
+			// The chair count is the number of chairs in the list. maxdis then becomes the span from the
 			// first chair centre to the last. Example: 3 chairs of length 45 with gaps of 30 give
 			// 3*75-30-45 = 150.
-			allcount = (int)Mathf.Round(maxdis / (yispace + lengthyizi)) + 1;
+			allcount = yiziMultipleAry.Count;
 			maxdis = allcount * (yispace + lengthyizi) - yispace;//length require
 			if (createAroundLocation == 1 || createAroundLocation == 2)
 			{
@@ -1796,6 +1796,7 @@ public abstract class AIRoomBuilderBase
 							result.Add(DefaultWallType.LinMenQiang_LiMenJin, wallDto.GetLastWall().GUID);
 							linMenWallDto = wallDto.GetLastWall();
 						}
+						break;
 					}
 				}
 			}
@@ -1840,6 +1841,7 @@ public abstract class AIRoomBuilderBase
 							result.Add(DefaultWallType.LinChuangQiang_LiChuangYuan, wallDto.GetNextWall().GetNextWall().GUID);
 							result.Add(DefaultWallType.LinChuangQiang_LiChuangJin, wallDto.GetLastWall().GUID);
 						}
+						break;
 					}
 				}
 			}
