@@ -119,7 +119,7 @@ public class AIRoomChildren : AIRoomBuilderBase {
             }
             //  判断是否为儿童书椅
             if ( roomPro.categoryID == 1180 || roomPro.categoryID == 1115 || roomPro.categoryID == 1145 || roomPro.categoryID == 1095 ) {
-                if ( !returnResult.ContainsKey( MainProType.ErTongShuYi ) ) {
+                if ( !returnResult.ContainsKey( MainProType.ErTongShuYi ) && !returnResult.ContainsValue( roomPro ) ) {
                     returnResult.Add( MainProType.ErTongShuYi, roomPro );
                 }
             }
@@ -371,7 +371,7 @@ public class AIRoomChildren : AIRoomBuilderBase {
                                                             theChuangLength / 10 + theShuZhuoLength / 10 / 2 + ( float ) chuangShenQiang.thickness );
                     isCreateShuZhuo = true;
                 }
-                else if ( wallChuangShenQiangLength >= theChuangWidth + theChuangLength ) {
+                else if ( wallChuangShenQiangLength >= theChuangWidth + theShuZhuoLength ) {
                     //  床身墙体能放置床和书桌
                     shuZhuoIsOnChuangTouQiang = false;
                     isCreateShuZhuo = true;
@@ -397,7 +397,7 @@ public class AIRoomChildren : AIRoomBuilderBase {
                                                             theChuangLength / 10 + theShuZhuoLength / 10 / 2 + ( float ) chuangShenQiang.thickness );
                     isCreateShuZhuo = true;
                 }
-                else if ( wallChuangShenQiangLength >= theChuangWidth + theChuangLength ) {
+                else if ( wallChuangShenQiangLength >= theChuangWidth + theShuZhuoLength ) {
                     //  床身墙体能放置床和书桌
                     shuZhuoIsOnChuangTouQiang = false;
                     isCreateShuZhuo = true;
@@ -436,9 +436,8 @@ public class AIRoomChildren : AIRoomBuilderBase {
             }
             //  判断是否创建床头墙
             if ( defErTongChuangTouQiang != null ) {
-                // Feature wall length is used unscaled here, unlike the other offsets which divide
-                // by 10.
-                Vector2 startP = Vector2.MoveTowards( theWallChuangTouQiangBPointV2, theWallChuangTouQiangEPointV2, ( float ) theChuangTouQiangLength );
+                // Feature wall length is divided by 10 here, like the other offsets.
+                Vector2 startP = Vector2.MoveTowards( theWallChuangTouQiangBPointV2, theWallChuangTouQiangEPointV2, ( float ) ( theChuangTouQiangLength / 10 ) );
                 startP = GetStartPointExtendPointInRoom( startP, theWallChuangTouQiangBPointV2, theChuangTouQiangWidth / 10 / 2, ( float ) chuangTouQiang.thickness );
                 CreateZaoXingQiangOrChuangLianDto( startP, defErTongChuangTouQiang, chuangTouQiang, chuangTouQiangAngel );
             }
