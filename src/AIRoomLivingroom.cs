@@ -403,6 +403,10 @@ public class AIRoomLivingroom : AIRoomBuilderBase
             ShareMethods.shareMethods.AddLogStrMessage("Builder Livingroom CreateMainPro 2", false);
 
             GetShaFaQiangGuid(linchaningjin, linchaningyuan, MenQiang, out shafaqiangDto, out shafabp, out shafaep, out shafazhongxin);
+            if (shafaqiangDto == null)
+            {
+                return;
+            }
             // Example: a sofa wall segment 400 units long gives 4000. A 2000 sofa with 500 side
             // tables needs more than 3000, so the sofa and both side tables are placed. Lengths in
             // none of the three bands place no sofa at all.
@@ -413,7 +417,7 @@ public class AIRoomLivingroom : AIRoomBuilderBase
                 isbianzhou = true;
                 isbianzhou2 = true;
             }
-            else if (shafaChange > shafawidth && shafaChange < shafawidth + bianzhuowidth)
+            else if (shafaChange > shafawidth && shafaChange <= shafawidth + bianzhuowidth * 2)
             {
                 isshafa = true;
                 isbianzhou = true;
@@ -448,8 +452,7 @@ public class AIRoomLivingroom : AIRoomBuilderBase
             {
                 ya += (shafaqiangbgwidth / 10);
             }
-            // This reads shafaqiangDto.thickness before shafaqiangDto is checked for null. The
-            // null check comes only on the next condition.
+            // shafaqiangDto is not null here, because a missing sofa wall returns early above.
             shafaCenter1 = GetStartPointExtendPointInRoom(shafaCenter1, shafabp, ya, (float)shafaqiangDto.thickness);
             if (shafaqiangDto != null && chuang != null && chuang != null)
             {
@@ -837,7 +840,7 @@ public class AIRoomLivingroom : AIRoomBuilderBase
                 ShareMethods.shareMethods.AddLogStrMessage("Builder Livingroom GetShaFaQiangGuid type 2 c", false);
                 if (linchuangqiangjinDto.WallLength() > linchuangqiangyuanDto.WallLength())
                 {
-                    shafaqiangGuid = linchuangqiangyuanDto.gUID;
+                    shafaqiangGuid = linchuangqiangjinDto.gUID;
                 }
                 else
                 {
