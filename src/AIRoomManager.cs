@@ -107,10 +107,9 @@ public class AIRoomManager : MonoBehaviour
 		if (ShareMethods.is3D == false) {
 			foreach (RaycastHit rayHit in raycastHit2D) {
 				if (rayHit.collider.CompareTag ("Floor")) {   
-					dragHitFloor = rayHit.collider.gameObject;
-
 					RoomDto rdto = ShareMethods.GetRoomDtoDataByGUID (rayHit.collider.name);
 					if (rdto != null) {
+						dragHitFloor = rayHit.collider.gameObject;
 						//如果碰撞到的地板不是上一次的，就把上一次的地板墙重新還原回去，再设置新的地板和墙高亮
 						if (ShareMethods.currentClickRoomGUID != null && rdto.gUID != ShareMethods.currentClickRoomGUID) {
 							RoomDto lastroomdto = ShareMethods.GetRoomDtoDataByGUID (ShareMethods.currentClickRoomGUID);
@@ -432,7 +431,7 @@ public class AIRoomManager : MonoBehaviour
 			yield return new WaitForSeconds (0.1f);
 
 			// A null builder means this room type has no template support; a message is shown and
-			// the native side is told to release its resources.
+			// the room is restored as a cancel restores it.
 			AIRoomBuilderBase builder = AiRoomBuliderFactory.getBuilder (AIHouseDto, dbAIRoomData.GUID, addRoomDto, allProducts,createProductIDs);
 			if (builder != null) {
 				allLoadNum = allProducts.Count;  //需要加载的3d产品数量
@@ -453,7 +452,7 @@ public class AIRoomManager : MonoBehaviour
 			} else {
 				CSencesController.Instance.fnNewAlertCommonToast3DToIOS ("该类型的智能房间稍后开放,敬请期待!", 0);  //提示
 
-				CSencesController.Instance.fnreturnAiRoomComplete ();   //让原生释放资源，再戳开人工智能显示的方法
+				StartCoroutine (CancelAI ());   //还原房间数据，并让原生释放资源，再戳开人工智能显示的方法
 			}
 		} else {
 			CSencesController.Instance.fnNewAlertCommonToast3DToIOS ("智能房间下载失败,请检查您的网络.", 0);  //提示
@@ -920,7 +919,7 @@ public class AIRoomManager : MonoBehaviour
 			//在 房间内的产品也都还原成和自己的时间戳的样板房中的产品一样的顺序
 			foreach (RoomProductDto product in ShareMethods.currentProgramData.RoomProductDtoList) {
 				if (product != null) {
-					if ((string.IsNullOrEmpty (room.gUID)) || (room.gUID.Contains (product.RoomDtoGuid))) {
+					if ((string.IsNullOrEmpty (room.gUID)) || (product.RoomDtoGuid != null && room.gUID.Contains (product.RoomDtoGuid))) {
 						if (product.DeleteStatus != 1) {
 							if (product.wallGUID != null && product.wallGUID.Length > 5) {
 								// A product sitting on a floor or ceiling must not stay bound to a

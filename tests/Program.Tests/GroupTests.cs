@@ -210,6 +210,16 @@ namespace Program.Tests
                 Assert.Equal(new[] { "1001", "1003" }, placed.Select(p => p.productID).OrderBy(p => p));
                 Assert.All(placed, p => Assert.NotNull(ShareMethods.GetProduct3DGObj(p.gUID)));
                 Assert.Equal("已摆放2件，未摆放0件", page.usedText.text);
+                // A kitchen, a type no builder lays out, kept as the page keeps the server's rooms: the user goes on, and
+                // the living room keeps its type and its furniture.
+                string plan = server.Listener.Store.Url("airooms/914974f1-0932-54ba-a704-f24c12705014.json");
+                CSencesController.Instance.fnSaveAIRoomData(new List<AIRoomsData> { new AIRoomsData { GUID = "kitchen", StyleID = 1, RoomType = 103, SolutionJsonUrl = plan } });
+                CUserInterface.userInterface.fnAIRoomDragUpDate("960_330");
+                CUserInterface.userInterface.fnAIRoomDragEnd("kitchen");
+                GlobalAlterPanel.Instance.sureBtn.onClick.Invoke();
+                RunFor(2);
+                Assert.Equal("101", ShareMethods.currentProgramData.RoomList.Single().romeTypeCode);
+                Assert.Equal(placed.Select(p => p.gUID), ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus == 0).Select(p => p.gUID));
                 // Undone from the toolbar, the AI room is cancelled: the bedroom stands empty again.
                 RunFor(0.5f);
                 Click("PCCanvas/UIBaseManger/TopOpratePanel/_3dLastBtn");
