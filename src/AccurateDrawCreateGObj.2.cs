@@ -351,8 +351,8 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                     temp3D.transform.localPosition = new Vector3(boxPointsLine.BoxPoint.x, boxPointsLine.BoxPoint.z, gObj.transform.localPosition.z);
                     // Both ends are set at room height, so the measuring lines run along the
                     // ceiling where the beam sits.
-                    Vector3 BoxPoint = new Vector3(boxPointsLine.BoxPoint.x, ShareMethods.returnRoomHeight(curroom), boxPointsLine.BoxPoint.z) / 100f;
-                    Vector3 LinePoint = new Vector3(boxPointsLine.LinePoint.x, ShareMethods.returnRoomHeight(curroom), boxPointsLine.LinePoint.z) / 100f;
+                    Vector3 BoxPoint = new Vector3(boxPointsLine.BoxPoint.x, ShareMethods.returnRoomHeight(curroom) * 100f, boxPointsLine.BoxPoint.z) / 100f;
+                    Vector3 LinePoint = new Vector3(boxPointsLine.LinePoint.x, ShareMethods.returnRoomHeight(curroom) * 100f, boxPointsLine.LinePoint.z) / 100f;
                     if (Vector3.Distance(BoxPoint, LinePoint) < 0.01f)
                     {
                         temp3D.SetActive(false);
@@ -719,7 +719,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 // ceiling above the margin. For example, a room height of 2.8 and a margin of 250
                 // give (2.8 - 2.5) * 100 = 30. The centre y is then 280 - 15 = 265.
                 float tempheight = (ShareMethods.returnRoomHeight(curroom) - marginfloor / 100f) * 100;
-                spec.Height = (int)tempheight;
+                spec.Height = Mathf.RoundToInt(tempheight);
                 curVector3 = new Vector3(curWallMark.Position.x, ShareMethods.returnRoomHeight(curroom) * 100f - spec.Height / 2, curWallMark.Position.z);
             }
             else if (curWallMark.WallMarkType == WallMarkType.WallColumn || curWallMark.WallMarkType == WallMarkType.Flue)

@@ -34,7 +34,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             // centimetres. Example: a 2.8 room height with marginfloor 240 gives (2.8 - 2.4) * 100
             // = 40, so the beam is 40 tall.
             float here = (float)(ShareMethods.returnRoomHeight(myroom) - (marginfloor / 100f)) * 100;
-            newspec.Height = (int)here;
+            newspec.Height = Mathf.RoundToInt(here);
             // The beam hangs from the ceiling, so its centre sits half its height below the
             // ceiling. With the numbers above: 280 - 40/2 = 260.
             newpos = new Vector3(owner.Position.x, (float)ShareMethods.returnRoomHeight(myroom) * 100 - newspec.Height / 2, owner.Position.z);
