@@ -144,8 +144,8 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         {
             float myHeight = (attachment.HeightFromGround.Value) / ShareMethods.exceptNum;
             // The face wall takes priority. The back wall is used only when the attachment has no
-            // face wall GUID.
-            if (attachment.AttachedWallFaceGUID != null && attachment.AttachedWallFaceGUID.Length > 0)
+            // face wall GUID, or that GUID names no wall in the data context.
+            if (attachment.AttachedWallFaceGUID != null && attachment.AttachedWallFaceGUID.Length > 0 && drawingEnginee.Result.DataContext.GetWall(attachment.AttachedWallFaceGUID) != null)
             {
                 GaiaWall tempBackWall = drawingEnginee.Result.DataContext.GetWall(attachment.AttachedWallFaceGUID);
                 Vector2 tempPoint1 = new Vector2(tempBackWall.StartingPoint.ToVector3().x, tempBackWall.StartingPoint.ToVector3().z);
