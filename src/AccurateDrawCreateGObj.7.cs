@@ -24,12 +24,12 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             vList.Add(new Vector2((float)gaiaWall.StartingPoint.X / ShareMethods.exceptNum, (float)gaiaWall.StartingPoint.Z / ShareMethods.exceptNum));
 
             //添加弧形墙的点
-            if (i - 1 >= 0)
+            if (_gaiaWallList.Count > 0)
             {
                 // When the wall before the current one is an arc wall, its points are added right
-                // after this start point. This keeps the curve in outline order. The arc of wall 0
-                // is never added, because it has no predecessor in this loop.
-                GaiaWall gaiaWall1 = _gaiaWallList[i - 1];
+                // after this start point. This keeps the curve in outline order. For wall 0 the
+                // last wall is its predecessor, which closes the outline.
+                GaiaWall gaiaWall1 = _gaiaWallList[(i - 1 + _gaiaWallList.Count) % _gaiaWallList.Count];
                 if (gaiaWall1.isArcWall && gaiaWall1.unityArcPoints != null && gaiaWall1.unityArcPoints.Count > 0)
                 {
                     // Arc points are added from the end down to index 1. Index 0 is skipped
@@ -289,8 +289,8 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 if (wallGobj != null)
                 {
                     // DestroyImmediate detaches the child right away, which shifts the remaining
-                    // children down while the index keeps advancing.
-                    for (int i = 0; i < wallGobj.transform.childCount; i++)
+                    // children down, so the index walks from the last child to the first.
+                    for (int i = wallGobj.transform.childCount - 1; i >= 0; i--)
                     {
                         GameObject childObj = wallGobj.transform.GetChild(i).gameObject;
                         // Children match when their name contains this name anywhere, not just
@@ -491,10 +491,13 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                     if (curDoubleFaceAttachment.AttachedWallBackGUID != null&& curDoubleFaceAttachment.AttachedWallBackGUID .Length>5)
                     {
                         wall = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(curDoubleFaceAttachment.AttachedWallBackGUID);
-                        Vector2 wallPosZB = new Vector2(wall.StartingPoint.ToVector3().x, wall.StartingPoint.ToVector3().z);
-                        Vector2 wallPosTB = new Vector2(wall.EndingPoint.ToVector3().x, wall.EndingPoint.ToVector3().z);
-                        leftDis = (int)Vector2.Distance(wallPosZB, curObjGlobalPosTB);
-                        rightDis = (int)Vector2.Distance(curObjGlobalPosZB, wallPosTB);
+                        if (wall != null)
+                        {
+                            Vector2 wallPosZB = new Vector2(wall.StartingPoint.ToVector3().x, wall.StartingPoint.ToVector3().z);
+                            Vector2 wallPosTB = new Vector2(wall.EndingPoint.ToVector3().x, wall.EndingPoint.ToVector3().z);
+                            leftDis = (int)Vector2.Distance(wallPosZB, curObjGlobalPosTB);
+                            rightDis = (int)Vector2.Distance(curObjGlobalPosZB, wallPosTB);
+                        }
                        
                     }
 
