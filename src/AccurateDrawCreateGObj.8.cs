@@ -303,6 +303,10 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 			ChangeFloorMaterial.getFloorWidthAndHeight(roomDtoDataByGUID, out floorTexWidth, out floorTexHeight);
 			ShareMethods.Refresh3DFloorMesh(floorGobj, floorTexWidth, floorTexHeight, true);
 		}
+		foreach (MeshCollider meshCollider in floorGobj.GetComponents<MeshCollider>())
+		{
+			UnityEngine.Object.Destroy(meshCollider);
+		}
 		floorGobj.AddComponent<MeshCollider>();
 		floorGobj.transform.localPosition = new Vector3(0f, 0f, 0f);
 		floorGobj.transform.localScale = new Vector3(1f, 1f, 1f);
