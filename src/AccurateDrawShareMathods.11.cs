@@ -130,7 +130,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 			undoWallData = ShareMethods.GetWallDataByGUID(wall.name).Clone();
 		}
 
-		GaiaWall _wall = current.GetGaiaWallByWallGUID(wall.name);
+		GaiaWall _wall = wall != null ? current.GetGaiaWallByWallGUID(wall.name) : null;
 		if (_wall != null) {
 			// Integer division truncates the entered number, so 2455 gives a distance of 245; the
 			// full number is passed alongside it.
