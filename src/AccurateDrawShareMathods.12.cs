@@ -32,7 +32,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 		GaiaRoom currentroom = AccurateDrawCreateGObj.current.getCurRoom ();
 		// Marks are refused while wall lengths are being forced, and on any room that is not
 		// closed.
-		if (AccurateDrawShareMathods.current.isForceSetwalllength||currentroom.IsClosed==false) {
+		if (AccurateDrawShareMathods.current.isForceSetwalllength||currentroom==null||currentroom.IsClosed==false) {
 			CSencesController.Instance.fnDragMarkDontAdd (true);
 			return;
 		}
@@ -554,7 +554,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 		GaiaRoom currentroom = AccurateDrawCreateGObj.current.getCurRoom ();
 		// The same acceptance rules as doors apply to holes: a tagged wall, a closed room, no
 		// forced wall length and no existing double-face attachment.
-		if (AccurateDrawShareMathods.current.isForceSetwalllength||currentroom.IsClosed==false) {
+		if (AccurateDrawShareMathods.current.isForceSetwalllength||currentroom==null||currentroom.IsClosed==false) {
 			CSencesController.Instance.fnDragMarkDontAdd (true);
 			return;
 		}
