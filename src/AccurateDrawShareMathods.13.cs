@@ -153,7 +153,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
             // InverseTransformPoint may leave a non-zero z from the screen position; keeping only
             // x and y stops the mark from drifting.
             tempV3 = new Vector2(tempV3.x, tempV3.y);
-            RoomDto curRoomDto = ShareMethods.GetRoomDtoDataByGUID(hitWall.GUID);
+            RoomDto curRoomDto = ShareMethods.GetRoomDtoDataByGUID(hitWall.Room.GUID);
             Vector2 StartingPoint = new Vector2(hitWall.StartingPoint.ToVector3().x, hitWall.StartingPoint.ToVector3().z);
             Vector2 EndingPoint = new Vector2(hitWall.EndingPoint.ToVector3().x, hitWall.EndingPoint.ToVector3().z);
             bool isAdsorbsPoint = false;
