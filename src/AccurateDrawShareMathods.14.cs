@@ -324,6 +324,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
         if (attachment.Type == AttachmentType.LBayWindow)
         {
             EditGObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            EditViewHeightLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            EditViewLength2Line.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            EditViewMarginLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
             Vector3 lMarkLineV3 = new Vector3(EditGObj.transform.localPosition.x, EditGObj.transform.localPosition.y, EditGObj.transform.localPosition.z);
             EditViewLengthLine.transform.localPosition = lMarkLineV3;
             EditViewLengthTxT.transform.localPosition = lMarkLineV3;

@@ -109,6 +109,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			// Rotation is zeroed so the Translate calls below, which work in the guides' own local
 			// space, all start from the same orientation.
 			gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			this.EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			this.EditViewHeightLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			this.EditViewLength2Line.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			this.EditViewMarginLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			Vector3 localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
 			this.EditViewLengthLine.transform.localPosition = localPosition;
 			this.EditViewLengthTxT.transform.localPosition = localPosition;
