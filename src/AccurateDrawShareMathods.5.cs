@@ -74,11 +74,11 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                     float ViceWallNext = Vector2.Distance(ViceWallClostPoint, blackViceWall1);
                     float ViceWallLast = Vector2.Distance(ViceWallClostPoint, blackViceWall);
                     int leftAndRightGaiaMargin = GetLeftAndRightSanJiaoMargin();
-                    // The distances to the ends add up to the segment length only when the foot
-                    // lies between the ends. Past either end their sum is larger, and the handle
+                    // Neither distance to an end exceeds the segment length only when the foot
+                    // lies between the ends. Past either end the far distance is larger, and the handle
                     // is clamped to the nearer end instead. With float rounding, a foot exactly on
                     // an end can fall into either branch.
-                    if (Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallNext + ViceWallLast) {
+                    if (Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallNext && Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallLast) {
 
                         // The order of steps matters. The handle is set in the shared parent
                         // space, re-parented under the wall so its local y (10, the offset across
@@ -204,7 +204,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                     // Unlike the double-face branch, a null BrackGaiaWallGobj here leaves the
                     // handle at the raw finger point. The layout below still runs with the margin
                     // measured at the start.
-                    if (Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallNext + ViceWallLast) {
+                    if (Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallNext && Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallLast) {
                         if (BrackGaiaWallGobj != null) {
 
 
@@ -351,7 +351,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                     // the raw point, and the layout below still runs.
                     if (faceGaiaNexWallGobj != null) {
 
-                        if (Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallNext + ViceWallLast) {
+                        if (Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallNext && Vector3.Distance(blackViceWall, blackViceWall1) >= ViceWallLast) {
 
                             // For an L bay window the offset across the wall is half the depth of
                             // the leg being dragged. LWinBSpecification is used for the leg on the
