@@ -125,7 +125,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                         // A foot inside the wall, or exactly on an end, keeps the same walls. This
                         // uses >= so that a point exactly on an end does not move to a neighbour.
                         if (Vector3.Distance(wallBackStartPosition, wallBackEndPosition) >=
-                            verticalPTWallEndingPoint + verticalPTWallStartPoint)
+                            verticalPTWallEndingPoint + verticalPTWallStartPoint ||
+                            Mathf.Approximately(Vector3.Distance(wallBackStartPosition, wallBackEndPosition),
+                                verticalPTWallEndingPoint + verticalPTWallStartPoint))
                         {
                             if (cur2DDragObjData.backWall.StartingPoint != null &&
                                 cur2DDragObjData.faceWall.StartingPoint != null)
@@ -216,9 +218,12 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                                 destoryWallGObj(wallGObj);
                             }
 
-                            // The room is rebuilt only when the engine reports success. After a
-                            // failure the 2D object has still been destroyed and nothing is
-                            // redrawn.
+                            // The room is rebuilt when the engine reports success, and also after
+                            // a failure, since the 2D object has already been destroyed.
+                            AccurateDrawCreateGObj.current.ClearAllAndRenderRoom();
+                        }
+                        else
+                        {
                             AccurateDrawCreateGObj.current.ClearAllAndRenderRoom();
                         }
                     }
@@ -228,8 +233,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                         ShareMethods.shareMethods.AddLogStrMessage("accurateDrawOnDragEnd 555");
                         Vector2 wallBackStartPosition = Vector2.zero;
                         Vector2 wallBackEndPosition = Vector2.zero;
-                        // Unlike the two-wall branch, this branch does not check the endpoints or
-                        // the neighbours for null before using them.
+                        // Unlike the two-wall branch, this branch does not check the endpoints
+                        // for null before using them.
                         wallBackStartPosition = cur2DDragObjData.backWall.StartingPoint.ToVector2();
                         wallBackEndPosition = cur2DDragObjData.backWall.EndingPoint.ToVector2();
 
@@ -240,7 +245,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                         float disForWallStartingPoint = 0;
                         GaiaDrawingEnginee.GaiaWall backWall = null;
                         if (Vector3.Distance(wallBackStartPosition, wallBackEndPosition) >=
-                            verticalPTWallEndingPoint + verticalPTWallStartPoint)
+                            verticalPTWallEndingPoint + verticalPTWallStartPoint ||
+                            Mathf.Approximately(Vector3.Distance(wallBackStartPosition, wallBackEndPosition),
+                                verticalPTWallEndingPoint + verticalPTWallStartPoint))
                         {
                             disForWallStartingPoint = Vector2.Distance(doublefaceAttachPos,
                                 cur2DDragObjData.backWall.StartingPoint.ToVector2());
@@ -248,15 +255,21 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                         }
                         else if (verticalPTWallEndingPoint > verticalPTWallStartPoint)
                         {
-                            disForWallStartingPoint = Vector2.Distance(doublefaceAttachPos,
-                                cur2DDragObjData.backWall.GetLastWall().StartingPoint.ToVector2());
                             backWall = cur2DDragObjData.backWall.GetLastWall();
+                            if (backWall != null && backWall.StartingPoint != null)
+                            {
+                                disForWallStartingPoint = Vector2.Distance(doublefaceAttachPos,
+                                    backWall.StartingPoint.ToVector2());
+                            }
                         }
                         else
                         {
-                            disForWallStartingPoint = Vector2.Distance(doublefaceAttachPos,
-                                cur2DDragObjData.backWall.GetNextWall().StartingPoint.ToVector2());
                             backWall = cur2DDragObjData.backWall.GetNextWall();
+                            if (backWall != null && backWall.StartingPoint != null)
+                            {
+                                disForWallStartingPoint = Vector2.Distance(doublefaceAttachPos,
+                                    backWall.StartingPoint.ToVector2());
+                            }
                         }
 
                         UnityEngine.Object.DestroyImmediate(doublefaceAttachGObj);
@@ -291,6 +304,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
                             AccurateDrawCreateGObj.current.ClearAllAndRenderRoom();
                         }
+                        else
+                        {
+                            AccurateDrawCreateGObj.current.ClearAllAndRenderRoom();
+                        }
 
                         ShareMethods.shareMethods.AddLogStrMessage("accurateDrawOnDragEnd 666");
                     }
@@ -320,7 +337,9 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                         ShareMethods.shareMethods.AddLogStrMessage("accurateDrawOnDragEnd 777 aaa");
                         GaiaDrawingEnginee.GaiaWall faceWall = null;
                         if (Vector3.Distance(wallFaceStartPosition, wallFaceEndPosition) >=
-                            verticalPTWallEndingPoint + verticalPTWallStartPoint)
+                            verticalPTWallEndingPoint + verticalPTWallStartPoint ||
+                            Mathf.Approximately(Vector3.Distance(wallFaceStartPosition, wallFaceEndPosition),
+                                verticalPTWallEndingPoint + verticalPTWallStartPoint))
                         {
                             faceWall = cur2DDragObjData.faceWall;
                             if (cur2DDragObjData.faceWall.StartingPoint != null)
@@ -388,6 +407,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                                 destoryWallGObj(wallGObj);
                             }
 
+                            AccurateDrawCreateGObj.current.ClearAllAndRenderRoom();
+                        }
+                        else
+                        {
                             AccurateDrawCreateGObj.current.ClearAllAndRenderRoom();
                         }
 
