@@ -157,7 +157,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 							tapmarkdata.curLength = (int)(hit.transform.parent.gameObject.transform.localScale.x * AccurateDrawCreateGObj.current.default3DMarkLineSize);
 							tapmarkdata.type = 4;
 							if (AccurateDrawCreateGObj.current.Marking3DLineDown.activeSelf) {
-								maxNumber = (int)(AccurateDrawCreateGObj.current.Marking3DLineDown.transform.localScale.y * AccurateDrawCreateGObj.current.default3DMarkLineSize) + tapmarkdata.curLength;
+								maxNumber = (int)(AccurateDrawCreateGObj.current.Marking3DLineDown.transform.localScale.x * AccurateDrawCreateGObj.current.default3DMarkLineSize) + tapmarkdata.curLength;
 							}
 							else {
 								maxNumber = tapmarkdata.curLength;
