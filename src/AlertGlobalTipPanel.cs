@@ -43,7 +43,8 @@ public class AlertGlobalTipPanel : MonoBehaviour
     private void Start()
     {
         DontDestroyOnLoad(this.gameObject);
-        Tip.SetActive(false);
+        if (!isOpen)
+            Tip.SetActive(false);
     }
 
     /// <summary>
