@@ -148,8 +148,8 @@ public class AlignController : MonoBehaviour
                     float.TryParse(coorStr[1], out y);
                     float.TryParse(sizeStr[0], out realWidth);
                     float.TryParse(sizeStr[1], out realHeight);
-                    // Index 0 seeds the box, and later entries only widen it.
-                    if (a == 0)
+                    // The first recorded entry seeds the box, and later entries only widen it.
+                    if (locationDic.Count == 0)
                     {
                         minX = x - realWidth / 2;
                         maxX = x + realWidth / 2;
@@ -186,7 +186,7 @@ public class AlignController : MonoBehaviour
                         realWidth = realWidth / 10;
                         realHeight = realHeight / 10;
 
-                        if (a == 0)
+                        if (locationDic.Count == 0)
                         {
                             minX = x - realWidth / 2;
                             maxX = x + realWidth / 2;
