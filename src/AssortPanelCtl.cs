@@ -313,6 +313,12 @@ public class AssortPanelCtl : MonoBehaviour
 
             ShareMethods.shareMethods.AddLogStrMessage("RecommedCallBack end" ,false);
         }
+        else
+        {
+            LoadImage.SetActive(false);
+            ButtonState(pageIndex > 1, pageIndex < PageCount);
+            jumpField.enabled = true;
+        }
     }
 
     public void Close()
