@@ -1293,15 +1293,14 @@ public class Athena2DFingerScript : MonoBehaviour {
 			if (_isCreate) {
 				newEndAP = dragCreatePointAndWall (DragEndPoint, _thisStartWallEndP, true, true, _endPointRelationWalls);
 			} else {
-				// This tests the start point's wall count and compares the other wall against the
-				// start point, not the end point. The reported point therefore depends on the
-				// start side.
-				if (_startPointRelationWalls.Count == 2) {
+				// When the corner's other wall leads on to a point with two walls, that far point
+				// is reported back so that renderWall can remove it if it becomes dangling.
+				if (_endPointRelationWalls.Count == 2) {
 					AthenaWall tempWall = _thisStartWallEndP.getOtherRelationWall (_thisWall);
 					if (tempWall != null) {
-						if (tempWall.StartingPoint == _thisStartWallStartP.GUID && tempWall.EndingPointData.getRelationWalls (false).Count == 2) {
+						if (tempWall.StartingPoint == _thisStartWallEndP.GUID && tempWall.EndingPointData != null && tempWall.EndingPointData.getRelationWalls (false).Count == 2) {
 							endPointRealtionPoint = tempWall.EndingPointData;
-						} else if (tempWall.EndingPoint == _thisStartWallStartP.GUID && tempWall.StartingPointData.getRelationWalls (false).Count == 2) {
+						} else if (tempWall.EndingPoint == _thisStartWallEndP.GUID && tempWall.StartingPointData != null && tempWall.StartingPointData.getRelationWalls (false).Count == 2) {
 							endPointRealtionPoint = tempWall.StartingPointData;
 						}
 					}
@@ -1540,7 +1539,7 @@ public class Athena2DFingerScript : MonoBehaviour {
 		N2.Normalize ();
 		float c = N1.x * N2.y - N2.x * N1.y;
 		//当誊还有墙时，由于存在墙是平行的，导致运行时c测试为0，从而不能让射线对宇其他的墙线进行探测，因此下面的判断时增加了对墙测试的判断.2019.08.2
-		if (Mathf.Abs (Mathf.Abs (_c1) - Mathf.Abs (c2)) < 1) {
+		if (Mathf.Abs (c) < 0.0001f && Mathf.Abs (Mathf.Abs (_c1) - Mathf.Abs (c2)) < 1) {
 			c = 1;
 		}
 		x = -((c1 * N2.y - c2 * N1.y)/c);
