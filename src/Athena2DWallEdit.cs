@@ -136,6 +136,10 @@ public class Athena2DWallEdit : MonoBehaviour {
                 }
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize A 99999 ");
             }
+        } else if (!DrawRoomScript.drawRoomScript.IsUserCntrol) {
+            // Without user control the wall is not moved and no drag is started; the chosen wall
+            // is still cleared and the selection below refreshed.
+            DrawRoomScript.drawRoomScript.clearCurChooseWall ();
         } else {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize A 00000 ");
             // The end of changeSizeWall shared with clickWall stays fixed as the drag origin. The
@@ -171,11 +175,6 @@ public class Athena2DWallEdit : MonoBehaviour {
 			ShareMethods.GetWallBeginAndEndPoint (tempWallData, out tempWallBeginRoomPointDto, out tempWallEndRoomPointDto);
 			
 			if (tempWallBeginRoomPointDto != null && tempWallEndRoomPointDto != null) {
-                // Without user control the method leaves here. The drag end, clearing of the
-                // chosen wall and reselection below are all skipped.
-                if (!DrawRoomScript.drawRoomScript.IsUserCntrol) {
-                    return;
-                }
                 DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint (tempDragNeedToMoveTo1Point, tempDragNeedToMoveTo2Point);
                 DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint (tempWallBeginRoomPointDto.MyV2 (), tempWallEndRoomPointDto.MyV2 ());
 				DrawRoomScript.drawRoomScript.MoveWall_Athena (tempDragWall, tempDragNeedToMoveTo1Point, tempDragNeedToMoveTo2Point);
