@@ -296,13 +296,13 @@ public class BilichiDrag : MonoBehaviour
         {
             if (dragType == bilichiDragType.dragLeft)
             {
-                var newPos1 = Vector3.MoveTowards(GlobalObject.rightDragPointObj.transform.localPosition, GlobalObject.leftDragPointObj.transform.localPosition, 21);
+                var newPos1 = Vector3.MoveTowards(GlobalObject.leftDragPointObj.transform.localPosition, GlobalObject.rightDragPointObj.transform.localPosition, dis - 21);
                 GlobalObject.leftDragPointObj.transform.localPosition = new Vector3(newPos1.x, newPos1.y, GlobalObject.leftDragPointObj.transform.localPosition.z);
 
             }
             else if (dragType == bilichiDragType.dragRight)
             {
-                var newPos2 = Vector3.MoveTowards(GlobalObject.leftDragPointObj.transform.localPosition, GlobalObject.rightDragPointObj.transform.localPosition, 21);
+                var newPos2 = Vector3.MoveTowards(GlobalObject.rightDragPointObj.transform.localPosition, GlobalObject.leftDragPointObj.transform.localPosition, dis - 21);
                 GlobalObject.rightDragPointObj.transform.localPosition = new Vector3(newPos2.x, newPos2.y, GlobalObject.rightDragPointObj.transform.localPosition.z);
             }
         }
