@@ -19,17 +19,18 @@ using System.Collections.Generic;
 
 
     /// <summary>
-    /// Replaces this object's two textures with copies before the shallow copy. The original and
-    /// the clone then share these new textures, while the point and wall lists stay shared.
+    /// Makes a shallow copy and gives it its own copies of the two textures,
+    /// while the point and wall lists stay shared.
     /// </summary>
     public BoDaXianDto Clone()
     {
         //实现 BoDaXianTex, FloorTex 的克隆，保证背景色没有同步
+        var clone = (BoDaXianDto)this.MemberwiseClone();
         if (BoDaXianTex != null)
-            BoDaXianTex = BoDaXianTex.Clone();
+            clone.BoDaXianTex = BoDaXianTex.Clone();
         if (FloorTex != null)
-            FloorTex = FloorTex.Clone();
+            clone.FloorTex = FloorTex.Clone();
 
-        return (BoDaXianDto)this.MemberwiseClone();
+        return clone;
     }
 }
