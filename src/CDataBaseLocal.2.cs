@@ -27,6 +27,8 @@ public partial class CDataBaseLocal
 
         Dictionary<string, Products> products = new Dictionary<string, Products>();
 
+        try
+        {
         foreach (var count in proIDs)
         {
             // The left join can return more than one row for a product if DownloadManagerList
@@ -697,7 +699,7 @@ public partial class CDataBaseLocal
                             ProductModelSubGroups subroupTemp = new ProductModelSubGroups();
 
                             //群组Code
-                            if (reader.GetDataTypeName(reader.GetOrdinal("Code")).ToLower() == "text")
+                            if (!reader.IsDBNull(reader.GetOrdinal("Code")) && reader.GetDataTypeName(reader.GetOrdinal("Code")).ToLower() == "text")
                             {
                                 subroupTemp.Code = reader.GetString(reader.GetOrdinal("Code"));
                             }
@@ -820,6 +822,16 @@ public partial class CDataBaseLocal
         }
         
         dbCmd.Transaction.Commit();
+        }
+        catch
+        {
+            if (reader != null && !reader.IsClosed)
+            {
+                reader.Close();
+            }
+            dbCmd.Transaction.Rollback();
+            throw;
+        }
         
         return products;
 
