@@ -389,8 +389,11 @@ public partial class CDataBaseLocal
         string strSQL = "select ProductModelTextures.* from ProductModelTextures where ModelID = " +
                         "(SELECT ProductModels.ID FROM ProductModels WHERE ProductID =  @ProductID)";
 
-        // This method relies on dbCmd having been created by an earlier call, because it has no
-        // null check of its own.
+        // Creates the shared command if no earlier call has done so.
+        if (dbCmd == null)
+        {
+            dbCmd = dbConn.CreateCommand();
+        }
         fnSetQueryParameter("@ProductID", strProductID);
         dbCmd.CommandText = strSQL;
         reader = dbCmd.ExecuteReader();
@@ -624,7 +627,7 @@ public partial class CDataBaseLocal
             {
                 mPro.U3DFileUrl = "";
             }
-            mPro.PlanformUrl = reader.GetString(reader.GetOrdinal("PlanformUrl"));
+            mPro.PlanformUrl = reader.IsDBNull(reader.GetOrdinal("PlanformUrl")) ? "" : reader.GetString(reader.GetOrdinal("PlanformUrl"));
             //模型本身尺寸
             mPro.Length = reader.GetFloat(reader.GetOrdinal("Length"));
             mPro.Weight = reader.GetFloat(reader.GetOrdinal("Width"));
