@@ -456,9 +456,9 @@ public partial class CDataBaseLocal
             while (reader.Read())
             {
                 ProductModelSubGroups tmpSubModel = new ProductModelSubGroups();
-                // Only the type is checked here, with no null test, so a non-text or null Code
+                // Both null and type are checked here, so a non-text or null Code
                 // becomes "".
-                if (reader.GetDataTypeName(reader.GetOrdinal("Code")).ToLower() == "text")
+                if (!reader.IsDBNull(reader.GetOrdinal("Code")) && reader.GetDataTypeName(reader.GetOrdinal("Code")).ToLower() == "text")
                 {
                     tmpSubModel.Code = reader.GetString(reader.GetOrdinal("Code"));
                 }
