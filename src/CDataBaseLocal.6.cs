@@ -79,16 +79,15 @@ public partial class CDataBaseLocal
         {
             ProductJingXiaoShang temProJXS = new ProductJingXiaoShang();
 
-            // The text columns are read without null checks. A null in any of them makes GetString
-            // throw and stops the whole lookup.
+            // A null in any of the text columns is read as null.
             temProJXS.ProductID = reader.GetInt32(reader.GetOrdinal("ProductID"));
             temProJXS.ID = reader.GetInt32(reader.GetOrdinal("ID"));
-            temProJXS.Contacts = reader.GetString(reader.GetOrdinal("Contacts"));
-            temProJXS.address = reader.GetString(reader.GetOrdinal("address"));
-            temProJXS.cityid = reader.GetString(reader.GetOrdinal("cityid"));
-            temProJXS.BusinessHours = reader.GetString(reader.GetOrdinal("BusinessHours"));
-            temProJXS.ContactNumber = reader.GetString(reader.GetOrdinal("ContactNumber"));
-            temProJXS.DealerName = reader.GetString(reader.GetOrdinal("DealerName"));
+            temProJXS.Contacts = reader.IsDBNull(reader.GetOrdinal("Contacts")) ? null : reader.GetString(reader.GetOrdinal("Contacts"));
+            temProJXS.address = reader.IsDBNull(reader.GetOrdinal("address")) ? null : reader.GetString(reader.GetOrdinal("address"));
+            temProJXS.cityid = reader.IsDBNull(reader.GetOrdinal("cityid")) ? null : reader.GetString(reader.GetOrdinal("cityid"));
+            temProJXS.BusinessHours = reader.IsDBNull(reader.GetOrdinal("BusinessHours")) ? null : reader.GetString(reader.GetOrdinal("BusinessHours"));
+            temProJXS.ContactNumber = reader.IsDBNull(reader.GetOrdinal("ContactNumber")) ? null : reader.GetString(reader.GetOrdinal("ContactNumber"));
+            temProJXS.DealerName = reader.IsDBNull(reader.GetOrdinal("DealerName")) ? null : reader.GetString(reader.GetOrdinal("DealerName"));
 
             // Stores are grouped by product, so a product with no stores has no key at all rather
             // than an empty list.
