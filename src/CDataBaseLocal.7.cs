@@ -16,6 +16,10 @@ public partial class CDataBaseLocal
 	{
 		List<Products> list = new List<Products>();
 		List<int> list2 = new List<int>();
+		if (productIDs.Count == 0)
+		{
+			return list;
+		}
 		// Builds one placeholder per ID, so ["5","9"] gives "(@productID0,@productID1)". The
 		// values are bound as parameters below and never joined into the SQL text.
 		string text = "(";
