@@ -550,9 +550,10 @@ public partial class CDataBaseLocal{
 			while (reader.Read()) {
 				ProductModelSubGroups pmsg = new ProductModelSubGroups();
 				pmsg.ModelID = reader.GetInt32(reader.GetOrdinal("ModelID")) +"" ;
-				// Code is checked only by type, not IsDBNull, and anything that is not text
+				// Code is read only when it is not NULL and its type is text, and anything else
 				// becomes "".
-				if(reader.GetDataTypeName(reader.GetOrdinal("Code")).ToLower()=="text" )
+				if(!reader.IsDBNull(reader.GetOrdinal("Code")) &&
+					reader.GetDataTypeName(reader.GetOrdinal("Code")).ToLower()=="text" )
 				{
 					pmsg.Code = reader.GetString(reader.GetOrdinal("Code"));
 				}else{
