@@ -416,6 +416,11 @@ public partial class CDataBaseLocal
             
             sqlForPost = "select * from ProductPriceOptionDetails where ID = @p0";
         }
+        else
+        {
+            // ProductPriceOptionDetails has no GUID column, so a GUID alone finds no row.
+            return null;
+        }
         fnSetCommandWithParams(sqlForPost, dID);
         reader = dbCmd.ExecuteReader();
         //3.读取数据
