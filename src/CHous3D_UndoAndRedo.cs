@@ -1771,10 +1771,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null) || !((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null))
                 return;
             _data.editJsonStr = product3DgObj.transform.localPosition.ToString("F6");
-            // Holes keep their height from marginFloor, and their plan point is the raw (x, y) of
-            // dest rather than the scaled 3D position the door and window branches use.
+            // Holes keep their height from marginFloor, and their plan point is the scaled 3D
+            // position, as in the door and window branches.
             product3DgObj.transform.position = new Vector3(dest.x, (float)holeDataByGuid.marginFloor / ShareMethods.exceptNum, dest.z);
-            Vector2 vector2 = (Vector2)dest;
+            Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
             RoomPointDto _wallPoint = (RoomPointDto)null;
             RoomPointDto _wallPoint2 = (RoomPointDto)null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
@@ -2140,7 +2140,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     RoomWallWindowDto temp = ShareMethods.GetWindowDataByGUID(JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson).gUID);
                     if (temp != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(temp.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(temp.gUID);
                         if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
                         {
                             temp.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_topro.miniModelChangeMat);
@@ -2331,11 +2331,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
         productDataByGuid.coordinate = _dto.coordinate;
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 222");
-        // Stacking links are changed only when the live product already sits on another product;
-        // one that was free keeps UpProductGUID unchanged.
-        if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID))
+        // Stacking links are changed when either the live product or the snapshot sits on
+        // another product.
+        if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID) || !string.IsNullOrEmpty(_dto.UpProductGUID))
         {
-            RoomProductDto productDataByGuid1 = ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
+            RoomProductDto productDataByGuid1 = string.IsNullOrEmpty(productDataByGuid.UpProductGUID) ? (RoomProductDto)null : ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
             if (productDataByGuid1 != null)
                 productDataByGuid1.delProToOnProductGUIDList(productDataByGuid);
             productDataByGuid.UpProductGUID = _dto.UpProductGUID;
