@@ -139,6 +139,29 @@ public class CHouse2D : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CheckDoorOrWinAdsorptionWall start ");
         float minDistance = 120f;
         bool returnBool = false;
+        RoomWallDto nearestWall = null;
+        float nearestDistance = minDistance;
+        foreach (var wall in ShareMethods.currentProgramData.WallList)
+        {
+            if (wall.DeleteStatus != 1)
+            {
+                RoomPointDto wBegin = null;
+                RoomPointDto wEnd = null;
+                ShareMethods.GetWallBeginAndEndPoint(wall, out wBegin, out wEnd);
+                bool onWall = false;
+                Vector2 wPos = new Vector2(doorOrWin.transform.localPosition.x, doorOrWin.transform.localPosition.y);
+                Vector2 foot = drawRoomScript.shareMathD.GetVerticalIntersectionPoint(new Vector2((float)wBegin.x, (float)wBegin.y),
+                                                                                        new Vector2((float)wEnd.x, (float)wEnd.y),
+                                                                                        wPos,
+                                                                                        out onWall);
+                float footDistance = drawRoomScript.shareMathD.DistanceLine(foot, wPos);
+                if (onWall && footDistance < nearestDistance)
+                {
+                    nearestWall = wall;
+                    nearestDistance = footDistance;
+                }
+            }
+        }
         foreach (var item in ShareMethods.currentProgramData.WallList)
         {
             if (item.DeleteStatus != 1)
@@ -156,7 +179,7 @@ public class CHouse2D : MonoBehaviour
                                                                                                     end,
                                                                                                     doorOrWinV2,
                                                                                                     out isok);
-                if (drawRoomScript.shareMathD.DistanceLine(intersection, doorOrWinV2) < minDistance)
+                if (item == nearestWall && drawRoomScript.shareMathD.DistanceLine(intersection, doorOrWinV2) < minDistance)
                 {
                     doorOrWin.transform.localPosition = new UnityEngine.Vector3(intersection.x,
                                                                                 intersection.y,
@@ -949,6 +972,10 @@ public class CHouse2D : MonoBehaviour
                     }
                 }
 
+                if (tempCurrentWall.WallWindowList == null)
+                {
+                    tempCurrentWall.WallWindowList = new List<RoomWallWindowDto>();
+                }
                 tempCurrentWall.WallWindowList.Add(telWindow);
             }
             //刷新墙上的门窗
@@ -2760,8 +2787,7 @@ public class CHouse2D : MonoBehaviour
                                         upObj.transform.parent = cObj.transform;
                                     }
 
-                                    // On restore, the recursive call passes true, which records
-                                    // the item's children again instead of restoring them.
+                                    // The recursive call records the item's children as well.
                                     recordOnProductsRelativePos(upObj, true, isRotate);
                                 }
                             }
@@ -2775,7 +2801,7 @@ public class CHouse2D : MonoBehaviour
                                     upObj.transform.parent = Camera.main.transform.parent;
                                     if (upObj != null)
                                     {
-                                        recordOnProductsRelativePos(upObj, true, isRotate);
+                                        recordOnProductsRelativePos(upObj, false, isRotate);
                                     }
                                 }
                                 else
@@ -2783,7 +2809,7 @@ public class CHouse2D : MonoBehaviour
                                     upObj.transform.parent = onProductsRelativePosDic[onProDto.gUID].parent;
                                     if (upObj != null)
                                     {
-                                        recordOnProductsRelativePos(upObj, true, isRotate);
+                                        recordOnProductsRelativePos(upObj, false, isRotate);
                                     }
                                 }
 
@@ -3502,10 +3528,10 @@ public class CHouse2D : MonoBehaviour
             }
 
             // The radius is chosen so that the fixed chair span fills the chosen sweep. A smaller
-            // value gives a flatter, larger circle. The angle step divides by (count - 1), which
-            // the newValue > 1 guard keeps from being zero.
+            // value gives a flatter, larger circle. The angle step divides by (count - 1), and a
+            // count of 1 gives a zero step.
             float zhuoyiRingSub = endLength / yourangle;
-            float yourangle3 = yourangle / (newValue - 1);
+            float yourangle3 = newValue > 1 ? yourangle / (newValue - 1) : 0f;
             float ringX = zhuoziV2.x;
             float ringY;
             if (createAroundLocation == 1)
@@ -3735,7 +3761,7 @@ public class CHouse2D : MonoBehaviour
             }
 
             float zhuoyiRingSub = endLength / yourangle;
-            float yourangle3 = yourangle / (newValue - 1);
+            float yourangle3 = newValue > 1 ? yourangle / (newValue - 1) : 0f;
             float ringX = zhuoziV2.x;
             float ringY;
             if (createAroundLocation == 1)
