@@ -1657,10 +1657,14 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                     }
                 }
                 break;
-            // Redo rotation does not replay the bedding, unlike undo.
+            // Redo rotation replays the bedding after the main product, like undo.
             case UndoOrRedoType.RotationFurniture:
                 {
                     UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.productDto, _data.type, _data);
+                    if (_data.beddingDto != null)
+                    {
+                        UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.beddingDto, _data.type, _data);
+                    }
                     if (_data.onCurrentProducts != null && _data.onCurrentProducts.Count > 0)
                     {
                         for (int i = 0; i < _data.onCurrentProducts.Count; i++)
@@ -2412,8 +2416,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     void UndoDeleteRoom(My2DUndoAndRedoData _data, List<RoomPointDto> delPoints, List<RoomWallDto> delWalls, List<RoomProductDto> delPros)
     {
         UndoDrawHouseV2(_data);
-        // delPoints is iterated without a null check, so DeleteRoom entries must carry the list.
-        foreach (RoomPointDto item in delPoints)
+        // A missing delPoints list is treated as empty.
+        foreach (RoomPointDto item in delPoints ?? new List<RoomPointDto>())
         {
             GameObject point = ShareMethods.GetPointGObj(item);
             if (point != null)
@@ -4926,10 +4930,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 }
                 if (_nodeObjIn3d != null)
                 {
-                    // After the swap the entry holds the previous angle, and the 3D node is set to
-                    // its negative on y. With the new angle 30 applied first, this uses the
-                    // previous one.
-                    _nodeObjIn3d.transform.localEulerAngles = new Vector3(0, -(float)_data.houseGroupPro.angel, 0);
+                    // The 3D node is set to the negative of the live group angle on y.
+                    _nodeObjIn3d.transform.localEulerAngles = new Vector3(0, -(float)groupTem.angel, 0);
                 }
             }
         }
@@ -5204,9 +5206,9 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
 
                 if (_proObj3d != null)
                 {
-                    // Only x is divided by exceptNum here; the z value takes plan y as it is, and
-                    // height is set to 0.
-                    _proObj3d.transform.localPosition = new Vector3(float.Parse(_strs[0]) / ShareMethods.exceptNum, 0, float.Parse(_strs[1]));
+                    // Plan x and y map to 3D x and z, and marginFloor to height, each divided by
+                    // exceptNum.
+                    _proObj3d.transform.localPosition = new Vector3(float.Parse(_strs[0]) / ShareMethods.exceptNum, (float)_proData.marginFloor / ShareMethods.exceptNum, float.Parse(_strs[1]) / ShareMethods.exceptNum);
                     _proObj3d.transform.localEulerAngles = new Vector3(0, (float)_data.onCurrentProducts[i].angle, 0);
                 }
 
