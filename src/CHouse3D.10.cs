@@ -174,7 +174,7 @@ public partial class CHouse3D : MonoBehaviour
             // URL, the last one found wins.
             foreach (var item in proLocal.ModelList)
             {
-                if(item != null)
+                if(item != null && item.ModelMakeUPList != null)
                 {
                     foreach (ProductModelTextures pTextures in item.ModelMakeUPList)
                     {
@@ -574,7 +574,9 @@ public partial class CHouse3D : MonoBehaviour
                 pointVectorCOlliAdd.Add(decideMargin2);
                 #region 加入底部和上部
                 //画门或窗的底部和高度
-                if (!((_roomHeight - (_ft_WinDoorWeight + _ft_winDoorHeightFromGround) < 0.01) && _ft_winDoorHeightFromGround <= 0.01))
+                // Floor-to-ceiling openings also go through this block; the else branches below
+                // place their right-side points without a top or bottom strip.
+                if (true)
                 {
                     // Two triangles fill the solid strip from the last strip start up to this
                     // opening's left side.
