@@ -334,15 +334,12 @@ public partial class CHouse3D : MonoBehaviour
                     {
                         if (rwd.WallmeshBTextureID != null && rwd.WallmeshBTextureID.Length > 0 && rwd.WallmeshBTextureID != "0")
                         {
-                            // The B-side wall texture is added to the lookup only if no entry for
-                            // it exists yet in pros at this point. In the second pass the B
+                            // The B-side wall texture is added to the lookup in the same way as
+                            // the A side. In the second pass the B
                             // texture is billed only when its ID is in the lookup result.
-                            if (ProductsListContainsIsHave(pros, rwd.WallmeshBTextureID, null, false))
+                            if (!txids.Contains(rwd.WallmeshBTextureID))
                             {
-                                if (!txids.Contains(rwd.WallmeshBTextureID))
-                                {
-                                    txids.Add(rwd.WallmeshBTextureID);//纹理ID
-                                }
+                                txids.Add(rwd.WallmeshBTextureID);//纹理ID
                             }
                         }
                         if (rwd.WallMeshBTiJiaoXianID != null && rwd.WallMeshBTiJiaoXianID.Length > 0 && int.Parse(rwd.WallMeshBTiJiaoXianID) != 0)
@@ -858,10 +855,11 @@ public partial class CHouse3D : MonoBehaviour
                         {
                             foreach (YaoXianDto ddto in rwd.YaoXianList)
                             {
-                                // A waist line is billed only when its moulding ID parses and is
-                                // in the lookup. int.Parse throws if YaoXianTex.ProductID is empty
-                                // or not numeric.
+                                // A waist line is billed only when its moulding ID is present, parses and is
+                                // in the lookup. int.Parse throws if YaoXianTex.ProductID is
+                                // not numeric.
                                 if (ddto != null && ddto.DeleteStatus != 1 && !ddto.WallMeshName.ToLower().Contains("b")
+                                    && ddto.YaoXianTex != null && !string.IsNullOrEmpty(ddto.YaoXianTex.ProductID)
                                     && txproductDictionary.ContainsKey(int.Parse(ddto.YaoXianTex.ProductID)))//加1背景墙  含0墙体 只不过不显示
                                 {
                                     Products pls = txproductDictionary[int.Parse(ddto.YaoXianTex.ProductID)];
@@ -1029,6 +1027,7 @@ public partial class CHouse3D : MonoBehaviour
                             foreach (YaoXianDto ddto in rwd.YaoXianList)
                             {
                                 if (ddto != null && ddto.DeleteStatus != 1 && !ddto.WallMeshName.ToLower().Contains("a")
+                                    && ddto.YaoXianTex != null && !string.IsNullOrEmpty(ddto.YaoXianTex.ProductID)
                                     && txproductDictionary.ContainsKey(int.Parse(ddto.YaoXianTex.ProductID)))//加2背景墙  含0墙体 只不过不显示
                                 {
                                     Products pls = txproductDictionary[int.Parse(ddto.YaoXianTex.ProductID)];
@@ -1296,8 +1295,8 @@ public partial class CHouse3D : MonoBehaviour
             //顶面
             if (_room.ceilingTextureID != null && _room.ceilingTextureID.Length > 0 && int.Parse(_room.ceilingTextureID) > 0)
             {
-                // The ceiling is added only when no entry for its ID exists yet. If the floor uses
-                // the same product, the ceiling area is not added to it.
+                // The ceiling gets a new entry when no entry for its ID exists yet. Otherwise its
+                // area is added to the existing entry.
                 if (ProductsListContainsIsHave(pros, _room.ceilingTextureID, null, false))
                 {
                     ProductDtos pd = new ProductDtos();
@@ -1315,6 +1314,10 @@ public partial class CHouse3D : MonoBehaviour
                     pd.count = 1;// count查询数据库
                     pd.amount = pls.DefaultFinallyPrice;
                     pros.Add(pd);
+                }
+                else
+                {
+                    GetProductsData(pros, _room.ceilingTextureID, false).area += DrawRoomScript.drawRoomScript.shareMathD.PolygonAreas(ShareMethods.ReturnRoomPointDto(_room.PointGUIDList).ToArray()) / ShareMethods.exceptNum / ShareMethods.exceptNum;
                 }
             }
 
