@@ -649,8 +649,8 @@ public partial class CHouse3D : MonoBehaviour
                             addProductId(roomProductIds, roomWall.WallMeshATiJiaoXianID);
                             addProductId(roomProductIds, roomWall.WallMeshADingXianID);
                             // Unlike the loops below, this loop and the matching side-B loop have
-                            // no null check on YaoXianList or on its entries.
-                            foreach (YaoXianDto yaoXian in roomWall.YaoXianList)
+                            // no null check on the entries of YaoXianList.
+                            foreach (YaoXianDto yaoXian in roomWall.YaoXianList ?? new List<YaoXianDto>())
                             {
                                 if ((yaoXian.WallMeshName == "a"))
                                 {
@@ -674,7 +674,7 @@ public partial class CHouse3D : MonoBehaviour
                             }
                             addProductId(roomProductIds, roomWall.WallMeshBTiJiaoXianID);
                             addProductId(roomProductIds, roomWall.WallMeshBDingXianID);
-                            foreach (YaoXianDto yaoXian in roomWall.YaoXianList)
+                            foreach (YaoXianDto yaoXian in roomWall.YaoXianList ?? new List<YaoXianDto>())
                             {
                                 if ((yaoXian.WallMeshName == "b"))
                                 {
@@ -841,7 +841,7 @@ public partial class CHouse3D : MonoBehaviour
                                             float lowerPart = 0f;
                                             if (abovenum > 0f && roomWallDoorDto.marginFloor + height > abovenum)
                                             {
-                                                upperPart = (float)roomWallDoorDto.marginFloor + height - abovenum;
+                                                upperPart = (float)roomWallDoorDto.marginFloor + height - Mathf.Max(abovenum, (float)roomWallDoorDto.marginFloor);
                                                 if (upperPart > 0f)
                                                 {
                                                     upperOpeningArea += width * upperPart;
@@ -853,7 +853,7 @@ public partial class CHouse3D : MonoBehaviour
                                             }
                                             if (lowestMargin > 0f && roomWallDoorDto.marginFloor + height > lowestMargin)
                                             {
-                                                middlePart = (float)roomWallDoorDto.marginFloor + height - lowestMargin - upperPart;
+                                                middlePart = (float)roomWallDoorDto.marginFloor + height - Mathf.Max(lowestMargin, (float)roomWallDoorDto.marginFloor) - upperPart;
                                                 if (middlePart > 0f)
                                                 {
                                                     middleOpeningArea += width * middlePart;
@@ -934,7 +934,7 @@ public partial class CHouse3D : MonoBehaviour
                                             float lowerPart = 0f;
                                             if (abovenum > 0f && roomWallWindowDto.marginFloor + height > abovenum)
                                             {
-                                                upperPart = (float)roomWallWindowDto.marginFloor + height - abovenum;
+                                                upperPart = (float)roomWallWindowDto.marginFloor + height - Mathf.Max(abovenum, (float)roomWallWindowDto.marginFloor);
                                                 if (upperPart > 0f)
                                                 {
                                                     upperOpeningArea += width * upperPart;
@@ -946,7 +946,7 @@ public partial class CHouse3D : MonoBehaviour
                                             }
                                             if (lowestMargin > 0f && roomWallWindowDto.marginFloor + height > lowestMargin)
                                             {
-                                                middlePart = (float)roomWallWindowDto.marginFloor + height - lowestMargin - upperPart;
+                                                middlePart = (float)roomWallWindowDto.marginFloor + height - Mathf.Max(lowestMargin, (float)roomWallWindowDto.marginFloor) - upperPart;
                                                 if (middlePart > 0f)
                                                 {
                                                     middleOpeningArea += width * middlePart;
@@ -1019,7 +1019,7 @@ public partial class CHouse3D : MonoBehaviour
                                             float lowerPart = 0f;
                                             if (abovenum > 0f && roomWallHoleDto.marginFloor + height > abovenum)
                                             {
-                                                upperPart = (float)roomWallHoleDto.marginFloor + height - abovenum;
+                                                upperPart = (float)roomWallHoleDto.marginFloor + height - Mathf.Max(abovenum, (float)roomWallHoleDto.marginFloor);
                                                 if (upperPart > 0f)
                                                 {
                                                     upperOpeningArea += width * upperPart;
@@ -1031,7 +1031,7 @@ public partial class CHouse3D : MonoBehaviour
                                             }
                                             if (lowestMargin > 0f && roomWallHoleDto.marginFloor + height > lowestMargin)
                                             {
-                                                middlePart = (float)roomWallHoleDto.marginFloor + height - lowestMargin - upperPart;
+                                                middlePart = (float)roomWallHoleDto.marginFloor + height - Mathf.Max(lowestMargin, (float)roomWallHoleDto.marginFloor) - upperPart;
                                                 if (middlePart > 0f)
                                                 {
                                                     middleOpeningArea += width * middlePart;
@@ -1148,10 +1148,9 @@ public partial class CHouse3D : MonoBehaviour
                                     if ((yaoXian != null) && (yaoXian.DeleteStatus != 1) && (!yaoXian.WallMeshName.ToLower().Contains("b")))
                                     {
                                         int yaoXianTexId = 0;
-                                        // YaoXianTex is dereferenced without a null check on this
-                                        // path. A line without a waist-line texture stops the
-                                        // coroutine.
-                                        if (int.TryParse(yaoXian.YaoXianTex.ProductID, out yaoXianTexId))
+                                        // A line without a waist-line texture is skipped on this
+                                        // path.
+                                        if (yaoXian.YaoXianTex != null && int.TryParse(yaoXian.YaoXianTex.ProductID, out yaoXianTexId))
                                         {
                                             if ((ProductsListContainsIsHave(roomProducts, yaoXian.YaoXianTex.ProductID, null, false)))
                                             {
@@ -1342,7 +1341,7 @@ public partial class CHouse3D : MonoBehaviour
                                     if ((yaoXian != null) && (yaoXian.DeleteStatus != 1) && (!yaoXian.WallMeshName.ToLower().Contains("a")))
                                     {
                                         int yaoXianTexId = 0;
-                                        if (int.TryParse(yaoXian.YaoXianTex.ProductID, out yaoXianTexId))
+                                        if (yaoXian.YaoXianTex != null && int.TryParse(yaoXian.YaoXianTex.ProductID, out yaoXianTexId))
                                         {
                                             if (ProductsListContainsIsHave(roomProducts, yaoXian.YaoXianTex.ProductID, null, false))
                                             {
@@ -1368,9 +1367,8 @@ public partial class CHouse3D : MonoBehaviour
                                                 roomProducts.Add(yaoXianProduct);
                                             }
                                             int wallTexId = 0;
-                                            // On side B, WallTex is dereferenced without a null
-                                            // check, unlike side A.
-                                            if ((yaoXian.WallTex.ProductID != null && yaoXian.WallTex.ProductID.Length > 0) && (int.TryParse(yaoXian.WallTex.ProductID, out wallTexId)) && (int.Parse(yaoXian.WallTex.ProductID) != 0) && (productInfos.ContainsKey(int.Parse(yaoXian.WallTex.ProductID))))
+                                            // On side B, WallTex is checked for null as on side A.
+                                            if ((yaoXian.WallTex != null && yaoXian.WallTex.ProductID != null && yaoXian.WallTex.ProductID.Length > 0) && (int.TryParse(yaoXian.WallTex.ProductID, out wallTexId)) && (int.Parse(yaoXian.WallTex.ProductID) != 0) && (productInfos.ContainsKey(int.Parse(yaoXian.WallTex.ProductID))))
                                             {
                                                 if ((ProductsListContainsIsHave(roomProducts, yaoXian.WallTex.ProductID, null, false)))
                                                 {
