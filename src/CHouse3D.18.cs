@@ -686,10 +686,9 @@ public partial class CHouse3D:MonoBehaviour {
                                 }
                             }
                         }
-                        // This assumes the preset always leaves addLightList non-null. A null list
-                        // from the copy would throw here even though the loop above guards against
-                        // it.
-                        copyRoom.addLightList.Clear();
+                        // The copy's list is cleared only when the preset left it non-null, as in
+                        // the loop above.
+                        copyRoom.addLightList?.Clear();
                         copyRoom = null;
                     }
                 }
