@@ -165,16 +165,15 @@ public partial class CHouse3D : MonoBehaviour
 						var pos_x_y = float.Parse((roomDto.sunDto.coordinate.Split('_')[0]));
 						var pos_x_y2 = float.Parse((roomDto.sunDto.coordinate.Split('_')[1]));
 						var v2 = new Vector3(pos_x_y, pos_x_y2, 0);
-						// Both distances are measured from the room centre. Note that the centre
-						// is built as (x, 0, y) while v1 and v2 are (x, y, 0), so the second axis
-						// is compared against the third.
-						float nx2 = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), v2);
-						float nx = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), v1);//窗户阳光中心点
+						// Both distances are measured from the room centre. The centre is built
+						// as (x, y, 0), the same layout as v1 and v2.
+						float nx2 = Vector3.Distance(new Vector3(roomCenter.x, roomCenter.y, 0), v2);
+						float nx = Vector3.Distance(new Vector3(roomCenter.x, roomCenter.y, 0), v1);//窗户阳光中心点
 						// This walks from the window toward the centre by nx - nx2, so the sun
 						// keeps the default distance from the centre but lies on the window's
 						// side. When the window is closer than that, the step is negative and
 						// MoveTowards moves away from the centre instead.
-						var v3 = Vector3.MoveTowards(v1, new Vector3(roomCenter.x, 0, roomCenter.y), nx - nx2);
+						var v3 = Vector3.MoveTowards(v1, new Vector3(roomCenter.x, roomCenter.y, 0), nx - nx2);
 						roomDto.sunDto.coordinate = v3.x + "_" + v3.y;
 					}
 				}
