@@ -422,8 +422,7 @@ public partial class CHouse3D : MonoBehaviour
                     {
                         int r = wallDto.arcPointList.Count - 1;
                         // Arc points are taken from the last down to index 1, which reverses the
-                        // arc to match the walk direction. Each point also decrements i, so the
-                        // outer loop moves past that many entries of Walls.
+                        // arc to match the walk direction.
                         while (r >= 1)
                         {
                             CloudRenderPointDto tagetPoint = wallDto.arcPointList[r];
@@ -432,7 +431,6 @@ public partial class CHouse3D : MonoBehaviour
                             dingxianpoint.Y = 0;
                             dingxianpoint.Z = tagetPoint.Z;
                             DingXianPoints.Add(dingxianpoint);
-                            i--;
                             r--;
                         }
                     }
@@ -928,10 +926,17 @@ public partial class CHouse3D : MonoBehaviour
                 cloudRenderLightDto.userTemperature = lightDto.userTemperature;
                 cloudRenderLightDto.temperature = lightDto.temperature;
                 cloudRenderLightDto.LightType = int.Parse(lightDto.lightType);
-                // Unlike the whole-home branch there is no default here. size must be present with
-                // two numeric parts, or this throws.
-                cloudRenderLightDto.Length = double.Parse(lightDto.size.Split(new char[] {'_'})[0]);
-                cloudRenderLightDto.Width = double.Parse(lightDto.size.Split(new char[] {'_'})[1]);
+                // As in the whole-home branch, a missing or short size uses a 10 by 10 default.
+                if (lightDto.size != null && lightDto.size.Split(new char[] {'_'}).Length >= 2)
+                {
+                    cloudRenderLightDto.Length = double.Parse(lightDto.size.Split(new char[] {'_'})[0]);
+                    cloudRenderLightDto.Width = double.Parse(lightDto.size.Split(new char[] {'_'})[1]);
+                }
+                else
+                {
+                    cloudRenderLightDto.Length = 10;
+                    cloudRenderLightDto.Width = 10;
+                }
 
                 double x = 0;
                 double y = (((lightDto.marginFloor) /
@@ -985,9 +990,9 @@ public partial class CHouse3D : MonoBehaviour
 
                         cloudRenderLightDto.targetPointion = new CloudRenderPointDto();
 
-                        // Unlike the whole-home branch, childCount is not checked first.
-                        // GetChild(0) on an object with no children throws.
-                        if (temp != null && temp.transform.GetChild(0) != null)
+                        // As in the whole-home branch, childCount is checked first.
+                        if (temp != null && temp.transform.childCount > 0 &&
+                            temp.transform.GetChild(0) != null)
                         {
                             GameObject targetGameObject =
                                 ShareMethods.GetSubGameObjectBySubName(temp.transform.GetChild(0).gameObject,
