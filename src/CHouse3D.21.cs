@@ -278,7 +278,7 @@ public partial class CHouse3D : MonoBehaviour
                             int indexA = _mesh2.triangles[i];
                             int indexB = _mesh2.triangles[i + 1];
                             int indexC = _mesh2.triangles[i + 2];
-                            if (t > indexA && t > indexB && t > indexC)
+                            if (tt > indexA && tt > indexB && tt > indexC)
                             {
                                 Vector2 v1 = new Vector2(_mesh2.vertices[indexA].x, _mesh2.vertices[indexA].y);
                                 Vector2 v2 = new Vector2(_mesh2.vertices[indexB].x, _mesh2.vertices[indexB].y);
@@ -333,6 +333,10 @@ public partial class CHouse3D : MonoBehaviour
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addWallMeshPointToCloudrenderPoints start", false);
 
+        if (_wall == null)
+        {
+            return;
+        }
         // The room's winding direction, together with isBeginPoint, decides in which order the two
         // wall faces are emitted.
         bool cockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(_wall, _room));
@@ -342,6 +346,10 @@ public partial class CHouse3D : MonoBehaviour
         {
             AddCloudRenderResultWall(cloudRender, _room, _wall, _go, 1);
             AddCloudRenderResultWall(cloudRender, _room, _wall, _go, 2);
+        }
+        else
+        {
+            return;
         }
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addWallMeshPointToCloudrenderPoints 1", false);
