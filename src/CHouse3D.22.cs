@@ -398,9 +398,9 @@ public partial class CHouse3D : MonoBehaviour
                 }
                 else
                 {
-                    // _p comes from the product lookup and is not null-checked here, so a missing
-                    // product makes this line throw.
-                    if(_p.proSort != ProduceSortList.defultYangTai)
+                    // _p comes from the product lookup, and a missing product is treated as a
+                    // non-balcony product.
+                    if(_p == null || _p.proSort != ProduceSortList.defultYangTai)
                     {
                         _cwd.RotateAngle.Y = _cwd.RotateAngle.Y + 180;
                     }                    
