@@ -23,8 +23,10 @@ public partial class CHouse3D : MonoBehaviour {
         }
         // When both sides have skirting, side B's product and height win because it is checked
         // last. The same applies to crown moulding below.
-        if (!string.IsNullOrEmpty(_roomWall.WallMeshBTiJiaoXianID) && int.TryParse(_roomWall.WallMeshBTiJiaoXianID, out productID) && productID > 0) {
+        int productIDB = 0;
+        if (!string.IsNullOrEmpty(_roomWall.WallMeshBTiJiaoXianID) && int.TryParse(_roomWall.WallMeshBTiJiaoXianID, out productIDB) && productIDB > 0) {
             hasTiJiaoXian = true;
+            productID = productIDB;
             tiJiaoXianHeight = _roomWall.WallMeshBTiJiaoXianHeight / ShareMethods.exceptNum;
         }
         // In home mode, any status other than plain wall style (1 or 2) suppresses crown moulding
@@ -36,8 +38,10 @@ public partial class CHouse3D : MonoBehaviour {
                 hasDingXian = true;
                 dingXianHeight = _roomWall.WallMeshADingXianHeight / ShareMethods.exceptNum;
             }
-            if (!string.IsNullOrEmpty(_roomWall.WallMeshBDingXianID) && int.TryParse(_roomWall.WallMeshBDingXianID, out dingXianProductID) && dingXianProductID > 0) {
+            int dingXianProductIDB = 0;
+            if (!string.IsNullOrEmpty(_roomWall.WallMeshBDingXianID) && int.TryParse(_roomWall.WallMeshBDingXianID, out dingXianProductIDB) && dingXianProductIDB > 0) {
                 hasDingXian = true;
+                dingXianProductID = dingXianProductIDB;
                 dingXianHeight = _roomWall.WallMeshBDingXianHeight / ShareMethods.exceptNum;
             }
         }
