@@ -106,6 +106,8 @@ public partial class CHouse3D : MonoBehaviour
                     string _tempguid = _productDto.gUID;
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetCloudRenderResultProductData 1 id =" + _productDto.id);
                     ProductModels _tempProductModels = CSencesController.Instance.fnGetProductModels(_productDto.ModelID);
+                    GameObject _detachedobj = null;
+                    Transform _detachedparent = null;
                     try
                     {
                         // When the model has zero length, width and height, the product is treated
@@ -131,6 +133,8 @@ public partial class CHouse3D : MonoBehaviour
                                 // This line detaches the object. Whatever returns it to the parent
                                 // has to run on every path that follows.
                                 _pgo.transform.parent = null;
+                                _detachedobj = _pgo;
+                                _detachedparent = _tempparentobj.transform;
                             }
 
                             CloudRenderProductDto _tempproduct = new CloudRenderProductDto();
@@ -180,6 +184,10 @@ public partial class CHouse3D : MonoBehaviour
                                         // is skipped.
                                         if (_productDto.wallGUID == null || _twalldto == null)
                                         {
+                                            if (_tempparentobj != null)
+                                            {
+                                                _pgo.transform.parent = _tempparentobj.transform;
+                                            }
                                             continue;
                                         }
                                         ShareMethods.shareMethods.AddLogStrMessage("create solrirel  444");
@@ -415,6 +423,8 @@ public partial class CHouse3D : MonoBehaviour
                             {
                                 _tempparentobj = _pgo.transform.parent.gameObject;
                                 _pgo.transform.parent = null;
+                                _detachedobj = _pgo;
+                                _detachedparent = _tempparentobj.transform;
                             }
 
                             CloudRenderProType _protype = CloudRenderProType.Furniture;
@@ -783,6 +793,10 @@ public partial class CHouse3D : MonoBehaviour
                     }
                     catch (Exception ex)
                     {
+                        if (_detachedobj != null && _detachedparent != null)
+                        {
+                            _detachedobj.transform.parent = _detachedparent;
+                        }
                         ShareMethods.shareMethods.AddLogStrMessage("SetCloudRenderResultProductData error = " + ex.Message);
                     }
                 }
