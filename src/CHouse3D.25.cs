@@ -16,7 +16,7 @@ public partial class CHouse3D : MonoBehaviour {
         // The list is always replaced, so a room with no valid borders sends an empty list and
         // never null.
         cloudRender.BoDaXians = new List<CloudRenderBoDaXianDto>();
-        foreach (BoDaXianDto boDaXian in _room.BoDaXianList) {
+        foreach (BoDaXianDto boDaXian in _room.BoDaXianList ?? new List<BoDaXianDto>()) {
             // Only live borders that belong to this room are exported.
             if (boDaXian != null && boDaXian.DeleteStatus != 1 && boDaXian.RoomGUID == _room.gUID) {
                 // One NaN vertex on any wall drops the whole border from the output, though it is
