@@ -718,7 +718,7 @@ public partial class CHouse3D : MonoBehaviour
 
             UIBaseManger.GetWindow<TopOpratePanel>().goto3DReloadView();
             // The room GUID saved at the start is restored before clicking back into 3D.
-            ShareMethods.currentClickRoomGUID = roomGuid;
+            ShareMethods.currentClickRoomGUID = roomGuid ?? "";
 
             DrawRoomScript.drawRoomScript.Goto3DClickDown();
 
