@@ -511,20 +511,26 @@ public partial class CHouse3D : MonoBehaviour
                         break;
                     }
 
+                    // In home mode the shared sun is used, as no room is clicked there.
+                    SunDto tempSunDto = ShareMethods.getSunDtoByRoom(ShareMethods.currentClickRoomGUID);
+                    if (tempSunDto == null)
+                    {
+                        break;
+                    }
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("myTapTwoLightAction 1 ");
                     ShareMethods.curClickLight = target.collider.transform.parent.gameObject;
-                    if (tempRoomDto.sunDto.waiJing == 0)
+                    if (tempSunDto.waiJing == 0)
                     {
                         if (!string.IsNullOrEmpty(DrawRoomScript.drawRoomScript.UserCompanyRange) && DrawRoomScript.drawRoomScript.UserCompanyRange == "办公")
                         {
-                            tempRoomDto.sunDto.waiJing = 5;
+                            tempSunDto.waiJing = 5;
                         }
                         else
                         {
-                            tempRoomDto.sunDto.waiJing = 1;
+                            tempSunDto.waiJing = 1;
                         }
                     }
-                    str = JsonConvert.SerializeObject(tempRoomDto.sunDto);
+                    str = JsonConvert.SerializeObject(tempSunDto);
                     isClickSun = true;
                     break;
                 }
