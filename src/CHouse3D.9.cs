@@ -189,7 +189,7 @@ public partial class CHouse3D : MonoBehaviour {
                         }
                         else if (localUserCustomImageDto.WallMeshName.Contains("B"))
                         {
-                            _dto.WallMeshATex.TexSize = (int)localUserCustomImageDto.Width + "_" + (int)localUserCustomImageDto.Height;
+                            _dto.WallMeshBTex.TexSize = (int)localUserCustomImageDto.Width + "_" + (int)localUserCustomImageDto.Height;
                         }
                         // The third argument is the clipped wall height in mesh units. Width and
                         // Height are still in image units, so the mesh is rebuilt to repeat the
