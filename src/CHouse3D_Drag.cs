@@ -796,7 +796,7 @@ public class CHouse3D_Drag : MonoBehaviour
                             Y -= lp.z * ShareMethods.exceptNum * ShareMethods.furnitureScale;
                             tempSolriRelObj.transform.position -= lp;
                             cProductDto.coordinate = tempSolriRelObj.transform.localPosition.x * ShareMethods.exceptNum + "_" + tempSolriRelObj.transform.localPosition.z * ShareMethods.exceptNum;
-                            currentObj.transform.position = new Vector3(tempSolriRelObj.transform.position.x, 0, tempSolriRelObj.transform.position.z);
+                            currentObj.transform.position = new Vector3(tempSolriRelObj.transform.position.x, currentObj.transform.position.y, tempSolriRelObj.transform.position.z);
                         }
 
                     }
