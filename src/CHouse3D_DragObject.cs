@@ -54,7 +54,7 @@ public class CHouse3D_DragObject : MonoBehaviour
         {
             if (strid != null && strid != "")
             {
-                if (Input.GetMouseButton(2))
+                if (Input.GetMouseButton(1))
                 {
                     // "8888" takes the custom-move path. Any other id is moved through
                     // DragProductToU3D.
@@ -162,6 +162,7 @@ public class CHouse3D_DragObject : MonoBehaviour
         }
 
         ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(true);
+        parentWallTransFrom = null;
         var raycastHits = Physics.RaycastAll(
             ShareMethods.EvnorenScreenPointToRay(pos, GlobalObject.camera3D), 100f);
         ShareMethods.SortHits(ref raycastHits);

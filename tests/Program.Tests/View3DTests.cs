@@ -350,6 +350,9 @@ namespace Program.Tests
                 Engine.Step();
                 Assert.Equal(1, placed.State);
                 Assert.Null(ShareMethods.GetSubGameObjectBySubName(GlobalObject.furniturePanel, placed.gUID));
+                // A drop above the house meets no wall, floor or ceiling and places nothing.
+                CUserInterface.userInterface.fnsendCreateCustomObject(image + "_960_1075");
+                Assert.Equal(2, ShareMethods.currentProgramData.HouseUsedCustomImage.Count);
                 Click("PCCanvas/UIBaseManger/TopOpratePanel/planAndWorldBtn");
                 ReplacementServer.RunUntil(() => !ShareMethods.is3D);
             }, (server, plan) =>
