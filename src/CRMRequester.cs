@@ -112,7 +112,11 @@ public partial class CRMRequester : NetworkRequester
             DefaultPriceID = defaultPriceID,
         };
 
+#if (UNITY_EDITOR)
         HotfixHelper.Instance.LoadServerAddress("http://172.22.134.250:22750/");
+#else
+        HotfixHelper.Instance.LoadServerAddress("http://www.service-host.example/");
+#endif
         Requester.Request(requestDto, Event_CreateOrEditCustomerProductToServer_Response, Event_CreateOrEditCustomerProductToServer_Timeout);
     }
     private void Event_CreateOrEditCustomerProductToServer_Response(JObject response)
