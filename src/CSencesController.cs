@@ -1408,8 +1408,11 @@ public class CSencesController : MonoBehaviour
 
 
         Draw2D.changeVersionTo1();
-        // playInfo is dereferenced here even though the block above checks it for null.
-        StartCoroutine(Draw2D.facsimileImageFilePath2(playInfo.iPadFacsimileImageFilePath, true));
+        // The image path is loaded only when the host sent usable play data.
+        if (playInfo != null)
+        {
+            StartCoroutine(Draw2D.facsimileImageFilePath2(playInfo.iPadFacsimileImageFilePath, true));
+        }
     }
 
     public void OpenFacimileWithPath(string path)
@@ -2832,7 +2835,7 @@ public class CSencesController : MonoBehaviour
             {
                 if (cList[i].ID != 0)
                 {
-                    for (int j = 0; j < cList.Count; j++)
+                    for (int j = i + 1; j < cList.Count; j++)
                     {
                         // Selection-style pass over the whole list: whenever a later non-zero ID
                         // is larger than the one at position i, the two swap. Zero IDs are never
@@ -3695,14 +3698,13 @@ public class CSencesController : MonoBehaviour
                     //图片
                     SolutionImage model = new SolutionImage();
                     model.GUID = screen.gUID;
-                    // A URL containing "http:" is preferred from downLoadUrl and then from
-                    // downLoadAllUrl. Links that use only "https:" match neither, so ImageUrl
-                    // stays unset.
-                    if (screen.downLoadUrl.ToLower().Contains("http:"))
+                    // A URL containing "http" (http or https) is preferred from downLoadUrl and
+                    // then from downLoadAllUrl. Empty URLs are skipped.
+                    if (!string.IsNullOrEmpty(screen.downLoadUrl) && screen.downLoadUrl.ToLower().Contains("http"))
                     {
                         model.ImageUrl = screen.downLoadUrl;
                     }
-                    else if (screen.downLoadAllUrl.ToLower().Contains("http:"))
+                    else if (!string.IsNullOrEmpty(screen.downLoadAllUrl) && screen.downLoadAllUrl.ToLower().Contains("http"))
                     {
                         model.ImageUrl = screen.downLoadAllUrl;
                     }
