@@ -36,10 +36,9 @@ public class CShowLoading : MonoBehaviour {
         {
             achievementIndex = 1;
         }
-        // Integer division: frames 1..rowNum-1 give row 0 and offset 1, so the first rows can
-        // repeat; e.g. rowNum 3 gives rows 0,0,1,1,1,2 for indexes 1..6.
-        int index_y = achievementIndex / rowNum;
-        float offset_y = 1f - index_y * vHeight;
+        // Frame 1 is the top row; each following frame moves down one row.
+        int index_y = achievementIndex - 1;
+        float offset_y = 1f - (index_y + 1) * vHeight;
         GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, offset_y));
         GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(uWidth, vHeight));
 
