@@ -33,6 +33,10 @@ public class CategorySelectPanel : UIView
         if(CurShowRangeType != PCController.CurrentRangeType || Content.childCount == 0)
         {
             CurShowRangeType = PCController.CurrentRangeType;
+            for (int i = Content.childCount - 1; i >= 0; i--)
+            {
+                Destroy(Content.GetChild(i).gameObject);
+            }
             PCController.pcController.personGetClientMenuMataData(ZFTools.GetCustomerID(), Callback);
         }
         // A null action keeps any previous SelectAction, but Close clears it, so reopening with
