@@ -494,26 +494,26 @@ public class ChangeDoorWin : MonoBehaviour {
         GameObject win_and_door2DGObj = ShareMethods.GetWinAndDoor2DGObj(cName);//门窗
         GameObject win_and_door3DGObj = ShareMethods.GetWinAndDoor3DGObj(cName);//门窗
         RoomWallDto wdto = null;//删除门窗后 需要刷新的墙体数据
-        // The door branch requires a wallGUID longer than 5 characters. A door without one falls
-        // through to the window and hole checks and may end up with no wall refresh.
-        if (WallinfoModel3D != null && WallinfoModel3D.wallGUID != null && WallinfoModel3D.wallGUID.Length > 5) {
+        // The door branch requires a wallGUID longer than 5 characters or a backWallGUID. A door
+        // with neither falls through to the window and hole checks and may end up with no wall refresh.
+        if (WallinfoModel3D != null && ((WallinfoModel3D.wallGUID != null && WallinfoModel3D.wallGUID.Length > 5) || !string.IsNullOrEmpty(WallinfoModel3D.backWallGUID))) {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("delete_DoorAndWindow  2", false);
             // Deletion is a soft delete: the DTO stays in its wall list with DeleteStatus = 1, so
             // undo can bring it back.
             WallinfoModel3D.DeleteStatus = 1;
-            wdto = ShareMethods.GetWallDataByGUID(WallinfoModel3D.wallGUID);
+            wdto = ShareMethods.GetWallDataByGUID((WallinfoModel3D.wallGUID != null && WallinfoModel3D.wallGUID.Length > 5) ? WallinfoModel3D.wallGUID : WallinfoModel3D.backWallGUID);
             ShareMethods.shareMethods.removeProToUsed(WallinfoModel3D.doorProductID);
         } else if (curGlassInfo != null) {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("delete_DoorAndWindow  3", false);
             // A window also removes the default light tied to its gUID.
             ShareMethods.shareMethods.deleteDefaultLightByProGUID(curGlassInfo.gUID);
             curGlassInfo.DeleteStatus = 1;
-            wdto = ShareMethods.GetWallDataByGUID(curGlassInfo.wallGUID);
+            wdto = ShareMethods.GetWallDataByGUID(curGlassInfo.wallGUID ?? curGlassInfo.backWallGUID);
             ShareMethods.shareMethods.removeProToUsed(curGlassInfo.doorProductID);
         } else if (curHoleInfo != null) {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("delete_DoorAndWindow  4", false);
             curHoleInfo.DeleteStatus = 1;
-            wdto = ShareMethods.GetWallDataByGUID(curHoleInfo.wallGUID);
+            wdto = ShareMethods.GetWallDataByGUID(curHoleInfo.wallGUID ?? curHoleInfo.backWallGUID);
             ShareMethods.shareMethods.removeProToUsed(curHoleInfo.doorProductID);
         }
         if (win_and_door2DGObj != null) {
@@ -585,7 +585,7 @@ public class ChangeDoorWin : MonoBehaviour {
             // margin arrives at ten times the stored scale, for example 900 becomes 90.
             WallinfoModel3D.marginFloor = paramsData.margin / 10d;
             preMargin = WallinfoModel3D.marginFloor;
-            wallDto = ShareMethods.GetWallDataByGUID(WallinfoModel3D.wallGUID);
+            wallDto = ShareMethods.GetWallDataByGUID(WallinfoModel3D.wallGUID ?? WallinfoModel3D.backWallGUID);
             curproID = WallinfoModel3D.doorProductID;
             curRealSize = WallinfoModel3D.realSize;
             curDisplayName = WallinfoModel3D.name;
@@ -598,7 +598,7 @@ public class ChangeDoorWin : MonoBehaviour {
             }
             curGlassInfo.marginFloor = paramsData.margin / 10d;
             preMargin = curGlassInfo.marginFloor;
-            wallDto = ShareMethods.GetWallDataByGUID(curGlassInfo.wallGUID);
+            wallDto = ShareMethods.GetWallDataByGUID(curGlassInfo.wallGUID ?? curGlassInfo.backWallGUID);
             curproID = curGlassInfo.doorProductID;
             curRealSize = curGlassInfo.realSize;
             curDisplayName = curGlassInfo.name;
@@ -611,7 +611,7 @@ public class ChangeDoorWin : MonoBehaviour {
             }
             curHoleInfo.marginFloor = paramsData.margin / 10d;
             preMargin = curHoleInfo.marginFloor;
-            wallDto = ShareMethods.GetWallDataByGUID(curHoleInfo.wallGUID);
+            wallDto = ShareMethods.GetWallDataByGUID(curHoleInfo.wallGUID ?? curHoleInfo.backWallGUID);
             curproID = curHoleInfo.doorProductID;
             curRealSize = curHoleInfo.realSize;
             curDisplayName = curHoleInfo.name;
