@@ -25,7 +25,7 @@ public class ChangeFloorMaterial
             if (room != null) {
                 // Defaults are applied only when no product is chosen, so a floor the user picked
                 // is never replaced.
-                if (string.IsNullOrEmpty(room.FloorTex.ProductID)) {
+                if (room.FloorTex == null || string.IsNullOrEmpty(room.FloorTex.ProductID)) {
                     setMaterialByRoomType(floorGObj, room,null);
                 }
             }
@@ -39,7 +39,7 @@ public class ChangeFloorMaterial
             return;
         }
         if (roomDto != null) {
-            if (string.IsNullOrEmpty(roomDto.FloorTex.ProductID)) {
+            if (roomDto.FloorTex == null || string.IsNullOrEmpty(roomDto.FloorTex.ProductID)) {
                 setMaterialByRoomType(floorGObj, roomDto,null);
             }
         }
@@ -54,7 +54,7 @@ public class ChangeFloorMaterial
         if (bodaxianDto != null) {
             RoomDto room = ShareMethods.GetRoomDtoDataByGUID(bodaxianDto.RoomGUID);
             if (room != null) {
-                if (string.IsNullOrEmpty(bodaxianDto.FloorTex.ProductID)) {
+                if (bodaxianDto.FloorTex == null || string.IsNullOrEmpty(bodaxianDto.FloorTex.ProductID)) {
                     setMaterialByRoomType(floorGObj, room, bodaxianDto);
                 }
             }
