@@ -113,12 +113,13 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
             // Skips the request when the state is unchanged; the field only changes once the
             // server confirms.
             if (value == favrioutState) return;
-            ZFTools.SetFavrioutState(CurSelectMat.MaterialID, value, (bool n) =>
+            MiniModelMaterialData mat = CurSelectMat;
+            ZFTools.SetFavrioutState(mat.MaterialID, value, (bool n) =>
             {
                 if (n)
                 {
                     favrioutState = value;
-                    CurSelectMat.IsCusFav = value;
+                    mat.IsCusFav = value;
                     FavBtn.GetComponentInChildren<Text>().text = value ? "已收藏" : "收藏";
                     if (HouseUIManger.Instance.MiniMatPanel.FavPanel.activeSelf)
                     {
@@ -149,6 +150,8 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
                 favrioutState = CurSelectMat.IsCusFav;
                 FavBtn.GetComponentInChildren<Text>().text = CurSelectMat.IsCusFav ? "已收藏" : "收藏";
                 setState = true;
+                // The lock is turned off before loading so the two scale values stay independent.
+                EqualTog.isOn = false;
 
                 // Scale is the default size divided by the current size: a default width of 100
                 // with a current width of 50 gives 2, shown as "200%".
@@ -159,9 +162,6 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
 
                 ScaleVerticleSlder.value = ((float)curData.deffaultSizeHeight / curData.sizeHeight);
                 ScaleVerticlenText.text = ((int)(ScaleVerticleSlder.value * 100)).ToString() + "%";
-
-                // The lock is turned off before loading so the two scale values stay independent.
-                EqualTog.isOn = false;
 
 
 
@@ -270,10 +270,13 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
     }
     void SetMatCallBack(bool state, MaterialsReponseResultData data)
     {
-        // The reply can arrive after the panel has closed, so it is dropped unless the panel is
-        // still active.
+        // The reply can arrive after the panel has closed, so it is dropped, with the loading
+        // indicator cleared, unless the panel is still active.
         if (this == null || gameObject == null || !gameObject.activeSelf)
+        {
+            CUserInterface.fnSetLoading("0");
             return;
+        }
         if (data != null)
         {
 
@@ -281,8 +284,8 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
             {
                 if (data.IsOperationSuccess)
                 {
-                    // Only an exact single match is handled; any other count returns without
-                    // hiding the loading indicator.
+                    // Only an exact single match is handled; any other count clears the loading
+                    // indicator and shows the panel.
                     if (data.Result.Materials.Count == 1)
                     {
 
@@ -302,6 +305,8 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
                             }
                         }
                     }
+                    CUserInterface.fnSetLoading("0");
+                    SettingSetActive(CurSelectMat);
                 }
                 else
                 {
@@ -309,6 +314,14 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
                     SettingSetActive(CurSelectMat);
                 }
             }
+            else
+            {
+                CUserInterface.fnSetLoading("0");
+            }
+        }
+        else
+        {
+            CUserInterface.fnSetLoading("0");
         }
     }
     IEnumerator ChangeMatNodeLoadSprite(string url, int ID)
@@ -336,9 +349,9 @@ public class ChangeMatNodePadPanel : MonoBehaviour {
                 }
             }
 
-            CUserInterface.fnSetLoading("0");
-            SettingSetActive(CurSelectMat);
         }
+        CUserInterface.fnSetLoading("0");
+        SettingSetActive(CurSelectMat);
     }
     public void ChangeMatRefresh(MaterialLibraryData data, Texture texture)
     {
