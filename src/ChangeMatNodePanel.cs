@@ -148,12 +148,12 @@ public class ChangeMatNodePanel : UIBase {
                 // Must be set before any slider is assigned, or every assignment would re-apply
                 // partial values through FineTurning.
                 setState = true;
+                // Cleared so the horizontal and vertical values loaded here are not forced equal.
+                EqualTog.isOn = false;
                 ScaleHorizonSlider.value = (float)temp.deffaultSizeWidth/ (float)temp.sizeWidth;
                 ScaleHorizonInput.text =  ((int)(ScaleHorizonSlider.value * 100)).ToString();
                 ScaleVerticleSlder.value = (float)temp.deffaultSizeHeight /temp.sizeHeight;
                 ScaleVerticleInput.text =  ((int)(ScaleVerticleSlder.value * 100)).ToString();
-                // Cleared so the horizontal and vertical values loaded here are not forced equal.
-                EqualTog.isOn = false;
 
                 RotateSlider.value = (float)temp.TexAngle;
                 RotateInput.text = ((int)RotateSlider.value).ToString();
@@ -269,6 +269,7 @@ public class ChangeMatNodePanel : UIBase {
             // The panel may have been destroyed or hidden while the request ran; checking this ==
             // null uses Unity's destroyed-object comparison.
             if (this == null || this.gameObject == null || !this.gameObject.activeSelf) {
+                CUserInterface.fnSetLoading ("0");
                 return;
             }
             if (data != null && EditSculptureFurredCeiling.Instance != null && EditSculptureFurredCeiling.Instance.isEditMiniModelMaterial) {
@@ -289,13 +290,14 @@ public class ChangeMatNodePanel : UIBase {
                             }
                         }
                     }
-                } else {
+                }
                 CUserInterface.fnSetLoading ("0");
                 if (CurSelectMat != null) {
                     SettingSetActive (CurSelectMat);
                 }
+            } else {
+                CUserInterface.fnSetLoading ("0");
             }
-        }
     }
 
     /// <summary>
@@ -318,10 +320,10 @@ public class ChangeMatNodePanel : UIBase {
                     }
                 }
             }
-            CUserInterface.fnSetLoading ("0");
-            if (CurSelectMat != null) {
-                SettingSetActive (CurSelectMat);
-            }
+        }
+        CUserInterface.fnSetLoading ("0");
+        if (CurSelectMat != null) {
+            SettingSetActive (CurSelectMat);
         }
     }
 
