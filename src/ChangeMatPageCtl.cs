@@ -331,9 +331,8 @@ public class ChangeMatPageCtl : MonoBehaviour
             string url=tempobj["url"].ToString();
             Image image=tempobj["image"] as Image;
             string name = tempobj["name"].ToString();
-            // Each queued thumbnail is downloaded one at a time; the loop only moves on after a
-            // successful download into a live Image, so a failed URL or a destroyed Image keeps
-            // the same entry at the head and it is requested again on the next pass.
+            // Each queued thumbnail is downloaded one at a time; the entry is removed after each
+            // attempt, so a failed URL or a destroyed Image is skipped rather than requested again.
             WWW www = new WWW(url);
             yield return www;
 
@@ -352,15 +351,12 @@ public class ChangeMatPageCtl : MonoBehaviour
                     Sprite s2 = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0.5f, 0.5f));
                     image.sprite = s2;
                     image.rectTransform.sizeDelta = new Vector2(126, 126);
-                    // The panel can clear waitLoading while this coroutine is suspended on the
-                    // download, so the count is checked again before removing the head entry.
-                    if (waitLoading.Count > 0)
-                    {
-                        waitLoading.RemoveAt(0);
-                    }
                 }
              
             }
+            // The panel can clear waitLoading, or another run can take the same entry, while this
+            // coroutine is suspended on the download, so the entry is removed by reference.
+            waitLoading.Remove(tempobj);
             Resources.UnloadUnusedAssets();
 
         }

@@ -74,6 +74,10 @@ namespace Program.Tests
                 PlayerPrefs.SetInt("CustomerID", 5);
                 try
                 {
+                    // No thumbnail is on disk yet and 胡桃木纹's is gone from the server: it is skipped and the next one still loads.
+                    string thumbnails = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(ShareMethods.materialsPath("4", "m4.png")));
+                    if (System.IO.Directory.Exists(thumbnails)) System.IO.Directory.Delete(thumbnails, true);
+                    System.IO.File.Delete(System.IO.Path.Combine(server.DataFolder, "files", "catalogue", "images", "m4.png"));
                     // The search lists the materials whose name holds the text; each is favourited with its star.
                     CUserInterface.userInterface.fnEditMiniModelMaterial();
                     ChangeMatPanel panel = UIBaseManger.GetWindow<ChangeMatPanel>();
@@ -85,6 +89,7 @@ namespace Program.Tests
                     Engine.Step();
                     ChangeMatItem[] found = panel.SearchPageCtl.ParentTrans.GetComponentsInChildren<ChangeMatItem>();
                     Assert.Equal(new[] { "胡桃木纹", "白橡木纹" }, found.Select(i => i.NameText.text));
+                    ReplacementServer.RunUntil(() => found[1].Image.sprite != null);
                     foreach (ChangeMatItem item in found)
                     {
                         // One favourite request at a time: the controller keeps a single reply callback.
