@@ -244,10 +244,13 @@ public class ChangeMatPanel : UIBase
 
     /// <summary>
     /// Fills productID, CompanyID and CanSell from the chosen model; if there is no model, no room
-    /// data or no product info, the values from the previous opening stay.
+    /// data or no product info, they are left at their defaults.
     /// </summary>
     public void ProductData()
     {
+        productID = null;
+        CompanyID = 0;
+        CanSell = false;
         if (CHouse3D.cHouse3D.currentChooseProduct != null)
         {
             RoomProductDto dto = ShareMethods.GetProductDataByGUID(CHouse3D.cHouse3D.currentChooseProduct.name);
