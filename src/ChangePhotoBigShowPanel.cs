@@ -151,9 +151,8 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
         imageWidth = texture.width;
         imageHeight = texture.height;
         imageScale = new Vector2(imageWidth, imageHeight);
-        // Zoom limits follow the texture width, not the fitted size: for a 3200-wide texture the
-        // floor is 320 and the ceiling 16000 on the displayed width.
-        CompareValue = imageWidth * 0.1f;
+        // Zoom limits follow the fitted width, not the texture width: for a 1600-wide fitted
+        // image the floor is 160 and the ceiling 8000 on the displayed width.
 
         if (imageWidth > imageHeight)
         {//横向
@@ -167,6 +166,8 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
         }
         imageTrans.sizeDelta = imageScale;
         ContentTrans.sizeDelta = imageTrans.sizeDelta;
+        CompareValue = imageScale.x * 0.1f;
+        CheckEnable();
         gameObject.SetActive(true);
     }
 
