@@ -86,7 +86,8 @@ public class ChangePhotoPanel : MonoBehaviour
             else
             {
                 UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().CloseWithActive();
-                PCController.pcController.personGetHouseLayoutSolutionDetails(ZFTools.GetCustomerID(), PicNode.HouseGUID, GetCallBack);
+                int closingSolutionid = Solutionid;
+                PCController.pcController.personGetHouseLayoutSolutionDetails(ZFTools.GetCustomerID(), PicNode.HouseGUID, (s, d) => { Solutionid = closingSolutionid; GetCallBack(s, d); });
             }
             Close();
         });
@@ -719,6 +720,7 @@ public class ChangePhotoPanel : MonoBehaviour
             string error = "图片加载失败,请重试";
             PCController.pcController.showAlertMessage(error, 3);
             PCExampleClass example = new PCExampleClass();
+            LoadingPanel.loadingPanel.closeLoading();
             error = error + "ChangePhotoPanel - LoadResetPictureTexture - url: " + url;
             if (!string.IsNullOrEmpty(www.error))
             {
@@ -750,6 +752,10 @@ public class ChangePhotoPanel : MonoBehaviour
         PicNode = null;
         Solutionid = 0;
         ResetPhotoValue();
+        for (int i = 0; i < RTpic.Count; i++)
+        {
+            RenderTexture.ReleaseTemporary(RTpic[i]);
+        }
         RTpic.Clear();
         RTs.Clear();
         // Stops any pending download, so a late response cannot write into the cleared panel.
