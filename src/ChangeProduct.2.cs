@@ -71,7 +71,7 @@ public partial class ChangeProduct : MonoBehaviour
         RoomPointDto wallEndPoint = null;
         ShareMethods.GetWallBeginAndEndPoint(curMovewallInfo, out wallStarPoint, out wallEndPoint);
         // The undo entry is written before the guard on IsUserCntrol below. If that guard returns,
-        // an entry exists but no move happened, and MoveWallBegin has run without MoveWallEnd.
+        // an entry exists but no move happened.
         CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(
             UndoOrRedoType.MoveWall, wallStarPoint, curMovewallInfo, null, null, null, null, null, null, null, null, null, null, null,
             null, null, null, null, null, null, null, null, null, null);//记录操作
@@ -125,10 +125,12 @@ public partial class ChangeProduct : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("WallFineTuning 4");
         Vector3 movevalue = targetvlaue - moveViewValue;
         RoomWallDto curMovewallInfomovewallInfo = ShareMethods.GetWallDataByGUID(_2dObj.name);//墙数据
-        // Returning here leaves isMovePointOrWall and isDragWallandPoint set to true, because they
-        // are only cleared further down.
+        // Returning here first clears isMovePointOrWall and isDragWallandPoint and ends the move.
         if (!DrawRoomScript.drawRoomScript.IsUserCntrol)
         {
+            DrawRoomScript.drawRoomScript.isMovePointOrWall = false;
+            ShareMethods.isDragWallandPoint = false;
+            DrawRoomScript.drawRoomScript.MoveWallEnd(_2dObj);
             return;
         }
         // MoveWall_New takes a delta, not a target position. That is why movevalue is target minus
@@ -185,6 +187,15 @@ public partial class ChangeProduct : MonoBehaviour
                 // the 3D transform.
                 Vector2 wallbeginPoint = new Vector2(finfo3D.parentWall.GetComponent<Renderer>().bounds.min.x * ShareMethods.exceptNum, finfo3D.parentWall.GetComponent<Renderer>().bounds.min.z * ShareMethods.exceptNum);
                 Vector2 wallendPoint = new Vector2(finfo3D.parentWall.GetComponent<Renderer>().bounds.max.x * ShareMethods.exceptNum, finfo3D.parentWall.GetComponent<Renderer>().bounds.max.z * ShareMethods.exceptNum);
+                RoomPointDto guashiWallBegin = null;
+                RoomPointDto guashiWallEnd = null;
+                ShareMethods.GetWallBeginAndEndPoint(ShareMethods.GetWallDataByGUID(cData.wallGUID), out guashiWallBegin, out guashiWallEnd);
+                if ((guashiWallEnd.x - guashiWallBegin.x) * (guashiWallEnd.y - guashiWallBegin.y) < 0)
+                {
+                    float tempZ = wallbeginPoint.y;
+                    wallbeginPoint.y = wallendPoint.y;
+                    wallendPoint.y = tempZ;
+                }
                 guashipoint = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(guashipoint, wallbeginPoint, wallendPoint);
 
                 _3dProduct.transform.localPosition = new Vector3(guashipoint.x / ShareMethods.exceptNum, _3dProduct.transform.localPosition.y, guashipoint.y / ShareMethods.exceptNum);
