@@ -349,7 +349,7 @@ public partial class ChangeProduct :MonoBehaviour {
 									newgGameObj2.GetComponent<UITexture>().GetComponent<UIWidget>().depth=13;
 								}
 
-								if( product.categoryID== 3175 )
+								else if( product.categoryID== 3175 )
 								{//灯带
 									newgGameObj2.GetComponent<UITexture>().GetComponent<UIWidget>().depth=12;
 								} 
