@@ -187,17 +187,16 @@ public partial class ChangeProduct : MonoBehaviour {
                                                             _3dObj.transform.localPosition.y,
                                                             (z_max + z_min) / 2);
 
-                // Centre of the bounding box of all collected wall points. It becomes both the
-                // ceiling position and its stored coordinate.
-                dingDinInfoDto.coordinate = ((float)(x_max + x_min) / 2) + "_" + ((float)(z_max + z_min) / 2);
+                // Centre of the bounding box of all collected wall points. It becomes the ceiling
+                // position, and its stored coordinate once multiplied by exceptNum.
+                dingDinInfoDto.coordinate = ((float)(x_max + x_min) / 2 * ShareMethods.exceptNum) + "_" + ((float)(z_max + z_min) / 2 * ShareMethods.exceptNum);
                 dingDinInfoDto.realSize = downLX + "_" + downLZ + "_" + sizeRe[2];
                 
                 foreach(RoomProductDto proDto in ShareMethods.currentProgramData.RoomProductDtoList){
                     if (proDto.gUID == dingDinInfoDto.gUID) {
                         proDto.realSize = downLX + "_" + downLZ + "_" + sizeRe[2];
-                        // The product list stores the centre multiplied by exceptNum, while the
-                        // dto above keeps the unscaled centre, so the two coordinates differ by
-                        // that factor.
+                        // The product list also stores the centre multiplied by exceptNum,
+                        // matching the dto above.
                         proDto.coordinate = ((float)(x_max + x_min) / 2*ShareMethods.exceptNum) + "_" + ((float)(z_max + z_min) / 2*ShareMethods.exceptNum);
                     }
                 }
@@ -302,6 +301,11 @@ public partial class ChangeProduct : MonoBehaviour {
         {
             FurnitureInfo3D info = dingDingGo.GetComponent<FurnitureInfo3D>();
             RoomProductDto dingDinInfoDto = info.GetMyProductDto();
+            // A price ID of 0 means keep the current price.
+            if (priceID != 0)
+            {
+                ChangeCurProPriceID(priceID, currentChooseProduct);
+            }
             // A different model ID rebuilds the product. The old object is destroyed and a
             // download recreates it under the same GUID and position, using a clone of the old
             // info.
@@ -363,11 +367,6 @@ public partial class ChangeProduct : MonoBehaviour {
 						}
                     }
                 }
-            }
-            // A price ID of 0 means keep the current price.
-            if (priceID != 0)
-            {
-                ChangeCurProPriceID(priceID, currentChooseProduct);
             }
         }
         ShareMethods.shareMethods.AddLogStrMessage("ChangeProductModelAndMakeUp end", false);
