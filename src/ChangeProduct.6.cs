@@ -163,16 +163,15 @@ public partial class ChangeProduct : MonoBehaviour
                 }
             }
 
-            // Nothing changes unless the product belongs to an around-record, and the code after
-            // this point also uses houseGroupProduct without checking it for null.
-            if (houseProAroundDto != null)
+            // Nothing changes unless the product belongs to both an around-record and an active
+            // group.
+            if (houseProAroundDto != null && houseGroupProduct != null)
             {
 
                 if (insertUndoRedo)
                 {
                     List<HouseGroupProduct> houseGroupProductEdit = new List<HouseGroupProduct>();
-                    // The undo record holds the group as it is found before the change, and may be
-                    // null when no active group contains the product.
+                    // The undo record holds the group as it is found before the change.
                     houseGroupProductEdit.Add(houseGroupProduct);
 
                     CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeAroundChair, null, houseGroupProductEdit, null, null, houseProAroundDto);
@@ -375,11 +374,11 @@ public partial class ChangeProduct : MonoBehaviour
                     // gives a scale of 0.6 by 1.2 with y left at 1.
                     string[] parameters = addLightDto.size.Split(new char[] { '_' });
                     float mCePinWidth = float.Parse(parameters[0]) / 1000;
-                    float mCePinLength = float.Parse(parameters[1]) / 1000;
+                    float mCePinLength = parameters.Length > 1 ? float.Parse(parameters[1]) / 1000 : mCePinWidth;
 
                     if (tQ != null)
                     {
-                        tQ.transform.localScale = new Vector3(mCePinWidth, 1, mCePinLength);
+                        tQ.transform.localScale = parameters.Length > 1 ? new Vector3(mCePinWidth, 1, mCePinLength) : new Vector3(mCePinWidth, mCePinWidth, mCePinWidth);
                     }
 
 
