@@ -800,8 +800,8 @@ public partial class ChangeProduct : MonoBehaviour
             item.transform.GetChild(0).localEulerAngles = new Vector3(0, 0, (float)angle);
         }
 
-        proDto.angle = item.transform.localRotation.z;
-        // The angle requested in degrees is kept here, and the mesh rebuild below uses it.
+        // The outer object does not turn, so proDto.angle, its angle on the wall, stays. The angle
+        // requested in degrees is kept here, and the mesh rebuild below uses it.
         proDto.GuiZaoNiAngel = angle;
         ShareMethods.shareMethods.AddLogStrMessage("fnRotateProduct end");
 
