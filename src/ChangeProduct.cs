@@ -564,7 +564,7 @@ public partial class ChangeProduct : MonoBehaviour
 
                 float _offsetDegree = 0.05f;
                 var posIn3D = pro3DGO.transform.localPosition;
-                Vector3 oldPos = pro3DGO.transform.position;
+                Vector3 oldPos = pro3DGO.transform.GetChild(0).position;
                 // An item whose parent wall is tagged "Wall" moves up and down on the wall (Y) and
                 // sideways along its own axis. The vertical offset is stored as margin from the
                 // floor, scaled by exceptNum.
