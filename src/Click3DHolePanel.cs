@@ -41,8 +41,10 @@ public class Click3DHolePanel : UIBase
             if (value == favrioutSate) return;
             else
             {
-                // int.Parse throws if productID is empty or non-numeric.
-                ZFTools.SetFavrioutState(int.Parse(CType.paramsAry.productID), value, (success) =>
+                // An empty or non-numeric productID sends no request.
+                int productId;
+                if (!int.TryParse(CType.paramsAry.productID, out productId)) return;
+                ZFTools.SetFavrioutState(productId, value, (success) =>
                 {
                     if (success)
                     {
