@@ -209,7 +209,7 @@ public class ClickPhotoPanel : MonoBehaviour
                         // skipped images. It can differ from PageIndex, which is the position
                         // among the shown nodes only. The guard covers a list that shrank after
                         // the panel opened.
-                        if (_renderImage.Count > Renderindex)
+                        if (curClickPhoto != null && _renderImage.Count > Renderindex)
                         {
                             CUserInterface.userInterface.fnDeleteSolutionTexture(_renderImage[Renderindex].imageID);
 
@@ -333,6 +333,7 @@ public class ClickPhotoPanel : MonoBehaviour
         }
         gameObject.SetActive(true);
         _renderImage = renderImage;
+        curClickPhoto = null;
 
         int indextemp = 0;
         List<int> ids = new List<int>();
@@ -732,6 +733,10 @@ public class ClickPhotoPanel : MonoBehaviour
     {
         // The confirm button stays disabled while the request is in flight. Each exit path turns
         // it back on: the insufficient-coin branch, a failed callback, or CloseUpGrap on success.
+        if (UpGrapContent.childCount == 0)
+        {
+            return;
+        }
         UpConfirmBtn.interactable = false;
         // The coin price of the chosen option is compared with the balance fetched in Open.
         // Coincount stays 0 until RenderCountCallBack succeeds, so any option that costs coins is
