@@ -192,9 +192,8 @@ public class Create2DRoomGObjScript : MonoBehaviour {
                 {
                     for (int i_door = 0; i_door < _wallDto.WallDoorList.Count; i_door++)
                     {
-                        // Unlike the first pass, entries are not checked for null here, so a null
-                        // entry in WallDoorList throws.
-                        if (_wallDto.WallDoorList[i_door].DeleteStatus != 1 && !doubleFaceAttachments.Contains(_wallDto.WallDoorList[i_door].gUID))
+                        // As in the first pass, null entries in WallDoorList are skipped.
+                        if (_wallDto.WallDoorList[i_door] != null && _wallDto.WallDoorList[i_door].DeleteStatus != 1 && !doubleFaceAttachments.Contains(_wallDto.WallDoorList[i_door].gUID))
                         {
                             // The gUID is recorded before creation, so a second entry with the
                             // same gUID on this or a later wall is skipped even if this creation
@@ -251,7 +250,8 @@ public class Create2DRoomGObjScript : MonoBehaviour {
                     {
                         // The same rules as doors apply, with the window passed in the second slot
                         // of the scan-data and loading-box calls.
-                        if (_wallDto.WallWindowList[i_window].DeleteStatus != 1
+                        if (_wallDto.WallWindowList[i_window] != null
+                            && _wallDto.WallWindowList[i_window].DeleteStatus != 1
                             && !doubleFaceAttachments.Contains(_wallDto.WallWindowList[i_window].gUID)
                             )
                         {
@@ -301,7 +301,8 @@ public class Create2DRoomGObjScript : MonoBehaviour {
                     {
                         // Holes follow the door rules, except a default hole is always taken from
                         // the double-face attachment whatever the base provider is.
-                        if (_wallDto.WallHoleList[i_hole].DeleteStatus != 1
+                        if (_wallDto.WallHoleList[i_hole] != null
+                            && _wallDto.WallHoleList[i_hole].DeleteStatus != 1
                             && !doubleFaceAttachments.Contains(_wallDto.WallHoleList[i_hole].gUID)
                             )
                         {
