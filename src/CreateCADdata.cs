@@ -884,7 +884,8 @@ public class CreateCADdata : MonoBehaviour
                                 temp_win.EndPointX = hole_right.x;
                                 temp_win.EndPointY = hole_right.y;
 
-                                if ((CSencesController.Instance.fnGetProducts(doot.doorProductID)).proSort == ProduceSortList.defultYangTai)
+                                Products winProduct = CSencesController.Instance.fnGetProducts(doot.doorProductID);
+                                if (winProduct != null && winProduct.proSort == ProduceSortList.defultYangTai)
                                 {//飘窗
                                     temp_win.Type = CAD_DoorWinHoleType.outwin;
                                 }
