@@ -73,7 +73,7 @@ public class CreateCustomPanel : UIView
     private void CreateCallBack(bool state, CreateCustomResponseData data)
     {
         // The request is asynchronous, so the panel may be destroyed, hidden or in another scene
-        // by the time it returns; the reply is then ignored and the confirm button stays disabled.
+        // by the time it returns; the reply is then ignored, but the confirm button is enabled again.
         if (this != null && this.gameObject != null && this.gameObject.activeSelf && ZFTools.IsCurrentScene(SceneManager.Scene_Person))
         {
             if (data.IsOperationSuccess)
@@ -109,6 +109,10 @@ public class CreateCustomPanel : UIView
             {
                 ZFTools.AlertTips(data.ErrorMessage, 1);
             }
+            ConfirmBtn.interactable = true;
+        }
+        else if (this != null && ConfirmBtn != null)
+        {
             ConfirmBtn.interactable = true;
         }
 
