@@ -23,6 +23,7 @@ public class CreateDesignCustomerPanel : UIBase
         this.transform.DOLocalMoveY(0, 0.1f).SetEase(Ease.OutQuad);
         this.transform.DOScaleY(1, 0.1f);
         transform.GetComponent<Image>().color = new Color(0, 0, 0, 0);
+        ConfirmBtn.interactable = true;
     }
 
     public override void Init()
@@ -42,7 +43,7 @@ public class CreateDesignCustomerPanel : UIBase
             AlertGlobalTipPanel.Instance.ShowTipsMessgae("客户称谓不能为空",2.5f);
             return;
         }
-        // The confirm button stays disabled until the response arrives, so a double click cannot
+        // The confirm button stays disabled until the response arrives or the panel opens again, so a double click cannot
         // create the client twice.
         ConfirmBtn.interactable = false;
         ClientData data = new ClientData();
