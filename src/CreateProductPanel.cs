@@ -593,6 +593,8 @@ public class CreateProductPanel : UIView
         CatText.text = PCController.getCurrentRangeTypeString() + "-" + name;
 
         catID = ID;
+        abcID = 0;
+        abcCatText.text = "";
         PCController.pcController.personGetMenuRelationalProperty(ZFTools.GetCustomerID(), ID, abcCategoryCallBack);
         LayoutRebuilder.ForceRebuildLayoutImmediate(CatBtn.transform.GetComponent<RectTransform>());
     }
@@ -1085,6 +1087,7 @@ public class CreateProductPanel : UIView
             {
                 Photo photo = new Photo();
                 photo.Item = itemPhoto;
+                photo.IsMain = v.IDisMainPhoto;
 
                 // An image with no URL keeps its empty item but is never added to Photos.
                 if (!string.IsNullOrEmpty(v.ImageUrl))
@@ -1242,6 +1245,7 @@ public class CreateProductPanel : UIView
         series = null;
         material = null;
         color = null;
+        colorID = 0;
         // Switching the toggles off fires their handlers. The brand handler also clears series
         // state and the series list.
         foreach (var v in MatItems)
