@@ -196,7 +196,10 @@ public class CustomDrawCreateObj : MonoBehaviour
 
         DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList, false);
         //需要插入到撤销重做操作中去
-        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.BiHeRoom, null, null, _jsonStr, firstPointGUID);
+        if (isInsertUndoAndRedo)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.BiHeRoom, null, null, _jsonStr, firstPointGUID);
+        }
 
         //手动创建一个画闭合墙体的时候 需要把，当前的lastpoint点重置了
 
