@@ -147,6 +147,7 @@ public class CustomerDataInfoPanel : UIView
             // Clearing the flag first makes leaving edit mode discard the edits and reload from
             // the server.
             isSaveChange = false;
+            companyImagKey = string.Empty;
             EditorState = !EditorState;
         });
 
@@ -807,6 +808,7 @@ public class CustomerDataInfoPanel : UIView
         else
         {
             AlertGlobalTipPanel.Instance.ShowTipsMessgae("更新失败:" + data.ErrorMessage, 2.5f);
+            SaveAndQuit = false;
         }
     }
 
