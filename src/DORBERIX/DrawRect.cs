@@ -591,7 +591,7 @@ namespace DORBERIX
                 if (athenaWall1 != null && athenaWall1.StartingPointData != null && athenaWall1.EndingPointData != null)
                 {
                     // Walls in _FixWalls that are no longer in the layout are skipped.
-                    if (DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Walls.Contains(athenaWall1) == true)
+                    if (DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Walls.Contains(athenaWall1) == true && !athenaWall1.IsDeleted)
                     {
                         for (int m = 0; m < DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Walls.Count; m++)
                         {
@@ -689,7 +689,7 @@ namespace DORBERIX
                                                     {
                                                         // wall1 is split at a point that is not one of its
                                                         // own ends.
-                                                        if (athenaWall2.StartingPoint != Newpoint.GUID && athenaWall2.EndingPoint != Newpoint.GUID) //如果是交在墙线上
+                                                        if (athenaWall1.StartingPoint != Newpoint.GUID && athenaWall1.EndingPoint != Newpoint.GUID) //如果是交在墙线上
                                                         {
                                                             n--;
                                                             WallToWall_Temp1Or2_Wall1Del(Newpoint, athenaWall1, changeWalls, _FixWalls);
