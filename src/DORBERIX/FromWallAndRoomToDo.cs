@@ -182,7 +182,10 @@ namespace DORBERIX
             FromWallAndRoomToDo.getMinDis(wall1, wall2, out dis_1, out dis_2);
             // The nearer endpoint must be under 10 and the two distances within 10 of each other,
             // so the farther endpoint is under 20. Distances 4 and 12 pass; 12 and 12 fail.
-            if (Mathf.Abs(dis_1 - dis_2) < 10 && Mathf.Min(dis_1, dis_2) < 10)
+            // Both endpoints of wall1 must also lie within wall2's extent along its line.
+            if (Mathf.Abs(dis_1 - dis_2) < 10 && Mathf.Min(dis_1, dis_2) < 10
+                && IsPointWithinWall(wall1.StartingPointData.toVector2(), wall2.StartingPointData.toVector2(), wall2.EndingPointData.toVector2())
+                && IsPointWithinWall(wall1.EndingPointData.toVector2(), wall2.StartingPointData.toVector2(), wall2.EndingPointData.toVector2()))
             {
                 // The originals are removed before any piece is built and are not restored if none
                 // gets built.
@@ -245,6 +248,11 @@ namespace DORBERIX
             return null;
         }
 
+
+        private static bool IsPointWithinWall(Vector2 p, Vector2 a, Vector2 b)
+        {
+            return Vector2.Dot(p - a, b - a) >= 0 && Vector2.Dot(p - b, a - b) >= 0;
+        }
 
         /// <summary>
         /// Gives both distances, not their minimum: dis_1 for wall1's start and dis_2 for wall1's

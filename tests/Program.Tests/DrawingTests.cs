@@ -73,6 +73,12 @@ namespace Program.Tests
                 Assert.Equal(new[] { "1000", "1000", "2000", "2000" }, GlobalObject.lines.GetComponentsInChildren<UILabel>().Select(l => l.text).OrderBy(t => t));
                 // The end of the rectangle reaches the toolbar, whose rectangle toggle goes off.
                 Assert.False(top.drawRoomBtn.isOn);
+
+                // A second one in line with it, 200 pixels apart, keeps its own four walls.
+                top.drawRoomBtn.isOn = true;
+                Drag(700, 300, 900, 400);
+                Assert.Equal(2, LiveRooms().Length);
+                Assert.Equal(8, ShareMethods.currentProgramData.WallList.Count(w => w.DeleteStatus == 0));
             }
         }
 
