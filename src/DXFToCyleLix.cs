@@ -68,8 +68,8 @@ public class DXFToCyleLix : MonoBehaviour
                             // A line whose two endpoints both lie on an already kept line is
                             // treated as a duplicate or sub-piece and skipped. The result
                             // therefore depends on child order.
-                            bool is1 = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(myData.p1, myData.p2, p1);
-                            bool is2 = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(myData.p1, myData.p2, p2);
+                            bool is1 = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(myData.p1, myData.p2, (Vector2)p1 + (Vector2)curChildLineRender.transform.parent.localPosition);
+                            bool is2 = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(myData.p1, myData.p2, (Vector2)p2 + (Vector2)curChildLineRender.transform.parent.localPosition);
                             if ((is1 && is2))
                             {
                                 isAddMyDatas = false;
