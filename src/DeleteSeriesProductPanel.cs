@@ -23,6 +23,7 @@ public class DeleteSeriesProductPanel : UIView
     /// </summary>
     private Hashtable Series = new Hashtable();
     private Vector2 maxVec = new Vector2(200, 150); // 产品图片的规范大小
+    private List<UnityEngine.Object> loadedAssets = new List<UnityEngine.Object>();
     /// <summary>
     /// True when products came in directly for a single series, false when a brand's series were
     /// fetched. It picks the confirm text and the delete flag.
@@ -169,12 +170,14 @@ public class DeleteSeriesProductPanel : UIView
                     // Creates a 1×1 placeholder that LoadImage resizes to the decoded image's
                     // dimensions.
                     Texture2D t2d = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+                    loadedAssets.Add(t2d);
                     t2d.LoadImage(www.bytes);
                     t2d.Apply();
                     // The image may have been destroyed by Close while the download was in flight.
                     if (img != null)
                     {
                         img.sprite = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), new Vector2(0.5f, 0.5f));
+                        loadedAssets.Add(img.sprite);
                         // Fits the image inside maxVec (200×150) while keeping its aspect ratio.
                         // Example: 400×100 becomes 200×50, and 100×300 becomes 50×150.
                         if (t2d.width > t2d.height)
@@ -206,6 +209,14 @@ public class DeleteSeriesProductPanel : UIView
                 DestroyImmediate(Content.GetChild(i).gameObject);
             }
         }
+        for (int i = loadedAssets.Count - 1; i >= 0; i--)
+        {
+            if (loadedAssets[i] != null)
+            {
+                Destroy(loadedAssets[i]);
+            }
+        }
+        loadedAssets.Clear();
 
         base.Close();
     }
