@@ -457,6 +457,11 @@ public class DistanceLineController : MonoBehaviour
             // furniture's edge and ep the foot on the wall. Passing ep twice makes ep1 equal ep,
             // so segment 2 has zero length and is skipped.
             FurnitureDistanceFloor(firstGobj, endObj.transform.parent.gameObject, out ep, out bp);
+            // A refused measurement leaves both points at zero; it stores no record.
+            if (curBiaoChiDto == null && bp == Vector2.zero && ep == Vector2.zero)
+            {
+                return;
+            }
             createBiaoChiObj(tempBiaoChi, bp, ep, ep);
 
         }
