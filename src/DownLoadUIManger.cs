@@ -72,7 +72,10 @@ public class DownLoadUIManger : MonoBehaviour
             FileInfo info = new FileInfo(cachePath + fileName);
             if (info.Exists)//本地缓存存在
             {
-                image.sprite = DisplaySprite(cachePath + fileName);
+                if (image != null)
+                {
+                    image.sprite = DisplaySprite(cachePath + fileName);
+                }
                 if (BigShowLoading != null)
                 {
                     BigShowLoading.SetActive(false);
@@ -90,8 +93,11 @@ public class DownLoadUIManger : MonoBehaviour
         {
             var localURL = localUrl(url, productID);
             localURL = localURL.Replace("file://", "");
-            image.sprite = DisplaySprite(localURL);
-            if (isBigShow == false)
+            if (image != null)
+            {
+                image.sprite = DisplaySprite(localURL);
+            }
+            if (isBigShow == false && image != null)
             {
                 // Thumbnail mode: recentred and fixed to 135x135; the large view keeps its layout.
                 image.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
