@@ -276,6 +276,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     else
                     {
+                        if (curYaoXianDto.WallTex == null)
+                        {
+                            curYaoXianDto.WallTex = new MyTextureDto();
+                        }
                         curYaoXianDto.WallTex.ProductID = proDto.ID;
                         curYaoXianDto.WallTex.ProductTexURL = proDto.FloorTexturedownloadURL;
                         curYaoXianDto.WallTex.TexColor = null;
@@ -321,6 +325,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             // The undo step is recorded before the section's data is overwritten,
                             // so it holds the previous texture.
                             CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddYaoXianTexture, curWall2);
+                        }
+                        if (curYaoXianDto.WallTex == null)
+                        {
+                            curYaoXianDto.WallTex = new MyTextureDto();
                         }
                         curYaoXianDto.WallTex.ProductID = proDto.ID;
                         curYaoXianDto.WallTex.ProductTexURL = proDto.FloorTexturedownloadURL;
@@ -488,7 +496,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         // If the wall is already waiting, its entry is re-pointed to the new
                         // product. The download is restarted under the existing box's name, so the
                         // existing box is reused.
-                        if (waitingLoadDic.ContainsKey(curWall.gUID))
+                        if (waitingLoadDic.ContainsKey(curWall.gUID) && _3DLoadingBoxDic.ContainsKey(curWall.gUID))
                         {
                             waitingLoadDic.Remove(curWall.gUID);
                             if (!waitingLoadDic.ContainsKey(curWall.gUID))
