@@ -252,12 +252,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
         List<HouseUsedCustomImage> ilist = ShareMethods.currentProgramData.HouseUsedCustomImage;
         // Custom images tied to the ceiling texture GUID are marked deleted, except centred
-        // (JuZhong) ones. CeilingTex is read here even when the ID is not "0".
+        // (JuZhong) ones. A ceiling without a texture record has none to mark.
         foreach (var data in ilist)
         {
             if (data != null && data.State != (int)DeleteState.Delete && data.ShowType != CustomImageType.JuZhong)
             {
-                if (data.WallGUID == tempDto.CeilingTex.GUID)
+                if (tempDto.CeilingTex != null && data.WallGUID == tempDto.CeilingTex.GUID)
                 {
                     data.State = (int)DeleteState.Delete;
                 }
