@@ -395,9 +395,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 }
 
                                 // Products on a wall or a pillar are scaled at the root.
-                                // Free-standing products are scaled on child 0. wallGUID must be
-                                // non-null for the Contains check.
-                                if ((!string.IsNullOrEmpty(_roomProDto.wallGUID) || !string.IsNullOrEmpty(_roomProDto.onZhuZiGUID)) && !_roomProDto.wallGUID.Contains("_3DFloor"))
+                                // Free-standing products are scaled on child 0. A null wallGUID
+                                // skips the Contains check.
+                                if ((!string.IsNullOrEmpty(_roomProDto.wallGUID) || !string.IsNullOrEmpty(_roomProDto.onZhuZiGUID)) && (_roomProDto.wallGUID == null || !_roomProDto.wallGUID.Contains("_3DFloor")))
                                 {
                                     _3DGObj.transform.localScale = new Vector3(_x, _y, _z);
                                 }
