@@ -298,7 +298,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                                             // The plan object carries its own FurnitureInfo3D that
                                             // points at the same 3D object, so a selection in
                                             // either view reaches the same model.
-                                            FurnitureInfo3D _furInfo3D2D = pro.AddComponent<FurnitureInfo3D>();
+                                            FurnitureInfo3D _furInfo3D2D = pro.GetComponent<FurnitureInfo3D>();
+                                            if (_furInfo3D2D == null)
+                                            {
+                                                _furInfo3D2D = pro.AddComponent<FurnitureInfo3D>();
+                                            }
                                             _furInfo3D2D.myType = Convert.ToInt32(FurnitureInfo3D.FurnitureInfoType.isProducts);
                                             _furInfo3D2D.myProGUID = _roomProDto.gUID;
                                             _furInfo3D2D.myProSort = proDto.proSort;
