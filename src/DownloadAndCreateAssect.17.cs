@@ -81,15 +81,20 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             y = gObject2D.transform.localPosition.y + moveY;
             gObject2D.transform.localPosition = new Vector3(x, y, ShareMethods.default2DZNum);
         }
+        else if (gObject3D != null)
+        {
+            x = gObject3D.transform.localPosition.x * ShareMethods.exceptNum + moveX;
+            y = gObject3D.transform.localPosition.z * ShareMethods.exceptNum + moveY;
+        }
         if (gObject3D != null)
         {
             // 2D x/y map to 3D x/z divided by exceptNum, and the 3D height stays at 0. If there is
-            // no 2D object, x and y stay 0.
+            // no 2D object, x and y come from the 3D object.
             gObject3D.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, 0, y / ShareMethods.exceptNum);
         }
 
         // The coordinate is saved as "x_y" in 2D units.
-        cProduct.coordinate = "" + gObject2D.transform.localPosition.x + "_" + gObject2D.transform.localPosition.y;
+        cProduct.coordinate = "" + x + "_" + y;
 
     }
     //////手动调整片花旋转
