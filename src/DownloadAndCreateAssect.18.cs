@@ -288,7 +288,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					furIn3D.transform.localScale = new Vector3((float)float.Parse(realSize[0]) / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSize[0]) * (float)FlipStatusX, (float)float.Parse(realSize[2]) / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSize[2]), FlipStatusY);
 					if (ShareMethods.currentProgramData.ProviderVersion == 2)
 					{
-						if (_wall.gUID == wallGUID)
+						if (_wall.gUID == _doorDto.wallGUID)
 						{
 							// Half the real depth in scene units, e.g. depth 240 with exceptNum
 							// 100 and Scale 1 moves 1.2 units; the sign depends on which wall side
