@@ -630,6 +630,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     boDaDto.FloorTex.TexAngle = roomDto.FloorTex.TexAngle;
                     boDaDto.FloorTex.TexOffset = roomDto.FloorTex.TexOffset;
                 }
+                else
+                {
+                    boDaDto.FloorTex.TexSize = "150_150";
+                }
             }
 
             ShareMethods.shareMethods.AddLogStrMessage("autoCreateBoDaXianData 17", false);
