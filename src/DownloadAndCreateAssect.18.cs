@@ -207,7 +207,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					}
 					if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
 					{
-						if (doorIn3D.transform.Find("ChuangHu").gameObject != null && doorIn3D.transform.Find("ChuangHu").gameObject != null)
+						if (doorIn3D.transform.Find("ChuangHu") != null)
 						{
 							doorIn3D.transform.localPosition = new Vector3(doorIn3D.transform.localPosition.x, doorIn3D.transform.localPosition.y + (float)(doorYTemp / 2), -10f);
 						}

@@ -435,9 +435,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
                 if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
                 {
-                    // Find returning null makes .gameObject throw rather than skip, so category
-                    // 6020 and 7325 tops must contain a "ChuangHu" child.
-                    if (Door2DGobj.transform.Find("ChuangHu").gameObject != null && Door2DGobj.transform.Find("ChuangHu").gameObject != null)
+                    // A top without a "ChuangHu" child skips the lift.
+                    if (Door2DGobj.transform.Find("ChuangHu") != null)
                     {
                         Door2DGobj.transform.localPosition = new Vector3(Door2DGobj.transform.localPosition.x, Door2DGobj.transform.localPosition.y + scale / 2, -10);
                     }

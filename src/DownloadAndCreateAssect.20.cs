@@ -273,13 +273,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 				RoomPointDto beginPoint = null;
 				RoomPointDto endPoint = null;
 				ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID, out beginPoint, out endPoint);
-				Vector2 p = new Vector2((float)beginPoint.x, (float)beginPoint.y);
-				Vector2 q = new Vector2((float)endPoint.x, (float)endPoint.y);
+				Vector2 p = (beginPoint != null) ? new Vector2((float)beginPoint.x, (float)beginPoint.y) : Vector2.zero;
+				Vector2 q = (endPoint != null) ? new Vector2((float)endPoint.x, (float)endPoint.y) : Vector2.zero;
 				float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(p, q);
 				int num = 0;
 				foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
 				{
-					if (room.WallGUIDList.Contains(wallDataByGUID.gUID))
+					if (room != null && room.WallGUIDList != null && room.WallGUIDList.Contains(wallDataByGUID.gUID))
 					{
 						num++;
 					}
@@ -326,7 +326,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					// named ChuangHu. Categories 7305 and 7310 are also lowered by 10.
 					if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
 					{
-						if (holeObj.transform.Find("ChuangHu").gameObject != null && holeObj.transform.Find("ChuangHu").gameObject != null)
+						if (holeObj.transform.Find("ChuangHu") != null)
 						{
 							holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2), -10f);
 						}

@@ -424,10 +424,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 							}
 							if (proDto.CategoryID == 6020 || proDto.CategoryID == 7325)
 							{
-								// Find returns null when no "ChuangHu" child exists, and reading
-								// gameObject on it would throw before the null test, so this
-								// category relies on the prefab having that child.
-								if (_WallObjTop.transform.Find("ChuangHu").gameObject != null && _WallObjTop.transform.Find("ChuangHu").gameObject != null)
+								// A symbol without a "ChuangHu" child skips the lift.
+								if (_WallObjTop.transform.Find("ChuangHu") != null)
 								{
 									_WallObjTop.transform.localPosition = new Vector3(_WallObjTop.transform.localPosition.x, _WallObjTop.transform.localPosition.y + _ChangeYValue / 2, -10f);
 								}
