@@ -164,7 +164,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					}
 					ShareMethods.shareMethods.AddLogStrMessage("CreateHoleGobjIn3D 6", false);
 					ChangeDoorWin.changeDoorWin.mirror_DoorAndWindow(_HoleData.FlipStatus, _HoleData.gUID, true, true);
-					if (ShareMethods.currentProgramData.ProviderVersion == 2)
+					if (ShareMethods.currentProgramData.ProviderVersion == 2 && _gObj != null)
 					{
 						if (_dataWall.gUID == _HoleData.wallGUID)
 						{
@@ -495,7 +495,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 								// Shift by half the depth: backward when the chosen wall is the
 								// hole's wall record, forward when the chosen wall differs, so the
 								// model sits centred in the wall's thickness from either side.
-								if (_wallDate.gUID == _WallGUID)
+								if (_wallDate.gUID == _HoleData.wallGUID)
 								{
 									float distance = float.Parse(_realSize[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
 									_gObj.transform.position += _gObj.transform.TransformDirection(Vector3.forward * -distance);
