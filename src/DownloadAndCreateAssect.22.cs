@@ -280,14 +280,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 ShareMethods.shareMethods.AddLogStrMessage("MakeWallHoleMeshCreateGObj for 22 aa 000", false);
 
-                // This closing triangle joins index Count-2 back to index 1 around the centre.
+                // This closing triangle joins index Count-1 back to index 1 around the centre.
                 triangles.Add(0);
-                triangles.Add(vecList.Count - 2);
+                triangles.Add(vecList.Count - 1);
                 triangles.Add(1);
 
                 triangles.Add(0);
                 triangles.Add(1);
-                triangles.Add(vecList.Count - 2);
+                triangles.Add(vecList.Count - 1);
 
 
                 ShareMethods.shareMethods.AddLogStrMessage("MakeWallHoleMeshCreateGObj for 22 aa 111", false);
