@@ -570,7 +570,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                     wallXianGObj.GetComponent<Renderer>().material.renderQueue = RenderQueen;
                                 }
 
-                                GameObject wallXianTexGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, wallYaoX.WallTex.GUID);
+                                GameObject wallXianTexGObj = wallYaoX.WallTex == null ? null : ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, wallYaoX.WallTex.GUID);
                                 if (wallXianTexGObj != null && wallXianTexGObj.GetComponent<Renderer>() != null)
                                 {
                                     wallXianTexGObj.GetComponent<Renderer>().material.SetInt("_Stencil", Stencil);

@@ -444,8 +444,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 						if (originTempRoom != null)
 						{
 							ShareMethods.shareMethods.AddLogStrMessage("MakeWallHoleMeshCreateGObj 66 aa 22", false);
-							// Waist-line objects are changed without a _Stencil check, and a null
-							// WallTex stops the loop.
+							// Waist-line objects are changed without a _Stencil check; an entry
+							// with no WallTex has no texture object to change.
 							foreach (YaoXianDto item in originTempRoom.YaoXianList)
 							{
 								GameObject tempGO = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, item.GUID);
@@ -454,7 +454,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 									tempGO.GetComponent<Renderer>().material.SetInt("_Stencil", mainInt);
 									tempGO.GetComponent<Renderer>().material.renderQueue = mainRenderQueueInt;
 								}
-								GameObject tempGO2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, item.WallTex.GUID);
+								GameObject tempGO2 = item.WallTex == null ? null : ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, item.WallTex.GUID);
 								if (tempGO2 != null && tempGO2.GetComponent<Renderer>() != null)
 								{
 									tempGO2.GetComponent<Renderer>().material.SetInt("_Stencil", mainInt);
