@@ -297,14 +297,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					triangles.Add(i + 2);
 					triangles.Add(i + 1);
 				}
-				// The closing triangle joins index Count-2 back to index 1, again in both
+				// The closing triangle joins index Count-1 back to index 1, again in both
 				// windings.
 				triangles.Add(0);
-				triangles.Add(RecordVertices.Count - 2);
+				triangles.Add(RecordVertices.Count - 1);
 				triangles.Add(1);
 				triangles.Add(0);
 				triangles.Add(1);
-				triangles.Add(RecordVertices.Count - 2);
+				triangles.Add(RecordVertices.Count - 1);
 
 				int[] vertsQuadList = triangles.ToArray();
 				//绘制网格
