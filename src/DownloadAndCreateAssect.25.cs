@@ -231,9 +231,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             //墙壁B
                             RoomWallDto wallB = ShareMethods.GetWallDataByGUID(_currentChooseBox);
                             if (wallB != null) {
-                                // This case clears WallmeshATextureID, the same field as the
-                                // wall_a case.
-                                wallB.WallmeshATextureID = "";
+                                // This case clears WallmeshBTextureID, the field for the
+                                // wall's B side.
+                                wallB.WallmeshBTextureID = "";
                             }
                             break;
                         }
@@ -530,7 +530,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 realWidth2D = float.Parse(productDto.realSize.Split('_')[0]) / ShareMethods.furnitureScale;
                 realHeight2D = float.Parse(productDto.realSize.Split('_')[1]) / ShareMethods.furnitureScale;
             }
-            else if (isDownloadTex) {
+            else if (isDownloadTex && proDto.ModelList != null && proDto.ModelList.Count > 0) {
                 // The size from the model is cut to a whole number after scaling. For example, a
                 // length of 1250 with a furnitureScale of 10 gives 125.
                 realWidth2D = (int)(proDto.ModelList[0].Length / ShareMethods.furnitureScale);
