@@ -216,6 +216,21 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     /// <summary>
+    /// 判断分区是否已有绑定的图片
+    /// </summary>
+    private bool hasBoDaXianFenQuImage(string fenquName)
+    {
+        foreach (var item in ShareMethods.currentProgramData.HouseUsedCustomImage)
+        {
+            if (item != null && item.State != State.Del && item.WallGUID == fenquName)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
     /// Rebuilds a flat XZ mesh from a plan polygon; UVs are the raw world X and Z, so the texture
     /// tiles once per world unit and is not offset.
     /// </summary>
@@ -346,14 +361,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
         // The "default" texture case and the other case both refresh the mesh first, so the UV
         // tiling is correct even if no product texture follows.
-        if (boDaXianDto.FloorTex.ProductTexURL == "default")
+        if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL == "default")
         {
             ShareMethods.Refresh2DFloorMesh(fenquObj, floorTexW, floorTexH);
         }
         else
         {
             ShareMethods.Refresh2DFloorMesh(fenquObj, floorTexW, floorTexH);
-            if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL != null && boDaXianDto.FloorTex.ProductTexURL != "" && boDaXianDto.FloorTex.ProductTexURL.Length > 0)
+            if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL != null && boDaXianDto.FloorTex.ProductTexURL != "" && boDaXianDto.FloorTex.ProductTexURL.Length > 0
+                && CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID) != null)
             {
                 Products cFloorDto = CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID);
                 // The stored texture URL is replaced with the product's download URL before
@@ -403,8 +419,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             customImageDto.gUID = System.Guid.NewGuid().ToString();
             customImageDto.WallGUID = fenquObj.name;
             customImageDto.BelongCategory = "bodaxianfenqu";
-            ShareMethods.currentProgramData.HouseUsedCustomImage.Add(customImageDto);
-            StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(customImageDto, true, false));
+            if (!hasBoDaXianFenQuImage(fenquObj.name))
+            {
+                ShareMethods.currentProgramData.HouseUsedCustomImage.Add(customImageDto);
+                StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(customImageDto, true, false));
+            }
             Params paramsData = new Params();
             paramsData.width = customImageDto.Width;
             paramsData.height = customImageDto.Height;
@@ -424,8 +443,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             CHouse3D.cHouse3D.ModificationCustomImageData(paramsData, fenquObj);
         }
 
-        // This loop also sees the copy just added above, since it matches the zone GUID, so that
-        // image can be created twice.
+        // This loop also sees the zone's copy, since it matches the zone GUID, and creates it in
+        // the 2D view.
         foreach (HouseUsedCustomImage hucImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
             if (hucImage.State != State.Del && hucImage.WallGUID.Contains(boDaXianDto.GUID))
@@ -494,14 +513,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         ChangeFloorMaterial.changeFloorMaterial(fenquObj, boDaXianDto);
         ChangeFloorMaterial.getFloorWidthAndHeight(boDaXianDto, out float floorTexW, out float floorTexH);
         ShareMethods.shareMethods.AddLogStrMessage("createBoDaXianFenQuObj 2");
-        if (boDaXianDto.FloorTex.ProductTexURL == "default")
+        if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL == "default")
         {
             ShareMethods.Refresh3DFloorMesh(fenquObj, floorTexW, floorTexH, true);
         }
         else
         {
             ShareMethods.Refresh3DFloorMesh(fenquObj, floorTexW, floorTexH, true);
-            if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL != null && boDaXianDto.FloorTex.ProductTexURL != "" && boDaXianDto.FloorTex.ProductTexURL.Length > 0)
+            if (boDaXianDto.FloorTex != null && boDaXianDto.FloorTex.ProductTexURL != null && boDaXianDto.FloorTex.ProductTexURL != "" && boDaXianDto.FloorTex.ProductTexURL.Length > 0
+                && CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID) != null)
             {
                 Products cFloorDto = CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID);
                 yield return StartCoroutine(CreateFloorLoadingBoxInBoDaXianFenQu(cFloorDto, boDaXianDto, fenquObj, false));
@@ -563,8 +583,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             customImageDto.gUID = System.Guid.NewGuid().ToString();
             customImageDto.WallGUID = fenquObj.name;
             customImageDto.BelongCategory = "bodaxianfenqu";
-            ShareMethods.currentProgramData.HouseUsedCustomImage.Add(customImageDto);
-            StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(customImageDto, true, false));
+            if (!hasBoDaXianFenQuImage(fenquObj.name))
+            {
+                ShareMethods.currentProgramData.HouseUsedCustomImage.Add(customImageDto);
+                StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(customImageDto, true, false));
+            }
             Params paramsData = new Params();
             paramsData.width = customImageDto.Width;
             paramsData.height = customImageDto.Height;
@@ -588,7 +611,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             // The 3D view matches images by the zone object's name, which equals the strip GUID,
             // unlike the 2D view which uses the GUID directly.
-            if (hucImage != null && hucImage.State != State.Del && hucImage.WallGUID.Contains(fenquObj.name))
+            if (hucImage != null && hucImage != customImageDto && hucImage.State != State.Del && hucImage.WallGUID.Contains(fenquObj.name))
             {
                 StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(hucImage, true, false));
             }
