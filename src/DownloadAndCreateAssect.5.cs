@@ -328,7 +328,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
             return null;
         }
         CSencesController.Instance.fnDragProDontAdd(false);
-        if (curHitObj.transform.parent.name == "zhuzi_M")//若击中的对象是柱子上的墙即返回,该柱子的父对象名为zhuzi_M为柱子墙
+        if (curHitObj.transform.parent == null || curHitObj.transform.parent.name == "zhuzi_M")//若击中的对象是柱子上的墙即返回,该柱子的父对象名为zhuzi_M为柱子墙
             return null;
         RoomWallDto cWall = ShareMethods.GetWallDataByGUID(curHitObj.transform.parent.name);
         if (cWall == null)
@@ -538,7 +538,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
                 {
                     if (ShareMethods.currentProgramData.HouseUsedCustomImage[i].WallGUID == wall.gUID)
                     {
-                        if (ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID != null || ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID.Length > 5)
+                        if (ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID != null && ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID.Length > 5)
                         {
                             if ((ShareMethods.currentProgramData.HouseUsedCustomImage[i].WallMeshName).ToLower().Contains("a"))
                             {
@@ -578,7 +578,7 @@ public partial class DownloadAndCreateAssect:MonoBehaviour
                 {
                     if (ShareMethods.currentProgramData.HouseUsedCustomImage[i].WallGUID == wall.gUID)
                     {
-                        if (ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID != null || ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID.Length > 5)
+                        if (ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID != null && ShareMethods.currentProgramData.HouseUsedCustomImage[i].gUID.Length > 5)
                         {
                             if ((ShareMethods.currentProgramData.HouseUsedCustomImage[i].WallMeshName).ToLower().Contains("b"))
                             {
