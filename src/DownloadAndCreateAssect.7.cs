@@ -359,13 +359,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                 }
 
-                // This height goes to Refresh3DWallMesh. A strip whose margin lies above the
-                // current height replaces it with the gap between the two margins.
+                // This height goes to Refresh3DWallMesh. Another strip on the same side whose
+                // margin lies above this strip's margin replaces it with the gap between the two margins.
                 float meshHight = ShareMethods.returnRoomHeight(_room) - (float) currentWallYaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                 
                 foreach (YaoXianDto yaoxian in wallInfoDto.YaoXianList)
 				{
-					if (yaoxian.DeleteStatus != 1 && currentWallYaoXian.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower() && (yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale) > meshHight)
+					if (yaoxian.DeleteStatus != 1 && currentWallYaoXian.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower() && yaoxian.GUID != currentWallYaoXian.GUID && yaoxian.MarginFloor > currentWallYaoXian.MarginFloor)
 					{
 						meshHight = (float)yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale- (float)currentWallYaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
 					}
