@@ -362,10 +362,9 @@ public partial class CHouse3D : MonoBehaviour {
                         {
                             // Another live line on the same mesh side that sits higher than this
                             // one caps the area at the gap between the two lines. The comparison
-                            // ignores case on both names. Each match overwrites _wallTopH, so the
-                            // value kept comes from the last match in list order, not from the
-                            // nearest line.
-                            if (item.DeleteStatus != 1 && _yaoXianDto.WallMeshName.ToLower() == item.WallMeshName.ToLower() && item.GUID != _yaoXianDto.GUID && item.MarginFloor > _yaoXianDto.MarginFloor)
+                            // ignores case on both names. Of several such lines, the nearest one
+                            // sets _wallTopH.
+                            if (item.DeleteStatus != 1 && _yaoXianDto.WallMeshName.ToLower() == item.WallMeshName.ToLower() && item.GUID != _yaoXianDto.GUID && item.MarginFloor > _yaoXianDto.MarginFloor && (float)(item.MarginFloor - _yaoXianDto.MarginFloor) < _wallTopH)
                             {
                                 _wallTopH = (float)(item.MarginFloor - _yaoXianDto.MarginFloor);
                             }

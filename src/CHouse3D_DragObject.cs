@@ -460,8 +460,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                         YaoXianDto yxLocal = resultObj.GetComponent<FurnitureInfo3D>().yaoXianDto;
                         // The height available above this yaoxian is the room height minus its
                         // MarginFloor. It is replaced by the gap to another non-deleted yaoxian
-                        // above it, and when several are above, the last one in the list sets the
-                        // value.
+                        // above it, and when several are above, the nearest one sets the value.
                         float _height = ShareMethods.returnRoomHeight(currentRoom) * ShareMethods.exceptNum *
                                         ShareMethods.furnitureScale -
                                         (float)yxLocal.MarginFloor;
@@ -477,7 +476,7 @@ public class CHouse3D_DragObject : MonoBehaviour
                             }
 
                             if (yLocal.DeleteStatus != 1 && yLocal.GUID != yxLocal.GUID &&
-                                yLocal.MarginFloor > yxLocal.MarginFloor)
+                                yLocal.MarginFloor > yxLocal.MarginFloor && (float)(yLocal.MarginFloor - yxLocal.MarginFloor) < _height)
                             {
                                 _height = (float)(yLocal.MarginFloor - yxLocal.MarginFloor);
                             }

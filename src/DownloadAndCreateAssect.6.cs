@@ -238,11 +238,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                         }
                     }
 
-                    if (yaoXianDto2.MarginFloor > yaoXianDto.MarginFloor)
+                    if (yaoXianDto2.MarginFloor > yaoXianDto.MarginFloor && (float)(yaoXianDto2.MarginFloor - yaoXianDto.MarginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale < offsetY)
                     {
-                        // This uses the last higher trim met in the loop, not the nearest one, so
-                        // offsetY is only the gap to the next trim when a single trim lies above
-                        // this one.
+                        // The nearest higher trim sets offsetY, the gap up to it.
                         offsetY = (float)(yaoXianDto2.MarginFloor - yaoXianDto.MarginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                     }
                 }

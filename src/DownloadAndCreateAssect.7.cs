@@ -303,9 +303,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 foreach (YaoXianDto yaoxian in wallInfoDto.YaoXianList)
                 {
                     // Another undeleted strip on the same wall side with a higher margin caps the
-                    // zone at the gap between the two strips. When several match, the last one in
-                    // the list wins.
-                    if (yaoxian.DeleteStatus!=1 && currentWallYaoXian.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower() && yaoxian.GUID!= currentWallYaoXian.GUID && yaoxian.MarginFloor> currentWallYaoXian.MarginFloor)
+                    // zone at the gap between the two strips. When several match, the nearest one
+                    // wins.
+                    if (yaoxian.DeleteStatus!=1 && currentWallYaoXian.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower() && yaoxian.GUID!= currentWallYaoXian.GUID && yaoxian.MarginFloor> currentWallYaoXian.MarginFloor
+                        && (float)(yaoxian.MarginFloor - currentWallYaoXian.MarginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale < meshScaleHeight)
                     {
                         meshScaleHeight = (float)(yaoxian.MarginFloor - currentWallYaoXian.MarginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                     }
@@ -359,13 +360,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                 }
 
-                // This height goes to Refresh3DWallMesh. Another strip on the same side whose
-                // margin lies above this strip's margin replaces it with the gap between the two margins.
+                // This height goes to Refresh3DWallMesh. The nearest other strip on the same side
+                // whose margin lies above this strip's margin replaces it with the gap between the two margins.
                 float meshHight = ShareMethods.returnRoomHeight(_room) - (float) currentWallYaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                 
                 foreach (YaoXianDto yaoxian in wallInfoDto.YaoXianList)
 				{
-					if (yaoxian.DeleteStatus != 1 && currentWallYaoXian.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower() && yaoxian.GUID != currentWallYaoXian.GUID && yaoxian.MarginFloor > currentWallYaoXian.MarginFloor)
+					if (yaoxian.DeleteStatus != 1 && currentWallYaoXian.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower() && yaoxian.GUID != currentWallYaoXian.GUID && yaoxian.MarginFloor > currentWallYaoXian.MarginFloor
+						&& (float)yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale- (float)currentWallYaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale < meshHight)
 					{
 						meshHight = (float)yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale- (float)currentWallYaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
 					}
@@ -722,10 +724,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 			ShareMethods.shareMethods.AddLogStrMessage("CreateYaoXianOrFenQuMesh isFenQu");
 
 			// The zone top is lowered to the floor margin of a higher strip on the same side. When
-			// several match, the last one listed wins.
+			// several match, the nearest one wins.
 			foreach (YaoXianDto yaoxian in _wall.YaoXianList)
 			{
-				if (yaoxian.DeleteStatus != 1 && cYaoXianDto.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower()&& yaoxian.GUID!= cYaoXianDto.GUID && yaoxian.MarginFloor > cYaoXianDto.MarginFloor)
+				if (yaoxian.DeleteStatus != 1 && cYaoXianDto.WallMeshName.ToLower() == yaoxian.WallMeshName.ToLower()&& yaoxian.GUID!= cYaoXianDto.GUID && yaoxian.MarginFloor > cYaoXianDto.MarginFloor
+					&& (float)yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale < insideRoomHeight)
 				{
 					insideRoomHeight = (float)yaoxian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
 				}

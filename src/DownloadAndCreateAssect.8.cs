@@ -129,9 +129,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         List<Vector3> list2 = new List<Vector3>();
         // The zone strip runs from the top of this trim up to the room height. Another live trim
         // on the same wall mesh with a larger floor margin lowers the top to that trim's margin.
-        // Because each match overwrites num, the last such trim in YaoXianList wins, not the
-        // nearest one.
+        // Of several such trims, the nearest one, with the smallest margin, sets the top.
         float num = defRoomHeight;
+        bool flag = false;
         // Bottom of the zone strip: floor margin plus trim width, each turned from stored units
         // into scene units by exceptNum and furnitureScale.
         float num2 = (float)cYaoXianDto.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale + (float)cYaoXianDto.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
@@ -147,9 +147,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     {
                         if (yaoXianDto.GUID != cYaoXianDto.GUID)
                         {
-                            if (yaoXianDto.MarginFloor > cYaoXianDto.MarginFloor)
+                            if (yaoXianDto.MarginFloor > cYaoXianDto.MarginFloor && (!flag || (float)yaoXianDto.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale < num))
                             {
                                 num = (float)yaoXianDto.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+                                flag = true;
                             }
                         }
                     }
@@ -229,7 +230,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         GameObject product3DGObj = ShareMethods.GetProduct3DGObj(cYaoXianDto.GUID);
         // The wall texture's object is looked up by its own GUID. It is the zone strip built above
         // this trim.
-        GameObject product3DGObj2 = ShareMethods.GetProduct3DGObj(cYaoXianDto.WallTex.GUID);
+        GameObject product3DGObj2 = cYaoXianDto.WallTex != null ? ShareMethods.GetProduct3DGObj(cYaoXianDto.WallTex.GUID) : null;
         if (product3DGObj != null)
         {
             if (product3DGObj.GetComponent<Renderer>() != null)
@@ -251,7 +252,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // Strip objects are found by the GUID plus "Panding" in their name. This removes every
         // strip this trim and its zone built across all wall segments.
         List<GameObject> subGameObjectsBySubName = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.yaoXianParent, cYaoXianDto.GUID + "Panding");
-        List<GameObject> subGameObjectsBySubName2 = ShareMethods.GetSubGameObjectsBySubName(GlobalObject.yaoXianParent, cYaoXianDto.WallTex.GUID + "Panding");
+        List<GameObject> subGameObjectsBySubName2 = cYaoXianDto.WallTex != null ? ShareMethods.GetSubGameObjectsBySubName(GlobalObject.yaoXianParent, cYaoXianDto.WallTex.GUID + "Panding") : new List<GameObject>();
         // The loops run backwards and check for null, so entries already destroyed are passed
         // over.
         for (int i = subGameObjectsBySubName2.Count - 1; i >= 0; i--)
@@ -282,10 +283,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     if (yaoXianDto.DeleteStatus != 1 && yaoXianDto.GUID != cYaoXianDto.GUID && reloadOtherYaoXian && yaoXianDto.MarginFloor < cYaoXianDto.MarginFloor)
                     {
                         GameObject product3DGObj3 = ShareMethods.GetProduct3DGObj(yaoXianDto.GUID);
-                        GameObject product3DGObj4 = ShareMethods.GetProduct3DGObj(yaoXianDto.WallTex.GUID);
-                        // The product comes from the removed trim's texture, not from the trim
-                        // being rebuilt.
-                        Products products = CSencesController.Instance.fnGetProducts(cYaoXianDto.YaoXianTex.ProductID, null, null);
+                        GameObject product3DGObj4 = yaoXianDto.WallTex != null ? ShareMethods.GetProduct3DGObj(yaoXianDto.WallTex.GUID) : null;
+                        // The product comes from the texture of the trim being rebuilt.
+                        Products products = CSencesController.Instance.fnGetProducts(yaoXianDto.YaoXianTex.ProductID, null, null);
                         if (product3DGObj3 != null && product3DGObj4 != null)
                         {
                             this.CreateYaoXianGObj(wallDataByGUID, yaoXianDto, products, product3DGObj3, product3DGObj4, false, true);
@@ -347,9 +347,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     boDaXianDtoByGUID.FloorTex.GUID = Guid.NewGuid().ToString();
                 }
                 RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(boDaXianDtoByGUID.RoomGUID);
-                // A zone already waiting for a download is left alone until that download ends.
-                // This keeps one loading box per zone.
-                if (!this.waitingLoadDic.ContainsKey(boDaXianDtoByGUID.GUID))
+                // A zone already waiting for a download, under its GUID or its "_3D" box name, is
+                // left alone until that download ends. This keeps one loading box per zone.
+                if (!this.waitingLoadDic.ContainsKey(boDaXianDtoByGUID.GUID) && !this.waitingLoadDic.ContainsKey(boDaXianDtoByGUID.GUID + "_3D"))
                 {
                     boDaXianDtoByGUID.FloorTex.ProductTexURL = proDto.FloorTexturedownloadURL;
                     boDaXianDtoByGUID.FloorTex.ParentGUID = boDaXianDtoByGUID.GUID;
@@ -429,7 +429,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                     // Images are matched by the floor texture GUID or by the room
                                     // GUID + "_3dfloor". This must run before line 388 gives
                                     // FloorTex a new GUID.
-                                    if (houseUsedCustomImage2.WallGUID == roomDtoDataByGUID2.FloorTex.GUID || houseUsedCustomImage2.WallGUID.ToLower() == roomDtoDataByGUID2.gUID.ToLower() + "_3dfloor")
+                                    if ((roomDtoDataByGUID2.FloorTex != null && houseUsedCustomImage2.WallGUID == roomDtoDataByGUID2.FloorTex.GUID) || houseUsedCustomImage2.WallGUID.ToLower() == roomDtoDataByGUID2.gUID.ToLower() + "_3dfloor")
                                     {
                                         houseUsedCustomImage2.State = 1;
                                     }
@@ -644,8 +644,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         Vector2 pointsCenter = ShareMethods.GetPointsCenter(getBoDaXianPointsVec(cBoDto.BoDaXianPoints, true));
         Vector3 position = new Vector3(pointsCenter.x / ShareMethods.exceptNum, 0.01f, pointsCenter.y / ShareMethods.exceptNum);
         ga3Box = UnityEngine.Object.Instantiate<GameObject>(CHouse2D.cHouse2D.gaLoadingBox, position, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
-        // The name suffix sets the key in loadingBoxs, _3DLoadingBoxDic and waitingLoadDic. It
-        // differs from the zone GUID that ModificationFloorData checks.
+        // The name suffix sets the key in loadingBoxs, _3DLoadingBoxDic and waitingLoadDic.
+        // ModificationFloorData checks the same "_3D" key.
         if (is2D)
         {
             ga3Box.name = cBoDto.GUID + "_2D";

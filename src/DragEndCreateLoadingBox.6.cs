@@ -91,9 +91,10 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 if (curBoDaXian.FloorTex == null)
                     curBoDaXian.FloorTex = new MyTextureDto();
 
-                // waitingLoadDic is keyed by partition GUID, so a second drop while a fetch is
-                // still pending is ignored.
-                if (!DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(curBoDaXian.GUID))
+                // waitingLoadDic is keyed by partition GUID, or by its "_3D" box name for a load
+                // started by ModificationFloorData, so a second drop while a fetch is still
+                // pending is ignored.
+                if (!DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(curBoDaXian.GUID) && !DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(curBoDaXian.GUID + "_3D"))
                 {
                     // A texture with no size or no product yet gets the default for the new
                     // product: 600_600 for the tile category and 2048_2048 for anything else.

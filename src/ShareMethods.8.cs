@@ -90,12 +90,12 @@ public partial class ShareMethods : MonoBehaviour
 			tempRoomH = returnRoomHeight (GetRoomDtoDataByGUID (tempWallDto.RoomDtoGuid)) - (float)tempYaoXianDto.MarginFloor / exceptNum / furnitureScale;
 
 			// If another live band on the same wall side sits higher, the span is the gap up to
-			// it. The comparison of side names ignores case. Each higher band overwrites the
-			// value, so the last higher band in the list decides, not the nearest one.
+			// it. The comparison of side names ignores case. Of several higher bands, the
+			// nearest one decides.
 			foreach (YaoXianDto tempDto in tempWallDto.YaoXianList) {
 				if (tempDto.DeleteStatus != 1) {
 					if (tempYaoXianDto.WallMeshName.ToLower () == tempDto.WallMeshName.ToLower () && tempDto.GUID != tempYaoXianDto.GUID) {	
-						if (tempDto.MarginFloor > tempYaoXianDto.MarginFloor) {
+						if (tempDto.MarginFloor > tempYaoXianDto.MarginFloor && (float)(tempDto.MarginFloor-tempYaoXianDto.MarginFloor)  / exceptNum / furnitureScale < tempRoomH) {
 							tempRoomH = (float)(tempDto.MarginFloor-tempYaoXianDto.MarginFloor)  / exceptNum / furnitureScale;
 						}
 					}
@@ -412,7 +412,7 @@ public partial class ShareMethods : MonoBehaviour
 				foreach (YaoXianDto tempDto in tempWallDto.YaoXianList) {
 					if (tempDto.DeleteStatus != 1) {
 						if (tempYaoXianDto.WallMeshName.ToLower () == tempDto.WallMeshName.ToLower () && tempDto.GUID != tempYaoXianDto.GUID) {	
-							if (tempDto.MarginFloor > tempYaoXianDto.MarginFloor) {
+							if (tempDto.MarginFloor > tempYaoXianDto.MarginFloor && (float)(tempDto.MarginFloor-tempYaoXianDto.MarginFloor)  / exceptNum / furnitureScale < tempRoomH) {
 								tempRoomH = (float)(tempDto.MarginFloor-tempYaoXianDto.MarginFloor)  / exceptNum / furnitureScale;
 							}
 						}
