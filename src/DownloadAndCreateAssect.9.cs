@@ -444,9 +444,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     break;
                 }
             }
-            // zhaoXianGo stays null when no child name contains "_xnt", and GetComponent on it
-            // would then fail.
-            FurnitureInfo3D furniture = zhaoXianGo.GetComponent<FurnitureInfo3D>();
+            // zhaoXianGo stays null when no child name contains "_xnt", and furniture is then
+            // null too, so the drop is refused below.
+            FurnitureInfo3D furniture = zhaoXianGo != null ? zhaoXianGo.GetComponent<FurnitureInfo3D>() : null;
             if (furniture != null && (furniture.myProSort == ProduceSortList.defaultZhuZi || furniture.myProSort == ProduceSortList.defaultLiang))
             {
                 // Only columns and beams accept this texture. Any other hit tells the drag
