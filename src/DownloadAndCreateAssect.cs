@@ -770,7 +770,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 _2DLoadingBoxDic.Destroy(key);
                 _3DLoadingBoxDic.Destroy(key);
-                loadingBoxs.Destroy(key);
+                loadingBoxs.Destroy(zuheGUID);
             }
         }
     }
@@ -833,7 +833,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 _2DLoadingBoxDic.Destroy(key);
                 _3DLoadingBoxDic.Destroy(key);
-                loadingBoxs.Destroy(key);
+                loadingBoxs.Destroy(quickGroupData.GUID);
             }
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("groupDownloadCreateQuickObj end");
