@@ -77,6 +77,9 @@ public class DownloadCanvas : MonoBehaviour
 
         if (download == null)
         {
+            urls.Remove(path);
+            if (urls.Count == 0)
+                IsLoading = false;
             return;
         }
 
