@@ -277,9 +277,16 @@ public class DownloadManage : MonoBehaviour
                     if (callbackList.Count > 0)
                     {
                         Dictionary<string, object> userInfoDic = callbackList[0];
-                        callbackFun(userInfoDic);
-                        // The head entry is removed only after its callback returns. A callback
-                        // that throws leaves the entry at the head of the list.
+                        try
+                        {
+                            callbackFun(userInfoDic);
+                        }
+                        catch (Exception e)
+                        {
+                            ShareMethods.shareMethods.AddLogStrMessage("callback catch error = " + e.Message);
+                        }
+                        // The head entry is removed after its callback returns or throws, so one
+                        // bad entry does not hold back the ones behind it.
                         callbackList.Remove(userInfoDic);
                     }
                 }
@@ -1047,7 +1054,18 @@ public class DownloadManage : MonoBehaviour
                         {
                             if (userInfoDic["DownloadCallBack"] is DownLoadTextureCallBack)
                             {
-                                callbackList.Add(userInfoDic);
+                                // The callback always reports the main texture, even when its
+                                // normal map is the file that completes the request.
+                                if (userInfoDic.ContainsKey("TextureUrlStr") && (userInfoDic["TextureUrlStr"] as string) != urlStr)
+                                {
+                                    Dictionary<string, object> mainInfoDic = new Dictionary<string, object>(userInfoDic);
+                                    mainInfoDic["UrlStr"] = userInfoDic["TextureUrlStr"];
+                                    callbackList.Add(mainInfoDic);
+                                }
+                                else
+                                {
+                                    callbackList.Add(userInfoDic);
+                                }
                             }
                             break;
                         }
@@ -1163,11 +1181,11 @@ public class DownloadManage : MonoBehaviour
                         }
                         if (mesh.ImageU3DUrl == mesh.smallImageU3DUrl)
                         {
-                            AllFileDisplayStatus.Add(mesh.ImageU3DUrl, true);
+                            AllFileDisplayStatus[mesh.ImageU3DUrl] = true;
                         }
                         else
                         {
-                            AllFileDisplayStatus.Add(mesh.ImageU3DUrl, true);
+                            AllFileDisplayStatus[mesh.ImageU3DUrl] = true;
                         }
                     }
                 }
@@ -1562,8 +1580,8 @@ public class DownloadManage : MonoBehaviour
         }
 
         bool isCon = false;
-        // This table has no isCallBack key. checkProductDownloadEnd therefore sets isEnd to false
-        // for this request, so it is not queued for callback there.
+        // This table has no isCallBack key, so checkProductDownloadEnd queues the callback once,
+        // when the last pending file of the request (the texture or its normal map) completes.
         Dictionary<string, int> saveDownloadStatus = new Dictionary<string, int>();
         Dictionary<string, string> URLTypeStatus = new Dictionary<string, string>();
         Dictionary<string, bool> AllFileDisplayStatus = new Dictionary<string, bool>();
@@ -1672,6 +1690,7 @@ public class DownloadManage : MonoBehaviour
                 userInfoDic.Add("ProDto", proLocal);
                 userInfoDic.Add("materialID", materialID.ToString());
                 userInfoDic.Add("TextureGObj", obj);
+                userInfoDic.Add("TextureUrlStr", url);
                 userInfoDic.Add("FunctionType", "downloadTestureAsset2");
                 userInfoDic.Add("ResourceSize", saveResourceSizeStatus[key]);
                 if (AllFileDisplayStatus.ContainsKey(key))
