@@ -76,7 +76,8 @@ public class DragAIRoomImage : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             EventSystem.current.RaycastAll(eventData, raycastResults);
             if (raycastResults.Count > 1) return;
         }
-        CUserInterface.fnSetLoading("1");
+        if (!string.IsNullOrEmpty (guid))
+            CUserInterface.fnSetLoading("1");
         m_DraggingIcons[eventData.pointerId] = null;
 		if (!string.IsNullOrEmpty (guid)) {
 			// ProductIDs is comma-separated; empty entries from doubled or trailing commas are
@@ -104,6 +105,8 @@ public class DragAIRoomImage : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 			// The web side is told to finish the drop only after the products are stored locally.
 			if (PCDatabase.pcDatabase.insertProductByServiceResponseDatas (data.Result.Products, false)) {
 				CUserInterface.userInterface.fnAIRoomDragEnd (guid);
+			} else {
+				CUserInterface.fnSetLoading ("0");
 			}
 		} else {
 			CSencesController.Instance.fnNewAlertCommonToast3DToIOS (data.ErrorMessage, 0);
