@@ -62,6 +62,8 @@ public class DragBodaxian : MonoBehaviour {
 		{
 			pos = GlobalObject.lines.transform.InverseTransformPoint(hit3.point);
 			DrawRoomScript.drawRoomScript.followMouseGObj.transform.position = hit3.point;
+		} else {
+			return;
 		}
 		BoDaXianDto boDaXianDto = GetComponent<FurnitureInfo3D>().boDaXianDto;
 		if (boDaXianDto != null) {
@@ -81,8 +83,8 @@ public class DragBodaxian : MonoBehaviour {
 				if (Wangli < 45||(Wangli<225&&Wangli>135)||(Wangli>315)) {
 					moveY = pos.y - currentWallVs.y;
 					currentWallVs = new Vector3 (currentWallVs.x,currentWallVs.y + moveY,currentWallVs.z);
-					// If the ray hits nothing, pos stays at the origin and the points snap to 0 on
-					// that axis.
+					// pos comes from the ray hit; a drag whose ray hits nothing returns before
+					// reaching here.
 					pointDto1.Y = pos.y;
 					pointDto2.Y = pos.y;
 				} else {
