@@ -204,15 +204,16 @@ public class DragEndCreateData
             // available.
             curProduct.realSize = lenghtStr + "_" + widthStr + "_" + heightStr;
             curProduct.originalSize = lenghtStr + "_" + widthStr + "_" + heightStr;
-            // A non-null ModelList is required here. The earlier check also accepted null.
-            if (proDto.ModelList.Count > 0)
+            // A null ModelList falls through to the price options. The earlier check also accepted null.
+            if (proDto.ModelList != null && proDto.ModelList.Count > 0)
             {
                 ProductModels pModelData = proDto.ModelList[0];
                 // When all model dimensions are ≤ 0, size comes from the first texture's Width and
                 // Height, divided by the constant and scaled. Depth is "_0".
                 if (pModelData.Length <= 0 && pModelData.Weight <= 0 && pModelData.Height <= 0)
                 {
-                    if (pModelData.ModelMakeUPList[0].ID != null)
+                    if (pModelData.ModelMakeUPList != null && pModelData.ModelMakeUPList.Count > 0 &&
+                        pModelData.ModelMakeUPList[0] != null && pModelData.ModelMakeUPList[0].ID != null)
                     {
                         ProductModelTextures pTexData = pModelData.ModelMakeUPList[0];
                         tempWidth = (double) pTexData.Width / 365.71429443359375;
@@ -252,7 +253,9 @@ public class DragEndCreateData
                         curProduct.ModelID = proDto.ModelList[0].ID + "";
                     }
 
-                    if (proDto.ModelList[0].ModelMakeUPList[0].ID != null)
+                    if (proDto.ModelList[0].ModelMakeUPList != null && proDto.ModelList[0].ModelMakeUPList.Count > 0 &&
+                        proDto.ModelList[0].ModelMakeUPList[0] != null &&
+                        proDto.ModelList[0].ModelMakeUPList[0].ID != null)
                     {
                         curProduct.MakeupID = proDto.ModelList[0].ModelMakeUPList[0].ID + "";
                     }
@@ -345,9 +348,10 @@ public class DragEndCreateData
             if (proDto.CategoryID == 7333)
             {
                 curProduct.originalSize = lenghtStr + "_" + widthStr + "_" + heightStr;
-                // int.Parse throws when heightStr is null or not a whole number. Only realSize is
+                // A heightStr that is null or not a number is left as it is. Only realSize is
                 // raised to a 100 minimum. originalSize keeps the model height.
-                if (int.Parse(heightStr) < 100)
+                double parsedHeight;
+                if (double.TryParse(heightStr, out parsedHeight) && parsedHeight < 100)
                 {
                     heightStr = "100";
                     curProduct.realSize = lenghtStr + "_" + widthStr + "_" + heightStr;
@@ -716,6 +720,11 @@ public class DragEndCreateData
                 // The 3D undo step is recorded before any field of the door changes.
                 CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddDoorWinHole, curWall, curDoor);
             }
+            else
+            {
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.ReplaceDoorWin, null, null,
+                    null, null, curDoor, null);
+            }
 
             double tempModelLength = modelLength;
             double tempModelWidth = modelWidth;
@@ -783,11 +792,6 @@ public class DragEndCreateData
             }
 
             ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData_Replace 888");
-            if (!is3D)
-            {
-                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddDoorOrWin, null, null,
-                    null, null, curDoor, null);
-            }
             ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData_Replace 999");
         }
 
@@ -1262,9 +1266,9 @@ public class DragEndCreateData
             }
 
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateWinData 11");
-            if (curWall.WallDoorList == null)
+            if (curWall.WallWindowList == null)
             {
-                curWall.WallDoorList = new List<RoomWallDoorDto>();
+                curWall.WallWindowList = new List<RoomWallWindowDto>();
             }
 
             Vector2 pointPos = Vector2.zero;
@@ -1670,9 +1674,9 @@ public class DragEndCreateData
             curHole.originalSize = $"{tempProductModelLength}_{tempProductModelWidth}_{tempProductModelHeight}";
             // New holes and doors start at the shared zeroY floor margin.
             curHole.marginFloor = ShareMethods.zeroY;
-            if (curWall != null && curWall.WallDoorList == null)
+            if (curWall != null && curWall.WallHoleList == null)
             {
-                curWall.WallDoorList = new List<RoomWallDoorDto>();
+                curWall.WallHoleList = new List<RoomWallHoleDto>();
             }
 
             Vector2 pointPos = Vector2.zero;
