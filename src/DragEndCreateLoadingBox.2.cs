@@ -397,6 +397,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour {
 			CSencesController.Instance.fnNewAlertCommonToast3DToIOS (returnAlertIDStr_4002, 0);
 			sendLogToServer ("GetProductModels2DSuccessCallback", returnAlertIDStr_4002 + str);
 		}
+		if (isError) {
+			CUserInterface.fnSetLoading ("0");
+		}
 		if (!isError) {
 			//处理数据
 			//获取产品数据
@@ -471,10 +474,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// On API failure the error is shown and logged. The loading indicator is not cleared here.
+	/// On API failure the error is shown and logged. The loading indicator is cleared here.
 	/// </summary>
 	private static void ReplaceGetProductModelsFailCallback (string str, string userInfoStr = "") {
 		ShareMethods.shareMethods.AddLogStrMessage ("GetProductModelsFailCallback 1", false);
+		CUserInterface.fnSetLoading ("0");
 		string returnAlertIDStr_4001 = "C4001: 产品模型API调取错误";
 		CSencesController.Instance.fnNewAlertCommonToast3DToIOS (returnAlertIDStr_4001, 0);
 		SendLogToServerRequest request = SendLogToServerRequest.CreateRequest ("GetProductModels2DFailCallback");
