@@ -14,8 +14,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         if (curHitObj != null && curHitObj.transform.parent != null)
         {
             var wallDto = ShareMethods.GetWallDataByGUID(curHitObj.transform.parent.name);
-            // A wall whose GUID is already in waitingLoadDic is skipped, so a second drop on a
-            // wall still loading creates no box and returns null.
+            // A wall whose GUID is already in waitingLoadDic is skipped. A second drop on a face
+            // still loading is stopped once the box is named, and returns null.
             if (wallDto != null
                 && !DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(wallDto.gUID)
                 && curHitObj != null
@@ -99,6 +99,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 // and read part 0 as the wall GUID and part 1 as the face, so this format must
                 // stay in step with them.
                 objBuild.name = wallDto.gUID + "_" + face;
+                if (DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(objBuild.name))
+                {
+                    Destroy(objBuild);
+                    return null;
+                }
                 gObjectName = objBuild.name;
                 //绑定墙纸
                 if (curHitObj != null)
@@ -118,7 +123,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 //define it's download
                 if (!DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(objBuild.name))
                 {
-                    // This entry is what the ContainsKey check at the top tests, so it blocks
+                    // This entry is what the ContainsKey check after naming tests, so it blocks
                     // repeat drops until the load ends.
                     DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Add(objBuild.name, proDto.ID);
                 }
@@ -395,7 +400,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                         gaBox3DI = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[createdGObjName];
                     }
                     // Names may have more than two parts, for example "_panding" faces, so this
-                    // path accepts Length >= 2. The single-guid path below needs exactly 2.
+                    // path accepts Length >= 2. The single-guid path below does the same.
                     var objGUIDs = createdGObjName.Split('_');
                     bool isElse = true;
                     if (objGUIDs.Length >= 2 && gaBox3DI != null)
@@ -410,9 +415,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                             }
 
                             isElse = false;
-                            // This tests the whole name for "A", so any "A" in the GUID or mesh
-                            // name also selects face A. The single path below tests only part 1.
-                            if (createdGObjName.Contains("A"))
+                            // This tests the face part after the wall GUID for "A", so any "A" in
+                            // the mesh name also selects face A. The single path below does the same.
+                            if (createdGObjName.Substring(objGUIDs[0].Length + 1).Contains("A"))
                             {
                                 wallDto.isTextureA = 1;
                                 wallDto.WallmeshATextureID = proDto.ID;
@@ -469,7 +474,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         {
             var objGUIDs = guid.Split('_');
             bool isElse = true;
-            if (objGUIDs.Length == 2 && gaBox3D != null)
+            if (objGUIDs.Length >= 2 && gaBox3D != null)
             {
                 var wallDto = ShareMethods.GetWallDataByGUID(objGUIDs[0]);
                 if (wallDto!=null)
@@ -478,7 +483,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                     CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddWallTexture, wallDto);
 
                     isElse = false;
-                    if (objGUIDs[1].Contains("A"))
+                    if (guid.Substring(objGUIDs[0].Length + 1).Contains("A"))
                     {
                         wallDto.isTextureA = 1;
                         wallDto.WallmeshATextureID = proDto.ID;
@@ -552,7 +557,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 //判断是否支持
                 bool isCan = true;
                 // The pillar must have all of Furniture01 to Furniture04. If one is missing, a
-                // toast is shown, but creation still goes on below.
+                // toast is shown and nothing is created.
                 for (int i = 0; i < 4; i++)
                 {
                     if (ShareMethods.GetSubGameObjectBySubName(curHitObj.transform.parent.gameObject, "Furniture0" + (i + 1)) == null)
@@ -565,6 +570,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 if (!isCan)
                 {
                     CSencesController.Instance.fnNewAlertCommonToast3DToIOS("当前柱子(" + product.productID + ")不支持添加踢脚线和顶线.");
+                    CSencesController.Instance.fnDragProDontAdd(true);
+                    return;
                 }
 
                 //是否是已经下载后的产品
