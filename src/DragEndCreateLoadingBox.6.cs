@@ -417,7 +417,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             }
         }
 
-        FurnitureInfo3D hitObjInfo = xingNengBan.GetComponent<FurnitureInfo3D>();
+        FurnitureInfo3D hitObjInfo = xingNengBan != null ? xingNengBan.GetComponent<FurnitureInfo3D>() : null;
         if (hitObjInfo != null)
         {
             // Only columns and beams accept this texture; any other furniture type rejects the
