@@ -173,8 +173,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 {
                     FurnitureInfo3D curFurInfo3D = curYaoXian.GetComponent<FurnitureInfo3D>();
 
-                    curFurInfo3D.yaoXianDto.YaoXianTex.ProductID = proDto.ID;
-                    curFurInfo3D.yaoXianDto.YaoXianTex.ProductTexURL = proDto.FloorTexturedownloadURL;
+                    if (curFurInfo3D.yaoXianDto.YaoXianTex != null)
+                    {
+                        curFurInfo3D.yaoXianDto.YaoXianTex.ProductID = proDto.ID;
+                        curFurInfo3D.yaoXianDto.YaoXianTex.ProductTexURL = proDto.FloorTexturedownloadURL;
+                    }
                     if (curFurInfo3D.yaoXianDto.YaoXianTex != null && !string.IsNullOrEmpty(curFurInfo3D.yaoXianDto.YaoXianTex.ProductTexURL))
                     {
                         // The texture is already in flight or loaded. The piece joins the waiting
@@ -447,9 +450,10 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 if (tryGetModelMakeUPTmp != null)
                 {
                     isAllowContinue = false;
-                    // The record is added to roomProSubTexs before the download, and the download
+                    // The record is kept in roomProSubTexs before the download, and the download
                     // callback also receives it.
-                    ShareMethods.currentProgramData.roomProSubTexs.Add(curGZN);
+                    if (!ShareMethods.currentProgramData.roomProSubTexs.Contains(curGZN))
+                        ShareMethods.currentProgramData.roomProSubTexs.Add(curGZN);
                     //可通过输入贴图，形状，大小去区分贴图
                     DownloadManage.downloadManage.DownloadGuiZaoNiSuCai(proDto, null,
                         EditSculptureFurredCeiling.Instance.myDownloadGuiZaoNiSuCaiCallBack, curGO.transform.parent.gameObject, curGZN);
