@@ -138,6 +138,7 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
         }
         currentClickGroup = null;
         currentClickHouseLeve1Group = null;
+        groupParentNode = null;
         GroupController.Instance.GetProductInGroupAndLevel1Group(currentObj.name, out currentClickGroup, out currentClickHouseLeve1Group);
         // A product inside a top-level group moves the whole group: the group's 2D node becomes
         // the drag target.
@@ -169,6 +170,10 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
         ShareMethods.isMoveProduct = true;
         ShareMethods.shareMethods.AddLogStrMessage("drag2d product fnPressDoing begin 222");
 
+        isBeddingInBed = false;
+        cBeddingInBedDto = null;
+        cBeddingInBedObj3D = null;
+        cBeddingInBedObj2D = null;
         RoomProductDto cEditProductDto = ShareMethods.GetProductDataByGUID(myProGUID);
         // Bedding is tied to a bed. It is cached here so it can follow the bed every frame and be
         // finalized at drag end.
