@@ -161,6 +161,7 @@ public class DragImage : MonoBehaviour, IBeginDragHandler, IDragHandler ,IEndDra
 
     public void OnEndDrag(PointerEventData eventData)
     {
+        endDrag = true;
 
         var sendJson = string.Format("{0}_{1}_{2}", m_Id, Input.mousePosition.x, Input.mousePosition.y);
 		var sendJsonGUID = string.Format("{0}_{1}_{2}", guid, Input.mousePosition.x, Input.mousePosition.y);
