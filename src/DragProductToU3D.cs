@@ -103,7 +103,10 @@ public class DragProductToU3D : MonoBehaviour
         else
         {
             if (lastover != null) {
-                lastover.transform.GetComponent<Renderer>().material.color = DrawRoomScript.drawRoomScript.defaultWallColor;
+                if (DrawRoomScript.drawRoomScript.facsimileState)
+                    ShareMethods.Change2DWallGObjColor(lastover, DrawRoomScript.drawRoomScript.facsimileWallColor);
+                else
+                    ShareMethods.Change2DWallGObjColor(lastover, DrawRoomScript.drawRoomScript.defaultWallColor);
             }
         }
         lastover = null;
@@ -391,12 +394,12 @@ public class DragProductToU3D : MonoBehaviour
                     if (ShareMethods.currentProgramData.ProviderVersion == 2)
                     {
                         GaiaRoom curRoom = AccurateDrawCreateGObj.current.getCurRoom();
-                        if (lastover.GetComponent<UITexture>().color == DrawRoomScript.drawRoomScript.facsimileWallColor || AccurateDrawShareMathods.current.isForceSetwalllength)                     
+                        if ((lastover.GetComponent<UITexture>() != null && lastover.GetComponent<UITexture>().color == DrawRoomScript.drawRoomScript.facsimileWallColor) || AccurateDrawShareMathods.current.isForceSetwalllength)
                         {
                             //强制设置墙的长度（0.0.42），强制设置墙的高度(0.0.43)
                             break;
                         }
-                        else if (!curRoom.IsClosed)
+                        else if (curRoom != null && !curRoom.IsClosed)
                         {
                             return;
                         }
@@ -1129,7 +1132,7 @@ public class DragProductToU3D : MonoBehaviour
             {
                 continue;
             }
-            if (item.WallmeshARoomGuid != room.gUID && item.WallmeshBRoomGuid != room.gUID)
+            if (room == null || (item.WallmeshARoomGuid != room.gUID && item.WallmeshBRoomGuid != room.gUID))
             {
                 continue;
             }
