@@ -878,7 +878,6 @@ public class DrawCeilingPartition : MonoBehaviour
                 isContains = true;
             }
         }
-        isContains = false;
         return isContains;
     }
 }
