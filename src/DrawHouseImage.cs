@@ -1669,14 +1669,14 @@ public class DrawHouseImage : MonoBehaviour
         }
         else
         {
-            // If no room came of the drag, the four preview points are destroyed and a new start
-            // point is removed from the solution.
+            // If no room came of the drag, the preview points are destroyed. A new start point is
+            // also removed from the solution; an existing one keeps its object.
             if (isNewPoint == true)
             {
                 DrawHouseV2SenseController.Instance.athenaHouseLayoutSolution.Points.Remove(DrawRect.point1);
             }
             GameObject p1 = ShareMethods.GetPointGObj(DrawRect.point1);
-            if (p1 != null)
+            if (p1 != null && isNewPoint == true)
             {
                 DestroyObject(p1);
             }
@@ -2935,7 +2935,6 @@ public class DrawHouseImage : MonoBehaviour
                                     }
                                 }
                                 UnityEngine.Object.Destroy(rfTi);
-                                i--;
                             }
                         }
                     }
