@@ -702,9 +702,13 @@ public class DrawLineTo2D : MonoBehaviour
         }
         else
         {
-            // Removal is keyed on the tapped 2D object. Its 3D counterpart is unhighlighted only
-            // when the caller passed it.
+            // Removal is keyed on the tapped 2D object. Its 3D counterpart is looked up by name
+            // when the caller did not pass it, and is unhighlighted.
             ShareMethods.shareMethods.currentGroupObjs.Remove(tapObj);
+            if (_3DGobj == null)
+            {
+                _3DGobj = ShareMethods.GetProduct3DGObj(tapObj.name);
+            }
 
             if (_3DGobj != null)
             {
