@@ -475,15 +475,8 @@ public partial class DrawRoomScript : MonoBehaviour {
             float perPixel = (float)ShareMethods.currentProgramData.Scale;
             // Scan units are turned into plan units. Example: Scale 10 and rulerperPixel 5 give
             // perPixel 0.5, so a point at x 120 with center x 100 lands at 40. With rulerperPixel
-            // 20 (not below Scale), perPixel is 10, and an offset of 20 becomes 2.
-            if (scanningDto.rulerperPixel < perPixel)
-            {
-                perPixel = scanningDto.rulerperPixel / perPixel;
-            }
-            else
-            {
-                perPixel = scanningDto.rulerperPixel / 2;
-            }
+            // 20, perPixel is 2, and an offset of 20 becomes 10.
+            perPixel = scanningDto.rulerperPixel / perPixel;
             // The x and y of each scan point are overwritten with plan coordinates before it is
             // copied. The points must be added before the walls, which refer to them by GUID.
             foreach (ScanningPointDtoV2 item in scanningDto.PointList)
