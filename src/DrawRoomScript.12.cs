@@ -683,11 +683,11 @@ public partial class DrawRoomScript : MonoBehaviour{
                         if (!string.IsNullOrEmpty(designHouseLayoutInfoData.Location))
                         {
                             char[] sp = { '-' };
-                            // Location is expected as parts joined by '-' with at least two parts.
-                            // For example, "A-B" gives County "" and "A-B-C" gives County "C".
+                            // Location is expected as parts joined by '-'. For example, "A" gives
+                            // City "", "A-B" gives County "" and "A-B-C" gives County "C".
                             string[] locationArray = designHouseLayoutInfoData.Location.Split(sp);
                             houseSolutionArea.Province = locationArray[0];
-                            houseSolutionArea.City = locationArray[1];
+                            houseSolutionArea.City = (locationArray.Length > 1) ? locationArray[1] : "";
                             houseSolutionArea.County = (locationArray.Length > 2) ? locationArray[2] : "";
                             houseSolutionArea.CommunityName = designHouseLayoutInfoData.CommunityName;
                         }
