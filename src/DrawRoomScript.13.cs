@@ -414,8 +414,8 @@ public partial class DrawRoomScript : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetChoose3DCeilingFloorTexture start");
         GameObject ceilGObj = null;
         GameObject floorGObj = null;
-        // Runs when either the ceiling or the floor object exists, but the sticker loop below
-        // reads the name of both, so in practice both need to be present.
+        // Runs when either the ceiling or the floor object exists. The sticker loop below reads
+        // each object's name only when that object is present.
         ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(_room.gUID, out ceilGObj, out floorGObj);
         if (ceilGObj != null || floorGObj != null)
         {
@@ -473,7 +473,10 @@ public partial class DrawRoomScript : MonoBehaviour
                     if (bdx.DeleteStatus != 1)
                     {
                         Products pr_bo = CSencesController.Instance.fnGetProducts(bdx.BoDaXianTex.ProductID);
-                        DownloadManage.downloadManage.downloadButtonImageUrl(pr_bo.ButtonImageUrl, pr_bo);
+                        if (pr_bo != null)
+                        {
+                            DownloadManage.downloadManage.downloadButtonImageUrl(pr_bo.ButtonImageUrl, pr_bo);
+                        }
                         Products pr_floor = CSencesController.Instance.fnGetProducts(bdx.FloorTex.ProductID);
                         if (pr_floor != null)
                         {
@@ -489,11 +492,11 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 if (item1.State != 1)
                 {
-                    if (item1.WallGUID == floorGObj.name)
+                    if (floorGObj != null && item1.WallGUID == floorGObj.name)
                     {
                         yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(item1));
                     }
-                    if (item1.WallGUID == ceilGObj.name)
+                    if (ceilGObj != null && item1.WallGUID == ceilGObj.name)
                     {
                         yield return StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(item1));
                     }
@@ -566,7 +569,10 @@ public partial class DrawRoomScript : MonoBehaviour
                         if (bdx.DeleteStatus != 1)
                         {
                             Products pr_bo = CSencesController.Instance.fnGetProducts(bdx.BoDaXianTex.ProductID);
-                            DownloadManage.downloadManage.downloadButtonImageUrl(pr_bo.ButtonImageUrl, pr_bo);
+                            if (pr_bo != null)
+                            {
+                                DownloadManage.downloadManage.downloadButtonImageUrl(pr_bo.ButtonImageUrl, pr_bo);
+                            }
                             Products pr_floor = CSencesController.Instance.fnGetProducts(bdx.FloorTex.ProductID);
                             if (pr_floor != null)
                             {

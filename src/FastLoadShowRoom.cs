@@ -1494,7 +1494,10 @@ public class FastLoadShowRoom : MonoBehaviour {
                 }
                 //波打线贴图
                 Products boDaXianPro = CSencesController.Instance.fnGetProducts(item.BoDaXianTex.ProductID);
-                DownloadManage.downloadManage.downloadButtonImageUrl(boDaXianPro.ButtonImageUrl, boDaXianPro);
+                if (boDaXianPro != null)
+                {
+                    DownloadManage.downloadManage.downloadButtonImageUrl(boDaXianPro.ButtonImageUrl, boDaXianPro);
+                }
                 //地面贴图 图集
                 Products floorPro = CSencesController.Instance.fnGetProducts(item.FloorTex.ProductID);
                 if (floorPro != null)
