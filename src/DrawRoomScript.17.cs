@@ -553,12 +553,13 @@ public partial class DrawRoomScript : MonoBehaviour
         }
 
         // On Windows and MacOS a tap during a drag or canvas move is retried after the frame ends;
-        // the current call still goes on with the same tap.
+        // the current call stops here and leaves the tap to that retry.
         if(isMoveCanvas || isBeginDrag) // apple need this
         {
             if(ShareMethods.curDeviceType == MyDeviceType.Windows || ShareMethods.curDeviceType == MyDeviceType.MacOS)
             {
                 StartCoroutine(waitDragEnd(gesture));
+                return;
             }
         }
 
@@ -675,9 +676,9 @@ public partial class DrawRoomScript : MonoBehaviour
                             }
                             else
                             {
-                                // This branch reads the hit collider without a null check, so on
-                                // phones it needs something under the tap.
-                                if (UICamera.lastHit.collider.CompareTag("DragingPoint"))
+                                // A tap on nothing is treated like a tap on anything other than a
+                                // dragging point.
+                                if (UICamera.lastHit.collider != null && UICamera.lastHit.collider.CompareTag("DragingPoint"))
                                 {
                                     if (ShareMethods.curDeviceType == MyDeviceType.Android || ShareMethods.curDeviceType == MyDeviceType.iPhone)
                                     {
