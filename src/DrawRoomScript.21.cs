@@ -238,6 +238,10 @@ public partial class DrawRoomScript : MonoBehaviour
                     magnifierObj.SetActive(false);
                 }
             }
+            if (gesture.Phase == ContinuousGesturePhase.Ended)
+            {
+                curDragType = 0;
+            }
             return;
         }
 
@@ -412,8 +416,8 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             if (ShareMethods.curDeviceType == MyDeviceType.Android || ShareMethods.curDeviceType == MyDeviceType.Unknown)
             {
-                // This reads the collider from UICamera.lastHit without checking it for null.
-                if (UICamera.lastHit.collider.CompareTag("DragingPoint"))
+                // This reads the collider from UICamera.lastHit after checking it for null.
+                if (UICamera.lastHit.collider != null && UICamera.lastHit.collider.CompareTag("DragingPoint"))
                 {
                     MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.SetActive(false);
                     mobileCheckDotInLine();
