@@ -97,12 +97,11 @@ public partial class DrawRoomScript : MonoBehaviour
                     }
                 }
             }
-            // If every wall is shared with other rooms, the method returns here without touching
-            // points, floors, products or undo history, and it skips the reload and selection
-            // reset at the end.
+            // If every wall is shared with other rooms, no wall is removed, but the points, floors,
+            // products and undo history of the room are still handled below.
             if (deleteWallList.Count == 0)
             {
-                return;
+                ShareMethods.shareMethods.AddLogStrMessage("DeleteSingleRoom all walls shared");
             }
             ShareMethods.shareMethods.AddLogStrMessage("DeleteSingleRoom 墙壁");
             foreach (string pointGuid in deleteRoom.PointGUIDList)
