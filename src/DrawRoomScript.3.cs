@@ -230,13 +230,16 @@ public partial class DrawRoomScript : MonoBehaviour
                 yield return SetChoose3DCeilingFloorTexture(rdto);
                 #region 3d白膜吊顶
                 //绘制异形吊顶
-                foreach (CeilingPartitionDto i in rdto.CeilingPartitionList)
+                if (rdto.CeilingPartitionList != null)
                 {
-                    DrawCeilingPartition.current.RefreshCeilingPartitionMesh(i);                    
-                }
-                if (rdto.CeilingPartitionList.Count > 0)
-                {
-                    DrawCeilingPartition.current.setCeilingOpenDrawState(false);
+                    foreach (CeilingPartitionDto i in rdto.CeilingPartitionList)
+                    {
+                        DrawCeilingPartition.current.RefreshCeilingPartitionMesh(i);                    
+                    }
+                    if (rdto.CeilingPartitionList.Count > 0)
+                    {
+                        DrawCeilingPartition.current.setCeilingOpenDrawState(false);
+                    }
                 }
                 #endregion
             }
