@@ -326,7 +326,7 @@ public partial class DrawRoomScript : MonoBehaviour
 						// then uses, so this change affects every later use of that entry.
 						if (tempPro.ModelList[0].ID != pro.ModelID && pro.ModelID != "0")
 						{
-							if (modelDic.ContainsKey(pro.ModelID))
+							if (!string.IsNullOrEmpty(pro.ModelID) && modelDic.ContainsKey(pro.ModelID))
 							{
 								ProductModels tempModel = modelDic[pro.ModelID];
 								bool isParams = true;
@@ -340,7 +340,7 @@ public partial class DrawRoomScript : MonoBehaviour
 										pro.MakeupID = tempModel.ModelMakeUPList[0].ID;
 									}
 								}
-								if (isParams && makeUPDic.ContainsKey(pro.MakeupID))
+								if (isParams && pro.MakeupID != null && makeUPDic.ContainsKey(pro.MakeupID))
 								{
 									// The makeup list is replaced with only the saved makeup.
 									tempModel.ModelMakeUPList = new List<ProductModelTextures>();
