@@ -118,7 +118,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         //位于墙体外部
                         foreach (RoomWallDto otherWall in ShareMethods.currentProgramData.WallList)
                         {
-                            if (otherWall != null && otherWall.DeleteStatus != 1 && !_room.WallGUIDList.Contains(otherWall.gUID))
+                            if (otherWall != null && tempW != null && tempW.name.Contains(otherWall.gUID) && otherWall.DeleteStatus != 1 && !_room.WallGUIDList.Contains(otherWall.gUID))
                             {
                                 RoomPointDto pA1 = null;
                                 RoomPointDto pB1 = null;
