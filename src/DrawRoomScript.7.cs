@@ -213,10 +213,10 @@ public partial class DrawRoomScript : MonoBehaviour
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("DeleteRoom start", false);
 		// With ProviderVersion 2, the room is removed through deleteGaiaRoom when one exists. When
-		// ProviderType is 1, the toast is shown as well, even if a room was already deleted.
+		// ProviderType is 1, only the toast is shown and no room is deleted.
 		if (ShareMethods.currentProgramData.ProviderVersion == 2)
 		{
-			if (AccurateDrawCreateGObj.current.curGaiaRoom != null)
+			if (ShareMethods.currentProgramData.ProviderType != 1 && AccurateDrawCreateGObj.current.curGaiaRoom != null)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("DeleteRoom 1", false);
 				AccurateDrawCreateGObj.current.deleteGaiaRoom();
