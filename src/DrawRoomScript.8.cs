@@ -157,8 +157,9 @@ public partial class DrawRoomScript : MonoBehaviour
             returnProgramData.PointList = new List<RoomPointDto>();
             returnProgramData.RoomProductDtoList = new List<RoomProductDto>();
             returnProgramData.DisplayType = ShareMethods.currentProgramData.DisplayType;
-            // Any exception in the cloning or area code is only logged. The save still goes ahead
-            // with whatever lists were filled before the failure.
+            // Any exception in the cloning or area code is logged and the save is abandoned, so
+            // partially filled lists are never stored. The user is told, and the loading view,
+            // the save button and the autosave flag that wait for the save are released.
             try
             {
                 // 生成了子板子的obj 添加到returnProgramData         
@@ -455,6 +456,18 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 mySendLogController.createU3DSaveProgramDataToJsonLog(sendLogCheckNum.CheckTwo, "clone 数据error : " + ex.Message);
                 ShareMethods.shareMethods.AddLogStrMessage("SaveProgramDataToJson clone 数据error : " + ex.Message, true);
+                isSuccess = false;
+                errorMessage = ex.Message;
+                errorType = ex.GetType().Name;
+                ShareMethods.shareMethods.AddDiagnosisEndLog(callingJson, callingParams, targetFunc, targetOS, "", "", isSuccess, errorMessage, errorType);
+                CSencesController.Instance.fnNewAlertCommonToast3DToIOS("保存失败 : " + ex.Message);
+                if (UIBaseManger.GetWindow<TopOpratePanel>() != null)
+                {
+                    UIBaseManger.GetWindow<TopOpratePanel>().setSaveBtnStatus(true);
+                }
+                CUserInterface.fnSetLoading("0");
+                AutoSave.autoSaving = false;
+                yield break;
             }
           
             ShareMethods.shareMethods.AddLogStrMessage("SaveProgramDataToJson 6  物才包括拨打线,腰线, 柱子饰品等和产品列表", false);
