@@ -728,6 +728,8 @@ public partial class DrawRoomScript : MonoBehaviour
         // backWallGUID. When it is met again under the same old GUID, it reuses the mapped GUID
         // instead of getting a second one.
         Dictionary<string, string> newDoorWallguids = new Dictionary<string, string>();
+        // Maps each wall's old GUID to its new one, so both sides of every opening can be updated.
+        Dictionary<string, string> newWallGuids = new Dictionary<string, string>();
         //修改墙的关联数据
         foreach (RoomWallDto wall in changedHouseDto.WallList)
         {
@@ -761,7 +763,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         item.gUID = door;
                     }
                     // Only one side is rewritten per wall pass. If wallGUID matches this wall,
-                    // backWallGUID is left for the pass over the other wall.
+                    // backWallGUID is mapped after the wall loop.
                     if (item.wallGUID == wall.gUID)
                         item.wallGUID = newguid;
                     else if (item.backWallGUID == wall.gUID)
@@ -888,10 +890,47 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
             }
             AccurateDrawCreateGObj.current.ChangeGaiaGUID(wall.gUID, newguid);
+            newWallGuids[wall.gUID] = newguid;
             wall.id = "0";
             wall.gUID = newguid;
         }
+        // Openings listed under two walls as separate objects still hold the other wall's old
+        // GUID on one side, so both sides are mapped once all walls have new GUIDs.
+        foreach (RoomWallDto wall in changedHouseDto.WallList)
+        {
+            foreach (RoomWallDoorDto item in wall.WallDoorList)
+            {
+                if (item != null)
+                {
+                    item.wallGUID = MapWallGUID(newWallGuids, item.wallGUID);
+                    item.backWallGUID = MapWallGUID(newWallGuids, item.backWallGUID);
+                }
+            }
+            foreach (RoomWallWindowDto item in wall.WallWindowList)
+            {
+                if (item != null)
+                {
+                    item.wallGUID = MapWallGUID(newWallGuids, item.wallGUID);
+                    item.backWallGUID = MapWallGUID(newWallGuids, item.backWallGUID);
+                }
+            }
+            foreach (RoomWallHoleDto item in wall.WallHoleList)
+            {
+                if (item != null)
+                {
+                    item.wallGUID = MapWallGUID(newWallGuids, item.wallGUID);
+                    item.backWallGUID = MapWallGUID(newWallGuids, item.backWallGUID);
+                }
+            }
+        }
         ShareMethods.shareMethods.AddLogStrMessage("ChangeCurDataWallGUID  end ", false);
+    }
+
+    private static string MapWallGUID(Dictionary<string, string> map, string guid)
+    {
+        if (guid != null && map.ContainsKey(guid))
+            return map[guid];
+        return guid;
     }
 
 
