@@ -361,7 +361,7 @@ public partial class DrawRoomScript : MonoBehaviour
 						{
 							if (pro.MakeupID != "0")
 							{
-								if (makeUPDic.ContainsKey(pro.MakeupID))
+								if (!string.IsNullOrEmpty(pro.MakeupID) && makeUPDic.ContainsKey(pro.MakeupID))
 								{
 									tempPro.ModelList[0].ModelMakeUPList.Clear();
 									tempPro.ModelList[0].ModelMakeUPList.Add(makeUPDic[pro.MakeupID]);

@@ -434,7 +434,7 @@ public partial class DrawRoomScript : MonoBehaviour
 										{
 											if (pro.ModelList[0].ModelMakeUPList[0].ID != item.MakeupID && item.MakeupID != "0")
 											{
-												if (makeUpDic.ContainsKey(item.MakeupID))
+												if (!string.IsNullOrEmpty(item.MakeupID) && makeUpDic.ContainsKey(item.MakeupID))
 												{
 													pro.ModelList[0].ModelMakeUPList.Clear();
 													pro.ModelList[0].ModelMakeUPList.Add(makeUpDic[item.MakeupID]);
