@@ -69,7 +69,7 @@ public partial class DrawRoomScript : MonoBehaviour
             drawRoomScript.readScanningStatusStr = "cut image cutImage end";
 
             byte[] buf = cutImage.EncodeToJPG();
-            FileStream fs = new FileStream(unityImagePath, FileMode.OpenOrCreate);
+            FileStream fs = new FileStream(unityImagePath, FileMode.Create);
             fs.Write(buf, 0, buf.Length);
             fs.Close();
             fs.Dispose();

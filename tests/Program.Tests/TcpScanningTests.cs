@@ -118,11 +118,14 @@ namespace Program.Tests
                 string image = Path.Combine(dir, "out", "plan.jpg");
                 string json = Path.Combine(dir, "out", "plan.json");
                 Directory.CreateDirectory(Path.GetDirectoryName(image));
+                // A larger image of an earlier scan at the same path is replaced whole.
+                File.WriteAllBytes(image, new byte[1 << 20]);
                 ScanImageResult done = Request(port, new ExportUnityDataDto { InputJsonFileFullName = input, OutputSolutionImageFileFullName = image, OutputSolutinJsonFileFullName = json });
 
                 Assert.True(done.IsSuccess, done.ErrorMessage);
                 byte[] jpg = File.ReadAllBytes(image);
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, new[] { jpg[0], jpg[1] });
+                Assert.Equal(new byte[] { 0xFF, 0xD9 }, new[] { jpg[jpg.Length - 2], jpg[jpg.Length - 1] });
                 HouseLayoutSolutionDto plan = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(File.ReadAllText(json));
                 Assert.Equal(3, plan.WallList.Count);
                 Assert.Equal(4, plan.PointList.Count);
