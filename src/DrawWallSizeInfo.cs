@@ -1595,7 +1595,8 @@ public class DrawWallSizeInfo : MonoBehaviour
 
 	/// <summary>
 	/// Full deselect: clears lines, bounds and inputs, closes the number pad, hides the drag arrow
-	/// and gives rotation back to the orbit camera. With no currentXNT it only clears currentObj.
+	/// and gives rotation back to the orbit camera. With no currentXNT it clears currentObj and the
+	/// outline state.
 	/// </summary>
 	public void OnTapChooseEnd()
 	{
@@ -1607,6 +1608,9 @@ public class DrawWallSizeInfo : MonoBehaviour
 			{
 				current.currentObj = null;
 			}
+			isBoDaXianDrawLine = false;
+			showWallSize = false;
+			furnitureBounds.Clear();
 			return;
 		}
 
