@@ -47,9 +47,9 @@ public class DropDownTemplate : MonoBehaviour
 
         //为了防止 多次打开下拉列表，所以先关闭列表
         Close();
-        // This keeps the caller's list itself. Close() calls Clear on it, emptying the caller's
-        // list too.
-        templateValue = values;
+        // This keeps a copy of the caller's list, so Close() empties only this component's
+        // list.
+        templateValue = new List<string>(values);
 
         // Activating the list runs OnEnable, which zeroes the size until line 675 sets it.
         base.gameObject.SetActive(true);
