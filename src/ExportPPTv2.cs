@@ -294,14 +294,22 @@ public class ExportPPTv2 : MonoBehaviour
                 var extensions = new[] {
                 new SFB.ExtensionFilter("","ppt"),
                 };
-                // The save panel is async, so the callback may run after Close has set pres to
-                // null.
+                // The save panel is async, so the callback keeps its own reference to the deck,
+                // since Close may already have set pres to null.
+                var savePres = pres;
                 SFB.StandaloneFileBrowser.SaveFilePanelAsync("保存文件", "", exportdatas[0].SolutionName, extensions, (string path) => {
 
                     if (!string.IsNullOrEmpty(path))
                     {
-                        pres.Write(path);
-                        AlertGlobalTipPanel.Instance.ShowTipsMessgae("保存ppt成功", 1);
+                        try
+                        {
+                            savePres.Write(path);
+                            AlertGlobalTipPanel.Instance.ShowTipsMessgae("保存ppt成功", 1);
+                        }
+                        catch (Exception)
+                        {
+                            AlertGlobalTipPanel.Instance.ShowTipsMessgae("保存ppt失败，请确认替换保存的文件是否关闭", 3);
+                        }
                     }
                 });
 
