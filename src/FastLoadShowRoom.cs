@@ -18,6 +18,7 @@ public class FastLoadShowRoom : MonoBehaviour {
     private string OldRoomGUID;
     private string oldHouseJson;
     private RoomDto CancelSuDaqian;
+    private bool isRestoring;
 
     void Awake()
     {
@@ -73,21 +74,21 @@ public class FastLoadShowRoom : MonoBehaviour {
             OldRoomGUID = roomGroupDto.groupProList[0].RoomDtoGuid;
         }
 
+        // Identifiers are regenerated before the group and product lists are merged into
+        // currentProgramData. This keeps the copied set from sharing GUIDs with items already in
+        // the house, and lets the same set be applied more than once.
+        ChangeCurDataGroupAroundGUID(roomGroupDto);
         //把除成套以外的ID的筛选出来
         foreach (HouseGroupProduct item in roomGroupDto.groupList)
         {
             // Level 1 groups are left out of LoadedGroups. Only the other group GUIDs, which are
-            // the renamed ones once line 83 runs, are reported as LoadedGroup when the load
+            // the renamed ones, are reported as LoadedGroup when the load
             // completes.
             if (item.Level != 1)
             {
                 LoadedGroups.Add(item.GUID);
             }
         }
-        // Identifiers are regenerated before the group and product lists are merged into
-        // currentProgramData. This keeps the copied set from sharing GUIDs with items already in
-        // the house, and lets the same set be applied more than once.
-        ChangeCurDataGroupAroundGUID(roomGroupDto);
         // Picks the group with the lowest Level as groupMaxDto; on a tie the first one wins. The
         // start value of 1000 means at least one group must have a Level below 1000, otherwise
         // groupMaxDto keeps its earlier value and line 104 uses it.
@@ -865,6 +866,10 @@ public class FastLoadShowRoom : MonoBehaviour {
             {
                 continue;
             }
+            if (item.Products == null || item.Products.Length <= 0)
+            {
+                continue;
+            }
             string[] productEachValues = item.Products.Split(',');
             if (productEachValues.Length > 0)
             {
@@ -909,6 +914,10 @@ public class FastLoadShowRoom : MonoBehaviour {
                 continue;
             }
             if (item.RoomDtoGUID != curRoom.gUID)
+            {
+                continue;
+            }
+            if (item.Products == null || item.Products.Length <= 0)
             {
                 continue;
             }
@@ -1523,7 +1532,7 @@ public class FastLoadShowRoom : MonoBehaviour {
         ShareMethods.shareMethods.AddLogStrMessage("LoadQuickCopyOtherObject3D start", false);
         RoomDto currentRoom = ShareMethods.GetRoomDtoDataByGUID(rayRoom);
         //赋值当前房间的产品数据
-        StartCoroutine(Load3DQuickCopyShowRoom(true, true));
+        StartCoroutine(Load3DQuickCopyShowRoom(true, !isRestoring));
         Load2DQuickCopyShowRoom(false);
         #region 设置当前房间内墙的贴图
         List<RoomWallDto> wallDtoCurrentRoom = new List<RoomWallDto>();
@@ -1847,7 +1856,9 @@ public class FastLoadShowRoom : MonoBehaviour {
         if (ShareMethods.is3D)
         {
             StartCoroutine(Load3DQuickCopyShowRoom(false,false));
+            isRestoring = true;
             StartCoroutine(LoadQuickCopyOtherObject3D());
+            isRestoring = false;
         }
         StartCoroutine(DrawRoomScript.drawRoomScript.SetAll2DFloorTexture());
         if (ShareMethods.currentProgramData.RoomProductDtoList.Count > 0)
@@ -1856,9 +1867,9 @@ public class FastLoadShowRoom : MonoBehaviour {
             #region 创建普通家具和加载窗户数据
             foreach (RoomProductDto proDto in ShareMethods.currentProgramData.RoomProductDtoList)
             {
-                // Unlike the 2D load, products with a null RoomDtoGuid are passed to Contains
+                // As in the 2D load, products with a null RoomDtoGuid are not filtered out
                 // here.
-                if (!rayRoom.Contains(proDto.RoomDtoGuid))
+                if (proDto.RoomDtoGuid != null && !rayRoom.Contains(proDto.RoomDtoGuid))
                 {
                     continue;
                 }
