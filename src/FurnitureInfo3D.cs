@@ -153,8 +153,8 @@ using System.Collections.Generic;
 					// This is a single static flag shared by all items, so it reflects the last
 					// enter or exit event, not a count.
 					CHouse3D_Drag.isTriggerStay = true;
-					// This check reads dtoParms with no null guard, unlike the check above.
-					if(dtoParms.proSort != ProduceSortList.defaultShiPinID){
+					// Items without product parameters are always marked as overlapping.
+					if(dtoParms == null || dtoParms.proSort != ProduceSortList.defaultShiPinID){
 						CHouse3D_Drag.setObjectColorWithChild(furniture,CHouse3D_Drag.overColor);
 						// One entry is added per enter event, so the same object can be listed
 						// more than once.
