@@ -605,6 +605,12 @@ public class FurnitureMarginLine : MonoBehaviour {
                 }
 
                 if (moveArray != null && otherArray != null) {
+                    float parsedValue;
+                    if (!float.TryParse(value, out parsedValue)) {
+                        ResetLabelBg();
+                        MargineLineIsSelect = false;
+                        return;
+                    }
                     //插入撤销重做
                     CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MoveDoorOrWin, null, null, null, null, myDoor, myWin, myHole, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                     Vector3 tempV3 = go.transform.localPosition;
