@@ -130,8 +130,8 @@ public class FurnitureSize2D : MonoBehaviour {
                         {
                             if (mDto.productID == cProDto.productID)
                             {
-                                string[] temp_realSizeArr = mDto.realSize.Split('_');
-                                if (mDto.productID + "_" + temp_realSizeArr[0] + '_' + temp_realSizeArr[1] == mKey)
+                                string[] temp_realSizeArr = string.IsNullOrEmpty(mDto.realSize) ? new string[0] : mDto.realSize.Split('_');
+                                if (temp_realSizeArr.Length >= 2 && mDto.productID + "_" + temp_realSizeArr[0] + '_' + temp_realSizeArr[1] == mKey)
                                 {
                                     mobj = ShareMethods.GetProductGObj(mDto.gUID);
                                     if (mobj != null)
@@ -266,6 +266,7 @@ public class FurnitureSize2D : MonoBehaviour {
             }
         }
         furnitureLabels.Clear();
+        ProductIDs.Clear();
     }
 
 
