@@ -297,7 +297,7 @@ namespace GaiaDrawingEnginee.Attachment
                     Height = WinB_Specification.Height * 10
                 },
                 LWinBSpecification = WinB_Specification,
-                DisplayMesawidth = WinB_Specification.Width       // mesh 的Z轴长度好了 
+                DisplayMesawidth = WinB_Specification.Width * 10       // mesh 的Z轴长度好了 
             };
             dataContext.AddAttachment(attachmentLWin);
             return attachmentLWin;
