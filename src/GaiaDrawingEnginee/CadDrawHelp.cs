@@ -82,10 +82,10 @@ namespace GaiaDrawingEnginee
                                 Vector3 crossPoint = GetCrossPoint2D(cur_point2D[k], cur_point2D[nextK], cur2_point2D[m], cur2_point2D[nextM]);
 
                                 // GetCrossPoint2D returns a zero vector when there is no crossing,
-                                // so a real crossing that lies on x = 0 or z = 0 is also skipped.
-                                if (crossPoint.x != 0)
+                                // so the crossing is tested directly rather than by its coordinates.
+                                if (IsRectCross(cur_point2D[k], cur_point2D[nextK], cur2_point2D[m], cur2_point2D[nextM]) && IsLineSegmentCross(cur_point2D[k], cur_point2D[nextK], cur2_point2D[m], cur2_point2D[nextM]))
                                 {
-                                    if (crossPoint.z != 0)
+                                    if (GetCrossDivisor2D(cur_point2D[k], cur_point2D[nextK], cur2_point2D[m], cur2_point2D[nextM]) != 0)
                                     {
                                         Vector3 crossP = new Vector3();
                                         crossP.x = crossPoint.x;
@@ -139,13 +139,15 @@ namespace GaiaDrawingEnginee
                             List<CadLine> cadlist = crossCadLines[k];
                             foreach (CadLine line in cadlist)
                             {
+                                Vector3 nextP;
                                 CadLine l1 = new CadLine();
                                 l1.startPoint = line.startPoint;
                                 l1.endPoint = crossP;
                                 CadLine l2 = new CadLine();
                                 l2.startPoint = crossP;
-                                l2.endPoint = line.endPoint;
-                                cadLines.Add(l1);
+                                l2.endPoint = TryGetNeighbourCross(line, crossP, 1f, crossPoints, crossCadLines, out nextP) ? nextP : line.endPoint;
+                                if (!TryGetNeighbourCross(line, crossP, -1f, crossPoints, crossCadLines, out nextP))
+                                    cadLines.Add(l1);
                                 cadLines.Add(l2);
                             }
                         }
@@ -362,8 +364,7 @@ namespace GaiaDrawingEnginee
 
 
         /// <summary>
-        /// Returns a zero vector when the segments don't cross or are parallel; callers treat (0,0)
-        /// as "no point".
+        /// Returns a zero vector when the segments don't cross or are parallel.
         /// </summary>
         public static Vector3 GetCrossPoint2D(Vector3 p1, Vector3 p2, Vector3 q1, Vector3 q2)
         {
@@ -407,6 +408,10 @@ namespace GaiaDrawingEnginee
             List<Vector3> Vlin_ = new List<Vector3>();
 
             //向量
+            // Consecutive repeated points (including a last point equal to the first) are dropped
+            // so that no edge has zero length.
+            int rawCount = lastPoint2Ds.Count();
+            lastPoint2Ds = lastPoint2Ds.Where((p, n) => p.x != lastPoint2Ds[(n + rawCount - 1) % rawCount].x || p.z != lastPoint2Ds[(n + rawCount - 1) % rawCount].z).ToList();
             int count = lastPoint2Ds.Count();
             for (int i = 0; i < count; i++)
             {
@@ -417,8 +422,8 @@ namespace GaiaDrawingEnginee
             for (int i = 0; i < Vlin.Count(); i++)
             {
                 float sq = (float)System.Math.Sqrt(Vlin[i].x * Vlin[i].x + Vlin[i].z * Vlin[i].z);
-                // Zero-length edges are skipped here, so Vlin_ becomes shorter than count and
-                // indexing below goes out of step.
+                // Zero-length edges would be skipped here; repeated points were dropped above, so
+                // Vlin_ keeps the same length as count.
                 if (sq != 0)
                 {
                     sq = 1.0f / sq;
@@ -458,6 +463,37 @@ namespace GaiaDrawingEnginee
         public static float xlJi(Vector3 a, Vector3 b)
         {
             return a.x * b.z - a.z * b.x;
+        }
+
+        // Same divisor that GetCrossPoint2D checks; zero means the segments are parallel.
+        private static float GetCrossDivisor2D(Vector3 p1, Vector3 p2, Vector3 q1, Vector3 q2)
+        {
+            return (p1.x - p2.x) * (q2.z - q1.z) - (p2.z - p1.z) * (q1.x - q2.x);
+        }
+
+        // Nearest other crossing on the same edge beyond from; sign 1 looks towards endPoint, -1 towards startPoint.
+        private static bool TryGetNeighbourCross(CadLine line, Vector3 from, float sign, List<Vector3> crossPoints, List<List<CadLine>> crossCadLines, out Vector3 neighbour)
+        {
+            Vector3 dir = line.endPoint - line.startPoint;
+            float t0 = (from.x - line.startPoint.x) * dir.x + (from.z - line.startPoint.z) * dir.z;
+            float best = float.MaxValue;
+            neighbour = from;
+            for (int n = 0; n < crossPoints.Count(); n++)
+            {
+                foreach (CadLine other in crossCadLines[n])
+                {
+                    if (other.startPoint.x == line.startPoint.x && other.startPoint.z == line.startPoint.z && other.endPoint.x == line.endPoint.x && other.endPoint.z == line.endPoint.z)
+                    {
+                        float dt = sign * ((crossPoints[n].x - line.startPoint.x) * dir.x + (crossPoints[n].z - line.startPoint.z) * dir.z - t0);
+                        if (dt > 0 && dt < best)
+                        {
+                            best = dt;
+                            neighbour = crossPoints[n];
+                        }
+                    }
+                }
+            }
+            return best != float.MaxValue;
         }
 
         
