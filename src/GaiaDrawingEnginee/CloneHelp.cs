@@ -65,7 +65,7 @@ namespace GaiaDrawingEnginee
         {
             // For value types this is never true, so every struct is copied.
             if (t == null) return default(T);
-            var returObj = new T();
+            object returObj = new T();
             // Only [DataMember] properties with both accessors are copied, and only one level
             // deep. Reference-typed values are assigned as they are, so the copy shares them with
             // the source.
@@ -80,7 +80,7 @@ namespace GaiaDrawingEnginee
                              _property.SetValue(returObj, value, null);
                          });
 
-            return returObj;
+            return (T)returObj;
         }
     }
     #endregion
