@@ -314,15 +314,17 @@ namespace GaiaDrawingEnginee
                                     this.Result.DataContext.InsertPoint(newFromPoint, newToPoint);
 
 
-                                    // Unlike the window branch above, the new walls here are
-                                    // created but not passed to InsertWall.
+                                    // As in the window branch above, the new walls here are
+                                    // created and passed to InsertWall.
                                     var newStartWall = GaiaWall.CreateWall(wall.StartingPoint, newFromPoint);
                                     newStartWall.AddToRoom(wall.Room);
                                     newStartWall.setWallDisplayDistance(Mathf.FloorToInt(Vector3.Distance(wall.StartingPoint.ToVector3(), newFromPoint.ToVector3()) * 10), false);
+                                    this.Result.DataContext.InsertWall(wall.GetLastWall(), newStartWall);
 
                                     var newWall = GaiaWall.CreateWall(newFromPoint, newToPoint);
                                     newWall.AddToRoom(wall.Room);
                                     newWall.setWallDisplayDistance(Mathf.FloorToInt(Vector3.Distance(newFromPoint.ToVector3(), newToPoint.ToVector3()) * 10), false);
+                                    this.Result.DataContext.InsertWall(newStartWall, newWall);
                                     wall.ChangeWallStartingPoint(newToPoint);
 
                                     float center = newWall.GetWallRealDistance() / 2f;
@@ -825,7 +827,7 @@ namespace GaiaDrawingEnginee
                         Vector3 end2 = new Vector3(_newEndV2.x, 0, _newEndV2.y);
 
                         Vector3 start4 = new Vector3(_newEndV2.x, 0, _newEndV2.y);
-                        Vector3 end4 = new Vector3(nextWall.EndingPoint.X, 0, nextWall.EndingPoint.Z);
+                        Vector3 end4 = nextWall != null ? new Vector3(nextWall.EndingPoint.X, 0, nextWall.EndingPoint.Z) : start4;
 
                         var allPoints = this.Result.DataContext.GetPoints();
                         for (int i = 0; i < allPoints.Count; i++)
@@ -833,7 +835,7 @@ namespace GaiaDrawingEnginee
                             GaiaPoint _item = allPoints[i];
                             if (_item.GUID != lastWall.StartingPoint.GUID && _item.GUID != lastWall.EndingPoint.GUID
                                 && _item.GUID != curWall.StartingPoint.GUID && _item.GUID != curWall.EndingPoint.GUID
-                                && _item.GUID != nextWall.StartingPoint.GUID && _item.GUID != nextWall.EndingPoint.GUID)
+                                && _item.GUID != nextWall?.StartingPoint.GUID && _item.GUID != nextWall?.EndingPoint.GUID)
                             {
                                 if (Vector3Extensions.GetPointToLineDistance(_item.ToVector3(), start1, end1) <= minLength)
                                 {
@@ -847,7 +849,7 @@ namespace GaiaDrawingEnginee
                                     break;
                                 }
 
-                                if (Vector3Extensions.GetPointToLineDistance(_item.ToVector3(), start4, end4) <= minLength)
+                                if (nextWall != null && Vector3Extensions.GetPointToLineDistance(_item.ToVector3(), start4, end4) <= minLength)
                                 {
                                     isOK = false;
                                     break;
@@ -862,7 +864,7 @@ namespace GaiaDrawingEnginee
                             for (int i = 0; i < allLines.Count; i++)
                             {
                                 GaiaWall _item = allLines[i];
-                                if (_item.GUID != curWall.GUID && _item.GUID != lastWall.GUID && _item.GUID != nextWall.GUID)
+                                if (_item.GUID != curWall.GUID && _item.GUID != lastWall.GUID && _item.GUID != nextWall?.GUID)
                                 {
                                     //与周边线的距离
                                     if (Vector3Extensions.GetPointToLineDistance(start2, _item.StartingPoint.ToVector3(), _item.EndingPoint.ToVector3()) <= minLength)
@@ -958,7 +960,7 @@ namespace GaiaDrawingEnginee
                             for (int i = 0; i < allLines.Count; i++)
                             {
                                 GaiaWall _item = allLines[i];
-                                if (_item.GUID != curWall.GUID && _item.GUID != lastWall.GUID && _item.GUID != nextWall.GUID)
+                                if (_item.GUID != curWall.GUID && _item.GUID != lastWall.GUID && _item.GUID != nextWall?.GUID)
                                 {
                                     //与周边线的距离
                                     if (Vector3Extensions.GetPointToLineDistance(_newStartVv3, _item.StartingPoint.ToVector3(), _item.EndingPoint.ToVector3()) <= minLength)
@@ -1817,7 +1819,7 @@ namespace GaiaDrawingEnginee
                         }
                     }
                     this.Result.DataContext.DeletePoint(February_Lwin1.EndingPoint);
-                    deleteWallGUIDs.Add(February_Lwin1.EndingPoint.GUID);
+                    deleteWallGUIDs.Add(February_Lwin1.GUID);
                     February_Lwin1.Delete();
 
                     var tmpWallMasks1 = relationWall.GetRoomWallMarks();
@@ -1832,7 +1834,7 @@ namespace GaiaDrawingEnginee
                     }
 
                     this.Result.DataContext.DeletePoint(relationWall.EndingPoint);
-                    deleteWallGUIDs.Add(relationWall.EndingPoint.GUID);
+                    deleteWallGUIDs.Add(relationWall.GUID);
                     relationWall.Delete();
 
                     var tmpWallMasks2 = mask.Wall.GetRoomWallMarks();
@@ -1847,7 +1849,7 @@ namespace GaiaDrawingEnginee
                     }
 
                     this.Result.DataContext.DeletePoint(mask.Wall.EndingPoint);
-                    deleteWallGUIDs.Add(mask.Wall.EndingPoint.GUID);
+                    deleteWallGUIDs.Add(mask.Wall.GUID);
                     mask.Wall.Delete();
 
                     var tmpWallMasks3 = February_Lwin2.GetRoomWallMarks();
@@ -1861,6 +1863,7 @@ namespace GaiaDrawingEnginee
                         }
                     }
 
+                    deleteWallGUIDs.Add(February_Lwin2.GUID);
                     February_Lwin2.Delete();
 
                     this.Result.DataContext.RefreshAllPointsSequence();
@@ -2333,13 +2336,13 @@ namespace GaiaDrawingEnginee
             {
                 attachment.UpdUpdateLWinSpecificationAndHeightFromGroundate(Aspecification, heightFromGround, AdisplaySpecification, Bspecification, BdisplaySpecification);
                 result.Attachment = attachment;
-                // The second call overwrites the face offset with the B leg's centre, so the A-leg
-                // offset written just before is not kept.
+                // The B leg's centre is written first and then replaced by the A leg's centre,
+                // so the face offset kept is the A-leg one.
+                attachment.UpdateOffsetOfFaceWallStartingPoint(Bspecification.Length / 2);
                 attachment.UpdateOffsetOfFaceWallStartingPoint(Aspecification.Length / 2);
                 var gaiaWallA = this.Result.DataContext.GetWall(attachment.AttachedWallFaceGUID);
                 this.ChangedDoubleFaceAttachmentOrWallMarkSetWallSize(gaiaWallA.Room, gaiaWallA, Aspecification.Length, AdisplaySpecification.Length, false, true);
                 result.AffactedWalls.Add(gaiaWallA);
-                attachment.UpdateOffsetOfFaceWallStartingPoint(Bspecification.Length / 2);
 
                 // The B leg of an L window is always the wall starting at the A leg's end point.
                 var gaiaWallB = gaiaWallA.EndingPoint.GetStartPointWall();
