@@ -208,8 +208,7 @@ namespace GaiaDrawingEnginee
         #endregion //AffectedRoom
 
         /// <summary>
-        /// Resets all tracked room state; the lazy _CurrentRoom and _ActiveRooms caches are left as
-        /// they are.
+        /// Resets all tracked room state, including the lazy _CurrentRoom and _ActiveRooms caches.
         /// </summary>
         internal void ClearRecourses()
         {
@@ -217,6 +216,8 @@ namespace GaiaDrawingEnginee
             AffactRoomGUIDs.Clear();
             ActiveRoomsGuIDs.Clear();
             CurrentRoomGuID = null;
+            _CurrentRoom = null;
+            _ActiveRooms = null;
         }
 
         #region Xml
@@ -280,6 +281,8 @@ namespace GaiaDrawingEnginee
             // A fresh data context replaces the old one before loading, so rooms and points from
             // the previous state do not mix with the loaded ones.
             DataContext = new DataContext();
+            _CurrentRoom = null;
+            _ActiveRooms = null;
             DataContext.SetValues(selfElement);
 
             AffactRoomGUIDs = new List<string>();
