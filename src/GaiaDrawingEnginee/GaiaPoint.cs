@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Linq;
+using System.Globalization;
 using System.Runtime.Serialization;
 using UnityEngine;
 
@@ -268,12 +269,11 @@ namespace GaiaDrawingEnginee
         /// <param name="selfElement"></param>
         internal void WriteToXML(XmlDocument document, XmlElement selfElement)
         {
-            // Floats are written with the current culture and read back with float.Parse in the
-            // current culture, so saving and loading under different number formats can fail or
-            // give other values.
-            selfElement.SetAttribute("X", X.ToString());
-            selfElement.SetAttribute("Y", Y.ToString());
-            selfElement.SetAttribute("Z", Z.ToString());
+            // Floats are written with the invariant culture so they read back the same under any
+            // number format.
+            selfElement.SetAttribute("X", X.ToString(CultureInfo.InvariantCulture));
+            selfElement.SetAttribute("Y", Y.ToString(CultureInfo.InvariantCulture));
+            selfElement.SetAttribute("Z", Z.ToString(CultureInfo.InvariantCulture));
             selfElement.SetAttribute("Sequence", Sequence.ToString());
 
             WriteToXML(selfElement);
@@ -285,13 +285,23 @@ namespace GaiaDrawingEnginee
         /// <param name="selfElement"></param>
         internal void SetValuesFromSelfElement(XElement selfElement, DataContext dataContext)
         {
-            X = float.Parse(selfElement.Attribute("X").Value);
-            Y = float.Parse(selfElement.Attribute("Y").Value);
-            Z = float.Parse(selfElement.Attribute("Z").Value);
+            X = ParseFloat(selfElement.Attribute("X").Value);
+            Y = ParseFloat(selfElement.Attribute("Y").Value);
+            Z = ParseFloat(selfElement.Attribute("Z").Value);
 
             Sequence = int.Parse(selfElement.Attribute("Sequence").Value);
 
             _SetValuesFromXmlElement(selfElement, dataContext);
+        }
+
+        internal static float ParseFloat(string value)
+        {
+            float result;
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+            {
+                return result;
+            }
+            return float.Parse(value);
         }
 
         #endregion // Xml

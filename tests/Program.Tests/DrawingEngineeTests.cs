@@ -52,6 +52,23 @@ namespace Program.Tests
             Assert.Equal(2, undone.GetWalls().Count);
             Assert.True(Near(undone.GetLastPoint().ToVector3(), new Vector3(400, 0, 300)));
             Assert.True(status.CanReDo);
+
+            // A plan saved under a comma-decimal culture reads back with the same coordinates.
+            var half = DrawingEnginee.CreateInstance(s => { }, s => { }, s => { });
+            half.Start(new Vector3(0.5f, 0, 0), new Vector3(0.5f, 0, 300), new List<Vector3> { new Vector3(-50, 0, 150) });
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            string xml;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                xml = half.ToString();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+            var loaded = DrawingEnginee.Wakeup(xml, s => { }, s => { }, s => { });
+            Assert.All(loaded.Result.DataContext.GetPoints(), p => Assert.Equal(0.5f, p.X));
         }
     }
 }
