@@ -56,9 +56,9 @@ namespace GaiaDrawingEnginee {
         GaiaPoint _FirstPoint;
         public GaiaPoint FirstProint {
             get {
-                // Resolved once and then cached. SetFirstPoint changes only the GUID and leaves
-                // the cached point in place.
-                if (_FirstPoint == null) {
+                // Resolved once and then cached. The cached point is resolved again when
+                // FirstPointGUID no longer matches it.
+                if (_FirstPoint == null || _FirstPoint.GUID != FirstPointGUID) {
                     _FirstPoint = ((DataContext)DataContext).GetPoint(FirstPointGUID);
                 }
                 return _FirstPoint;
@@ -275,7 +275,7 @@ namespace GaiaDrawingEnginee {
                     points.Add(_line.EndingPoint);
                 }
             }
-            points.OrderBy(t => t.Sequence).ToList();
+            points = points.OrderBy(t => t.Sequence).ToList();
             return points;
         }
 
@@ -396,7 +396,7 @@ namespace GaiaDrawingEnginee {
                         _wallMark.WallMarkType == Attachment.WallMarkType.Flue) {
                         // Integer arithmetic: a height of 2800 and a mark height of 40 give 280 -
                         // 20 = 260.
-                        _wallMark.Specification.Height = rHeight / 10 - _wallMark.Specification.Height / 2;
+                        _wallMark.Move(new UnityEngine.Vector3(_wallMark.Position.x, rHeight / 10 - _wallMark.Specification.Height / 2, _wallMark.Position.z));
                     }
                     else if (_wallMark.WallMarkType == Attachment.WallMarkType.WallBeam) {
                         // Beams keep x and z and are moved so that their centre sits half their
@@ -423,7 +423,7 @@ namespace GaiaDrawingEnginee {
                         };
                         // The new position is half the mark's length from the wall start, along
                         // the wall.
-                        var moveV3 = Vector3.MoveTowards(_wall.StartingPoint.ToVector3(), _wall.EndingPoint.ToVector3(), _wallMark.Specification.Length / 2);
+                        var moveV3 = Vector3.MoveTowards(_wall.StartingPoint.ToVector3(), _wall.EndingPoint.ToVector3(), tempSP3.Length / 2);
                         _wallMark.UpdateSpecificationAndPosition(tempSP3, moveV3);
                     }
                 }
