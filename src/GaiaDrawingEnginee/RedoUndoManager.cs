@@ -107,6 +107,10 @@ namespace GaiaDrawingEnginee
         public void Clear()
         {
             ClearRecourses();
+            if (RedoUndoChangedCallback != null)
+            {
+                RedoUndoChangedCallback(this);
+            }
         }
     }
 }
