@@ -251,12 +251,12 @@ namespace GaiaDrawingEnginee
                                         if (changeWallData.wallDistance - 5 <= changeDis)
                                         {
                                             changeDis -= (changeWallData.wallDistance - 5);
-                                            // MoveTowards with -5 steps away from the end, so the
-                                            // end lands 5 units behind the start along the wall's
-                                            // reverse direction.
+                                            // MoveTowards with 5 steps towards the end, so the
+                                            // end lands 5 units ahead of the start along the wall's
+                                            // own direction.
                                             var endingV3 = Vector3.MoveTowards(_wall.StartingPoint.ToVector3(),
                                                 _wall.EndingPoint.ToVector3(),
-                                                -5); ;
+                                                5); ;
                                             _wall.EndingPoint.MoveTo(endingV3);
                                             _wall.setWallDoubleFaceChangeRoomStatus();
                                             changedGaiaWalls.Add(_wall);
@@ -336,7 +336,7 @@ namespace GaiaDrawingEnginee
                                     changeDis -= (changeWallData.wallDistance - 5);
                                     var endingV3 = Vector3.MoveTowards(_wall.StartingPoint.ToVector3(),
                                         _wall.EndingPoint.ToVector3(),
-                                        -5); ;
+                                        5); ;
                                     _wall.EndingPoint.MoveTo(endingV3);
                                     _wall.setWallDoubleFaceChangeRoomStatus();
                                     changedGaiaWalls.Add(_wall);
@@ -383,7 +383,7 @@ namespace GaiaDrawingEnginee
                                     changeDis -= (changeWallData.wallDistance - 5);
                                     var endingV3 = Vector3.MoveTowards(_wall.StartingPoint.ToVector3(),
                                         _wall.EndingPoint.ToVector3(),
-                                        -5); ;
+                                        5); ;
                                     _wall.EndingPoint.MoveTo(endingV3);
                                     _wall.setWallDoubleFaceChangeRoomStatus();
                                     changedGaiaWalls.Add(_wall);
