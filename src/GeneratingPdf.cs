@@ -178,6 +178,10 @@ public class GeneratingPdf
                     {
                         AddImageToCell(tempList[j].texture, tempList[j].LogoTexture, cell, datatable);
                     }
+                    else
+                    {
+                        AddCell("", datatable, false);
+                    }
                     AddCell(tempList[j].Unit, datatable, false);
                     AddCell(tempList[j].Number, datatable, false);
                     AddCell(tempList[j].Price, datatable, false);
