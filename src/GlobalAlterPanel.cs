@@ -117,7 +117,7 @@ public class GlobalAlterPanel : MonoBehaviour
         });
         oneSureBtn.onClick.AddListener(() =>
         {
-            callback?.Invoke(false);
+            callback?.Invoke(true);
             Close();
         });
     }
