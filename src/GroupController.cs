@@ -421,10 +421,7 @@ public class GroupController : MonoBehaviour
 								// The 3D model child faces opposite to the 2D angle, hence 180
 								// minus the angle. The same convention appears in the unarrayed
 								// branch.
-								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)float.Parse(chairArryNode.Rotation.Split(new char[]
-								{
-									'_'
-								})[0]), 0f);
+								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)productDataByGUID.angle, 0f);
 							}
 							product3DGObj.transform.SetParent(GlobalObject.furniturePanel.transform);
 							product3DGObj.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -482,17 +479,11 @@ public class GroupController : MonoBehaviour
 								{
 									if (chairArryNode.IsGroup)
 									{
-										gameObject4.transform.localEulerAngles = new Vector3(0f, -float.Parse(chairArryNode.Rotation.Split(new char[]
-										{
-											'_'
-										})[0]), 0f);
+										gameObject4.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProductByGUID.angel, 0f);
 									}
 									else
 									{
-										gameObject4.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - float.Parse(chairArryNode.Rotation.Split(new char[]
-										{
-											'_'
-										})[0]), 0f);
+										gameObject4.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)houseGroupProductByGUID.angel, 0f);
 									}
 								}
 								gameObject4.transform.SetParent(GlobalObject.furniturePanel.transform);
