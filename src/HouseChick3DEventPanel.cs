@@ -420,10 +420,11 @@ public class HouseChick3DEventPanel : UIBase
         }
         else
         {
-            // data can be null on this branch, and then this line throws.
-            PCController.pcController.showAlertMessage(data.ErrorMessage, 3.0f);
+            // data can be null on this branch.
+            string errorMessage = data != null ? data.ErrorMessage : string.Empty;
+            PCController.pcController.showAlertMessage(errorMessage, 3.0f);
             PCExampleClass example1 = new PCExampleClass();
-            example1.UploadAppDiagnosisForError("HouseChick3DEventPanel - ProductCallBack ErrorMessage: " + data.ErrorMessage);
+            example1.UploadAppDiagnosisForError("HouseChick3DEventPanel - ProductCallBack ErrorMessage: " + errorMessage);
         }
     }
 
@@ -659,12 +660,11 @@ public class HouseChick3DEventPanel : UIBase
             for (int j = 0; j < PriceOptionDetails.Count; j++)
             {
                 ServiceResponseProductPriceOptionDetailData itemPriceOptionDetail = PriceOptionDetails[j];
-                // The break stops counting at one, so chooseLeastCount never goes above 1 and the
-                // block below is never entered.
+                // This counts the selectable details of the option; the block below needs more
+                // than one.
                 if (itemPriceOption.ID == itemPriceOptionDetail.PriceOptionID && itemPriceOptionDetail.DisplayType == 1)
                 {
                     chooseLeastCount++;
-                    break;
                 }
             }
 
