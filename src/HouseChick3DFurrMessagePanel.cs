@@ -146,9 +146,9 @@ public class HouseChick3DFurrMessagePanel : UIBase
             {
                 if (lockPercentTog.isOn)
                 {
-                    // long.Parse throws on a decimal entry such as "80.5", even though the range
-                    // check before it has passed.
-                    lengthInput.text = (long.Parse(widthInput.text) * percent).ToString("F0");
+                    // Parsed as a double so a decimal entry such as "80.5" is accepted, as the
+                    // range check before it is.
+                    lengthInput.text = (double.Parse(widthInput.text) * percent).ToString("F0");
                 }
             }
             
