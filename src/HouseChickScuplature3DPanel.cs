@@ -114,8 +114,8 @@ public class HouseChickScuplature3DPanel : UIBase
             Close();
         });
         mirrorBtn.onClick.AddListener(()=> {
-            // Moves two steps per press, so only two of the four MirrorEnum values are reached
-            // from a given start.
+            // Moves two steps per press, so only the left-right flip (x) is toggled; a front-back
+            // flip (z) would turn the sculpture into its wall. The wall decoration panel does the same.
             EnumIndex += 2;
             string name = ((MirrorEnum)(EnumIndex % 4)).ToString();
             string childName = name.Substring(1, name.Length - 1);
@@ -173,10 +173,11 @@ public class HouseChickScuplature3DPanel : UIBase
                     }
                     favrioutSate = state;
         });
-        // Without a stored mirror value, EnumIndex keeps whatever it held from the last product
-        // shown.
+        // Without a stored mirror value, EnumIndex starts again from the default MirrorEnum value.
         if (!string.IsNullOrEmpty(CType.paramsAry.MirrorValue)) {
             EnumIndex = (int)System.Enum.Parse(typeof(MirrorEnum), "a" + CType.paramsAry.MirrorValue);
+        } else {
+            EnumIndex = 0;
         }
         heightIput.text = CType.paramsAry.height.ToString("F0");
         widthInput.text = CType.paramsAry.width.ToString("F0");
