@@ -135,6 +135,7 @@ public class HouseClickYaoXian3DPanel : UIBase
         // F0 shows whole numbers, e.g. 35.6 is shown as "36".
         widthInput.text = CType.paramsAry.width.ToString("F0");
         disLandInput.text = CType.paramsAry.margin.ToString("F0");
+        toggle.isOn = CType.paramsAry.isUseAllRoom == 1;
     }
 
     private void CombineMethod(string method, ChangeType ctype)
