@@ -307,6 +307,10 @@ public class HouseTypeSearchPanel : MonoBehaviour,UIInterface
 	private void SearchSelectBack(GameObject go)
 	{
 		dropTemplate.Close();
+		if (cityPanel.activeSelf)
+		{
+			closeCityBtn.onClick.Invoke();
+		}
 		cityPanel.SetActive (false);
 		searchInput.placeholder.GetComponent<Text>().text = "";
         SearchBtnState = !string.IsNullOrEmpty(searchInput.text);

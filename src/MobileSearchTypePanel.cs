@@ -210,6 +210,10 @@ public class MobileSearchTypePanel : MobileUIBase
     void SearchSelectBack(GameObject go)
     {
         dropTemplate.Close();
+        if (cityPanel.activeSelf)
+        {
+            closeCityBtn.onClick.Invoke();
+        }
         cityPanel.SetActive(false);
         SearchBtnState = !string.IsNullOrEmpty(searchInput.text);
         searchInput.placeholder.GetComponent<Text>().text = "";
