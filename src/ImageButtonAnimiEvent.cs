@@ -45,16 +45,16 @@ public class ImageButtonAnimiEvent : MonoBehaviour,IPointerEnterHandler, IPointe
         {
             if (firstin)
                 Leftx= LeftObj.localPosition.x;
-            // If exit fires first, the stored rest becomes the current x and the object shifts by
-            // limit from there.
-            LeftObj.DOLocalMoveX(Leftx + limit, speed).SetEase(Ease.InOutFlash);
+            // If exit fires first, the stored rest becomes the current x and the object stays
+            // there.
+            LeftObj.DOLocalMoveX(Leftx, speed).SetEase(Ease.InOutFlash);
 
         }
         if (RightObj != null)
         {
             if (firstin)
                 rightx = RightObj.localPosition.x;
-            RightObj.DOLocalMoveX(rightx - limit, speed).SetEase(Ease.InOutFlash);
+            RightObj.DOLocalMoveX(rightx, speed).SetEase(Ease.InOutFlash);
 
         }
         
