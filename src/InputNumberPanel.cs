@@ -304,7 +304,6 @@ public class InputNumberPanel : MonoBehaviour
 			if (Input.GetKeyDown (KeyCode.Keypad1) || Input.GetKeyDown (KeyCode.Alpha1)) {
 				NumberClick ("1");
 			}
-			oneBtn.onClick.Invoke ();
 			if (Input.GetKeyDown (KeyCode.Keypad2) || Input.GetKeyDown (KeyCode.Alpha2)) {
 				NumberClick ("2");
 			}
