@@ -95,16 +95,16 @@ public partial class IntelligenceIsPut : MonoBehaviour
                 }
             }
             // Without a window, chuangqiang is chosen among the walls GetIntersection reports as
-            // facing menqiang. This block assumes menqiang has end points.
+            // facing menqiang, when menqiang has end points.
             if (!isON)
             {
                 //在没找到窗墙的情况下,如果门是窗时情况下
-                if (menqiang != null)
+                RoomWallDto wall1 = ShareMethods.GetWallDataByGUID(menqiang);
+                RoomPointDto startPoint1 = null;
+                RoomPointDto endPoint1 = null;
+                ShareMethods.GetWallBeginAndEndPoint(wall1, out startPoint1, out endPoint1);
+                if (menqiang != null && startPoint1 != null && endPoint1 != null)
                 {
-                    RoomWallDto wall1 = ShareMethods.GetWallDataByGUID(menqiang);
-                    RoomPointDto startPoint1 = null;
-                    RoomPointDto endPoint1 = null;
-                    ShareMethods.GetWallBeginAndEndPoint(wall1, out startPoint1, out endPoint1);
                     Vector2 beginVec1 = new Vector2((float)startPoint1.x, (float)startPoint1.y);
                     Vector2 endVec1 = new Vector2((float)endPoint1.x, (float)endPoint1.y);
                     List<string> imList = new List<string>();
@@ -183,6 +183,10 @@ public partial class IntelligenceIsPut : MonoBehaviour
                         RoomPointDto startPoint = null;
                         RoomPointDto endPoint = null;
                         ShareMethods.GetWallBeginAndEndPoint(wall, out startPoint, out endPoint);
+                        if (startPoint == null || endPoint == null)
+                        {
+                            continue;
+                        }
                         Vector2 beginVec1 = new Vector2((float)startPoint.x, (float)startPoint.y);
                         Vector2 endVec1 = new Vector2((float)endPoint.x, (float)endPoint.y);
                         if (onTapRoomDto.WallGUIDList.Count == 4)
@@ -360,9 +364,9 @@ public partial class IntelligenceIsPut : MonoBehaviour
                 }
             }
         }
-        // This block sits outside the onTapRoomDto null check, so it needs onTapRoomDto and
-        // chuangtouqiang to be set.
-        if (onTapRoomDto.WallGUIDList.Count > 4)
+        // This block sits outside the onTapRoomDto null check, so it checks onTapRoomDto itself
+        // and needs chuangtouqiang to be set.
+        if (onTapRoomDto != null && onTapRoomDto.WallGUIDList.Count > 4)
         {
             isRectangle = false;
 
@@ -454,7 +458,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
         // For four walls, the check is whether the window wall and door wall share a corner. If
         // they meet, yiguiqiang is the door neighbour. If they face each other, yiguiqiang is the
         // door wall itself.
-        if (onTapRoomDto.WallGUIDList.Count == 4)
+        if (onTapRoomDto != null && onTapRoomDto.WallGUIDList.Count == 4)
         {//户型为矩形时  将床摆在⻔墙窗墙的垂直方向
             isRectangle = true;
             RoomWallDto wallchc = ShareMethods.GetWallDataByGUID(chuangqiang);
@@ -621,7 +625,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
             // These lines need linchuangqiang to be set, meaning a window wall with a neighbour at
             // its start. A door on this neighbour makes it dianshiqiang and the other neighbour
             // shafaqiang.
-            if (wdata11.WallDoorList != null && wdata11.WallDoorList.Count > 0)
+            if (wdata11 != null && wdata11.WallDoorList != null && wdata11.WallDoorList.Count > 0)
             {
                 foreach (RoomWallDoorDto dt in wdata11.WallDoorList)
                 {
@@ -673,7 +677,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
             RoomWallDto wdata111 = ShareMethods.GetWallDataByGUID(linchuangqiang2);
             // This mirrors the check above for linchuangqiang2. When both neighbours have doors,
             // this one runs last and keeps dianshiqiang.
-            if (wdata111.WallDoorList != null && wdata111.WallDoorList.Count > 0)
+            if (wdata111 != null && wdata111.WallDoorList != null && wdata111.WallDoorList.Count > 0)
             {
                 foreach (RoomWallDoorDto dt in wdata111.WallDoorList)
                 {
@@ -715,7 +719,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
             }
 
             //----------------------以上是在窗墙旁边的墙都没有门时
-            if (shafaqiang2 == null || shafaqiang == null && dianshiqiang == null)
+            if ((shafaqiang2 == null || shafaqiang == null) && dianshiqiang == null)
             {
                 //窗墙旁两个墙中较长的墙做沙发墙，另一个墙做电视机墙
                 if (linchuangqiang2Length > linchuangqiangLength)
@@ -840,7 +844,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
             {
                 // This is a substring test: a product matches when its RoomDtoGuid occurs inside
                 // the room's gUID. Deleted products (DeleteStatus 1) are skipped.
-                if (onTapRoomDto.gUID.Contains(pdata.RoomDtoGuid) && pdata.DeleteStatus != 1)
+                if (!string.IsNullOrEmpty(pdata.RoomDtoGuid) && onTapRoomDto.gUID.Contains(pdata.RoomDtoGuid) && pdata.DeleteStatus != 1)
                 {
                     if (pdata.wallGUID != null && pdata.wallGUID.Length > 5)
                     {
