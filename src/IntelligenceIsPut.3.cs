@@ -1051,7 +1051,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
                             // that wall.
                             BGObj2.transform.localPosition = new Vector2(BGObj2.transform.localPosition.x, BGObj2.transform.localPosition.y - chuangtouzaoxingqiangW - 5f);
 
-                            Vector3 roomCenter2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(BGObj.transform.position);
+                            Vector3 roomCenter2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(BGObj2.transform.position);
 
                             newCenterPos = roomCenter2;
 
@@ -1059,7 +1059,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
                             Destroy(BGObj);
                             // When this polygon test on the room's walls passes, the point is
-                            // moved the same distance the opposite way.
+                            // moved the same distance the opposite way from the unshifted point.
                             if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, newCenterPos))
                             {
                                 GameObject BGObj1 = new GameObject();
@@ -1067,7 +1067,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
                                 BGObj1.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 
-                                BGObj1.transform.localPosition = newCenterPos;
+                                BGObj1.transform.localPosition = _createChuangPoint;
 
                                 BGObj1.transform.parent = _cWallCenters.transform;
 
