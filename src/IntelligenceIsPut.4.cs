@@ -366,12 +366,21 @@ public partial class IntelligenceIsPut : MonoBehaviour
 					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position2);
 				}
 			}
-			// In the single-cabinet case the lamp is always created as a 2D product, even when
-			// is3D is set.
+			// In the single-cabinet case one lamp is placed on the single stored cabinet spot.
 			if (createChuangTouGui)
 			{
-				Vector3 position3 = _createChuangTouGui1;
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position3);
+				if (ShareMethods.is3D)
+				{
+					Vector3 pos2D3 = Vector3.zero;
+					Retum3DTaiDengPos(_createChuangTouGui1, out pos2D3);
+					pos2D3 = new Vector3(pos2D3.x / exceptNum, 0f, pos2D3.y / exceptNum);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, pos2D3);
+				}
+				else
+				{
+					Vector3 position3 = _createChuangTouGui1;
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position3);
+				}
 			}
 			if (!createProductIDs.Contains(pros.ID))
 			{
@@ -714,7 +723,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				GameObject gameObject3 = new GameObject();
 				GameObject gameObject4 = wallGObj.transform.Find("Sprite_B").gameObject;
 				gameObject3.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject3.transform.localPosition = zero;
+				gameObject3.transform.localPosition = _createChaJi;
 				gameObject3.transform.parent = gameObject4.transform;
 				if (creataShaFaTapy == 4)
 				{
