@@ -339,8 +339,8 @@ public partial class IntelligenceIsPut : MonoBehaviour
             RoomDto curroom_back = null;
             ShareMethods.Get2DWallMeshInRoom(wallData, out curroom_front, out curroom_back);
             // Choose the wall mesh side that faces cRoom. If the front room exists but is a
-            // different room, the back side is never checked and TargetWallMesh stays null.
-            if (curroom_front != null && curroom_front.gUID.Length > 5)
+            // different room, the back side is checked instead.
+            if (curroom_front != null && curroom_front.gUID.Length > 5 && curroom_front.gUID == cRoom.gUID)
             {
                 if (curroom_front.gUID == cRoom.gUID)
                 {
