@@ -481,9 +481,8 @@ public partial class IntelligenceIsPut:MonoBehaviour
 
                         GameObject prents = GameObject.Find(cRoom.gUID + "_3DFloor");
                         Vector3 retumNum = Vector3.zero;
-                        // In 3D the conversion uses jiuguiqiang even when the sideboard was placed
-                        // on the door wall.
-                        RetumPos(v3, canbianguiW * 10f, jiuguiqiang, out retumNum);
+                        // In 3D the conversion uses the wall the sideboard was placed on.
+                        RetumPos(v3, canbianguiW * 10f, guiBoardOrientation, out retumNum);
                         Vector3 call = new Vector3(retumNum.x / ShareMethods.exceptNum, 0, retumNum.y / ShareMethods.exceptNum);
                         DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, prents, call);
 
