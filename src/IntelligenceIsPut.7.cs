@@ -660,7 +660,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
     #endregion
     #region 获取底摊角度
     /// <summary>
-    /// Only codes "100" and "101" select a wall here. The placement methods also accept "110".
+    /// Codes "100", "101" and "110" select a wall here, the same codes the placement methods accept.
     /// </summary>
     public void getditanAngle(out double angle)
     {
@@ -669,7 +669,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
         {
             guid = chuangtouqiang;
         }
-        else if (onTapRoomDto.romeTypeCode == "101")
+        else if (onTapRoomDto.romeTypeCode == "101" || onTapRoomDto.romeTypeCode == "110")
         {
             if (shafaqiang != null)
             {
