@@ -1179,6 +1179,7 @@ public class LeftMenuManger : UIBase
                 curLeftMenuLevel1.selectState = false;
                 curLeftMenuLevel1 = currentLeftMenu;
                 CloseAllSinglePanel();
+                DestroyExitPrefab();
             }
             else
             {
@@ -1291,6 +1292,7 @@ public class LeftMenuManger : UIBase
         {
             filtBtn.gameObject.SetActive(!isClickPersonal);
             showBtn.gameObject.SetActive(true);
+            DestroyExitPrefab();
             PageCount = 1;
 
             if (curLeftMenuLevel2 != null)
@@ -1324,6 +1326,7 @@ public class LeftMenuManger : UIBase
     public void OnClickLevel3(GameObject item)
     {
         // 点击三级菜单(本设计只相应三级左工具条)
+        DestroyExitPrefab();
         PageCount = 1;
         loadData.Clear();
         loadCompletePages.Clear();
@@ -1661,7 +1664,11 @@ public class LeftMenuManger : UIBase
         }
         // Cleared before loadOtherData so it can send the next request.
         beginLoad = false;
-        loadOtherData(indexStr);
+        // Goes on to the next page still missing after a successful reply.
+        if (state && data.IsOperationSuccess)
+        {
+            loadOtherData(indexStr);
+        }
     }
     /// <summary>
     /// Lays out every favourite group over all pages at once. The server returns them in one list,
@@ -1867,8 +1874,11 @@ public class LeftMenuManger : UIBase
             PCController.pcController.personExecutionLogEnd(ExecutionLogID, personExecutionLogEndcallback);
         }
         beginLoad = false;
-        // Goes on to the next page still missing, whatever this reply held.
-        loadOtherData(indexStr);
+        // Goes on to the next page still missing after a successful reply in scene 1.
+        if (state && data.IsOperationSuccess && ZFTools.IsCurrentScene(1))
+        {
+            loadOtherData(indexStr);
+        }
     }
 
     /// <summary>

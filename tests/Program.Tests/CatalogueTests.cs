@@ -206,6 +206,11 @@ namespace Program.Tests
 
             string[] shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
             Assert.Equal(new[] { "1012", "1011" }, shown);
+            // Then its windows: the doors' slots make way for the windows.
+            left.contentArr[1].transform.Find("1").GetComponent<Button>().onClick.Invoke();
+            ReplacementServer.RunUntil(() => left.ProductParent.Cast<Transform>().Any(t => t.gameObject.activeSelf && t.Find("recordID/1013") != null));
+            shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
+            Assert.Equal(new[] { "1014", "1013" }, shown);
         }
 
         [Fact]
