@@ -15,6 +15,8 @@ public class LoadSolutionImagePanel : UIView
 
     Texture2D loadTexture;
 
+    Texture2D downloadedTexture;
+
     public string imageURL;
 
     /// <summary>
@@ -94,12 +96,20 @@ public class LoadSolutionImagePanel : UIView
     {
         mask.SetActive(true);
 
-        // This overload ignores smallTexture and leaves renderType unchanged, so sharing depends
-        // on an earlier call.
+        if (smallTexture != null)
+        {
+            image.texture = smallTexture;
+            loadTexture = smallTexture;
+            mask.SetActive(false);
+        }
+
+        // This overload carries no render type, so sharing stays off for this view.
         if (!string.IsNullOrEmpty(bigUrl) && gameObject.activeSelf)
         {
             StartCoroutine(GetRenderImage(bigUrl));
         }
+        imageURL = bigUrl;
+        renderType = -1;
     }
 
     IEnumerator GetRenderImage(string str)
@@ -110,6 +120,11 @@ public class LoadSolutionImagePanel : UIView
         if (string.IsNullOrEmpty(www.error) && www.isDone)
         {
             Texture2D tex = www.texture;
+            if (downloadedTexture != null)
+            {
+                Destroy(downloadedTexture);
+            }
+            downloadedTexture = tex;
             image.texture = tex;
             loadTexture = tex;
             mask.SetActive(false);
@@ -126,6 +141,11 @@ public class LoadSolutionImagePanel : UIView
         base.Close();
         // Stopping the coroutines keeps a late download from filling the image after it is closed.
         StopAllCoroutines();
+        if (downloadedTexture != null)
+        {
+            Destroy(downloadedTexture);
+            downloadedTexture = null;
+        }
         loadTexture = null;
         image.texture = null;
         imageURL = null;
