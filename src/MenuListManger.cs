@@ -82,7 +82,7 @@ public class MenuListManger : UIBase
         {
             // Each pooled button is parented under previousParent with its rotation and scale
             // reset, named by its index, and has its mask and text hidden.
-            var p = Instantiate(LoadPrefab(""));
+            var p = Instantiate(LoadPrefab(previouseMenuMixPrefab));
             p.transform.SetParent(this.previousParent);
             p.transform.localEulerAngles = Vector3.zero;
             p.transform.localScale = Vector3.one;
@@ -140,12 +140,12 @@ public class MenuListManger : UIBase
 		// When any filter (material, style or extra attributes) is set, the request uses the given
 		// productID and pageIndex; otherwise it always asks for page 1 of the current level-one
 		// menu.
-		if (!filterMaterail.Equals ("") || !filterStyle.Equals ("") || filterExtra.Count > 0) {
+		if (!filterMaterail.Equals ("") || !filterStyle.Equals ("") || (filterExtra != null && filterExtra.Count > 0)) {
             // The "全部" option is sent as an empty string, and the field itself is overwritten, so
             // a later call sees the filter as cleared.
             filterMaterail = filterMaterail.Equals("全部") ? "" : filterMaterail;
             filterStyle = filterStyle.Equals("全部") ? "" : filterStyle;
-            if (filterExtra.Count > 0)
+            if (filterExtra != null && filterExtra.Count > 0)
             {
                 // Only the first value of the first extra attribute is checked; if it is "全部" the
                 // whole extra list becomes null and is sent as null.

@@ -298,7 +298,7 @@ namespace Start
             Set(house, "measureObj", Resources.Load<GameObject>("PC/3D/ClickMeasurPanel"));
             // UIBase panels sit one level down, where deleteOtherDviceGObj does not destroy them by name.
             GameObject manager = Child(pcCanvas, "UIBaseManger", typeof(UIBaseManger));
-            // MenuListManger, which no script reaches, loads its button from the empty resource path: it is not in the scene.
+            // MenuListManger, which no script reaches, loads its button from a resource path no prefab is registered for: it is not in the scene.
             Panels(manager, typeof(UIBase), typeof(NewBuildPanel), typeof(MenuListManger));
             Panels2D(manager);
             // The number entry that wall sizes open, found by name under PCCanvas.
