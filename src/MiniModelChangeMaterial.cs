@@ -818,6 +818,14 @@ public class MiniModelChangeMaterial
                     new Vector2(width, height), new Vector2((float) onChangeMat.texOffsetX,
                         (float) onChangeMat.texOffsetY), onChangeMat.TexAngle, true, true, matdata.ID);
             }
+            else
+            {
+                CUserInterface.fnSetLoading("0");
+            }
+        }
+        else
+        {
+            CUserInterface.fnSetLoading("0");
         }
     }
 
@@ -1312,6 +1320,7 @@ public class MiniModelChangeMaterial
 
             if (matChange != null)
             {
+                var libraryGiven = matdata != null;
                 RoomProductMiniModelChangeMat onChangeMat = null;
                 foreach (var changeMatData in matChange)
                     if (changeMatData.subModelMatName == mat.name || changeMatData.subModelMatName.Contains(mat.name) ||
@@ -1343,10 +1352,13 @@ public class MiniModelChangeMaterial
                         matdata.DiffuseHeight, matdata.DiffuseHeight, out width, out height);
                     // The previous default size is captured before it is overwritten, so this call
                     // scales against the old default while the record takes the size of the new
-                    // library texture.
+                    // library texture, when one is given.
                     defaultTexSize = new Vector2(onChangeMat.deffaultSizeWidth, onChangeMat.deffaultSizeHeight);
-                    onChangeMat.deffaultSizeWidth = width;
-                    onChangeMat.deffaultSizeHeight = height;
+                    if (libraryGiven)
+                    {
+                        onChangeMat.deffaultSizeWidth = width;
+                        onChangeMat.deffaultSizeHeight = height;
+                    }
                 }
 
                 // The value is "<mode>_<a>_<b>": 0 sets the size, 1 sets the offset and 2 sets the
