@@ -265,8 +265,8 @@ public class HouseSearchResultPanel : MonoBehaviour
     }
     private IEnumerator LoadSolutionImage(bool isDragEndCall = false)
     {
-        // The queue is handled one entry at a time from its head. An entry is removed only after
-        // its image is set or its download reports an error.
+        // The queue is handled one entry at a time from its head. An entry is removed after its
+        // image is set, its image is gone or its download reports an error.
         while (waitLoading.Count > 0)
         {
             status = LoadStatus.Loading;
@@ -321,6 +321,8 @@ public class HouseSearchResultPanel : MonoBehaviour
                         if (waitLoading.Count > 0)
                             waitLoading.RemoveAt(0);
                     }
+                    else if (waitLoading.Count > 0)
+                        waitLoading.RemoveAt(0);
 
 
                 }

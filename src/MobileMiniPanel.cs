@@ -602,9 +602,8 @@ public class MobileMiniPanel : MonoBehaviour
 
     private IEnumerator LoadSolutionImage()
     {
-        // Items are taken from the head of waitLoading one at a time, and the head is only removed
-        // after a successful download with a live image. A failed request leaves the same entry at
-        // the head, so the loop retries that URL on each pass.
+        // Items are taken from the head of waitLoading one at a time, and the head is removed after
+        // each attempt. A failed request or a destroyed image drops that entry without a retry.
         while (waitLoading.Count > 0)
         {
             status = LoadStatus.Loading;
@@ -634,6 +633,10 @@ public class MobileMiniPanel : MonoBehaviour
                     var drag = dic["dragImage"] as Image;
                     drag.sprite = temSprite;
                 }
+            }
+            else if (waitLoading.Count > 0)
+            {
+                waitLoading.RemoveAt(0);
             }
             // Unused assets are unloaded after every image because each download makes a new
             // texture and sprite.

@@ -391,9 +391,8 @@ public class MobileSearchReeultPanel : MobileUIBase
                 Sprite temSprite = Sprite.Create(text, new Rect(0, 0, text.width, text.height), new Vector2(0.5f, 0.5f));
                 image.sprite = temSprite;
                 loadingImage.gameObject.SetActive(false);
-                // An entry leaves the queue only in the cached, success-with-image and error
-                // branches; when the download succeeds but the image is gone the head stays and is
-                // fetched again on the next pass.
+                // An entry leaves the queue in the cached, success and error branches, also when
+                // the download succeeds but the image is gone.
                 if (waitLoading.Count > 0)
                 {
                     waitLoading.RemoveAt(0);
@@ -435,6 +434,10 @@ public class MobileSearchReeultPanel : MobileUIBase
                         {
                             waitLoading.RemoveAt(0);
                         }
+                    }
+                    else if (waitLoading.Count > 0)
+                    {
+                        waitLoading.RemoveAt(0);
                     }
                 }
                 else if (!string.IsNullOrEmpty(wwwBack.error))
