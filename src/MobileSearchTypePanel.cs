@@ -140,6 +140,8 @@ public class MobileSearchTypePanel : MobileUIBase
             {
                 CUserInterface.StartLocation("false");
                 localBtn.interactable = true;
+                elpise = 0;
+                Updater.Instance.RemoveFun(UpdateLoacateState);
             }
             localInput.color = new Color(0.6392157f, 0.6392157f, 0.6392157f, 1);
             localInput.text = data;
@@ -242,7 +244,8 @@ public class MobileSearchTypePanel : MobileUIBase
                 return;
             }
             // No request is sent until a city is chosen, because the query needs the city.
-            if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr))
+            if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr)
+                || localInput.text.Equals("正在定位所在城市...") || localInput.text.Equals("无法获取当前城市，请手动选择"))
             {
                 return;
             }
@@ -415,6 +418,7 @@ public class MobileSearchTypePanel : MobileUIBase
         if (!localBtn.interactable)
         {
             localBtn.interactable = true;
+            elpise = 0;
             Updater.Instance.RemoveFun(UpdateLoacateState);
         }
     }
