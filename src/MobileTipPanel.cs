@@ -253,7 +253,7 @@ public class MobileTipPanel : MobileUIBase
     {
         DrawRoomScript.drawRoomScript.EndDrawRoom();
         SliderDrawTip.SetActive(false);
-        if (ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto != null && !string.IsNullOrEmpty(ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.downLoadUrl))
+        if (ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto != null && !string.IsNullOrEmpty(ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.downLoadUrl) && ShareMethods.currentProgramData.PointList != null)
         {
             //判断是否包含“设为起点”
             var counts = 0;
