@@ -22,8 +22,9 @@ public class MobileUIManager : MonoBehaviour
         if (Instance != null)
         {
             DestroyImmediate(gameObject);
+            return;
         }
-        // The instance is replaced even after a duplicate object is destroyed.
+        // The instance is kept when a duplicate object is destroyed.
         _instance = this;
     }
 
