@@ -451,6 +451,7 @@ public class MoblieTopPanel : MonoBehaviour {
     /// </summary>
     private void setClickListener () {
         btnDrawWall.onClick.AddListener (MobileToUnity.DrawHouse);
+        btn2DOr3D.onClick.AddListener (Switch2DOr3D);
 
         btnCopy.onClick.AddListener (() => {
         });
