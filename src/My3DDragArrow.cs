@@ -317,11 +317,11 @@ public class My3DDragArrow : MonoBehaviour
                 Vector2 endP = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(new Vector2(pos3.x, pos3.z), v2, v22);
                 Vector2 posv2 = endP - beginP;
 
-                // The assignment adds world-space x and z to the local position, so the sum is
+                // The assignment adds the delta to the local x and z, so the sum is
                 // taken in local space; posv2 is a delta between two points projected onto the
                 // arrow's ground line.
-                transform.localPosition = new Vector3(transform.position.x + posv2.x, transform.position.y, transform.position.z + posv2.y);
-                curGobj.transform.localPosition = new Vector3(curGobj.transform.position.x + posv2.x, curGobj.transform.position.y, curGobj.transform.position.z + posv2.y);
+                transform.localPosition = new Vector3(transform.localPosition.x + posv2.x, transform.localPosition.y, transform.localPosition.z + posv2.y);
+                curGobj.transform.localPosition = new Vector3(curGobj.transform.localPosition.x + posv2.x, curGobj.transform.localPosition.y, curGobj.transform.localPosition.z + posv2.y);
                 // Distance is always non-negative, so along a rotated arrow the readout shows how
                 // far the product has moved, not which way.
                 realD = (int)(Vector3.Distance(oldLocalPosition, curGobj.transform.localPosition) * ShareMethods.exceptNum * 10);
@@ -349,8 +349,8 @@ public class My3DDragArrow : MonoBehaviour
                 Vector2 endP = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(new Vector2(pos3.x, pos3.z), v2, v22);
                 Vector2 posv2 = endP - beginP;
 
-                transform.localPosition = new Vector3(transform.position.x + posv2.x, transform.position.y, transform.position.z + posv2.y);
-                curGobj.transform.localPosition = new Vector3(curGobj.transform.position.x + posv2.x, curGobj.transform.position.y, curGobj.transform.position.z + posv2.y);
+                transform.localPosition = new Vector3(transform.localPosition.x + posv2.x, transform.localPosition.y, transform.localPosition.z + posv2.y);
+                curGobj.transform.localPosition = new Vector3(curGobj.transform.localPosition.x + posv2.x, curGobj.transform.localPosition.y, curGobj.transform.localPosition.z + posv2.y);
                 realD = (int)(Vector3.Distance(oldLocalPosition, curGobj.transform.localPosition) * ShareMethods.exceptNum * 10);
             }
             else if (isRoomPro && curRoomPro.checkOnTheWall())
@@ -415,7 +415,7 @@ public class My3DDragArrow : MonoBehaviour
                         float maxY = Mathf.Abs(xnt.GetComponent<BoxCollider>().bounds.max.y - xnt.GetComponent<BoxCollider>().bounds.min.y);
                         // This reads curRoomPro, the selected product, not the product named in
                         // the message.
-                        if (ShareMethods.GetProductDataByGUID(rProGuid) != null && curRoomPro.checkOnTheWall())
+                        if (ShareMethods.GetProductDataByGUID(rProGuid) != null && curRoomPro != null && curRoomPro.checkOnTheWall())
                         {
                             onTheWall = true;
                         }
