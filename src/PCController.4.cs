@@ -692,7 +692,7 @@ public partial class PCController : MonoBehaviour
 		// so the layout is stored before the application closes.
 		if (UIBaseManger.GetWindow<NewBuildPanel>() != null)
 		{
-			if (UIBaseManger.GetWindow<NewBuildPanel>().IsExitPCApp)
+			if (state && data.IsOperationSuccess && UIBaseManger.GetWindow<NewBuildPanel>().IsExitPCApp)
 			{
 				UIBaseManger.Instance.ExitSystem = true;
 				Application.Quit();
