@@ -300,6 +300,7 @@ public partial class PCController : MonoBehaviour
                 airoom.GUID = ai.GUID;
                 airoom.StyleID = ai.StyleID;
                 airoom.Products = new List<int>();
+                solutionModel.AIRooms.Add(airoom);
             }
         }
 
