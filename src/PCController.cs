@@ -500,8 +500,10 @@ public partial class PCController : MonoBehaviour
                         addProID(downProID, bdx.FloorTex.ProductID);
                     }
                 }
-                addProID(downProID, r.FloorTex.ProductID);
-                addProID(downProID, r.CeilingTex.ProductID);
+                if (r.FloorTex != null)
+                    addProID(downProID, r.FloorTex.ProductID);
+                if (r.CeilingTex != null)
+                    addProID(downProID, r.CeilingTex.ProductID);
             }
 
         if (returnProgramData.WallList != null)
@@ -526,6 +528,7 @@ public partial class PCController : MonoBehaviour
                 addProID(downProID, w.WallMeshBTiJiaoXianID);
                 addProID(downProID, w.WallMeshBDingXianID);
 
+                if (w.YaoXianList != null)
                 foreach (var yx in w.YaoXianList)
                 {
                     if (yx == null)
@@ -682,6 +685,7 @@ public partial class PCController : MonoBehaviour
                             downProductIDs.Add(p.ProductID.ToString());
                         }
                     }
+                    if (programData.houseLayoutProIDs != null)
                     foreach (var proItem in programData.houseLayoutProIDs)
                     {
                         if (!string.IsNullOrEmpty(proItem) && !downProductIDs.Contains(proItem))
@@ -770,6 +774,7 @@ public partial class PCController : MonoBehaviour
             }
             else
             {
+                SceneSwitchEventHandler.ExitSwitchScenes(0);
                 if (LoadingPanel.loadingPanel != null)
                 {
                     LoadingPanel.loadingPanel.closeLoading();
@@ -785,6 +790,7 @@ public partial class PCController : MonoBehaviour
         }
         else
         {
+            SceneSwitchEventHandler.ExitSwitchScenes(0);
             if (LoadingPanel.loadingPanel != null)
             {
                 LoadingPanel.loadingPanel.closeLoading();
@@ -799,11 +805,15 @@ public partial class PCController : MonoBehaviour
 
     }
     /// <summary>
-    /// A failed request only closes the loading panel. No scene switch follows, so the user stays
-    /// where they were.
+    /// A failed request closes the loading panel and, outside the cache path, ends the switch
+    /// cover. No scene switch follows, so the user stays where they were.
     /// </summary>
     public void GetProductDetailsFailCallback(string str, string userInfoStr = "")
     {
+        if (userInfoStr != "temporaryPath")
+        {
+            SceneSwitchEventHandler.ExitSwitchScenes(0);
+        }
         if (LoadingPanel.loadingPanel != null)
         {
             LoadingPanel.loadingPanel.closeLoading();
