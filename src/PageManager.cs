@@ -47,6 +47,9 @@ public class PageManager : MonoBehaviour
         PageCount = pageIndex;
         ChangePage = changePage;
         CurrentIndex = 1;
+        CurrentText.text = "1";
+        CurrentNextText.text = "2";
+        jumpPageField.text = "1";
 		FirstBtn.gameObject.SetActive (false);
 		Dot1.SetActive (false);
 		CurrentPreBtn.gameObject.SetActive (false);
@@ -126,11 +129,12 @@ public class PageManager : MonoBehaviour
             SetPageControllerState();
             ChangePage(CurrentIndex);
         });
-        // The first and last buttons set the index without calling SetPageControllerState, so the
-        // window is not redrawn on these jumps.
+        // The first and last buttons set the index and call SetPageControllerState, so the
+        // window is redrawn on these jumps.
         FirstBtn.onClick.AddListener(() =>
         {
             CurrentIndex = 1;
+            SetPageControllerState();
             ChangePage(CurrentIndex);
         });
         CurrentPreBtn.onClick.AddListener(() =>
@@ -154,6 +158,7 @@ public class PageManager : MonoBehaviour
         LastestBtn.onClick.AddListener(() =>
         {
             CurrentIndex = PageCount;
+            SetPageControllerState();
             ChangePage(PageCount);
         });
         // int.Parse throws on text that is not a number or is out of int range. Empty text is
@@ -180,11 +185,13 @@ public class PageManager : MonoBehaviour
                     jumpPageField.text = "1";
                 }
                 CurrentIndex = int.Parse(jumpPageField.text);
+                SetPageControllerState();
                 ChangePage(CurrentIndex);
             }
             else
             {
                 CurrentIndex = PageCount;
+                SetPageControllerState();
                 ChangePage(PageCount);
             }
             ConfirmBtn.gameObject.SetActive(false);
@@ -208,11 +215,13 @@ public class PageManager : MonoBehaviour
                     jumpPageField.text = "1";
                 }
                 CurrentIndex = int.Parse(jumpPageField.text);
+                SetPageControllerState();
                 ChangePage(CurrentIndex);
             }
             else
             {
                 CurrentIndex = PageCount;
+                SetPageControllerState();
                 ChangePage(PageCount);
             }
             ConfirmBtn.gameObject.SetActive(false);
