@@ -29,6 +29,8 @@ public class PanelManger
         if (canvas != null)
         {
             scaler = canvas.GetComponent<CanvasScaler>();
+            if (scaler == null)
+                scaler = canvas.gameObject.AddComponent<CanvasScaler>();
         }
         else
         {
