@@ -86,19 +86,10 @@ public class PayOrderPanel : MonoBehaviour
 		    {
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有完成付款，已退出",1.5f);
 		    }
-			// One manual query is started, but the branch below runs straight away on the current
-			// qcReponseData, not on this query's result.
-			Coroutines.Add(LoadUrl(QCResult.ProcessManualQueryUrl));
+			// One manual query is started, and the branch in CompleteQuery runs on its result once
+			// it has returned.
+			Coroutines.Add(CompleteQuery());
 		    StartCoroutine(Coroutines[Coroutines.Count - 1]);
-		    if (qcReponseData==null)
-		    {
-			    giveUpBtn.onClick.Invoke();
-		    }
-		    else
-		    {
-                AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有完成付款，已退出", 1.5f);
-				CallBack(false);
-		    }
 	    });
 		//点击打开按钮
         openBtn.onClick.AddListener(() =>
@@ -117,6 +108,22 @@ public class PayOrderPanel : MonoBehaviour
 			closePanel.SetActive(false);
 	    });
     }
+
+	private IEnumerator CompleteQuery()
+	{
+		Updater.Instance.RemoveFun(UpdateStatus);
+		Updater.Instance.RemoveFun(UpdateSecondStatus);
+		yield return StartCoroutine(LoadUrl(QCResult.ProcessManualQueryUrl));
+		if (qcReponseData==null)
+		{
+			giveUpBtn.onClick.Invoke();
+		}
+		else
+		{
+			AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有完成付款，已退出", 1.5f);
+			CallBack(false);
+		}
+	}
 
 	/// <summary>
 	/// 获取配置信息
