@@ -53,6 +53,8 @@ public class PersonHomePanel : UIView
     public Button searchBtn;
 
     public InputField searchInput;
+    // The search text of the last client list request; page requests repeat it.
+    private string clientSearchText = "";
 
 
     public Button activityBtn;
@@ -196,14 +198,17 @@ public class PersonHomePanel : UIView
         });
         searchBtn.onClick.AddListener(() =>
         {
+            clientSearchText = searchInput.text;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 8, 1);
         });
         searchInput.onEndEdit.AddListener((n) =>
         {
+            clientSearchText = searchInput.text;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 8, 1);
         });
         customMgrBtn.onClick.AddListener(() =>
         {
+            clientSearchText = "";
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "", SearchCallBack, 8, 1);
         });
 
@@ -747,7 +752,6 @@ public class PersonHomePanel : UIView
         {
             //deviceLogoff
             PCController.pcController.PersonNewDeviceLogoff(AppIDType.YZAapp, NewDeviceLogoffCallback);
-            Close();
         }
     }
 
@@ -971,9 +975,9 @@ public class PersonHomePanel : UIView
             pageController.ResetPageControllerState();
             pageController.RefreshPageState(pageCount, (n) =>
             {
-                // Page requests always use an empty search string, so moving to another page drops
-                // the current search text.
-                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "", PageCallBack, 8, n);
+                // Page requests use the search text of the list shown, so moving to another page
+                // keeps the search results filtered.
+                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), clientSearchText, PageCallBack, 8, n);
             });
         }
         else
