@@ -546,6 +546,7 @@ public partial class PCController : MonoBehaviour
 			if (data.Result == null)
 			{
 				AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有正确加载到样板间", 2);
+				ZFTools.CloseLoadingPanel();
 				return;
 			}
 			else
@@ -560,8 +561,6 @@ public partial class PCController : MonoBehaviour
 			AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage, 3);
 		}
 
-		// The loading panel is closed on success and on server error, but not when Result is null,
-		// because that path returns first.
 		ZFTools.CloseLoadingPanel();
 	}
 	

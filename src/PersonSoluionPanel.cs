@@ -232,6 +232,7 @@ public class PersonSoluionPanel : MonoBehaviour
         if (ZFTools.IsCurrentScene(ZFSceneIndex.PC_Person))
         {
             houseLayoutMutiDataItems = data;
+            solutionIndex.Clear();
             if (CreateSolutionPool(data.Count))
             {
                 var showtime = false;
@@ -342,8 +343,7 @@ public class PersonSoluionPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The loading panel is closed only on the success and error-message paths, not on the
-    /// empty-result or exception paths.
+    /// The loading panel is closed on every path.
     /// </summary>
     private void GetCallBack(bool state, GetHouseLayoutSolutionDetailReponseResultData data)
     {
@@ -352,6 +352,7 @@ public class PersonSoluionPanel : MonoBehaviour
             if (data.Result == null)
             {
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有正确加载到样板间", 2.0f);
+                ZFTools.CloseLoadingPanel();
                 return;
             }
             try
@@ -369,6 +370,7 @@ public class PersonSoluionPanel : MonoBehaviour
                 }
                 PCExampleClass pCExampleClass = new PCExampleClass();
                 pCExampleClass.UploadAppDiagnosisForError(msg);
+                ZFTools.CloseLoadingPanel();
                 return;
             }
         }
