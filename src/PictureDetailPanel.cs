@@ -38,6 +38,7 @@ public class PictureDetailPanel : UIBase
         set
         {
             raw.texture = null;
+            tempTexture = null;
             // Values are clamped to 0..count, so left from page 0 stays at 0.
             if (value <= 0)
                 value = 0;
@@ -118,7 +119,8 @@ public class PictureDetailPanel : UIBase
             // shown.
             if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer)
             {
-                SelectPicturePanel.Instance.SaveProject(tempTexture);
+                if (tempTexture != null)
+                    SelectPicturePanel.Instance.SaveProject(tempTexture);
             }
             else
             {
@@ -199,6 +201,7 @@ public class PictureDetailPanel : UIBase
                 {
                     renderTextureDic.Remove(renderList[PageIndex]);
                 }
+                renderList.RemoveAt(PageIndex);
             }
             else
             {
@@ -210,6 +213,7 @@ public class PictureDetailPanel : UIBase
                 {
                     picTextureDic.Remove(picList[PageIndex]);
                 }
+                picList.RemoveAt(PageIndex);
             }
             count--;
             PageIndex--;
@@ -282,6 +286,10 @@ public class PictureDetailPanel : UIBase
             {
                 picTextureDic[url] = http;
             }
+            else
+            {
+                Destroy(http);
+            }
             // Re-assigns the same page to refresh the view once the texture for the shown page
             // arrives.
             if (picList.Count > PageIndex && picTextureDic.ContainsKey(picList[PageIndex]) && TempIndex== PageIndex)
@@ -304,6 +312,10 @@ public class PictureDetailPanel : UIBase
             if (renderTextureDic.ContainsKey(url) && renderTextureDic[url] == null)
             {
                 renderTextureDic[url] = http;
+            }
+            else
+            {
+                Destroy(http);
             }
             if (renderList.Count > PageIndex && renderTextureDic.ContainsKey(renderList[PageIndex]) && renderTextureDic[renderList[PageIndex]] != null && TempIndex==PageIndex)
             {
