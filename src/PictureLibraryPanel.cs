@@ -259,8 +259,8 @@ public class PictureLibraryPanel : UIBase
 			}
 			else
 			{
-				// For non-panorama items the name is the index into pictureUrl or cadUrl handed to
-				// PictureDetailPanel, so the counter has to advance in step with those URL lists.
+				// For non-panorama items this counter is only a numeric placeholder; photo and CAD
+				// items with a path get their index in pictureUrl or cadUrl as the name further down.
 				gameObject.name = num.ToString();
 				num++;
 			}
@@ -308,6 +308,7 @@ public class PictureLibraryPanel : UIBase
 					{
 						this.pictureUrl.Add(list[i].imagepath);
 					}
+					gameObject.name = this.pictureUrl.IndexOf(list[i].imagepath).ToString();
 					break;
 				case PictureLibraryPanel.libraryType.render:
 					// Panoramas are left out of renderUrl because they open in the browser, not in
@@ -322,6 +323,7 @@ public class PictureLibraryPanel : UIBase
 					{
 						this.cadUrl.Add(list[i].imagepath);
 					}
+					gameObject.name = this.cadUrl.IndexOf(list[i].imagepath).ToString();
 					break;
 				}
 			}
@@ -577,6 +579,10 @@ public class PictureLibraryPanel : UIBase
 		{
 			return;
 		}
+		if ((component.type == 0 || component.type == 6) && string.IsNullOrEmpty(component.imagePath))
+		{
+			return;
+		}
 		if (component != null)
 		{
 			if (component.type == 3)
@@ -631,8 +637,8 @@ public class PictureLibraryPanel : UIBase
 			}
 			else if (component.type == 0)
 			{
-				// pictureIndex comes from the node's name, which is its position in pictureUrl,
-				// assuming the URLs were unique when the list was built.
+				// pictureIndex comes from the node's name, which is the position of its path in
+				// pictureUrl.
 				UIBaseManger.GetWindow<PictureDetailPanel>().SetTextureNew(this._picNode, false, this.pictureUrl, pictureIndex, this.pictureUrl.Count, new Action<List<string>, int>(this.DeleteCallBack));
 			}
 			else if (component.type == 6)
