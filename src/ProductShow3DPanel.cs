@@ -32,8 +32,9 @@ public class ProductShow3DPanel : UIView{
         {
             if (!string.IsNullOrEmpty(BrandName))
                 TitleText.text = string.Format("[{0}]", BrandName);
-            // Appends to the existing text, so an empty BrandName leaves the previous title in
-            // front.
+            else
+                TitleText.text = string.Empty;
+            // Appends to the brand prefix set above, which is empty when there is no BrandName.
             TitleText.text += title;
             Open();
             CamCtl.gameObject.SetActive(true);
