@@ -161,6 +161,13 @@ public class PutChairGroupPanel : UIBase
         {
             CombineMethod("copy", new ChangeType());
         });
+        if (favroiteBtn != null)
+        {
+            favroiteBtn.onClick.AddListener(() =>
+            {
+                FavrioutState = !FavrioutState;
+            });
+        }
         mirrorBtn.onClick.AddListener(() =>
         {
 
