@@ -76,6 +76,7 @@ public class PutTheChairPanel : UIBase
             else if (value > 30)
             {
                 value = 30;
+                chairNumInput.text = value.ToString();
                 PCController.pcController.showAlertMessage("家具数量超过限制个数", 3);
             }
 
@@ -746,6 +747,12 @@ public class PutTheChairPanel : UIBase
     /// </summary>
     private void Refreash(List<ServiceResponseProductData> Products)
     {
+        foreach (var item in Coroutines)
+        {
+            StopCoroutine(item);
+        }
+
+        Coroutines.Clear();
         if (CreatePool(Products.Count))
         {
             for (int i = 0; i < Products.Count; i++)
@@ -840,7 +847,7 @@ public class PutTheChairPanel : UIBase
         if (_icinfo != null)
         {
             //如果有大模型显示.就使用大模型
-            if (data.ModelList.Count > 0 && data.ModelList[0] != null)
+            if (data.ModelList != null && data.ModelList.Count > 0 && data.ModelList[0] != null)
             {
                 chairBounds.lenth = data.ModelList[0].ProductLength;
                 chairBounds.width = data.ModelList[0].ProductWeight;
