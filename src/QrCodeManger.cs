@@ -130,13 +130,13 @@ public class QrCodeManger : MonoBehaviour
     public Texture2D MixImagAndQRCode(Texture2D tex_base, Texture2D tex_code)
     {
         Texture2D text_mix = Instantiate(tex_base);
-        Vector2 vec_offset = new Vector2((tex_base.width - tex_code.width) / tex_base.width, (tex_base.height - tex_code.height) / tex_base.height);
+        Vector2 vec_offset = new Vector2((float)(tex_base.width - tex_code.width) / tex_base.width, (float)(tex_base.height - tex_code.height) / tex_base.height);
         for (int i = 0; i < tex_code.width; i++)
         {
             for (int j = 0; j < tex_code.height; j++)
             {
-                float base_i = (vec_offset.x * tex_base.width - tex_code.width + i);
-                float base_j = (vec_offset.y * tex_base.height - tex_code.height + j);
+                float base_i = (vec_offset.x * tex_base.width + i);
+                float base_j = (vec_offset.y * tex_base.height + j);
                 Color ncolor = text_mix.GetPixel((int)base_i, (int)base_j);
                 Color ocolor = tex_code.GetPixel(i, j);
                 text_mix.SetPixel((int)base_i, (int)base_j, ocolor);
