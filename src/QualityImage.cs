@@ -17,7 +17,7 @@ public class QualityImage
     {
 
         Image bitmap = Image.FromFile(sourceFile.Replace("file://", ""));
-        String direction = Path.GetDirectoryName(outputFile);
+        String direction = Path.GetDirectoryName(outputFile.Replace("file://", ""));
 
         if (!Directory.Exists(direction))
         {
@@ -72,9 +72,9 @@ public class QualityImage
             bitmap.Dispose();
             // Images of 2048 or less are copied unchanged in their original format. An existing
             // output file is left as is.
-            if (!File.Exists(outputFile))
+            if (!File.Exists(outputFile.Replace("file://", "")))
             {
-                File.Copy(sourceFile.Replace("file://", ""), outputFile);
+                File.Copy(sourceFile.Replace("file://", ""), outputFile.Replace("file://", ""));
             }
             return outputFile;//小于等于2048
         }
