@@ -795,7 +795,7 @@ public class QuotationOrderPanel : MonoBehaviour
             {
                 // The cart file name is the client GUID, so adding is refused when there is no
                 // client GUID.
-                if (!string.IsNullOrEmpty(clientData.GUID))
+                if (clientData != null && !string.IsNullOrEmpty(clientData.GUID))
                 {
 
                     WriteData tempData = null;
@@ -2068,6 +2068,14 @@ public class QuotationOrderPanel : MonoBehaviour
         isCrateOrder = false;
         _writeData = null;
         // Each Open reads returnData.ProductList, so it must hold a list here.
+        if (returnData == null)
+        {
+            returnData = new returnPrintData();
+        }
+        if (returnData.ProductList == null)
+        {
+            returnData.ProductList = new List<PrintDataproductlist>();
+        }
         returnData.ProductList.Clear();
         tempIndex = 0;
         orderItem = null;
@@ -2439,12 +2447,15 @@ public class QuotationOrderPanel : MonoBehaviour
 
 
     /// <summary>
-    /// Saves the current state when the panel is destroyed.
+    /// Saves the current state when the panel is destroyed while it still holds rooms.
     /// </summary>
     private void OnDestroy()
     {
         //保存文件
-        WriteSaveData();
+        if (productNode != null && productNode.Count > 0)
+        {
+            WriteSaveData();
+        }
         System.GC.Collect();
     }
 

@@ -116,6 +116,11 @@ namespace Program.Tests
                     PCController.pcController.personGetQuotationOrder(null, null, 1, 10, (ok, data) => listed.Add(data.Result.Orders));
                     ReplacementServer.RunUntil(() => listed.Count == 2);
                     Assert.Empty(listed[1]);
+
+                    // Closed, then destroyed as when the program ends: the saved line stays in the file.
+                    panel.closeBtn.onClick.Invoke();
+                    UnityEngine.Object.DestroyImmediate(panel.gameObject);
+                    Assert.Single(JsonConvert.DeserializeObject<WriteData>(File.ReadAllText(saved)).info);
                 }
             }
             finally
