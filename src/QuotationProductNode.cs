@@ -201,7 +201,7 @@ public class QuotationProductNode : MonoBehaviour
 
             // Goes through TotalContent so the label is always redrawn in the red two-decimal
             // format.
-            TotalContent = value.ToString();
+            TotalContent = value.ToString("F2");
         }
     }
 
@@ -253,6 +253,8 @@ public class QuotationProductNode : MonoBehaviour
                     CoroutinesCount++;
                 }
               
+                node[i].ContactButton.onClick.RemoveAllListeners();
+                node[i].ContactButton.gameObject.SetActive(true);
                 if (data[i].CompanyID !=0)
                 {
                     if (!PCController.DisplayLogoOnQuotation) // 报价单是否显示logo
@@ -313,7 +315,7 @@ public class QuotationProductNode : MonoBehaviour
                         string companyname = data[i].CompanyName;
                         string name = data[i].ID.ToString();
                         int id = data[i].CompanyID;
-                        // Listeners add up on reused rows, since nothing here removes them.
+                        // Earlier listeners were removed above, so only this product's listener stays.
                         node[i].ContactButton.onClick.AddListener(() =>
                         {
                             ProductContactPanel.Instance.OpenPanel(companyname, name, id);
@@ -359,7 +361,7 @@ public class QuotationProductNode : MonoBehaviour
                 else
                 {
                     // With a loaded order, the description is read from the order details.
-                    node[i].describInput.text = GetDescription(int.Parse(data[i].ID), int.Parse(data[i].PriceID));
+                    node[i].describInput.text = GetDescription(int.Parse(data[i].ID), string.IsNullOrEmpty(data[i].PriceID) ? 0 : int.Parse(data[i].PriceID));
                   
                 }
              
@@ -377,6 +379,7 @@ public class QuotationProductNode : MonoBehaviour
                     QuotationButtonNode nodesave = node[i];
                     // Copying the row into a local keeps each lambda bound to its own row, not the
                     // loop variable.
+                    node[i].ImageBtn.onClick.RemoveAllListeners();
                     node[i].ImageBtn.onClick.AddListener(() =>
                     {
                         ChangeImageNode = nodesave;
@@ -619,22 +622,23 @@ public class QuotationProductNode : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives the description of the first matching order detail and stores it in the object's name.
+    /// Gives the description of the first matching order detail, or an empty string when none matches.
     /// </summary>
     private string GetDescription(int id, int priceID)
     {
         if (tempOrders!=null)
         {
+            string description = string.Empty;
             foreach (var item in tempOrders.Details)
             {
                 if (item.ProductID==id&&item.PriceID==priceID)
                 {
-                    name = item.ProductMaterialDescription;
+                    description = item.ProductMaterialDescription;
                     break;
 
                 }
             }
-            return name;
+            return description;
         }
         return string.Empty;
     }
@@ -720,8 +724,8 @@ public class QuotationProductNode : MonoBehaviour
                     tempNode.Name = node[i].nameInput.text;
                     tempNode.Size = node[i].sizeInput.text;
                     tempNode.Unit = node[i].unitText.text;
-                    // A row with no image sprite would throw here.
-                    tempNode.texture = node[i].image.sprite.texture;
+                    // A row with no image sprite gets no texture.
+                    tempNode.texture = node[i].image.sprite != null ? node[i].image.sprite.texture : null;
                     tempNode.LogoTexture = node[i].Logoimage.mainTexture as Texture2D; 
                     tempNode.Number = node[i].NumberCount.ToString();
                     tempNode.Price = node[i].Price.ToString();
