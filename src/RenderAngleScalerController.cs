@@ -181,6 +181,14 @@ public class RenderAngleScalerController : MonoBehaviour, IBeginDragHandler, IDr
     public void OnPointerDown(PointerEventData eventData)
     {
         Drag(eventData);
+        if (type == 2||type==3)
+        {
+            if (curRoom != null && curRoom.sunDto != null)
+            {
+                curRoom.sunDto.coordinate = (GlobalObject.taiYang.transform.localPosition.x * ShareMethods.exceptNum).ToString() + "_" + (GlobalObject.taiYang.transform.localPosition.z * ShareMethods.exceptNum).ToString();
+                curRoom.sunDto.marginFloor = GlobalObject.taiYang.transform.localPosition.y * ShareMethods.exceptNum * ShareMethods.furnitureScale;
+            }
+        }
     }
 
     //控制Hander手柄位置
@@ -257,7 +265,7 @@ public class RenderAngleScalerController : MonoBehaviour, IBeginDragHandler, IDr
                 Vector2 currSunV2 = new Vector2(GlobalObject.taiYang.transform.localPosition.x * ShareMethods.exceptNum, GlobalObject.taiYang.transform.localPosition.z * ShareMethods.exceptNum);
 
                 float firstAngle = DrawRoomScript.drawRoomScript.shareMathD.Angle(roomCenterV2, sunDefV2, currSunV2);
-                if (currSunV2.normalized.y < 0)
+                if ((currSunV2 - roomCenterV2).y < 0)
                 {
                     firstAngle = 180 - firstAngle;
                 }
@@ -415,8 +423,10 @@ public class RenderAngleScalerController : MonoBehaviour, IBeginDragHandler, IDr
                         else if (type == 3)
                         {
                             // The stored floor height is converted back to scene units and divided
-                            // by 15, giving a height rate. It is 1 when the sun is 15 units up.
-                            float angleRate = ((float)curRoom.sunDto.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale) / 15;
+                            // by the default sun distance, giving a height rate. It is 1 when the
+                            // sun is that far up.
+                            float defDistance = ((int)(maxRadius / ShareMethods.exceptNum / 15f) + 1) * 15;
+                            float angleRate = ((float)curRoom.sunDto.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale) / defDistance;
                             Vector2 tempp = new Vector2(-(Radius * (1 - angleRate)), Radius * angleRate);
 
                             int temp = (int)DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(0, 0), tempp);
