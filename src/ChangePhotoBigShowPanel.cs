@@ -124,9 +124,9 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
     {
         if (imageTrans.sizeDelta.x > CompareValue)
         {
-            // Shrinking by 10% is not undone by growing by 10% (0.9 × 1.1 = 0.99), so repeated
-            // zoom slowly drifts smaller.
-            imageScale = imageScale - (imageScale * 0.1f);
+            // Divides by the factor that BiggerImage multiplies by, so one step out undoes one
+            // step in.
+            imageScale = imageScale / 1.1f;
             imageTrans.sizeDelta = imageScale;
             ContentTrans.sizeDelta = imageTrans.sizeDelta;
             CheckEnable();

@@ -73,17 +73,16 @@ public class RenderCamera2DCtl : MonoBehaviour, IPointerEnterHandler, IPointerEx
     }
 
     /// <summary>
-    /// Shrinks the size by 10% per step, but only while the width is above StandScale.
+    /// Undoes one BiggerImage step per call, but only while the width is above StandScale.
     /// </summary>
     public void SmallerImage()
     {
         if (imageTrans.sizeDelta.x > StandScale.x)
         {
-            imageScale = imageScale - imageScale * 0.1f;
+            imageScale = imageScale / 1.1f;
             imageTrans.sizeDelta = imageScale;
             ContentTrans.sizeDelta = imageTrans.sizeDelta;
-            Dragtrans.transform.localPosition = Dragtrans.transform.localPosition -
-                                                Dragtrans.transform.localPosition * 0.1f;
+            Dragtrans.transform.localPosition = Dragtrans.transform.localPosition / 1.1f;
             RefreshSunTrans();
         }
     }
