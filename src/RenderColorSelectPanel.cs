@@ -108,11 +108,10 @@ public class RenderColorSelectPanel : MonoBehaviour, IBeginDragHandler, IDragHan
     public void PanelRefresh()
     {
         MoreColorTogImage.color = NowColor;
-        // Writes the channels as unrounded floats, so values may show fractions, which the later
-        // int.Parse rejects.
-        Rinput.text = ((NowColor.r) * 255).ToString();
-        Ginput.text = ((NowColor.g) * 255).ToString();
-        Binput.text = ((NowColor.b) * 255).ToString();
+        // Writes the channels rounded to whole numbers, so the later int.Parse accepts them.
+        Rinput.text = Mathf.RoundToInt((NowColor.r) * 255).ToString();
+        Ginput.text = Mathf.RoundToInt((NowColor.g) * 255).ToString();
+        Binput.text = Mathf.RoundToInt((NowColor.b) * 255).ToString();
         HEXinput.text = "#" + ColorUtility.ToHtmlStringRGB(NowColor);
         SaveChange();
     }

@@ -120,6 +120,15 @@ namespace Program.Tests
                     setting.LightCopybtn.onClick.Invoke();
                     Assert.Equal(2, room.addLightList.Count);
 
+                    // A colour picked with the dot, then a red typed: the lamp takes that red.
+                    RenderColorSelectPanel picker = setting.renderColorSelectPanel;
+                    Vector2 square = RectTransformUtility.WorldToScreenPoint(null, picker.ColorRec.position);
+                    Input.SetMousePosition(new Vector3(square.x + 17, square.y + 23, 0f));
+                    picker.OnPointerClick(null);
+                    picker.Rinput.text = "200";
+                    picker.Rinput.onEndEdit.Invoke("200");
+                    Assert.Contains(room.addLightList, l => Mathf.Round(float.Parse(l.color.Split('_')[0])) == 200);
+
                     // The sun: a typed temperature past the range stops at the afternoon's, the morning button sets
                     // 3500 K; done saves it with that temperature's colour on the room's sun.
                     setting.SunColorTemField.text = "9000";
