@@ -481,6 +481,10 @@ public class RenderImageLightSettingPanel : UIBase
     public void SaveSunValue()
     {
         SunDto sa = ShareMethods.getSunDtoByRoom(ShareMethods.currentClickRoomGUID);
+        if (sa == null)
+        {
+            return;
+        }
         sa.isOpen = SunApplyTog.isOn;
         // The cast binds before the multiply, so the slider value is truncated to whole hundreds
         // of kelvin first; 35.7 becomes 3500, which can then match an entry in ColorTempList
