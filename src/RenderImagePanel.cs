@@ -2150,7 +2150,7 @@ public class RenderImagePanel : UIBase
                 {
                     for (int i = 0; i < CusLightTrans.childCount; i++)
                     {
-                        if (CusLightTrans.GetChild(i).gameObject.activeSelf && CusLightTrans.GetChild(i).GetComponent<RenderImageItemNode>() != null)
+                        if (CusLightTrans.GetChild(i).gameObject.activeSelf && CusLightTrans.GetChild(i).GetComponent<CusRenderlightNode>() != null)
                         {
                             CusLightTrans.GetChild(i).GetComponent<CusRenderlightNode>().Toggle.isOn = true;
                             CusLightTrans.GetChild(i).GetComponent<CusRenderlightNode>().SelectIcon.SetActive(true);
