@@ -103,14 +103,14 @@ public partial class RenderLight: MonoBehaviour
                     Vector2 vec = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(bPointDto.MyV2(), ePointDto.MyV2(), (float)mainLight.distanceFromStart);
                     Vector3 pWindow = new Vector3(vec.x, vec.y, 0);
                     Vector3 p0 = new Vector3(center.x + rangHeight * ShareMethods.exceptNum, center.y, 0);
-                    // This measures from (center.x, 0, center.y) while p0 and pWindow carry their
-                    // plan position in x/y. The two distances therefore mix axis layouts, and that
-                    // mixing is what sets the step length below.
-                    float distance1 = Vector3.Distance(new Vector3(center.x, 0, center.y), p0);
-                    float distance2 = Vector3.Distance(new Vector3(center.x, 0, center.y), pWindow);
+                    // This measures from (center.x, center.y, 0), and p0 and pWindow also carry
+                    // their plan position in x/y. The difference of the two distances sets the
+                    // step length below.
+                    float distance1 = Vector3.Distance(new Vector3(center.x, center.y, 0), p0);
+                    float distance2 = Vector3.Distance(new Vector3(center.x, center.y, 0), pWindow);
                     // MoveTowards moves pWindow by (distance2 - distance1). When that is negative,
                     // it moves away from the target, so the sun can be placed outside the window.
-                    Vector3 rp0 = Vector3.MoveTowards(pWindow, new Vector3(center.x, 0, center.y), distance2 - distance1);
+                    Vector3 rp0 = Vector3.MoveTowards(pWindow, new Vector3(center.x, center.y, 0), distance2 - distance1);
 
                     // Only x and y of the result are used as the plan coordinate.
                     roomDto.sunDto.coordinate = rp0.x.ToString() + "_" + rp0.y.ToString();
