@@ -405,11 +405,11 @@ public partial class RenderLight : MonoBehaviour
                         //两个点不都在自身两边
                         if (!(DrawRoomScript.drawRoomScript.shareMathD.Angle(crossp, nowHoleSpbeginDto.MyV2(), alldoorspbeginDto.MyV2()) > 90 && DrawRoomScript.drawRoomScript.shareMathD.Angle(nowHoleSpendDto.MyV2(), nowHoleSpbeginDto.MyV2(), alldoorspbeginDto.MyV2()) > 90 && DrawRoomScript.drawRoomScript.shareMathD.Angle(nowHoleSpendDto.MyV2(), nowHoleSpbeginDto.MyV2(), alldoorspendDto.MyV2()) > 90))
                         {
-                            // A hole is removed when a nearby surviving door is smaller than the
+                            // A hole is removed when a nearby surviving door is larger than the
                             // hole. This mirrors the door pass, but because the door list has
                             // already been thinned, a pair that survived there keeps at most the
                             // bigger opening.
-                            if (alldoorw * alldoorh < nowHolew * nowHoleh)
+                            if (nowHolew * nowHoleh < alldoorw * alldoorh)
                             {
                                 allRoomHole.RemoveAt(i);
                                 remove = true;
@@ -419,7 +419,7 @@ public partial class RenderLight : MonoBehaviour
                     }
                     else
                     {
-                        if (alldoorw * alldoorh < nowHolew * nowHoleh)
+                        if (nowHolew * nowHoleh < alldoorw * alldoorh)
                         {
                             allRoomHole.RemoveAt(i);
                             remove = true;
