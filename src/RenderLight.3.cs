@@ -171,8 +171,8 @@ public partial class RenderLight : MonoBehaviour
                 {
                     Vector2 meshLightPos = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(beginPoint.MyV2(), endPoint.MyV2(), (float)mainLight.distanceFromStart);
 
-                    Vector3 mainLightPos = new Vector3(meshLightPos.x, meshLightPos.y, 0);//墙体窗体位置
-                    Vector3 sunPos = new Vector3(CenterOfRoom.x + offset + offset / 2, CenterOfRoom.y, 0);//太阳光位置
+                    Vector3 mainLightPos = new Vector3(meshLightPos.x, 0, meshLightPos.y);//墙体窗体位置
+                    Vector3 sunPos = new Vector3(CenterOfRoom.x + offset + offset / 2, 0, CenterOfRoom.y);//太阳光位置
                     float meshSunDistance = Vector3.Distance(new Vector3(CenterOfRoom.x, 0, CenterOfRoom.y), sunPos);//mesh与太阳光的距离
                     float wallsunDistance = Vector3.Distance(new Vector3(CenterOfRoom.x, 0, CenterOfRoom.y), mainLightPos);//mesh与主墙体的距离
 
@@ -182,7 +182,7 @@ public partial class RenderLight : MonoBehaviour
                     // instead.
                     Vector3 targetMeshLightPos = Vector3.MoveTowards(mainLightPos, new Vector3(CenterOfRoom.x, 0, CenterOfRoom.y), wallsunDistance - meshSunDistance);
 
-                    roomDto.sunDto.coordinate = targetMeshLightPos.x.ToString() + "_" + targetMeshLightPos.y.ToString();
+                    roomDto.sunDto.coordinate = targetMeshLightPos.x.ToString() + "_" + targetMeshLightPos.z.ToString();
                 }
             }
         }
@@ -780,11 +780,11 @@ public partial class RenderLight : MonoBehaviour
                         float LengthTempX = Vector2.Distance(new Vector2(left.x, 0), new Vector2(right.x, 0));
                         Vector2 pointTemp = new Vector2(left.x + LengthTempX / 2, left.y + LengthTempY / 2);
                         region1.lights = calculationCeilLight_QiWu2(roomDto, pointTemp, LengthTempY, LengthTempX, marginFloor, newPointListGUID, allRoomProDic);
-                        // jTemp is removed before iTemp so the larger index is taken out first
-                        // when jTemp > iTemp. iTemp-- then rechecks the same slot, which now holds
+                        // The larger of the two indices is removed first, so the smaller one
+                        // still points at its region. iTemp-- then rechecks the same slot, which now holds
                         // another region, against all the others.
-                        regionList.RemoveAt(jTemp);
-                        regionList.RemoveAt(iTemp);
+                        regionList.RemoveAt(Math.Max(iTemp, jTemp));
+                        regionList.RemoveAt(Math.Min(iTemp, jTemp));
                         regionList.Add(region1);
                         iTemp--;
                         break;
