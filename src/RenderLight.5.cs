@@ -79,13 +79,13 @@ public partial class RenderLight : MonoBehaviour {
                     Vector3 winPoint = new Vector3(beginPointByMarginFloor.x, beginPointByMarginFloor.y, 0);
                     Vector3 lookPoint = new Vector3(roomCenter.x + AngleNum * ShareMethods.exceptNum, roomCenter.y, 0);
                     //墙线离中心点的绝对值
-                    float dis1 = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), lookPoint);
-                    float dis2 = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), winPoint);
+                    float dis1 = Vector3.Distance(new Vector3(roomCenter.x, roomCenter.y, 0), lookPoint);
+                    float dis2 = Vector3.Distance(new Vector3(roomCenter.x, roomCenter.y, 0), winPoint);
                     // Moves the window point toward the room centre by dis2 - dis1, so the sun
                     // ends at about the same distance from the centre as the default look point.
                     // If dis2 is smaller than dis1 the step is negative and Unity's MoveTowards
                     // moves away from the centre.
-                    Vector3 NeedPositon = Vector3.MoveTowards(winPoint, new Vector3(roomCenter.x, 0, roomCenter.y), dis2 - dis1);
+                    Vector3 NeedPositon = Vector3.MoveTowards(winPoint, new Vector3(roomCenter.x, roomCenter.y, 0), dis2 - dis1);
                     // Takes NeedPositon.y, not z, because winPoint keeps the 2D wall point in x
                     // and y.
                     roomDto.sunDto.coordinate = NeedPositon.x.ToString() + "_" + NeedPositon.y.ToString();
@@ -311,10 +311,10 @@ public partial class RenderLight : MonoBehaviour {
                         mi2 = item[0].y;
                         ma2 = item[1].y;
                     }
-                    // Slope and intercept come from the bounding box of the edge; an edge with
-                    // equal x was filtered out above, so ma1 - mi1 is never zero.
-                    a = (ma2 - mi2) / (ma1 - mi1);
-                    b = (mi2 * ma1 - mi1 * ma2) / (ma1 - mi1);
+                    // Slope and intercept come from the end points of the edge; an edge with
+                    // equal x was filtered out above, so the x difference is never zero.
+                    a = (item[1].y - item[0].y) / (item[1].x - item[0].x);
+                    b = item[0].y - a * item[0].x;
                     if ((item2.x > mi1 && item2.x < ma1)) {
                         float y = a * item2.x + b;
                         Vector2 checkP = new Vector2(item2.x, y);
