@@ -194,7 +194,7 @@ public partial class RenderLight : MonoBehaviour
                                     }
                                 }
                             }
-                            if (isFindWall && n != 1 && m != 1)
+                            if (isFindWall && n != 0 && m != 0)
                             {
                                 break;
                             }
@@ -688,7 +688,7 @@ public partial class RenderLight : MonoBehaviour
         // Merges pairs of lit regions: when the two corner sets differ in exactly four points, the
         // two cells are treated as one rectangle. Their lights are removed from
         // roomDto.addLightList and one new set is placed over the combined bounding box. Both
-        // entries are then removed, j first because j may be above i so index i stays valid, the
+        // entries are then removed, the higher index first so the lower index stays valid, the
         // merged region is appended, and i is stepped back so the scan resumes at the same index.
         for (i = 0; i < regions.Count; i++)
         {
@@ -749,8 +749,8 @@ public partial class RenderLight : MonoBehaviour
                         float pooType2 = Vector2.Distance(new Vector2(minPoint.x, 0), new Vector2(maxPoint.x, 0));
                         Vector2 mmm = new Vector2(minPoint.x + pooType2 / 2, minPoint.y + orthSize2 / 2);
                         region.lights = calculationCeilLight_PlywoodOrPaint(roomDto, mmm, orthSize2, pooType2, SetBrightness(brightness, orthSize2 * pooType2 / 10000, floorArea, lightPackage), E, floorArea, height, dotList, lightPackage, allRoomProDic);
-                        regions.RemoveAt(j);
-                        regions.RemoveAt(i);
+                        regions.RemoveAt(System.Math.Max(i, j));
+                        regions.RemoveAt(System.Math.Min(i, j));
                         regions.Add(region);
                         i--;
                         break;
