@@ -21,7 +21,7 @@ public partial class RenderLight : MonoBehaviour
         //iPad平台平台需要特殊处理下支持所有贴图格式
         if (ShareMethods.curDeviceType == MyDeviceType.iPad || ShareMethods.curDeviceType == MyDeviceType.None)
         {
-            // On iPad or None, formats outside this list are decoded again into an RGBA32 copy
+            // On iPad or None, formats outside this list are drawn into an RGBA32 copy
             // before pixels are read. Other devices always read the texture directly.
             if (texture.format == TextureFormat.ARGB32 ||
                 texture.format == TextureFormat.RGBA32 ||
@@ -41,7 +41,13 @@ public partial class RenderLight : MonoBehaviour
         if (canconvert)
         {
             var tmpTextureConvert = new Texture2D(texture.width, texture.height, TextureFormat.RGBA32, false);
-            tmpTextureConvert.LoadImage(texture.GetRawTextureData());
+            RenderTexture tmpRT = RenderTexture.GetTemporary(w, h, 0);
+            Graphics.Blit(texture, tmpRT);
+            RenderTexture prevRT = RenderTexture.active;
+            RenderTexture.active = tmpRT;
+            tmpTextureConvert.ReadPixels(new Rect(0, 0, w, h), 0, 0);
+            RenderTexture.active = prevRT;
+            RenderTexture.ReleaseTemporary(tmpRT);
             tmpTextureConvert.Apply();
 
             for (int i = 0; i < w; i++)

@@ -4,6 +4,8 @@ namespace UnityEngine
 {
     public static class Graphics
     {
+        public static void Blit(Texture source, RenderTexture dest) => Blit(source, dest, null);
+
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
             Texture2D from = source as Texture2D ?? (source as RenderTexture)?.Buffer;
