@@ -158,7 +158,7 @@ public partial class RenderLight : MonoBehaviour {
                 newWindowLight.size = (enterNum).ToString() + "_" + WinWidth.ToString();
                 if (lightPackage == RenderLightPackage.Real) {
                     //把窗户后退
-                    float dis1 = Mathf.Sin(60) * WinWidth / 10;
+                    float dis1 = Mathf.Sin(60 * Mathf.Deg2Rad) * WinWidth / 10;
                     newp4 = Vector3.MoveTowards(newp4, newp3, dis1);
                 }
                 newWindowLight.coordinate = (newp4.x).ToString() + "_" + (newp4.y).ToString();

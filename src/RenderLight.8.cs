@@ -441,11 +441,10 @@ public partial class RenderLight : MonoBehaviour
                                     l.angle = -DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(roomPoint1.MyV2(), roomPoint2.MyV2());
                                 }
                                 l.size = w.ToString() + "_" + p1dis.ToString();
-                                // Mathf.Sin takes radians, so 60 here is 60 radians, about -0.30,
-                                // not 60 degrees; dis is negative and MoveTowards then pushes
-                                // inDir away from outDir instead of toward it. Example: p1dis 1500
-                                // gives dis of about -45.
-                                float dis = Mathf.Sin(60) * p1dis / 10;
+                                // Mathf.Sin takes radians, so 60 degrees is converted first; dis
+                                // is positive and MoveTowards moves inDir toward outDir. Example:
+                                // p1dis 1500 gives dis of about 130.
+                                float dis = Mathf.Sin(60 * Mathf.Deg2Rad) * p1dis / 10;
                                 inDir = Vector3.MoveTowards(inDir, outDir, dis);
                                 l.coordinate = inDir.x.ToString() + "_" + inDir.y.ToString();
                                 // The light is centred vertically on the opening: the scaled sill
