@@ -730,7 +730,7 @@ public partial class RenderLight : MonoBehaviour
                 lightDto.lightDistribution = lightDistribution;
 
                 //计算筒灯高度
-                CalculateCeilLightMarginFloor(points, centerV2, ref marginFloor);
+                CalculateCeilLightMarginFloor(new List<Vector2>(points), centerV2, ref marginFloor);
                 lightDto.marginFloor = marginFloor;
 
                 foreach (var item in roomDto.RoomProductDtoGUIDList)
