@@ -490,14 +490,14 @@ public partial class RenderLight : MonoBehaviour
 
                     Vector3 sunPos3 = new Vector3(cenP.x + myWidth + myWidth / 2f, cenP.y, 0);
 
-                    float roomCenterToSunDis = Vector3.Distance(new Vector3((float)cenP.x, 0, (float)cenP.y), sunPos3);//中点到太阳的距离
-                    float roomCenterToMainLightDis = Vector3.Distance(new Vector3((float)cenP.x, 0, (float)cenP.y), mainLightPos3);
+                    float roomCenterToSunDis = Vector3.Distance(new Vector3((float)cenP.x, (float)cenP.y, 0), sunPos3);//中点到太阳的距离
+                    float roomCenterToMainLightDis = Vector3.Distance(new Vector3((float)cenP.x, (float)cenP.y, 0), mainLightPos3);
                     // The point starts at the main window and moves toward the centre by the
                     // window-to-centre distance minus the centre-to-sun distance. When the sun is
                     // farther than the window the step is negative, so MoveTowards pushes the sun
-                    // out past the window, away from the centre. The two vectors put the plan y in
-                    // z for the centre but in y for the others, so the distances mix those axes.
-                    Vector3 c = Vector3.MoveTowards(mainLightPos3, new Vector3((float)cenP.x, 0, (float)cenP.y), roomCenterToMainLightDis - roomCenterToSunDis);
+                    // out past the window, away from the centre. All vectors put the plan y in y,
+                    // so the distances share the same axes.
+                    Vector3 c = Vector3.MoveTowards(mainLightPos3, new Vector3((float)cenP.x, (float)cenP.y, 0), roomCenterToMainLightDis - roomCenterToSunDis);
 
                     roomDto.sunDto.coordinate = c.x + "_" + c.y;
                 }
