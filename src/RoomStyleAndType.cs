@@ -270,7 +270,7 @@ public class RoomStyleAndType : MonoBehaviour {
     /// <param name="code">Code.</param>
     public string FindRoomStyleByCode(int code)
     {
-        if (RoomStyleList.Count > 0 && code >= 0)
+        if (RoomStyleList.Count > 0 && code >= 0 && RoomStyleList.Find(n => n.Code == code) != null)
             return RoomStyleList.Find(n => n.Code == code).Name;
         return "";
     }
@@ -283,8 +283,9 @@ public class RoomStyleAndType : MonoBehaviour {
         // "未命名", "全部", empty and null names all map to code 0, the "all" code.
         if (RoomTypeList.Count <= 0 || string.IsNullOrEmpty(name) || name.Equals("未命名") || name.Equals("全部"))
             return 0;
-        // An unknown name makes Find return null and .Code throws; FindRStyleCodeByName behaves
-        // the same.
+        // An unknown name also maps to 0; FindRStyleCodeByName returns -1 for an unknown name.
+        if (RoomTypeList.Find(n => n.Name == name) == null)
+            return 0;
         return RoomTypeList.Find(n => n.Name == name).Code;
     }
     /// <summary>
@@ -297,6 +298,8 @@ public class RoomStyleAndType : MonoBehaviour {
         if (RoomStyleList.Count <= 0 || string.IsNullOrEmpty(name))
             return -1;
 
+        if (RoomStyleList.Find(n => n.Name == name) == null)
+            return -1;
         return RoomStyleList.Find(n => n.Name == name).Code;
     }
 
