@@ -265,47 +265,49 @@ public class RoomWallDto
     /// <returns></returns>
     public RoomWallDto Clone()
     {
-        // Each door, window and hole is replaced by its own copy in place, and null entries are
-        // left as they are. Because the final MemberwiseClone copies the list references, this
-        // instance and the returned copy end up holding the same lists.
+        // The copy gets its own lists, and each door, window and hole in them is replaced by its
+        // own copy, while null entries are left as they are. This instance keeps its lists.
+        RoomWallDto copy = (RoomWallDto)(this.MemberwiseClone());
+        copy.WallDoorList = new List<RoomWallDoorDto>(WallDoorList);
+        copy.WallWindowList = new List<RoomWallWindowDto>(WallWindowList);
+        copy.WallHoleList = new List<RoomWallHoleDto>(WallHoleList);
+        copy.WallCustomImageList = new List<RoomWallUserCustomImage>(WallCustomImageList);
+        copy.YaoXianList = new List<YaoXianDto>(YaoXianList);
         for (int i = 0; i < WallDoorList.Count; i++)
         {
             if (WallDoorList[i] != null)
             {
-                WallDoorList[i] = WallDoorList[i].Clone();
+                copy.WallDoorList[i] = WallDoorList[i].Clone();
             }
         }
         for (int i = 0; i < WallWindowList.Count; i++)
         {
             if (WallWindowList[i] != null)
             {
-                WallWindowList[i] = WallWindowList[i].Clone();
+                copy.WallWindowList[i] = WallWindowList[i].Clone();
             }
         }
         for (int i = 0; i < WallHoleList.Count; i++)
         {
             if (WallHoleList[i] != null)
             {
-                WallHoleList[i] = WallHoleList[i].Clone();
+                copy.WallHoleList[i] = WallHoleList[i].Clone();
             }
         }
         for (int i = 0; i < WallCustomImageList.Count; i++)
         {
-            WallCustomImageList[i] = WallCustomImageList[i].Clone();
+            copy.WallCustomImageList[i] = WallCustomImageList[i].Clone();
         }
         for (int i = 0; i < YaoXianList.Count; i++)
         {
-            YaoXianList[i] = YaoXianList[i].Clone();
+            copy.YaoXianList[i] = YaoXianList[i].Clone();
         }
 
-        // The two side textures are also reassigned on this instance before the memberwise copy,
-        // so both objects point at the new texture copies.
-        WallMeshATex = WallMeshATex.Clone();
-        WallMeshBTex = WallMeshBTex.Clone();
+        // The two side textures are set on the copy only.
+        copy.WallMeshATex = WallMeshATex.Clone();
+        copy.WallMeshBTex = WallMeshBTex.Clone();
 
-        // The memberwise copy has to come last so that it picks up the element and texture copies
-        // made above.
-        return (RoomWallDto)(this.MemberwiseClone());
+        return copy;
     }
     /// <summary>
     /// 获取墙的长度
