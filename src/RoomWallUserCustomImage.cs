@@ -61,12 +61,13 @@ public class RoomWallUserCustomImage
     /// <returns></returns>
     public RoomWallUserCustomImage Clone()
     {
-        // The texture is copied onto this instance first, so the memberwise copy below shares that
-        // new texture with this instance. A null MyTex stays null in both.
+        // The texture is copied onto the memberwise copy, so the copy and this instance
+        // do not share it. A null MyTex stays null in both.
+        RoomWallUserCustomImage copy = (RoomWallUserCustomImage)this.MemberwiseClone();
         if (MyTex != null)
         {
-            MyTex = MyTex.Clone();
+            copy.MyTex = MyTex.Clone();
         }
-        return (RoomWallUserCustomImage)this.MemberwiseClone();
+        return copy;
     }
 }
