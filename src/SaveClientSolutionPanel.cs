@@ -121,15 +121,15 @@ public class SaveClientSolutionPanel : UIBase
         RefreshProvinceAndCity();
 
 
-        // Any change rebuilds all three lists, because the city and county options depend on the
-        // province and city captions.
+        // A change rebuilds only the lists below it, because the city and county options depend on
+        // the province and city captions.
         province.onValueChanged.AddListener((int a) =>
         {
-            RefreshProvinceAndCity();
+            RefreshCity();
         });
         city.onValueChanged.AddListener((int a) =>
         {
-            RefreshProvinceAndCity();
+            RefreshCountry();
         });
         oldClientsBtn.onClick.AddListener(() =>
         {
@@ -363,9 +363,9 @@ public class SaveClientSolutionPanel : UIBase
         clientData.HouseAddress = villageName.text;
         clientData.ReminderTime = ZFTools.GetNowTime();
         clientData.ReminderContent = "";
-        // CreatedOn is set above only when empty, but is always overwritten here with the current
-        // time.
-        clientData.CreatedOn = ZFTools.GetNowTime();
+        // CreatedOn is set above only when empty; UpdatedOn is always refreshed here with the
+        // current time.
+        clientData.UpdatedOn = ZFTools.GetNowTime();
         clientData.Provience = province.captionText.text;
         clientData.City = city.captionText.text;
         clientData.Country = country.captionText.text;
@@ -436,6 +436,27 @@ public class SaveClientSolutionPanel : UIBase
             cs.Add(areas.Key);
         }
         city.AddOptions(cs);
+        List<string> cours = pCdic[province.captionText.text][city.captionText.text];
+        country.ClearOptions();
+        country.AddOptions(cours);
+    }
+
+    private void RefreshCity()
+    {
+        Dictionary<string, Dictionary<string, List<string>>> pCdic = RoomStyleAndType.Instance.proviceDic;
+        city.ClearOptions();
+        List<string> cs = new List<string>();
+        foreach (var areas in pCdic[province.captionText.text])
+        {
+            cs.Add(areas.Key);
+        }
+        city.AddOptions(cs);
+        RefreshCountry();
+    }
+
+    private void RefreshCountry()
+    {
+        Dictionary<string, Dictionary<string, List<string>>> pCdic = RoomStyleAndType.Instance.proviceDic;
         List<string> cours = pCdic[province.captionText.text][city.captionText.text];
         country.ClearOptions();
         country.AddOptions(cours);

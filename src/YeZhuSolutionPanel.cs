@@ -76,8 +76,8 @@ public class YeZhuSolutionPanel : UIBase
         // onValueChanged.
         RefreshProvinceAndCity();
 
-        province.onValueChanged.AddListener((a) => { RefreshProvinceAndCity(); });
-        city.onValueChanged.AddListener((a) => { RefreshProvinceAndCity(); });
+        province.onValueChanged.AddListener((a) => { RefreshCity(); });
+        city.onValueChanged.AddListener((a) => { RefreshCountry(); });
 
         saveBtn.onClick.AddListener(SaveClickHandle);
 
@@ -258,8 +258,6 @@ public class YeZhuSolutionPanel : UIBase
 
         if(string.IsNullOrEmpty(clientData.CreatedOn))
         { 
-            // Overwritten below by ZFTools.GetNowTime, so the date format written here does not
-            // persist.
             clientData.CreatedOn = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
@@ -271,7 +269,7 @@ public class YeZhuSolutionPanel : UIBase
         clientData.HouseAddress = villageName.text;
         clientData.ReminderTime = ZFTools.GetNowTime();
         clientData.ReminderContent = "";
-        clientData.CreatedOn = ZFTools.GetNowTime();
+        clientData.UpdatedOn = ZFTools.GetNowTime();
         clientData.Provience = province.captionText.text;
         clientData.City = city.captionText.text;
         clientData.Country = country.captionText.text;
@@ -336,7 +334,12 @@ public class YeZhuSolutionPanel : UIBase
             proviceInfo.Add(item);
         }
         province.AddOptions(proviceInfo);
+        RefreshCity();
+    }
 
+    private void RefreshCity()
+    {
+        var provice = RoomStyleAndType.Instance.proviceDic;
         city.ClearOptions();
 
         List<string> cityInfo = new List<string>();
@@ -347,7 +350,12 @@ public class YeZhuSolutionPanel : UIBase
             cityInfo.Add(item.Key);
         }
         city.AddOptions(cityInfo);
+        RefreshCountry();
+    }
 
+    private void RefreshCountry()
+    {
+        var provice = RoomStyleAndType.Instance.proviceDic;
         var countryInfo = provice[province.captionText.text][city.captionText.text];
         country.ClearOptions();
         country.AddOptions(countryInfo);
