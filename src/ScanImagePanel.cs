@@ -441,6 +441,10 @@ public class ScanImagePanel : MonoBehaviour
         SetPageIndex();
         // Cleared last so the next page request can be sent.
         beginLoad = false;
+        if (loadCompletePages.Contains(pagenum))
+        {
+            loadOtherData(pagenum);
+        }
     }
 
     private void RecorMsg(int count)
@@ -516,7 +520,8 @@ public class ScanImagePanel : MonoBehaviour
         PageCount = 1;
         loadData.Clear();
         loadCompletePages.Clear();
-        curDisplayPage = 1;
+        displayPage = 1;
+        SetPageIndex();
     }
     void Start()
     {

@@ -108,6 +108,10 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => Listed(search.ProductParent).Length == 8);
                 string[] whole = Listed(search.ProductParent);
                 Assert.Equal(8, whole.Length);
+                // A second step while page 2 loads: page 3 is fetched once page 2 is in.
+                search.nextBtn.onClick.Invoke();
+                search.nextBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => Listed(search.ProductParent).Length > 16);
 
                 search.HandleBtn.onClick.Invoke();
                 View3DTests.RunFor(1);
