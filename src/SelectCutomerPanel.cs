@@ -126,8 +126,8 @@ public class SelectCutomerPanel : UIBase
 
     void Refresh()
     {
-        // An empty result leaves the previous rows as they are.
-        if (Items != null && Items.Count > 0)
+        // A null result leaves the previous rows as they are.
+        if (Items != null)
         {
             if (_buttonPool.Count < Items.Count)
             {
@@ -168,8 +168,7 @@ public class SelectCutomerPanel : UIBase
     //判定从当前页数判定翻页按钮是否显示
     void IsShowPageButton()
     {
-        // With a single page both buttons stay in whatever state Initialize or the last response
-        // left them.
+        // With a single page both buttons are hidden.
         if (pageCount > 1)
         {
             if (pageIndex <= 1)
@@ -187,6 +186,11 @@ public class SelectCutomerPanel : UIBase
                 previousPage.SetActive(true);
                 nextPage.SetActive(true);
             }
+        }
+        else
+        {
+            previousPage.SetActive(false);
+            nextPage.SetActive(false);
         }
     }
 

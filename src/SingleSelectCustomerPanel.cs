@@ -122,7 +122,7 @@ public class SingleSelectCustomerPanel : UIView
     }
 
     /// <summary>
-    /// With one page or none the buttons keep their previous state; Initialize hides both at open.
+    /// With one page or none both buttons are hidden.
     /// </summary>
     private void IsShowPageButton()
     {
@@ -146,6 +146,11 @@ public class SingleSelectCustomerPanel : UIView
                     nextPage.SetActive(true);
                 }
             }
+        }
+        else
+        {
+            previousPage.SetActive(false);
+            nextPage.SetActive(false);
         }
     }
 
