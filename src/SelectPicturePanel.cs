@@ -64,9 +64,8 @@ public class SelectPicturePanel
 
             for (var i = 0; i < paths.Length; ++i)
             {
-                // The match is case-sensitive, so a name ending in ".PNG" or ".JPG" ends up in the
-                // format-error branch.
-                if (paths[i].EndsWith(".png") || paths[i].EndsWith(".jpg"))
+                // The match ignores case, so a name ending in ".PNG" or ".JPG" is accepted as well.
+                if (paths[i].EndsWith(".png", StringComparison.OrdinalIgnoreCase) || paths[i].EndsWith(".jpg", StringComparison.OrdinalIgnoreCase))
                     imgP += paths[i] + "\n";
             }
             if (!string.IsNullOrEmpty(imgP))
