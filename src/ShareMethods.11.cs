@@ -64,10 +64,9 @@ public partial class ShareMethods : MonoBehaviour
                     HouseGroupProduct GroupProduct = null;
                     HouseGroupProduct GroupProduct1 = null;
                     GroupController.Instance.GetProductInGroupAndLevel1Group(product.gUID, out GroupProduct, out GroupProduct1);
-                    // Both group references are read without null checks, so a listed product that
-                    // is in no group throws here. The match means the product's group is its
-                    // top-level group.
-                    if (GroupProduct.GUID == GroupProduct1.GUID)
+                    // A listed product without both group references is not counted. The match
+                    // means the product's group is its top-level group.
+                    if (GroupProduct != null && GroupProduct1 != null && GroupProduct.GUID == GroupProduct1.GUID)
                     {
                         isAround = true;
                     }
