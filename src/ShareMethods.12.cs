@@ -116,9 +116,8 @@ public partial class ShareMethods : MonoBehaviour
         shareMethods.AddLogStrMessage("clearAllminiDontUsedTex 22");
         if (keyDic.Keys.Count > 0)
         {
-            // A candidate is spared if a kept renderer still uses it. Only the first material with
-            // a main texture on each renderer is examined, because the inner loop breaks whether
-            // or not that texture matched.
+            // A candidate is spared if a kept renderer still uses it. Every material with a main
+            // texture on each renderer is examined.
             foreach (Renderer r in rendererList)
             {
                 foreach (Material mat in r.materials.ToList())
@@ -127,9 +126,9 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         string url = shareMethods.textureAssetDic.FirstOrDefault(q => q.Value == mat.mainTexture).Key;
                         if (string.IsNullOrEmpty(url) || !keyDic.ContainsKey(url))
-                            break;
+                            continue;
                         keyDic[url] = false;
-                        break;
+                        continue;
                     }
                 }
             }
