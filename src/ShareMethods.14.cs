@@ -393,6 +393,9 @@ public partial class ShareMethods : MonoBehaviour
                     if (curGuiZaoNiList[curIndex].GuiZaoNiLayer < curGuiZaoNiList[preIndex].GuiZaoNiLayer)
                     {
                         ChangeRoomProductValue(curGuiZaoNiList[curIndex], curGuiZaoNiList[preIndex]);
+                        RoomProductDto tempRoomPro = curGuiZaoNiList[curIndex];
+                        curGuiZaoNiList[curIndex] = curGuiZaoNiList[preIndex];
+                        curGuiZaoNiList[preIndex] = tempRoomPro;
                         curIndex = preIndex;
                     }
                     preIndex--;
