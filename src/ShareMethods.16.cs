@@ -490,11 +490,12 @@ public partial class ShareMethods : MonoBehaviour
     private List<DetailedListWallData> getDetaiedListWallDataList(RoomDto cRoom)
     {
         List<DetailedListWallData> detaiedListWallData = new List<DetailedListWallData>();
-        // WallHolesArea is declared outside the wall loop, so it is summed over every wall of the
-        // room visited so far.
+        // WallHolesArea is declared outside the wall loop and reset for each wall, so it holds
+        // only the openings of the current wall.
         float WallHolesArea = 0;
         foreach (string cRommGuid in cRoom.WallGUIDList)
         {
+            WallHolesArea = 0;
             float totalWallArea = 0;
             DetailedListWallData WallDataList = new DetailedListWallData();
             DetailedListDoorWinHole wallBing = new DetailedListDoorWinHole();
@@ -523,6 +524,7 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         if (cWallWindowDto.DeleteStatus == 0)
                         {
+                            wallDong = new DetailedListDoorWinHole();
                             // originalSize is "length_width_height", and the parts are divided by
                             // 1000 here.
                             string[] winsizeSplit = cWallWindowDto.originalSize.Split('_');
@@ -559,18 +561,19 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         if (cWallDoorDto.DeleteStatus == 0)
                         {
+                            wallMen = new DetailedListDoorWinHole();
                             string[] doorsizeSplit = cWallDoorDto.originalSize.Split('_');
                             float doorLengthSplit = float.Parse(doorsizeSplit[0]) / 1000f;
                             float doorwidthSplit = float.Parse(doorsizeSplit[1]) / 1000f;
                             float dorhSplit = float.Parse(doorsizeSplit[2]) / 1000f;
-                            float Doorin = doorLengthSplit / 100 * dorhSplit / 100;/*单门面积*/
+                            float Doorin = doorLengthSplit * dorhSplit;/*单门面积*/
                             WallHolesArea += Doorin;
 
                             Products products = CSencesController.Instance.fnGetProducts(cWallDoorDto.doorProductID);/*门窗数据*/
                             wallMen.ProductID = cWallDoorDto.doorProductID;
                             wallMen.CategoryName = products.categoryName;
                             wallMen.Specification = cWallDoorDto.realSize;
-                            wallMen.Count = cWallDto.WallWindowList.Count + 1;
+                            wallMen.Count = cWallDto.WallDoorList.Count + 1;
 
                             float shang = (float)currentProgramData.houseHeight * 100 - dorhSplit - (float)cWallDoorDto.marginFloor;
                             wallMen.Up = double.Parse(shang.ToString("0.00")) * 10;/*上间距*/
@@ -592,6 +595,7 @@ public partial class ShareMethods : MonoBehaviour
                     {
                         if (cWallWHoleDto.DeleteStatus == 0)
                         {
+                            wallBing = new DetailedListDoorWinHole();
                             string[] holesizeSplit = cWallWHoleDto.originalSize.Split('_');
                             float holeLengthSplit = float.Parse(holesizeSplit[0]) / 1000f;
                             float holewidthSplit = float.Parse(holesizeSplit[2]) / 1000f;
@@ -602,7 +606,7 @@ public partial class ShareMethods : MonoBehaviour
                             wallBing.ProductID = cWallWHoleDto.doorProductID;
                             wallBing.CategoryName = products.categoryName;
                             wallBing.Specification = cWallWHoleDto.realSize;
-                            wallBing.Count = cWallDto.WallWindowList.Count + 1;
+                            wallBing.Count = cWallDto.WallHoleList.Count + 1;
                             float shang = (float)currentProgramData.houseHeight * 100 - holewidthSplit - (float)cWallWHoleDto.marginFloor;
                             wallBing.Up = double.Parse(shang.ToString("0.00")) * 10;/*上间距*/
                             wallBing.Down = double.Parse(cWallWHoleDto.marginFloor.ToString("0.00"));/*下间距*/
@@ -631,7 +635,7 @@ public partial class ShareMethods : MonoBehaviour
                         Vector3 min = NewWallGroup.GetComponent<Renderer>().bounds.min;
                         Vector3 max = NewWallGroup.GetComponent<Renderer>().bounds.max;
                         // In 3D the wall length is the horizontal diagonal of the mesh bounds (x
-                        // and z) times houseHeight, minus the hole area summed so far.
+                        // and z) times houseHeight, minus the area of its openings.
                         double WallScendingTa = Vector2.Distance(new Vector2(min.x, min.z), new Vector2(max.x, max.z)) * (float)currentProgramData.houseHeight - WallHolesArea;/*外墙面积*/
                         cWallDto.WallmeshAArea = double.Parse(WallScendingTa.ToString("0.00"));
 
