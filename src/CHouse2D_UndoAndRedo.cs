@@ -77,7 +77,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
     {
         foreach (GameObject _wall in CHouse3D.all3DWallParent)
         {
-            if (_wall.name.Contains(guid))
+            if (_wall != null && _wall.name.Contains(guid))
             {
                 _wall.SetActive(isActve);
                 break;

@@ -149,7 +149,7 @@ public partial class ShareMethods : MonoBehaviour
         {
             // Parents are matched by a name substring, but children are matched by exact name. The
             // first matching child under the first matching parent is returned.
-            if (w.name.Contains(wallname))
+            if (w != null && w.name.Contains(wallname))
             {
                 for (int i = 0; i < w.transform.childCount; i++)
                 {

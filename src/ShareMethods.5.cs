@@ -111,7 +111,7 @@ public partial class ShareMethods : MonoBehaviour
         {
             // This is a substring match on the object name, and the first match wins. A GUID
             // contained in another wall's name could therefore pick that wall.
-            if (curItem.name.Contains(_wallName))
+            if (curItem != null && curItem.name.Contains(_wallName))
             {
                 curWallParent = curItem;
                 break;
