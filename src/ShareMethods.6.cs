@@ -463,9 +463,8 @@ public partial class ShareMethods : MonoBehaviour
             Directory.CreateDirectory(path2);
         }
 
-        // OpenOrCreate does not truncate, so writing a shorter file over a longer one leaves the
-        // old trailing bytes; length must not exceed info.Length.
-        FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
+        // Create truncates any existing file before writing; length must not exceed info.Length.
+        FileStream fs = new FileStream(path, FileMode.Create);
         fs.Write(info, 0, length);
         fs.Close();
         fs.Dispose();
@@ -561,7 +560,7 @@ public partial class ShareMethods : MonoBehaviour
                         {
                             setProShader(shareMethods.buXiuGangMat, childobj, textureList[j].ShaderUrl);
                         }
-                        else if (textureList[j].ShaderUrl.ToLower().Contains("boli"))
+                        else if (textureList[j].ShaderUrl.ToLower().Contains("boli") && !textureList[j].ShaderUrl.ToLower().Contains("heiseboli") && !textureList[j].ShaderUrl.ToLower().Contains("moshaboli") && !textureList[j].ShaderUrl.ToLower().Contains("chaseboli"))
                         {
                             setProShader(shareMethods.BoLiMat, childobj, textureList[j].ShaderUrl);
                         }
