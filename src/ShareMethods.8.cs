@@ -423,9 +423,11 @@ public partial class ShareMethods : MonoBehaviour
 
 				AccordingLengWidthRefreshMesh (currentObj, InputLengthControl, InputHightControl, tempRoomH, 0, 0);
 				// After the resize, the band's stored offset is replayed through the offset mode,
-				// which adds it again to the stored value. The stored offset has to be in "x_y"
-				// form to make a valid command.
-				SetYaoxianOnZhuZiUVMeshChange (_ZhuZiProDto, currentObj, "0_" + tempYaoXianDto.WallTex.TexOffset);
+				// which adds it to the stored value, so the stored value is put back afterwards.
+				// The stored offset has to be in "x_y" form to make a valid command.
+				string tempStoredOffset = tempYaoXianDto.WallTex.TexOffset;
+				SetYaoxianOnZhuZiUVMeshChange (_ZhuZiProDto, currentObj, "0_" + tempStoredOffset);
+				tempYaoXianDto.WallTex.TexOffset = tempStoredOffset;
 			} else if (currentObj.CompareTag ("Wall")) {
 				
 				tempWallDto = GetWallDataByGUID(currentObj.transform.transform.parent.name);
