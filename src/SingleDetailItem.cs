@@ -302,7 +302,10 @@ public class SingleDetailItem : UIView
                 mchoosedPrice = ItemData.Prices[0];
                 // Simulates a click on the first option button so the default price, selection
                 // marks and detail panel are set together.
-                OptionButtonCallBack(selectButtonList[0].gameObject);
+                if (selectButtonList.Count > 0)
+                    OptionButtonCallBack(selectButtonList[0].gameObject);
+                else
+                    GetPriceID = mchoosedPrice.ID;
             }
             UpdateDetailInfoPanle();
         });
