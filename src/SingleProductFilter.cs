@@ -750,9 +750,9 @@ public class SingleProductFilter : UIView
                 btnText.text = showText;
             }
 
-            // A new ColorBlock starts with every field at its default, so disabled colour and fade
-            // duration become zero unless they are set here.
-            ColorBlock cb = new ColorBlock();
+            // The block starts from the button's current colours, so fields not set here keep
+            // their existing values.
+            ColorBlock cb = setBtn.colors;
             if (IsAll)
             {
                 cb.normalColor = grayColor;
