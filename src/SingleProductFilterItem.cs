@@ -59,7 +59,7 @@ public class SingleProductFilterItem : MonoBehaviour
             {
                 colorimage.color = ZFTools.HexToColor(value);
             }
-            ColorBlock cb = new ColorBlock();
+            ColorBlock cb = tog.colors;
             cb.normalColor = new Color(0.36862746f, 0.36862746f, 0.36862746f);
             cb.highlightedColor = colorimage.color;
             cb.pressedColor = colorimage.color;
