@@ -42,11 +42,13 @@ public class SingleProductScanHandlePanel : MonoBehaviour
 		//求得临界坐标
 		Vector2 minVec = (maxVec - sizedelta) / 2;
 		Vector2 handlePos = dragHandles[0].GetComponent<RectTransform>().anchoredPosition - minVec;
-		int width = (int)selectionBox.sizeDelta.x;
-		int height = (int)selectionBox.sizeDelta.y;
+		Vector2 scale = new Vector2(t2d.width / sizedelta.x, t2d.height / sizedelta.y);
+		handlePos = Vector2.Scale(handlePos, scale);
+		int width = (int)(selectionBox.sizeDelta.x * scale.x);
+		int height = (int)(selectionBox.sizeDelta.y * scale.y);
 		Texture2D texture2D = new Texture2D(width, height);
-		// GetPixels reads from the texture's own pixel grid, so this lines up only when the
-		// displayed size equals the texture size in pixels.
+		// GetPixels reads from the texture's own pixel grid, so the displayed offsets and size
+		// are scaled to texture pixels first.
 		Color[] pixels = t2d.GetPixels((int)handlePos.x, (int)handlePos.y, width, height);
 
 		texture2D.SetPixels(pixels);
@@ -221,15 +223,15 @@ public class SingleProductScanHandlePanel : MonoBehaviour
 		// the four handles on a rectangle.
 		Vector2 a = new Vector2(newpos.x, rectA.anchoredPosition.y);
 		Vector2 b = new Vector2(rectB.anchoredPosition.x, newpos.y);
-		// A move that would push the horizontal neighbour more than 350 units away is refused, and
+		// A move that would push a neighbour further away than the display limit is refused, and
 		// a and b are rebuilt from the restored position.
-		if (Mathf.Abs(Vector2.Distance(a,newpos)) > 350)
+		if (Mathf.Abs(Vector2.Distance(a,newpos)) > maxVec.y)
 		{
 			newpos = oldpos;
 			 a = new Vector2(newpos.x, rectA.anchoredPosition.y);
 			 b = new Vector2(rectB.anchoredPosition.x, newpos.y);
 		}
-		if (Mathf.Abs(Vector2.Distance(b, newpos)) > 350)
+		if (Mathf.Abs(Vector2.Distance(b, newpos)) > maxVec.x)
 		{
 			newpos = oldpos;
 			 a = new Vector2(newpos.x, rectA.anchoredPosition.y);
