@@ -25,9 +25,8 @@ public class SingleSelectCustomerPanel : UIView
 
     private void PreviousPage(GameObject go)
     {
-        // The post-decrement runs before the comparison, so pageIndex is lowered and then the
-        // check uses the old value.
-        pageIndex = pageIndex-- >= 1 ? pageIndex : 1;
+        // Steps back one page and never goes below page 1.
+        pageIndex = pageIndex > 1 ? pageIndex - 1 : 1;
         PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), searchInput.text, SearchCallBack, 10, pageIndex);
     }
 
@@ -48,9 +47,10 @@ public class SingleSelectCustomerPanel : UIView
 
         EventTriggerListener.Get(nextPage).onClick = NextPage;
         EventTriggerListener.Get(previousPage).onClick = PreviousPage;
-        // Each text change queries again with the current pageIndex, not page 1.
+        // Each text change queries again from page 1.
         searchInput.onValueChanged.AddListener((n) =>
         {
+            pageIndex = 1;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), n, SearchCallBack, 10, pageIndex);
         });
         AddBtn.onClick.AddListener(() =>
@@ -107,6 +107,13 @@ public class SingleSelectCustomerPanel : UIView
                 EventTriggerListener.Get(_buttonPool[i].item).onClick = ClickBack;
             }
             for (int i = Items.Count; i < _buttonPool.Count; i++)
+            {
+                _buttonPool[i].item.SetActive(false);
+            }
+        }
+        else if (_buttonPool != null)
+        {
+            for (int i = 0; i < _buttonPool.Count; i++)
             {
                 _buttonPool[i].item.SetActive(false);
             }
