@@ -141,9 +141,9 @@ public class SolutionStorePanel : UIView
             FacTogText.text = D3UserData.CompanyName;
         }
         int customId = (int)ZFTools.PersonIdentity;
-        // The list only reloads when the range type changed since the last open. Setting isOn
+        // The list reloads when the range type changed since the last open or no toggle is on. Setting isOn
         // false then true makes onValueChanged fire even if the toggle was already on.
-        if (PCController.CurrentRangeType != CurShowRangeType)
+        if (PCController.CurrentRangeType != CurShowRangeType || (!storeTog.isOn && !FacTog.isOn))
         {
             CurShowRangeType = PCController.CurrentRangeType;
             storeTog.isOn = false;
@@ -337,6 +337,7 @@ public class SolutionStorePanel : UIView
                 if (data.Result == null)
                 {
                     AlertGlobalTipPanel.Instance.ShowTipsMessgae("没有正确加载到样板间", 2.0f);
+                    ZFTools.CloseLoadingPanel();
                     return;
                 }
                 UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().Initialize(data.Result, id, false);
