@@ -120,7 +120,20 @@ public class TCPScriptV2 : MonoBehaviour
 
         var buffer = new Byte[104857600];
         DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 1 a ";
-        Int32 RecvDataLen = client.Client.Receive(buffer);
+        Int32 RecvDataLen = 0;
+        while (true)
+        {
+            Int32 readLen = client.Client.Receive(buffer, RecvDataLen, buffer.Length - RecvDataLen, SocketFlags.None);
+            if (readLen <= 0)
+            {
+                break;
+            }
+            RecvDataLen += readLen;
+            if (RecvDataLen >= TCPDATAENDFLAG.Length && Encoding.UTF8.GetString(buffer, RecvDataLen - TCPDATAENDFLAG.Length, TCPDATAENDFLAG.Length) == TCPDATAENDFLAG)
+            {
+                break;
+            }
+        }
 
         DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 1 b ";
 
@@ -136,7 +149,10 @@ public class TCPScriptV2 : MonoBehaviour
 
                 try
                 {
-                    recvStr = recvStr.Substring(0, recvStr.Length - TCPDATAENDFLAG.Length);
+                    if (recvStr.EndsWith(TCPDATAENDFLAG))
+                    {
+                        recvStr = recvStr.Substring(0, recvStr.Length - TCPDATAENDFLAG.Length);
+                    }
 
                     DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 3 recvStr =" + recvStr;
 

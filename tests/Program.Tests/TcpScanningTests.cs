@@ -19,14 +19,17 @@ namespace Program.Tests
         }
 
         // Sends one request as the scanning client does and reads the reply up to its end flag, stepping the engine meanwhile.
-        private static ScanImageResult Request(int port, ExportUnityDataDto dto)
+        private static ScanImageResult Request(int port, ExportUnityDataDto dto, int split = 0)
         {
             using (TcpClient client = new TcpClient())
             {
                 client.Connect(IPAddress.Loopback, port);
                 byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dto) + "__END__");
                 NetworkStream stream = client.GetStream();
-                stream.Write(body, 0, body.Length);
+                // With split, the first bytes go alone and the rest follows a moment later.
+                stream.Write(body, 0, split);
+                System.Threading.Thread.Sleep(split > 0 ? 200 : 0);
+                stream.Write(body, split, body.Length - split);
                 var received = new MemoryStream();
                 byte[] buffer = new byte[4096];
                 for (int i = 0; i < 2000 && !Encoding.UTF8.GetString(received.ToArray()).EndsWith("__END__"); i++)
@@ -135,6 +138,9 @@ namespace Program.Tests
                 string missing = Path.Combine(dir, "none.json");
                 ScanImageResult refused = Request(port, new ExportUnityDataDto { InputJsonFileFullName = missing, OutputSolutionImageFileFullName = image, OutputSolutinJsonFileFullName = json });
                 Assert.False(refused.IsSuccess);
+                Assert.StartsWith("Not Find File : " + missing, refused.ErrorMessage);
+                // A request that arrives in two parts is read whole.
+                refused = Request(port, new ExportUnityDataDto { InputJsonFileFullName = missing, OutputSolutionImageFileFullName = image, OutputSolutinJsonFileFullName = json }, 20);
                 Assert.StartsWith("Not Find File : " + missing, refused.ErrorMessage);
             }
             finally
