@@ -84,7 +84,6 @@ public class ToCSelectState : MonoBehaviour
         {
             oldColor = Color.white;
         }
-        oldColor = Color.white;
     }
 
     ///<summary>
