@@ -337,7 +337,7 @@ public class DragSelectColor : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         // This shifts a centred local position to pixels. With width 200, local x -100 maps to
         // pixel 0. Out-of-range pixels are clamped or repeated according to the texture's wrap
         // mode.
-        Vector2 pos = new Vector2(vector.x + parentWidth / 2, vector.y - paretnHeight / 2);
+        Vector2 pos = new Vector2(vector.x + parentWidth / 2, vector.y + paretnHeight / 2);
         Color color = texture.GetPixel((int)pos.x, (int)pos.y);
         image.color = new Color(color.r, color.g, color.b, color.a);
     }
