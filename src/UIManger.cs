@@ -26,7 +26,7 @@ public class UIManger : MonoBehaviour
     }
 
     /// <summary>
-    /// Singleton: a second instance is destroyed at once, but execution then continues and replaces
+    /// Singleton: a second instance is destroyed at once, and Awake returns without replacing
     /// _instance.
     /// </summary>
     void Awake()
@@ -34,6 +34,7 @@ public class UIManger : MonoBehaviour
         if (Instance != null)
         {
             DestroyImmediate(this.gameObject);
+            return;
         }
         _instance = this;
         // Includes inactive children. Each panel type may appear only once, or dict.Add throws;
