@@ -96,11 +96,24 @@ public class UltimateIdentityAddressPanel : UIView
     }
     public void GetIpAddress()
     {
+        StartCoroutine(LocateRoutine());
+    }
+    private System.Collections.IEnumerator LocateRoutine()
+    {
+        string located = null;
+        System.Threading.Thread worker = new System.Threading.Thread(delegate () { located = FetchAddress(); });
+        worker.IsBackground = true;
+        worker.Start();
+        while (worker.IsAlive) yield return null;
+        if (located == null) FailLocate();
+        else addressInput.text = located;
+    }
+    private string FetchAddress()
+    {
         string IpAddres = GetURL();
         if (string.IsNullOrEmpty(IpAddres))
         {
-            FailLocate();
-            return;
+            return null;
         }
         string url = "https://freeapi.ipip.net/" + IpAddres;
         WebRequest wReq = null;
@@ -114,12 +127,12 @@ public class UltimateIdentityAddressPanel : UIView
             StreamReader sr = new StreamReader(s, Encoding.UTF8);
             string all = sr.ReadToEnd(); //读取网站的数据
             string[] loc = all.Split(',');
-            addressInput.text = string.Format("{0}{1}", (loc[1].Replace("\"", "")), loc[2].Replace("\"", ""));
+            return string.Format("{0}{1}", (loc[1].Replace("\"", "")), loc[2].Replace("\"", ""));
         }
         catch (Exception ex)
         {
-            FailLocate();
             Debug.Log(ex);
+            return null;
         }
         finally
         {
