@@ -104,7 +104,7 @@ public class UnityDownloadTexture : MonoBehaviour
                 {
                     if (!string.IsNullOrEmpty(www.error))
                     {
-                        urlCallBack(url, true, null, textureGObj);
+                        try { urlCallBack(url, true, null, textureGObj); } catch (System.Exception e) { Debug.LogException(e); }
                         www.Dispose();
                     }
                     else
@@ -124,13 +124,13 @@ public class UnityDownloadTexture : MonoBehaviour
                 }
                 else
                 {
-                    urlCallBack(url, true, null, textureGObj);
+                    try { urlCallBack(url, true, null, textureGObj); } catch (System.Exception e) { Debug.LogException(e); }
                 }
             }
 
             if (isCallback)
             {
-                urlCallBack(url, false, downloadedTexture[url], textureGObj);
+                try { urlCallBack(url, false, downloadedTexture[url], textureGObj); } catch (System.Exception e) { Debug.LogException(e); }
                 //该图片的 检查回调函数
                 for (int a = waitingLoadList.Count - 1; a >= 0; a--)
                 {
@@ -141,7 +141,7 @@ public class UnityDownloadTexture : MonoBehaviour
 
                     if (anotherWaitingURL == url)
                     {
-                        anotherWaitingCallback(anotherWaitingURL, false, downloadedTexture[anotherWaitingURL], anotherWaitingTextureGObj);
+                        try { anotherWaitingCallback(anotherWaitingURL, false, downloadedTexture[anotherWaitingURL], anotherWaitingTextureGObj); } catch (System.Exception e) { Debug.LogException(e); }
                         waitingLoadList.RemoveAt(a);
                     }
                 }
