@@ -517,13 +517,13 @@ public class ViewSolutionsDetailsPanel : UIView
             } catch (Exception e) { }
             foreach (var item in Result.Images)
             {
-                // Both cache keys get a null placeholder. GetSmallTextrue only fills keys that
-                // already exist and are still null, so an image that is already stored is never
+                // Each non-empty cache key gets a null placeholder. GetSmallTextrue only fills keys
+                // that already exist and are still null, so an image that is already stored is never
                 // replaced.
-                if (!string.IsNullOrEmpty(item.ImageURL) && !string.IsNullOrEmpty(item.ImageURL))
+                if (!string.IsNullOrEmpty(item.ImageURL))
                 {
                     imagesList.Add(item);
-                    if (!insetsTextureList.ContainsKey(item.SmallImageURL))
+                    if (!string.IsNullOrEmpty(item.SmallImageURL) && !insetsTextureList.ContainsKey(item.SmallImageURL))
                     {
                         insetsTextureList.Add(item.SmallImageURL, null);
                     }
@@ -590,7 +590,8 @@ public class ViewSolutionsDetailsPanel : UIView
                     && insetsTextureList[imagesList[PageIndex].ImageURL] != null
                     && TempIndex == PageIndex)
                 ||
-                (insetsTextureList.ContainsKey(imagesList[PageIndex].SmallImageURL)
+                (!string.IsNullOrEmpty(imagesList[PageIndex].SmallImageURL)
+                    && insetsTextureList.ContainsKey(imagesList[PageIndex].SmallImageURL)
                     && insetsTextureList[imagesList[PageIndex].SmallImageURL] != null
                     && TempIndex == PageIndex))
             {

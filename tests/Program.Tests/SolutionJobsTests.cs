@@ -149,13 +149,13 @@ namespace Program.Tests
             using (ReplacementServer server = new ReplacementServer())
             {
                 PersonHomePanel home = SignedInStart(server);
-                // A solution of this designer, saved on an earlier day.
+                // A solution of this designer, saved on an earlier day, with a picture that has no small image.
                 server.Listener.Store.Table("solutions").Add(new JObject
                 {
                     ["ID"] = 7, ["GUID"] = "flat-two", ["CustomerID"] = 1, ["Status"] = 1, ["Name"] = "Flat two", ["SolutionRangeType"] = 1,
                     ["ProviderType"] = 1, ["ProviderVersion"] = 1, ["SolutionLayoutType"] = 0, ["DecorationStyle"] = 0, ["FavoriteCount"] = 0,
                     ["Authority"] = 0, ["CreatedOn"] = "2026-12-01 10:00:00", ["UpdatedOn"] = "2026-12-01 10:00:00",
-                    ["Images"] = new JArray(), ["Rooms"] = new JArray(), ["Products"] = new JArray(),
+                    ["Images"] = new JArray(new JObject { ["Type"] = 0, ["ImageURL"] = "files/flat-two.png" }), ["Rooms"] = new JArray(), ["Products"] = new JArray(),
                 });
                 home.solutionBtn.onClick.Invoke();
                 PersonSoluionPanel list = home.personSolutionGameObject.GetComponent<PersonSoluionPanel>();
@@ -169,6 +169,7 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => details.NameText.text == "Flat two");
 
                 Assert.Equal("Flat two", details.NameText.text);
+                Assert.Equal(1, details.PageCount);
                 Assert.Equal("体验已过期，请升级会员获取操作权限→", details.TimeRemaingText.text);
                 details.DeleteBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => NoPermissionPanel.Instance.gameObject.activeInHierarchy);
