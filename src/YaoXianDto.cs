@@ -54,11 +54,12 @@ public class YaoXianDto
     /// <returns></returns>
     public YaoXianDto Clone()
     {
-        // Both textures are copied onto this instance before the memberwise copy, so this instance
-        // and the returned copy share the new texture objects. A null texture here throws.
-        YaoXianTex = YaoXianTex.Clone();
-        WallTex = WallTex.Clone();
-        return (YaoXianDto)this.MemberwiseClone();
+        // Both textures are copied onto the returned copy after the memberwise copy, so this instance
+        // keeps its own texture objects. A null texture here throws.
+        YaoXianDto copy = (YaoXianDto)this.MemberwiseClone();
+        copy.YaoXianTex = YaoXianTex.Clone();
+        copy.WallTex = WallTex.Clone();
+        return copy;
     }
 
 }
