@@ -1203,9 +1203,9 @@ public class ZFTools
             data.realSize = item.realSize;
             data.ProductDtoTextureURL = string.IsNullOrEmpty(item.ProductDtoTextureURL) ? "" : item.ProductDtoTextureURL;
             data.RelationProductID = item.RelationProductID;
-            // productID is parsed here without the empty check used above, and the IDs select
-            // which product icons go into the preview.
-            ids1.Add(int.Parse(item.productID));
+            // Only non-empty product IDs are collected, and the IDs select which product icons go
+            // into the preview.
+            if (!string.IsNullOrEmpty(item.productID)) ids1.Add(int.Parse(item.productID));
             postData.groupProList.Add(data);
         }
         #region 保存组合截图，并拼张图
