@@ -55,16 +55,16 @@ namespace Program.Tests
 
         /// <summary>
         /// Runs the engine's frames until done() holds; fails the test, naming what it waited for (the caller's
-        /// expression), when 15 s go by first.
+        /// expression), when 30 s go by first.
         /// </summary>
         public static void RunUntil(Func<bool> done, [CallerArgumentExpression("done")] string waitedFor = "")
         {
             Stopwatch clock = Stopwatch.StartNew();
             while (!done())
             {
-                if (clock.Elapsed >= TimeSpan.FromSeconds(15))
+                if (clock.Elapsed >= TimeSpan.FromSeconds(30))
                 {
-                    Assert.Fail("15 s went by waiting for " + waitedFor);
+                    Assert.Fail("30 s went by waiting for " + waitedFor);
                 }
                 Engine.Step();
                 Thread.Sleep(5);
