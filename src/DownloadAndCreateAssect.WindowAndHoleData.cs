@@ -55,38 +55,38 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 			{
 				if (curHitObj.CompareTag("Wall"))
 				{
-					string text = null;
+					string wallGUID = null;
 					// In 3D the wall GUID is the parent's name; in 2D it is the hit object's own
 					// name. A 3D hit with no parent falls through to its own name.
 					if (is3D && curHitObj.transform.parent != null)
 					{
 						if (curHitObj.transform.parent != null)
 						{
-							text = curHitObj.transform.parent.name;
+							wallGUID = curHitObj.transform.parent.name;
 						}
 					}
 					else
 					{
-						text = curHitObj.name;
+						wallGUID = curHitObj.name;
 					}
-					if (text == null)
+					if (wallGUID == null)
 					{
 						CSencesController.Instance.fnDragProDontAdd(status: true);
 						return;
 					}
 					ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData wallGUID");
-					bool flag = false;
+					bool isRoomWall = false;
 					// The wall must belong to a room that is not deleted (DeleteStatus != 1).
 					// Walls of deleted rooms are rejected.
 					foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
 					{
-						if (room != null && room.DeleteStatus != 1 && room.WallGUIDList != null && room.WallGUIDList.Count > 0 && room.WallGUIDList.Contains(text))
+						if (room != null && room.DeleteStatus != 1 && room.WallGUIDList != null && room.WallGUIDList.Count > 0 && room.WallGUIDList.Contains(wallGUID))
 						{
-							flag = true;
+							isRoomWall = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!isRoomWall)
 					{
 						ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData !isRoomWall");
 						CSencesController.Instance.fnDragProDontAdd(status: true);
@@ -101,29 +101,29 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 			}
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWindowData begin");
-		bool flag2 = false;
-		// furnitureInfo3D is only assigned in the provider type 2 branch, so flag2 can only be
-		// true there.
+		bool isWindowFurniture = false;
+		// furnitureInfo3D is only assigned in the provider type 2 branch, so isWindowFurniture can
+		// only be true there.
 		if (furnitureInfo3D != null && (furnitureInfo3D.myProSort == ProduceSortList.defaultChuangID || furnitureInfo3D.myProSort == ProduceSortList.defaultLuoDiChuangID || furnitureInfo3D.myProSort == ProduceSortList.defultYangTai))
 		{
-			flag2 = true;
+			isWindowFurniture = true;
 		}
-		bool flag3 = false;
+		bool isReplace = false;
 		RoomWallWindowDto roomWallWindowDto = null;
 		// Replace mode: type 2 also replaces tagged windows and default-window furniture; other
 		// types replace only the default-window tags.
 		if (ShareMethods.currentProgramData.basicsProviderType == 2 && curHitObj != null)
 		{
-			if ((curHitObj.CompareTag("2DDefaultWinTag") || curHitObj.CompareTag("Window") || curHitObj.CompareTag("3DDefaultWinTag")) | flag2)
+			if ((curHitObj.CompareTag("2DDefaultWinTag") || curHitObj.CompareTag("Window") || curHitObj.CompareTag("3DDefaultWinTag")) | isWindowFurniture)
 			{
-				flag3 = true;
+				isReplace = true;
 			}
 		}
 		else if (curHitObj != null && (curHitObj.CompareTag("2DDefaultWinTag") || curHitObj.CompareTag("3DDefaultWinTag")))
 		{
-			flag3 = true;
+			isReplace = true;
 		}
-		if (flag3)
+		if (isReplace)
 		{
 			roomWallWindowDto = DragEndCreateData.CreateWindowData_Replace(proDto, is3D, curHitObj, curHitPoint, furnitureInfo3D);
 			if (roomWallWindowDto == null)
@@ -170,20 +170,20 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		}
 		GameObject loadBox = null;
 		GameObject loadBox3D = null;
-		RoomWallDto wallDataByGUID = ShareMethods.GetWallDataByGUID(_winData.wallGUID);
+		RoomWallDto winWall = ShareMethods.GetWallDataByGUID(_winData.wallGUID);
 		RoomPointDto beginPoint = null;
 		RoomPointDto endPoint = null;
-		ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID, out beginPoint, out endPoint);
+		ShareMethods.GetWallBeginAndEndPoint(winWall, out beginPoint, out endPoint);
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWinLoadingBox 111");
-		Vector2 vector = Vector2.zero;
+		Vector2 boxPos = Vector2.zero;
 		if (beginPoint != null && endPoint != null)
 		{
-			Vector2 vector2 = new Vector2((float)beginPoint.x, (float)beginPoint.y);
-			Vector2 vector3 = new Vector2((float)endPoint.x, (float)endPoint.y);
+			Vector2 wallStart = new Vector2((float)beginPoint.x, (float)beginPoint.y);
+			Vector2 wallEnd = new Vector2((float)endPoint.x, (float)endPoint.y);
 			// MoveTowards stops at the end point, so an oversized distance pins the box to the
 			// wall end. Example: begin (0,0), end (3000,0), distance 1200 gives (1200,0). Missing
 			// wall points leave the box at (0,0).
-			vector = Vector2.MoveTowards(vector2, vector3, (float)_winData.distanceFromStart);
+			boxPos = Vector2.MoveTowards(wallStart, wallEnd, (float)_winData.distanceFromStart);
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWinLoadingBox 222");
 		loadBox = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
@@ -191,15 +191,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		loadBox.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
 		// Default box footprint is 1000 by 1000 when there is no product. Otherwise the first
 		// model entry is read, so ModelList must not be empty.
-		int num = 1000;
-		int num2 = 1000;
+		int boxLength = 1000;
+		int boxWidth = 1000;
 		if (proDto != null)
 		{
-			num = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
-			num2 = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
+			boxLength = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
+			boxWidth = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
 		}
-		loadBox.transform.localScale = new Vector3(num, 5f, num2);
-		loadBox.transform.localPosition = new Vector3(vector.x, vector.y, ShareMethods.default2DZNum);
+		loadBox.transform.localScale = new Vector3(boxLength, 5f, boxWidth);
+		loadBox.transform.localPosition = new Vector3(boxPos.x, boxPos.y, ShareMethods.default2DZNum);
 		loadBox.name = _winData.gUID;
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWinLoadingBox 333");
 		loadBox.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
@@ -209,11 +209,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		{
 			loadingBoxs.Add(_winData.gUID, "window");
 		}
-		GameObject wallGObj = ShareMethods.GetWallGObj(wallDataByGUID);
+		GameObject wallGObj = ShareMethods.GetWallGObj(winWall);
 		// Changing the parent keeps the world position, so the local position is set again below
 		// in the wall's space.
 		loadBox.transform.parent = wallGObj.transform;
-		loadBox.transform.localPosition = new Vector3(vector.x, vector.y, ShareMethods.default2DZNum);
+		loadBox.transform.localPosition = new Vector3(boxPos.x, boxPos.y, ShareMethods.default2DZNum);
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWinLoadingBox 444");
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWinLoadingBox 555");
 		// Read after reparenting, so the 3D box is positioned from wall-local coordinates.
@@ -256,47 +256,47 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		// completion for the same key is therefore ignored.
 		Dictionary<string, string> dicCopy = new Dictionary<string, string>(waitingLoadDic);
 		Dictionary<string, RoomWallDto> _reloadWalls = new Dictionary<string, RoomWallDto>();
-		string text = waitingGUID;
-		if (dicCopy.ContainsKey(text) && dicCopy[text] == proDto.ID)
+		string waitingKey = waitingGUID;
+		if (dicCopy.ContainsKey(waitingKey) && dicCopy[waitingKey] == proDto.ID)
 		{
-			waitingLoadDic.Remove(text);
+			waitingLoadDic.Remove(waitingKey);
 			// The indexers throw if either box was not registered under this same key.
-			GameObject _2dBox = _2DLoadingBoxDic[text];
+			GameObject _2dBox = _2DLoadingBoxDic[waitingKey];
 			_2dBox.AfterDownloaded();
-			GameObject obj = _3DLoadingBoxDic[text];
-			obj.AfterDownloaded();
-			ShareMethods.shareMethods.AddLogStrMessage("CreateWinGobj  key = " + text);
-			RoomWallWindowDto roomWallWindowDto = _winDtoDic[text];
+			GameObject _3dBox = _3DLoadingBoxDic[waitingKey];
+			_3dBox.AfterDownloaded();
+			ShareMethods.shareMethods.AddLogStrMessage("CreateWinGobj  key = " + waitingKey);
+			RoomWallWindowDto roomWallWindowDto = _winDtoDic[waitingKey];
 			if (roomWallWindowDto != null)
 			{
-				RoomWallDto wallDataByGUID = ShareMethods.GetWallDataByGUID(roomWallWindowDto.wallGUID);
+				RoomWallDto winWall = ShareMethods.GetWallDataByGUID(roomWallWindowDto.wallGUID);
 				RoomPointDto beginPoint = null;
 				RoomPointDto endPoint = null;
-				ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID, out beginPoint, out endPoint);
-				Vector2 p = (beginPoint != null) ? new Vector2((float)beginPoint.x, (float)beginPoint.y) : Vector2.zero;
-				Vector2 q = (endPoint != null) ? new Vector2((float)endPoint.x, (float)endPoint.y) : Vector2.zero;
-				float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(p, q);
-				int num = 0;
+				ShareMethods.GetWallBeginAndEndPoint(winWall, out beginPoint, out endPoint);
+				Vector2 wallStart = (beginPoint != null) ? new Vector2((float)beginPoint.x, (float)beginPoint.y) : Vector2.zero;
+				Vector2 wallEnd = (endPoint != null) ? new Vector2((float)endPoint.x, (float)endPoint.y) : Vector2.zero;
+				float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(wallStart, wallEnd);
+				int wallRoomCount = 0;
 				foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
 				{
-					if (room != null && room.WallGUIDList != null && room.WallGUIDList.Contains(wallDataByGUID.gUID))
+					if (room != null && room.WallGUIDList != null && room.WallGUIDList.Contains(winWall.gUID))
 					{
-						num++;
+						wallRoomCount++;
 					}
 				}
 				if (!_reloadWalls.ContainsKey(roomWallWindowDto.wallGUID))
 				{
-					_reloadWalls.Add(wallDataByGUID.gUID, wallDataByGUID);
+					_reloadWalls.Add(winWall.gUID, winWall);
 				}
 				// realSize and originalSize are underscore-separated with at least three numeric
 				// parts. Parts 0 and 2 scale the model; part 1 drives the depth offsets.
-				string[] array = roomWallWindowDto.realSize.Split('_');
+				string[] realSizeParts = roomWallWindowDto.realSize.Split('_');
 				GameObject holeObj = null;
 				// The parsed sizes are truncated to int before drawing the 2D symbol.
-				Set2DPlanDoorWindowHoleTopImage_New(ref holeObj, proDto.CategoryID, (int)Convert.ToDouble(array[0]), (int)Convert.ToDouble(array[1]), wallDataByGUID.thickness);
+				Set2DPlanDoorWindowHoleTopImage_New(ref holeObj, proDto.CategoryID, (int)Convert.ToDouble(realSizeParts[0]), (int)Convert.ToDouble(realSizeParts[1]), winWall.thickness);
 				holeObj.name = roomWallWindowDto.gUID;
 				holeObj.transform.localScale = new Vector3(1f, 1f, 1f);
-				string[] array2 = roomWallWindowDto.originalSize.Split('_');
+				string[] originalSizeParts = roomWallWindowDto.originalSize.Split('_');
 				holeObj.tag = "Window";
 				ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateWinGobj 2");
 				// Version 1 turns the symbol to the wall angle plus 180 degrees before
@@ -317,10 +317,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					holeObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 					// The int cast happens before the division, and the half is also integer
 					// division. Example: part 1 of "240" gives 24, then an offset of 12.
-					int num2 = (int)Convert.ToDouble(array[1]) / 10;
+					int symbolDepth = (int)Convert.ToDouble(realSizeParts[1]) / 10;
 					if (holeObj.CompareTag("Hole"))
 					{
-						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2), -10f);
+						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(symbolDepth / 2), -10f);
 					}
 					// These categories get the half-depth lift only when the symbol has a child
 					// named ChuangHu. Categories 7305 and 7310 are also lowered by 10.
@@ -328,24 +328,24 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					{
 						if (holeObj.transform.Find("ChuangHu") != null)
 						{
-							holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2), -10f);
+							holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(symbolDepth / 2), -10f);
 						}
 					}
 					else if (proDto.CategoryID == 7320)
 					{
-						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2), -10f);
+						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(symbolDepth / 2), -10f);
 					}
 					else if (proDto.CategoryID == 7342)
 					{
-						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2), -10f);
+						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(symbolDepth / 2), -10f);
 					}
 					else if (proDto.CategoryID == 7305)
 					{
-						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2) - 10f, -10f);
+						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(symbolDepth / 2) - 10f, -10f);
 					}
 					else if (proDto.CategoryID == 7310)
 					{
-						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(num2 / 2) - 10f, -10f);
+						holeObj.transform.localPosition = new Vector3(holeObj.transform.localPosition.x, holeObj.transform.localPosition.y + (float)(symbolDepth / 2) - 10f, -10f);
 					}
 				}
 				ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateWinGobj 4");
@@ -355,93 +355,93 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 				if (ShareMethods.shareMethods.loaderObjectDic.ContainsKey(u3DFileUrl))
 				{
 					ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateWinGobj 5");
-					GameObject gameObject = UnityEngine.Object.Instantiate(ShareMethods.shareMethods.loaderObjectDic[u3DFileUrl]) as GameObject;
-					ShareMethods.setModeTag(gameObject);
-					ShareMethods.ModificationObjCollider(gameObject, proDto.isMiniVersion);
+					GameObject winModel = UnityEngine.Object.Instantiate(ShareMethods.shareMethods.loaderObjectDic[u3DFileUrl]) as GameObject;
+					ShareMethods.setModeTag(winModel);
+					ShareMethods.ModificationObjCollider(winModel, proDto.isMiniVersion);
 					// The 3D model and the 2D symbol carry matching info: same GUID, sort and
 					// furniture reference. Either one resolves to the same model.
-					FurnitureInfo3D furnitureInfo3D = gameObject.GetComponentInChildren<FurnitureInfo3D>();
-					furnitureInfo3D.myType = 2;
-					furnitureInfo3D.myProGUID = roomWallWindowDto.gUID;
-					furnitureInfo3D.myProSort = proDto.proSort;
-					furnitureInfo3D.furniture = gameObject;
-					furnitureInfo3D.dtoParms = proDto;
-					furnitureInfo3D.parentWall = ShareMethods.GetWallGObj(wallDataByGUID);
-					FurnitureInfo3D furnitureInfo3D2 = holeObj.AddComponent<FurnitureInfo3D>();
-					furnitureInfo3D2.myType = 2;
-					furnitureInfo3D2.myProGUID = roomWallWindowDto.gUID;
-					furnitureInfo3D2.myProSort = proDto.proSort;
-					furnitureInfo3D2.furniture = gameObject;
-					furnitureInfo3D2.dtoParms = proDto;
-					furnitureInfo3D2.parentWall = furnitureInfo3D.parentWall;
+					FurnitureInfo3D modelInfo = winModel.GetComponentInChildren<FurnitureInfo3D>();
+					modelInfo.myType = 2;
+					modelInfo.myProGUID = roomWallWindowDto.gUID;
+					modelInfo.myProSort = proDto.proSort;
+					modelInfo.furniture = winModel;
+					modelInfo.dtoParms = proDto;
+					modelInfo.parentWall = ShareMethods.GetWallGObj(winWall);
+					FurnitureInfo3D symbolInfo = holeObj.AddComponent<FurnitureInfo3D>();
+					symbolInfo.myType = 2;
+					symbolInfo.myProGUID = roomWallWindowDto.gUID;
+					symbolInfo.myProSort = proDto.proSort;
+					symbolInfo.furniture = winModel;
+					symbolInfo.dtoParms = proDto;
+					symbolInfo.parentWall = modelInfo.parentWall;
 					// Copied from the 3D box before reparenting. The height is then replaced with
 					// marginFloor divided by exceptNum.
-					gameObject.transform.localPosition = obj.transform.localPosition;
-					gameObject.name = roomWallWindowDto.gUID + "_3D";
+					winModel.transform.localPosition = _3dBox.transform.localPosition;
+					winModel.name = roomWallWindowDto.gUID + "_3D";
 					// The first 3D wall parent whose name contains the wall GUID takes the model.
 					// With no match, the model stays unparented.
-					foreach (GameObject all3DWallParent in CHouse3D.all3DWallParent)
+					foreach (GameObject wallParent in CHouse3D.all3DWallParent)
 					{
-						if (!(all3DWallParent != null) || !all3DWallParent.name.Contains(roomWallWindowDto.wallGUID))
+						if (!(wallParent != null) || !wallParent.name.Contains(roomWallWindowDto.wallGUID))
 						{
 							continue;
 						}
-						gameObject.transform.parent = all3DWallParent.transform;
+						winModel.transform.parent = wallParent.transform;
 						break;
 					}
 					float y = (float)roomWallWindowDto.marginFloor;
-					gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, y / ShareMethods.exceptNum, gameObject.transform.localPosition.z);
-					gameObject.transform.localEulerAngles = new Vector3(0f, 0f - angle, 0f);
+					winModel.transform.localPosition = new Vector3(winModel.transform.localPosition.x, y / ShareMethods.exceptNum, winModel.transform.localPosition.z);
+					winModel.transform.localEulerAngles = new Vector3(0f, 0f - angle, 0f);
 					int widthX = 1;
 					int widthZ = 1;
 					ChangeDoorWin.changeDoorWin.GetFlipStatus(roomWallWindowDto.FlipStatus, out widthX, out widthZ);
 					// Scale is real over original size, times the flip multipliers. Example: real
 					// "1500_240_1800" over original "1000_240_1200" gives X 1.5·widthX and Y 1.5.
-					gameObject.transform.GetChild(0).localScale = new Vector3(float.Parse(array[0]) / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array2[0]) * (float)widthX, float.Parse(array[2]) / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array2[2]), widthZ);
+					winModel.transform.GetChild(0).localScale = new Vector3(float.Parse(realSizeParts[0]) / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSizeParts[0]) * (float)widthX, float.Parse(realSizeParts[2]) / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSizeParts[2]), widthZ);
 					// Version 2 shifts the model along its forward axis by half of part 1, that is
 					// part1 / exceptNum / Scale / 2. On the matching-wall branch, balconies are
 					// not shifted.
 					if (ShareMethods.currentProgramData.ProviderVersion == 2)
 					{
-						if (wallDataByGUID.gUID == roomWallWindowDto.wallGUID)
+						if (winWall.gUID == roomWallWindowDto.wallGUID)
 						{
 							if (proDto.proSort != ProduceSortList.defultYangTai)
 							{
-								float d = float.Parse(array[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
-								gameObject.transform.position += gameObject.transform.TransformDirection(Vector3.forward * (0f - d));
+								float halfDepth = float.Parse(realSizeParts[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
+								winModel.transform.position += winModel.transform.TransformDirection(Vector3.forward * (0f - halfDepth));
 							}
 						}
 						else if (roomWallWindowDto.wallGUID != null && roomWallWindowDto.wallGUID.Length > 5)
 						{
-							float d2 = float.Parse(array[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
-							gameObject.transform.position += gameObject.transform.TransformDirection(Vector3.forward * d2);
+							float halfDepth = float.Parse(realSizeParts[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
+							winModel.transform.position += winModel.transform.TransformDirection(Vector3.forward * halfDepth);
 						}
 						else
 						{
-							float d3 = float.Parse(array[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
-							gameObject.transform.position += gameObject.transform.TransformDirection(Vector3.forward * (0f - d3));
+							float halfDepth = float.Parse(realSizeParts[1]) / ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale / 2f;
+							winModel.transform.position += winModel.transform.TransformDirection(Vector3.forward * (0f - halfDepth));
 						}
 						if (ShareMethods.currentProgramData.basicsProviderType == 2)
 						{
-							ShareMethods.GetSubGameObjectBySubName(gameObject.transform.GetChild(0).gameObject, "Furniture_XNT");
+							ShareMethods.GetSubGameObjectBySubName(winModel.transform.GetChild(0).gameObject, "Furniture_XNT");
 						}
 					}
-					if (gameObject != null)
+					if (winModel != null)
 					{
 						// Runs after position, rotation and scale are final.
-						MakeWallHoleMesh(gameObject);
+						MakeWallHoleMesh(winModel);
 					}
 					if (proDto.isMiniVersion)
 					{
-						CHouse3D_DragObject.current.SetMiniVersion3DProTexture(gameObject, proDto);
+						CHouse3D_DragObject.current.SetMiniVersion3DProTexture(winModel, proDto);
 					}
 					else
 					{
-						StartCoroutine(CHouse3D.cHouse3D.DownLoadTexture(gameObject, proDto));
+						StartCoroutine(CHouse3D.cHouse3D.DownLoadTexture(winModel, proDto));
 					}
 					if (proDto.proSort == ProduceSortList.defultYangTai && ShareMethods.currentProgramData.ProviderVersion == 1)
 					{
-						Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(gameObject, roomWallWindowDto, 2, beginPoint, endPoint, proDto);
+						Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(winModel, roomWallWindowDto, 2, beginPoint, endPoint, proDto);
 					}
 					if (ShareMethods.is3D && proDto != null)
 					{
@@ -450,7 +450,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					// Counts loaded 3D products and reports the running total.
 					ShareMethods.my3DProductTheCurrentLoad++;
 					CSencesController.Instance.fnreutrnDownLoadNum3D(ShareMethods.my3DProductTheCurrentLoad);
-					ShareMethods.shareMethods.CreateDoorWinEndChangeGuiZaoNi(wallDataByGUID);
+					ShareMethods.shareMethods.CreateDoorWinEndChangeGuiZaoNi(winWall);
 				}
 				ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateWinGobj 6");
 				DrawRoomScript.drawRoomScript.ReloadWallMarkingLine();
@@ -459,12 +459,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 			}
 			// The boxes are destroyed in this frame. The window DTO entry is removed one frame
 			// later.
-			ShareMethods.shareMethods.AddLogStrMessage("CreateWinGobj Destroy key = " + text);
-			_2DLoadingBoxDic.Destroy(text);
-			_3DLoadingBoxDic.Destroy(text);
-			loadingBoxs.Destroy(text);
+			ShareMethods.shareMethods.AddLogStrMessage("CreateWinGobj Destroy key = " + waitingKey);
+			_2DLoadingBoxDic.Destroy(waitingKey);
+			_3DLoadingBoxDic.Destroy(waitingKey);
+			loadingBoxs.Destroy(waitingKey);
 			yield return 0;
-			_winDtoDic.Remove(text);
+			_winDtoDic.Remove(waitingKey);
 		}
 		// Wall meshes are rebuilt a frame later, once for each distinct wall collected above.
 		yield return 0;
@@ -525,34 +525,34 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 			{
 				if (curHitObj.CompareTag("Wall"))
 				{
-					string text = null;
+					string wallGUID = null;
 					if (is3D && curHitObj.transform.parent != null)
 					{
 						if (curHitObj.transform.parent != null)
 						{
-							text = curHitObj.transform.parent.name;
+							wallGUID = curHitObj.transform.parent.name;
 						}
 					}
 					else
 					{
-						text = curHitObj.name;
+						wallGUID = curHitObj.name;
 					}
-					if (text == null)
+					if (wallGUID == null)
 					{
 						CSencesController.Instance.fnDragProDontAdd(status: true);
 						return;
 					}
 					ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData wallGUID");
-					bool flag = false;
+					bool isRoomWall = false;
 					foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
 					{
-						if (room != null && room.DeleteStatus != 1 && room.WallGUIDList != null && room.WallGUIDList.Count > 0 && room.WallGUIDList.Contains(text))
+						if (room != null && room.DeleteStatus != 1 && room.WallGUIDList != null && room.WallGUIDList.Count > 0 && room.WallGUIDList.Contains(wallGUID))
 						{
-							flag = true;
+							isRoomWall = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!isRoomWall)
 					{
 						ShareMethods.shareMethods.AddLogStrMessage("CreateDoorData !isRoomWall");
 						CSencesController.Instance.fnDragProDontAdd(status: true);
@@ -566,20 +566,20 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 				}
 			}
 		}
-		bool flag2 = false;
+		bool isReplace = false;
 		RoomWallHoleDto roomWallHoleDto = null;
 		if (ShareMethods.currentProgramData.basicsProviderType == 2 && curHitObj != null)
 		{
 			if (curHitObj.CompareTag("2DDefaultYaKouTag") || curHitObj.CompareTag("Hole") || curHitObj.CompareTag("3DDefaultYaKouTag") || (furnitureInfo3D != null && furnitureInfo3D.myProSort == ProduceSortList.defaultWallHole))
 			{
-				flag2 = true;
+				isReplace = true;
 			}
 		}
 		else if (curHitObj != null && (curHitObj.CompareTag("2DDefaultYaKouTag") || curHitObj.CompareTag("3DDefaultYaKouTag")))
 		{
-			flag2 = true;
+			isReplace = true;
 		}
-		if (flag2)
+		if (isReplace)
 		{
 			roomWallHoleDto = DragEndCreateData.CreateHoleData_replace(proDto, is3D, curHitObj, curHitPoint, furnitureInfo3D);
 			if (roomWallHoleDto == null)
@@ -619,23 +619,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleLoadingBoxIn3D start");
 		if (_holeData != null)
 		{
-			GameObject item = null;
+			GameObject loadBox3D = null;
 			if (proDto == null)
 			{
 				proDto = CSencesController.Instance.fnGetProducts(_holeData.doorProductID);
 			}
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleLoadingBoxIn3D 1");
 			RoomWallDto roomWallDto = null;
-			float num = 0f;
+			float holeDistance = 0f;
 			if (_holeData.wallGUID != null && _holeData.wallGUID.Length > 5)
 			{
 				roomWallDto = ShareMethods.GetWallDataByGUID(_holeData.wallGUID);
-				num = (float)_holeData.distanceFromStart;
+				holeDistance = (float)_holeData.distanceFromStart;
 			}
 			else if (_holeData.backWallGUID != null && _holeData.backWallGUID.Length > 5)
 			{
 				roomWallDto = ShareMethods.GetWallDataByGUID(_holeData.backWallGUID);
-				num = (float)_holeData.backWallDistanceFromStart;
+				holeDistance = (float)_holeData.backWallDistanceFromStart;
 			}
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleLoadingBoxIn3D 2");
 			RoomPointDto beginPoint = null;
@@ -653,50 +653,50 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 			}
 			if (beginPoint != null && endPoint != null)
 			{
-				Vector2 vector = new Vector2((float)beginPoint.x, (float)beginPoint.y);
-				Vector2 vector2 = new Vector2((float)endPoint.x, (float)endPoint.y);
-				Vector2 vector3 = Vector2.MoveTowards(vector, vector2, num);
-				float num2 = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(vector, vector2);
-				float x = vector3.x;
-				float y = vector3.y;
+				Vector2 wallStart = new Vector2((float)beginPoint.x, (float)beginPoint.y);
+				Vector2 wallEnd = new Vector2((float)endPoint.x, (float)endPoint.y);
+				Vector2 holePos = Vector2.MoveTowards(wallStart, wallEnd, holeDistance);
+				float wallAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(wallStart, wallEnd);
+				float x = holePos.x;
+				float y = holePos.y;
 				// Without a model entry or the box prefab no box is made, yet the download below
 				// is still requested.
 				if (proDto != null && (bool)CHouse2D.cHouse2D.ga2DBox && proDto.ModelList.Count > 0)
 				{
 					// Model sizes are divided by 1000, e.g. Length 900 gives 0.9. Positions are
 					// divided by exceptNum.
-					float x2 = (float)proDto.ModelList[0].Length / 1000f;
-					float y2 = (float)proDto.ModelList[0].Weight / 1000f;
-					float z = (float)proDto.ModelList[0].Height / 1000f;
-					Vector3 vector4 = new Vector3(x2, y2, z);
+					float sizeX = (float)proDto.ModelList[0].Length / 1000f;
+					float sizeY = (float)proDto.ModelList[0].Weight / 1000f;
+					float sizeZ = (float)proDto.ModelList[0].Height / 1000f;
+					Vector3 boxSize = new Vector3(sizeX, sizeY, sizeZ);
 					Vector3 position = new Vector3(x / ShareMethods.exceptNum, (float)_holeData.marginFloor / ShareMethods.exceptNum, y / ShareMethods.exceptNum);
-					GameObject gameObject = UnityEngine.Object.Instantiate(CHouse2D.cHouse2D.ga2DBox, position, CHouse2D.cHouse2D.ga2DBox.transform.rotation);
-					gameObject.transform.localScale = vector4;
+					GameObject holeBox = UnityEngine.Object.Instantiate(CHouse2D.cHouse2D.ga2DBox, position, CHouse2D.cHouse2D.ga2DBox.transform.rotation);
+					holeBox.transform.localScale = boxSize;
 					if (!_holeDtoDic.ContainsKey(_holeData.gUID))
 					{
 						_holeDtoDic.Add(_holeData.gUID, _holeData);
 					}
-					gameObject.AddComponent<BoxCollider>().size = vector4;
+					holeBox.AddComponent<BoxCollider>().size = boxSize;
 					if (!loadingBoxs.ContainsKey(_holeData.gUID))
 					{
 						loadingBoxs.Add(_holeData.gUID, "hole");
 					}
-					gameObject.transform.localEulerAngles = new Vector3(-90f, gameObject.transform.localEulerAngles.y, gameObject.transform.localEulerAngles.z);
+					holeBox.transform.localEulerAngles = new Vector3(-90f, holeBox.transform.localEulerAngles.y, holeBox.transform.localEulerAngles.z);
 					// Tilts -90 degrees on X like the 2D box prefab and turns by the negative wall
 					// angle.
-					gameObject.transform.localRotation = Quaternion.Euler(new Vector3(-90f, 0f - num2, 0f));
+					holeBox.transform.localRotation = Quaternion.Euler(new Vector3(-90f, 0f - wallAngle, 0f));
 					// Doors, floor windows and wall holes sit at height 0 whatever marginFloor
 					// says.
 					if (proDto.proSort == ProduceSortList.defaultMenID || proDto.proSort == ProduceSortList.defaultLuoDiChuangID || proDto.proSort == ProduceSortList.defaultWallHole)
 					{
-						gameObject.transform.position = new Vector3(gameObject.transform.position.x, 0f, gameObject.transform.position.z);
+						holeBox.transform.position = new Vector3(holeBox.transform.position.x, 0f, holeBox.transform.position.z);
 					}
-					item = gameObject;
+					loadBox3D = holeBox;
 					ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleLoadingBoxIn3D 3");
-					item.name = _holeData.gUID + "_3D";
+					loadBox3D.name = _holeData.gUID + "_3D";
 					if (!_3DLoadingBoxDic.ContainsKey(_holeData.gUID))
 					{
-						_3DLoadingBoxDic.Add(_holeData.gUID, item);
+						_3DLoadingBoxDic.Add(_holeData.gUID, loadBox3D);
 					}
 				}
 				// The waiting and download key carries the "_3D" suffix. The hole DTO, loading and
