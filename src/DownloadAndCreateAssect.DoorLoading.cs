@@ -47,9 +47,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		gaBox2D.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
 		// Length sets X and Weight sets Z of the box; ModelList must have at least one entry here
 		// or this throws.
-		int num = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
-		int size = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
-		gaBox2D.transform.localScale = new Vector3((float)num, 5f, (float)size);
+		int boxLength = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
+		int boxWidth = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
+		gaBox2D.transform.localScale = new Vector3((float)boxLength, 5f, (float)boxWidth);
 		gaBox2D.transform.localPosition = new Vector3(pos.x, pos.y, ShareMethods.default2DZNum);
 		gaBox2D.name = _doorData.gUID;
 		// One frame passes before the collider is added and the box is registered.
@@ -481,34 +481,34 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		{
 			gaBox2D.transform.localPosition = new Vector3(pos.x, pos.y, ShareMethods.default2DZNum);
 			gaBox2D.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
-			int num = 0;
+			int boxLength = 0;
 			if (proDto.ModelList != null && proDto.ModelList.Count > 0)
 			{
-				num = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
+				boxLength = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
 			}
-			int size = 0;
+			int boxWidth = 0;
 			if (proDto.ModelList != null && proDto.ModelList.Count > 0)
 			{
-				size = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
+				boxWidth = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
 			}
-			gaBox2D.transform.localScale = new Vector3((float)num, 5f, (float)size);
+			gaBox2D.transform.localScale = new Vector3((float)boxLength, 5f, (float)boxWidth);
 			gaBox2D.name = gUID;
 			gaBox2D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
 		}
 		else
 		{
 			gaBox2D.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
-			int num2 = 0;
+			int boxLength = 0;
 			if (proDto.ModelList != null && proDto.ModelList.Count > 0)
 			{
-				num2 = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
+				boxLength = (int)((float)proDto.ModelList[0].Length / ShareMethods.furnitureScale);
 			}
-			int size2 = 0;
+			int boxWidth = 0;
 			if (proDto.ModelList != null && proDto.ModelList.Count > 0)
 			{
-				size2 = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
+				boxWidth = (int)((float)proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
 			}
-			gaBox2D.transform.localScale = new Vector3((float)num2, 5f, (float)size2);
+			gaBox2D.transform.localScale = new Vector3((float)boxLength, 5f, (float)boxWidth);
 			gaBox2D.transform.localPosition = new Vector3(pos.x, pos.y, ShareMethods.default2DZNum);
 			gaBox2D.name = gUID;
 			gaBox2D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);

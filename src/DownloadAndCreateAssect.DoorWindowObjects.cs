@@ -142,12 +142,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                 var localPoint = GlobalObject.houseAnchor.transform.InverseTransformPoint(pointGobj.transform.position);
 
 
-                List<Vector2> list = new List<Vector2>();
-                list.Add(B);
-                list.Add(E);
-                list.Add(p4);
-                list.Add(p3);
-                if (ShareMethods.isInPolygonOuterByVecs(list, localPoint))
+                List<Vector2> doorPolygon = new List<Vector2>();
+                doorPolygon.Add(B);
+                doorPolygon.Add(E);
+                doorPolygon.Add(p4);
+                doorPolygon.Add(p3);
+                if (ShareMethods.isInPolygonOuterByVecs(doorPolygon, localPoint))
                 {
                     Door2DGobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle + 180));
                 }

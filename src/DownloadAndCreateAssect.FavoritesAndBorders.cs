@@ -60,16 +60,16 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     // for example "a,b,c". It is built up one product at a time.
                     if (groupProGUIDs.ContainsKey(groupData.GUID))
                     {
-                        string text = groupProGUIDs[groupData.GUID];
-                        if (text.Contains(proData.gUID) == false)
+                        string proGUIDs = groupProGUIDs[groupData.GUID];
+                        if (proGUIDs.Contains(proData.gUID) == false)
                         {
-                            text = text + "," + proData.gUID;
+                            proGUIDs = proGUIDs + "," + proData.gUID;
                             // The entry is removed and added again to replace the joined string
                             // under the same key.
                             groupProGUIDs.Remove(groupData.GUID);
                             if (groupProGUIDs.ContainsKey(groupData.GUID) == false)
                             {
-                                groupProGUIDs.Add(groupData.GUID, text);
+                                groupProGUIDs.Add(groupData.GUID, proGUIDs);
                             }
                         }
 

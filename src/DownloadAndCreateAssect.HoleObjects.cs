@@ -14,15 +14,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createHoleGobjIn3DCallBack", false);
 		if (isError)
 		{
-			string text = string.Empty;
+			string holeGUID = string.Empty;
 			if (waitingGUID != null)
 			{
-				text = waitingGUID.Split(new char[]
+				holeGUID = waitingGUID.Split(new char[]
 				{
 					'_'
 				})[0];
 			}
-			this.downloadAssetEnd(proDto, roomProDto, isError, text);
+			this.downloadAssetEnd(proDto, roomProDto, isError, holeGUID);
 		}
 		else
 		{

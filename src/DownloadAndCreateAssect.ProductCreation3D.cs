@@ -302,8 +302,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 }
 
                                 //设置坐标
-                                string[] num = _roomProDto.coordinate.Split('_');
-                                Vector3 _newV3 = new Vector3((float.Parse(num[0])) / ShareMethods.exceptNum, (float)_roomProDto.marginFloor / ShareMethods.exceptNum, (float.Parse(num[1]) / ShareMethods.exceptNum));
+                                string[] coordinateParts = _roomProDto.coordinate.Split('_');
+                                Vector3 _newV3 = new Vector3((float.Parse(coordinateParts[0])) / ShareMethods.exceptNum, (float)_roomProDto.marginFloor / ShareMethods.exceptNum, (float.Parse(coordinateParts[1]) / ShareMethods.exceptNum));
                                 // One frame passes before the position is set, so the instance has
                                 // finished its setup first.
                                 yield return 0;
@@ -358,8 +358,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 ShareMethods.shareMethods.AddLogStrMessage("createProductGobjIn3D create _3DGObj2");
 
                                 _3DGObj.name = key2 + "_3D";
-                                string[] num = _roomProDto.coordinate.Split('_');
-                                Vector3 _newV3 = new Vector3((float.Parse(num[0])) / ShareMethods.exceptNum, (float)_roomProDto.marginFloor / ShareMethods.exceptNum, (float.Parse(num[1]) / ShareMethods.exceptNum));
+                                string[] coordinateParts = _roomProDto.coordinate.Split('_');
+                                Vector3 _newV3 = new Vector3((float.Parse(coordinateParts[0])) / ShareMethods.exceptNum, (float)_roomProDto.marginFloor / ShareMethods.exceptNum, (float.Parse(coordinateParts[1]) / ShareMethods.exceptNum));
                                 _3DGObj.transform.localPosition = _newV3;
                                 if (proDto.proSort == ProduceSortList.defaultDiTanID)
                                 {
@@ -516,8 +516,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             Vector3 _vv3 = _3DGObj.transform.localScale;
                             GameObject _parentNodeIn3D = GroupController.Instance.getGroupNodeObjIn3D(cHouseGroup.GUID);
                             _3DGObj.transform.parent = _parentNodeIn3D.transform;
-                            string[] num = _rDto.coordinate.Split('_');
-                            _3DGObj.transform.localPosition = new Vector3((float.Parse(num[0])) / ShareMethods.exceptNum, (float)_rDto.marginFloor / ShareMethods.exceptNum, (float.Parse(num[1]) / ShareMethods.exceptNum));
+                            string[] coordinateParts = _rDto.coordinate.Split('_');
+                            _3DGObj.transform.localPosition = new Vector3((float.Parse(coordinateParts[0])) / ShareMethods.exceptNum, (float)_rDto.marginFloor / ShareMethods.exceptNum, (float.Parse(coordinateParts[1]) / ShareMethods.exceptNum));
                             _3DGObj.transform.localScale = _vv3;
                             _3DGObj.transform.localEulerAngles = new Vector3(0, 0, 0);
                             // Grouped items mirror with MirrorOverturn. Ungrouped ones, except
