@@ -255,7 +255,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         Vector2[] containVect2 = new Vector2[cornerPoints.Count];
         for (int i = 0; i < cornerPoints.Count; i++)
         {
-            Vector2 vec3 = (Vector2)cornerPoints[i];
+            Vector2 vec3 = cornerPoints[i];
             containVect2[i] = new Vector2(vec3.x, vec3.y);
         }
 
@@ -642,7 +642,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         Vector2[] containVect2 = new Vector2[cornerPoints.Count];
         for (int i = 0; i < cornerPoints.Count; i++)
         {
-            Vector2 vec3 = (Vector2)cornerPoints[i];
+            Vector2 vec3 = cornerPoints[i];
             containVect2[i] = new Vector2(vec3.x, vec3.y);
         }
 

@@ -72,7 +72,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
             if (is3D && ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, boDto.BoDaXianWalls[i].GUID) == null)
             {
-                GameObject nwWallObj = (GameObject)Instantiate(GlobalObject.tijiaoxian);
+                GameObject nwWallObj = Instantiate(GlobalObject.tijiaoxian);
                 nwWallObj.transform.parent = GlobalObject.boDaXianParent.transform;
                 nwWallObj.name = boDto.BoDaXianWalls[i].GUID;
                 // The small Y lift keeps the 3D strip just above the floor surface.

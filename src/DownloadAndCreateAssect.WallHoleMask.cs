@@ -77,7 +77,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             // collider and are invisible to the rays.
                             if (Parent.GetChild(i).GetComponent<MeshFilter>().mesh == null || Parent.GetChild(i).GetComponent<MeshFilter>().mesh.triangles.Length > 3)
                             {
-                                MeshCollider meshCollider = ((Component)Parent.GetChild(i)).gameObject.AddComponent<MeshCollider>();
+                                MeshCollider meshCollider = Parent.GetChild(i).gameObject.AddComponent<MeshCollider>();
                                 float xleng = Mathf.Abs(meshCollider.bounds.min.x - meshCollider.bounds.max.x);
                                 float yleng = Mathf.Abs(meshCollider.bounds.min.y - meshCollider.bounds.max.y);
                                 float zleng = Mathf.Abs(meshCollider.bounds.min.z - meshCollider.bounds.max.z);
@@ -255,9 +255,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     {
                         if (!Parent.GetChild(k).name.ToLower().Contains("_xnt"))
                         {
-                            if (((Component)Parent.GetChild(k)).gameObject.GetComponent<MeshCollider>() != null)
+                            if (Parent.GetChild(k).gameObject.GetComponent<MeshCollider>() != null)
                             {
-                                GameObject.DestroyImmediate(((Component)Parent.GetChild(k)).gameObject.GetComponent<MeshCollider>());
+                                GameObject.DestroyImmediate(Parent.GetChild(k).gameObject.GetComponent<MeshCollider>());
                             }
                         }
                     }
@@ -593,14 +593,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         {
                             if (!Parent.GetChild(fc).name.ToLower().Contains("_xnt") && Parent.GetChild(fc).name.Contains("Furniture"))
                             {
-                                foreach (Material item in ((Component)Parent.GetChild(fc)).GetComponent<Renderer>().materials)
+                                foreach (Material item in Parent.GetChild(fc).GetComponent<Renderer>().materials)
                                 {
                                     // The furniture pieces share the wall's queue, so they draw
                                     // after their mask.
                                     item.renderQueue = RenderQueen;
                                 }
 
-                                GameObject gameObject = (GameObject)Instantiate(((Component)Parent.GetChild(fc)).gameObject, Parent);
+                                GameObject gameObject = Instantiate(Parent.GetChild(fc).gameObject, Parent);
                                 gameObject.name = "OrginMeshObj";
                                 // The copy is flattened to zero height in local y, so it adds the
                                 // piece's footprint to the mask shape. It is moved under
@@ -648,12 +648,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         {
                             if (!Parent.GetChild(fc).name.ToLower().Contains("_xnt") && Parent.GetChild(fc).name.Contains("Furniture"))
                             {
-                                foreach (Material item in ((Component)Parent.GetChild(fc)).GetComponent<Renderer>().materials)
+                                foreach (Material item in Parent.GetChild(fc).GetComponent<Renderer>().materials)
                                 {
                                     if (WallA != null && WallA.GetComponent<Renderer>() != null && WallA.GetComponent<Renderer>().material != null)
                                         item.renderQueue = WallA.GetComponent<Renderer>().material.renderQueue;
                                 }
-                                GameObject gameObject = (GameObject)Instantiate(((Component)Parent.GetChild(fc)).gameObject, Parent);
+                                GameObject gameObject = Instantiate(Parent.GetChild(fc).gameObject, Parent);
                                 gameObject.name = "OrginMeshObj";
                                 gameObject.transform.localScale = new Vector3(1, 0, 1);
                                 gameObject.transform.parent = getMeshPar.transform;
