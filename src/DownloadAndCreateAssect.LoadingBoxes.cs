@@ -151,8 +151,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
             if (loadingBoxs.ContainsKey(_currentChooseBox)) {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("DeleteLoadingBox 2", false);
-                string str = loadingBoxs[_currentChooseBox];
-                switch (str) {
+                switch (loadingBoxs[_currentChooseBox]) {
                     // Deleting a grouped product marks the whole top-level group, all its
                     // subgroups and every product in them as deleted. It also destroys each
                     // product's 2D and 3D placeholder.

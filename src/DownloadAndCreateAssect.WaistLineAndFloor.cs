@@ -530,9 +530,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // The 2D box's depth is fixed at default2DZNum, whatever the room centre gives.
         ga2Box.transform.localPosition = new Vector3(ga2Box.transform.localPosition.x, ga2Box.transform.localPosition.y, ShareMethods.default2DZNum);
         ga2Box.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
-        int num2 = 100;
-        int num3 = 100;
-        ga2Box.transform.localScale = new Vector3(num2, 1f, num3);
+        ga2Box.transform.localScale = new Vector3(100, 1f, 100);
         ga2Box.name = cRoom.gUID + "_Floor";
         // Plan coordinates are divided by exceptNum to get the 3D position. Plan y becomes world
         // z, and the box sits 0.01 above the floor.
@@ -605,9 +603,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         ga2Box.transform.localPosition = roomCenter;
         ga2Box.transform.localPosition = new Vector3(ga2Box.transform.localPosition.x, ga2Box.transform.localPosition.y, ShareMethods.default2DZNum);
         ga2Box.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
-        int num2 = 100;
-        int num3 = 100;
-        ga2Box.transform.localScale = new Vector3(num2, 1f, num3);
+        ga2Box.transform.localScale = new Vector3(100, 1f, 100);
         ga2Box.name = cRoom.gUID + "_Floor";
         ShareMethods.shareMethods.AddLogStrMessage("CreateFloorLoadingBoxIn2D  111 ", false);
         if (!this._2DLoadingBoxDic.ContainsKey(ga2Box.name))

@@ -389,8 +389,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 						winModel.transform.parent = wallParent.transform;
 						break;
 					}
-					float y = (float)roomWallWindowDto.marginFloor;
-					winModel.transform.localPosition = new Vector3(winModel.transform.localPosition.x, y / ShareMethods.exceptNum, winModel.transform.localPosition.z);
+					winModel.transform.localPosition = new Vector3(winModel.transform.localPosition.x, (float)roomWallWindowDto.marginFloor / ShareMethods.exceptNum, winModel.transform.localPosition.z);
 					winModel.transform.localEulerAngles = new Vector3(0f, 0f - angle, 0f);
 					int widthX = 1;
 					int widthZ = 1;
