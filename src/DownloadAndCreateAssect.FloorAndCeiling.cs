@@ -287,8 +287,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 ShareMethods.shareMethods.AddLogStrMessage("ModificationFloorTexture new di zhuan 2");
                                 // Only tiles whose product ID is above newDizhuanID take their
                                 // size from TexSize again. int.Parse throws if ProductID is not
-                                // numeric. Unlike line 234, this does not check for two parts, so
-                                // a size without "_" would fail on index 1.
+                                // numeric. Unlike the 3D size check above, this does not check for
+                                // two parts, so a size without "_" would fail on index 1.
                                 if (temp1 != null && go2 != null && temp1.FloorTex != null && !string.IsNullOrEmpty(temp1.FloorTex.ProductID) && !string.IsNullOrEmpty(temp1.FloorTex.TexSize) && int.Parse(temp1.FloorTex.ProductID) > ShareMethods.newDizhuanID)
                                 {
                                     string[] tempStr = temp1.FloorTex.TexSize.Split('_');
