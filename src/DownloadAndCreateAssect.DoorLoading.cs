@@ -257,20 +257,20 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 					GameObject[] all3DWallParent = CHouse3D.all3DWallParent.ToArray();
 					// The model is parented to the first 3D wall whose name contains the front
 					// GUID, falling back to the back GUID; if none match it stays unparented.
-					foreach (GameObject gameObject in all3DWallParent)
+					foreach (GameObject wallParent in all3DWallParent)
 					{
-						if (!gameObject)
+						if (!wallParent)
 						{
 							continue;
 						}
-						if (gameObject.name.Contains(wallGUID))
+						if (wallParent.name.Contains(wallGUID))
 						{
-							furIn3D.transform.parent = gameObject.transform;
+							furIn3D.transform.parent = wallParent.transform;
 							break;
 						}
-						if (!string.IsNullOrEmpty(bkWallGUID) && gameObject.name.Contains(bkWallGUID))
+						if (!string.IsNullOrEmpty(bkWallGUID) && wallParent.name.Contains(bkWallGUID))
 						{
-							furIn3D.transform.parent = gameObject.transform;
+							furIn3D.transform.parent = wallParent.transform;
 							break;
 						}
 					}

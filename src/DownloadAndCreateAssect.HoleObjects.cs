@@ -241,8 +241,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		{
 			proDto = CSencesController.Instance.fnGetProducts(_holeData.doorProductID, null, null);
 		}
-		GameObject tempThree2 = null;
-		GameObject tempTwo2 = null;
+		GameObject loadBox3D = null;
+		GameObject loadBox = null;
 		string _WallGUID = null;
 		float _Distance = 0f;
 		// The front wall and its distance win; the back wall is used only when the front GUID is
@@ -267,17 +267,17 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		// MoveTowards stops at the end point, so a distance past the wall length clamps the
 		// placeholder to the wall end.
 		Vector2 _TempCenterPoint = Vector2.MoveTowards(_startVector2, _endVector2, _Distance);
-		tempTwo2 = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
-		tempTwo2.transform.GetChild(0).gameObject.set2DGObjLayer();
-		tempTwo2.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
+		loadBox = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
+		loadBox.transform.GetChild(0).gameObject.set2DGObjLayer();
+		loadBox.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
 		// Placeholder footprint in plan units from model length and depth, truncated to whole
 		// numbers by the int cast.
 		int _longNum = (int)(proDto.ModelList[0].Length / ShareMethods.furnitureScale);
 		int _widthNum = (int)(proDto.ModelList[0].Weight / ShareMethods.furnitureScale);
-		tempTwo2.transform.localScale = new Vector3((float)_longNum, 5f, (float)_widthNum);
-		tempTwo2.transform.localPosition = new Vector3(_TempCenterPoint.x, _TempCenterPoint.y, ShareMethods.default2DZNum);
-		tempTwo2.name = _holeData.gUID;
-		tempTwo2.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+		loadBox.transform.localScale = new Vector3((float)_longNum, 5f, (float)_widthNum);
+		loadBox.transform.localPosition = new Vector3(_TempCenterPoint.x, _TempCenterPoint.y, ShareMethods.default2DZNum);
+		loadBox.name = _holeData.gUID;
+		loadBox.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
 		if (!this.loadingBoxs.ContainsKey(_holeData.gUID))
 		{
 			this.loadingBoxs.Add(_holeData.gUID, "hole");
@@ -285,21 +285,21 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateHoleLoadingBox 2", false);
 		if (_wallDate != null && ShareMethods.getWallObjectByGUID(_wallDate.gUID) != null)
 		{
-			tempTwo2.transform.parent = ShareMethods.GetWallGObj(_wallDate).transform;
+			loadBox.transform.parent = ShareMethods.GetWallGObj(_wallDate).transform;
 		}
 		// Local position is set again after reparenting, because changing the parent keeps the
 		// world position and would move the box off its wall-local spot.
-		tempTwo2.transform.localPosition = new Vector3(_TempCenterPoint.x, _TempCenterPoint.y, ShareMethods.default2DZNum);
-		Vector2 _loadingPos = new Vector2(tempTwo2.transform.localPosition.x, tempTwo2.transform.localPosition.y);
-		CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, _loadingPos, tempTwo2, out tempThree2, tempTwo2.name, 0f, 0, 0, 0, null);
-		tempThree2.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+		loadBox.transform.localPosition = new Vector3(_TempCenterPoint.x, _TempCenterPoint.y, ShareMethods.default2DZNum);
+		Vector2 _loadingPos = new Vector2(loadBox.transform.localPosition.x, loadBox.transform.localPosition.y);
+		CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, _loadingPos, loadBox, out loadBox3D, loadBox.name, 0f, 0, 0, 0, null);
+		loadBox3D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
 		if (!this._2DLoadingBoxDic.ContainsKey(_holeData.gUID))
 		{
-			this._2DLoadingBoxDic.Add(_holeData.gUID, tempTwo2);
+			this._2DLoadingBoxDic.Add(_holeData.gUID, loadBox);
 		}
 		if (!this._3DLoadingBoxDic.ContainsKey(_holeData.gUID))
 		{
-			this._3DLoadingBoxDic.Add(_holeData.gUID, tempThree2);
+			this._3DLoadingBoxDic.Add(_holeData.gUID, loadBox3D);
 		}
 		if (!this._holeDtoDic.ContainsKey(_holeData.gUID))
 		{

@@ -600,13 +600,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                     item.renderQueue = RenderQueen;
                                 }
 
-                                GameObject gameObject = Instantiate(Parent.GetChild(fc).gameObject, Parent);
-                                gameObject.name = "OrginMeshObj";
+                                GameObject originMeshObj = Instantiate(Parent.GetChild(fc).gameObject, Parent);
+                                originMeshObj.name = "OrginMeshObj";
                                 // The copy is flattened to zero height in local y, so it adds the
                                 // piece's footprint to the mask shape. It is moved under
                                 // GetMeshPar so the Glass shader pass below also reaches it.
-                                gameObject.transform.localScale = new Vector3(1, 0, 1);
-                                gameObject.transform.parent = getMeshPar.transform;
+                                originMeshObj.transform.localScale = new Vector3(1, 0, 1);
+                                originMeshObj.transform.parent = getMeshPar.transform;
                             }
                         }
                     }
@@ -653,10 +653,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                     if (WallA != null && WallA.GetComponent<Renderer>() != null && WallA.GetComponent<Renderer>().material != null)
                                         item.renderQueue = WallA.GetComponent<Renderer>().material.renderQueue;
                                 }
-                                GameObject gameObject = Instantiate(Parent.GetChild(fc).gameObject, Parent);
-                                gameObject.name = "OrginMeshObj";
-                                gameObject.transform.localScale = new Vector3(1, 0, 1);
-                                gameObject.transform.parent = getMeshPar.transform;
+                                GameObject originMeshObj = Instantiate(Parent.GetChild(fc).gameObject, Parent);
+                                originMeshObj.name = "OrginMeshObj";
+                                originMeshObj.transform.localScale = new Vector3(1, 0, 1);
+                                originMeshObj.transform.parent = getMeshPar.transform;
                             }
                         }
                     }
