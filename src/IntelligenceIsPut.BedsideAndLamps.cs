@@ -30,21 +30,21 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			{
 				continue;
 			}
-			float num = 0f;
-			Vector2 vector = new Vector2((float)p1.x, (float)p1.y);
-			Vector2 vector2 = new Vector2((float)p2.x, (float)p2.y);
-			float num2 = Vector2.Distance(vector, vector2);
+			float cabinetOffset = 0f;
+			Vector2 wallStart = new Vector2((float)p1.x, (float)p1.y);
+			Vector2 wallEnd = new Vector2((float)p2.x, (float)p2.y);
+			float wallLength = Vector2.Distance(wallStart, wallEnd);
 			if (createChuangTouGui2)
 			{
 				// The wardrobe width is taken off the wall length first, so the bed is centred on
 				// the part of the wall left free of the wardrobe.
-				num2 -= yiguiW;
+				wallLength -= yiguiW;
 				// First cabinet: half the free length plus half the bed and half the cabinet,
 				// measured from one wall end. Example: a 400 wall with a 60 wardrobe gives 340
 				// free, and with bed 180 and cabinet 50 the centre is 170 + 90 + 25 = 285 along
 				// the wall.
-				num = num2 / 2f + (chuangL / 2f + chuangtouguiL / 2f);
-				Vector2 vector3 = new Vector2(0f, 0f);
+				cabinetOffset = wallLength / 2f + (chuangL / 2f + chuangtouguiL / 2f);
+				Vector2 cabinetPoint = new Vector2(0f, 0f);
 				// In a rectangular room the isQuQidian flag picks which wall end the distance is
 				// measured from. In other rooms the end that touches the window wall (chuangqiang)
 				// decides it.
@@ -52,11 +52,11 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				{
 					if (!isQuQidian)
 					{
-						vector3 = Vector2.MoveTowards(vector2, vector, num);
+						cabinetPoint = Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset);
 					}
 					else
 					{
-						vector3 = Vector2.MoveTowards(vector, vector2, num);
+						cabinetPoint = Vector2.MoveTowards(wallStart, wallEnd, cabinetOffset);
 					}
 				}
 				else
@@ -65,80 +65,80 @@ public partial class IntelligenceIsPut : MonoBehaviour
 					ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID2, out var p3, out var p4);
 					if (p3 != null && p4 != null)
 					{
-						Vector2 vector4 = new Vector2((float)p3.x, (float)p3.y);
-						Vector2 vector5 = new Vector2((float)p4.x, (float)p4.y);
-						float num3 = Vector2.Distance(vector, vector2);
+						Vector2 windowWallStart = new Vector2((float)p3.x, (float)p3.y);
+						Vector2 windowWallEnd = new Vector2((float)p4.x, (float)p4.y);
+						float firstWallLength = Vector2.Distance(wallStart, wallEnd);
 						// The window wall starts where the bed-head wall ends, so the wardrobe is
 						// at the far end. The offset is therefore measured from the start point,
 						// with the wardrobe width added back.
-						if (vector4 == vector2)
+						if (windowWallStart == wallEnd)
 						{
-							num3 -= yiguiW;
-							num = num3 / 2f - chuangL / 2f - chuangtouguiL / 2f;
-							vector3 = Vector2.MoveTowards(vector, vector2, num + yiguiW);
+							firstWallLength -= yiguiW;
+							cabinetOffset = firstWallLength / 2f - chuangL / 2f - chuangtouguiL / 2f;
+							cabinetPoint = Vector2.MoveTowards(wallStart, wallEnd, cabinetOffset + yiguiW);
 						}
-						else if (vector5 == vector)
+						else if (windowWallEnd == wallStart)
 						{
-							num3 -= yiguiW;
-							num = num3 / 2f - chuangL / 2f - chuangtouguiL / 2f;
-							vector3 = Vector2.MoveTowards(vector2, vector, num + yiguiW);
+							firstWallLength -= yiguiW;
+							cabinetOffset = firstWallLength / 2f - chuangL / 2f - chuangtouguiL / 2f;
+							cabinetPoint = Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset + yiguiW);
 						}
 						else
 						{
-							num3 -= yiguiW;
+							firstWallLength -= yiguiW;
 							// Neither end is shared with the window wall, so the wardrobe sits at
 							// the end point and the cabinet is measured from there, past the
 							// wardrobe.
-							num = num3 / 2f + yiguiW + chuangL / 2f + chuangtouguiL / 2f;
-							vector3 = Vector2.MoveTowards(vector2, vector, num);
+							cabinetOffset = firstWallLength / 2f + yiguiW + chuangL / 2f + chuangtouguiL / 2f;
+							cabinetPoint = Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset);
 						}
 					}
 				}
-				Vector3 vector6 = new Vector3(vector3.x, vector3.y, 0f);
+				Vector3 localPoint = new Vector3(cabinetPoint.x, cabinetPoint.y, 0f);
 				// A throwaway child of houseParent turns the plan-local point into a world
 				// position. It is destroyed once the product has been placed.
-				GameObject gameObject = new GameObject();
-				gameObject.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject.transform.localPosition = vector6;
-				Vector3 vector7 = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
-				_createChuangTouGui1 = vector7;
+				GameObject firstLocator = new GameObject();
+				firstLocator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+				firstLocator.transform.localPosition = localPoint;
+				Vector3 worldPoint = new Vector3(firstLocator.transform.position.x, firstLocator.transform.position.y, firstLocator.transform.position.z);
+				_createChuangTouGui1 = worldPoint;
 				if (ShareMethods.is3D)
 				{
 					// In 3D the stored spot stays in plan-local units, because the lamp code
 					// converts it again with Retum3DTaiDengPos.
-					_createChuangTouGui1 = vector6;
-					GameObject gameObject2 = GameObject.Find(cRoom.gUID + "_3DFloor");
+					_createChuangTouGui1 = localPoint;
+					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
 					Vector3 pos2D = Vector3.zero;
-					RetumPos(vector6, chuangtouguiL * 10f, chuangtouqiang, out pos2D);
+					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D);
 					// RetumPos gives plan coordinates, and dividing by exceptNum scales them to
 					// the 3D floor. Plan Y becomes 3D Z, and Y is 0 because the product stands on
 					// the floor.
 					Vector3 position = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject2, position);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position);
 				}
 				else
 				{
-					GameObject gameObject3 = GameObject.Find(cRoom.gUID + "_myFloor");
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject3, vector7);
+					GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, worldPoint);
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
 					createProductIDs.Add(pros.ID);
 				}
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(firstLocator);
 				// Second cabinet: the same centre minus the half-widths instead of plus, which
 				// mirrors it onto the other side of the bed. In the example that is 170 - 115 =
 				// 55.
-				num = num2 / 2f - (chuangL / 2f + chuangtouguiL / 2f);
+				cabinetOffset = wallLength / 2f - (chuangL / 2f + chuangtouguiL / 2f);
 				if (isRectangle)
 				{
 					if (!isQuQidian)
 					{
-						vector3 = Vector2.MoveTowards(vector2, vector, num);
+						cabinetPoint = Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset);
 					}
 					else
 					{
-						vector3 = Vector2.MoveTowards(vector, vector2, num);
+						cabinetPoint = Vector2.MoveTowards(wallStart, wallEnd, cabinetOffset);
 					}
 				}
 				else
@@ -147,91 +147,91 @@ public partial class IntelligenceIsPut : MonoBehaviour
 					ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID3, out var p5, out var p6);
 					if (p5 != null && p6 != null)
 					{
-						Vector2 vector8 = new Vector2((float)p5.x, (float)p5.y);
-						Vector2 vector9 = new Vector2((float)p6.x, (float)p6.y);
-						float num4 = Vector2.Distance(vector, vector2);
-						if (vector8 == vector2)
+						Vector2 windowWallStart = new Vector2((float)p5.x, (float)p5.y);
+						Vector2 windowWallEnd = new Vector2((float)p6.x, (float)p6.y);
+						float secondWallLength = Vector2.Distance(wallStart, wallEnd);
+						if (windowWallStart == wallEnd)
 						{
-							num4 -= yiguiW;
+							secondWallLength -= yiguiW;
 							// The signs here are the reverse of the first pass, so each cabinet
 							// lands on the side opposite its twin in every wall layout.
-							num = num4 / 2f + chuangL / 2f + chuangtouguiL / 2f;
-							vector3 = Vector2.MoveTowards(vector, vector2, num + yiguiW);
+							cabinetOffset = secondWallLength / 2f + chuangL / 2f + chuangtouguiL / 2f;
+							cabinetPoint = Vector2.MoveTowards(wallStart, wallEnd, cabinetOffset + yiguiW);
 						}
-						else if (vector9 == vector)
+						else if (windowWallEnd == wallStart)
 						{
-							num4 -= yiguiW;
-							num = num4 / 2f + chuangL / 2f + chuangtouguiL / 2f;
-							vector3 = Vector2.MoveTowards(vector2, vector, num + yiguiW);
+							secondWallLength -= yiguiW;
+							cabinetOffset = secondWallLength / 2f + chuangL / 2f + chuangtouguiL / 2f;
+							cabinetPoint = Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset + yiguiW);
 						}
 						else
 						{
-							num4 -= yiguiW;
-							num = num4 / 2f + yiguiW - chuangL / 2f - chuangtouguiL / 2f;
-							vector3 = Vector2.MoveTowards(vector2, vector, num);
+							secondWallLength -= yiguiW;
+							cabinetOffset = secondWallLength / 2f + yiguiW - chuangL / 2f - chuangtouguiL / 2f;
+							cabinetPoint = Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset);
 						}
 					}
 				}
-				vector6 = new Vector3(vector3.x, vector3.y, 0f);
-				GameObject gameObject4 = new GameObject();
-				gameObject4.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject4.transform.localPosition = vector6;
-				vector7 = new Vector3(gameObject4.transform.position.x, gameObject4.transform.position.y, gameObject4.transform.position.z);
-				_createChuangTouGui2 = vector7;
+				localPoint = new Vector3(cabinetPoint.x, cabinetPoint.y, 0f);
+				GameObject secondLocator = new GameObject();
+				secondLocator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+				secondLocator.transform.localPosition = localPoint;
+				worldPoint = new Vector3(secondLocator.transform.position.x, secondLocator.transform.position.y, secondLocator.transform.position.z);
+				_createChuangTouGui2 = worldPoint;
 				if (ShareMethods.is3D)
 				{
-					_createChuangTouGui2 = vector6;
-					GameObject gameObject5 = GameObject.Find(cRoom.gUID + "_3DFloor");
+					_createChuangTouGui2 = localPoint;
+					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
 					Vector3 pos2D2 = Vector3.zero;
-					RetumPos(vector6, chuangtouguiL * 10f, chuangtouqiang, out pos2D2);
+					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D2);
 					Vector3 position2 = new Vector3(pos2D2.x / exceptNum, 0f, pos2D2.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject5, position2);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position2);
 				}
 				else
 				{
-					GameObject gameObject6 = GameObject.Find(cRoom.gUID + "_myFloor");
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject6, vector7);
+					GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, worldPoint);
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
 					createProductIDs.Add(pros.ID);
 				}
-				UnityEngine.Object.Destroy(gameObject4);
+				UnityEngine.Object.Destroy(secondLocator);
 			}
 			if (createChuangTouGui)
 			{
-				// This reduces num2, but num2 is not read again in this branch.
-				num2 -= yiguiW;
+				// This reduces wallLength, but wallLength is not read again in this branch.
+				wallLength -= yiguiW;
 				// A single cabinet sits right beside the bed: one bed length plus half a cabinet
 				// from the chosen wall end.
-				num = chuangL + chuangtouguiL / 2f;
-				Vector2 vector10 = new Vector2(0f, 0f);
-				vector10 = ((isQuQidian ? Vector2.MoveTowards(vector, vector2, num) : Vector2.MoveTowards(vector2, vector, num)));
-				Vector3 vector11 = new Vector3(vector10.x, vector10.y, 0f);
-				GameObject gameObject7 = new GameObject();
-				gameObject7.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject7.transform.localPosition = vector11;
-				Vector3 vector12 = new Vector3(gameObject7.transform.position.x, gameObject7.transform.position.y, gameObject7.transform.position.z);
-				_createChuangTouGui1 = vector12;
+				cabinetOffset = chuangL + chuangtouguiL / 2f;
+				Vector2 cabinetPoint = new Vector2(0f, 0f);
+				cabinetPoint = ((isQuQidian ? Vector2.MoveTowards(wallStart, wallEnd, cabinetOffset) : Vector2.MoveTowards(wallEnd, wallStart, cabinetOffset)));
+				Vector3 localPoint = new Vector3(cabinetPoint.x, cabinetPoint.y, 0f);
+				GameObject locator = new GameObject();
+				locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+				locator.transform.localPosition = localPoint;
+				Vector3 worldPoint = new Vector3(locator.transform.position.x, locator.transform.position.y, locator.transform.position.z);
+				_createChuangTouGui1 = worldPoint;
 				if (ShareMethods.is3D)
 				{
-					_createChuangTouGui1 = vector11;
-					GameObject gameObject8 = GameObject.Find(cRoom.gUID + "_3DFloor");
+					_createChuangTouGui1 = localPoint;
+					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
 					Vector3 pos2D3 = Vector3.zero;
-					RetumPos(vector11, chuangtouguiL * 10f, chuangtouqiang, out pos2D3);
+					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D3);
 					Vector3 position3 = new Vector3(pos2D3.x / exceptNum, 0f, pos2D3.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject8, position3);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position3);
 				}
 				else
 				{
-					GameObject gameObject9 = GameObject.Find(cRoom.gUID + "_myFloor");
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject9, vector12);
+					GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, worldPoint);
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
 					createProductIDs.Add(pros.ID);
 				}
-				UnityEngine.Object.Destroy(gameObject7);
+				UnityEngine.Object.Destroy(locator);
 			}
 		}
 	}
@@ -251,13 +251,13 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			Vector3 zero = Vector3.zero;
 			if (ShareMethods.is3D)
 			{
-				GameObject gameObject = GameObject.Find(cRoom.gUID + "_3DFloor");
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, zero);
+				GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, zero);
 			}
 			else
 			{
-				GameObject gameObject2 = GameObject.Find(cRoom.gUID + "_myFloor");
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject2, zero);
+				GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, zero);
 			}
 			if (!createProductIDs.Contains(pros.ID))
 			{
@@ -283,20 +283,20 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			{
 				if (ShareMethods.is3D)
 				{
-					GameObject gameObject = GameObject.Find(cRoom.gUID + "_3DFloor");
+					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
 					Vector3 pos2D = Vector3.zero;
 					// The offset passed here is twice the bed width, while the cabinets use ten
 					// times the cabinet length. These offsets are given to RetumPos along the
 					// bed-head wall.
 					RetumPos(_createChuang, chuangW * 20f, chuangtouqiang, out pos2D);
 					pos2D = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, pos2D);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, pos2D);
 				}
 				else
 				{
-					Vector3 vector = _createChuang;
-					GameObject gameObject2 = GameObject.Find(cRoom.gUID + "_myFloor");
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject2, vector);
+					Vector3 bedPoint = _createChuang;
+					GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, bedPoint);
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
@@ -307,21 +307,21 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			{
 				if (ShareMethods.is3D)
 				{
-					GameObject gameObject3 = GameObject.Find(cRoom.gUID + "_3DFloor");
+					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
 					Vector3 createChaJi = _createChaJi;
 					// In 3D, _createChaJi is passed on as it is, with no exceptNum scaling. It is
 					// taken to be in 3D floor units already.
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject3, createChaJi);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, createChaJi);
 				}
 				else
 				{
 					Vector3 position = _createChaJi;
-					GameObject gameObject4 = new GameObject();
-					gameObject4.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-					gameObject4.transform.localPosition = position;
-					Vector3 localPosition = new Vector3(gameObject4.transform.position.x, gameObject4.transform.position.y, gameObject4.transform.position.z);
-					GameObject gameObject5 = GameObject.Find(cRoom.gUID + "_myFloor");
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject5, localPosition);
+					GameObject locator = new GameObject();
+					locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+					locator.transform.localPosition = position;
+					Vector3 localPosition = new Vector3(locator.transform.position.x, locator.transform.position.y, locator.transform.position.z);
+					GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, localPosition);
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
@@ -344,7 +344,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		foreach (ProductModels model in pros.ModelList)
 		{
 			// The lamps in both modes use the 2D floor object ("_myFloor") as their parent.
-			GameObject gameObject = GameObject.Find(cRoom.gUID + "_myFloor");
+			GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
 			if (createChuangTouGui2)
 			{
 				if (ShareMethods.is3D)
@@ -352,18 +352,18 @@ public partial class IntelligenceIsPut : MonoBehaviour
 					Vector3 pos2D = Vector3.zero;
 					Retum3DTaiDengPos(_createChuangTouGui1, out pos2D);
 					pos2D = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, pos2D);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, pos2D);
 					Vector3 pos2D2 = Vector3.zero;
 					Retum3DTaiDengPos(_createChuangTouGui2, out pos2D2);
 					pos2D2 = new Vector3(pos2D2.x / exceptNum, 0f, pos2D2.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, pos2D2);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, pos2D2);
 				}
 				else
 				{
 					Vector3 position = _createChuangTouGui1;
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position);
 					Vector3 position2 = _createChuangTouGui2;
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position2);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position2);
 				}
 			}
 			// In the single-cabinet case one lamp is placed on the single stored cabinet spot.
@@ -374,12 +374,12 @@ public partial class IntelligenceIsPut : MonoBehaviour
 					Vector3 pos2D3 = Vector3.zero;
 					Retum3DTaiDengPos(_createChuangTouGui1, out pos2D3);
 					pos2D3 = new Vector3(pos2D3.x / exceptNum, 0f, pos2D3.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, pos2D3);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, pos2D3);
 				}
 				else
 				{
 					Vector3 position3 = _createChuangTouGui1;
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position3);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position3);
 				}
 			}
 			if (!createProductIDs.Contains(pros.ID))
@@ -399,18 +399,18 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		{
 			if (ShareMethods.is3D)
 			{
-				GameObject gameObject = GameObject.Find(cRoom.gUID + "_3DFloor");
-				Vector3 vector = _createChuang;
+				GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
+				Vector3 bedPoint = _createChuang;
 				Vector3 pos2D = Vector3.zero;
-				RetumPos(vector, chuangW * 10f, chuangtouqiang, out pos2D);
-				vector = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject, vector);
+				RetumPos(bedPoint, chuangW * 10f, chuangtouqiang, out pos2D);
+				bedPoint = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, bedPoint);
 			}
 			else
 			{
-				GameObject gameObject2 = GameObject.Find(cRoom.gUID + "_myFloor");
-				Vector3 vector2 = _createChuang;
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject2, vector2);
+				GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+				Vector3 bedPoint = _createChuang;
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, bedPoint);
 			}
 			if (!createProductIDs.Contains(pros.ID))
 			{
@@ -428,8 +428,8 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		foreach (ProductModels model in pros.ModelList)
 		{
 			Vector3 position = _createChuang;
-			GameObject gameObject = GameObject.Find(cRoom.gUID + "_myFloor");
-			DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, gameObject, position);
+			GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
+			DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position);
 			if (!createProductIDs.Contains(pros.ID))
 			{
 				createProductIDs.Add(pros.ID);
@@ -500,14 +500,14 @@ public partial class IntelligenceIsPut : MonoBehaviour
 	/// </summary>
 	private void createTiJiaoXianProducts(Products pros, RoomDto cRoom)
 	{
-		int num = 10;
+		int skirtingHeight = 10;
 		if (cRoom.tiJiaoXianHeight > 0)
 		{
-			num = cRoom.tiJiaoXianHeight;
+			skirtingHeight = cRoom.tiJiaoXianHeight;
 		}
 		else
 		{
-			cRoom.tiJiaoXianHeight = num;
+			cRoom.tiJiaoXianHeight = skirtingHeight;
 		}
 		foreach (string wallGUID in cRoom.WallGUIDList)
 		{
@@ -523,7 +523,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				// In 2D only side A of each wall gets the skirting, whichever side faces this
 				// room.
 				wallDataByGUID.WallMeshATiJiaoXianID = pros.ID;
-				wallDataByGUID.WallMeshATiJiaoXianHeight = num;
+				wallDataByGUID.WallMeshATiJiaoXianHeight = skirtingHeight;
 			}
 			if (!createProductIDs.Contains(pros.ID))
 			{
@@ -538,7 +538,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 	/// </summary>
 	private void createDiaoDengByProducts(Products pros, RoomDto cRoom)
 	{
-		Vector3 zero = Vector3.zero;
+		Vector3 lampPoint = Vector3.zero;
 		if (cRoom.romeTypeCode == "100")
 		{
 			if (ShareMethods.is3D)
@@ -546,80 +546,80 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				GameObject.Find(cRoom.gUID + "_3DFloor");
 				Vector3 pos2D = Vector3.zero;
 				RetumPos(_createChuang, chuangW * 20f, chuangtouqiang, out pos2D);
-				zero = pos2D;
+				lampPoint = pos2D;
 			}
 			else
 			{
-				zero = _createChuang;
-				GameObject gameObject = new GameObject();
+				lampPoint = _createChuang;
+				GameObject locator = new GameObject();
 				GameObject wallGObj = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(chuangtouqiang));
-				GameObject gameObject2 = wallGObj.transform.Find("Sprite_B").gameObject;
-				gameObject.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject.transform.localPosition = zero;
-				gameObject.transform.parent = gameObject2.transform;
+				GameObject wallSprite = wallGObj.transform.Find("Sprite_B").gameObject;
+				locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+				locator.transform.localPosition = lampPoint;
+				locator.transform.parent = wallSprite.transform;
 				// The point is moved off the bed-head wall by the bed width, plus 5, plus the
 				// headboard wall depth, working in the wall sprite's local frame. If that lands
 				// outside the room polygon, the move is tried again in the other direction,
 				// because which way the sprite's Y points depends on how the wall was drawn.
-				gameObject.transform.localPosition = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - (float)chuangW - 5f - chuangtouzaoxingqiangW);
-				Vector3 localPosition = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(gameObject.transform.position);
-				Vector3 vector = localPosition;
+				locator.transform.localPosition = new Vector2(locator.transform.localPosition.x, locator.transform.localPosition.y - (float)chuangW - 5f - chuangtouzaoxingqiangW);
+				Vector3 localPosition = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(locator.transform.position);
+				Vector3 roomPoint = localPosition;
 				if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, localPosition))
 				{
-					GameObject gameObject3 = new GameObject();
-					GameObject gameObject4 = wallGObj.transform.Find("Sprite_B").gameObject;
-					gameObject3.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-					gameObject3.transform.localPosition = zero;
-					gameObject3.transform.parent = gameObject4.transform;
-					gameObject3.transform.localPosition = new Vector2(gameObject3.transform.localPosition.x, gameObject3.transform.localPosition.y + (float)chuangW + 5f + chuangtouzaoxingqiangW);
-					vector = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(gameObject3.transform.position);
-					UnityEngine.Object.Destroy(gameObject3);
+					GameObject flippedLocator = new GameObject();
+					GameObject flipSprite = wallGObj.transform.Find("Sprite_B").gameObject;
+					flippedLocator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+					flippedLocator.transform.localPosition = lampPoint;
+					flippedLocator.transform.parent = flipSprite.transform;
+					flippedLocator.transform.localPosition = new Vector2(flippedLocator.transform.localPosition.x, flippedLocator.transform.localPosition.y + (float)chuangW + 5f + chuangtouzaoxingqiangW);
+					roomPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedLocator.transform.position);
+					UnityEngine.Object.Destroy(flippedLocator);
 				}
-				zero = vector;
-				UnityEngine.Object.Destroy(gameObject);
+				lampPoint = roomPoint;
+				UnityEngine.Object.Destroy(locator);
 			}
 		}
 		else if (cRoom.romeTypeCode == "110" || cRoom.romeTypeCode == "103")
 		{
 			if (ShareMethods.is3D)
 			{
-				zero = createCanZhuoPosDiaodeng;
+				lampPoint = createCanZhuoPosDiaodeng;
 			}
 			else
 			{
-				zero = createCanZhuoPosDiaodeng;
+				lampPoint = createCanZhuoPosDiaodeng;
 				GameObject wallGObj2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(cantingbeijingqiang));
-				GameObject gameObject5 = new GameObject();
-				GameObject gameObject6 = wallGObj2.transform.Find("Sprite_B").gameObject;
-				gameObject5.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject5.transform.localPosition = zero;
-				gameObject5.transform.parent = gameObject6.transform;
+				GameObject locator = new GameObject();
+				GameObject wallSprite = wallGObj2.transform.Find("Sprite_B").gameObject;
+				locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+				locator.transform.localPosition = lampPoint;
+				locator.transform.parent = wallSprite.transform;
 				// The same approach as for the bed: move off the dining background wall by half
 				// the table length plus 5, and flip the direction if the result lies outside the
 				// room.
-				gameObject5.transform.localPosition = new Vector2(gameObject5.transform.localPosition.x, gameObject5.transform.localPosition.y - (float)canzhuoL / 2f - 5f);
-				Vector3 localPosition2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(gameObject5.transform.position);
-				Vector3 vector2 = localPosition2;
-				if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, localPosition2))
+				locator.transform.localPosition = new Vector2(locator.transform.localPosition.x, locator.transform.localPosition.y - (float)canzhuoL / 2f - 5f);
+				Vector3 localPosition = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(locator.transform.position);
+				Vector3 roomPoint = localPosition;
+				if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, localPosition))
 				{
-					GameObject gameObject7 = new GameObject();
-					GameObject gameObject8 = wallGObj2.transform.Find("Sprite_B").gameObject;
-					gameObject7.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-					gameObject7.transform.localPosition = zero;
-					gameObject7.transform.parent = gameObject8.transform;
-					gameObject7.transform.localPosition = new Vector2(gameObject7.transform.localPosition.x, gameObject7.transform.localPosition.y + (float)canzhuoL / 2f + 5f);
-					vector2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(gameObject7.transform.position);
-					UnityEngine.Object.Destroy(gameObject7);
+					GameObject flippedLocator = new GameObject();
+					GameObject flipSprite = wallGObj2.transform.Find("Sprite_B").gameObject;
+					flippedLocator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+					flippedLocator.transform.localPosition = lampPoint;
+					flippedLocator.transform.parent = flipSprite.transform;
+					flippedLocator.transform.localPosition = new Vector2(flippedLocator.transform.localPosition.x, flippedLocator.transform.localPosition.y + (float)canzhuoL / 2f + 5f);
+					roomPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedLocator.transform.position);
+					UnityEngine.Object.Destroy(flippedLocator);
 				}
-				zero = vector2;
-				UnityEngine.Object.Destroy(gameObject5);
+				lampPoint = roomPoint;
+				UnityEngine.Object.Destroy(locator);
 			}
 		}
 		if (ShareMethods.is3D)
 		{
-			GameObject gameObject9 = GameObject.Find(cRoom.gUID + "_3DCeil");
-			Vector3 position = new Vector3(zero.x / exceptNum, 0f, zero.y / exceptNum);
-			DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject9, position);
+			GameObject ceiling3D = GameObject.Find(cRoom.gUID + "_3DCeil");
+			Vector3 position = new Vector3(lampPoint.x / exceptNum, 0f, lampPoint.y / exceptNum);
+			DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, ceiling3D, position);
 		}
 		else
 		{
@@ -640,7 +640,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				ShareMethods.shareMethods._2DModifyPro.Add(roomProductDto.gUID);
 			}
 			roomProductDto.setProMarginFloor(ShareMethods.currentProgramData.houseHeight * exceptNum);
-			roomProductDto.coordinate = zero.x + "_" + zero.y;
+			roomProductDto.coordinate = lampPoint.x + "_" + lampPoint.y;
 			roomProductDto.DeleteStatus = 0;
 			roomProductDto.FlipStatus = "00";
 			if (pros.ModelList != null && pros.ModelList.Count > 0)
@@ -686,63 +686,63 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 zero = Vector3.zero;
+		Vector3 lampPoint = Vector3.zero;
 		if (ShareMethods.is3D)
 		{
 			// In 3D the coffee-table position is scaled by 100 into plan units, with X/Z mapped to
 			// X/Y. Further down it is divided by exceptNum again.
-			zero = new Vector3(_createChaJi.x * 100f, _createChaJi.z * 100f, 0f);
+			lampPoint = new Vector3(_createChaJi.x * 100f, _createChaJi.z * 100f, 0f);
 		}
 		else
 		{
-			zero = _createChaJi;
+			lampPoint = _createChaJi;
 			string guid = null;
 			// The first sofa wall is used if there is one, otherwise the second.
 			guid = ((shafaqiang != null) ? shafaqiang : shafaqiang2);
 			GameObject wallGObj = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(guid));
-			GameObject gameObject = new GameObject();
-			GameObject gameObject2 = wallGObj.transform.Find("Sprite_B").gameObject;
-			gameObject.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-			gameObject.transform.localPosition = zero;
-			gameObject.transform.parent = gameObject2.transform;
+			GameObject locator = new GameObject();
+			GameObject wallSprite = wallGObj.transform.Find("Sprite_B").gameObject;
+			locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+			locator.transform.localPosition = lampPoint;
+			locator.transform.parent = wallSprite.transform;
 			// Sofa layout 4 puts the table inside the sofa depth, at sofa width minus half the
 			// table width. Other layouts add a 60 gap: for sofa 90 and table 60 that is 90 + 60 +
 			// 30 = 180 from the wall.
 			if (creataShaFaTapy == 4)
 			{
-				gameObject.transform.localPosition = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - ((float)shafaW - (float)chajiW / 2f));
+				locator.transform.localPosition = new Vector2(locator.transform.localPosition.x, locator.transform.localPosition.y - ((float)shafaW - (float)chajiW / 2f));
 			}
 			else
 			{
-				gameObject.transform.localPosition = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - ((float)shafaW + 60f + (float)chajiW / 2f));
+				locator.transform.localPosition = new Vector2(locator.transform.localPosition.x, locator.transform.localPosition.y - ((float)shafaW + 60f + (float)chajiW / 2f));
 			}
-			Vector3 localPosition = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(gameObject.transform.position);
-			zero = localPosition;
+			Vector3 localPosition = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(locator.transform.position);
+			lampPoint = localPosition;
 			if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, localPosition))
 			{
-				GameObject gameObject3 = new GameObject();
-				GameObject gameObject4 = wallGObj.transform.Find("Sprite_B").gameObject;
-				gameObject3.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-				gameObject3.transform.localPosition = _createChaJi;
-				gameObject3.transform.parent = gameObject4.transform;
+				GameObject flippedLocator = new GameObject();
+				GameObject flipSprite = wallGObj.transform.Find("Sprite_B").gameObject;
+				flippedLocator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+				flippedLocator.transform.localPosition = _createChaJi;
+				flippedLocator.transform.parent = flipSprite.transform;
 				if (creataShaFaTapy == 4)
 				{
-					gameObject3.transform.localPosition = new Vector2(gameObject3.transform.localPosition.x, gameObject3.transform.localPosition.y + ((float)shafaW - (float)chajiW / 2f));
+					flippedLocator.transform.localPosition = new Vector2(flippedLocator.transform.localPosition.x, flippedLocator.transform.localPosition.y + ((float)shafaW - (float)chajiW / 2f));
 				}
 				else
 				{
-					gameObject3.transform.localPosition = new Vector2(gameObject3.transform.localPosition.x, gameObject3.transform.localPosition.y + ((float)shafaW + 60f + (float)chajiW / 2f));
+					flippedLocator.transform.localPosition = new Vector2(flippedLocator.transform.localPosition.x, flippedLocator.transform.localPosition.y + ((float)shafaW + 60f + (float)chajiW / 2f));
 				}
-				zero = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(gameObject3.transform.position);
-				UnityEngine.Object.Destroy(gameObject3);
+				lampPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedLocator.transform.position);
+				UnityEngine.Object.Destroy(flippedLocator);
 			}
-			UnityEngine.Object.Destroy(gameObject);
+			UnityEngine.Object.Destroy(locator);
 		}
 		if (ShareMethods.is3D)
 		{
-			GameObject gameObject5 = GameObject.Find(cRoom.gUID + "_3DCeil");
-			Vector3 position = new Vector3(zero.x / exceptNum, 0f, zero.y / exceptNum);
-			DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, gameObject5, position);
+			GameObject ceiling3D = GameObject.Find(cRoom.gUID + "_3DCeil");
+			Vector3 position = new Vector3(lampPoint.x / exceptNum, 0f, lampPoint.y / exceptNum);
+			DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, ceiling3D, position);
 		}
 		else
 		{
@@ -760,7 +760,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				ShareMethods.shareMethods._2DModifyPro.Add(roomProductDto.gUID);
 			}
 			roomProductDto.setProMarginFloor(ShareMethods.currentProgramData.houseHeight * exceptNum);
-			roomProductDto.coordinate = zero.x + "_" + zero.y;
+			roomProductDto.coordinate = lampPoint.x + "_" + lampPoint.y;
 			roomProductDto.DeleteStatus = 0;
 			roomProductDto.FlipStatus = "00";
 			if (pros.ModelList != null && pros.ModelList.Count > 0)
