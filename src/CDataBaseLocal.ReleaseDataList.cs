@@ -14,29 +14,29 @@ public partial class CDataBaseLocal
 	/// </summary>
 	public List<Products> fnGetProductReleaseDataByProductIDs(List<string> productIDs)
 	{
-		List<Products> list = new List<Products>();
-		List<int> list2 = new List<int>();
+		List<Products> productList = new List<Products>();
+		List<int> categoryIDs = new List<int>();
 		if (productIDs.Count == 0)
 		{
-			return list;
+			return productList;
 		}
 		// Builds one placeholder per ID, so ["5","9"] gives "(@productID0,@productID1)". The
 		// values are bound as parameters below and never joined into the SQL text.
-		string text = "(";
+		string idPlaceholders = "(";
 		for (int i = 0; i < productIDs.Count; i++)
 		{
 			if (i == productIDs.Count - 1)
 			{
-				text = text + "@productID" + i + ")";
+				idPlaceholders = idPlaceholders + "@productID" + i + ")";
 			}
 			else
 			{
-				text = text + "@productID" + i + ",";
+				idPlaceholders = idPlaceholders + "@productID" + i + ",";
 			}
 		}
 		// The same placeholder list is reused by the model query below, so the parameters bound
 		// here must stay in the command until that query has run.
-		string commandText = "select Products.*,DownloadManagerList.DownloadStatus from Products left join DownloadManagerList on Products.ID = DownloadManagerList.ID where Products.CategoryID is not null and Products.ID in " + text;
+		string commandText = "select Products.*,DownloadManagerList.DownloadStatus from Products left join DownloadManagerList on Products.ID = DownloadManagerList.ID where Products.CategoryID is not null and Products.ID in " + idPlaceholders;
 		if (dbCmd == null)
 		{
 			dbCmd = dbConn.CreateCommand();
@@ -83,9 +83,9 @@ public partial class CDataBaseLocal
 			}
 			// Collects each distinct category once, so the category lookup later receives each id
 			// a single time.
-			if (!list2.Contains(products.CategoryID))
+			if (!categoryIDs.Contains(products.CategoryID))
 			{
-				list2.Add(products.CategoryID);
+				categoryIDs.Add(products.CategoryID);
 			}
 			if (!reader.IsDBNull(reader.GetOrdinal("Name")) && reader.GetDataTypeName(reader.GetOrdinal("Name")).ToLower() == "text")
 			{
@@ -207,11 +207,11 @@ public partial class CDataBaseLocal
 					}
 				}
 			}
-			list.Add(products);
+			productList.Add(products);
 		}
 		reader.Close();
-		List<int> list3 = new List<int>();
-		string commandText2 = "select * from ProductModels where ProductModels.ProductID in " + text;
+		List<int> modelIDs = new List<int>();
+		string commandText2 = "select * from ProductModels where ProductModels.ProductID in " + idPlaceholders;
 		dbCmd.CommandText = commandText2;
 		reader = dbCmd.ExecuteReader();
 		while (reader.Read())
@@ -220,9 +220,9 @@ public partial class CDataBaseLocal
 			productModels.ID = reader.GetInt32(reader.GetOrdinal("ID")).ToString();
 			// Collects each distinct model ID for the texture, material and shader-group queries
 			// that follow.
-			if (!list3.Contains(reader.GetInt32(reader.GetOrdinal("ID"))))
+			if (!modelIDs.Contains(reader.GetInt32(reader.GetOrdinal("ID"))))
 			{
-				list3.Add(reader.GetInt32(reader.GetOrdinal("ID")));
+				modelIDs.Add(reader.GetInt32(reader.GetOrdinal("ID")));
 			}
 			productModels.ProductID = reader.GetInt32(reader.GetOrdinal("ProductID")).ToString();
 			if (!reader.IsDBNull(reader.GetOrdinal("U3DFileUrl")) && reader.GetDataTypeName(reader.GetOrdinal("U3DFileUrl")).ToLower() == "text")
@@ -272,15 +272,15 @@ public partial class CDataBaseLocal
 			}
 			// The model is attached to the first product whose ID matches. A model with no
 			// matching product is dropped.
-			foreach (Products item in list)
+			foreach (Products product in productList)
 			{
-				if (item.ID == productModels.ProductID)
+				if (product.ID == productModels.ProductID)
 				{
-					if (item.ModelList == null)
+					if (product.ModelList == null)
 					{
-						item.ModelList = new List<ProductModels>();
+						product.ModelList = new List<ProductModels>();
 					}
-					item.ModelList.Add(productModels);
+					product.ModelList.Add(productModels);
 					break;
 				}
 			}
@@ -291,23 +291,23 @@ public partial class CDataBaseLocal
 		dbCmd.Parameters.Clear();
 		// The model IDs come from integer columns, so they are written directly into the list. For
 		// example, IDs 3 and 7 give "(3,7)".
-		string text2 = "(";
-		for (int j = 0; j < list3.Count; j++)
+		string modelIDList = "(";
+		for (int j = 0; j < modelIDs.Count; j++)
 		{
-			if (j == list3.Count - 1)
+			if (j == modelIDs.Count - 1)
 			{
-				text2 = text2 + list3[j] + ")";
+				modelIDList = modelIDList + modelIDs[j] + ")";
 			}
 			else
 			{
-				text2 = text2 + list3[j] + ",";
+				modelIDList = modelIDList + modelIDs[j] + ",";
 			}
 		}
 		// When no model was found, the list would be a bare "(". In that case the texture,
 		// material and shader-group queries are skipped entirely.
-		if (list3.Count > 0)
+		if (modelIDs.Count > 0)
 		{
-			string commandText3 = "select * from ProductModelTextures where ProductModelTextures.ModelID in " + text2;
+			string commandText3 = "select * from ProductModelTextures where ProductModelTextures.ModelID in " + modelIDList;
 			dbCmd.CommandText = commandText3;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
@@ -446,17 +446,17 @@ public partial class CDataBaseLocal
 				string modelID = reader.GetInt32(reader.GetOrdinal("ModelID")).ToString();
 				// A texture is attached only to a model whose ID and product ID both match the
 				// row. The search stops at the first product with the same ID.
-				foreach (Products item2 in list)
+				foreach (Products product in productList)
 				{
-					if (!(item2.ID == productModelTextures.ProductID))
+					if (!(product.ID == productModelTextures.ProductID))
 					{
 						continue;
 					}
-					if (item2.ModelList == null || item2.ModelList.Count <= 0)
+					if (product.ModelList == null || product.ModelList.Count <= 0)
 					{
 						break;
 					}
-					foreach (ProductModels model in item2.ModelList)
+					foreach (ProductModels model in product.ModelList)
 					{
 						if (!(model.ID == modelID))
 						{
@@ -472,7 +472,7 @@ public partial class CDataBaseLocal
 				}
 			}
 			reader.Close();
-			string commandText4 = "select * from ProductModelMaterials where ModelID in " + text2;
+			string commandText4 = "select * from ProductModelMaterials where ModelID in " + modelIDList;
 			dbCmd.CommandText = commandText4;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
@@ -513,33 +513,33 @@ public partial class CDataBaseLocal
 				string modelID2 = productMaterial.ModelID.ToString();
 				// Materials use the same product-then-model matching as textures. The integer IDs
 				// are turned into strings so they can be compared with the string IDs.
-				foreach (Products item3 in list)
+				foreach (Products product in productList)
 				{
-					if (!(item3.ID == productMaterial.ProductID.ToString()))
+					if (!(product.ID == productMaterial.ProductID.ToString()))
 					{
 						continue;
 					}
-					if (item3.ModelList == null || item3.ModelList.Count <= 0)
+					if (product.ModelList == null || product.ModelList.Count <= 0)
 					{
 						break;
 					}
-					foreach (ProductModels model2 in item3.ModelList)
+					foreach (ProductModels model in product.ModelList)
 					{
-						if (!(model2.ID == modelID2))
+						if (!(model.ID == modelID2))
 						{
 							continue;
 						}
-						if (model2.ModelMaterialList == null)
+						if (model.ModelMaterialList == null)
 						{
-							model2.ModelMaterialList = new List<ProductMaterial>();
+							model.ModelMaterialList = new List<ProductMaterial>();
 						}
-						model2.ModelMaterialList.Add(productMaterial);
+						model.ModelMaterialList.Add(productMaterial);
 					}
 					break;
 				}
 			}
 			reader.Close();
-			string subGroupCommandText = "select * from ProductModelSubGroups where ProductModelSubGroups.ModelID in " + text2;
+			string subGroupCommandText = "select * from ProductModelSubGroups where ProductModelSubGroups.ModelID in " + modelIDList;
 			dbCmd.CommandText = subGroupCommandText;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
@@ -573,21 +573,21 @@ public partial class CDataBaseLocal
 				// A shader-group row is matched by product ID only. It is then added to the
 				// TextureList of every texture on every model of that product. The ModelID column
 				// serves only to select rows in the query.
-				foreach (Products item6 in list)
+				foreach (Products product in productList)
 				{
-					if (!(item6.ID == subGroupProductID))
+					if (!(product.ID == subGroupProductID))
 					{
 						continue;
 					}
-					if (item6.ModelList == null || item6.ModelList.Count <= 0)
+					if (product.ModelList == null || product.ModelList.Count <= 0)
 					{
 						break;
 					}
-					foreach (ProductModels model3 in item6.ModelList)
+					foreach (ProductModels model in product.ModelList)
 					{
-						if (model3.ModelMakeUPList != null && model3.ModelMakeUPList.Count > 0)
+						if (model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0)
 						{
-							foreach (ProductModelTextures modelTexture in model3.ModelMakeUPList)
+							foreach (ProductModelTextures modelTexture in model.ModelMakeUPList)
 							{
 								if (modelTexture.TextureList == null)
 								{
@@ -604,46 +604,46 @@ public partial class CDataBaseLocal
 		}
 		// Category ids are integers, so they are also written directly into the list. The query
 		// below runs only when at least one product was read.
-		string text3 = "(";
-		for (int k = 0; k < list2.Count; k++)
+		string categoryIDList = "(";
+		for (int k = 0; k < categoryIDs.Count; k++)
 		{
-			if (k == list2.Count - 1)
+			if (k == categoryIDs.Count - 1)
 			{
-				text3 = text3 + list2[k] + ")";
+				categoryIDList = categoryIDList + categoryIDs[k] + ")";
 			}
 			else
 			{
-				text3 = text3 + list2[k] + ",";
+				categoryIDList = categoryIDList + categoryIDs[k] + ",";
 			}
 		}
-		if (list2.Count > 0)
+		if (categoryIDs.Count > 0)
 		{
-			string commandText5 = "select * from D3ProductCategory where id in " + text3;
+			string commandText5 = "select * from D3ProductCategory where id in " + categoryIDList;
 			dbCmd.CommandText = commandText5;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
 			{
-				int num = reader.GetInt32(reader.GetOrdinal("id"));
+				int categoryID = reader.GetInt32(reader.GetOrdinal("id"));
 				// Each category row is applied to every product in that category.
-				foreach (Products item4 in list)
+				foreach (Products product in productList)
 				{
-					if (item4.CategoryID == num)
+					if (product.CategoryID == categoryID)
 					{
 						if (!reader.IsDBNull(reader.GetOrdinal("mValue")) && reader.GetDataTypeName(reader.GetOrdinal("mValue")).ToLower() == "text")
 						{
-							item4.categoryName = reader.GetString(reader.GetOrdinal("mValue"));
+							product.categoryName = reader.GetString(reader.GetOrdinal("mValue"));
 						}
 						else
 						{
-							item4.categoryName = "";
+							product.categoryName = "";
 						}
 						if (!reader.IsDBNull(reader.GetOrdinal("value")) && reader.GetDataTypeName(reader.GetOrdinal("value")).ToLower() == "text")
 						{
-							item4.categoryName = reader.GetString(reader.GetOrdinal("value"));
+							product.categoryName = reader.GetString(reader.GetOrdinal("value"));
 						}
 						else
 						{
-							item4.categoryName = "";
+							product.categoryName = "";
 						}
 					}
 				}
@@ -652,20 +652,20 @@ public partial class CDataBaseLocal
 		}
 		// Sort order and floor-texture data are looked up one product at a time, after all readers
 		// above are closed. These lookups use the shared command and reader too.
-		foreach (Products item5 in list)
+		foreach (Products product in productList)
 		{
-			item5.proSort = fnGetProductSort(item5.ID);
+			product.proSort = fnGetProductSort(product.ID);
 			string downloadURL = null;
 			string aroundCornerURL = null;
 			int resourceSize = 0;
 			int aroundCornerResourceSize = 0;
-			fnGetFloorTextureDownLoadUrl(item5.ID, out downloadURL, out resourceSize, out aroundCornerURL, out aroundCornerResourceSize);
-			item5.FloorTexturedownloadURL = downloadURL;
-			item5.FloorTextureResourceSize = resourceSize;
-			item5.AroundCornerURL = aroundCornerURL;
-			item5.AroundCornerResourceSize = aroundCornerResourceSize;
+			fnGetFloorTextureDownLoadUrl(product.ID, out downloadURL, out resourceSize, out aroundCornerURL, out aroundCornerResourceSize);
+			product.FloorTexturedownloadURL = downloadURL;
+			product.FloorTextureResourceSize = resourceSize;
+			product.AroundCornerURL = aroundCornerURL;
+			product.AroundCornerResourceSize = aroundCornerResourceSize;
 		}
-		return list;
+		return productList;
 	}
 
 	/// <summary>
