@@ -108,11 +108,11 @@ public partial class CDataBaseLocal{
 	    	{
 	    		var detailTitleList = new List<string>();
 	    		//遍历
-	    		foreach(var item1 in item.details)
+	    		foreach(var detail in item.details)
 	    		{
-	    			if(item1!=null && !string.IsNullOrEmpty(item1.title))
+	    			if(detail!=null && !string.IsNullOrEmpty(detail.title))
 	    			{
-	    				detailTitleList.Add(item1.title);
+	    				detailTitleList.Add(detail.title);
 	    			}
 	    		}
 

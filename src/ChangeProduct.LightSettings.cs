@@ -224,14 +224,14 @@ public partial class ChangeProduct : MonoBehaviour
 
                 GameObject group3d = GroupController.Instance.getGroupNodeObjIn2D(houseGroupProduct.GUID);
 
-                List<GameObject> list = new List<GameObject>();
+                List<GameObject> movedChairs = new List<GameObject>();
                 // Each chair is first moved under the house anchor so that shifting the group node
                 // below does not move it; it is put back under the group afterwards.
                 foreach (RoomProductDto roomProductDto in mSubroomProductList)
                 {
                     GameObject go = ShareMethods.GetProductGObj(roomProductDto.gUID);
                     go.transform.parent = GlobalObject.houseAnchor.transform;
-                    list.Add(go);
+                    movedChairs.Add(go);
                 }
 
                 // The center-point marker is taken out while the group node moves and then put
@@ -242,7 +242,7 @@ public partial class ChangeProduct : MonoBehaviour
                 group3d.transform.localPosition = new Vector3(mPositionLeftDown3.x, mPositionLeftDown3.y, group3d.transform.localPosition.z);
                 furnitureCenterPoint.transform.parent = group3d.transform;
 
-                foreach (GameObject go in list)
+                foreach (GameObject go in movedChairs)
                 {
                     // Changing the parent again can leave a scale inherited from the group, so the
                     // local scale is forced back to 1 on each axis.
@@ -286,8 +286,8 @@ public partial class ChangeProduct : MonoBehaviour
 
         // Height from the floor is stored in data units; dividing by exceptNum and then
         // furnitureScale gives the local y position, while x and z stay as they are.
-        Vector3 vector3 = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, ((float)roomDto.sunDto.marginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
-        ShareMethods.curClickLight.transform.localPosition = vector3;
+        Vector3 lightPosition = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, ((float)roomDto.sunDto.marginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
+        ShareMethods.curClickLight.transform.localPosition = lightPosition;
         if (roomDto.sunDto.isOpen)
         {
             GlobalObject.taiYang.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = ShareMethods.shareMethods.sunOpenImage;
@@ -362,8 +362,8 @@ public partial class ChangeProduct : MonoBehaviour
                 addLightDto.color = changeLightDto.color;
 
 
-                Vector3 vector3 = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, ((float)addLightDto.marginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
-                ShareMethods.curClickLight.transform.localPosition = vector3;
+                Vector3 lightPosition = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, ((float)addLightDto.marginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
+                ShareMethods.curClickLight.transform.localPosition = lightPosition;
 
                 GlobalObject.threeDJianTou.transform.localPosition = ShareMethods.curClickLight.transform.localPosition;
 
@@ -601,8 +601,8 @@ public partial class ChangeProduct : MonoBehaviour
             if (addLightDto != null)
             {
                 addLightDto.marginFloor = changeLightDto.marginFloor;
-                Vector3 vector3 = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, ((float)addLightDto.marginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
-                ShareMethods.curClickLight.transform.localPosition = vector3;
+                Vector3 lightPosition = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, ((float)addLightDto.marginFloor) / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
+                ShareMethods.curClickLight.transform.localPosition = lightPosition;
 
                 if (ShareMethods.shareMethods.my3DDragArrow != null)
                 {

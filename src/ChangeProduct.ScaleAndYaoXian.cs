@@ -607,33 +607,33 @@ public partial class ChangeProduct : MonoBehaviour {
         // The default is "a". It is also returned when the wall object is missing or neither
         // side's room matches cRoomGUID.
         string returnStr = "a";
-        GameObject obj = ShareMethods.getWallObjectByGUID(wallGUID);
+        GameObject wallObject = ShareMethods.getWallObjectByGUID(wallGUID);
         RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
         RoomDto roomA = null;
         RoomDto roomB = null;
         GameObject objA = null;
         GameObject objB = null;
-        if (obj != null)
+        if (wallObject != null)
         {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getWallMeshName 1");
-            objA = ShareMethods.GetSubGameObjectBySubName(obj, "WallMesh_A"); //寻找墙A面
-            objB = ShareMethods.GetSubGameObjectBySubName(obj, "WallMesh_B"); //寻找墙B面
+            objA = ShareMethods.GetSubGameObjectBySubName(wallObject, "WallMesh_A"); //寻找墙A面
+            objB = ShareMethods.GetSubGameObjectBySubName(wallObject, "WallMesh_B"); //寻找墙B面
 
             // These loops replace the lookups above with an exact-name match on direct children,
             // when one exists.
-            for (int i = 0; i < obj.transform.childCount; i++) //寻找墙A面
+            for (int i = 0; i < wallObject.transform.childCount; i++) //寻找墙A面
             {
-                if (obj.transform.GetChild(i).name == "WallMesh_A")
+                if (wallObject.transform.GetChild(i).name == "WallMesh_A")
                 {
-                    objA = obj.transform.GetChild(i).gameObject;
+                    objA = wallObject.transform.GetChild(i).gameObject;
                     break;
                 }
             }
-            for (int i = 0; i < obj.transform.childCount; i++)//寻找墙B面
+            for (int i = 0; i < wallObject.transform.childCount; i++)//寻找墙B面
             {
-                if (obj.transform.GetChild(i).name == "WallMesh_B")
+                if (wallObject.transform.GetChild(i).name == "WallMesh_B")
                 {
-                    objB = obj.transform.GetChild(i).gameObject;
+                    objB = wallObject.transform.GetChild(i).gameObject;
                     break;
                 }
             }

@@ -880,10 +880,10 @@ public partial class IntelligenceIsPut : MonoBehaviour
         }
         // Any leftover RoomOcclusionCulling child under the house anchor is destroyed after
         // restoring.
-        GameObject obj3 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.houseAnchor, "RoomOcclusionCulling");
-        if (obj3 != null)
+        GameObject occlusionCulling = ShareMethods.GetSubGameObjectBySubName(GlobalObject.houseAnchor, "RoomOcclusionCulling");
+        if (occlusionCulling != null)
         {
-            Destroy(obj3);
+            Destroy(occlusionCulling);
         }
     }
     /// <summary>
