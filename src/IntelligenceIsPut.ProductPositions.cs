@@ -58,7 +58,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
         {
             newName2 = shafaqiang2;
         }
-        GameObject go11 = new GameObject();
+        GameObject wallHelper = new GameObject();
         GameObject newWall2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(newName2));
 
         RoomWallDto wallDto1 = ShareMethods.GetWallDataByGUID(chuangqiang);
@@ -71,16 +71,16 @@ public partial class IntelligenceIsPut : MonoBehaviour
             newWallWidth = Vector2.Distance(new Vector2((float)startWallPointDto.x, (float)startWallPointDto.y), new Vector2((float)endWallPointDto.x, (float)endWallPointDto.y));
         }
         GameObject spriceB = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-        go11.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-        go11.transform.localPosition = point;
-        go11.transform.parent = spriceB.transform;
+        wallHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        wallHelper.transform.localPosition = point;
+        wallHelper.transform.parent = spriceB.transform;
         // Offset along the wall's local Y: half the piece depth (weight / 10) away from the wall,
         // moved back by the wall length, the feature-wall width and 5. For weight 600, a wall of
         // 400 and a feature wall of 20 that is y - 30 + 400 - 20 - 5.
-        go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y - (float)weight / 10f / 2 + newWallWidth - dianshizaoxingqiangW - 5f);
+        wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y - (float)weight / 10f / 2 + newWallWidth - dianshizaoxingqiangW - 5f);
         // Convert the helper's world position into houseParent space, because Gobj is placed with
         // localPosition under houseParent below.
-        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go11.transform.position);
+        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(wallHelper.transform.position);
         // Parenting to the wall sprite and then setting local rotation 0 lines the piece up with
         // the wall; re-parenting to houseParent keeps that world rotation.
         Gobj.transform.parent = spriceB.transform;
@@ -93,18 +93,18 @@ public partial class IntelligenceIsPut : MonoBehaviour
         // side of the wall, so every offset is mirrored and the piece is turned 180 degrees.
         if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, testPoint))
         {
-            GameObject go12 = new GameObject();
+            GameObject flippedHelper = new GameObject();
             GameObject spriceB2 = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-            go12.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-            go12.transform.localPosition = point;
-            go12.transform.parent = spriceB2.transform;
-            go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y + (float)weight / 10f / 2 - newWallWidth + dianshizaoxingqiangW + 5f);
-            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go12.transform.position);
+            flippedHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+            flippedHelper.transform.localPosition = point;
+            flippedHelper.transform.parent = spriceB2.transform;
+            flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y + (float)weight / 10f / 2 - newWallWidth + dianshizaoxingqiangW + 5f);
+            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedHelper.transform.position);
             Gobj.transform.parent = spriceB.transform;
             Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
             Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
             point2 = testPoint2;
-            Destroy(go12);
+            Destroy(flippedHelper);
         }
 
         // Only x and y come from the computed point; z is always the shared 2D depth so every
@@ -119,7 +119,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
         // The helper objects only exist to convert between wall space and house space and are
         // removed before the method returns.
-        Destroy(go11);
+        Destroy(wallHelper);
     }
 
     /// <summary>
@@ -128,16 +128,16 @@ public partial class IntelligenceIsPut : MonoBehaviour
     public void RetumProductChuangLianPos(GameObject Gobj, Vector3 point, double weight, RoomProductDto _roomProDto)
     {
 
-        GameObject go11 = new GameObject();
+        GameObject wallHelper = new GameObject();
         GameObject newWall2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(chuangqiang));
         GameObject spriceB = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-        go11.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-        go11.transform.localPosition = point;
-        go11.transform.parent = spriceB.transform;
+        wallHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        wallHelper.transform.localPosition = point;
+        wallHelper.transform.parent = spriceB.transform;
         // Unlike the other pieces, weight is not divided by 10 here, so curtain width must already
         // be in the wall's local units.
-        go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y - (float)weight / 2 - 5);
-        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go11.transform.position);
+        wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y - (float)weight / 2 - 5);
+        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(wallHelper.transform.position);
         Gobj.transform.parent = spriceB.transform;
         Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
@@ -146,26 +146,26 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
         if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, testPoint))
         {
-            GameObject go12 = new GameObject();
+            GameObject flippedHelper = new GameObject();
             GameObject spriceB2 = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-            go12.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-            go12.transform.localPosition = point;
-            go12.transform.parent = spriceB2.transform;
+            flippedHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+            flippedHelper.transform.localPosition = point;
+            flippedHelper.transform.parent = spriceB2.transform;
             // The mirrored offset is +weight / 2 - 5; the 5 is not mirrored, so the two candidate
             // points are not symmetric about the wall.
-            go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y + (float)weight / 2 - 5);
-            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go12.transform.position);
+            flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y + (float)weight / 2 - 5);
+            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedHelper.transform.position);
             Gobj.transform.parent = spriceB.transform;
             Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
             Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 
             point2 = testPoint2;
-            Destroy(go12);
+            Destroy(flippedHelper);
         }
         Gobj.transform.localPosition = new Vector3(point2.x, point2.y, ShareMethods.default2DZNum);
         _roomProDto.coordinate = point2.x.ToString() + "_" + point2.y.ToString();
         _roomProDto.angle = Gobj.transform.eulerAngles.z;
-        Destroy(go11);
+        Destroy(wallHelper);
     }
 
 
@@ -174,7 +174,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
     /// </summary>
     public void RetumProductChaJiPos(GameObject Gobj, Vector3 point, double weight, int a, RoomProductDto _roomProDto)
     {
-        GameObject go11 = new GameObject();
+        GameObject wallHelper = new GameObject();
         string newName2 = null;
         if (shafaqiang != null)
         {
@@ -186,15 +186,15 @@ public partial class IntelligenceIsPut : MonoBehaviour
         }
         GameObject newWall2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(newName2));
         GameObject spriceB = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-        go11.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-        go11.transform.localPosition = point;
-        go11.transform.parent = spriceB.transform;
+        wallHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        wallHelper.transform.localPosition = point;
+        wallHelper.transform.parent = spriceB.transform;
 
         // a == 5 is the side-table case: half the side-table width plus the sofa feature-wall
         // width away from the wall. Any other value of a leaves the point on the wall line.
         if (a == 5)
         {
-            go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y - (float)bianzhuoW / 2 - shafazaoxingqiangW);
+            wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y - (float)bianzhuoW / 2 - shafazaoxingqiangW);
 
         }
         else if (a == 6)
@@ -203,14 +203,14 @@ public partial class IntelligenceIsPut : MonoBehaviour
             // add a 60 gap: with shafaW 90 and chajiW 60 that is 90 + 60 + 30 = 180.
             if (creataShaFaTapy == 4)
             {
-                go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y - ((float)shafaW - (float)chajiW / 2));
+                wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y - ((float)shafaW - (float)chajiW / 2));
             }
             else
             {
-                go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y - ((float)shafaW + 60 + (float)chajiW / 2));
+                wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y - ((float)shafaW + 60 + (float)chajiW / 2));
             }
         }
-        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go11.transform.position);
+        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(wallHelper.transform.position);
         Gobj.transform.parent = spriceB.transform;
         Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
@@ -219,44 +219,44 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
         if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, testPoint))
         {
-            GameObject go12 = new GameObject();
+            GameObject flippedHelper = new GameObject();
             GameObject spriceB2 = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-            go12.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-            go12.transform.localPosition = point;
-            go12.transform.parent = spriceB2.transform;
+            flippedHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+            flippedHelper.transform.localPosition = point;
+            flippedHelper.transform.parent = spriceB2.transform;
             // The fallback repeats the same a and sofa-type choices with the sign reversed, so the
             // branches here must match the ones above.
             if (a == 5)
             {
-                go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y + (float)bianzhuoW / 2 + shafazaoxingqiangW);
+                flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y + (float)bianzhuoW / 2 + shafazaoxingqiangW);
 
             }
             else if (a == 6)
             {
                 if (creataShaFaTapy == 4)
                 {
-                    go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y + ((float)shafaW - (float)chajiW / 2));
+                    flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y + ((float)shafaW - (float)chajiW / 2));
                 }
                 else
                 {
-                    go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y + ((float)shafaW + 60 + (float)chajiW / 2));
+                    flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y + ((float)shafaW + 60 + (float)chajiW / 2));
                 }
             }
 
 
-            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go12.transform.position);
+            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedHelper.transform.position);
             Gobj.transform.parent = spriceB.transform;
             Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
             Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 
             point2 = testPoint2;
-            Destroy(go12);
+            Destroy(flippedHelper);
         }
         Gobj.transform.localPosition = new Vector3(point2.x, point2.y, ShareMethods.default2DZNum);
         _roomProDto.coordinate = point2.x.ToString() + "_" + point2.y.ToString();
         _roomProDto.angle = Gobj.transform.eulerAngles.z;
 
-        Destroy(go11);
+        Destroy(wallHelper);
     }
 
     /// <summary>
@@ -273,16 +273,16 @@ public partial class IntelligenceIsPut : MonoBehaviour
         {
             newName1 = shafaqiang2;
         }
-        GameObject go11 = new GameObject();
+        GameObject wallHelper = new GameObject();
         GameObject newWall2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(newName1));
         GameObject spriceB = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-        go11.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-        go11.transform.localPosition = point;
-        go11.transform.parent = spriceB.transform;
+        wallHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        wallHelper.transform.localPosition = point;
+        wallHelper.transform.parent = spriceB.transform;
         // weight / 10 / 2 is half the sofa depth; the feature-wall width is added so the sofa
         // stands clear of it.
-        go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y - (float)weight / 10f / 2 - shafazaoxingqiangW);
-        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go11.transform.position);
+        wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y - (float)weight / 10f / 2 - shafazaoxingqiangW);
+        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(wallHelper.transform.position);
         Gobj.transform.parent = spriceB.transform;
         Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
@@ -290,20 +290,20 @@ public partial class IntelligenceIsPut : MonoBehaviour
         Vector3 point2 = testPoint;
         if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, testPoint))
         {
-            GameObject go12 = new GameObject();
+            GameObject flippedHelper = new GameObject();
             GameObject spriceB2 = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-            go12.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-            go12.transform.localPosition = point;
-            go12.transform.parent = spriceB2.transform;
-            go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y + (float)weight / 10f / 2 + shafazaoxingqiangW);
-            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go12.transform.position);
+            flippedHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+            flippedHelper.transform.localPosition = point;
+            flippedHelper.transform.parent = spriceB2.transform;
+            flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y + (float)weight / 10f / 2 + shafazaoxingqiangW);
+            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedHelper.transform.position);
             point2 = testPoint2;
             Gobj.transform.parent = spriceB.transform;
             Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
             Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 
 
-            Destroy(go12);
+            Destroy(flippedHelper);
         }
 
         Gobj.transform.localPosition = new Vector3(point2.x, point2.y, ShareMethods.default2DZNum);
@@ -311,7 +311,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
         _roomProDto.angle = Gobj.transform.eulerAngles.z;
 
 
-        Destroy(go11);
+        Destroy(wallHelper);
     }
 
     /// <summary>
@@ -326,15 +326,15 @@ public partial class IntelligenceIsPut : MonoBehaviour
         }
         GameObject newWall2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(newName1));
 
-        GameObject go11 = new GameObject();
+        GameObject wallHelper = new GameObject();
         GameObject spriceB = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-        go11.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-        go11.transform.localPosition = point;
-        go11.transform.parent = spriceB.transform;
+        wallHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        wallHelper.transform.localPosition = point;
+        wallHelper.transform.parent = spriceB.transform;
         // The dining piece goes on the positive local Y side first, the opposite side from the
         // other placements, and it is turned 90 degrees so it runs across the wall.
-        go11.transform.localPosition = new Vector2(go11.transform.localPosition.x, go11.transform.localPosition.y + (float)weight / 10f / 2 + cantingzaoxingqiangW + 5);
-        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go11.transform.position);
+        wallHelper.transform.localPosition = new Vector2(wallHelper.transform.localPosition.x, wallHelper.transform.localPosition.y + (float)weight / 10f / 2 + cantingzaoxingqiangW + 5);
+        Vector3 testPoint = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(wallHelper.transform.position);
 
         Gobj.transform.parent = spriceB.transform;//设置模型的父级为墙体模型
         Gobj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 90));
@@ -344,13 +344,13 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
         if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, testPoint))
         {
-            GameObject go12 = new GameObject();
+            GameObject flippedHelper = new GameObject();
             GameObject spriceB2 = newWall2.transform.Find("Sprite_B").gameObject;//墙体模型
-            go12.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
-            go12.transform.localPosition = point;
-            go12.transform.parent = spriceB2.transform;
-            go12.transform.localPosition = new Vector2(go12.transform.localPosition.x, go12.transform.localPosition.y - (float)weight / 10f / 2 - cantingzaoxingqiangW - 5);
-            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(go12.transform.position);
+            flippedHelper.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+            flippedHelper.transform.localPosition = point;
+            flippedHelper.transform.parent = spriceB2.transform;
+            flippedHelper.transform.localPosition = new Vector2(flippedHelper.transform.localPosition.x, flippedHelper.transform.localPosition.y - (float)weight / 10f / 2 - cantingzaoxingqiangW - 5);
+            Vector3 testPoint2 = DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(flippedHelper.transform.position);
             Gobj.transform.parent = spriceB.transform;
             // The fallback turns it 270 degrees, which is the 90 degree base plus the usual 180
             // degree flip.
@@ -358,12 +358,12 @@ public partial class IntelligenceIsPut : MonoBehaviour
             Gobj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 
             point2 = testPoint2;
-            Destroy(go12);
+            Destroy(flippedHelper);
         }
         Gobj.transform.localPosition = new Vector3(point2.x, point2.y, ShareMethods.default2DZNum);
         _roomProDto.coordinate = point2.x.ToString() + "_" + point2.y.ToString();
         _roomProDto.angle = Gobj.transform.eulerAngles.z;
-        Destroy(go11);
+        Destroy(wallHelper);
 
     }
 
