@@ -211,8 +211,8 @@ public partial class CDataBaseLocal
 		}
 		reader.Close();
 		List<int> modelIDs = new List<int>();
-		string commandText2 = "select * from ProductModels where ProductModels.ProductID in " + idPlaceholders;
-		dbCmd.CommandText = commandText2;
+		string modelCommandText = "select * from ProductModels where ProductModels.ProductID in " + idPlaceholders;
+		dbCmd.CommandText = modelCommandText;
 		reader = dbCmd.ExecuteReader();
 		while (reader.Read())
 		{
@@ -307,8 +307,8 @@ public partial class CDataBaseLocal
 		// material and shader-group queries are skipped entirely.
 		if (modelIDs.Count > 0)
 		{
-			string commandText3 = "select * from ProductModelTextures where ProductModelTextures.ModelID in " + modelIDList;
-			dbCmd.CommandText = commandText3;
+			string textureCommandText = "select * from ProductModelTextures where ProductModelTextures.ModelID in " + modelIDList;
+			dbCmd.CommandText = textureCommandText;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
 			{
@@ -472,8 +472,8 @@ public partial class CDataBaseLocal
 				}
 			}
 			reader.Close();
-			string commandText4 = "select * from ProductModelMaterials where ModelID in " + modelIDList;
-			dbCmd.CommandText = commandText4;
+			string materialCommandText = "select * from ProductModelMaterials where ModelID in " + modelIDList;
+			dbCmd.CommandText = materialCommandText;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
 			{
@@ -618,8 +618,8 @@ public partial class CDataBaseLocal
 		}
 		if (categoryIDs.Count > 0)
 		{
-			string commandText5 = "select * from D3ProductCategory where id in " + categoryIDList;
-			dbCmd.CommandText = commandText5;
+			string categoryCommandText = "select * from D3ProductCategory where id in " + categoryIDList;
+			dbCmd.CommandText = categoryCommandText;
 			reader = dbCmd.ExecuteReader();
 			while (reader.Read())
 			{
