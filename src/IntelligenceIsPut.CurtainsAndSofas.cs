@@ -71,7 +71,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 
             Vector3 gen = new Vector3(endPoint.x / ShareMethods.exceptNum, 0, endPoint.y / ShareMethods.exceptNum);
 
-            DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, (GameObject)wallGobj, gen);
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, wallGobj, gen);
         }
         else
         {
@@ -352,7 +352,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
                 TargetWallMesh = ShareMethods.GetSubGameObjectBySubName(wallGobj, "WallMesh_B");
             }
             Vector3 gen = new Vector3(endPoint.x / ShareMethods.exceptNum, 0, endPoint.y / ShareMethods.exceptNum);
-            DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, (GameObject)TargetWallMesh, gen);
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, TargetWallMesh, gen);
         }
         else  //生成2D
         {
