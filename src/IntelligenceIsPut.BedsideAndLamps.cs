@@ -689,9 +689,9 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		Vector3 lampPoint = Vector3.zero;
 		if (ShareMethods.is3D)
 		{
-			// In 3D the coffee-table position is scaled by 100 into plan units, with X/Z mapped to
-			// X/Y. Further down it is divided by exceptNum again.
-			lampPoint = new Vector3(_createChaJi.x * 100f, _createChaJi.z * 100f, 0f);
+			// In 3D the coffee-table position is scaled by exceptNum (100) into plan units, with X/Z
+			// mapped to X/Y. Further down it is divided by exceptNum again.
+			lampPoint = new Vector3(_createChaJi.x * exceptNum, _createChaJi.z * exceptNum, 0f);
 		}
 		else
 		{
