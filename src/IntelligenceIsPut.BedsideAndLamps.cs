@@ -23,8 +23,8 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		// placed twice at the same spots.
 		foreach (ProductModels model in pros.ModelList)
 		{
-			RoomWallDto wallDataByGUID = ShareMethods.GetWallDataByGUID(chuangtouqiang);
-			ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID, out var p1, out var p2);
+			RoomWallDto headWallDto = ShareMethods.GetWallDataByGUID(chuangtouqiang);
+			ShareMethods.GetWallBeginAndEndPoint(headWallDto, out var p1, out var p2);
 			// A wall whose end points cannot be resolved skips this model and places nothing.
 			if (p1 == null || p2 == null)
 			{
@@ -61,8 +61,8 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				}
 				else
 				{
-					RoomWallDto wallDataByGUID2 = ShareMethods.GetWallDataByGUID(chuangqiang);
-					ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID2, out var p3, out var p4);
+					RoomWallDto windowWallDto = ShareMethods.GetWallDataByGUID(chuangqiang);
+					ShareMethods.GetWallBeginAndEndPoint(windowWallDto, out var p3, out var p4);
 					if (p3 != null && p4 != null)
 					{
 						Vector2 windowWallStart = new Vector2((float)p3.x, (float)p3.y);
@@ -143,8 +143,8 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				}
 				else
 				{
-					RoomWallDto wallDataByGUID3 = ShareMethods.GetWallDataByGUID(chuangqiang);
-					ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID3, out var p5, out var p6);
+					RoomWallDto windowWallDto = ShareMethods.GetWallDataByGUID(chuangqiang);
+					ShareMethods.GetWallBeginAndEndPoint(windowWallDto, out var p5, out var p6);
 					if (p5 != null && p6 != null)
 					{
 						Vector2 windowWallStart = new Vector2((float)p5.x, (float)p5.y);
@@ -182,10 +182,10 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				{
 					_createChuangTouGui2 = localPoint;
 					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
-					Vector3 pos2D2 = Vector3.zero;
-					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D2);
-					Vector3 position2 = new Vector3(pos2D2.x / exceptNum, 0f, pos2D2.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position2);
+					Vector3 pos2D = Vector3.zero;
+					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D);
+					Vector3 position = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position);
 				}
 				else
 				{
@@ -217,10 +217,10 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				{
 					_createChuangTouGui1 = localPoint;
 					GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
-					Vector3 pos2D3 = Vector3.zero;
-					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D3);
-					Vector3 position3 = new Vector3(pos2D3.x / exceptNum, 0f, pos2D3.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position3);
+					Vector3 pos2D = Vector3.zero;
+					RetumPos(localPoint, chuangtouguiL * 10f, chuangtouqiang, out pos2D);
+					Vector3 position = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, position);
 				}
 				else
 				{
@@ -450,41 +450,41 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		}
 		foreach (string wallGUID in cRoom.WallGUIDList)
 		{
-			RoomWallDto wallDataByGUID = ShareMethods.GetWallDataByGUID(wallGUID);
-			GameObject wallObjectByGUID = ShareMethods.getWallObjectByGUID(wallGUID);
-			ShareMethods.Get2DWallMeshInRoom(wallDataByGUID, out var room, out var room2, 0f);
+			RoomWallDto wallDto = ShareMethods.GetWallDataByGUID(wallGUID);
+			GameObject wallObject = ShareMethods.getWallObjectByGUID(wallGUID);
+			ShareMethods.Get2DWallMeshInRoom(wallDto, out var roomA, out var roomB, 0f);
 			if (ShareMethods.is3D)
 			{
 				Vector3 zero = Vector3.zero;
-				GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(wallObjectByGUID, "WallMesh_A");
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, subGameObjectBySubName, zero);
+				GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(wallObject, "WallMesh_A");
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, wallMeshA, zero);
 			}
 			else
 			{
 				// The old colour is cleared so that the texture is shown in its place.
-				if (room != null && room.gUID.Length > 5 && room.gUID == cRoom.gUID)
+				if (roomA != null && roomA.gUID.Length > 5 && roomA.gUID == cRoom.gUID)
 				{
 					MyTextureDto myTextureDto = new MyTextureDto();
 					myTextureDto.AroundCornerURL = pros.FloorTexturedownloadURL;
 					myTextureDto.ParentGUID = wallGUID;
 					myTextureDto.ProductID = pros.ID;
-					wallDataByGUID.isTextureA = 1;
-					wallDataByGUID.WallmeshAcolor = "";
-					wallDataByGUID.WallMeshATex.TexColor = "";
-					wallDataByGUID.WallMeshATex = myTextureDto;
-					wallDataByGUID.WallmeshATextureID = pros.ID;
+					wallDto.isTextureA = 1;
+					wallDto.WallmeshAcolor = "";
+					wallDto.WallMeshATex.TexColor = "";
+					wallDto.WallMeshATex = myTextureDto;
+					wallDto.WallmeshATextureID = pros.ID;
 				}
-				if (room2 != null && room2.gUID.Length > 5 && room2.gUID == cRoom.gUID)
+				if (roomB != null && roomB.gUID.Length > 5 && roomB.gUID == cRoom.gUID)
 				{
-					MyTextureDto myTextureDto2 = new MyTextureDto();
-					myTextureDto2.AroundCornerURL = pros.FloorTexturedownloadURL;
-					myTextureDto2.ParentGUID = wallGUID;
-					myTextureDto2.ProductID = pros.ID;
-					wallDataByGUID.isTextureB = 1;
-					wallDataByGUID.WallmeshBcolor = "";
-					wallDataByGUID.WallMeshBTex.TexColor = "";
-					wallDataByGUID.WallMeshBTex = myTextureDto2;
-					wallDataByGUID.WallmeshBTextureID = pros.ID;
+					MyTextureDto myTextureDto = new MyTextureDto();
+					myTextureDto.AroundCornerURL = pros.FloorTexturedownloadURL;
+					myTextureDto.ParentGUID = wallGUID;
+					myTextureDto.ProductID = pros.ID;
+					wallDto.isTextureB = 1;
+					wallDto.WallmeshBcolor = "";
+					wallDto.WallMeshBTex.TexColor = "";
+					wallDto.WallMeshBTex = myTextureDto;
+					wallDto.WallmeshBTextureID = pros.ID;
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
@@ -511,19 +511,19 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		}
 		foreach (string wallGUID in cRoom.WallGUIDList)
 		{
-			RoomWallDto wallDataByGUID = ShareMethods.GetWallDataByGUID(wallGUID);
+			RoomWallDto wallDto = ShareMethods.GetWallDataByGUID(wallGUID);
 			if (ShareMethods.is3D)
 			{
-				GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(ShareMethods.getWallObjectByGUID(wallGUID), "WallMesh_A");
+				GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(ShareMethods.getWallObjectByGUID(wallGUID), "WallMesh_A");
 				Vector3 position = Vector3.zero;
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, subGameObjectBySubName, position);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, wallMeshA, position);
 			}
 			else
 			{
 				// In 2D only side A of each wall gets the skirting, whichever side faces this
 				// room.
-				wallDataByGUID.WallMeshATiJiaoXianID = pros.ID;
-				wallDataByGUID.WallMeshATiJiaoXianHeight = skirtingHeight;
+				wallDto.WallMeshATiJiaoXianID = pros.ID;
+				wallDto.WallMeshATiJiaoXianHeight = skirtingHeight;
 			}
 			if (!createProductIDs.Contains(pros.ID))
 			{
@@ -588,9 +588,9 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			else
 			{
 				lampPoint = createCanZhuoPosDiaodeng;
-				GameObject wallGObj2 = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(cantingbeijingqiang));
+				GameObject wallGObj = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(cantingbeijingqiang));
 				GameObject locator = new GameObject();
-				GameObject wallSprite = wallGObj2.transform.Find("Sprite_B").gameObject;
+				GameObject wallSprite = wallGObj.transform.Find("Sprite_B").gameObject;
 				locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 				locator.transform.localPosition = lampPoint;
 				locator.transform.parent = wallSprite.transform;
@@ -603,7 +603,7 @@ public partial class IntelligenceIsPut : MonoBehaviour
 				if (ShareMethods.TriangleInPolygonOuter(onTapRoomDto.WallGUIDList, localPosition))
 				{
 					GameObject flippedLocator = new GameObject();
-					GameObject flipSprite = wallGObj2.transform.Find("Sprite_B").gameObject;
+					GameObject flipSprite = wallGObj.transform.Find("Sprite_B").gameObject;
 					flippedLocator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 					flippedLocator.transform.localPosition = lampPoint;
 					flippedLocator.transform.parent = flipSprite.transform;
