@@ -423,26 +423,26 @@ public partial class DrawRoomScript : MonoBehaviour {
                 Py = _Point.y;
             } else {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetWallLengthseThinknessAngle 3");
-                var a = (float) _jsonObj.paramsAry.angle * Mathf.PI / 180;
-                var b = (float) ShareMethods.currentProgramData.Scale;
+                var angleRad = (float) _jsonObj.paramsAry.angle * Mathf.PI / 180;
+                var planScale = (float) ShareMethods.currentProgramData.Scale;
 
                 // Both branches compute the same thing. The sign of the x direction alone picks
                 // which side of the start point the new end lies on.
-                if (a > 0) {
+                if (angleRad > 0) {
                     if (_lastPoint.x > _StartPointDto.x) {
-                        Px = (float) _StartPointDto.x + Mathf.Cos(a) * (float) _jsonObj.paramsAry.length / b;
-                        Py = (float) _StartPointDto.y - Mathf.Sin(a) * (float) _jsonObj.paramsAry.length / b;
+                        Px = (float) _StartPointDto.x + Mathf.Cos(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
+                        Py = (float) _StartPointDto.y - Mathf.Sin(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
                     } else {
-                        Px = (float) _StartPointDto.x - Mathf.Cos(a) * (float) _jsonObj.paramsAry.length / b;
-                        Py = (float) _StartPointDto.y + Mathf.Sin(a) * (float) _jsonObj.paramsAry.length / b;
+                        Px = (float) _StartPointDto.x - Mathf.Cos(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
+                        Py = (float) _StartPointDto.y + Mathf.Sin(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
                     }
                 } else {
                     if (_lastPoint.x > _StartPointDto.x) {
-                        Px = (float) _StartPointDto.x + Mathf.Cos(a) * (float) _jsonObj.paramsAry.length / b;
-                        Py = (float) _StartPointDto.y - Mathf.Sin(a) * (float) _jsonObj.paramsAry.length / b;
+                        Px = (float) _StartPointDto.x + Mathf.Cos(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
+                        Py = (float) _StartPointDto.y - Mathf.Sin(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
                     } else {
-                        Px = (float) _StartPointDto.x - Mathf.Cos(a) * (float) _jsonObj.paramsAry.length / b;
-                        Py = (float) _StartPointDto.y + Mathf.Sin(a) * (float) _jsonObj.paramsAry.length / b;
+                        Px = (float) _StartPointDto.x - Mathf.Cos(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
+                        Py = (float) _StartPointDto.y + Mathf.Sin(angleRad) * (float) _jsonObj.paramsAry.length / planScale;
                     }
                 }
             }

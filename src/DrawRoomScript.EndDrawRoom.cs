@@ -16,18 +16,18 @@ public partial class DrawRoomScript : MonoBehaviour
 		{
 			if (!MobileUIManager.GetWindow<MobileTopBtnPanel>().openWithFasmile)
 			{
-				bool flag = true;
-				// flag stays true only when no live point (DeleteStatus 0) has any relation. An
-				// empty or null-filled PointList counts as a fresh plan.
+				bool noLinkedPoints = true;
+				// noLinkedPoints stays true only when no live point (DeleteStatus 0) has any
+				// relation. An empty or null-filled PointList counts as a fresh plan.
 				foreach (RoomPointDto point in ShareMethods.currentProgramData.PointList)
 				{
 					if (point != null && point.DeleteStatus == 0 && point.GetAllRelationPointGUIDs().Count > 0)
 					{
-						flag = false;
+						noLinkedPoints = false;
 						break;
 					}
 				}
-				if (flag)
+				if (noLinkedPoints)
 				{
 					if (MobileUIManager.GetWindow<MobileTipPanel>().IsFirstFasSet)
 					{
@@ -70,19 +70,19 @@ public partial class DrawRoomScript : MonoBehaviour
 	/// </summary>
 	private void setDrawWallHelpMessage()
 	{
-		bool flag = false;
+		bool hasLivePoint = false;
 		if (ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.PointList != null)
 		{
 			foreach (RoomPointDto point in ShareMethods.currentProgramData.PointList)
 			{
 				if (point != null && point.DeleteStatus != 1)
 				{
-					flag = true;
+					hasLivePoint = true;
 					break;
 				}
 			}
 		}
-		if (flag)
+		if (hasLivePoint)
 		{
 			CSencesController.Instance.fnSetDrawWallHelpMessage("0");
 		}

@@ -152,23 +152,23 @@ public partial class DrawRoomScript : MonoBehaviour
                 float minSnapDis = 20f;
                 float curBeginPointX = (float)curBeginPoint.x + moveDistance.x;
                 float curBeginPointY = (float)curBeginPoint.y + moveDistance.y;
-                List<RoomWallDto> list1 = null;
-                List<RoomWallDto> list0 = null;
+                List<RoomWallDto> beginPointWalls = null;
+                List<RoomWallDto> endPointWalls = null;
                 // The walls joined at the begin point also go into moveList, so they are redrawn
                 // with their new lengths. The moved wall itself is in one of these lists, so
                 // moveList holds it too.
-                ShareMethods.GetWallsByPoint(curBeginPoint, out list1, out list0);
-                moveList.AddRange(list1);
-                moveList.AddRange(list0);
-                foreach (var wall0 in list1)//以起点做判断，是否引起冲突
+                ShareMethods.GetWallsByPoint(curBeginPoint, out beginPointWalls, out endPointWalls);
+                moveList.AddRange(beginPointWalls);
+                moveList.AddRange(endPointWalls);
+                foreach (var wall0 in beginPointWalls)//以起点做判断，是否引起冲突
                 {
                     // The moved wall is skipped, or its own other end would count as a conflict.
                     if (wall0.gUID == curMoverWallGObj.name) continue;
                     // Walls with no scene object are left out of the conflict check.
                     if (ShareMethods.GetWallGObj(wall0) != null)
                     {
-                        // For walls in list1 the far end is EndPointGUID. For walls in list0,
-                        // further down, it is BeginPointGUID.
+                        // For walls in beginPointWalls the far end is EndPointGUID. For walls in
+                        // endPointWalls, further down, it is BeginPointGUID.
                         RoomPointDto point0 = ShareMethods.GetPointDataByGUID(wall0.EndPointGUID);
                         if (Mathf.Abs(Vector2.Distance(new Vector2(curBeginPointX, curBeginPointY), new Vector2((float)point0.x, (float)point0.y))) <= minSnapDis)
                         {
@@ -180,7 +180,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 if (isCanMove)
                 {
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MoveWall_New 3 ", false);
-                    foreach (var wall0 in list0)//以起点做判断，是否引起冲突
+                    foreach (var wall0 in endPointWalls)//以起点做判断，是否引起冲突
                     {
                         if (wall0.gUID == curMoverWallGObj.name) continue;
                         if (ShareMethods.GetWallGObj(wall0) != null)
@@ -201,12 +201,12 @@ public partial class DrawRoomScript : MonoBehaviour
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MoveWall_New 4 ", false);
                     float curEndPointX = (float)curEndPoint.x + moveDistance.x;
                     float curEndPointY = (float)curEndPoint.y + moveDistance.y;
-                    list1 = null;
-                    list0 = null;
-                    ShareMethods.GetWallsByPoint(curEndPoint, out list1, out list0);
-                    moveList.AddRange(list1);
-                    moveList.AddRange(list0);
-                    foreach (var wall0 in list1)
+                    beginPointWalls = null;
+                    endPointWalls = null;
+                    ShareMethods.GetWallsByPoint(curEndPoint, out beginPointWalls, out endPointWalls);
+                    moveList.AddRange(beginPointWalls);
+                    moveList.AddRange(endPointWalls);
+                    foreach (var wall0 in beginPointWalls)
                     {
                         if (wall0.gUID == curMoverWallGObj.name) continue;
                         if (ShareMethods.GetWallGObj(wall0) != null)
@@ -222,7 +222,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     if (isCanMove)
                     {
                         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MoveWall_New 5 ", false);
-                        foreach (var wall0 in list0)
+                        foreach (var wall0 in endPointWalls)
                         {
                             if (wall0.gUID == curMoverWallGObj.name) continue;
                             if (ShareMethods.GetWallGObj(wall0) != null)

@@ -614,12 +614,12 @@ public partial class DrawRoomScript : MonoBehaviour
                 // 1.从房间产品清单的列表中删除这些cube
                 foreach (string cubestr in sencetreecubes_plusGUID)
                 {
-                    bool flag = false;
+                    bool foundInRoom = false;
                     foreach (RoomDto temOBj in returnProgramData.RoomList)
                     {
                         if (temOBj.RoomProductDtoGUIDList.Contains(cubestr))
                         {
-                            flag = true;
+                            foundInRoom = true;
                             if (temOBj.RoomProductDtoGUIDList.Contains(cubestr))
                             {
                                 temOBj.RoomProductDtoGUIDList.Remove(cubestr);
@@ -629,7 +629,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         }
                     }
 
-                    if (!flag)
+                    if (!foundInRoom)
                     {
                         foreach (HouseGroupProduct groupModel in returnProgramData.groupProductList)
                         {
