@@ -28,12 +28,12 @@ public partial class DrawRoomScript : MonoBehaviour {
 			if (ShareMethods.curDeviceType == MyDeviceType.iOS || ShareMethods.curDeviceType == MyDeviceType.Android)
 			{
 				mTypeParameters.MenuLocation = new ShowMenuControllerPointDto();
-				Vector3 temp = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
+				Vector3 hitScreenPos = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
 				// Normalised screen coordinates with the origin at the top-left: X = x / width,
 				// and Y is flipped because Unity screen space starts at the bottom. On a 1000x800
 				// screen, a hit at (250, 600) gives X = 0.25, Y = 0.25.
-				mTypeParameters.MenuLocation.X = temp.x / Screen.width;
-				mTypeParameters.MenuLocation.Y = (Screen.height - temp.y) / Screen.height;
+				mTypeParameters.MenuLocation.X = hitScreenPos.x / Screen.width;
+				mTypeParameters.MenuLocation.Y = (Screen.height - hitScreenPos.y) / Screen.height;
 			}
 			if (UICamera.lastHit.collider.CompareTag("Furniture"))
 			{
@@ -434,9 +434,9 @@ public partial class DrawRoomScript : MonoBehaviour {
 			if (ShareMethods.curDeviceType == MyDeviceType.iOS || ShareMethods.curDeviceType == MyDeviceType.Android)
 			{
 				mTypeParameters.MenuLocation = new ShowMenuControllerPointDto();
-				Vector3 temp = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
-				mTypeParameters.MenuLocation.X = temp.x / Screen.width;
-				mTypeParameters.MenuLocation.Y = (Screen.height - temp.y) / Screen.height;
+				Vector3 hitScreenPos = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
+				mTypeParameters.MenuLocation.X = hitScreenPos.x / Screen.width;
+				mTypeParameters.MenuLocation.Y = (Screen.height - hitScreenPos.y) / Screen.height;
 			}
 			string stringvalue = JsonConvert.SerializeObject(mTypeParameters);
 			CSencesController.Instance.fnUserChickRoomEvent2D(stringvalue);
@@ -598,9 +598,9 @@ public partial class DrawRoomScript : MonoBehaviour {
 			if (ShareMethods.curDeviceType == MyDeviceType.iOS || ShareMethods.curDeviceType == MyDeviceType.Android)
 			{
 				mRoom.MenuLocation = new ShowMenuControllerPointDto();
-				Vector3 temp = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
-				mRoom.MenuLocation.X = temp.x / Screen.width;
-				mRoom.MenuLocation.Y = (Screen.height - temp.y) / Screen.height;
+				Vector3 hitScreenPos = GlobalObject.camera2D.WorldToScreenPoint(UICamera.lastHit.point);
+				mRoom.MenuLocation.X = hitScreenPos.x / Screen.width;
+				mRoom.MenuLocation.Y = (Screen.height - hitScreenPos.y) / Screen.height;
 			}
 			// The product is cloned so that turning off ShowReplaceBtn does not change the stored
 			// product data.

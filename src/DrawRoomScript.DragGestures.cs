@@ -45,12 +45,12 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     if (!ShareMethods.shareMethods.isOnlyCreateIn3D(item.categoryID))
                     {
-                        GameObject temp = ShareMethods.GetProductGObj(item.gUID);
+                        GameObject productGObj = ShareMethods.GetProductGObj(item.gUID);
                         // A product counts as selected when its transform position falls inside
                         // the rectangle. That is why isInPolygonOuterByVecs is negated here.
-                        if (temp != null && !ShareMethods.isInPolygonOuterByVecs(myDotPoints, temp.transform.position))
+                        if (productGObj != null && !ShareMethods.isInPolygonOuterByVecs(myDotPoints, productGObj.transform.position))
                         {
-                            inRect.Add(temp);
+                            inRect.Add(productGObj);
                         }
                     }
                 }
@@ -616,7 +616,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
                     drawRoomScript.ontapGObj = dragendChooseProduct;
 
-                    Vector3 tmp9 = UICamera.mainCamera.WorldToScreenPoint(dragendChooseProduct.transform.position);
+                    Vector3 productScreenPos = UICamera.mainCamera.WorldToScreenPoint(dragendChooseProduct.transform.position);
                     DrawLineTo2D.current.setCurDrawLine2DObj(dragendChooseProduct, fingerPos, true);
 
                     if (ShareMethods.shareMethods.isMeasuringDistance)
@@ -624,7 +624,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         DrawLineTo2D.current.measuringDistance();
                     }
 
-                    DrawLineTo2D.current.refreshWallSize(tmp9);
+                    DrawLineTo2D.current.refreshWallSize(productScreenPos);
                     drawRoomScript.ontapGObj = DrawLineTo2D.current.currentDrawLine2DProductObj;
                     drawRoomScript.currentChooseProduct = drawRoomScript.ontapGObj;
 
@@ -670,10 +670,10 @@ public partial class DrawRoomScript : MonoBehaviour
             WallCenterLineDrawScript.current.clearRealtionAthenaWalls();
             if (DrawRoom.lastPoint != null)
             {
-                GameObject s = ShareMethods.GetPointGObj(DrawRoom.lastPoint);
-                if (s != null)
+                GameObject lastPointGObj = ShareMethods.GetPointGObj(DrawRoom.lastPoint);
+                if (lastPointGObj != null)
                 {
-                    s.tag = "Point";
+                    lastPointGObj.tag = "Point";
                 }
             }
             WallCenterLineDrawScript.current.OnTapDrawRoomPoint(followMouseGObj.transform.localPosition, true, true, true);

@@ -397,10 +397,10 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             if (pro != null && pro.DeleteStatus != 1)
             {
-                var temp = ShareMethods.GetProductGObj(pro.gUID);
-                if (temp != null)
+                var productGObj = ShareMethods.GetProductGObj(pro.gUID);
+                if (productGObj != null)
                 {
-                    FurnitureSize(temp, pro, isShow);
+                    FurnitureSize(productGObj, pro, isShow);
                 }
             }
             
@@ -413,46 +413,46 @@ public partial class DrawRoomScript : MonoBehaviour
     /// </summary>
     public void SetSingleFurnitureSize(string name, GameObject gObj, bool isShow = true)
     {
-        GameObject temp = null;
+        GameObject productGObj = null;
         if (gObj != null)
         {
-            temp = gObj;
+            productGObj = gObj;
             name = gObj.name;
         }
         else
         {
-            temp = ShareMethods.GetProductGObj(name);
+            productGObj = ShareMethods.GetProductGObj(name);
         }
 
-        if (temp == null)
+        if (productGObj == null)
         {
             return;
         }
 
         RoomProductDto _pro = ShareMethods.GetProductDataByGUID(name);
-        FurnitureSize(temp, _pro, isShow);
+        FurnitureSize(productGObj, _pro, isShow);
     }
 
     /// <summary>
     /// Only objects with FurnitureInfo3D are handled. Both "leftLabel" and "bottomLabel" children
     /// must exist, or Find(...).GetComponent throws.
     /// </summary>
-    void FurnitureSize(GameObject temp, RoomProductDto _pro, bool isShow = true)
+    void FurnitureSize(GameObject productGObj, RoomProductDto _pro, bool isShow = true)
     {
-        if (temp == null)
+        if (productGObj == null)
         {
             return;
         }
 
         FurnitureInfo3D script3ds = null;
-        script3ds = (temp.GetComponent<FurnitureInfo3D>());
+        script3ds = (productGObj.GetComponent<FurnitureInfo3D>());
         if (script3ds != null)
         {
-            UITexture tem = temp.GetComponent<UITexture>();
-            UILabel pLeft = temp.transform.Find("leftLabel").GetComponent<UILabel>();
-            UILabel pbottom = temp.transform.Find("bottomLabel").GetComponent<UILabel>();
-            Vector2 size = tem != null ? tem.localSize : Vector2.zero;
-            if (tem != null)
+            UITexture productTexture = productGObj.GetComponent<UITexture>();
+            UILabel pLeft = productGObj.transform.Find("leftLabel").GetComponent<UILabel>();
+            UILabel pbottom = productGObj.transform.Find("bottomLabel").GetComponent<UILabel>();
+            Vector2 size = productTexture != null ? productTexture.localSize : Vector2.zero;
+            if (productTexture != null)
             {
                 //显示2D，全屋通用
                 pLeft.text = string.Format("{0}", size.y * 10);
@@ -481,7 +481,7 @@ public partial class DrawRoomScript : MonoBehaviour
             pLeft.gameObject.SetActive(false);
             pbottom.gameObject.SetActive(false);
 
-            FurnitureSize2D.Instance.SetFurnitureLabel(temp.transform, is2d && isShow);
+            FurnitureSize2D.Instance.SetFurnitureLabel(productGObj.transform, is2d && isShow);
         }
     }
 
