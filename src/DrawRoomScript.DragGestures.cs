@@ -531,8 +531,7 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 if (isDrawRoom && (!CSencesController.Instance.IsLock2Dand3D))
                 {
-                    Vector3 tmp3 = ShareMethods.DiliScreenToWorldPoint(Input.mousePosition, GlobalObject.camera2D);
-                    followMouseGObj.transform.position = tmp3;
+                    followMouseGObj.transform.position = ShareMethods.DiliScreenToWorldPoint(Input.mousePosition, GlobalObject.camera2D);
                     CheckPointOverlapAndHorizontalAndVertical();
                 }
                 else if (isDrawRectRoom && (!CSencesController.Instance.IsLock2Dand3D))

@@ -196,13 +196,13 @@ public partial class DrawRoomScript : MonoBehaviour {
         }
 
         //从比例尺拿比例
-        Vector2 v21 = new Vector2(GlobalObject.leftDragPointObj.transform.localPosition.x, GlobalObject.leftDragPointObj.transform.localPosition.y);
-        Vector2 v22 = new Vector2(GlobalObject.rightDragPointObj.transform.localPosition.x, GlobalObject.rightDragPointObj.transform.localPosition.y);
+        Vector2 rulerLeftEnd = new Vector2(GlobalObject.leftDragPointObj.transform.localPosition.x, GlobalObject.leftDragPointObj.transform.localPosition.y);
+        Vector2 rulerRightEnd = new Vector2(GlobalObject.rightDragPointObj.transform.localPosition.x, GlobalObject.rightDragPointObj.transform.localPosition.y);
 
 
         // Ruler length in units before the house anchor scale, times 2. Example: ends 300 apart
         // with anchor scale 0.5 give 1200, and a scale text of "6000" gives 600 / 1200 = 0.5.
-        var tempLen = Vector2.Distance(v21, v22) / GlobalObject.houseAnchor.transform.localScale.x * 2;
+        var tempLen = Vector2.Distance(rulerLeftEnd, rulerRightEnd) / GlobalObject.houseAnchor.transform.localScale.x * 2;
         var scale_head = radio_mother / tempLen;
 
         //重新设置帖图比例

@@ -90,10 +90,10 @@ public partial class DrawRoomScript : MonoBehaviour
                     m_nextPoint = _n1;
                 }
 
-                float a1 = shareMathD.GetThreePointAngel(new Vector2((float)_p.x, (float)_p.y), new Vector2((float)m_curPoint.x, (float)m_curPoint.y), new Vector2((float)m_nextPoint.x, (float)m_nextPoint.y));
+                float cornerAngle = shareMathD.GetThreePointAngel(new Vector2((float)_p.x, (float)_p.y), new Vector2((float)m_curPoint.x, (float)m_curPoint.y), new Vector2((float)m_nextPoint.x, (float)m_nextPoint.y));
                 // Walls that meet at 89 to 91 degrees count as square; the far ends of both are
                 // kept so they can follow the drag.
-                if (89f < a1 && a1 < 91f)
+                if (89f < cornerAngle && cornerAngle < 91f)
                 {
                     m_curPoint.changeXnum = false;
                     m_curPoint.changeYnum = false;

@@ -481,9 +481,9 @@ public partial class DrawRoomScript : MonoBehaviour {
             // copied. The points must be added before the walls, which refer to them by GUID.
             foreach (ScanningPointDtoV2 item in scanningDto.PointList)
             {
-                Vector3 v3 = new Vector3((float)(item.x - center.x) / perPixel, 0, (float)(item.y - center.y) / perPixel);
-                item.x = v3.x;
-                item.y = v3.z;
+                Vector3 planPos = new Vector3((float)(item.x - center.x) / perPixel, 0, (float)(item.y - center.y) / perPixel);
+                item.x = planPos.x;
+                item.y = planPos.z;
                 RoomPointDto room = RoomPointDto.CreatePointByScaningPoint(item);
                 ShareMethods.currentProgramData.PointList.Add(room);
             }
