@@ -556,11 +556,11 @@ public partial class DrawRoomScript : MonoBehaviour
                         _pointGObj.transform.localPosition = new Vector3((float)point.x, (float)point.y, -15);
                     }
 
-                    List<RoomWallDto> _tempWalls =null;
-                    List<RoomWallDto> _tempWalls2= null; 
-                    ShareMethods.GetWallsByPoint(point, out _tempWalls, out _tempWalls2);
-                    _wallListT.AddRange(_tempWalls);
-                    _wallListT.AddRange(_tempWalls2);
+                    List<RoomWallDto> _beginWalls =null;
+                    List<RoomWallDto> _endWalls= null; 
+                    ShareMethods.GetWallsByPoint(point, out _beginWalls, out _endWalls);
+                    _wallListT.AddRange(_beginWalls);
+                    _wallListT.AddRange(_endWalls);
                 }
                 
             }
@@ -570,11 +570,11 @@ public partial class DrawRoomScript : MonoBehaviour
         // place, so the walls are rebuilt from the final position.
         _currPoint.x = curMovePointGObj.transform.localPosition.x;
         _currPoint.y = curMovePointGObj.transform.localPosition.y;
-        List<RoomWallDto> _tempWalls3 = null;
-        List<RoomWallDto> _tempWalls4 = null;
-        ShareMethods.GetWallsByPoint(_currPoint, out _tempWalls3, out _tempWalls4);
-        _wallListT.AddRange(_tempWalls3);
-        _wallListT.AddRange(_tempWalls4);
+        List<RoomWallDto> _curBeginWalls = null;
+        List<RoomWallDto> _curEndWalls = null;
+        ShareMethods.GetWallsByPoint(_currPoint, out _curBeginWalls, out _curEndWalls);
+        _wallListT.AddRange(_curBeginWalls);
+        _wallListT.AddRange(_curEndWalls);
         // A wall may be in the list more than once when it joins two moved points, so doors and
         // windows can be refreshed twice.
         foreach (RoomWallDto _wall in _wallListT)
@@ -645,11 +645,11 @@ public partial class DrawRoomScript : MonoBehaviour
 
             if (_tempPoint != null)
             {
-                List<RoomWallDto> _tempWalls3 = null;
-                List<RoomWallDto> _tempWalls4 = null;
-                ShareMethods.GetWallsByPoint(_tempPoint, out _tempWalls3, out _tempWalls4);
-                _tempWalls.AddRange(_tempWalls3);
-                _tempWalls.AddRange(_tempWalls4);
+                List<RoomWallDto> _beginWalls = null;
+                List<RoomWallDto> _endWalls = null;
+                ShareMethods.GetWallsByPoint(_tempPoint, out _beginWalls, out _endWalls);
+                _tempWalls.AddRange(_beginWalls);
+                _tempWalls.AddRange(_endWalls);
             }
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MovePointEnd 2 ");
@@ -667,11 +667,11 @@ public partial class DrawRoomScript : MonoBehaviour
 
             if (_tempPoint != null)
             {
-                List<RoomWallDto> _tempWalls3 = null;
-                List<RoomWallDto> _tempWalls4 = null;
-                ShareMethods.GetWallsByPoint(_tempPoint, out _tempWalls3, out _tempWalls4);
-                _tempWalls.AddRange(_tempWalls3);
-                _tempWalls.AddRange(_tempWalls4);
+                List<RoomWallDto> _beginWalls = null;
+                List<RoomWallDto> _endWalls = null;
+                ShareMethods.GetWallsByPoint(_tempPoint, out _beginWalls, out _endWalls);
+                _tempWalls.AddRange(_beginWalls);
+                _tempWalls.AddRange(_endWalls);
             }
 
         }
