@@ -78,8 +78,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("Set3DGObjRendered 设置墙壁层4 = ");
                     // True only when no other room in RoomList lists this wall. Deleted rooms are
                     // not skipped here, so a wall still listed by a deleted room counts as shared.
-                    bool isOverlayRoomWall = isSingleWall(currentRoom.gUID, wallObj.name);
-                    if (isOverlayRoomWall)
+                    if (isSingleWall(currentRoom.gUID, wallObj.name))
                     {
                         RoomWallDto mywallDto = ShareMethods.GetWallDataByGUID(wallObj.name);
                         if (mywallDto != null)
