@@ -710,8 +710,8 @@ public partial class DrawRoomScript : MonoBehaviour {
                             _info3D.dtoParms.proSort == ProduceSortList.defaultLiang) {
                             proObj.transform.localPosition = new Vector3(proObj.transform.localPosition.x,
                                 proObj.transform.localPosition.y + _offsetHeight, proObj.transform.localPosition.z);
-                            product.setProMarginFloor((float) (proObj.transform.localPosition.y *
-                                                               ShareMethods.exceptNum));
+                            product.setProMarginFloor(proObj.transform.localPosition.y *
+                                                      ShareMethods.exceptNum);
                         }
                     } else {
                         // Products with no 3D object in these categories get their floor margin
