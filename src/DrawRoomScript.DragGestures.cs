@@ -607,9 +607,9 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             if (dragendChooseProduct != null)
             {
-                RoomProductDto temp3 = ShareMethods.GetProductDataByGUID(dragendChooseProduct.name);
+                RoomProductDto draggedProductDto = ShareMethods.GetProductDataByGUID(dragendChooseProduct.name);
 
-                if (temp3 != null && (!ShareMethods.shareMethods.isAddProductGroup))
+                if (draggedProductDto != null && (!ShareMethods.shareMethods.isAddProductGroup))
                 {
                     DrawLineTo2D.current.currentDrawLine2DProductObj = dragendChooseProduct;
 
@@ -702,8 +702,8 @@ public partial class DrawRoomScript : MonoBehaviour
     {
         ShareMethods.shareMethods.AddLogStrMessage("DeleteBiLiChiWall  start");
         // This deletes the last wall in WallList without checking that the list has entries.
-        GameObject ws = ShareMethods.GetWallGObj(ShareMethods.currentProgramData.WallList[ShareMethods.currentProgramData.WallList.Count - 1]);
-        DeleteWall(ws, false, true);
+        GameObject lastWallGObj = ShareMethods.GetWallGObj(ShareMethods.currentProgramData.WallList[ShareMethods.currentProgramData.WallList.Count - 1]);
+        DeleteWall(lastWallGObj, false, true);
         _lastPoint = null;
         ShareMethods.shareMethods.AddLogStrMessage("DeleteBiLiChiWall  end");
         DORBERIX.DrawRoom.ClearLastPoint();

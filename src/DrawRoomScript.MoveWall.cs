@@ -435,9 +435,9 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     // Collected products are hidden and marked deleted. They are not moved to the
                     // new walls.
-                    GameObject rs = ShareMethods.GetProduct3DGObj(householdsPackage.gUID);
+                    GameObject packageGObj = ShareMethods.GetProduct3DGObj(householdsPackage.gUID);
                     householdsPackage.DeleteStatus = 1;
-                    if (rs != null) rs.SetActive(false);
+                    if (packageGObj != null) packageGObj.SetActive(false);
                 }
             }
         }
@@ -803,8 +803,8 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("OnPinch 1 " , false);
             //先把缩放的中心点摆正到正中央
-            RaycastHit[] rs = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay((Vector3)gesture.Position, GlobalObject.camera2D), Mathf.Infinity);
-            foreach (RaycastHit h in rs)
+            RaycastHit[] pinchHits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay((Vector3)gesture.Position, GlobalObject.camera2D), Mathf.Infinity);
+            foreach (RaycastHit h in pinchHits)
             {
                 if (h.transform.CompareTag("DrawBG"))
                 {
