@@ -758,8 +758,8 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     // Each queued wall ShiPin has its 3D position checked against its product
                     // data.
-                    GameObject tg = ShareMethods.GetProduct3DGObj(item);
-                    ShareMethods.shareMethods.check3DQiangShiPoint(tg, ShareMethods.GetProductDataByGUID(item));
+                    GameObject shiPinGObj = ShareMethods.GetProduct3DGObj(item);
+                    ShareMethods.shareMethods.check3DQiangShiPoint(shiPinGObj, ShareMethods.GetProductDataByGUID(item));
                 }
                 ShareMethods.shareMethods.AddLogStrMessage("进入3D完成 房间内产品下载完成后，刷新墙饰位置 end");
             }

@@ -395,10 +395,10 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             if (p.getRelationWalls(false).Count == 2)
             {
-                List<AthenaPoint> rp = p.getRelationPoints();
-                if (rp.Count == 2)
+                List<AthenaPoint> neighbourPoints = p.getRelationPoints();
+                if (neighbourPoints.Count == 2)
                 {
-                    if (shareMathD.ThreePointInLine(rp[0].toVector2(), p.toVector2(), rp[1].toVector2()))//在一条线上
+                    if (shareMathD.ThreePointInLine(neighbourPoints[0].toVector2(), p.toVector2(), neighbourPoints[1].toVector2()))//在一条线上
                     {
                         dragDotInLineDtos = p.getRelationWalls(false);
                         dragDotInLine = true;
@@ -560,10 +560,10 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     if (isDrawRoom && MobileUIManager.GetWindow<MobileTipPanel>() != null && (MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.activeSelf) && drawRoomScript.gaOrigenPoint != null)
                     {
-                        Vector3 st = GlobalObject.camera2D.WorldToScreenPoint(drawRoomScript.gaOrigenPoint.transform.position);
+                        Vector3 originScreenPos = GlobalObject.camera2D.WorldToScreenPoint(drawRoomScript.gaOrigenPoint.transform.position);
                         // The slider tip follows the origin point 103 px above it on screen while
                         // the canvas pans.
-                        MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.transform.position = new Vector3(st.x, st.y + 103, 0);
+                        MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.transform.position = new Vector3(originScreenPos.x, originScreenPos.y + 103, 0);
                     }
                                       
                 }

@@ -555,16 +555,16 @@ public partial class DrawRoomScript : MonoBehaviour {
                             string realSizeStr = length.ToString() + "_200_1500";
                             double normalHigh = 90;
                             item.Type = "窗";
-                            RoomWallWindowDto temp11 = RoomWallWindowDto.CreateWinByScaningData(wall.gUID, item.Type, poss, realSizeStr, normalHigh);
-                            wall.WallWindowList.Add(temp11);
-                            DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWin2DGObjByScaningData(wall, null, temp11, item);
+                            RoomWallWindowDto scannedWindow = RoomWallWindowDto.CreateWinByScaningData(wall.gUID, item.Type, poss, realSizeStr, normalHigh);
+                            wall.WallWindowList.Add(scannedWindow);
+                            DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWin2DGObjByScaningData(wall, null, scannedWindow, item);
                         }
                         else if (item.Type == "门" || item.Type == "入户门")
                         {
                             string realSizeStr = length.ToString() + "_200_2200";
-                            RoomWallDoorDto temp11 = RoomWallDoorDto.CreateDoorByScaningData(wall.gUID, item.Type, poss, realSizeStr);
-                            wall.WallDoorList.Add(temp11);
-                            DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWin2DGObjByScaningData(wall, temp11, null, item);
+                            RoomWallDoorDto scannedDoor = RoomWallDoorDto.CreateDoorByScaningData(wall.gUID, item.Type, poss, realSizeStr);
+                            wall.WallDoorList.Add(scannedDoor);
+                            DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWin2DGObjByScaningData(wall, scannedDoor, null, item);
                         }
                     }
                 }

@@ -214,15 +214,15 @@ public partial class DrawRoomScript : MonoBehaviour
                             {
                                 if (d != null && d.DeleteStatus == 0&&!String.IsNullOrEmpty(d.doorProductID)&&dictproducts.ContainsKey(d.doorProductID))
                                 {
-                                    GameObject temploc_dw = ShareMethods.GetWinAndDoor2DGObj(d.gUID);
-                                    if (temploc_dw != null)
+                                    GameObject openingGObj = ShareMethods.GetWinAndDoor2DGObj(d.gUID);
+                                    if (openingGObj != null)
                                     {
                                         // realSize is expected to be "width_height", for example
                                         // "800_2100". A value without '_' or with non-numeric
                                         // parts throws here. Fractions are truncated by the int
                                         // cast.
                                         string[] doorsizetemp = d.realSize.Split('_');
-                                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage_New(ref temploc_dw, dictproducts[d.doorProductID].CategoryID, (int)float.Parse(doorsizetemp[0]), (int)float.Parse(doorsizetemp[1]),wal.thickness);
+                                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage_New(ref openingGObj, dictproducts[d.doorProductID].CategoryID, (int)float.Parse(doorsizetemp[0]), (int)float.Parse(doorsizetemp[1]),wal.thickness);
                                     }
                                 }
                             }
@@ -233,11 +233,11 @@ public partial class DrawRoomScript : MonoBehaviour
                             {
                                 if (w != null && w.DeleteStatus == 0 && !String.IsNullOrEmpty(w.doorProductID) && dictproducts.ContainsKey(w.doorProductID))
                                 {
-                                    GameObject temploc_dw = ShareMethods.GetWinAndDoor2DGObj(w.gUID);
-                                    if (temploc_dw != null)
+                                    GameObject openingGObj = ShareMethods.GetWinAndDoor2DGObj(w.gUID);
+                                    if (openingGObj != null)
                                     {
                                         string[] doorsizetemp = w.realSize.Split('_');
-                                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage_New(ref temploc_dw, dictproducts[w.doorProductID].CategoryID, (int)float.Parse(doorsizetemp[0]), (int)float.Parse(doorsizetemp[1]),wal.thickness);
+                                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage_New(ref openingGObj, dictproducts[w.doorProductID].CategoryID, (int)float.Parse(doorsizetemp[0]), (int)float.Parse(doorsizetemp[1]),wal.thickness);
                                     }
                                 }
                             }
@@ -248,11 +248,11 @@ public partial class DrawRoomScript : MonoBehaviour
                             {
                                 if (h != null && h.DeleteStatus == 0 && !String.IsNullOrEmpty(h.doorProductID) && dictproducts.ContainsKey(h.doorProductID))
                                 {
-                                    GameObject temploc_dw = ShareMethods.GetWinAndDoor2DGObj(h.gUID);
-                                    if (temploc_dw != null)
+                                    GameObject openingGObj = ShareMethods.GetWinAndDoor2DGObj(h.gUID);
+                                    if (openingGObj != null)
                                     {
                                         string[] doorsizetemp = h.realSize.Split('_');
-                                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage_New(ref temploc_dw, dictproducts[h.doorProductID].CategoryID, (int)float.Parse(doorsizetemp[0]), (int)float.Parse(doorsizetemp[1]), wal.thickness);
+                                        DownloadAndCreateAssect.downloadAndCreateAssect.Set2DPlanDoorWindowHoleTopImage_New(ref openingGObj, dictproducts[h.doorProductID].CategoryID, (int)float.Parse(doorsizetemp[0]), (int)float.Parse(doorsizetemp[1]), wal.thickness);
                                     }
                                 }
                             }
