@@ -476,21 +476,21 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             return;
         }
-        t2 = Time.realtimeSinceStartup;
+        tapTime = Time.realtimeSinceStartup;
         if (!isWaitDragEnd)
         {
             // A second tap within 0.25 s and within tapPointDistanceNum of the last tap is
             // ignored; the time and position are still updated, so a fast series of taps is
             // ignored after the first.
-            if (t2 - t1 < 0.25f && Vector2.Distance(LastTapgesture, gesture.Position) < ShareMethods.tapPointDistanceNum)
+            if (tapTime - lastTapTime < 0.25f && Vector2.Distance(LastTapgesture, gesture.Position) < ShareMethods.tapPointDistanceNum)
             {
                 LastTapgesture = gesture.Position;
-                t1 = t2;
+                lastTapTime = tapTime;
                 return;
             }
         }
         LastTapgesture = gesture.Position;
-        t1 = t2;
+        lastTapTime = tapTime;
         if (ShareMethods.curDeviceType == MyDeviceType.iPad)
         {
             if (HouseUIManger.Instance.DrawWay.State)

@@ -176,8 +176,8 @@ public partial class DrawRoomScript : MonoBehaviour
     private bool isSetFirstPoint;
     private bool isWaitDragEnd;
     private float scaleChangeNum;
-    private float t1;
-    private float t2;
+    private float lastTapTime;
+    private float tapTime;
     private Vector2 LastTapgesture;
     private ExportUnityDataDto curExportUnityDataDto;
     // Set only for a local soak run of the scan import; the run then repeats lastScanInput.
