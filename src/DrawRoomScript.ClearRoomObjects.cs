@@ -337,29 +337,29 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         else
         {
-            RoomDto a = null;
-            RoomDto b = null;
-            // a and b are the rooms on mesh side A and side B of the wall. The last argument, 0,
-            // is passed as given.
-            ShareMethods.Get2DWallMeshInRoom(wall, out a, out b, 0);
+            RoomDto meshAInRoom = null;
+            RoomDto meshBInRoom = null;
+            // meshAInRoom and meshBInRoom are the rooms on mesh side A and side B of the wall. The
+            // last argument, 0, is passed as given.
+            ShareMethods.Get2DWallMeshInRoom(wall, out meshAInRoom, out meshBInRoom, 0);
             GameObject wallGo = ShareMethods.getWallObjectByGUID(wall.gUID);
             GameObject aWallMesh = ShareMethods.GetSubGameObjectBySubName(wallGo, "WallMesh_A");
             GameObject bWallMesh = ShareMethods.GetSubGameObjectBySubName(wallGo, "WallMesh_B");
-            if (a != null)
+            if (meshAInRoom != null)
             {
                 if (curRoom != null)
                 {
-                    if (a.gUID == curRoom.gUID)
+                    if (meshAInRoom.gUID == curRoom.gUID)
                     {
                         aIsSame = false;
                     }
                 }
             }
-            if (b != null)
+            if (meshBInRoom != null)
             {
                 if (curRoom != null)
                 {
-                    if (b.gUID == curRoom.gUID)
+                    if (meshBInRoom.gUID == curRoom.gUID)
                     {
                         bIsSame = false;
                     }

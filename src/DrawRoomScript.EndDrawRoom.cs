@@ -124,9 +124,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
 		// The loop works over a copy, so it is unaffected if PointList changes while points are
 		// removed.
-		RoomPointDto[] array = ShareMethods.currentProgramData.PointList.ToArray();
-        for(int aa=0; aa<array.Length; aa++){
-            RoomPointDto point = array[aa];
+		RoomPointDto[] pointsSnapshot = ShareMethods.currentProgramData.PointList.ToArray();
+        for(int aa=0; aa<pointsSnapshot.Length; aa++){
+            RoomPointDto point = pointsSnapshot[aa];
             // Points that fail CheckDragPointObtainOtherPoint are soft-deleted. The object is
             // destroyed but the entry stays in the list with DeleteStatus 1.
             if (point != null && point.DeleteStatus != 1 && !ShareMethods.CheckDragPointObtainOtherPoint(point))

@@ -608,7 +608,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         }
                         if (custom == null) continue;
 
-                        Params item2 = new Params();
+                        Params customImageParams = new Params();
 
                         // Only images with a stored margin in customImageDic are moved. The others
                         // just get their size reapplied.
@@ -632,18 +632,18 @@ public partial class DrawRoomScript : MonoBehaviour
                         }
                         if (custimages.ShowType == CustomImageType.JuZhong)
                         {
-                            item2.isJuZhong = 1;
+                            customImageParams.isJuZhong = 1;
                         }
                         else if(custimages.ShowType == CustomImageType.ZhengPu)
-                            item2.isZhengPu = 1;
+                            customImageParams.isZhengPu = 1;
                         else
-                            item2.isPingPu = 1;
+                            customImageParams.isPingPu = 1;
                             
                         // Width and height come from the saved image data, not from the current
                         // object, so any stretch from the wall is undone.
-                        item2.width = custimages.Width;
-                        item2.height = custimages.Height;
-                        cHouse3D.ModificationCustomImageData(item2, custom, false);
+                        customImageParams.width = custimages.Width;
+                        customImageParams.height = custimages.Height;
+                        cHouse3D.ModificationCustomImageData(customImageParams, custom, false);
                     }
                 }
             }

@@ -790,7 +790,7 @@ public partial class DrawRoomScript : MonoBehaviour
                             // Counting stops at two live rooms; exactly one gives its type, style
                             // and AI room ID, while zero or several send -1 values with a null AI
                             // room ID.
-                            RoomDto tempR = null;
+                            RoomDto liveRoom = null;
                             int roomCun = 0;
                             foreach (RoomDto roomT in ShareMethods.currentProgramData.RoomList)
                             {
@@ -802,16 +802,16 @@ public partial class DrawRoomScript : MonoBehaviour
                                 {
                                     continue;
                                 }
-                                tempR = roomT;
+                                liveRoom = roomT;
                                 roomCun++;
                                 if (roomCun > 1)
                                 {
                                     break;
                                 }
                             }
-                            if (roomCun == 1 && tempR != null)
+                            if (roomCun == 1 && liveRoom != null)
                             {
-                                string json = JsonConvert.SerializeObject(new OntapRoomJson() { RoomType = tempR.romeTypeCode, StyleID = tempR.roomStyleID + "", AIRoomID = tempR.AIRoomID });
+                                string json = JsonConvert.SerializeObject(new OntapRoomJson() { RoomType = liveRoom.romeTypeCode, StyleID = liveRoom.roomStyleID + "", AIRoomID = liveRoom.AIRoomID });
                                 CSencesController.Instance.returnRoomStyleAndTypeID3DTOIOS(json);
                             }
                             else
