@@ -775,10 +775,10 @@ public partial class DrawRoomScript : MonoBehaviour {
         {
             // Touch devices pass 3 rather than 1 to the line-up check, giving a looser match for
             // fingers.
-            var tempValue = 1;
+            var lineUpTolerance = 1;
             if (ShareMethods.curDeviceType == MyDeviceType.IPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
             {
-                tempValue = 3;
+                lineUpTolerance = 3;
             }
 
             // -1 means no candidate yet; it is replaced by the first match and then only by a
@@ -790,7 +790,7 @@ public partial class DrawRoomScript : MonoBehaviour {
 				if (rightAnglePoints == null || !rightAnglePoints.Contains (pDto)) {
 					bool h, v;
 					var _iCurrentPointDistanceF=Vector2.Distance(_mouseV2, pDto.MyV2());
-					shareMathD.CheckPointHorizontalAndVertical(pDto.MyV2(), _mouseV2, out h, out v,tempValue);
+					shareMathD.CheckPointHorizontalAndVertical(pDto.MyV2(), _mouseV2, out h, out v,lineUpTolerance);
 					if (h && !curHChanged) {
 						if (_iHVPointDistanceF<=-1|| _iHVPointDistanceF > _iCurrentPointDistanceF) {
 							if (Mathf.Abs ((float)pDto.y - _mouseV2.y) < PlatformDefaultValue.overlapDifference) {

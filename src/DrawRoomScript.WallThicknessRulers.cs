@@ -291,17 +291,17 @@ public partial class DrawRoomScript : MonoBehaviour
                 if (wallGObj == null)
                     continue;
                 //这里是线段
-                RoomPointDto a = null;
-                RoomPointDto b = null;
-                ShareMethods.GetWallBeginAndEndPoint(wall, out a, out b);
-                if (a != null && b != null)
+                RoomPointDto beginPoint = null;
+                RoomPointDto endPoint = null;
+                ShareMethods.GetWallBeginAndEndPoint(wall, out beginPoint, out endPoint);
+                if (beginPoint != null && endPoint != null)
                 {
                     //标注
-                    double i = shareMathD.GetLineDistanceByDoubleNum(a.x, a.y, b.x, b.y);
+                    double wallLength = shareMathD.GetLineDistanceByDoubleNum(beginPoint.x, beginPoint.y, endPoint.x, endPoint.y);
                     // The +180 together with the fold below keeps the text angle within 0–180 so
                     // labels never read upside down. For example, a raw 250 becomes 70.
                     float degree =
-                        drawRoomScript.shareMathD.anglefromLine(a.MyV2(), b.MyV2()) + 180;
+                        drawRoomScript.shareMathD.anglefromLine(beginPoint.MyV2(), endPoint.MyV2()) + 180;
 
                     UISprite markLabelUISprite = ShareMethods.GetSubGameObjectBySubName(wallGObj, "Sprite_B").transform
                         .GetComponent<UISprite>();
@@ -310,7 +310,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         if (markLabelUISprite.GetComponentInChildren<UIWidget>() != null)
                         {
                             // The label background width follows the wall length in plan units.
-                            markLabelUISprite.GetComponentInChildren<UIWidget>().width = (int) i;
+                            markLabelUISprite.GetComponentInChildren<UIWidget>().width = (int) wallLength;
                         }
 
                         UILabel markLabel = markLabelUISprite.GetComponentInChildren<UILabel>();
@@ -338,17 +338,17 @@ public partial class DrawRoomScript : MonoBehaviour
                                 }
 
                                 var areaData = ShareMethods.GetWinDoorHoleAreaInWall(wall);
-                                // Example: i = 350 with a room height of 2.8 gives 9.8 m² of gross
-                                // face. Door, window and hole area is then subtracted.
-                                float allArea = (float) (i / 100f) * ShareMethods.returnRoomHeight(ownRoom);
+                                // Example: wallLength = 350 with a room height of 2.8 gives 9.8 m²
+                                // of gross face. Door, window and hole area is then subtracted.
+                                float allArea = (float) (wallLength / 100f) * ShareMethods.returnRoomHeight(ownRoom);
                                 string renderArea = string.Format("{0:F}", (allArea - areaData));
 
-                                markLabel.text = Convert.ToDouble(i * ShareMethods.furnitureScale).ToString("0") + "mm" +
+                                markLabel.text = Convert.ToDouble(wallLength * ShareMethods.furnitureScale).ToString("0") + "mm" +
                                                  "," + renderArea + "m²";
                             }
                             else
                             {
-                                markLabel.text = Convert.ToDouble(i * ShareMethods.furnitureScale).ToString("0");
+                                markLabel.text = Convert.ToDouble(wallLength * ShareMethods.furnitureScale).ToString("0");
                             }
 
                             if (ShareMethods.currentProgramData.basicsProviderType != 2) //IPAD版不用旋转
