@@ -65,24 +65,23 @@ public partial class DrawRoomScript : MonoBehaviour
                 if (i <= CHouse3D.all3DWallParent.Count - 1)
                 {
                     GameObject tempW = CHouse3D.all3DWallParent[i];
-                    // Despite its name, true here means "this wall object should be destroyed".
                     // With a selected room, any wall whose object name is not in the selected
                     // room's wall list is marked at once.
-                    bool isHaveThisWall = false;
+                    bool destroyThisWall = false;
                     if (selRoom != null)
                     {
                         if (tempW != null)
                         {
                             if (!selRoom.WallGUIDList.Contains(tempW.name))
                             {
-                                isHaveThisWall = true;
+                                destroyThisWall = true;
                             }
                         }
                     }
                     // Reached only for walls the selected room keeps, or for every wall when
                     // selRoom is null. A wall of _room is spared only if selRoom shares it. A null
                     // selRoom marks every wall of _room.
-                    if (!isHaveThisWall)
+                    if (!destroyThisWall)
                     {
                         foreach (string wallGUID in _room.WallGUIDList)
                         {
@@ -96,13 +95,13 @@ public partial class DrawRoomScript : MonoBehaviour
                                     }
                                     else
                                     {
-                                        isHaveThisWall = true;
+                                        destroyThisWall = true;
                                         break;
                                     }
                                 }
                                 else
                                 {
-                                    isHaveThisWall = true;
+                                    destroyThisWall = true;
                                     break;
                                 }
                             }
@@ -113,7 +112,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     // the room's points and its other end outside the room outline. Such walls are
                     // destroyed too. Walls whose GUID is in _room are skipped here because the
                     // loop above already decided them.
-                    if (!isHaveThisWall)
+                    if (!destroyThisWall)
                     {
                         //位于墙体外部
                         foreach (RoomWallDto otherWall in ShareMethods.currentProgramData.WallList)
@@ -127,17 +126,17 @@ public partial class DrawRoomScript : MonoBehaviour
                                 {
                                     if (_room.PointGUIDList.Contains(pA1.gUID) && !ShareMethods.TriangleInPolygonOuterOther_lantavia(_room.WallGUIDList, new Vector2((float)pB1.x, (float)pB1.y)))
                                     {
-                                        isHaveThisWall = true;
+                                        destroyThisWall = true;
                                     }
                                     else if (_room.PointGUIDList.Contains(pB1.gUID) && !ShareMethods.TriangleInPolygonOuterOther_lantavia(_room.WallGUIDList, new Vector2((float)pA1.x, (float)pA1.y)))
                                     {
-                                        isHaveThisWall = true;
+                                        destroyThisWall = true;
                                     }
                                 }
                             }
                         }
                     }
-                    if (isHaveThisWall)
+                    if (destroyThisWall)
                     {
                         if (tempW != null)
                         {

@@ -50,7 +50,7 @@ public partial class DrawRoomScript : MonoBehaviour
 			UnselectedRoom();
             List<RoomPointDto> deletePointList = new List<RoomPointDto>();
             List<RoomWallDto> deleteWallList = new List<RoomWallDto>();
-            List<RoomProductDto> bool_shouldDelete = new List<RoomProductDto>();
+            List<RoomProductDto> deletedProducts = new List<RoomProductDto>();
             ShareMethods.shareMethods.AddLogStrMessage("DeleteSingleRoom start");
             foreach (string wallGuid in deleteRoom.WallGUIDList)
             {
@@ -59,9 +59,9 @@ public partial class DrawRoomScript : MonoBehaviour
                 {
                     if(wall.DeleteStatus != 1)
                     {
-                        // Despite its name, this flag is true when another live room still lists
-                        // the wall, which means the wall is kept rather than deleted.
-                        bool shouldDelete = false;
+                        // True when another live room still lists the wall, which means the wall
+                        // is kept rather than deleted.
+                        bool isSharedWall = false;
                         foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
                         {
                             if (room != null)
@@ -72,7 +72,7 @@ public partial class DrawRoomScript : MonoBehaviour
                                     {
                                         if (room.WallGUIDList.Contains(wall.gUID))
                                         {
-                                            shouldDelete = true;
+                                            isSharedWall = true;
                                             break;
                                         }
                                     }
@@ -81,7 +81,7 @@ public partial class DrawRoomScript : MonoBehaviour
                         }
                         // A wall is removed only if no other live room uses it; a shared wall
                         // stays and only loses the finishes on the deleted room's side.
-                        if (!shouldDelete)
+                        if (!isSharedWall)
                         {
                             GameObject wallObj = ShareMethods.GetWallGObj(wall);
                             if (wallObj != null)
@@ -180,7 +180,7 @@ public partial class DrawRoomScript : MonoBehaviour
             // This list is still empty at this point because products are added to it later, so
             // every point GUID of the room is added to the undo list again, including points
             // already added above.
-            if (bool_shouldDelete.Count == 0)
+            if (deletedProducts.Count == 0)
             {
                 foreach (string productGuid in deleteRoom.PointGUIDList)
                 {
@@ -280,7 +280,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
             }
             ShareMethods.shareMethods.AddLogStrMessage("DeleteSingleRoom 产品");
-            List<HouseGroupProduct> bool_shouldDelete2 = new List<HouseGroupProduct>();
+            List<HouseGroupProduct> deletedGroups = new List<HouseGroupProduct>();
             foreach (string productGuid in deleteRoom.RoomProductDtoGUIDList)
             {
                 RoomProductDto product = ShareMethods.GetProductDataByGUID(productGuid);
@@ -290,7 +290,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     // products are processed whether or not they are live.
                     if (product.DeleteStatus == 0)
                     {
-                        bool_shouldDelete.Add(product);
+                        deletedProducts.Add(product);
                     }
                     HouseGroupProduct productInGroup = null;
                     HouseGroupProduct productIngroupLevel1 = null;
@@ -303,11 +303,11 @@ public partial class DrawRoomScript : MonoBehaviour
                         ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(productIngroupLevel1.GUID, true, null);
                         // This Contains check keeps a top-level group from being added twice when
                         // several of its products belong to the room.
-                        if (!bool_shouldDelete2.Contains(productIngroupLevel1))
+                        if (!deletedGroups.Contains(productIngroupLevel1))
                         {
-                            bool_shouldDelete2.Add(productIngroupLevel1);
+                            deletedGroups.Add(productIngroupLevel1);
                             var childGroups = GroupController.Instance.GetGroupSubGroups(productIngroupLevel1);
-                            bool_shouldDelete2.AddRange(childGroups);
+                            deletedGroups.AddRange(childGroups);
                             // getGroupNodeObjIn2D is dereferenced without a null check, so every
                             // top-level group found here needs a 2D node.
                             GroupController.Instance.getGroupNodeObjIn2D(productIngroupLevel1.GUID).SetActive(false);
@@ -349,9 +349,9 @@ public partial class DrawRoomScript : MonoBehaviour
 			// Groups and the products in them are marked deleted in data only after their objects
 			// have been hidden above. Subgroups may already be in this list, so they can be marked
 			// twice, which does no harm.
-			if (bool_shouldDelete2 != null && bool_shouldDelete2.Count > 0)
+			if (deletedGroups != null && deletedGroups.Count > 0)
 			{
-				foreach (HouseGroupProduct groupItem in bool_shouldDelete2)
+				foreach (HouseGroupProduct groupItem in deletedGroups)
 				{
 					if (groupItem != null)
 					{
@@ -389,7 +389,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
 			// The undo entry holds the room, its removed points and walls, the live products and
 			// the groups, together with the JSON captured before the delete.
-			CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteRoom, null, null, deleteRoom, null, null, null, null, null, deletePointList, null, deleteWallList, bool_shouldDelete, null, null, null, null, null, null, null, null, null, bool_shouldDelete2, athenaJsonStrBefore);
+			CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteRoom, null, null, deleteRoom, null, null, null, null, null, deletePointList, null, deleteWallList, deletedProducts, null, null, null, null, null, null, null, null, null, deletedGroups, athenaJsonStrBefore);
             // Deleted walls are reloaded together with the walls that were re-anchored when points
             // were merged.
             shouldRefreshWalls.AddRange(deleteWallList);
