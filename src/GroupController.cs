@@ -129,59 +129,59 @@ public class GroupController : MonoBehaviour
 	/// </summary>
 	public List<HouseGroupProduct> confirmCreateGroup(string jsonvalue, bool insertUndoRedo = false, HouseGroupProduct curHouseGropu = null, ChairArrayMessage arraymsg = null)
 	{
-		List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+		List<HouseGroupProduct> createdGroups = new List<HouseGroupProduct>();
 		if (ShareMethods.shareMethods.currentGroupObjs != null && ShareMethods.shareMethods.currentGroupObjs.Count > 1)
 		{
 			ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 1", false);
-			Vector2 vector;
-			Vector2 vector2;
-			Vector2 vector3;
+			Vector2 minPoint;
+			Vector2 maxPoint;
+			Vector2 centerPoint;
 			// The centre of the selection's bounds becomes the new group's origin.
-			this.getMinAndMaxPointInGroup(ShareMethods.shareMethods.currentGroupObjs, null, out vector, out vector2, out vector3);
-			List<string> list2 = new List<string>();
-			List<string> list3 = new List<string>();
-			List<HouseGroupProduct> list4 = new List<HouseGroupProduct>();
-			List<string> list5 = new List<string>();
+			this.getMinAndMaxPointInGroup(ShareMethods.shareMethods.currentGroupObjs, null, out minPoint, out maxPoint, out centerPoint);
+			List<string> selectedGUIDs = new List<string>();
+			List<string> looseProductGUIDs = new List<string>();
+			List<HouseGroupProduct> selectedGroups = new List<HouseGroupProduct>();
+			List<string> selectedGroupGUIDs = new List<string>();
 			for (int i = 0; i < ShareMethods.shareMethods.currentGroupObjs.Count; i++)
 			{
-				GameObject gameObject = ShareMethods.shareMethods.currentGroupObjs[i];
-				if (!(gameObject == null))
+				GameObject selectedObj = ShareMethods.shareMethods.currentGroupObjs[i];
+				if (!(selectedObj == null))
 				{
-					string name = gameObject.name;
-					if (!list2.Contains(name))
+					string name = selectedObj.name;
+					if (!selectedGUIDs.Contains(name))
 					{
-						list2.Add(name);
+						selectedGUIDs.Add(name);
 					}
-					HouseGroupProduct item;
-					HouseGroupProduct houseGroupProduct;
-					this.GetProductInGroupAndLevel1Group(name, out item, out houseGroupProduct);
+					HouseGroupProduct productGroup;
+					HouseGroupProduct level1Group;
+					this.GetProductInGroupAndLevel1Group(name, out productGroup, out level1Group);
 					// Selecting any member of an existing group adds that whole top-level group
 					// once, with duplicates removed by GUID.
-					if (houseGroupProduct != null)
+					if (level1Group != null)
 					{
-						if (!list5.Contains(houseGroupProduct.GUID))
+						if (!selectedGroupGUIDs.Contains(level1Group.GUID))
 						{
-							list5.Add(houseGroupProduct.GUID);
-							list4.Add(houseGroupProduct);
+							selectedGroupGUIDs.Add(level1Group.GUID);
+							selectedGroups.Add(level1Group);
 						}
 					}
 					else
 					{
-						if (!list3.Contains(name))
+						if (!looseProductGUIDs.Contains(name))
 						{
-							list3.Add(name);
+							looseProductGUIDs.Add(name);
 						}
-						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(name);
-						if (productDataByGUID != null)
+						RoomProductDto productData = ShareMethods.GetProductDataByGUID(name);
+						if (productData != null)
 						{
 							// A loose product that sits on another product is detached from its
 							// host before grouping.
-							if (!string.IsNullOrEmpty(productDataByGUID.UpProductGUID))
+							if (!string.IsNullOrEmpty(productData.UpProductGUID))
 							{
-								RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(productDataByGUID.UpProductGUID);
-								if (productDataByGUID2 != null)
+								RoomProductDto hostProductData = ShareMethods.GetProductDataByGUID(productData.UpProductGUID);
+								if (hostProductData != null)
 								{
-									productDataByGUID2.delProToOnProductGUIDList(productDataByGUID);
+									hostProductData.delProToOnProductGUIDList(productData);
 								}
 							}
 						}
@@ -191,7 +191,7 @@ public class GroupController : MonoBehaviour
 			ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 2", false);
 			// Distinct units are counted after the merge, so picking two items from the same group
 			// still counts as only one unit.
-			if (list3.Count + list4.Count <= 1)
+			if (looseProductGUIDs.Count + selectedGroups.Count <= 1)
 			{
 				CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请选择多个家具/组合", 0);
 				CSencesController.Instance.fnAddGroupCompeletFun("false");
@@ -205,32 +205,32 @@ public class GroupController : MonoBehaviour
 			{
 				CSencesController.Instance.fnAddGroupCompeletFun("true");
 			}
-			HouseGroupProduct houseGroupProduct2 = this.addGroup(list3, list4, vector3.x.ToString() + "_" + vector3.y.ToString() + "_0", curHouseGropu);
-			list.Add(houseGroupProduct2);
+			HouseGroupProduct newGroup = this.addGroup(looseProductGUIDs, selectedGroups, centerPoint.x.ToString() + "_" + centerPoint.y.ToString() + "_0", curHouseGropu);
+			createdGroups.Add(newGroup);
 			if (insertUndoRedo)
 			{
-				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, list, null, list2, null, null);
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, createdGroups, null, selectedGUIDs, null, null);
 			}
 			if (ShareMethods.is3D)
 			{
 				// In 3D the wrapped subgroups' nodes are reparented under the new group node,
 				// mirroring the 2D hierarchy.
-				GameObject gameObject2 = Instance.getGroupNodeObjIn3D(houseGroupProduct2.GUID);
-				if (gameObject2 == null)
+				GameObject newGroupNode3D = Instance.getGroupNodeObjIn3D(newGroup.GUID);
+				if (newGroupNode3D == null)
 				{
-					gameObject2 = Instance.addGroupParentNodeIn3D(houseGroupProduct2);
+					newGroupNode3D = Instance.addGroupParentNodeIn3D(newGroup);
 				}
-				if (gameObject2 != null)
+				if (newGroupNode3D != null)
 				{
-					List<HouseGroupProduct> groupSubGroups = GetGroupSubGroups(houseGroupProduct2);
+					List<HouseGroupProduct> groupSubGroups = GetGroupSubGroups(newGroup);
 					if (groupSubGroups.Count > 0)
 					{
-						foreach (HouseGroupProduct houseGroupProduct3 in groupSubGroups)
+						foreach (HouseGroupProduct subGroup in groupSubGroups)
 						{
-							GameObject gameObject3 = this.getGroupNodeObjIn3D(houseGroupProduct3.GUID);
-							if (gameObject3 != null)
+							GameObject subGroupNode3D = this.getGroupNodeObjIn3D(subGroup.GUID);
+							if (subGroupNode3D != null)
 							{
-								gameObject3.transform.parent = gameObject2.transform;
+								subGroupNode3D.transform.parent = newGroupNode3D.transform;
 							}
 						}
 					}
@@ -238,15 +238,15 @@ public class GroupController : MonoBehaviour
 			}
 			if (arraymsg != null)
 			{
-				GameObject gameObject4 = Instance.getGroupNodeObjIn2D(houseGroupProduct2.GUID);
-				if (gameObject4 != null)
+				GameObject newGroupNode2D = Instance.getGroupNodeObjIn2D(newGroup.GUID);
+				if (newGroupNode2D != null)
 				{
 					// A temporary node is used to convert the array's stored anchor-space pose
 					// into the new group's local space. The node is destroyed once the values are
 					// read back.
-					GameObject gameObject5 = new GameObject();
-					gameObject5.transform.SetParent(GlobalObject.houseAnchor.transform);
-					gameObject5.transform.localPosition = new Vector2(float.Parse(arraymsg.coordinate.Split(new char[]
+					GameObject poseNode = new GameObject();
+					poseNode.transform.SetParent(GlobalObject.houseAnchor.transform);
+					poseNode.transform.localPosition = new Vector2(float.Parse(arraymsg.coordinate.Split(new char[]
 					{
 						'_'
 					})[0]), float.Parse(arraymsg.coordinate.Split(new char[]
@@ -255,23 +255,23 @@ public class GroupController : MonoBehaviour
 					})[1]));
 					// Rotation is stored as "z_w" of a Z-only quaternion. The x and y components
 					// are zero.
-					gameObject5.transform.localRotation = new Quaternion(0f, 0f, float.Parse(arraymsg.Rotation.Split(new char[]
+					poseNode.transform.localRotation = new Quaternion(0f, 0f, float.Parse(arraymsg.Rotation.Split(new char[]
 					{
 						'_'
 					})[0]), float.Parse(arraymsg.Rotation.Split(new char[]
 					{
 						'_'
 					})[1]));
-					gameObject5.transform.SetParent(gameObject4.transform);
+					poseNode.transform.SetParent(newGroupNode2D.transform);
 					ChairArrayMessage chairArrayMessage = arraymsg;
-					Vector2 v = gameObject5.transform.localPosition;
+					Vector2 v = poseNode.transform.localPosition;
 					chairArrayMessage.coordinate = v.x + "_" + v.y;
 					ChairArrayMessage chairArrayMessage2 = arraymsg;
-					Quaternion localRotation = gameObject5.transform.localRotation;
+					Quaternion localRotation = poseNode.transform.localRotation;
 					chairArrayMessage2.Rotation = localRotation.z + "_" + localRotation.w;
-					UnityEngine.Object.DestroyImmediate(gameObject5);
+					UnityEngine.Object.DestroyImmediate(poseNode);
 				}
-				houseGroupProduct2.ChairArraymsg = arraymsg;
+				newGroup.ChairArraymsg = arraymsg;
 			}
 		}
 		else
@@ -297,7 +297,7 @@ public class GroupController : MonoBehaviour
 			}
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("confirmCreateGroup 4", false);
-		return list;
+		return createdGroups;
 	}
 
 	/// <summary>
