@@ -263,12 +263,10 @@ public class GroupController : MonoBehaviour
 						'_'
 					})[1]));
 					poseNode.transform.SetParent(newGroupNode2D.transform);
-					ChairArrayMessage chairArrayMessage = arraymsg;
 					Vector2 v = poseNode.transform.localPosition;
-					chairArrayMessage.coordinate = v.x + "_" + v.y;
-					ChairArrayMessage chairArrayMessage2 = arraymsg;
+					arraymsg.coordinate = v.x + "_" + v.y;
 					Quaternion localRotation = poseNode.transform.localRotation;
-					chairArrayMessage2.Rotation = localRotation.z + "_" + localRotation.w;
+					arraymsg.Rotation = localRotation.z + "_" + localRotation.w;
 					UnityEngine.Object.DestroyImmediate(poseNode);
 				}
 				newGroup.ChairArraymsg = arraymsg;
