@@ -317,40 +317,40 @@ public class GroupController : MonoBehaviour
 			}
 			CurChooseProduct = DrawLineTo2D.current.currentDrawLine2DProductObj;
 		}
-		HouseGroupProduct houseGroupProduct;
-		HouseGroupProduct houseGroupProduct2;
-		GroupController.Instance.GetProductInGroupAndLevel1Group(CurChooseProduct.name, out houseGroupProduct, out houseGroupProduct2);
-		GameObject gameObject = CurChooseProduct;
-		if (houseGroupProduct2 == null)
+		HouseGroupProduct productGroup;
+		HouseGroupProduct level1Group;
+		GroupController.Instance.GetProductInGroupAndLevel1Group(CurChooseProduct.name, out productGroup, out level1Group);
+		GameObject chosenObj = CurChooseProduct;
+		if (level1Group == null)
 		{
 			return;
 		}
-		if (gameObject != null)
+		if (chosenObj != null)
 		{
 			// The selection is cleared before deletion, so the dissolved group no longer appears
 			// selected.
 			DrawLineTo2D.current.currentDrawLine2DProductObj = null;
-			DrawLineTo2D.current.setGroupObjsColor(gameObject, Color.white);
+			DrawLineTo2D.current.setGroupObjsColor(chosenObj, Color.white);
 		}
-		List<HouseGroupProduct> groupSubGroups = this.GetGroupSubGroups(houseGroupProduct2);
+		List<HouseGroupProduct> groupSubGroups = this.GetGroupSubGroups(level1Group);
 		if (insertUndoRedo)
 		{
 			if (ShareMethods.is3D)
 			{
-				List<HouseGroupProduct> list = new List<HouseGroupProduct>();
-				list.Add(houseGroupProduct2);
-				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.SplitGroup, null, list, null, null, null);
+				List<HouseGroupProduct> splitGroups = new List<HouseGroupProduct>();
+				splitGroups.Add(level1Group);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.SplitGroup, null, splitGroups, null, null, null);
 			}
 			else
 			{
-				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.SplitGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, houseGroupProduct2, null, groupSubGroups, null);
+				CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.SplitGroup, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, level1Group, null, groupSubGroups, null);
 			}
 		}
 		// deleteGroup lifts key levels and marks the wrapper deleted. The 2D node is then still
 		// needed to read the children's transforms.
-		this.deleteGroup(houseGroupProduct2);
-		GameObject gameObject2 = this.getGroupNodeObjIn2D(houseGroupProduct2.GUID);
-		if (gameObject2 == null)
+		this.deleteGroup(level1Group);
+		GameObject groupNode2D = this.getGroupNodeObjIn2D(level1Group.GUID);
+		if (groupNode2D == null)
 		{
 			return;
 		}
@@ -358,62 +358,62 @@ public class GroupController : MonoBehaviour
 		{
 			// The loop iterates backwards because each child is reparented or destroyed during the
 			// loop, which shrinks childCount.
-			for (int i = gameObject2.transform.childCount - 1; i >= 0; i--)
+			for (int i = groupNode2D.transform.childCount - 1; i >= 0; i--)
 			{
-				GameObject gameObject3 = gameObject2.transform.GetChild(i).gameObject;
-				if (gameObject2.transform.GetChild(i).name == chairArryNode.ChairArrayNodeGUID)
+				GameObject childObj = groupNode2D.transform.GetChild(i).gameObject;
+				if (groupNode2D.transform.GetChild(i).name == chairArryNode.ChairArrayNodeGUID)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(gameObject3.name);
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(childObj.name);
 					if (productDataByGUID != null)
 					{
-						Vector2 vector = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
+						Vector2 arrayPosition = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
 						{
 							'_'
 						})[0]), float.Parse(chairArryNode.coordinate.Split(new char[]
 						{
 							'_'
 						})[1]));
-						gameObject3.transform.localPosition = vector;
-						gameObject3.transform.localRotation = new Quaternion(0f, 0f, float.Parse(chairArryNode.Rotation.Split(new char[]
+						childObj.transform.localPosition = arrayPosition;
+						childObj.transform.localRotation = new Quaternion(0f, 0f, float.Parse(chairArryNode.Rotation.Split(new char[]
 						{
 							'_'
 						})[0]), float.Parse(chairArryNode.Rotation.Split(new char[]
 						{
 							'_'
 						})[1]));
-						gameObject3.transform.SetParent(GlobalObject.houseAnchor.transform);
+						childObj.transform.SetParent(GlobalObject.houseAnchor.transform);
 						productDataByGUID.GroupGUID = "";
 						// The marginFloor stored on a child is relative to its group, so the
 						// group's own value is added back to get an absolute height.
-						productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + houseGroupProduct2.marginFloor);
+						productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + level1Group.marginFloor);
 						RoomProductDto roomProductDto = productDataByGUID;
-						Vector3 localPosition = gameObject3.transform.localPosition;
+						Vector3 localPosition = childObj.transform.localPosition;
 						roomProductDto.coordinate = localPosition.x + "_" + localPosition.y;
-						productDataByGUID.angle = gameObject3.transform.localEulerAngles.z;
+						productDataByGUID.angle = childObj.transform.localEulerAngles.z;
 						// A child's negative local scale records an inherited mirror. This is
 						// folded into FlipStatus before the scale is reset to 1.
-						if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y > 0f)
+						if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 						{
 							productDataByGUID.FlipStatus = "00";
 						}
-						else if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y < 0f)
+						else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 						{
 							productDataByGUID.FlipStatus = "01";
 						}
-						else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y < 0f)
+						else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 						{
 							productDataByGUID.FlipStatus = "11";
 						}
-						else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y > 0f)
+						else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 						{
 							productDataByGUID.FlipStatus = "10";
 						}
-						gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
-						ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, gameObject3, false, false);
+						childObj.transform.localScale = new Vector3(1f, 1f, 1f);
+						ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, childObj, false, false);
 						GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
 						if (product3DGObj != null)
 						{
-							product3DGObj.transform.localPosition = new Vector3(vector.x / ShareMethods.exceptNum, product3DGObj.transform.localPosition.y, vector.y / ShareMethods.exceptNum);
+							product3DGObj.transform.localPosition = new Vector3(arrayPosition.x / ShareMethods.exceptNum, product3DGObj.transform.localPosition.y, arrayPosition.y / ShareMethods.exceptNum);
 							if (product3DGObj.transform.childCount > 0)
 							{
 								// The 3D model child faces opposite to the 2D angle, hence 180
@@ -428,65 +428,65 @@ public class GroupController : MonoBehaviour
 					}
 					else
 					{
-						HouseGroupProduct houseGroupProductByGUID = Instance.GetHouseGroupProductByGUID(gameObject3.name, false);
+						HouseGroupProduct houseGroupProductByGUID = Instance.GetHouseGroupProductByGUID(childObj.name, false);
 						if (houseGroupProductByGUID != null)
 						{
-							Vector2 vector2 = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
+							Vector2 arrayPosition = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
 							{
 								'_'
 							})[0]), float.Parse(chairArryNode.coordinate.Split(new char[]
 							{
 								'_'
 							})[1]));
-							gameObject3.transform.localPosition = vector2;
-							gameObject3.transform.localRotation = new Quaternion(0f, 0f, float.Parse(chairArryNode.Rotation.Split(new char[]
+							childObj.transform.localPosition = arrayPosition;
+							childObj.transform.localRotation = new Quaternion(0f, 0f, float.Parse(chairArryNode.Rotation.Split(new char[]
 							{
 								'_'
 							})[0]), float.Parse(chairArryNode.Rotation.Split(new char[]
 							{
 								'_'
 							})[1]));
-							gameObject3.transform.SetParent(GlobalObject.houseAnchor.transform);
+							childObj.transform.SetParent(GlobalObject.houseAnchor.transform);
 							HouseGroupProduct houseGroupProduct3 = houseGroupProductByGUID;
-							Vector3 localPosition = gameObject3.transform.localPosition;
+							Vector3 localPosition = childObj.transform.localPosition;
 							houseGroupProduct3.coordinate = localPosition.x + "_" + localPosition.y;
-							houseGroupProductByGUID.angel = gameObject3.transform.localEulerAngles.z;
-							if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y > 0f)
+							houseGroupProductByGUID.angel = childObj.transform.localEulerAngles.z;
+							if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 							{
 								houseGroupProductByGUID.FlipStatus = "00";
 							}
-							else if (gameObject3.transform.localScale.x > 0f && gameObject3.transform.localScale.y < 0f)
+							else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 							{
 								houseGroupProductByGUID.FlipStatus = "01";
 							}
-							else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y < 0f)
+							else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 							{
 								houseGroupProductByGUID.FlipStatus = "11";
 							}
-							else if (gameObject3.transform.localScale.x < 0f && gameObject3.transform.localScale.y > 0f)
+							else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 							{
 								houseGroupProductByGUID.FlipStatus = "10";
 							}
-							gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
-							ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, gameObject3, false, false);
-							GameObject gameObject4 = this.getGroupNodeObjIn3D(houseGroupProductByGUID.GUID);
-							if (gameObject4 != null)
+							childObj.transform.localScale = new Vector3(1f, 1f, 1f);
+							ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, childObj, false, false);
+							GameObject childGroupNode3D = this.getGroupNodeObjIn3D(houseGroupProductByGUID.GUID);
+							if (childGroupNode3D != null)
 							{
-								gameObject4.transform.localPosition = new Vector3(vector2.x / ShareMethods.exceptNum, gameObject4.transform.localPosition.y, vector2.y / ShareMethods.exceptNum);
-								if (gameObject4.transform.childCount > 0)
+								childGroupNode3D.transform.localPosition = new Vector3(arrayPosition.x / ShareMethods.exceptNum, childGroupNode3D.transform.localPosition.y, arrayPosition.y / ShareMethods.exceptNum);
+								if (childGroupNode3D.transform.childCount > 0)
 								{
 									if (chairArryNode.IsGroup)
 									{
-										gameObject4.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProductByGUID.angel, 0f);
+										childGroupNode3D.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProductByGUID.angel, 0f);
 									}
 									else
 									{
-										gameObject4.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)houseGroupProductByGUID.angel, 0f);
+										childGroupNode3D.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)houseGroupProductByGUID.angel, 0f);
 									}
 								}
-								gameObject4.transform.SetParent(GlobalObject.furniturePanel.transform);
-								gameObject4.transform.localScale = new Vector3(1f, 1f, 1f);
-								ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, gameObject4, true, false);
+								childGroupNode3D.transform.SetParent(GlobalObject.furniturePanel.transform);
+								childGroupNode3D.transform.localScale = new Vector3(1f, 1f, 1f);
+								ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, childGroupNode3D, true, false);
 							}
 							FurnitureSize2D.Instance.GroupSetLabels(houseGroupProductByGUID, true);
 						}
@@ -494,15 +494,15 @@ public class GroupController : MonoBehaviour
 				}
 				else
 				{
-					HouseGroupProduct houseGroupProductByGUID2 = Instance.GetHouseGroupProductByGUID(gameObject3.name, false);
-					if (houseGroupProductByGUID2 != null)
+					HouseGroupProduct childGroup = Instance.GetHouseGroupProductByGUID(childObj.name, false);
+					if (childGroup != null)
 					{
-						Instance.delGroup(null, houseGroupProductByGUID2, ShareMethods.is3D, false);
-						FurnitureSize2D.Instance.GroupDestroyLabel(houseGroupProductByGUID2);
+						Instance.delGroup(null, childGroup, ShareMethods.is3D, false);
+						FurnitureSize2D.Instance.GroupDestroyLabel(childGroup);
 					}
 					else
 					{
-						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(gameObject3.name);
+						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(childObj.name);
 						if (productDataByGUID != null)
 						{
 							// Removing a product of this category decrements the room counter that
@@ -512,8 +512,8 @@ public class GroupController : MonoBehaviour
 								DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
 							}
 							productDataByGUID.DeleteStatus = 1;
-							FurnitureSize2D.Instance.DestroyLabel(gameObject3.name);
-							UnityEngine.Object.DestroyImmediate(gameObject3);
+							FurnitureSize2D.Instance.DestroyLabel(childObj.name);
+							UnityEngine.Object.DestroyImmediate(childObj);
 							GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
 							if (product3DGObj != null)
 							{
@@ -526,93 +526,93 @@ public class GroupController : MonoBehaviour
 		}
 		else
 		{
-			for (int j = gameObject2.transform.childCount - 1; j >= 0; j--)
+			for (int j = groupNode2D.transform.childCount - 1; j >= 0; j--)
 			{
-				GameObject gameObject5 = gameObject2.transform.GetChild(j).gameObject;
-				gameObject5.transform.parent = GlobalObject.houseAnchor.transform;
-				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(gameObject5.name);
+				GameObject childObj = groupNode2D.transform.GetChild(j).gameObject;
+				childObj.transform.parent = GlobalObject.houseAnchor.transform;
+				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(childObj.name);
 				if (productDataByGUID != null)
 				{
 					productDataByGUID.GroupGUID = "";
-					productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + houseGroupProduct2.marginFloor);
+					productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + level1Group.marginFloor);
 					RoomProductDto roomProductDto2 = productDataByGUID;
-					Vector3 localPosition = gameObject5.transform.localPosition;
+					Vector3 localPosition = childObj.transform.localPosition;
 					roomProductDto2.coordinate = localPosition.x + "_" + localPosition.y;
-					productDataByGUID.angle = gameObject5.transform.localEulerAngles.z;
-					if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y > 0f)
+					productDataByGUID.angle = childObj.transform.localEulerAngles.z;
+					if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 					{
 						productDataByGUID.FlipStatus = "00";
 					}
-					else if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y < 0f)
+					else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 					{
 						productDataByGUID.FlipStatus = "01";
 					}
-					else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y < 0f)
+					else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 					{
 						productDataByGUID.FlipStatus = "11";
 					}
-					else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y > 0f)
+					else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 					{
 						productDataByGUID.FlipStatus = "10";
 					}
-					gameObject5.transform.localScale = new Vector3(1f, 1f, 1f);
-					ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, gameObject5, false, false);
-					GameObject product3DGObj2 = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
-					if (product3DGObj2 != null)
+					childObj.transform.localScale = new Vector3(1f, 1f, 1f);
+					ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, childObj, false, false);
+					GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+					if (product3DGObj != null)
 					{
-						product3DGObj2.transform.parent = GlobalObject.furniturePanel.transform;
-						bool flag = true;
+						product3DGObj.transform.parent = GlobalObject.furniturePanel.transform;
+						bool notOnWall = true;
 						// Products hung on a real wall keep their 3D transform. Only floor,
 						// ceiling or unattached items get a fresh rotation. A wallGUID of five
 						// characters or fewer counts as no wall.
 						if (!string.IsNullOrEmpty(productDataByGUID.wallGUID) && productDataByGUID.wallGUID.Length > 5 && !productDataByGUID.wallGUID.Contains("Floor") && !productDataByGUID.wallGUID.Contains("Ceil"))
 						{
-							flag = false;
+							notOnWall = false;
 						}
-						if (flag)
+						if (notOnWall)
 						{
-							product3DGObj2.transform.localScale = new Vector3(1f, 1f, 1f);
-							product3DGObj2.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-							if (product3DGObj2.transform.childCount > 0)
+							product3DGObj.transform.localScale = new Vector3(1f, 1f, 1f);
+							product3DGObj.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+							if (product3DGObj.transform.childCount > 0)
 							{
-								product3DGObj2.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)productDataByGUID.angle + 180f, 0f);
+								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)productDataByGUID.angle + 180f, 0f);
 							}
-							ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, product3DGObj2, true, false);
+							ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, product3DGObj, true, false);
 						}
 					}
 				}
-				else if (GroupController.Instance.GetHouseGroupProductByGUID(gameObject5.name, false) != null)
+				else if (GroupController.Instance.GetHouseGroupProductByGUID(childObj.name, false) != null)
 				{
-					HouseGroupProduct houseGroupProductByGUID3 = GroupController.Instance.GetHouseGroupProductByGUID(gameObject5.name, false);
-					if (houseGroupProductByGUID3 != null)
+					HouseGroupProduct childGroup = GroupController.Instance.GetHouseGroupProductByGUID(childObj.name, false);
+					if (childGroup != null)
 					{
-						HouseGroupProduct houseGroupProduct4 = houseGroupProductByGUID3;
-						Vector3 localPosition = gameObject5.transform.localPosition;
+						HouseGroupProduct houseGroupProduct4 = childGroup;
+						Vector3 localPosition = childObj.transform.localPosition;
 						houseGroupProduct4.coordinate = localPosition.x + "_" + localPosition.y;
-						houseGroupProductByGUID3.marginFloor = houseGroupProductByGUID3.marginFloor + houseGroupProduct2.marginFloor;
-						houseGroupProductByGUID3.angel = gameObject5.transform.localEulerAngles.z;
-						if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y > 0f)
+						childGroup.marginFloor = childGroup.marginFloor + level1Group.marginFloor;
+						childGroup.angel = childObj.transform.localEulerAngles.z;
+						if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 						{
-							houseGroupProductByGUID3.FlipStatus = "00";
+							childGroup.FlipStatus = "00";
 						}
-						else if (gameObject5.transform.localScale.x > 0f && gameObject5.transform.localScale.y < 0f)
+						else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 						{
-							houseGroupProductByGUID3.FlipStatus = "01";
+							childGroup.FlipStatus = "01";
 						}
-						else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y < 0f)
+						else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 						{
-							houseGroupProductByGUID3.FlipStatus = "11";
+							childGroup.FlipStatus = "11";
 						}
-						else if (gameObject5.transform.localScale.x < 0f && gameObject5.transform.localScale.y > 0f)
+						else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 						{
-							houseGroupProductByGUID3.FlipStatus = "10";
+							childGroup.FlipStatus = "10";
 						}
-						gameObject5.transform.localScale = new Vector3(1f, 1f, 1f);
-						ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID3.FlipStatus, gameObject5, false, true);
-						GameObject gameObject6 = this.getGroupNodeObjIn3D(houseGroupProductByGUID3.GUID);
-						if (gameObject6 != null)
+						childObj.transform.localScale = new Vector3(1f, 1f, 1f);
+						ChangeProduct.Instance.MirrorOverturn(childGroup.FlipStatus, childObj, false, true);
+						GameObject childGroupNode3D = this.getGroupNodeObjIn3D(childGroup.GUID);
+						if (childGroupNode3D != null)
 						{
-							gameObject6.transform.parent = GlobalObject.furniturePanel.transform;
+							childGroupNode3D.transform.parent = GlobalObject.furniturePanel.transform;
 						}
 					}
 				}
@@ -620,7 +620,7 @@ public class GroupController : MonoBehaviour
 		}
 		// The node is hidden rather than destroyed, so undo can reuse it through
 		// getGroupNodeObjIn2D.
-		gameObject2.SetActive(false);
+		groupNode2D.SetActive(false);
 		if (GlobalObject.groupDeleteBtn.activeSelf)
 		{
 			GlobalObject.groupDeleteBtn.SetActive(false);
