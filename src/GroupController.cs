@@ -386,9 +386,8 @@ public class GroupController : MonoBehaviour
 						// The marginFloor stored on a child is relative to its group, so the
 						// group's own value is added back to get an absolute height.
 						productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + level1Group.marginFloor);
-						RoomProductDto roomProductDto = productDataByGUID;
 						Vector3 localPosition = childObj.transform.localPosition;
-						roomProductDto.coordinate = localPosition.x + "_" + localPosition.y;
+						productDataByGUID.coordinate = localPosition.x + "_" + localPosition.y;
 						productDataByGUID.angle = childObj.transform.localEulerAngles.z;
 						// A child's negative local scale records an inherited mirror. This is
 						// folded into FlipStatus before the scale is reset to 1.
@@ -447,9 +446,8 @@ public class GroupController : MonoBehaviour
 								'_'
 							})[1]));
 							childObj.transform.SetParent(GlobalObject.houseAnchor.transform);
-							HouseGroupProduct houseGroupProduct3 = houseGroupProductByGUID;
 							Vector3 localPosition = childObj.transform.localPosition;
-							houseGroupProduct3.coordinate = localPosition.x + "_" + localPosition.y;
+							houseGroupProductByGUID.coordinate = localPosition.x + "_" + localPosition.y;
 							houseGroupProductByGUID.angel = childObj.transform.localEulerAngles.z;
 							if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 							{
@@ -535,9 +533,8 @@ public class GroupController : MonoBehaviour
 				{
 					productDataByGUID.GroupGUID = "";
 					productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + level1Group.marginFloor);
-					RoomProductDto roomProductDto2 = productDataByGUID;
 					Vector3 localPosition = childObj.transform.localPosition;
-					roomProductDto2.coordinate = localPosition.x + "_" + localPosition.y;
+					productDataByGUID.coordinate = localPosition.x + "_" + localPosition.y;
 					productDataByGUID.angle = childObj.transform.localEulerAngles.z;
 					if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 					{
@@ -586,9 +583,8 @@ public class GroupController : MonoBehaviour
 					HouseGroupProduct childGroup = GroupController.Instance.GetHouseGroupProductByGUID(childObj.name, false);
 					if (childGroup != null)
 					{
-						HouseGroupProduct houseGroupProduct4 = childGroup;
 						Vector3 localPosition = childObj.transform.localPosition;
-						houseGroupProduct4.coordinate = localPosition.x + "_" + localPosition.y;
+						childGroup.coordinate = localPosition.x + "_" + localPosition.y;
 						childGroup.marginFloor = childGroup.marginFloor + level1Group.marginFloor;
 						childGroup.angel = childObj.transform.localEulerAngles.z;
 						if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
