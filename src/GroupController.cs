@@ -652,46 +652,46 @@ public class GroupController : MonoBehaviour
 			if (!string.IsNullOrEmpty(_newHouseGroup.Products) && _newHouseGroup.Products != null && _newHouseGroup.Products.Length > 0)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa", false);
-				string[] array = _newHouseGroup.Products.Split(new char[]
+				string[] productGUIDs = _newHouseGroup.Products.Split(new char[]
 				{
 					','
 				});
 				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa aaa", false);
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < productGUIDs.Length; i++)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(array[i]);
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
 					if (productDataByGUID != null)
 					{
-						RoomProductDto roomProductDto = productDataByGUID.Clone();
-						if (roomProductDto != null)
+						RoomProductDto productCopy = productDataByGUID.Clone();
+						if (productCopy != null)
 						{
 							// If this product is the chair array's source node, the array message
 							// follows the product's new GUID.
-							if (_newHouseGroup.ChairArraymsg != null && roomProductDto.gUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
+							if (_newHouseGroup.ChairArraymsg != null && productCopy.gUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
 							{
-								roomProductDto.gUID = Guid.NewGuid().ToString();
-								_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = roomProductDto.gUID;
+								productCopy.gUID = Guid.NewGuid().ToString();
+								_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = productCopy.gUID;
 							}
 							else
 							{
-								roomProductDto.gUID = Guid.NewGuid().ToString();
+								productCopy.gUID = Guid.NewGuid().ToString();
 							}
-							roomProductDto.GroupGUID = _newHouseGroup.GUID;
+							productCopy.GroupGUID = _newHouseGroup.GUID;
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb", false);
 							// Copies drop bedding and stacking links that pointed at the original
 							// objects.
-							roomProductDto.BeddingGUID = "";
-							roomProductDto.clearOnProductGUIDList();
-							roomProductDto.UpProductGUID = "";
+							productCopy.BeddingGUID = "";
+							productCopy.clearOnProductGUIDList();
+							productCopy.UpProductGUID = "";
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 111", false);
-							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto.gUID))
+							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(productCopy.gUID))
 							{
 								ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 222", false);
-								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto.gUID);
+								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(productCopy.gUID);
 							}
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 333", false);
-							ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto);
-							_addProList.Add(roomProductDto.gUID);
+							ShareMethods.currentProgramData.RoomProductDtoList.Add(productCopy);
+							_addProList.Add(productCopy.gUID);
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa ccc", false);
 						}
 					}
@@ -713,46 +713,46 @@ public class GroupController : MonoBehaviour
 					if (_subGroup[j] != null)
 					{
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 aa", false);
-						HouseGroupProduct houseGroupProduct = _subGroup[j].Clone();
-						if (_newHouseGroup.ChairArraymsg != null && houseGroupProduct.GUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
+						HouseGroupProduct subGroupCopy = _subGroup[j].Clone();
+						if (_newHouseGroup.ChairArraymsg != null && subGroupCopy.GUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
 						{
-							houseGroupProduct.GUID = Guid.NewGuid().ToString();
-							_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = houseGroupProduct.GUID;
+							subGroupCopy.GUID = Guid.NewGuid().ToString();
+							_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = subGroupCopy.GUID;
 						}
 						else
 						{
-							houseGroupProduct.GUID = Guid.NewGuid().ToString();
+							subGroupCopy.GUID = Guid.NewGuid().ToString();
 						}
-						List<string> list = new List<string>();
+						List<string> subGroupProductGUIDs = new List<string>();
 						if (!string.IsNullOrEmpty(_subGroup[j].Products))
 						{
-							string[] array2 = _subGroup[j].Products.Split(new char[]
+							string[] subGroupProducts = _subGroup[j].Products.Split(new char[]
 							{
 								','
 							});
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 bb", false);
-							for (int k = 0; k < array2.Length; k++)
+							for (int k = 0; k < subGroupProducts.Length; k++)
 							{
-								RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(array2[k]);
-								if (productDataByGUID2 != null)
+								RoomProductDto subProduct = ShareMethods.GetProductDataByGUID(subGroupProducts[k]);
+								if (subProduct != null)
 								{
-									RoomProductDto roomProductDto2 = productDataByGUID2.Clone();
-									roomProductDto2.gUID = Guid.NewGuid().ToString();
-									roomProductDto2.GroupGUID = houseGroupProduct.GUID;
-									roomProductDto2.BeddingGUID = "";
-									roomProductDto2.clearOnProductGUIDList();
-									roomProductDto2.UpProductGUID = "";
+									RoomProductDto subProductCopy = subProduct.Clone();
+									subProductCopy.gUID = Guid.NewGuid().ToString();
+									subProductCopy.GroupGUID = subGroupCopy.GUID;
+									subProductCopy.BeddingGUID = "";
+									subProductCopy.clearOnProductGUIDList();
+									subProductCopy.UpProductGUID = "";
 									if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList == null)
 									{
 										roomDtoDataByGUID.RoomProductDtoGUIDList = new List<string>();
 									}
-									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto2.gUID))
+									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(subProductCopy.gUID))
 									{
-										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto2.gUID);
+										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(subProductCopy.gUID);
 									}
-									ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto2);
-									list.Add(roomProductDto2.gUID);
-									ShareMethods.shareMethods.addProToUsed(roomProductDto2.productID);
+									ShareMethods.currentProgramData.RoomProductDtoList.Add(subProductCopy);
+									subGroupProductGUIDs.Add(subProductCopy.gUID);
+									ShareMethods.shareMethods.addProToUsed(subProductCopy.productID);
 								}
 							}
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 cc", false);
@@ -760,16 +760,16 @@ public class GroupController : MonoBehaviour
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 dd", false);
 						if (!_guidDic.ContainsKey(_subGroup[j].GUID))
 						{
-							_guidDic.Add(_subGroup[j].GUID, houseGroupProduct.GUID);
+							_guidDic.Add(_subGroup[j].GUID, subGroupCopy.GUID);
 						}
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ee", false);
-						if (!string.IsNullOrEmpty(houseGroupProduct.Products))
+						if (!string.IsNullOrEmpty(subGroupCopy.Products))
 						{
-							houseGroupProduct.Products = string.Join(",", list.ToArray());
+							subGroupCopy.Products = string.Join(",", subGroupProductGUIDs.ToArray());
 						}
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ff", false);
-						_addGroupList.Add(houseGroupProduct);
-						ShareMethods.currentProgramData.groupProductList.Add(houseGroupProduct);
+						_addGroupList.Add(subGroupCopy);
+						ShareMethods.currentProgramData.groupProductList.Add(subGroupCopy);
 					}
 				}
 			}
@@ -791,62 +791,62 @@ public class GroupController : MonoBehaviour
 				}
 			}
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 7", false);
-			string[] array3 = _newHouseGroup.realSize.Split(new char[]
+			string[] realSize = _newHouseGroup.realSize.Split(new char[]
 			{
 				'_'
 			});
-			int num = (int)float.Parse(array3[0]);
-			int num2 = (int)float.Parse(array3[1]);
+			int groupWidth = (int)float.Parse(realSize[0]);
+			int groupHeight = (int)float.Parse(realSize[1]);
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8", false);
-			Vector2 vector;
+			Vector2 copyPosition;
 			if (lastCopyGUID != null)
 			{
 				// Consecutive copies step right by the group's width from the previous copy. For
 				// example, a width of 120 from (300, 50) places the next copy at (420, 50).
-				vector = new Vector2(lastCopyV2.x + (float)num, lastCopyV2.y);
+				copyPosition = new Vector2(lastCopyV2.x + (float)groupWidth, lastCopyV2.y);
 			}
 			else
 			{
-				string[] array4 = cHouseLeve1Group.coordinate.Split(new char[]
+				string[] sourceCoordinate = cHouseLeve1Group.coordinate.Split(new char[]
 				{
 					'_'
 				});
-				vector = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array4[0]) + (float)num, DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(array4[1]));
+				copyPosition = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sourceCoordinate[0]) + (float)groupWidth, DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(sourceCoordinate[1]));
 			}
 			// If the new spot lands outside the room, the copy steps back by its width and height.
 			// It then casts a ray leftward to the nearest wall to the left and sits half a width
 			// plus 10 to the right of that wall.
-			if (roomDtoDataByGUID != null && ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, vector))
+			if (roomDtoDataByGUID != null && ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, copyPosition))
 			{
-				vector = new Vector2(vector.x - (float)num, vector.y - (float)num2);
-				Vector2 t1p = new Vector2(vector.x - 10f, vector.y);
-				bool flag = true;
-				float num3 = 0f;
+				copyPosition = new Vector2(copyPosition.x - (float)groupWidth, copyPosition.y - (float)groupHeight);
+				Vector2 t1p = new Vector2(copyPosition.x - 10f, copyPosition.y);
+				bool noWallFound = true;
+				float leftWallX = 0f;
 				using (List<string>.Enumerator enumerator3 = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
 				{
 					while (enumerator3.MoveNext())
 					{
 						string wallGUID = enumerator3.Current;
-						Vector2 zero = Vector2.zero;
+						Vector2 crossPoint = Vector2.zero;
 						RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(wallGUID);
 						if (roomWallDto != null && roomWallDto.DeleteStatus != 1)
 						{
-							RoomPointDto roomPointDto = ShareMethods.GetPointDataByGUID(roomWallDto.BeginPointGUID);
-							RoomPointDto roomPointDto2 = ShareMethods.GetPointDataByGUID(roomWallDto.EndPointGUID);
-							if (roomPointDto != null && roomPointDto2 != null)
+							RoomPointDto beginPoint = ShareMethods.GetPointDataByGUID(roomWallDto.BeginPointGUID);
+							RoomPointDto endPoint = ShareMethods.GetPointDataByGUID(roomWallDto.EndPointGUID);
+							if (beginPoint != null && endPoint != null)
 							{
-								Vector2 t2p = new Vector2((float)roomPointDto.x, (float)roomPointDto.y);
-								Vector2 t2p2 = new Vector2((float)roomPointDto2.x, (float)roomPointDto2.y);
-								if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint(vector, t1p, t2p, t2p2, out zero) && zero.x < vector.x)
+								Vector2 t2p = new Vector2((float)beginPoint.x, (float)beginPoint.y);
+								Vector2 t2p2 = new Vector2((float)endPoint.x, (float)endPoint.y);
+								if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint(copyPosition, t1p, t2p, t2p2, out crossPoint) && crossPoint.x < copyPosition.x)
 								{
-									if (flag)
+									if (noWallFound)
 									{
-										flag = false;
-										num3 = zero.x;
+										noWallFound = false;
+										leftWallX = crossPoint.x;
 									}
-									else if (num3 < zero.x)
+									else if (leftWallX < crossPoint.x)
 									{
-										num3 = zero.x;
+										leftWallX = crossPoint.x;
 									}
 								}
 							}
@@ -854,55 +854,55 @@ public class GroupController : MonoBehaviour
 					}
 				}
 				// num / 2 is integer division, so odd widths lose half a unit.
-				vector = new Vector2(num3 + num / 2 + 10f, vector.y);
+				copyPosition = new Vector2(leftWallX + groupWidth / 2 + 10f, copyPosition.y);
 				// If the copy is still outside, it moves up by the height, then casts a ray in +y
 				// and sits half a height plus 10 below the nearest wall above.
-				if (ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, vector))
+				if (ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, copyPosition))
 				{
 					ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 9", false);
-					vector = new Vector2(vector.x, vector.y + (float)num2);
-					t1p = new Vector2(vector.x, vector.y + 10f);
-					flag = true;
-					float num4 = 0f;
+					copyPosition = new Vector2(copyPosition.x, copyPosition.y + (float)groupHeight);
+					t1p = new Vector2(copyPosition.x, copyPosition.y + 10f);
+					noWallFound = true;
+					float upperWallY = 0f;
 					using (List<string>.Enumerator enumerator3 = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
 					{
 						while (enumerator3.MoveNext())
 						{
-							string wallGUID2 = enumerator3.Current;
-							Vector2 zero2 = Vector2.zero;
-							RoomWallDto roomWallDto2 = ShareMethods.GetWallDataByGUID(wallGUID2);
-							if (roomWallDto2 != null && roomWallDto2.DeleteStatus != 1)
+							string wallGUID = enumerator3.Current;
+							Vector2 crossPoint = Vector2.zero;
+							RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(wallGUID);
+							if (roomWallDto != null && roomWallDto.DeleteStatus != 1)
 							{
-								RoomPointDto roomPointDto3 = ShareMethods.GetPointDataByGUID(roomWallDto2.BeginPointGUID);
-								RoomPointDto roomPointDto4 = ShareMethods.GetPointDataByGUID(roomWallDto2.EndPointGUID);
-								if (roomPointDto3 != null && roomPointDto4 != null)
+								RoomPointDto beginPoint = ShareMethods.GetPointDataByGUID(roomWallDto.BeginPointGUID);
+								RoomPointDto endPoint = ShareMethods.GetPointDataByGUID(roomWallDto.EndPointGUID);
+								if (beginPoint != null && endPoint != null)
 								{
-									Vector2 t2p3 = new Vector2((float)roomPointDto3.x, (float)roomPointDto3.y);
-									Vector2 t2p4 = new Vector2((float)roomPointDto4.x, (float)roomPointDto4.y);
-									if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint(vector, t1p, t2p3, t2p4, out zero2) && zero2.y > vector.y)
+									Vector2 t2p3 = new Vector2((float)beginPoint.x, (float)beginPoint.y);
+									Vector2 t2p4 = new Vector2((float)endPoint.x, (float)endPoint.y);
+									if (DrawRoomScript.drawRoomScript.shareMathD.GetCrossPoint(copyPosition, t1p, t2p3, t2p4, out crossPoint) && crossPoint.y > copyPosition.y)
 									{
-										if (flag)
+										if (noWallFound)
 										{
-											flag = false;
-											num4 = zero2.y;
+											noWallFound = false;
+											upperWallY = crossPoint.y;
 										}
-										else if (num4 > zero2.y)
+										else if (upperWallY > crossPoint.y)
 										{
-											num4 = zero2.y;
+											upperWallY = crossPoint.y;
 										}
 									}
 								}
 							}
 						}
 					}
-					vector = new Vector2(vector.x, num4 - num2 / 2 - 10f);
+					copyPosition = new Vector2(copyPosition.x, upperWallY - groupHeight / 2 - 10f);
 				}
 			}
 			// The result is recorded so that the next copy of this group is stepped from here.
 			ChangeProduct.Instance.lastCopyGUID = _newHouseGroup.GUID;
-			ChangeProduct.Instance.lastCopyV2 = new Vector2(vector.x, vector.y);
+			ChangeProduct.Instance.lastCopyV2 = new Vector2(copyPosition.x, copyPosition.y);
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8 aa", false);
-			_newHouseGroup.coordinate = vector.x.ToString() + "_" + vector.y.ToString() + "_0";
+			_newHouseGroup.coordinate = copyPosition.x.ToString() + "_" + copyPosition.y.ToString() + "_0";
 			if (is3D)
 			{
 				yield return this.create2DGroupByData(_newHouseGroup, true, false);
