@@ -726,14 +726,14 @@ public class GroupController : MonoBehaviour
 						List<string> subGroupProductGUIDs = new List<string>();
 						if (!string.IsNullOrEmpty(_subGroup[j].Products))
 						{
-							string[] subGroupProducts = _subGroup[j].Products.Split(new char[]
+							string[] subProductGUIDs = _subGroup[j].Products.Split(new char[]
 							{
 								','
 							});
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 bb", false);
-							for (int k = 0; k < subGroupProducts.Length; k++)
+							for (int k = 0; k < subProductGUIDs.Length; k++)
 							{
-								RoomProductDto subProduct = ShareMethods.GetProductDataByGUID(subGroupProducts[k]);
+								RoomProductDto subProduct = ShareMethods.GetProductDataByGUID(subProductGUIDs[k]);
 								if (subProduct != null)
 								{
 									RoomProductDto subProductCopy = subProduct.Clone();
@@ -941,53 +941,53 @@ public class GroupController : MonoBehaviour
 			if (!string.IsNullOrEmpty(_newHouseGroup.Products) && _newHouseGroup.Products != null && _newHouseGroup.Products.Length > 0)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa", false);
-				string[] array = _newHouseGroup.Products.Split(new char[]
+				string[] productGUIDs = _newHouseGroup.Products.Split(new char[]
 				{
 					','
 				});
 				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa aaa", false);
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < productGUIDs.Length; i++)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(array[i]);
+					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
 					if (productDataByGUID != null)
 					{
-						RoomProductDto roomProductDto = productDataByGUID.Clone();
-						if (roomProductDto != null)
+						RoomProductDto productCopy = productDataByGUID.Clone();
+						if (productCopy != null)
 						{
 							// Per-part material overrides are cloned individually, so the copy's
 							// list does not share items with the source.
-							roomProductDto.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>();
+							productCopy.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>();
 							using (List<RoomProductMiniModelChangeMat>.Enumerator enumerator = productDataByGUID.miniModelChangeMat.GetEnumerator())
 							{
 								while (enumerator.MoveNext())
 								{
 									RoomProductMiniModelChangeMat item = enumerator.Current;
-									roomProductDto.miniModelChangeMat.Add(item.Clone());
+									productCopy.miniModelChangeMat.Add(item.Clone());
 								}
 							}
-							if (_newHouseGroup.ChairArraymsg != null && roomProductDto.gUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
+							if (_newHouseGroup.ChairArraymsg != null && productCopy.gUID == _newHouseGroup.ChairArraymsg.ChairArrayNodeGUID)
 							{
-								roomProductDto.gUID = Guid.NewGuid().ToString();
-								_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = roomProductDto.gUID;
+								productCopy.gUID = Guid.NewGuid().ToString();
+								_newHouseGroup.ChairArraymsg.ChairArrayNodeGUID = productCopy.gUID;
 							}
 							else
 							{
-								roomProductDto.gUID = Guid.NewGuid().ToString();
+								productCopy.gUID = Guid.NewGuid().ToString();
 							}
-							roomProductDto.GroupGUID = _newHouseGroup.GUID;
+							productCopy.GroupGUID = _newHouseGroup.GUID;
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb", false);
-							roomProductDto.BeddingGUID = "";
-							roomProductDto.clearOnProductGUIDList();
-							roomProductDto.UpProductGUID = "";
+							productCopy.BeddingGUID = "";
+							productCopy.clearOnProductGUIDList();
+							productCopy.UpProductGUID = "";
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 111", false);
-							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto.gUID))
+							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(productCopy.gUID))
 							{
 								ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 222", false);
-								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto.gUID);
+								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(productCopy.gUID);
 							}
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 333", false);
-							ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto);
-							_addProList.Add(roomProductDto.gUID);
+							ShareMethods.currentProgramData.RoomProductDtoList.Add(productCopy);
+							_addProList.Add(productCopy.gUID);
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa ccc", false);
 						}
 					}
@@ -1007,38 +1007,38 @@ public class GroupController : MonoBehaviour
 					if (_subGroup[j] != null)
 					{
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 aa", false);
-						HouseGroupProduct houseGroupProduct = _subGroup[j].Clone();
-						houseGroupProduct.GUID = Guid.NewGuid().ToString();
-						List<string> list = new List<string>();
+						HouseGroupProduct subGroupCopy = _subGroup[j].Clone();
+						subGroupCopy.GUID = Guid.NewGuid().ToString();
+						List<string> subGroupProductGUIDs = new List<string>();
 						if (!string.IsNullOrEmpty(_subGroup[j].Products))
 						{
-							string[] array2 = _subGroup[j].Products.Split(new char[]
+							string[] subProductGUIDs = _subGroup[j].Products.Split(new char[]
 							{
 								','
 							});
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 bb", false);
-							for (int k = 0; k < array2.Length; k++)
+							for (int k = 0; k < subProductGUIDs.Length; k++)
 							{
-								RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(array2[k]);
-								if (productDataByGUID2 != null)
+								RoomProductDto subProduct = ShareMethods.GetProductDataByGUID(subProductGUIDs[k]);
+								if (subProduct != null)
 								{
-									RoomProductDto roomProductDto2 = productDataByGUID2.Clone();
-									roomProductDto2.gUID = Guid.NewGuid().ToString();
-									roomProductDto2.GroupGUID = houseGroupProduct.GUID;
-									roomProductDto2.BeddingGUID = "";
-									roomProductDto2.clearOnProductGUIDList();
-									roomProductDto2.UpProductGUID = "";
+									RoomProductDto subProductCopy = subProduct.Clone();
+									subProductCopy.gUID = Guid.NewGuid().ToString();
+									subProductCopy.GroupGUID = subGroupCopy.GUID;
+									subProductCopy.BeddingGUID = "";
+									subProductCopy.clearOnProductGUIDList();
+									subProductCopy.UpProductGUID = "";
 									if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList == null)
 									{
 										roomDtoDataByGUID.RoomProductDtoGUIDList = new List<string>();
 									}
-									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(roomProductDto2.gUID))
+									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(subProductCopy.gUID))
 									{
-										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(roomProductDto2.gUID);
+										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(subProductCopy.gUID);
 									}
-									ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProductDto2);
-									list.Add(roomProductDto2.gUID);
-									ShareMethods.shareMethods.addProToUsed(roomProductDto2.productID);
+									ShareMethods.currentProgramData.RoomProductDtoList.Add(subProductCopy);
+									subGroupProductGUIDs.Add(subProductCopy.gUID);
+									ShareMethods.shareMethods.addProToUsed(subProductCopy.productID);
 								}
 							}
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 cc", false);
@@ -1046,16 +1046,16 @@ public class GroupController : MonoBehaviour
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 dd", false);
 						if (!_guidDic.ContainsKey(_subGroup[j].GUID))
 						{
-							_guidDic.Add(_subGroup[j].GUID, houseGroupProduct.GUID);
+							_guidDic.Add(_subGroup[j].GUID, subGroupCopy.GUID);
 						}
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ee", false);
-						if (!string.IsNullOrEmpty(houseGroupProduct.Products))
+						if (!string.IsNullOrEmpty(subGroupCopy.Products))
 						{
-							houseGroupProduct.Products = string.Join(",", list.ToArray());
+							subGroupCopy.Products = string.Join(",", subGroupProductGUIDs.ToArray());
 						}
 						ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 5 ff", false);
-						_addGroupList.Add(houseGroupProduct);
-						ShareMethods.currentProgramData.groupProductList.Add(houseGroupProduct);
+						_addGroupList.Add(subGroupCopy);
+						ShareMethods.currentProgramData.groupProductList.Add(subGroupCopy);
 					}
 				}
 			}
@@ -1075,20 +1075,20 @@ public class GroupController : MonoBehaviour
 				}
 			}
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 7", false);
-			string[] array3 = _newHouseGroup.realSize.Split(new char[]
+			string[] realSize = _newHouseGroup.realSize.Split(new char[]
 			{
 				'_'
 			});
 			// The parsed values are discarded. Only the parse itself runs, which throws on a
 			// malformed realSize.
-			float.Parse(array3[0]);
-			float.Parse(array3[1]);
+			float.Parse(realSize[0]);
+			float.Parse(realSize[1]);
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8", false);
-			Vector2 vector = new Vector2(positon.x, positon.y);
+			Vector2 copyPosition = new Vector2(positon.x, positon.y);
 			ChangeProduct.Instance.lastCopyGUID = _newHouseGroup.GUID;
-			ChangeProduct.Instance.lastCopyV2 = new Vector2(vector.x, vector.y);
+			ChangeProduct.Instance.lastCopyV2 = new Vector2(copyPosition.x, copyPosition.y);
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 8 aa", false);
-			_newHouseGroup.coordinate = vector.x.ToString() + "_" + vector.y.ToString() + "_0";
+			_newHouseGroup.coordinate = copyPosition.x.ToString() + "_" + copyPosition.y.ToString() + "_0";
 			_newHouseGroup.angel = angle;
 			if (ShareMethods.is3D)
 			{
