@@ -1123,10 +1123,10 @@ public class GroupController : MonoBehaviour
 			GlobalObject.groupDeleteBtn.SetActive(false);
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("DeleteFurniture begin cHouseLeve1Group!=null", false);
-		GameObject gameObject = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
-		if (gameObject != null)
+		GameObject groupNode2D = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
+		if (groupNode2D != null)
 		{
-			gameObject.SetActive(false);
+			groupNode2D.SetActive(false);
 		}
 		// The 3D selection reference is cleared before the node is destroyed, so nothing keeps
 		// pointing at it.
@@ -1140,9 +1140,9 @@ public class GroupController : MonoBehaviour
 		{
 			if (is3D)
 			{
-				List<HouseGroupProduct> list = new List<HouseGroupProduct>();
-				list.Add(cHouseLeve1Group);
-				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list, null, null, null);
+				List<HouseGroupProduct> changedGroups = new List<HouseGroupProduct>();
+				changedGroups.Add(cHouseLeve1Group);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, changedGroups, null, null, null);
 			}
 			else if (cHouseLeve1Group.ChairArraymsg != null)
 			{
@@ -1159,22 +1159,22 @@ public class GroupController : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				HouseGroupProduct houseGroupProduct = enumerator.Current;
-				if (houseGroupProduct != null)
+				HouseGroupProduct subGroup = enumerator.Current;
+				if (subGroup != null)
 				{
-					houseGroupProduct.DeleteStatus = 1;
+					subGroup.DeleteStatus = 1;
 				}
 			}
 		}
-		List<string> list2 = GetGroupAllSubProduct(cHouseLeve1Group);
-		for (int i = 0; i < list2.Count; i++)
+		List<string> productGUIDs = GetGroupAllSubProduct(cHouseLeve1Group);
+		for (int i = 0; i < productGUIDs.Count; i++)
 		{
-			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(list2[i]);
+			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
 			if (productDataByGUID != null)
 			{
 				ShareMethods.shareMethods.deleteDefaultLightByProGUID(productDataByGUID.gUID);
-				GameObject productGObj = ShareMethods.GetProductGObj(list2[i], null);
-				GameObject product3DGObj = ShareMethods.GetProduct3DGObj(list2[i]);
+				GameObject productGObj = ShareMethods.GetProductGObj(productGUIDs[i], null);
+				GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productGUIDs[i]);
 				ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(productDataByGUID.gUID, true, null);
 				if (productGObj != null)
 				{
@@ -1192,10 +1192,10 @@ public class GroupController : MonoBehaviour
 					// on its partner, provided the link looks set (longer than 5 characters).
 					if (productDataByGUID.categoryID == 3175 && productDataByGUID.BeddingGUID != null && productDataByGUID.BeddingGUID.Length > 5)
 					{
-						RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(productDataByGUID.BeddingGUID);
-						if (productDataByGUID2 != null)
+						RoomProductDto beddingPartner = ShareMethods.GetProductDataByGUID(productDataByGUID.BeddingGUID);
+						if (beddingPartner != null)
 						{
-							productDataByGUID2.BeddingGUID = null;
+							beddingPartner.BeddingGUID = null;
 						}
 					}
 					if (is3D && productDataByGUID.categoryID == 22180)
@@ -1224,11 +1224,11 @@ public class GroupController : MonoBehaviour
 	{
 		if (isInsertUndoAndRedo)
 		{
-			List<HouseGroupProduct> list = new List<HouseGroupProduct>();
-			list.Add(cHouseLeve1Group);
+			List<HouseGroupProduct> changedGroups = new List<HouseGroupProduct>();
+			changedGroups.Add(cHouseLeve1Group);
 			if (is3D)
 			{
-				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list, null, null, null);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, changedGroups, null, null, null);
 			}
 			else
 			{
@@ -1236,13 +1236,13 @@ public class GroupController : MonoBehaviour
 			}
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("fnRotateProduct cHouseLeve1Group!=null", false);
-		GameObject gameObject = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
-		if (gameObject != null)
+		GameObject groupNode2D = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
+		if (groupNode2D != null)
 		{
-			gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
+			groupNode2D.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
 			// The angle is read back from the transform, so it is stored in Unity's normalised
 			// 0..360 form.
-			cHouseLeve1Group.angel = gameObject.transform.localEulerAngles.z;
+			cHouseLeve1Group.angel = groupNode2D.transform.localEulerAngles.z;
 		}
 		GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID);
 		if (groupNodeObjIn3D != null)
@@ -1259,8 +1259,8 @@ public class GroupController : MonoBehaviour
 	public void mirrorGroup(string MirrorType, HouseGroupProduct cHouseGroup, HouseGroupProduct cHouseLeve1Group, bool is3D, bool isInsertUndoAndRedo)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("FurnitureMirrorImage 此产品是组合", false);
-		GameObject gameObject = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
-		ChangeProduct.Instance.MirrorOverturn(MirrorType, gameObject, false, true);
+		GameObject groupNode2D = this.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
+		ChangeProduct.Instance.MirrorOverturn(MirrorType, groupNode2D, false, true);
 		if (this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID) != null)
 		{
 			GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(cHouseLeve1Group.GUID);
@@ -1270,9 +1270,9 @@ public class GroupController : MonoBehaviour
 		{
 			if (is3D)
 			{
-				List<HouseGroupProduct> list = new List<HouseGroupProduct>();
-				list.Add(cHouseLeve1Group);
-				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list, null, null, null);
+				List<HouseGroupProduct> changedGroups = new List<HouseGroupProduct>();
+				changedGroups.Add(cHouseLeve1Group);
+				CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, changedGroups, null, null, null);
 			}
 			else
 			{
