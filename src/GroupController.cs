@@ -853,7 +853,7 @@ public class GroupController : MonoBehaviour
 						}
 					}
 				}
-				// num / 2 is integer division, so odd widths lose half a unit.
+				// groupWidth / 2 is integer division, so odd widths lose half a unit.
 				copyPosition = new Vector2(leftWallX + groupWidth / 2 + 10f, copyPosition.y);
 				// If the copy is still outside, it moves up by the height, then casts a ray in +y
 				// and sits half a height plus 10 below the nearest wall above.
@@ -1291,13 +1291,13 @@ public class GroupController : MonoBehaviour
 	public void returnHostFavoritesGroupData(string proName)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("TapFavoritesGroupData strat ", false);
-		HouseGroupProduct item;
-		HouseGroupProduct item2;
-		GroupController.Instance.GetProductInGroupAndLevel1Group(proName, out item, out item2);
+		HouseGroupProduct productGroup;
+		HouseGroupProduct level1Group;
+		GroupController.Instance.GetProductInGroupAndLevel1Group(proName, out productGroup, out level1Group);
 		FavoritesGroup favoritesGroup = new FavoritesGroup();
-		favoritesGroup.groupList = this.GetGroupSubGroups(item2);
-		favoritesGroup.groupList.Add(item2);
-		List<string> groupAllSubProduct = GetGroupAllSubProduct(item2);
+		favoritesGroup.groupList = this.GetGroupSubGroups(level1Group);
+		favoritesGroup.groupList.Add(level1Group);
+		List<string> groupAllSubProduct = GetGroupAllSubProduct(level1Group);
 		for (int i = 0; i < groupAllSubProduct.Count; i++)
 		{
 			favoritesGroup.groupProList.Add(ShareMethods.GetProductDataByGUID(groupAllSubProduct[i]));
@@ -1314,28 +1314,28 @@ public class GroupController : MonoBehaviour
 	/// </summary>
 	public void favoritesGroupSuccess(string jsonvalue)
 	{
-		HouseGroupProduct houseGroupProduct = Newtonsoft.Json.JsonConvert.DeserializeObject<HouseGroupProduct>(jsonvalue);
+		HouseGroupProduct reply = Newtonsoft.Json.JsonConvert.DeserializeObject<HouseGroupProduct>(jsonvalue);
 		if (ShareMethods.is3D && CHouse3D.cHouse3D.currentChooseProduct != null)
 		{
-			HouseGroupProduct item;
-			HouseGroupProduct houseGroupProduct2;
-			GroupController.Instance.GetProductInGroupAndLevel1Group(CHouse3D.cHouse3D.currentChooseProduct.name, out item, out houseGroupProduct2);
-			if (houseGroupProduct2 != null)
+			HouseGroupProduct productGroup;
+			HouseGroupProduct level1Group;
+			GroupController.Instance.GetProductInGroupAndLevel1Group(CHouse3D.cHouse3D.currentChooseProduct.name, out productGroup, out level1Group);
+			if (level1Group != null)
 			{
-				if (jsonvalue != null && jsonvalue != "" && houseGroupProduct != null && houseGroupProduct.FavoriteGroupGUID != "")
+				if (jsonvalue != null && jsonvalue != "" && reply != null && reply.FavoriteGroupGUID != "")
 				{
-					houseGroupProduct2.FavoriteGroupGUID = houseGroupProduct.FavoriteGroupGUID;
+					level1Group.FavoriteGroupGUID = reply.FavoriteGroupGUID;
 				}
 				else
 				{
 					// Groups that share one favourite id are all unlinked together.
-					string favoriteGroupGUID = houseGroupProduct2.FavoriteGroupGUID;
+					string favoriteGroupGUID = level1Group.FavoriteGroupGUID;
 					for (int i = 0; i < ShareMethods.currentProgramData.groupProductList.Count; i++)
 					{
-						HouseGroupProduct houseGroupProduct3 = ShareMethods.currentProgramData.groupProductList[i];
-						if (houseGroupProduct3.FavoriteGroupGUID == favoriteGroupGUID)
+						HouseGroupProduct otherGroup = ShareMethods.currentProgramData.groupProductList[i];
+						if (otherGroup.FavoriteGroupGUID == favoriteGroupGUID)
 						{
-							houseGroupProduct3.FavoriteGroupGUID = null;
+							otherGroup.FavoriteGroupGUID = null;
 						}
 					}
 				}
@@ -1343,24 +1343,24 @@ public class GroupController : MonoBehaviour
 		}
 		else if (DrawRoomScript.drawRoomScript.currentChooseProduct != null)
 		{
-			HouseGroupProduct item2;
-			HouseGroupProduct houseGroupProduct4;
-			GroupController.Instance.GetProductInGroupAndLevel1Group(DrawRoomScript.drawRoomScript.currentChooseProduct.name, out item2, out houseGroupProduct4);
-			if (houseGroupProduct4 != null)
+			HouseGroupProduct productGroup;
+			HouseGroupProduct level1Group;
+			GroupController.Instance.GetProductInGroupAndLevel1Group(DrawRoomScript.drawRoomScript.currentChooseProduct.name, out productGroup, out level1Group);
+			if (level1Group != null)
 			{
-				if (jsonvalue != null && jsonvalue != "" && houseGroupProduct != null && houseGroupProduct.FavoriteGroupGUID != "")
+				if (jsonvalue != null && jsonvalue != "" && reply != null && reply.FavoriteGroupGUID != "")
 				{
-					houseGroupProduct4.FavoriteGroupGUID = houseGroupProduct.FavoriteGroupGUID;
+					level1Group.FavoriteGroupGUID = reply.FavoriteGroupGUID;
 				}
 				else
 				{
-					string favoriteGroupGUID2 = houseGroupProduct4.FavoriteGroupGUID;
+					string favoriteGroupGUID = level1Group.FavoriteGroupGUID;
 					for (int j = 0; j < ShareMethods.currentProgramData.groupProductList.Count; j++)
 					{
-						HouseGroupProduct houseGroupProduct5 = ShareMethods.currentProgramData.groupProductList[j];
-						if (houseGroupProduct5.FavoriteGroupGUID == favoriteGroupGUID2)
+						HouseGroupProduct otherGroup = ShareMethods.currentProgramData.groupProductList[j];
+						if (otherGroup.FavoriteGroupGUID == favoriteGroupGUID)
 						{
-							houseGroupProduct5.FavoriteGroupGUID = null;
+							otherGroup.FavoriteGroupGUID = null;
 						}
 					}
 				}
@@ -1471,127 +1471,127 @@ public class GroupController : MonoBehaviour
 	public HouseGroupProduct addGroup(List<string> selectedProGUID, List<HouseGroupProduct> selectedGroup, string coordinate, HouseGroupProduct curHouseGropu = null)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroup start", false);
-		HouseGroupProduct houseGroupProduct;
+		HouseGroupProduct newGroup;
 		if (curHouseGropu == null)
 		{
-			houseGroupProduct = new HouseGroupProduct();
-			houseGroupProduct.GUID = Guid.NewGuid().ToString();
+			newGroup = new HouseGroupProduct();
+			newGroup.GUID = Guid.NewGuid().ToString();
 		}
 		else
 		{
-			houseGroupProduct = curHouseGropu;
+			newGroup = curHouseGropu;
 		}
-		houseGroupProduct.DeleteStatus = 0;
-		houseGroupProduct.HouseLayoutGUID = ShareMethods.currentProgramData.gUID;
+		newGroup.DeleteStatus = 0;
+		newGroup.HouseLayoutGUID = ShareMethods.currentProgramData.gUID;
 		// double.MaxValue acts as a sentinel meaning no member height was found. In that case no
 		// rebasing happens.
-		double num = double.MaxValue;
+		double lowestMarginFloor = double.MaxValue;
 		if (selectedProGUID != null && selectedProGUID.Count > 0)
 		{
-			houseGroupProduct.Products = string.Join(",", selectedProGUID.ToArray());
+			newGroup.Products = string.Join(",", selectedProGUID.ToArray());
 			for (int i = 0; i < selectedProGUID.Count; i++)
 			{
 				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(selectedProGUID[i]);
 				if (productDataByGUID != null)
 				{
-					productDataByGUID.GroupGUID = houseGroupProduct.GUID;
+					productDataByGUID.GroupGUID = newGroup.GUID;
 					if (productDataByGUID.OnProductGUIDList != null)
 					{
 						// Grouped products stop acting as hosts for other products, so their
 						// stacking list is cleared.
 						productDataByGUID.clearOnProductGUIDList();
 					}
-					if (productDataByGUID.marginFloor < num)
+					if (productDataByGUID.marginFloor < lowestMarginFloor)
 					{
-						num = productDataByGUID.marginFloor;
+						lowestMarginFloor = productDataByGUID.marginFloor;
 					}
 				}
 			}
 		}
-		houseGroupProduct.ParentGUID = null;
-		houseGroupProduct.Level = 1;
-		houseGroupProduct.key = "_";
-		houseGroupProduct.angel = 0.0;
-		houseGroupProduct.AutoAttract = !ShareMethods.is3D;
-		houseGroupProduct.coordinate = coordinate;
-		houseGroupProduct.FlipStatus = "00";
+		newGroup.ParentGUID = null;
+		newGroup.Level = 1;
+		newGroup.key = "_";
+		newGroup.angel = 0.0;
+		newGroup.AutoAttract = !ShareMethods.is3D;
+		newGroup.coordinate = coordinate;
+		newGroup.FlipStatus = "00";
 		if (selectedGroup != null && selectedGroup.Count > 0)
 		{
-			foreach (HouseGroupProduct houseGroupProduct2 in selectedGroup)
+			foreach (HouseGroupProduct memberGroup in selectedGroup)
 			{
-				if (houseGroupProduct2.marginFloor < num)
+				if (memberGroup.marginFloor < lowestMarginFloor)
 				{
-					num = houseGroupProduct2.marginFloor;
+					lowestMarginFloor = memberGroup.marginFloor;
 				}
 				// Each selected group moves one level deeper and gets the new GUID prepended to
 				// its key and its descendants' keys.
-				this.ChangeGroupAllSubKeyAndLevel(houseGroupProduct2, houseGroupProduct.GUID);
+				this.ChangeGroupAllSubKeyAndLevel(memberGroup, newGroup.GUID);
 			}
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroup 111", false);
-		this.addGroupParentNodeIn2D(houseGroupProduct, selectedGroup, coordinate);
-		ShareMethods.currentProgramData.groupProductList.Add(houseGroupProduct);
+		this.addGroupParentNodeIn2D(newGroup, selectedGroup, coordinate);
+		ShareMethods.currentProgramData.groupProductList.Add(newGroup);
 		// For example, member heights of 40 and 75 give the group a marginFloor of 40, and the
 		// members keep 0 and 35. splitGroup adds the group value back to restore absolute heights.
-		if (num != double.MaxValue)
+		if (lowestMarginFloor != double.MaxValue)
 		{
-			houseGroupProduct.marginFloor = num;
-			// This indexes selectedProGUID without a null check. It is reached only when num was
+			newGroup.marginFloor = lowestMarginFloor;
+			// This indexes selectedProGUID without a null check. It is reached only when lowestMarginFloor was
 			// lowered, which can also happen through selectedGroup alone.
 			for (int j = 0; j < selectedProGUID.Count; j++)
 			{
-				RoomProductDto productDataByGUID2 = ShareMethods.GetProductDataByGUID(selectedProGUID[j]);
-				if (productDataByGUID2 != null)
+				RoomProductDto memberProduct = ShareMethods.GetProductDataByGUID(selectedProGUID[j]);
+				if (memberProduct != null)
 				{
-					productDataByGUID2.marginFloor -= num;
+					memberProduct.marginFloor -= lowestMarginFloor;
 				}
 			}
 			if (selectedGroup != null && selectedGroup.Count > 0)
 			{
-				foreach (HouseGroupProduct houseGroupProduct3 in selectedGroup)
+				foreach (HouseGroupProduct memberGroup in selectedGroup)
 				{
-					houseGroupProduct3.marginFloor -= num;
+					memberGroup.marginFloor -= lowestMarginFloor;
 				}
 			}
 		}
-		GameObject gameObject = this.addGroupParentNodeIn3D(houseGroupProduct);
-		if (gameObject != null)
+		GameObject groupNode3D = this.addGroupParentNodeIn3D(newGroup);
+		if (groupNode3D != null)
 		{
-			List<string> groupSubProduct = this.GetGroupSubProduct(houseGroupProduct);
+			List<string> groupSubProduct = this.GetGroupSubProduct(newGroup);
 			for (int k = 0; k < groupSubProduct.Count; k++)
 			{
 				GameObject product3DGObj = ShareMethods.GetProduct3DGObj(groupSubProduct[k]);
 				if (product3DGObj != null)
 				{
-					product3DGObj.transform.parent = gameObject.transform;
+					product3DGObj.transform.parent = groupNode3D.transform;
 				}
 			}
 		}
-		this.setGroupRealSize(houseGroupProduct, false);
+		this.setGroupRealSize(newGroup, false);
 		// The size captured at angle 0 is kept separately from realSize, which later changes as
 		// rotateGroup recomputes it.
-		houseGroupProduct.angleZeroSize = houseGroupProduct.realSize;
+		newGroup.angleZeroSize = newGroup.realSize;
 		string roomDtoGUID = "";
 		// With two or more direct products, the room comes from the first one. Otherwise it falls
 		// back to the first nested group's room.
-		if (houseGroupProduct.Products != null && houseGroupProduct.Products != "" && houseGroupProduct.Products.Contains(","))
+		if (newGroup.Products != null && newGroup.Products != "" && newGroup.Products.Contains(","))
 		{
-			roomDtoGUID = ShareMethods.GetProductDataByGUID(houseGroupProduct.Products.Split(new char[]
+			roomDtoGUID = ShareMethods.GetProductDataByGUID(newGroup.Products.Split(new char[]
 			{
 				','
 			})[0]).RoomDtoGuid;
 		}
 		else
 		{
-			List<HouseGroupProduct> groupSubGroups = this.GetGroupSubGroups(houseGroupProduct);
+			List<HouseGroupProduct> groupSubGroups = this.GetGroupSubGroups(newGroup);
 			if (groupSubGroups != null && groupSubGroups.Count > 0)
 			{
 				roomDtoGUID = groupSubGroups[0].RoomDtoGUID;
 			}
 		}
-		houseGroupProduct.RoomDtoGUID = roomDtoGUID;
+		newGroup.RoomDtoGUID = roomDtoGUID;
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroup end", false);
-		return houseGroupProduct;
+		return newGroup;
 	}
 
 	/// <summary>
