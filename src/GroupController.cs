@@ -1536,8 +1536,8 @@ public class GroupController : MonoBehaviour
 		if (lowestMarginFloor != double.MaxValue)
 		{
 			newGroup.marginFloor = lowestMarginFloor;
-			// This indexes selectedProGUID without a null check. It is reached only when lowestMarginFloor was
-			// lowered, which can also happen through selectedGroup alone.
+			// This indexes selectedProGUID without a null check. It is reached only when
+			// lowestMarginFloor was lowered, which can also happen through selectedGroup alone.
 			for (int j = 0; j < selectedProGUID.Count; j++)
 			{
 				RoomProductDto memberProduct = ShareMethods.GetProductDataByGUID(selectedProGUID[j]);
@@ -1606,28 +1606,28 @@ public class GroupController : MonoBehaviour
 			return;
 		}
 		List<string> groupAllSubProduct = this.GetGroupAllSubProduct(cGroup);
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> memberObjs = new List<GameObject>();
 		for (int i = 0; i < groupAllSubProduct.Count; i++)
 		{
 			GameObject productGObj = ShareMethods.GetProductGObj(groupAllSubProduct[i], null);
-			if (productGObj != null && !list.Contains(productGObj))
+			if (productGObj != null && !memberObjs.Contains(productGObj))
 			{
-				list.Add(productGObj);
+				memberObjs.Add(productGObj);
 			}
 		}
-		Vector2 vector;
-		Vector2 vector2;
-		Vector2 vector3;
-		this.getMinAndMaxPointInGroup(list, null, out vector, out vector2, out vector3);
-		Vector3 vector4 = GlobalObject.houseAnchor.transform.InverseTransformPoint(vector);
-		Vector3 vector5 = GlobalObject.houseAnchor.transform.InverseTransformPoint(vector2);
-		GlobalObject.houseAnchor.transform.InverseTransformPoint(vector3);
+		Vector2 minPoint;
+		Vector2 maxPoint;
+		Vector2 centerPoint;
+		this.getMinAndMaxPointInGroup(memberObjs, null, out minPoint, out maxPoint, out centerPoint);
+		Vector3 localMin = GlobalObject.houseAnchor.transform.InverseTransformPoint(minPoint);
+		Vector3 localMax = GlobalObject.houseAnchor.transform.InverseTransformPoint(maxPoint);
+		GlobalObject.houseAnchor.transform.InverseTransformPoint(centerPoint);
 		// The min/max corners are converted into anchor space before subtraction, so the size is
 		// independent of the anchor's scale. After a rotation, the value is the size of the
 		// rotated outline's bounding box.
-		float num = Mathf.Abs(vector4.x - vector5.x);
-		float num2 = Mathf.Abs(vector4.y - vector5.y);
-		cGroup.realSize = num.ToString() + "_" + num2.ToString() + "_0";
+		float width = Mathf.Abs(localMin.x - localMax.x);
+		float height = Mathf.Abs(localMin.y - localMax.y);
+		cGroup.realSize = width.ToString() + "_" + height.ToString() + "_0";
 	}
 
 	/// <summary>
@@ -1638,41 +1638,41 @@ public class GroupController : MonoBehaviour
 	public GameObject addGroupParentNodeIn2D(HouseGroupProduct newGroup, List<HouseGroupProduct> selectGroup, string coordinate)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D start", false);
-		GameObject gameObject = new GameObject();
+		GameObject groupNode = new GameObject();
 		if (newGroup != null && !string.IsNullOrEmpty(coordinate))
 		{
-			gameObject.transform.SetParent(GlobalObject.houseAnchor.transform);
-			float num = float.Parse(coordinate.Split(new char[]
+			groupNode.transform.SetParent(GlobalObject.houseAnchor.transform);
+			float worldX = float.Parse(coordinate.Split(new char[]
 			{
 				'_'
 			})[0]);
-			float num2 = float.Parse(coordinate.Split(new char[]
+			float worldY = float.Parse(coordinate.Split(new char[]
 			{
 				'_'
 			})[1]);
 			// The position is set in world space first and then read back as local, so the stored
 			// coordinate is expressed in houseAnchor local space.
-			gameObject.transform.position = new Vector3(num, num2, 0f);
+			groupNode.transform.position = new Vector3(worldX, worldY, 0f);
 			// Z is forced to default2DZNum so that group nodes and members sort on the same 2D
 			// layer.
-			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, ShareMethods.default2DZNum);
-			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.name = newGroup.GUID;
+			groupNode.transform.localPosition = new Vector3(groupNode.transform.localPosition.x, groupNode.transform.localPosition.y, ShareMethods.default2DZNum);
+			groupNode.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+			groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+			groupNode.name = newGroup.GUID;
 			HouseGroupProduct houseGroupProduct = newGroup;
-			string[] array = new string[5];
+			string[] groupCoordinate = new string[5];
 			int num3 = 0;
-			Vector3 localPosition = gameObject.transform.localPosition;
-			array[num3] = localPosition.x.ToString();
-			array[1] = "_";
+			Vector3 localPosition = groupNode.transform.localPosition;
+			groupCoordinate[num3] = localPosition.x.ToString();
+			groupCoordinate[1] = "_";
 			int num4 = 2;
-			localPosition = gameObject.transform.localPosition;
-			array[num4] = localPosition.y.ToString();
-			array[3] = "_";
+			localPosition = groupNode.transform.localPosition;
+			groupCoordinate[num4] = localPosition.y.ToString();
+			groupCoordinate[3] = "_";
 			int num5 = 4;
-			localPosition = gameObject.transform.localPosition;
-			array[num5] = localPosition.z.ToString();
-			houseGroupProduct.coordinate = string.Concat(array);
+			localPosition = groupNode.transform.localPosition;
+			groupCoordinate[num5] = localPosition.z.ToString();
+			houseGroupProduct.coordinate = string.Concat(groupCoordinate);
 			ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D 00", false);
 			List<string> groupSubProduct = this.GetGroupSubProduct(newGroup);
 			if (groupSubProduct != null && groupSubProduct.Count > 0)
@@ -1683,22 +1683,22 @@ public class GroupController : MonoBehaviour
 					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(groupSubProduct[i]);
 					if (productGObj != null && productDataByGUID != null)
 					{
-						productGObj.transform.parent = gameObject.transform;
+						productGObj.transform.parent = groupNode.transform;
 						productGObj.transform.localPosition = new Vector3(productGObj.transform.localPosition.x, productGObj.transform.localPosition.y, ShareMethods.default2DZNum);
 						RoomProductDto roomProductDto = productDataByGUID;
-						string[] array2 = new string[5];
+						string[] productCoordinate = new string[5];
 						int num6 = 0;
 						localPosition = productGObj.transform.localPosition;
-						array2[num6] = localPosition.x.ToString();
-						array2[1] = "_";
+						productCoordinate[num6] = localPosition.x.ToString();
+						productCoordinate[1] = "_";
 						int num7 = 2;
 						localPosition = productGObj.transform.localPosition;
-						array2[num7] = localPosition.y.ToString();
-						array2[3] = "_";
+						productCoordinate[num7] = localPosition.y.ToString();
+						productCoordinate[3] = "_";
 						int num8 = 4;
 						localPosition = productGObj.transform.localPosition;
-						array2[num8] = localPosition.z.ToString();
-						roomProductDto.coordinate = string.Concat(array2);
+						productCoordinate[num8] = localPosition.z.ToString();
+						roomProductDto.coordinate = string.Concat(productCoordinate);
 					}
 				}
 			}
@@ -1713,32 +1713,32 @@ public class GroupController : MonoBehaviour
 						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(selectGroup[j].GUID, false);
 						if (groupNodeObjIn2D != null && houseGroupProductByGUID != null)
 						{
-							groupNodeObjIn2D.transform.parent = gameObject.transform;
+							groupNodeObjIn2D.transform.parent = groupNode.transform;
 							groupNodeObjIn2D.transform.localPosition = new Vector3(groupNodeObjIn2D.transform.localPosition.x, groupNodeObjIn2D.transform.localPosition.y, ShareMethods.default2DZNum);
 							HouseGroupProduct houseGroupProduct2 = houseGroupProductByGUID;
-							string[] array3 = new string[5];
+							string[] subGroupCoordinate = new string[5];
 							int num9 = 0;
 							localPosition = groupNodeObjIn2D.transform.localPosition;
-							array3[num9] = localPosition.x.ToString();
-							array3[1] = "_";
+							subGroupCoordinate[num9] = localPosition.x.ToString();
+							subGroupCoordinate[1] = "_";
 							int num10 = 2;
 							localPosition = groupNodeObjIn2D.transform.localPosition;
-							array3[num10] = localPosition.y.ToString();
-							array3[3] = "_";
+							subGroupCoordinate[num10] = localPosition.y.ToString();
+							subGroupCoordinate[3] = "_";
 							int num11 = 4;
 							localPosition = groupNodeObjIn2D.transform.localPosition;
-							array3[num11] = localPosition.z.ToString();
-							houseGroupProduct2.coordinate = string.Concat(array3);
+							subGroupCoordinate[num11] = localPosition.z.ToString();
+							houseGroupProduct2.coordinate = string.Concat(subGroupCoordinate);
 						}
 					}
 				}
 			}
 			// The node must be registered here, because getGroupNodeObjIn2D finds nodes only
 			// through this list and matches them by name.
-			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(gameObject);
+			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(groupNode);
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D end", false);
-		return gameObject;
+		return groupNode;
 	}
 
 	/// <summary>
@@ -1748,53 +1748,53 @@ public class GroupController : MonoBehaviour
 	public GameObject addGroupParentObjIn2D(HouseGroupProduct newGroup)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroupParentObjIn2D start", false);
-		GameObject gameObject = this.getGroupNodeObjIn2D(newGroup.GUID);
-		if (gameObject == null)
+		GameObject groupNode = this.getGroupNodeObjIn2D(newGroup.GUID);
+		if (groupNode == null)
 		{
-			gameObject = new GameObject();
-			gameObject.transform.parent = GlobalObject.houseAnchor.transform;
-			string text = newGroup.coordinate;
-			float num = float.Parse(text.Split(new char[]
+			groupNode = new GameObject();
+			groupNode.transform.parent = GlobalObject.houseAnchor.transform;
+			string coordinate = newGroup.coordinate;
+			float localX = float.Parse(coordinate.Split(new char[]
 			{
 				'_'
 			})[0]);
-			float num2 = float.Parse(text.Split(new char[]
+			float localY = float.Parse(coordinate.Split(new char[]
 			{
 				'_'
 			})[1]);
-			gameObject.transform.localPosition = new Vector3(num, num2, ShareMethods.default2DZNum);
-			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)newGroup.angel);
-			int num3 = 1;
-			int num4 = 1;
+			groupNode.transform.localPosition = new Vector3(localX, localY, ShareMethods.default2DZNum);
+			groupNode.transform.localEulerAngles = new Vector3(0f, 0f, (float)newGroup.angel);
+			int scaleX = 1;
+			int scaleY = 1;
 			// FlipStatus is a two-character string: the first character mirrors x and the second
 			// mirrors y. For example, "10" gives a scale of (-1, 1). An unrecognised value leaves
 			// the scale at (1, 1).
 			if (newGroup.FlipStatus == "01")
 			{
-				num3 = 1;
-				num4 = -1;
+				scaleX = 1;
+				scaleY = -1;
 			}
 			else if (newGroup.FlipStatus == "00")
 			{
-				num3 = 1;
-				num4 = 1;
+				scaleX = 1;
+				scaleY = 1;
 			}
 			else if (newGroup.FlipStatus == "11")
 			{
-				num3 = -1;
-				num4 = -1;
+				scaleX = -1;
+				scaleY = -1;
 			}
 			else if (newGroup.FlipStatus == "10")
 			{
-				num3 = -1;
-				num4 = 1;
+				scaleX = -1;
+				scaleY = 1;
 			}
-			gameObject.name = newGroup.GUID;
-			gameObject.transform.localScale = new Vector3((float)num3, (float)num4, 1f);
-			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(gameObject);
+			groupNode.name = newGroup.GUID;
+			groupNode.transform.localScale = new Vector3((float)scaleX, (float)scaleY, 1f);
+			ShareMethods.shareMethods.allGroupParentNodesIn2D.Add(groupNode);
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroupParentObjIn2D end", false);
-		return gameObject;
+		return groupNode;
 	}
 
 	/// <summary>
@@ -1804,31 +1804,31 @@ public class GroupController : MonoBehaviour
 	public GameObject addGroupParentNodeIn3D(HouseGroupProduct newGroup)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("addGroupParentNodeIn3D", false);
-		GameObject gameObject = this.getGroupNodeObjIn3D(newGroup.GUID);
-		if (gameObject == null)
+		GameObject groupNode = this.getGroupNodeObjIn3D(newGroup.GUID);
+		if (groupNode == null)
 		{
-			gameObject = new GameObject();
-			gameObject.transform.parent = GlobalObject.furniturePanel.transform;
-			string text = newGroup.coordinate;
-			float num = float.Parse(text.Split(new char[]
+			groupNode = new GameObject();
+			groupNode.transform.parent = GlobalObject.furniturePanel.transform;
+			string coordinate = newGroup.coordinate;
+			float planX = float.Parse(coordinate.Split(new char[]
 			{
 				'_'
 			})[0]);
-			float num2 = float.Parse(text.Split(new char[]
+			float planY = float.Parse(coordinate.Split(new char[]
 			{
 				'_'
 			})[1]);
 			Debug.Log("newGroup.marginFloor  = " + newGroup.marginFloor.ToString());
-			gameObject.transform.localPosition = new Vector3(num / ShareMethods.exceptNum, (float)newGroup.marginFloor / ShareMethods.exceptNum, num2 / ShareMethods.exceptNum);
-			Debug.Log("addNode.transform.localPosition = " + gameObject.transform.localPosition.ToString());
+			groupNode.transform.localPosition = new Vector3(planX / ShareMethods.exceptNum, (float)newGroup.marginFloor / ShareMethods.exceptNum, planY / ShareMethods.exceptNum);
+			Debug.Log("addNode.transform.localPosition = " + groupNode.transform.localPosition.ToString());
 			// The 3D Y rotation is the negated 2D Z angle, because the plan's y axis maps onto 3D
 			// z and this reverses the turning direction.
-			gameObject.transform.localEulerAngles = new Vector3(0f, -(float)newGroup.angel, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.name = newGroup.GUID;
-			ShareMethods.shareMethods.allGroupParentNodesIn3D.Add(gameObject);
+			groupNode.transform.localEulerAngles = new Vector3(0f, -(float)newGroup.angel, 0f);
+			groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+			groupNode.name = newGroup.GUID;
+			ShareMethods.shareMethods.allGroupParentNodesIn3D.Add(groupNode);
 		}
-		return gameObject;
+		return groupNode;
 	}
 
 	/// <summary>
@@ -1879,12 +1879,12 @@ public class GroupController : MonoBehaviour
 		{
 			return;
 		}
-		int num = 1;
-		// The sign of num drives both the Level change and the branch taken below. It is +1 when
-		// nesting and -1 when ungrouping.
-		num = ((addKey == null) ? -1 : 1);
-		groupObj.Level += num;
-		if (num == 1)
+		int levelStep = 1;
+		// The sign of levelStep drives both the Level change and the branch taken below. It is
+		// +1 when nesting and -1 when ungrouping.
+		levelStep = ((addKey == null) ? -1 : 1);
+		groupObj.Level += levelStep;
+		if (levelStep == 1)
 		{
 			groupObj.ParentGUID = addKey;
 			// Prepending keeps the outermost ancestor at split index 1, which
@@ -1897,25 +1897,25 @@ public class GroupController : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				HouseGroupProduct houseGroupProduct = enumerator.Current;
-				if (houseGroupProduct != null && houseGroupProduct.key.Contains(groupObj.GUID) && houseGroupProduct.GUID != groupObj.GUID)
+				HouseGroupProduct descendant = enumerator.Current;
+				if (descendant != null && descendant.key.Contains(groupObj.GUID) && descendant.GUID != groupObj.GUID)
 				{
-					houseGroupProduct.Level += num;
-					if (num == 1)
+					descendant.Level += levelStep;
+					if (levelStep == 1)
 					{
-						houseGroupProduct.key = "_" + addKey + houseGroupProduct.key;
+						descendant.key = "_" + addKey + descendant.key;
 					}
 					else
 					{
 						// Only direct children lose their parent link. Deeper descendants keep
 						// their own ParentGUID.
-						if (houseGroupProduct.ParentGUID == groupObj.GUID)
+						if (descendant.ParentGUID == groupObj.GUID)
 						{
-							houseGroupProduct.ParentGUID = null;
+							descendant.ParentGUID = null;
 						}
 						// Ungrouping strips "_" + groupObj.GUID from every descendant key. This
 						// restores the key each one had before this group wrapped it.
-						houseGroupProduct.key = houseGroupProduct.key.Replace("_" + groupObj.GUID, "");
+						descendant.key = descendant.key.Replace("_" + groupObj.GUID, "");
 					}
 				}
 			}
