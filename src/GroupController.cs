@@ -1659,20 +1659,16 @@ public class GroupController : MonoBehaviour
 			groupNode.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
 			groupNode.name = newGroup.GUID;
-			HouseGroupProduct houseGroupProduct = newGroup;
 			string[] groupCoordinate = new string[5];
-			int num3 = 0;
 			Vector3 localPosition = groupNode.transform.localPosition;
-			groupCoordinate[num3] = localPosition.x.ToString();
+			groupCoordinate[0] = localPosition.x.ToString();
 			groupCoordinate[1] = "_";
-			int num4 = 2;
 			localPosition = groupNode.transform.localPosition;
-			groupCoordinate[num4] = localPosition.y.ToString();
+			groupCoordinate[2] = localPosition.y.ToString();
 			groupCoordinate[3] = "_";
-			int num5 = 4;
 			localPosition = groupNode.transform.localPosition;
-			groupCoordinate[num5] = localPosition.z.ToString();
-			houseGroupProduct.coordinate = string.Concat(groupCoordinate);
+			groupCoordinate[4] = localPosition.z.ToString();
+			newGroup.coordinate = string.Concat(groupCoordinate);
 			ShareMethods.shareMethods.AddLogStrMessage("addGroupParentNodeIn2D 00", false);
 			List<string> groupSubProduct = this.GetGroupSubProduct(newGroup);
 			if (groupSubProduct != null && groupSubProduct.Count > 0)
@@ -1685,20 +1681,16 @@ public class GroupController : MonoBehaviour
 					{
 						productGObj.transform.parent = groupNode.transform;
 						productGObj.transform.localPosition = new Vector3(productGObj.transform.localPosition.x, productGObj.transform.localPosition.y, ShareMethods.default2DZNum);
-						RoomProductDto roomProductDto = productDataByGUID;
 						string[] productCoordinate = new string[5];
-						int num6 = 0;
 						localPosition = productGObj.transform.localPosition;
-						productCoordinate[num6] = localPosition.x.ToString();
+						productCoordinate[0] = localPosition.x.ToString();
 						productCoordinate[1] = "_";
-						int num7 = 2;
 						localPosition = productGObj.transform.localPosition;
-						productCoordinate[num7] = localPosition.y.ToString();
+						productCoordinate[2] = localPosition.y.ToString();
 						productCoordinate[3] = "_";
-						int num8 = 4;
 						localPosition = productGObj.transform.localPosition;
-						productCoordinate[num8] = localPosition.z.ToString();
-						roomProductDto.coordinate = string.Concat(productCoordinate);
+						productCoordinate[4] = localPosition.z.ToString();
+						productDataByGUID.coordinate = string.Concat(productCoordinate);
 					}
 				}
 			}
@@ -1715,20 +1707,16 @@ public class GroupController : MonoBehaviour
 						{
 							groupNodeObjIn2D.transform.parent = groupNode.transform;
 							groupNodeObjIn2D.transform.localPosition = new Vector3(groupNodeObjIn2D.transform.localPosition.x, groupNodeObjIn2D.transform.localPosition.y, ShareMethods.default2DZNum);
-							HouseGroupProduct houseGroupProduct2 = houseGroupProductByGUID;
 							string[] subGroupCoordinate = new string[5];
-							int num9 = 0;
 							localPosition = groupNodeObjIn2D.transform.localPosition;
-							subGroupCoordinate[num9] = localPosition.x.ToString();
+							subGroupCoordinate[0] = localPosition.x.ToString();
 							subGroupCoordinate[1] = "_";
-							int num10 = 2;
 							localPosition = groupNodeObjIn2D.transform.localPosition;
-							subGroupCoordinate[num10] = localPosition.y.ToString();
+							subGroupCoordinate[2] = localPosition.y.ToString();
 							subGroupCoordinate[3] = "_";
-							int num11 = 4;
 							localPosition = groupNodeObjIn2D.transform.localPosition;
-							subGroupCoordinate[num11] = localPosition.z.ToString();
-							houseGroupProduct2.coordinate = string.Concat(subGroupCoordinate);
+							subGroupCoordinate[4] = localPosition.z.ToString();
+							houseGroupProductByGUID.coordinate = string.Concat(subGroupCoordinate);
 						}
 					}
 				}
