@@ -1952,7 +1952,7 @@ public class GroupController : MonoBehaviour
 	public List<string> GetGroupAllSubProduct(HouseGroupProduct groupObj)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupAllSubProduct", false);
-		List<string> list = new List<string>();
+		List<string> productGUIDs = new List<string>();
 		if (groupObj != null)
 		{
 			if (groupObj.Products != null && groupObj.Products.Split(new char[]
@@ -1960,14 +1960,14 @@ public class GroupController : MonoBehaviour
 				','
 			}).Length != 0)
 			{
-				foreach (string item in groupObj.Products.Split(new char[]
+				foreach (string productGUID in groupObj.Products.Split(new char[]
 				{
 					','
 				}))
 				{
-					if (!list.Contains(item))
+					if (!productGUIDs.Contains(productGUID))
 					{
-						list.Add(item);
+						productGUIDs.Add(productGUID);
 					}
 				}
 			}
@@ -1976,27 +1976,27 @@ public class GroupController : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					HouseGroupProduct houseGroupProduct = enumerator.Current;
-					if (houseGroupProduct != null && houseGroupProduct.key.Contains(groupObj.GUID) && houseGroupProduct.GUID != groupObj.GUID && houseGroupProduct.Level > groupObj.Level && houseGroupProduct.Products != null && houseGroupProduct.Products.Split(new char[]
+					HouseGroupProduct subGroup = enumerator.Current;
+					if (subGroup != null && subGroup.key.Contains(groupObj.GUID) && subGroup.GUID != groupObj.GUID && subGroup.Level > groupObj.Level && subGroup.Products != null && subGroup.Products.Split(new char[]
 					{
 						','
 					}).Length != 0)
 					{
-						foreach (string text in houseGroupProduct.Products.Split(new char[]
+						foreach (string productGUID in subGroup.Products.Split(new char[]
 						{
 							','
 						}))
 						{
-							if (text != null && text != "" && !list.Contains(text))
+							if (productGUID != null && productGUID != "" && !productGUIDs.Contains(productGUID))
 							{
-								list.Add(text);
+								productGUIDs.Add(productGUID);
 							}
 						}
 					}
 				}
 			}
 		}
-		return list;
+		return productGUIDs;
 	}
 
 	/// <summary>
@@ -2006,24 +2006,24 @@ public class GroupController : MonoBehaviour
 	public List<string> GetGroupSubProduct(HouseGroupProduct groupObj)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupSubProduct", false);
-		List<string> list = new List<string>();
+		List<string> productGUIDs = new List<string>();
 		if (groupObj.Products != null && groupObj.Products.Split(new char[]
 		{
 			','
 		}).Length != 0)
 		{
-			foreach (string item in groupObj.Products.Split(new char[]
+			foreach (string productGUID in groupObj.Products.Split(new char[]
 			{
 				','
 			}))
 			{
-				if (!list.Contains(item))
+				if (!productGUIDs.Contains(productGUID))
 				{
-					list.Add(item);
+					productGUIDs.Add(productGUID);
 				}
 			}
 		}
-		return list;
+		return productGUIDs;
 	}
 
 	/// <summary>
@@ -2034,15 +2034,15 @@ public class GroupController : MonoBehaviour
 	public List<HouseGroupProduct> GetGroupSubGroups(HouseGroupProduct group)
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("GetGroupSubGroups", false);
-		List<HouseGroupProduct> list = new List<HouseGroupProduct>();
+		List<HouseGroupProduct> subGroups = new List<HouseGroupProduct>();
 		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				HouseGroupProduct houseGroupProduct = enumerator.Current;
-				if (houseGroupProduct != null && houseGroupProduct.key.Contains(group.GUID))
+				HouseGroupProduct candidate = enumerator.Current;
+				if (candidate != null && candidate.key.Contains(group.GUID))
 				{
-					list.Add(houseGroupProduct);
+					subGroups.Add(candidate);
 				}
 			}
 		}
@@ -2050,21 +2050,21 @@ public class GroupController : MonoBehaviour
 		// This selection pass is meant to move lower Level values forward. The inner loop scans
 		// the whole list rather than only the unsorted tail, so callers should not rely on a
 		// strict ascending order.
-		for (int i = 0; i < list.Count - 1; i++)
+		for (int i = 0; i < subGroups.Count - 1; i++)
 		{
 			index = i;
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < subGroups.Count; j++)
 			{
-				if (list[j].Level < list[i].Level)
+				if (subGroups[j].Level < subGroups[i].Level)
 				{
 					index = j;
 				}
 			}
-			HouseGroupProduct value = list[index];
-			list[index] = list[i];
-			list[i] = value;
+			HouseGroupProduct value = subGroups[index];
+			subGroups[index] = subGroups[i];
+			subGroups[i] = value;
 		}
-		return list;
+		return subGroups;
 	}
 
 	/// <summary>
@@ -2089,59 +2089,59 @@ public class GroupController : MonoBehaviour
 		}
 		minPoint = default(Vector2);
 		maxPoint = default(Vector2);
-		List<float> list = new List<float>();
-		List<float> list2 = new List<float>();
+		List<float> boundsXs = new List<float>();
+		List<float> boundsYs = new List<float>();
 		for (int j = 0; j < objs.Count; j++)
 		{
 			if (!(objs[j] == null))
 			{
-				list.Add(objs[j].GetComponent<BoxCollider>().bounds.min.x);
-				list.Add(objs[j].GetComponent<BoxCollider>().bounds.max.x);
-				list2.Add(objs[j].GetComponent<BoxCollider>().bounds.min.y);
-				list2.Add(objs[j].GetComponent<BoxCollider>().bounds.max.y);
+				boundsXs.Add(objs[j].GetComponent<BoxCollider>().bounds.min.x);
+				boundsXs.Add(objs[j].GetComponent<BoxCollider>().bounds.max.x);
+				boundsYs.Add(objs[j].GetComponent<BoxCollider>().bounds.min.y);
+				boundsYs.Add(objs[j].GetComponent<BoxCollider>().bounds.max.y);
 			}
 		}
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
+		float minX = 0f;
+		float maxX = 0f;
+		float minY = 0f;
+		float maxY = 0f;
 		// With no objects, min, max and centre all stay at (0,0).
-		for (int k = 0; k < list.Count; k++)
+		for (int k = 0; k < boundsXs.Count; k++)
 		{
 			if (k == 0)
 			{
-				num = list[0];
-				num2 = list[0];
+				minX = boundsXs[0];
+				maxX = boundsXs[0];
 			}
-			if (num > list[k])
+			if (minX > boundsXs[k])
 			{
-				num = list[k];
+				minX = boundsXs[k];
 			}
-			if (num2 < list[k])
+			if (maxX < boundsXs[k])
 			{
-				num2 = list[k];
+				maxX = boundsXs[k];
 			}
 		}
-		for (int l = 0; l < list2.Count; l++)
+		for (int l = 0; l < boundsYs.Count; l++)
 		{
 			if (l == 0)
 			{
-				num3 = list2[0];
-				num4 = list2[0];
+				minY = boundsYs[0];
+				maxY = boundsYs[0];
 			}
-			if (num3 > list2[l])
+			if (minY > boundsYs[l])
 			{
-				num3 = list2[l];
+				minY = boundsYs[l];
 			}
-			if (num4 < list2[l])
+			if (maxY < boundsYs[l])
 			{
-				num4 = list2[l];
+				maxY = boundsYs[l];
 			}
 		}
-		minPoint = new Vector2(num, num3);
-		maxPoint = new Vector2(num2, num4);
+		minPoint = new Vector2(minX, minY);
+		maxPoint = new Vector2(maxX, maxY);
 		// For example, x bounds of -50..150 and y bounds of 0..80 give a centre of (50, 40).
-		centerPoint = new Vector2((num + num2) / 2f, (num3 + num4) / 2f);
+		centerPoint = new Vector2((minX + maxX) / 2f, (minY + maxY) / 2f);
 	}
 
 	/// <summary>
