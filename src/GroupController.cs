@@ -2161,21 +2161,21 @@ public class GroupController : MonoBehaviour
 			{
 				if (_addGroupSubGroups[i].GUID != _newHouseGroup.GUID)
 				{
-					HouseGroupProduct houseGroupProduct = _addGroupSubGroups[i];
-					Transform transform = GlobalObject.houseAnchor.transform;
-					if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID) && this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID) != null)
+					HouseGroupProduct subGroup = _addGroupSubGroups[i];
+					Transform parentTransform = GlobalObject.houseAnchor.transform;
+					if (!string.IsNullOrEmpty(subGroup.ParentGUID) && this.getGroupNodeObjIn2D(subGroup.ParentGUID) != null)
 					{
-						transform = this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID).transform;
+						parentTransform = this.getGroupNodeObjIn2D(subGroup.ParentGUID).transform;
 					}
-					yield return this.create2DGroupObj(houseGroupProduct, transform.gameObject, createPro);
+					yield return this.create2DGroupObj(subGroup, parentTransform.gameObject, createPro);
 				}
 			}
 		}
 		if (insertUndoRedo)
 		{
-			List<HouseGroupProduct> list = new List<HouseGroupProduct>();
-			list.Add(_newHouseGroup);
-			CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DragAddFavGroup, list, null, null, null, null);
+			List<HouseGroupProduct> addedGroups = new List<HouseGroupProduct>();
+			addedGroups.Add(_newHouseGroup);
+			CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DragAddFavGroup, addedGroups, null, null, null, null);
 		}
 		yield return 0;
 		yield break;
@@ -2199,32 +2199,32 @@ public class GroupController : MonoBehaviour
 		// before Split runs.
 		if (_newHouseGroup.Products != null & createPro)
 		{
-			string[] array = _newHouseGroup.Products.Split(new char[]
+			string[] productGUIDs = _newHouseGroup.Products.Split(new char[]
 			{
 				','
 			});
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < productGUIDs.Length; i++)
 			{
-				RoomProductDto roomProductDto = ShareMethods.GetProductDataByGUID(array[i]);
+				RoomProductDto roomProductDto = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
 				if (roomProductDto != null)
 				{
 					// Products that already have a 2D object are not recreated, so rebuilding an
 					// existing group does not duplicate sprites.
 					if (ShareMethods.GetProductGObj(roomProductDto.gUID, null) == null)
 					{
-						GameObject gameObject = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj2D(roomProductDto);
-						if (gameObject != null)
+						GameObject productObj = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj2D(roomProductDto);
+						if (productObj != null)
 						{
-							gameObject.transform.parent = _groupNode.transform;
-							string[] array2 = roomProductDto.coordinate.Split(new char[]
+							productObj.transform.parent = _groupNode.transform;
+							string[] productCoordinate = roomProductDto.coordinate.Split(new char[]
 							{
 								'_'
 							});
-							gameObject.transform.localPosition = new Vector3(float.Parse(array2[0]), float.Parse(array2[1]), ShareMethods.default2DZNum);
-							gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-							gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)roomProductDto.angle);
-							ChangeProduct.Instance.MirrorOverturn(roomProductDto.FlipStatus, gameObject, false, false);
-							CHouse2D.cHouse2D.SetProductInRoomByGUID(gameObject.name, _newHouseGroup.RoomDtoGUID);
+							productObj.transform.localPosition = new Vector3(float.Parse(productCoordinate[0]), float.Parse(productCoordinate[1]), ShareMethods.default2DZNum);
+							productObj.transform.localScale = new Vector3(1f, 1f, 1f);
+							productObj.transform.localEulerAngles = new Vector3(0f, 0f, (float)roomProductDto.angle);
+							ChangeProduct.Instance.MirrorOverturn(roomProductDto.FlipStatus, productObj, false, false);
+							CHouse2D.cHouse2D.SetProductInRoomByGUID(productObj.name, _newHouseGroup.RoomDtoGUID);
 						}
 					}
 				}
