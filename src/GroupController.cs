@@ -2253,38 +2253,38 @@ public class GroupController : MonoBehaviour
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setGroupLevel3D 创建3d组，并将产品放进组里 ", false);
 			for (int i = 0; i < ShareMethods.currentProgramData.groupProductList.Count; i++)
 			{
-				HouseGroupProduct houseGroupProduct = ShareMethods.currentProgramData.groupProductList[i];
-				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1)
+				HouseGroupProduct groupData = ShareMethods.currentProgramData.groupProductList[i];
+				if (groupData != null && groupData.DeleteStatus != 1)
 				{
-					if (Instance.getGroupNodeObjIn3D(houseGroupProduct.GUID) == null)
+					if (Instance.getGroupNodeObjIn3D(groupData.GUID) == null)
 					{
-						Instance.addGroupParentNodeIn3D(houseGroupProduct);
+						Instance.addGroupParentNodeIn3D(groupData);
 					}
-					GameObject groupNodeObjIn3D = Instance.getGroupNodeObjIn3D(houseGroupProduct.GUID);
-					if (houseGroupProduct.ParentGUID != null && houseGroupProduct.ParentGUID != "" && houseGroupProduct.ParentGUID.Length > 5)
+					GameObject groupNode = Instance.getGroupNodeObjIn3D(groupData.GUID);
+					if (groupData.ParentGUID != null && groupData.ParentGUID != "" && groupData.ParentGUID.Length > 5)
 					{
-						if (Instance.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID) == null)
+						if (Instance.getGroupNodeObjIn3D(groupData.ParentGUID) == null)
 						{
-							HouseGroupProduct houseGroupProductByGUID = Instance.GetHouseGroupProductByGUID(houseGroupProduct.ParentGUID, false);
-							if (houseGroupProductByGUID != null)
+							HouseGroupProduct parentGroup = Instance.GetHouseGroupProductByGUID(groupData.ParentGUID, false);
+							if (parentGroup != null)
 							{
-								Instance.addGroupParentNodeIn3D(houseGroupProductByGUID);
+								Instance.addGroupParentNodeIn3D(parentGroup);
 							}
 						}
-						GameObject groupNodeObjIn3D2 = Instance.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID);
-						if (groupNodeObjIn3D2 != null)
+						GameObject parentNode = Instance.getGroupNodeObjIn3D(groupData.ParentGUID);
+						if (parentNode != null)
 						{
-							groupNodeObjIn3D.transform.parent = groupNodeObjIn3D2.transform;
+							groupNode.transform.parent = parentNode.transform;
 						}
 					}
-					string[] array = houseGroupProduct.coordinate.Split(new char[]
+					string[] coordinate = groupData.coordinate.Split(new char[]
 					{
 						'_'
 					});
-					groupNodeObjIn3D.transform.localPosition = new Vector3(float.Parse(array[0]) / ShareMethods.exceptNum, (float)houseGroupProduct.marginFloor / ShareMethods.exceptNum, float.Parse(array[1]) / ShareMethods.exceptNum);
-					groupNodeObjIn3D.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProduct.angel, 0f);
-					groupNodeObjIn3D.transform.localScale = new Vector3(1f, 1f, 1f);
-					ChangeProduct.Instance.MirrorOverturn(houseGroupProduct.FlipStatus, groupNodeObjIn3D, true, true);
+					groupNode.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)groupData.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
+					groupNode.transform.localEulerAngles = new Vector3(0f, -(float)groupData.angel, 0f);
+					groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+					ChangeProduct.Instance.MirrorOverturn(groupData.FlipStatus, groupNode, true, true);
 				}
 			}
 		}
@@ -2304,30 +2304,30 @@ public class GroupController : MonoBehaviour
 			ShareMethods.shareMethods.AddLogStrMessage("setGroupLevel2D begin 11111", false);
 			for (int i = 0; i < ShareMethods.currentProgramData.groupProductList.Count; i++)
 			{
-				HouseGroupProduct parentGrpudo = ShareMethods.currentProgramData.groupProductList[i];
-				if (parentGrpudo != null && parentGrpudo.DeleteStatus != 1)
+				HouseGroupProduct groupData = ShareMethods.currentProgramData.groupProductList[i];
+				if (groupData != null && groupData.DeleteStatus != 1)
 				{
-					GameObject gameObject = this.getGroupNodeObjIn2D(parentGrpudo.GUID);
-					if (gameObject == null)
+					GameObject groupNode = this.getGroupNodeObjIn2D(groupData.GUID);
+					if (groupNode == null)
 					{
-						gameObject = this.addGroupParentObjIn2D(parentGrpudo);
+						groupNode = this.addGroupParentObjIn2D(groupData);
 					}
-					if (!(gameObject == null))
+					if (!(groupNode == null))
 					{
-						gameObject.transform.parent = GlobalObject.houseAnchor.transform;
-						string[] array = parentGrpudo.coordinate.Split(new char[]
+						groupNode.transform.parent = GlobalObject.houseAnchor.transform;
+						string[] coordinate = groupData.coordinate.Split(new char[]
 						{
 							'_'
 						});
-						float num = 0f;
-						float num2 = 0f;
-						if (array.Length >= 2)
+						float localX = 0f;
+						float localY = 0f;
+						if (coordinate.Length >= 2)
 						{
-							num = float.Parse(array[0]);
-							num2 = float.Parse(array[1]);
+							localX = float.Parse(coordinate[0]);
+							localY = float.Parse(coordinate[1]);
 						}
-						gameObject.transform.localPosition = new Vector3(num, num2, ShareMethods.default2DZNum);
-						gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)parentGrpudo.angel);
+						groupNode.transform.localPosition = new Vector3(localX, localY, ShareMethods.default2DZNum);
+						groupNode.transform.localEulerAngles = new Vector3(0f, 0f, (float)groupData.angel);
 						using (List<HouseProAround>.Enumerator enumerator = ShareMethods.currentProgramData.proAroundList.GetEnumerator())
 						{
 							while (enumerator.MoveNext())
@@ -2336,14 +2336,14 @@ public class GroupController : MonoBehaviour
 								// Each proAround record whose product list matches the group gets
 								// a marker child at its main product's centre, so the marker
 								// follows the group.
-								if (parentGrpudo.Products != null && parentGrpudo.Products.Length > 0 && houseProAround.SubProGUIDs == parentGrpudo.Products)
+								if (groupData.Products != null && groupData.Products.Length > 0 && houseProAround.SubProGUIDs == groupData.Products)
 								{
-									GameObject gameObject2 = new GameObject();
-									gameObject2.name = "MainProCenterPoint";
-									gameObject2.transform.parent = GlobalObject.houseAnchor.transform;
-									gameObject2.transform.localPosition = new Vector3((float)houseProAround.MainProX, (float)houseProAround.MainProY, 0f);
-									gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-									gameObject2.transform.parent = gameObject.transform;
+									GameObject centerMarker = new GameObject();
+									centerMarker.name = "MainProCenterPoint";
+									centerMarker.transform.parent = GlobalObject.houseAnchor.transform;
+									centerMarker.transform.localPosition = new Vector3((float)houseProAround.MainProX, (float)houseProAround.MainProY, 0f);
+									centerMarker.transform.localScale = new Vector3(1f, 1f, 1f);
+									centerMarker.transform.parent = groupNode.transform;
 								}
 							}
 						}
@@ -2353,56 +2353,56 @@ public class GroupController : MonoBehaviour
 			ShareMethods.shareMethods.AddLogStrMessage("setGroupLevel2D begin 22222", false);
 			for (int j = 0; j < ShareMethods.currentProgramData.groupProductList.Count; j++)
 			{
-				HouseGroupProduct houseGroupProduct = ShareMethods.currentProgramData.groupProductList[j];
-				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1)
+				HouseGroupProduct groupData = ShareMethods.currentProgramData.groupProductList[j];
+				if (groupData != null && groupData.DeleteStatus != 1)
 				{
-					GameObject groupNodeObjIn2D = this.getGroupNodeObjIn2D(houseGroupProduct.GUID);
-					if (!(groupNodeObjIn2D == null))
+					GameObject groupNode = this.getGroupNodeObjIn2D(groupData.GUID);
+					if (!(groupNode == null))
 					{
-						if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID))
+						if (!string.IsNullOrEmpty(groupData.ParentGUID))
 						{
-							if (houseGroupProduct.ParentGUID.Length > 5)
+							if (groupData.ParentGUID.Length > 5)
 							{
-								GameObject groupNodeObjIn2D2 = this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID);
-								if (groupNodeObjIn2D2 != null)
+								GameObject parentNode = this.getGroupNodeObjIn2D(groupData.ParentGUID);
+								if (parentNode != null)
 								{
-									groupNodeObjIn2D.transform.parent = groupNodeObjIn2D2.transform;
-									string[] array2 = houseGroupProduct.coordinate.Split(new char[]
+									groupNode.transform.parent = parentNode.transform;
+									string[] coordinate = groupData.coordinate.Split(new char[]
 									{
 										'_'
 									});
-									float num3 = 0f;
-									float num4 = 0f;
-									if (array2.Length >= 2)
+									float localX = 0f;
+									float localY = 0f;
+									if (coordinate.Length >= 2)
 									{
-										num3 = float.Parse(array2[0]);
-										num4 = float.Parse(array2[1]);
+										localX = float.Parse(coordinate[0]);
+										localY = float.Parse(coordinate[1]);
 									}
-									groupNodeObjIn2D.transform.localPosition = new Vector3(num3, num4, ShareMethods.default2DZNum);
-									int num5 = 1;
-									int num6 = 1;
-									if (houseGroupProduct.FlipStatus == "01")
+									groupNode.transform.localPosition = new Vector3(localX, localY, ShareMethods.default2DZNum);
+									int scaleX = 1;
+									int scaleY = 1;
+									if (groupData.FlipStatus == "01")
 									{
-										num5 = 1;
-										num6 = -1;
+										scaleX = 1;
+										scaleY = -1;
 									}
-									else if (houseGroupProduct.FlipStatus == "00")
+									else if (groupData.FlipStatus == "00")
 									{
-										num5 = 1;
-										num6 = 1;
+										scaleX = 1;
+										scaleY = 1;
 									}
-									else if (houseGroupProduct.FlipStatus == "11")
+									else if (groupData.FlipStatus == "11")
 									{
-										num5 = -1;
-										num6 = -1;
+										scaleX = -1;
+										scaleY = -1;
 									}
-									else if (houseGroupProduct.FlipStatus == "10")
+									else if (groupData.FlipStatus == "10")
 									{
-										num5 = -1;
-										num6 = 1;
+										scaleX = -1;
+										scaleY = 1;
 									}
-									groupNodeObjIn2D.transform.localScale = new Vector3((float)num5, (float)num6, 1f);
-									groupNodeObjIn2D.transform.localEulerAngles = new Vector3(0f, 0f, (float)houseGroupProduct.angel);
+									groupNode.transform.localScale = new Vector3((float)scaleX, (float)scaleY, 1f);
+									groupNode.transform.localEulerAngles = new Vector3(0f, 0f, (float)groupData.angel);
 								}
 							}
 						}
@@ -2498,33 +2498,33 @@ public class GroupController : MonoBehaviour
 			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(addGroupProObjs[i]);
 			if (productDataByGUID != null)
 			{
-				string[] array = productDataByGUID.coordinate.Split(new char[]
+				string[] coordinate = productDataByGUID.coordinate.Split(new char[]
 				{
 					'_'
 				});
 				Products products = CSencesController.Instance.fnGetProducts(productDataByGUID.productID, productDataByGUID.ModelID, productDataByGUID.MakeupID);
-				string item = null;
+				string assetPath = null;
 				if (ShareMethods.shareMethods.CheckRoomProductIsSolriRel(productDataByGUID))
 				{
-					item = ShareMethods.ReturnChoosePath(productDataByGUID.ProductDtoTextureURL, products.ID);
+					assetPath = ShareMethods.ReturnChoosePath(productDataByGUID.ProductDtoTextureURL, products.ID);
 				}
 				else
 				{
-					item = ShareMethods.ReturnChoosePath(products.ModelList[0].U3DFileUrl, products.ID);
+					assetPath = ShareMethods.ReturnChoosePath(products.ModelList[0].U3DFileUrl, products.ID);
 				}
-				if (ShareMethods.shareMethods.loaderObjectDic.ContainsKey(item))
+				if (ShareMethods.shareMethods.loaderObjectDic.ContainsKey(assetPath))
 				{
-					GameObject gameObject = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj3D(productDataByGUID, products);
-					if (gameObject != null)
+					GameObject productObj = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj3D(productDataByGUID, products);
+					if (productObj != null)
 					{
-						gameObject.transform.parent = parentNode.transform;
-						gameObject.transform.localPosition = new Vector3(float.Parse(array[0]) / ShareMethods.exceptNum, (float)productDataByGUID.marginFloor / ShareMethods.exceptNum, float.Parse(array[1]) / ShareMethods.exceptNum);
-						gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-						string[] array2 = productDataByGUID.originalSize.Split(new char[]
+						productObj.transform.parent = parentNode.transform;
+						productObj.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)productDataByGUID.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
+						productObj.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+						string[] originalSize = productDataByGUID.originalSize.Split(new char[]
 						{
 							'_'
 						});
-						string[] array3 = productDataByGUID.realSize.Split(new char[]
+						string[] realSize = productDataByGUID.realSize.Split(new char[]
 						{
 							'_'
 						});
@@ -2532,19 +2532,19 @@ public class GroupController : MonoBehaviour
 						// axis. For example, a real size of 180 over an original of 120 gives 1.5.
 						// A zero original depth or height leaves that axis at 1; the width is not
 						// checked this way.
-						float x = float.Parse(array3[0]) / float.Parse(array2[0]);
-						float num = 1f;
-						if (array2[2] != "0")
+						float x = float.Parse(realSize[0]) / float.Parse(originalSize[0]);
+						float scaleY = 1f;
+						if (originalSize[2] != "0")
 						{
-							num = float.Parse(array3[2]) / float.Parse(array2[2]);
+							scaleY = float.Parse(realSize[2]) / float.Parse(originalSize[2]);
 						}
-						float num2 = 1f;
-						if (array2[1] != "0")
+						float scaleZ = 1f;
+						if (originalSize[1] != "0")
 						{
-							num2 = float.Parse(array3[1]) / float.Parse(array2[1]);
+							scaleZ = float.Parse(realSize[1]) / float.Parse(originalSize[1]);
 						}
-						gameObject.transform.localScale = new Vector3(x, num, num2);
-						ChangeProduct.Instance.FurnitureMirrorImage(productDataByGUID.FlipStatus, gameObject, true, false);
+						productObj.transform.localScale = new Vector3(x, scaleY, scaleZ);
+						ChangeProduct.Instance.FurnitureMirrorImage(productDataByGUID.FlipStatus, productObj, true, false);
 					}
 				}
 				else
@@ -2568,53 +2568,53 @@ public class GroupController : MonoBehaviour
 		}
 		for (int j = 0; j < addGroup.Count; j++)
 		{
-			HouseGroupProduct houseGroupProduct = addGroup[j];
-			if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID))
+			HouseGroupProduct subGroup = addGroup[j];
+			if (!string.IsNullOrEmpty(subGroup.ParentGUID))
 			{
-				if (houseGroupProduct.ParentGUID.Length > 5)
+				if (subGroup.ParentGUID.Length > 5)
 				{
-					GameObject gameObject = this.getGroupNodeObjIn2D(houseGroupProduct.GUID);
-					if (gameObject == null)
+					GameObject groupNode = this.getGroupNodeObjIn2D(subGroup.GUID);
+					if (groupNode == null)
 					{
-						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(houseGroupProduct.GUID, false);
-						gameObject = this.addGroupParentObjIn2D(houseGroupProductByGUID);
+						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(subGroup.GUID, false);
+						groupNode = this.addGroupParentObjIn2D(houseGroupProductByGUID);
 					}
-					GameObject gameObject2 = this.getGroupNodeObjIn2D(houseGroupProduct.ParentGUID);
-					if (gameObject2 == null)
+					GameObject parentNode = this.getGroupNodeObjIn2D(subGroup.ParentGUID);
+					if (parentNode == null)
 					{
-						HouseGroupProduct houseGroupProductByGUID2 = this.GetHouseGroupProductByGUID(houseGroupProduct.ParentGUID, false);
-						gameObject2 = this.addGroupParentObjIn2D(houseGroupProductByGUID2);
+						HouseGroupProduct parentGroup = this.GetHouseGroupProductByGUID(subGroup.ParentGUID, false);
+						parentNode = this.addGroupParentObjIn2D(parentGroup);
 					}
-					if (gameObject2 != null && gameObject != null)
+					if (parentNode != null && groupNode != null)
 					{
-						gameObject.transform.parent = gameObject2.transform;
-						string[] array = houseGroupProduct.coordinate.Split(new char[]
+						groupNode.transform.parent = parentNode.transform;
+						string[] coordinate = subGroup.coordinate.Split(new char[]
 						{
 							'_'
 						});
 						// These parses only validate the values, and their results are unused. The
 						// position below is parsed again.
-						if (array.Length >= 2)
+						if (coordinate.Length >= 2)
 						{
-							if (array[0] != null)
+							if (coordinate[0] != null)
 							{
-								if (array[0] != "")
+								if (coordinate[0] != "")
 								{
-									float.Parse(array[0]);
+									float.Parse(coordinate[0]);
 								}
 							}
-							if (array[1] != null)
+							if (coordinate[1] != null)
 							{
-								if (array[1] != "")
+								if (coordinate[1] != "")
 								{
-									float.Parse(array[1]);
+									float.Parse(coordinate[1]);
 								}
 							}
 						}
-						gameObject.transform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), ShareMethods.default2DZNum);
-						gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-						gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)houseGroupProduct.angel);
-						ChangeProduct.Instance.MirrorOverturn(houseGroupProduct.FlipStatus, gameObject, false, true);
+						groupNode.transform.localPosition = new Vector3(float.Parse(coordinate[0]), float.Parse(coordinate[1]), ShareMethods.default2DZNum);
+						groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+						groupNode.transform.localEulerAngles = new Vector3(0f, 0f, (float)subGroup.angel);
+						ChangeProduct.Instance.MirrorOverturn(subGroup.FlipStatus, groupNode, false, true);
 					}
 				}
 			}
@@ -2634,33 +2634,33 @@ public class GroupController : MonoBehaviour
 		}
 		for (int j = 0; j < addGroup.Count; j++)
 		{
-			HouseGroupProduct houseGroupProduct = addGroup[j];
-			if (!string.IsNullOrEmpty(houseGroupProduct.ParentGUID))
+			HouseGroupProduct subGroup = addGroup[j];
+			if (!string.IsNullOrEmpty(subGroup.ParentGUID))
 			{
-				if (houseGroupProduct.ParentGUID.Length > 5)
+				if (subGroup.ParentGUID.Length > 5)
 				{
-					GameObject gameObject = this.getGroupNodeObjIn3D(houseGroupProduct.GUID);
-					if (gameObject == null)
+					GameObject groupNode = this.getGroupNodeObjIn3D(subGroup.GUID);
+					if (groupNode == null)
 					{
-						gameObject = this.addGroupParentNodeIn3D(houseGroupProduct);
+						groupNode = this.addGroupParentNodeIn3D(subGroup);
 					}
-					GameObject gameObject2 = this.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID);
-					if (gameObject2 == null)
+					GameObject parentNode = this.getGroupNodeObjIn3D(subGroup.ParentGUID);
+					if (parentNode == null)
 					{
-						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(houseGroupProduct.ParentGUID, false);
-						gameObject2 = this.addGroupParentNodeIn3D(houseGroupProductByGUID);
+						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(subGroup.ParentGUID, false);
+						parentNode = this.addGroupParentNodeIn3D(houseGroupProductByGUID);
 					}
-					if (gameObject2 != null && gameObject != null)
+					if (parentNode != null && groupNode != null)
 					{
-						gameObject.transform.parent = gameObject2.transform;
-						string[] array = houseGroupProduct.coordinate.Split(new char[]
+						groupNode.transform.parent = parentNode.transform;
+						string[] coordinate = subGroup.coordinate.Split(new char[]
 						{
 							'_'
 						});
-						gameObject.transform.localPosition = new Vector3(float.Parse(array[0]) / ShareMethods.exceptNum, (float)houseGroupProduct.marginFloor / ShareMethods.exceptNum, float.Parse(array[1]) / ShareMethods.exceptNum);
-						gameObject.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProduct.angel, 0f);
-						gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-						ChangeProduct.Instance.MirrorOverturn(houseGroupProduct.FlipStatus, gameObject, true, true);
+						groupNode.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)subGroup.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
+						groupNode.transform.localEulerAngles = new Vector3(0f, -(float)subGroup.angel, 0f);
+						groupNode.transform.localScale = new Vector3(1f, 1f, 1f);
+						ChangeProduct.Instance.MirrorOverturn(subGroup.FlipStatus, groupNode, true, true);
 					}
 				}
 			}
