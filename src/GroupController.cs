@@ -2431,15 +2431,15 @@ public class GroupController : MonoBehaviour
 			{
 				if (_addGroupSubGroups[i].GUID != _newHouseGroup.GUID && _dic.ContainsKey(_addGroupSubGroups[i].GUID))
 				{
-					HouseGroupProduct houseGroupProduct = _dic[_addGroupSubGroups[i].GUID];
-					if (houseGroupProduct != null)
+					HouseGroupProduct subGroup = _dic[_addGroupSubGroups[i].GUID];
+					if (subGroup != null)
 					{
 						// Nested groups without a ParentGUID are skipped, so their products get no
 						// 3D objects here.
-						if (houseGroupProduct.ParentGUID != null)
+						if (subGroup.ParentGUID != null)
 						{
-							GameObject groupNodeObjIn3D = this.getGroupNodeObjIn3D(houseGroupProduct.ParentGUID);
-							yield return this.create3DGroupObj(houseGroupProduct, groupNodeObjIn3D);
+							GameObject parentNode = this.getGroupNodeObjIn3D(subGroup.ParentGUID);
+							yield return this.create3DGroupObj(subGroup, parentNode);
 						}
 					}
 				}
