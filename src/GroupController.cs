@@ -62,12 +62,12 @@ public class GroupController : MonoBehaviour
 			{
 				for (int j = 0; j < ShareMethods.shareMethods.currentGroupObjs.Count; j++)
 				{
-					GameObject gameObject = ShareMethods.shareMethods.currentGroupObjs[j];
-					if (!(gameObject == null))
+					GameObject selectedObj = ShareMethods.shareMethods.currentGroupObjs[j];
+					if (!(selectedObj == null))
 					{
-						if (!(gameObject.GetComponent<UITexture>() == null))
+						if (!(selectedObj.GetComponent<UITexture>() == null))
 						{
-							gameObject.GetComponent<UITexture>().color = Color.white;
+							selectedObj.GetComponent<UITexture>().color = Color.white;
 						}
 					}
 				}
@@ -94,12 +94,12 @@ public class GroupController : MonoBehaviour
 				if (!(go == null))
 				{
 					DrawWallSizeInfo.current.HighlightGroupSwitch(false, go);
-					HouseGroupProduct houseGroupProduct;
-					HouseGroupProduct houseGroupProduct2;
-					GroupController.Instance.GetProductInGroupAndLevel1Group(go.name, out houseGroupProduct, out houseGroupProduct2);
-					if (houseGroupProduct2 != null)
+					HouseGroupProduct productGroup;
+					HouseGroupProduct level1Group;
+					GroupController.Instance.GetProductInGroupAndLevel1Group(go.name, out productGroup, out level1Group);
+					if (level1Group != null)
 					{
-						List<string> groupAllSubProduct = GroupController.Instance.GetGroupAllSubProduct(houseGroupProduct2);
+						List<string> groupAllSubProduct = GroupController.Instance.GetGroupAllSubProduct(level1Group);
 						for (int i = 0; i < groupAllSubProduct.Count; i++)
 						{
 							if (groupAllSubProduct[i] != go.name)
