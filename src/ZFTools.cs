@@ -960,11 +960,11 @@ public class ZFTools
     public static bool ChangeInputTxt(string value)
     {
         // Returns true for empty text or text that is not an integer, and false for any integer,
-        // including 0 and negatives, because flag starts false.
-        bool flag = false;
+        // including 0 and negatives, because isInvalid starts false.
+        bool isInvalid = false;
         if (string.IsNullOrEmpty(value))
         {
-            flag = true;
+            isInvalid = true;
         }
         else
         {
@@ -973,15 +973,15 @@ public class ZFTools
             {
                 if (val > 0)
                 {
-                    flag = false;
+                    isInvalid = false;
                 }
             }
             else
             {
-                flag = true;
+                isInvalid = true;
             }
         }
-        return flag;
+        return isInvalid;
     }
     #endregion
     #region 0812
@@ -1041,9 +1041,9 @@ public class ZFTools
     /// <returns></returns>
     public static void GetChineseByNumber(string inputNum, out string value)
     {
-        string[] num = new string[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
-        string[] test = new string[] { "零", "一", "二", "三", "四", "五", "六", "七", "八", "九" };
-        string[] dw = new string[] { "", "十", "百", "千", "万", "十", "百", "千", "亿" };
+        string[] digits = new string[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
+        string[] chineseDigits = new string[] { "零", "一", "二", "三", "四", "五", "六", "七", "八", "九" };
+        string[] units = new string[] { "", "十", "百", "千", "万", "十", "百", "千", "亿" };
         char[] arr = inputNum.ToString().ToCharArray();
         string str = "";
         for (int i = 0; i < arr.Length; i++)
@@ -1051,8 +1051,8 @@ public class ZFTools
             // Each digit is mapped by subtracting '0', and the unit comes from its position
             // counted from the right. Example: "105" gives "一百零十五", since zeros are spelled out
             // with their unit. The unit table covers at most 9 digits.
-            str += test[arr[i] - 48];
-            str += dw[arr.Length - 1 - i];
+            str += chineseDigits[arr[i] - 48];
+            str += units[arr.Length - 1 - i];
         }
         value = str;
     }
@@ -1070,16 +1070,16 @@ public class ZFTools
     #region 判断文件是否存在
     public static bool isExit(string path)
     {
-        bool flag = false;
+        bool exists = false;
         if (File.Exists(path))
         {
-            flag = true;
+            exists = true;
         }
         else
         {
-            flag = false;
+            exists = false;
         }
-        return flag;
+        return exists;
     }
     #endregion
 
