@@ -37,85 +37,85 @@ namespace imColorPicker
         /// </summary>
         public static Color HSVToRGB(float H, float S, float V, bool hdr = false)
         {
-            Color white = Color.white;
+            Color rgb = Color.white;
             // Greys skip clamping, so a V above 1 passes through even when hdr is false.
             if (S == 0f)
             {
-                white.r = V;
-                white.g = V;
-                white.b = V;
+                rgb.r = V;
+                rgb.g = V;
+                rgb.b = V;
             }
             else if (V == 0f)
             {
-                white.r = 0f;
-                white.g = 0f;
-                white.b = 0f;
+                rgb.r = 0f;
+                rgb.g = 0f;
+                rgb.b = 0f;
             }
             else
             {
-                white.r = 0f;
-                white.g = 0f;
-                white.b = 0f;
+                rgb.r = 0f;
+                rgb.g = 0f;
+                rgb.b = 0f;
                 float f = H * 6f;
-                int num = (int)Mathf.Floor(f);
-                float num2 = f - (float)num;
-                float num3 = V * (1f - S);
-                float num4 = V * (1f - S * num2);
-                float num5 = V * (1f - S * (1f - num2));
+                int sextant = (int)Mathf.Floor(f);
+                float fraction = f - (float)sextant;
+                float low = V * (1f - S);
+                float falling = V * (1f - S * fraction);
+                float rising = V * (1f - S * (1f - fraction));
                 // Shifted by one so that an H just below 0 (case 0), or from 1 up to 7/6 (cases 6
                 // and 7), wraps onto the red sextants. Any H further out leaves black.
-                switch (num + 1)
+                switch (sextant + 1)
                 {
                     case 0:
-                        white.r = V;
-                        white.g = num3;
-                        white.b = num4;
+                        rgb.r = V;
+                        rgb.g = low;
+                        rgb.b = falling;
                         break;
                     case 1:
-                        white.r = V;
-                        white.g = num5;
-                        white.b = num3;
+                        rgb.r = V;
+                        rgb.g = rising;
+                        rgb.b = low;
                         break;
                     case 2:
-                        white.r = num4;
-                        white.g = V;
-                        white.b = num3;
+                        rgb.r = falling;
+                        rgb.g = V;
+                        rgb.b = low;
                         break;
                     case 3:
-                        white.r = num3;
-                        white.g = V;
-                        white.b = num5;
+                        rgb.r = low;
+                        rgb.g = V;
+                        rgb.b = rising;
                         break;
                     case 4:
-                        white.r = num3;
-                        white.g = num4;
-                        white.b = V;
+                        rgb.r = low;
+                        rgb.g = falling;
+                        rgb.b = V;
                         break;
                     case 5:
-                        white.r = num5;
-                        white.g = num3;
-                        white.b = V;
+                        rgb.r = rising;
+                        rgb.g = low;
+                        rgb.b = V;
                         break;
                     case 6:
-                        white.r = V;
-                        white.g = num3;
-                        white.b = num4;
+                        rgb.r = V;
+                        rgb.g = low;
+                        rgb.b = falling;
                         break;
                     case 7:
-                        white.r = V;
-                        white.g = num5;
-                        white.b = num3;
+                        rgb.r = V;
+                        rgb.g = rising;
+                        rgb.b = low;
                         break;
                 }
 
                 if (!hdr)
                 {
-                    white.r = Mathf.Clamp(white.r, 0f, 1f);
-                    white.g = Mathf.Clamp(white.g, 0f, 1f);
-                    white.b = Mathf.Clamp(white.b, 0f, 1f);
+                    rgb.r = Mathf.Clamp(rgb.r, 0f, 1f);
+                    rgb.g = Mathf.Clamp(rgb.g, 0f, 1f);
+                    rgb.b = Mathf.Clamp(rgb.b, 0f, 1f);
                 }
             }
-            return white;
+            return rgb;
         }
 
         public static void RGBToHSV(Color color, out float H, out float S, out float V)
@@ -149,20 +149,20 @@ namespace imColorPicker
             V = dominantcolor;
             if (V != 0f)
             {
-                float num;
+                float minComponent;
                 if (colorone > colortwo)
                 {
-                    num = colortwo;
+                    minComponent = colortwo;
                 }
                 else
                 {
-                    num = colorone;
+                    minComponent = colorone;
                 }
-                float num2 = V - num;
-                if (num2 != 0f)
+                float chroma = V - minComponent;
+                if (chroma != 0f)
                 {
-                    S = num2 / V;
-                    H = offset + (colorone - colortwo) / num2;
+                    S = chroma / V;
+                    H = offset + (colorone - colortwo) / chroma;
                 }
                 else
                 {
