@@ -140,28 +140,28 @@ public class WallSizeController
     {
         if (this != null && this.myLabel != null)
         {
-            int num1;
-            if (Int32.TryParse(this.myLabel.text, out num1))
+            int newSize;
+            if (Int32.TryParse(this.myLabel.text, out newSize))
             {
-                int result1;
+                int oldSize;
                 var myLabel = this.myLabel;
 
-                var text1 = this.myLabel.text;
-                var transform1 = myLabel.gameObject.transform;
+                var newText = this.myLabel.text;
+                var labelTransform = myLabel.gameObject.transform;
 
 
-                if (!int.TryParse(this.oldValue, out result1))
-                    result1 = int.Parse(text1);
+                if (!int.TryParse(this.oldValue, out oldSize))
+                    oldSize = int.Parse(newText);
 
 
-                var texture = transform1.GetComponentInChildren<UITexture>();
+                var texture = labelTransform.GetComponentInChildren<UITexture>();
 
 
-                this.oldValue = text1;
+                this.oldValue = newText;
 
                 myLabel.gameObject.transform.localRotation = this.oldQua;
-                WallCenterLineDrawScript.current.changeWallSize(int.Parse(text1),
-                        result1);
+                WallCenterLineDrawScript.current.changeWallSize(int.Parse(newText),
+                        oldSize);
                     WallCenterLineDrawScript.current.clearRealtionAthenaWalls();
 
                     myLabel.color = Color.black;
@@ -174,7 +174,7 @@ public class WallSizeController
                         texture.color = new Color(0, 0, 0, 1);
                     }
 
-                    texture.width = ((text1.Length > 2 ? text1.Length : 3) * PlatformDefaultValue.wallLabelwidth);
+                    texture.width = ((newText.Length > 2 ? newText.Length : 3) * PlatformDefaultValue.wallLabelwidth);
                 }
 
                 myLabel.GetComponent<BoxCollider>().enabled = true;
@@ -212,10 +212,10 @@ public class WallSizeController
 
         if (!string.IsNullOrEmpty(this.myLabel.text))
         {
-            long tmp_n = 0;
-            if (long.TryParse(this.myLabel.text, out tmp_n))
+            long parsedValue = 0;
+            if (long.TryParse(this.myLabel.text, out parsedValue))
             {
-                this.currentValue = tmp_n;
+                this.currentValue = parsedValue;
             }
         }
 
