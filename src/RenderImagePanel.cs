@@ -1063,10 +1063,10 @@ public class RenderImagePanel : UIBase
                 {
                     // For owners, ImageType 1 shows a remaining free count instead of a price. The
                     // callback disables and clears the toggle once the count reaches 0.
-                    Action<int> act = delegate (int num)
+                    Action<int> act = delegate (int freeCount)
                     {
-                        resolutionNode.CoinText.text = num.ToString() + "张免费";
-                        if (num == 0)
+                        resolutionNode.CoinText.text = freeCount.ToString() + "张免费";
+                        if (freeCount == 0)
                         {
                             resolutionObjToggle.interactable = false;
                             resolutionObjToggle.isOn = false;
@@ -1511,9 +1511,9 @@ public class RenderImagePanel : UIBase
         }
     }
 
-    private void renderAlert(string alertMessage, bool flag)
+    private void renderAlert(string alertMessage, bool succeeded)
     {
-        if (!flag)
+        if (!succeeded)
         {
             CUserInterface.userInterface.fnDeleteSolutionTexture(tempGUID);
 
@@ -1741,13 +1741,13 @@ public class RenderImagePanel : UIBase
         // 检查是否有截图，若有就上传截图
         if (!string.IsNullOrEmpty(result.LoadingImagePath))
         {
-            PCController.pcController.personUploadFiles(result.LoadingImagePath, result.GUID + ".png", delegate (bool flag, UploadFilesReponseData tempData)
+            PCController.pcController.personUploadFiles(result.LoadingImagePath, result.GUID + ".png", delegate (bool uploaded, UploadFilesReponseData tempData)
             {
                 // 上传结束以后删除本地文件
                 ZFTools.DeleteAssetsFile(result.LoadingImagePath);
 
                 string url_Zero = "";
-                if (flag)
+                if (uploaded)
                 {
                     if (tempData.IsOperationSuccess)
                     {
@@ -1917,7 +1917,7 @@ public class RenderImagePanel : UIBase
             CreatCusLightTrans.gameObject.SetActive(true);
             LightTrans.gameObject.SetActive(false);
             bool toggleIsOnFlag = false;
-            int num = 0;
+            int siblingIndex = 0;
             if (JsonValue == "BirdView")
             {
                 foreach (var dto in ShareMethods.currentProgramData.homeModeCustomerLightModeList)
@@ -1933,8 +1933,8 @@ public class RenderImagePanel : UIBase
                     }
                     // Reused and new items are put in list order, so the UI order always matches
                     // the data.
-                    CusRenderLightObj.transform.SetSiblingIndex(num);
-                    num++;
+                    CusRenderLightObj.transform.SetSiblingIndex(siblingIndex);
+                    siblingIndex++;
                     CusRenderlightNode CusRenderLightNode = CusRenderLightObj.GetComponent<CusRenderlightNode>();
 
                     CusRenderLightObj.name = dto.GUID;
@@ -2018,8 +2018,8 @@ public class RenderImagePanel : UIBase
                     {
                         CusRenderLightObj = Instantiate(CusRenderLightPrefab, CusLightTrans);
                     }
-                    CusRenderLightObj.transform.SetSiblingIndex(num);
-                    num++;
+                    CusRenderLightObj.transform.SetSiblingIndex(siblingIndex);
+                    siblingIndex++;
                     CusRenderlightNode CusRenderLightNode = CusRenderLightObj.GetComponent<CusRenderlightNode>();
 
                     CusRenderLightObj.name = dto.GUID;
@@ -2295,7 +2295,7 @@ public class RenderImagePanel : UIBase
 
     public bool CreateLightPackage_CustomerBirdView()
     {
-        int num = 0;
+        int siblingIndex = 0;
         bool toggleIsOnFlag = false;
         foreach (var dto in ShareMethods.currentProgramData.homeModeCustomerLightModeList)
         {
@@ -2309,8 +2309,8 @@ public class RenderImagePanel : UIBase
                 CusRenderLightObj = Instantiate(CusRenderLightPrefab, CusLightTrans);
             }
             // Sibling order follows the data list even for reused items.
-            CusRenderLightObj.transform.SetSiblingIndex(num);
-            num++;
+            CusRenderLightObj.transform.SetSiblingIndex(siblingIndex);
+            siblingIndex++;
             CusRenderlightNode CusRenderLightNode = CusRenderLightObj.GetComponent<CusRenderlightNode>();
 
             CusRenderLightObj.name = dto.GUID;
@@ -2386,7 +2386,7 @@ public class RenderImagePanel : UIBase
     public bool CreateLightPackage_CustomerNormal()
     {
         bool toggleIsOnFlag = false;
-        int num = 0;
+        int siblingIndex = 0;
         // With a null room or an empty list nothing is built and false is returned, so the caller
         // selects a default.
         if (_room != null)
@@ -2407,8 +2407,8 @@ public class RenderImagePanel : UIBase
                             CusRenderLightObj = Instantiate(CusRenderLightPrefab, CusLightTrans);
                         }
                         // Order follows _room.customerLightModeList.
-                        CusRenderLightObj.transform.SetSiblingIndex(num);
-                        num++;
+                        CusRenderLightObj.transform.SetSiblingIndex(siblingIndex);
+                        siblingIndex++;
                         CusRenderlightNode CusRenderLightNode = CusRenderLightObj.GetComponent<CusRenderlightNode>();
 
                         CusRenderLightObj.name = dto.GUID;
