@@ -1887,15 +1887,15 @@ public class DrawHouseImage : MonoBehaviour
         //De-duplication process
         foreach (RoomPointDto rp in overlapWallPoints)
         {
-            int flag = 0;
+            int matchCount = 0;
             foreach (RoomPointDto p1 in sortPoints)
             {
                 if (p1.gUID == rp.gUID)
                 {
-                    flag++;
+                    matchCount++;
                 }
             }
-            if (flag == 0)
+            if (matchCount == 0)
             {
                 sortPoints.Add(rp);
             }
@@ -2744,24 +2744,24 @@ public class DrawHouseImage : MonoBehaviour
             ShareMethods.GetWallBeginAndEndPoint(rw, out bP, out eP);
             int beginIndex = 0;
             int endIndex = 0;
-            bool flag = false;
+            bool touchesUsablePoint = false;
             // A wall is turned into an edge if either end is among the usable points. An end that
             // is not found keeps index 0.
             for (int j = 0; j < nowRealUsePoints.Count; j++)
             {
                 if (bP != null && bP.gUID == nowRealUsePoints[j].gUID)
                 {
-                    flag = true;
+                    touchesUsablePoint = true;
                     beginIndex = j;
                 }
                 if (eP != null && eP.gUID == nowRealUsePoints[j].gUID)
                 {
-                    flag = true;
+                    touchesUsablePoint = true;
                     endIndex = j;
                 }
             }
 
-            if (flag)
+            if (touchesUsablePoint)
             {
                 Line l = new Line();
                 l.startindex = beginIndex;
@@ -4231,12 +4231,12 @@ public class DrawHouseImage : MonoBehaviour
             }
         }
 
-        // The outline is divided by num when points are emitted. It stays 1 for 2D and padding
-        // calls, and becomes exceptNum only for the 3D floor path.
-        float num = 1f;
+        // The outline is divided by pointDivisor when points are emitted. It stays 1 for 2D and
+        // padding calls, and becomes exceptNum only for the 3D floor path.
+        float pointDivisor = 1f;
         if (!onlyGetpandings && !isChange2d)
         {
-            num = ShareMethods.exceptNum;
+            pointDivisor = ShareMethods.exceptNum;
         }
 
         // Chains the loose edges into closed loops. Each pass seeds a loop with the first
@@ -4443,7 +4443,7 @@ public class DrawHouseImage : MonoBehaviour
         {
             if (mixLinerPoint)
             {
-                nowInnerzx = RemoveWallLineDots(num, nowInnerzx);
+                nowInnerzx = RemoveWallLineDots(pointDivisor, nowInnerzx);
             }
             List<Vector2> rfV2 = new List<Vector2>();
 
@@ -4506,7 +4506,7 @@ public class DrawHouseImage : MonoBehaviour
 
                     if (mixLinerPoint)
                     {
-                        zhouxianhong1 = RemoveWallLineDots(num, jcSmall);
+                        zhouxianhong1 = RemoveWallLineDots(pointDivisor, jcSmall);
                     }
                     else
                     {
@@ -4664,7 +4664,7 @@ public class DrawHouseImage : MonoBehaviour
 
             foreach (wallcycleline sw in nowInnerzx)
             {
-                points.Add(sw.StartPoint / num);
+                points.Add(sw.StartPoint / pointDivisor);
             }
         }
         return nowRect;
