@@ -864,8 +864,8 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             }
             foreach (var item in changeWalls)
             {
-                var temitem = item.Clone();
-                _data.addWalls.Add(temitem);
+                var wallCopy = item.Clone();
+                _data.addWalls.Add(wallCopy);
             }
         }
 
@@ -2347,14 +2347,14 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
                 bool isShow = true;
                 for (int j = ShareMethods.currentProgramData.PointList.Count - 1; j >= 0; j--)
                 {
-                    var itemt = ShareMethods.currentProgramData.PointList[j];
-                    if (itemt.IsNullOrDeleted() == false)
+                    var point = ShareMethods.currentProgramData.PointList[j];
+                    if (point.IsNullOrDeleted() == false)
                     {
-                        GameObject _itemGobj = ShareMethods.GetPointGObj(itemt);
+                        GameObject _itemGobj = ShareMethods.GetPointGObj(point);
                         if (_itemGobj.tag.Contains("DragingPoint"))
                         {
                             bool _isPointMoveOn = true;
-                            List<string> aroudPoint = itemt.GetAllRelationPointGUIDs();
+                            List<string> aroudPoint = point.GetAllRelationPointGUIDs();
 
                             // A point dragged onto a wall between exactly two neighbours stays a
                             // drag point only while it is collinear with them. Otherwise it is
@@ -2366,7 +2366,7 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
 
                                 if (point1 != null && point2 != null)
                                 {
-                                    if (!DrawRoomScript.drawRoomScript.shareMathD.ThreePointInLine(point1.MyV2(), point2.MyV2(), itemt.MyV2()))
+                                    if (!DrawRoomScript.drawRoomScript.shareMathD.ThreePointInLine(point1.MyV2(), point2.MyV2(), point.MyV2()))
                                     {
                                         _isPointMoveOn = false;
                                         _itemGobj.tag = "Point";
