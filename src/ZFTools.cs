@@ -440,12 +440,12 @@ public class ZFTools
 
     public static bool JudgeInput(InputField input, long minValue, long maxValue)    // 输入验证方法  
     {
-        long intInput;
+        long inputValue;
         // An out-of-range value and text that is not a whole number are treated alike: an alert is
         // shown and the field is cleared.
-        if (long.TryParse(input.text, out intInput))       //如果可以转换为整数  
+        if (long.TryParse(input.text, out inputValue))       //如果可以转换为整数  
         {
-            if (intInput < minValue || intInput > maxValue)         //如果不在允许范围内  
+            if (inputValue < minValue || inputValue > maxValue)         //如果不在允许范围内  
             {
                 string str = string.Format("请输入{0}-{1}之间的数", minValue, maxValue);
                 PCController.pcController.showAlertMessage(str, 3);
@@ -476,10 +476,10 @@ public class ZFTools
             PCController.pcController.showAlertMessage(str, 3);
             return false;
         }
-        double intInput;
-        if (double.TryParse(input.text, out intInput))       //如果可以转换为数值  
+        double inputValue;
+        if (double.TryParse(input.text, out inputValue))       //如果可以转换为数值  
         {
-            if (intInput < minValue || intInput > maxValue)         //如果不在允许范围内  
+            if (inputValue < minValue || inputValue > maxValue)         //如果不在允许范围内  
             {
                 string str = string.Format(string.Format("{0}:请输入{1}-{2}之间的数", alertTypeStr, minValue, maxValue));
                 PCController.pcController.showAlertMessage(str, 3);
@@ -501,12 +501,12 @@ public class ZFTools
     /// </summary>
     public static bool JudgeInput(InputField input, double minValue, string alertTypeStr)    // 输入验证方法  
     {
-        double intInput;
+        double inputValue;
 
         // An upper bound is not checked, only the minimum.
-        if (double.TryParse(input.text, out intInput))       //如果可以转换为数值  
+        if (double.TryParse(input.text, out inputValue))       //如果可以转换为数值  
         {
-            if (intInput < minValue)         //如果小于最小值  
+            if (inputValue < minValue)         //如果小于最小值  
             {
                 string str = string.Format(string.Format("{0}:请输入大于等于{1}的数", alertTypeStr, minValue));
                 PCController.pcController.showAlertMessage(str, 3);
