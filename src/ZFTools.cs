@@ -563,12 +563,12 @@ public class ZFTools
     /// </summary>
     public static string SolutionMainPhoto()
     {
-        string a = string.Empty;
+        string mainPhotoGUID = string.Empty;
         // Returns an empty string when there are no textures or none is flagged as main. The first
         // flagged one wins.
         if (ShareMethods.currentProgramData.solutionTextures.Count <= 0)
         {
-            return a;
+            return mainPhotoGUID;
         }
         else
         {
@@ -578,12 +578,12 @@ public class ZFTools
                 mainP = ShareMethods.currentProgramData.solutionTextures[i];
                 if (mainP.isMainPhoto)
                 {
-                    a = mainP.gUID;
+                    mainPhotoGUID = mainP.gUID;
                     break;
                 }
             }
         }
-        return a;
+        return mainPhotoGUID;
     }
     /// <summary>
     /// 加载sprite
@@ -720,12 +720,12 @@ public class ZFTools
         string path = PCController.clientMenuPath;
         if (File.Exists(path))
         {
-            byte[] str = Encoding.UTF8.GetBytes(content);
+            byte[] contentBytes = Encoding.UTF8.GetBytes(content);
             // Empty content leaves an existing file untouched. The menu is refreshed only when the
             // file already existed and build scene 1 is active.
-            if (str.Length > 0)
+            if (contentBytes.Length > 0)
             {
-                FileWrite(path, str);
+                FileWrite(path, contentBytes);
             }
             if (IsCurrentScene(1))
             {
@@ -735,8 +735,8 @@ public class ZFTools
         else
         {
             FileInfo info = new FileInfo(path);
-            byte[] str = Encoding.UTF8.GetBytes(content);
-            FileWrite(path, str);
+            byte[] contentBytes = Encoding.UTF8.GetBytes(content);
+            FileWrite(path, contentBytes);
         }
     }
 
@@ -1167,7 +1167,7 @@ public class ZFTools
         postData.groupList = new List<RequestGroupsData>();
         postData.groupProList = new List<RequestGroupsProductsData>();
         List<string> files = new List<string>();
-        List<int> ids1 = new List<int>();
+        List<int> productIDs = new List<int>();
         foreach (var item in groupData.groupList)
         {
             RequestGroupsData data = new RequestGroupsData();
@@ -1205,15 +1205,15 @@ public class ZFTools
             data.RelationProductID = item.RelationProductID;
             // Only non-empty product IDs are collected, and the IDs select which product icons go
             // into the preview.
-            if (!string.IsNullOrEmpty(item.productID)) ids1.Add(int.Parse(item.productID));
+            if (!string.IsNullOrEmpty(item.productID)) productIDs.Add(int.Parse(item.productID));
             postData.groupProList.Add(data);
         }
         #region 保存组合截图，并拼张图
-        List<ServiceResponseProductData> data1 = PCDatabase.pcDatabase.GetProduct(ids1);
+        List<ServiceResponseProductData> productsData = PCDatabase.pcDatabase.GetProduct(productIDs);
 
         List<Texture2D> texs = new List<Texture2D>();
 
-        foreach (var item in data1)
+        foreach (var item in productsData)
         {
             Texture2D tex = ZFTools.ReadTexture(ShareMethods.ReturnChoosePath(item.ButtonImageUrl, item.ID.ToString()).Replace("file://", ""));
             if (tex != null)
