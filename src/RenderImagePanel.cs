@@ -592,44 +592,44 @@ public class RenderImagePanel : UIBase
 
         CameraFovInput.onEndEdit.AddListener(delegate (string a)
         {
-            int temp = 0;
-            int.TryParse(CameraFovInput.text, out temp);
+            int fov = 0;
+            int.TryParse(CameraFovInput.text, out fov);
             // Range is 45 to 120. Text that is not a number parses to 0 and becomes 45.
-            CameraFovSlider.value = temp < 120 ? (temp > 45 ? temp : 45) : 120;
+            CameraFovSlider.value = fov < 120 ? (fov > 45 ? fov : 45) : 120;
         });
         CameraHeightInput.onEndEdit.AddListener(delegate (string a)
         {
-            int temp = 0;
-            float f = 0.0f;
-            if (int.TryParse(CameraHeightInput.text, out temp))
+            int heightMm = 0;
+            float heightM = 0.0f;
+            if (int.TryParse(CameraHeightInput.text, out heightMm))
             {
-                f = temp / 1000f;
+                heightM = heightMm / 1000f;
             }
             // Input is in millimetres: 1650 becomes 1.65 m. The result is held between 0.3 and the
             // room height.
-            CameraHeightSlider.value = f < CameraHeightSlider.maxValue ? (f > 0.3f ? f : 0.3f) : CameraHeightSlider.maxValue;
+            CameraHeightSlider.value = heightM < CameraHeightSlider.maxValue ? (heightM > 0.3f ? heightM : 0.3f) : CameraHeightSlider.maxValue;
         });
         CameraAngleInput.onEndEdit.AddListener(delegate (string a)
         {
-            int temp = 0;
-            int.TryParse(CameraAngleInput.text, out temp);
+            int pitch = 0;
+            int.TryParse(CameraAngleInput.text, out pitch);
 
             // Held between -90 and 90, and the clamped value is written back to the field.
-            temp = temp < 90 ? (temp > -90 ? temp : -90) : 90;
-            CameraAngleInput.text = temp.ToString();
-            CameraAngleSlider.setHanderPositionByIdealPitchAngle(temp, true);
+            pitch = pitch < 90 ? (pitch > -90 ? pitch : -90) : 90;
+            CameraAngleInput.text = pitch.ToString();
+            CameraAngleSlider.setHanderPositionByIdealPitchAngle(pitch, true);
         });
 
         CameraCutDeepInput.onEndEdit.AddListener(delegate (string a)
         {
-            int temp = 0;
-            float f = 0.0f;
-            if (int.TryParse(CameraCutDeepInput.text, out temp))
+            int cutDeepHundredths = 0;
+            float cutDeep = 0.0f;
+            if (int.TryParse(CameraCutDeepInput.text, out cutDeepHundredths))
             {
-                f = temp / 100f;
+                cutDeep = cutDeepHundredths / 100f;
             }
             // Input is in hundredths: 150 becomes 1.5. The result is held between 0.01 and 3.
-            CameraCutDeepSlider.value = f < 3 ? (f > 0.01f ? f : 0.01f) : 3;
+            CameraCutDeepSlider.value = cutDeep < 3 ? (cutDeep > 0.01f ? cutDeep : 0.01f) : 3;
         });
         SaveCameraLocatedBtn.onClick.AddListener(delegate ()
         {
@@ -2134,19 +2134,19 @@ public class RenderImagePanel : UIBase
             CusLightTrans.gameObject.SetActive(true);
             CreatCusLightTrans.gameObject.SetActive(true);
             LightTrans.gameObject.SetActive(false);
-            bool tempFlag = false;
+            bool toggleIsOn = false;
             if (JsonValue == "BirdView")
             {
-                tempFlag = CreateLightPackage_CustomerBirdView();
+                toggleIsOn = CreateLightPackage_CustomerBirdView();
             }
             else
             {
-                tempFlag = CreateLightPackage_CustomerNormal();
+                toggleIsOn = CreateLightPackage_CustomerNormal();
             }
             // When no stored selection was restored, the first active item is chosen.
             if (CusLightTrans.childCount > 0)
             {
-                if (!tempFlag)
+                if (!toggleIsOn)
                 {
                     for (int i = 0; i < CusLightTrans.childCount; i++)
                     {
