@@ -91,12 +91,12 @@ public partial class CHouse3D : MonoBehaviour
                     CloudRenderTiJiaoXianAndDingXianDto cloudRenderTiJiaoXianAndDingXianDto =
                         new CloudRenderTiJiaoXianAndDingXianDto();
                     List<CloudRenderPointDto> dingXianPoints = new List<CloudRenderPointDto>();
-                    foreach (Vector2 vector2 in floorPandingsline.points)
+                    foreach (Vector2 linePoint in floorPandingsline.points)
                     {
                         CloudRenderPointDto cloudRenderPointDto = new CloudRenderPointDto();
-                        cloudRenderPointDto.X = vector2.x / ShareMethods.exceptNum;
+                        cloudRenderPointDto.X = linePoint.x / ShareMethods.exceptNum;
                         cloudRenderPointDto.Y = 0;
-                        cloudRenderPointDto.Z = vector2.y / ShareMethods.exceptNum;
+                        cloudRenderPointDto.Z = linePoint.y / ShareMethods.exceptNum;
                         dingXianPoints.Add(cloudRenderPointDto);
                     }
 

@@ -278,16 +278,16 @@ public partial class CHouse3D : MonoBehaviour
                                         doubleClickProduct.isFavoriteGroup = "0";
                                     }
 
-                                    Vector2 vector2 = Vector2.zero;
+                                    Vector2 groupNodePosition = Vector2.zero;
                                     // The 2D node position defaults to (0,0) when the group has no
                                     // node in 2D. It is stored together with the group GUID by
                                     // setLastCopyGUIDAndV2.
                                     GameObject selectNodeObj = GroupController.Instance.getGroupNodeObjIn2D(group1.GUID);
                                     if (selectNodeObj != null)
                                     {
-                                        vector2 = new Vector2(selectNodeObj.transform.localPosition.x, selectNodeObj.transform.localPosition.y);
+                                        groupNodePosition = new Vector2(selectNodeObj.transform.localPosition.x, selectNodeObj.transform.localPosition.y);
                                     }
-                                    ChangeProduct.Instance.setLastCopyGUIDAndV2(group1.GUID, vector2);
+                                    ChangeProduct.Instance.setLastCopyGUIDAndV2(group1.GUID, groupNodePosition);
 
                                     string clickMessage = JsonConvert.SerializeObject(doubleClickProduct);
                                     CSencesController.Instance.fnUserChickEvent3D(clickMessage);
