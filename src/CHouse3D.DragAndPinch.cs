@@ -78,7 +78,7 @@ public partial class CHouse3D : MonoBehaviour
         // The starting value is read from the TBOrbit IdealDistance on camera3D, not from the
         // orthographicSize saved when the pinch started, so each update builds on the orbit
         // distance.
-        curScaleSize = ((Component)GlobalObject.camera3D).gameObject.GetComponent<TBOrbit>().IdealDistance;
+        curScaleSize = GlobalObject.camera3D.gameObject.GetComponent<TBOrbit>().IdealDistance;
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MyOnPinchMove  start ",false);
 		if(gesture.Delta<0)
 		{
