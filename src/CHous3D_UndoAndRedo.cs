@@ -84,15 +84,15 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         // Set before the type check, so even a rejected type marks the solution as changed.
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _wallDtoJson = (string)null;
-        string _proDtoJson = (string)null;
+        string _wallDtoJson = null;
+        string _proDtoJson = null;
         // Only these types get snapshots from this overload; every other type returns.
         if (enSort == ThreeDUndoOrRedoType.AddWallTexture || enSort == ThreeDUndoOrRedoType.AddTiJiaoXian || enSort == ThreeDUndoOrRedoType.AddDingXian || enSort == ThreeDUndoOrRedoType.AddYaoXian || enSort == ThreeDUndoOrRedoType.AddYaoXianTexture || enSort == ThreeDUndoOrRedoType.AddShiGaoXianTexture || enSort == ThreeDUndoOrRedoType.ChangeWallTexture || enSort == ThreeDUndoOrRedoType.ChangeTiJiaoXian || enSort == ThreeDUndoOrRedoType.ChangeDingXian || enSort == ThreeDUndoOrRedoType.ChangeYaoXian || enSort == ThreeDUndoOrRedoType.ChangeYaoXianWallTexture || enSort == ThreeDUndoOrRedoType.OnPillar_AddWallTexture || enSort == ThreeDUndoOrRedoType.OnPillar_AddTiJiaoXian || enSort == ThreeDUndoOrRedoType.OnPillar_AddDingXian || enSort == ThreeDUndoOrRedoType.OnPillar_AddYaoXian || enSort == ThreeDUndoOrRedoType.Replace_ChangeYaoXianWallTexture)
         {
             if (wallDto != null)
-                _wallDtoJson = JsonConvert.SerializeObject((object)wallDto);
+                _wallDtoJson = JsonConvert.SerializeObject(wallDto);
             if (proDto != null)
-                _proDtoJson = JsonConvert.SerializeObject((object)proDto);
+                _proDtoJson = JsonConvert.SerializeObject(proDto);
         }
         else
             return;
@@ -106,8 +106,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         undoRedoData.proDtoJsonStr = _proDtoJson;
         undoRedoData.editJsonStr = editJsonStr;
         if (yaoXianDtoList != null)
-            undoRedoData.yaoXianDtoList = new List<string>((IEnumerable<string>)yaoXianDtoList);
-        undoRedoData.wallDtoJsonList = (List<string>)null;
+            undoRedoData.yaoXianDtoList = new List<string>(yaoXianDtoList);
+        undoRedoData.wallDtoJsonList = null;
         if (wallDtoList != null)
             undoRedoData.wallDtoJsonList = wallDtoList;
         this.insertList(undoRedoData);
@@ -127,10 +127,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _wallDtoJson = (string)null;
-        string _doorDtoJson = (string)null;
-        string _winDtoJson = (string)null;
-        string _holeDtoJson = (string)null;
+        string _wallDtoJson = null;
+        string _doorDtoJson = null;
+        string _winDtoJson = null;
+        string _holeDtoJson = null;
         switch (enSort)
         {
             case ThreeDUndoOrRedoType.AddDoorWinHole:
@@ -140,14 +140,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             case ThreeDUndoOrRedoType.Replace_Win:
             case ThreeDUndoOrRedoType.Replace_Hole:
                 if (wallDto != null)
-                    _wallDtoJson = JsonConvert.SerializeObject((object)wallDto);
+                    _wallDtoJson = JsonConvert.SerializeObject(wallDto);
                 if (doorDto != null)
-                    _doorDtoJson = JsonConvert.SerializeObject((object)doorDto);
+                    _doorDtoJson = JsonConvert.SerializeObject(doorDto);
                 if (winDto != null)
-                    _winDtoJson = JsonConvert.SerializeObject((object)winDto);
+                    _winDtoJson = JsonConvert.SerializeObject(winDto);
                 if (holeDto != null)
                 {
-                    _holeDtoJson = JsonConvert.SerializeObject((object)holeDto);
+                    _holeDtoJson = JsonConvert.SerializeObject(holeDto);
                     break;
                 }
                 break;
@@ -180,25 +180,25 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       List<RoomProductDto> guiZaoNiPros = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _roomDtoJson = (string)null;
-        string _wallDtoJson = (string)null;
-        string _proDtoJson = (string)null;
+        string _roomDtoJson = null;
+        string _wallDtoJson = null;
+        string _proDtoJson = null;
         // Always a list, never null, even when guiZaoNiPros is null, so replay code can take Count
         // without a null check.
         List<string> productJSonList = new List<string>();
         if (enSort == ThreeDUndoOrRedoType.AddFurniture || enSort == ThreeDUndoOrRedoType.AddGuiZaoNi || enSort == ThreeDUndoOrRedoType.AddDingQiOrKouBan || enSort == ThreeDUndoOrRedoType.ChangeFurniture || enSort == ThreeDUndoOrRedoType.DragMoveFurniture || enSort == ThreeDUndoOrRedoType.Replace_Product)
         {
             if (roomDto != null)
-                _roomDtoJson = JsonConvert.SerializeObject((object)roomDto);
+                _roomDtoJson = JsonConvert.SerializeObject(roomDto);
             if (wallDto != null)
-                _wallDtoJson = JsonConvert.SerializeObject((object)wallDto);
+                _wallDtoJson = JsonConvert.SerializeObject(wallDto);
             if (proDto != null)
-                _proDtoJson = JsonConvert.SerializeObject((object)proDto);
+                _proDtoJson = JsonConvert.SerializeObject(proDto);
             if (guiZaoNiPros != null)
             {
                 foreach (RoomProductDto guiZaoNiPro in guiZaoNiPros)
                 {
-                    string str = JsonConvert.SerializeObject((object)guiZaoNiPro);
+                    string str = JsonConvert.SerializeObject(guiZaoNiPro);
                     productJSonList.Add(str);
                 }
             }
@@ -225,11 +225,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string str = (string)null;
+        string str = null;
         if (enSort == ThreeDUndoOrRedoType.AddSuDa)
         {
             if (roomDto != null)
-                str = JsonConvert.SerializeObject((object)roomDto);
+                str = JsonConvert.SerializeObject(roomDto);
         }
         else
             return;
@@ -256,7 +256,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       HouseProAround aroundData = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _roomDtoJson = (string)null;
+        string _roomDtoJson = null;
         List<string> groupJSonList = new List<string>();
         List<string> productJSonList = new List<string>();
         switch (enSort)
@@ -269,14 +269,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             case ThreeDUndoOrRedoType.ChangeChairArry:
             case ThreeDUndoOrRedoType.SplitGroup:
                 if (roomDto != null)
-                    _roomDtoJson = JsonConvert.SerializeObject((object)roomDto);
+                    _roomDtoJson = JsonConvert.SerializeObject(roomDto);
                 if (groupDtos != null && groupDtos.Count > 0)
                 {
                     foreach (HouseGroupProduct groupDto in groupDtos)
                     {
                         if (groupDto != null)
                         {
-                            string str = JsonConvert.SerializeObject((object)groupDto);
+                            string str = JsonConvert.SerializeObject(groupDto);
                             groupJSonList.Add(str);
                         }
                     }
@@ -287,7 +287,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         if (roomProductDto != null)
                         {
-                            string str = JsonConvert.SerializeObject((object)roomProductDto);
+                            string str = JsonConvert.SerializeObject(roomProductDto);
                             productJSonList.Add(str);
                         }
                     }
@@ -306,7 +306,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         undoRedoData.editJsonStr = editJsonStr;
         undoRedoData.proDtoJsonList = productJSonList;
         if (aroundData != null)
-            undoRedoData.houseProAroundJsonStr = JsonConvert.SerializeObject((object)aroundData);
+            undoRedoData.houseProAroundJsonStr = JsonConvert.SerializeObject(aroundData);
         this.insertList(undoRedoData);
         this.setUndoRedoStatus();
     }
@@ -317,11 +317,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     public void InsertOperation(ThreeDUndoOrRedoType enSort, YaoXianDto yaoXianDto)
     {
-        string _yaoXianDtoJson = (string)null;
+        string _yaoXianDtoJson = null;
         if (enSort == ThreeDUndoOrRedoType.Replace_YaoXianTexture)
         {
             if (yaoXianDto != null)
-                _yaoXianDtoJson = JsonConvert.SerializeObject((object)yaoXianDto);
+                _yaoXianDtoJson = JsonConvert.SerializeObject(yaoXianDto);
         }
         else
             return;
@@ -352,23 +352,23 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _roomDtoJson = (string)null;
-        string _wallDtoJson = (string)null;
-        string _customImageDtoJson = (string)null;
-        string _boDaXianDtoJson = (string)null;
-        string _yaoXianDtoJson = (string)null;
+        string _roomDtoJson = null;
+        string _wallDtoJson = null;
+        string _customImageDtoJson = null;
+        string _boDaXianDtoJson = null;
+        string _yaoXianDtoJson = null;
         if (enSort == ThreeDUndoOrRedoType.AddCustomerImage || enSort == ThreeDUndoOrRedoType.ChangeCustomerImage)
         {
             if (roomDto != null)
-                _roomDtoJson = JsonConvert.SerializeObject((object)roomDto);
+                _roomDtoJson = JsonConvert.SerializeObject(roomDto);
             if (wallDto != null)
-                _wallDtoJson = JsonConvert.SerializeObject((object)wallDto);
+                _wallDtoJson = JsonConvert.SerializeObject(wallDto);
             if (customImage != null)
-                _customImageDtoJson = JsonConvert.SerializeObject((object)customImage);
+                _customImageDtoJson = JsonConvert.SerializeObject(customImage);
             if (boDaXianDto != null)
-                _boDaXianDtoJson = JsonConvert.SerializeObject((object)boDaXianDto);
+                _boDaXianDtoJson = JsonConvert.SerializeObject(boDaXianDto);
             if (yaoXianDto != null)
-                _yaoXianDtoJson = JsonConvert.SerializeObject((object)yaoXianDto);
+                _yaoXianDtoJson = JsonConvert.SerializeObject(yaoXianDto);
         }
         else
             return;
@@ -381,7 +381,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (houseUsedCustomImage != null && (customImage == null || customImage.gUID != houseUsedCustomImage.gUID))
             {
-                string str = JsonConvert.SerializeObject((object)houseUsedCustomImage);
+                string str = JsonConvert.SerializeObject(houseUsedCustomImage);
                 customImageDtoList.Add(str);
             }
         }
@@ -410,19 +410,19 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _roomDtoJson = (string)null;
-        string _boDaXianDtoJson = (string)null;
-        string _ceilPartitionDtoJson = (string)null;
-        string _product = (string)null;
+        string _roomDtoJson = null;
+        string _boDaXianDtoJson = null;
+        string _ceilPartitionDtoJson = null;
+        string _product = null;
         if (enSort == ThreeDUndoOrRedoType.AddFloorTexture || enSort == ThreeDUndoOrRedoType.AddBoDaXian || enSort == ThreeDUndoOrRedoType.AddBoDaXianFloorTexture || enSort == ThreeDUndoOrRedoType.AddDiaoDingArea || enSort == ThreeDUndoOrRedoType.ChangeDiaoDingArea || enSort == ThreeDUndoOrRedoType.ChangeFloorTexture || enSort == ThreeDUndoOrRedoType.ChangeBoDaXian || enSort == ThreeDUndoOrRedoType.Replace_ChangeBoDaXianTexture)
         {
             if (roomDto != null)
-                _roomDtoJson = JsonConvert.SerializeObject((object)roomDto);
+                _roomDtoJson = JsonConvert.SerializeObject(roomDto);
             if (boDaXianDto != null)
-                _boDaXianDtoJson = JsonConvert.SerializeObject((object)boDaXianDto);
+                _boDaXianDtoJson = JsonConvert.SerializeObject(boDaXianDto);
             _ceilPartitionDtoJson = ceilPartitionDto;
             if (product != null)
-                _product = JsonConvert.SerializeObject((object)product);
+                _product = JsonConvert.SerializeObject(product);
         }
         else
             return;
@@ -452,10 +452,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       RoomWallHoleDto roomWallHoleDto)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _roomProDtoJson = (string)null;
-        string _roomWallDoorDtoJson = (string)null;
-        string _roomWallWindowDtoJson = (string)null;
-        string _roomWallHoleDtoJson = (string)null;
+        string _roomProDtoJson = null;
+        string _roomWallDoorDtoJson = null;
+        string _roomWallWindowDtoJson = null;
+        string _roomWallHoleDtoJson = null;
         List<string> _roomproDtoJsonList = new List<string>();
         switch (enSort)
         {
@@ -463,13 +463,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             case ThreeDUndoOrRedoType.ChangeGuiZaoNiModelTexture:
             case ThreeDUndoOrRedoType.SetMatRefreshPro:
                 if (roomProDto != null)
-                    _roomProDtoJson = JsonConvert.SerializeObject((object)roomProDto);
+                    _roomProDtoJson = JsonConvert.SerializeObject(roomProDto);
                 if (roomWallDoorDto != null)
-                    _roomWallDoorDtoJson = JsonConvert.SerializeObject((object)roomWallDoorDto);
+                    _roomWallDoorDtoJson = JsonConvert.SerializeObject(roomWallDoorDto);
                 if (roomWallWindowDto != null)
-                    _roomWallWindowDtoJson = JsonConvert.SerializeObject((object)roomWallWindowDto);
+                    _roomWallWindowDtoJson = JsonConvert.SerializeObject(roomWallWindowDto);
                 if (roomWallHoleDto != null)
-                    _roomWallHoleDtoJson = JsonConvert.SerializeObject((object)roomWallHoleDto);
+                    _roomWallHoleDtoJson = JsonConvert.SerializeObject(roomWallHoleDto);
                 if (roomproDtoJsonList != null && roomproDtoJsonList.Count > 0)
                 {
                     _roomproDtoJsonList = roomproDtoJsonList;
@@ -504,20 +504,20 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
       RoomProductDto roomProDto)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string _roomWallDoorDtoJson = (string)null;
-        string _roomWallWindowDtoJson = (string)null;
-        string _roomWallHoleDtoJson = (string)null;
-        string _roomProDtoJson = (string)null;
+        string _roomWallDoorDtoJson = null;
+        string _roomWallWindowDtoJson = null;
+        string _roomWallHoleDtoJson = null;
+        string _roomProDtoJson = null;
         if (enSort == ThreeDUndoOrRedoType.ReplaceDefDoorWinHole || enSort == ThreeDUndoOrRedoType.ReplaceDefLiangZhu)
         {
             if (doorDto != null)
-                _roomWallDoorDtoJson = JsonConvert.SerializeObject((object)doorDto);
+                _roomWallDoorDtoJson = JsonConvert.SerializeObject(doorDto);
             if (winDto != null)
-                _roomWallWindowDtoJson = JsonConvert.SerializeObject((object)winDto);
+                _roomWallWindowDtoJson = JsonConvert.SerializeObject(winDto);
             if (holeDto != null)
-                _roomWallHoleDtoJson = JsonConvert.SerializeObject((object)holeDto);
+                _roomWallHoleDtoJson = JsonConvert.SerializeObject(holeDto);
             if (roomProDto != null)
-                _roomProDtoJson = JsonConvert.SerializeObject((object)roomProDto);
+                _roomProDtoJson = JsonConvert.SerializeObject(roomProDto);
         }
         else
             return;
@@ -608,7 +608,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             undoRedoStatus.canRedo = true;
         else
             undoRedoStatus.canRedo = false;
-        string data = JsonConvert.SerializeObject((object)undoRedoStatus);
+        string data = JsonConvert.SerializeObject(undoRedoStatus);
         CSencesController.Instance.fn3DUndoOrRedoDisplayStatus(data);
     }
 
@@ -773,7 +773,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         YaoXianDto _yaoXian = JsonConvert.DeserializeObject<YaoXianDto>(_data.yaoXianDtoJson);
         YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
-        _data.yaoXianDtoJson = JsonConvert.SerializeObject((object)yaoXianDtoByGuid);
+        _data.yaoXianDtoJson = JsonConvert.SerializeObject(yaoXianDtoByGuid);
         Products products = CSencesController.Instance.fnGetProducts(_yaoXian.YaoXianTex.ProductID);
         // fnGetProducts returning null would throw here; only null ModelList and empty lists are
         // guarded.
@@ -800,7 +800,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
             // A moulding that no longer exists is stored as the JSON text "null". On the next
             // replay that deserialises to null, and reading its GUID then throws.
-            stringList.Add(JsonConvert.SerializeObject((object)yaoXianDtoByGuid));
+            stringList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
             if (yaoXianDtoByGuid != null)
             {
                 Products products = CSencesController.Instance.fnGetProducts(_yaoXian.WallTex.ProductID);
@@ -813,15 +813,15 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     yaoXianDtoByGuid.WallTex.ProductID = _yaoXian.WallTex.ProductID;
                     yaoXianDtoByGuid.WallTex.ProductTexURL = _yaoXian.WallTex.ProductTexURL;
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(yaoXianDtoByGuid.WallTex.GUID);
-                    if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null && (UnityEngine.Object)product3DgObj.GetComponent<Renderer>() != (UnityEngine.Object)null && product3DgObj.GetComponent<Renderer>().materials != null)
+                    if (product3DgObj != null && product3DgObj.GetComponent<Renderer>() != null && product3DgObj.GetComponent<Renderer>().materials != null)
                         CHouse3D.cHouse3D.setWallDefMat(product3DgObj);
                     // Edge pieces are found by the texture GUID plus the suffixes "panding1" and
                     // "panding2" under the moulding parent.
                     GameObject subGameObjectBySubName1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding1");
-                    if ((UnityEngine.Object)subGameObjectBySubName1 != (UnityEngine.Object)null && (UnityEngine.Object)subGameObjectBySubName1.GetComponent<Renderer>() != (UnityEngine.Object)null && subGameObjectBySubName1.GetComponent<Renderer>().materials != null)
+                    if (subGameObjectBySubName1 != null && subGameObjectBySubName1.GetComponent<Renderer>() != null && subGameObjectBySubName1.GetComponent<Renderer>().materials != null)
                         CHouse3D.cHouse3D.setWallDefMat(subGameObjectBySubName1);
                     GameObject subGameObjectBySubName2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding2");
-                    if ((UnityEngine.Object)subGameObjectBySubName2 != (UnityEngine.Object)null && (UnityEngine.Object)subGameObjectBySubName2.GetComponent<Renderer>() != (UnityEngine.Object)null && subGameObjectBySubName2.GetComponent<Renderer>().materials != null)
+                    if (subGameObjectBySubName2 != null && subGameObjectBySubName2.GetComponent<Renderer>() != null && subGameObjectBySubName2.GetComponent<Renderer>().materials != null)
                         CHouse3D.cHouse3D.setWallDefMat(subGameObjectBySubName2);
                 }
             }
@@ -829,7 +829,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         _data.yaoXianDtoList.Clear();
         // The entry now holds the live state from before this replay, ready for the opposite
         // direction.
-        _data.yaoXianDtoList = new List<string>((IEnumerable<string>)stringList);
+        _data.yaoXianDtoList = new List<string>(stringList);
     }
 
     /// <summary>
@@ -845,7 +845,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         Products products = CSencesController.Instance.fnGetProducts(_hole.doorProductID);
         if (holeDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.holeDtoJsonStr = JsonConvert.SerializeObject((object)holeDataByGuid);
+        _data.holeDtoJsonStr = JsonConvert.SerializeObject(holeDataByGuid);
         // The last argument selects the opening kind: 1 door, 2 window and 3 hole, as used in the
         // three replace handlers here.
         DragEndCreateLoadingBox.replaceDoorWinHoleData(products, holeDataByGuid.gUID, false, 3);
@@ -860,7 +860,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         Products products = CSencesController.Instance.fnGetProducts(_win.doorProductID);
         if (windowDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.winDtoJsonStr = JsonConvert.SerializeObject((object)windowDataByGuid);
+        _data.winDtoJsonStr = JsonConvert.SerializeObject(windowDataByGuid);
         DragEndCreateLoadingBox.replaceDoorWinHoleData(products, windowDataByGuid.gUID, false, 2);
     }
 
@@ -873,7 +873,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         Products products = CSencesController.Instance.fnGetProducts(_door.doorProductID);
         if (doorDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.doorDtoJsonStr = JsonConvert.SerializeObject((object)doorDataByGuid);
+        _data.doorDtoJsonStr = JsonConvert.SerializeObject(doorDataByGuid);
         DragEndCreateLoadingBox.replaceDoorWinHoleData(products, doorDataByGuid.gUID, false, 1);
     }
 
@@ -890,7 +890,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         Products products = CSencesController.Instance.fnGetProducts(_pro.productID);
         if (productDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         DragEndCreateLoadingBox.replaceProductData(products, _pro.gUID, false);
     }
 
@@ -905,9 +905,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         bool flag = false;
         bool recover = false;
         string _doorGuid = "";
-        RoomWallDoorDto _wallDoorDto = (RoomWallDoorDto)null;
-        RoomWallWindowDto _wallWinDto = (RoomWallWindowDto)null;
-        RoomWallHoleDto _wallHoleDto = (RoomWallHoleDto)null;
+        RoomWallDoorDto _wallDoorDto = null;
+        RoomWallWindowDto _wallWinDto = null;
+        RoomWallHoleDto _wallHoleDto = null;
         if (_data.doorDtoJsonStr != null)
         {
             RoomWallDoorDto _table = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
@@ -924,7 +924,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             }
             // The live state is stored before the fields are overwritten, so the entry can be
             // replayed in the other direction.
-            _data.doorDtoJsonStr = JsonConvert.SerializeObject((object)_wallDoorDto);
+            _data.doorDtoJsonStr = JsonConvert.SerializeObject(_wallDoorDto);
             _wallDoorDto.isGaiaDefault = _table.isGaiaDefault;
             _wallDoorDto.DeleteStatus = _table.DeleteStatus;
             _wallDoorDto.originalSize = _table.originalSize;
@@ -951,7 +951,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             RoomWallWindowDto _table = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
             _wallWinDto = ShareMethods.GetWindowDataByGUID(_table.gUID);
-            _data.winDtoJsonStr = JsonConvert.SerializeObject((object)_wallWinDto);
+            _data.winDtoJsonStr = JsonConvert.SerializeObject(_wallWinDto);
             if (_wallWinDto.isGaiaDefault && !_table.isGaiaDefault)
                 flag = true;
             else if (!_wallWinDto.isGaiaDefault && _table.isGaiaDefault)
@@ -980,7 +980,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             RoomWallHoleDto _table = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
             _wallHoleDto = ShareMethods.GetHoleDataByGUID(_table.gUID);
-            _data.holeDtoJsonStr = JsonConvert.SerializeObject((object)_wallHoleDto);
+            _data.holeDtoJsonStr = JsonConvert.SerializeObject(_wallHoleDto);
             if (_wallHoleDto.isGaiaDefault && !_table.isGaiaDefault)
                 flag = true;
             else if (!_wallHoleDto.isGaiaDefault && _table.isGaiaDefault)
@@ -1027,14 +1027,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_wallDoorDto != null && _wallDoorDto.DeleteStatus == 0)
         {
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(_wallDoorDto.gUID + "_3D");
-            if ((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null)
+            if (product2DgObj != null)
                 product2DgObj.SetActive(true);
             // Default openings are restored as double-face attachments, created only when no "_3D"
             // object exists; the others are rebuilt from their product model.
             if (_wallDoorDto.isGaiaDefault)
             {
                 DoubleFaceAttachment attachmentByGuid = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallDoorDto.gUID);
-                if (attachmentByGuid != null && (UnityEngine.Object)GameObject.Find(attachmentByGuid.GUID + "_3D") == (UnityEngine.Object)null)
+                if (attachmentByGuid != null && GameObject.Find(attachmentByGuid.GUID + "_3D") == null)
                     AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(attachmentByGuid);
             }
             else
@@ -1045,18 +1045,18 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 ShareMethods.GetDoorInWall(_wallDoorDto.gUID, out dto, out _wallDoorDto);
                 Products products = CSencesController.Instance.fnGetProducts(_wallDoorDto.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(_wallDoorDto, (RoomWallWindowDto)null, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(_wallDoorDto, null, products));
             }
         }
         else if (_wallWinDto != null && _wallWinDto.DeleteStatus == 0)
         {
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(_wallWinDto.gUID + "_3D");
-            if ((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null)
+            if (product2DgObj != null)
                 product2DgObj.SetActive(true);
             if (_wallWinDto.isGaiaDefault)
             {
                 DoubleFaceAttachment attachmentByGuid = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallWinDto.gUID);
-                if (attachmentByGuid != null && (UnityEngine.Object)GameObject.Find(attachmentByGuid.GUID + "_3D") == (UnityEngine.Object)null)
+                if (attachmentByGuid != null && GameObject.Find(attachmentByGuid.GUID + "_3D") == null)
                     AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(attachmentByGuid);
             }
             else
@@ -1065,7 +1065,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 ShareMethods.GetWindowInWall(_wallWinDto.gUID, out dto, out _wallWinDto);
                 Products products = CSencesController.Instance.fnGetProducts(_wallWinDto.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D((RoomWallDoorDto)null, _wallWinDto, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(null, _wallWinDto, products));
             }
         }
         else
@@ -1073,12 +1073,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (_wallHoleDto == null || _wallHoleDto.DeleteStatus != 0)
                 return;
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(_wallHoleDto.gUID + "_3D");
-            if ((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null)
+            if (product2DgObj != null)
                 product2DgObj.SetActive(true);
             if (_wallHoleDto.isGaiaDefault)
             {
                 DoubleFaceAttachment attachmentByGuid = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallHoleDto.gUID);
-                if (attachmentByGuid != null && (UnityEngine.Object)GameObject.Find(attachmentByGuid.GUID + "_3D") == (UnityEngine.Object)null)
+                if (attachmentByGuid != null && GameObject.Find(attachmentByGuid.GUID + "_3D") == null)
                     AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(attachmentByGuid);
             }
             else
@@ -1099,8 +1099,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     private void UndoOrRedoAddFurniture(calvovik3DUndoAndRedoData _data, UndoOrRedoStatus status)
     {
-        RoomProductDto _roomPro = (RoomProductDto)null;
-        RoomProductDto _lastBeddingDto = (RoomProductDto)null;
+        RoomProductDto _roomPro = null;
+        RoomProductDto _lastBeddingDto = null;
         if (_data.proDtoJsonStr != null)
             _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
         if (_data.lastBeddingDtoJsonStr != null)
@@ -1128,7 +1128,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 if (_proDto.gUID == roomProductDto.gUID)
                 {
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(roomProductDto.gUID);
-                    if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                    if (product3DgObj != null)
                         ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
                     DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(_proDto.gUID);
                     DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(_proDto.gUID);
@@ -1155,7 +1155,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 roomProductDto.DeleteStatus = 0;
                 GameObject productGobj = ShareMethods.GetProductGObj(roomProductDto.gUID);
                 Products products = CSencesController.Instance.fnGetProducts(_proDto.productID);
-                if ((UnityEngine.Object)productGobj != (UnityEngine.Object)null)
+                if (productGobj != null)
                     productGobj.SetActive(true);
                 else if (products != null)
                     DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn2D(_proDto, products);
@@ -1181,7 +1181,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data.editJsonStr == null)
             return;
         AIRoomManager.current.oldHouseJson = _data.editJsonStr;
-        _data.editJsonStr = JsonConvert.SerializeObject((object)ShareMethods.currentProgramData);
+        _data.editJsonStr = JsonConvert.SerializeObject(ShareMethods.currentProgramData);
         CUserInterface.userInterface.fnCancelAiRoom();
     }
 
@@ -1210,7 +1210,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (subAllProduct.Count <= 0)
             return;
         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(subAllProduct[0]);
-        if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+        if (!(product3DgObj != null))
             return;
         ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
         foreach (string str in subAllProduct.ToList<string>())
@@ -1250,7 +1250,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 productDataByGuid.DeleteStatus = 0;
         }
         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
-        if ((UnityEngine.Object)groupNodeObjIn2D != (UnityEngine.Object)null)
+        if (groupNodeObjIn2D != null)
             groupNodeObjIn2D.SetActive(true);
         this.StartCoroutine(GroupController.Instance.create3DGroupByData(group));
     }
@@ -1260,7 +1260,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     private void UndoOrRedoSplitGroup(calvovik3DUndoAndRedoData _data, UndoOrRedoStatus status)
     {
-        HouseGroupProduct group = (HouseGroupProduct)null;
+        HouseGroupProduct group = null;
         if (_data.groupDtosJson != null && _data.groupDtosJson.Count > 0)
         {
             foreach (string groupDto in _data.groupDtosJson)
@@ -1285,7 +1285,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         HouseGroupProduct groupProductByGuid = GroupController.Instance.GetHouseGroupProductByGUID(group.GUID);
         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
-        if (!((UnityEngine.Object)groupNodeObjIn2D != (UnityEngine.Object)null) || groupProductByGuid == null)
+        if (!(groupNodeObjIn2D != null) || groupProductByGuid == null)
             return;
         groupNodeObjIn2D.SetActive(true);
         GameObject groupNodeObjIn3D = GroupController.Instance.getGroupNodeObjIn3D(group.GUID);
@@ -1300,14 +1300,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 {
                     GameObject productGobj = ShareMethods.GetProductGObj(subAllProduct[index]);
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(subAllProduct[index]);
-                    if ((UnityEngine.Object)productGobj != (UnityEngine.Object)null && productDataByGuid != null)
+                    if (productGobj != null && productDataByGuid != null)
                     {
                         productGobj.transform.parent = groupNodeObjIn2D.transform;
                         // A product's coordinate is stored as "x_y_0" in the parent node's local
                         // space. For example, a local position of (120, -40) gives "120_-40_0".
                         productDataByGuid.coordinate = productGobj.transform.localPosition.x.ToString() + "_" + productGobj.transform.localPosition.y.ToString() + "_0";
                     }
-                    if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null && (UnityEngine.Object)groupNodeObjIn3D != (UnityEngine.Object)null)
+                    if (product3DgObj != null && groupNodeObjIn3D != null)
                         product3DgObj.transform.parent = groupNodeObjIn3D.transform;
                 }
             }
@@ -1327,13 +1327,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 // one, which matches how RedoAddGroup finds children with key.Contains.
                 groupProductByGuid1.key = "_" + group.GUID + groupProductByGuid1.key;
                 ++groupProductByGuid1.Level;
-                if ((UnityEngine.Object)groupNodeObjIn2D1 != (UnityEngine.Object)null)
+                if (groupNodeObjIn2D1 != null)
                 {
                     groupNodeObjIn2D1.transform.parent = groupNodeObjIn2D.transform;
                     groupProductByGuid1.coordinate = groupNodeObjIn2D1.transform.localPosition.x.ToString() + "_" + groupNodeObjIn2D1.transform.localPosition.y.ToString() + "_0";
                 }
             }
-            if ((UnityEngine.Object)groupNodeObjIn3D1 != (UnityEngine.Object)null && (UnityEngine.Object)groupNodeObjIn3D != (UnityEngine.Object)null)
+            if (groupNodeObjIn3D1 != null && groupNodeObjIn3D != null)
                 groupNodeObjIn3D1.transform.parent = groupNodeObjIn3D.transform;
         }
     }
@@ -1346,7 +1346,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         HouseGroupProduct groupProductByGuid = GroupController.Instance.GetHouseGroupProductByGUID(group.GUID);
         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
-        if (!((UnityEngine.Object)groupNodeObjIn2D != (UnityEngine.Object)null) || groupProductByGuid == null)
+        if (!(groupNodeObjIn2D != null) || groupProductByGuid == null)
             return;
         GroupController.Instance.deleteGroup(groupProductByGuid);
         for (int index = groupNodeObjIn2D.transform.childCount - 1; index >= 0; --index)
@@ -1357,10 +1357,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (productDataByGuid != null)
             {
                 productDataByGuid.coordinate = gameObject.transform.localPosition.x.ToString() + "_" + gameObject.transform.localPosition.y.ToString() + "_0";
-                if ((UnityEngine.Object)ShareMethods.GetProduct3DGObj(productDataByGuid.gUID) != (UnityEngine.Object)null)
+                if (ShareMethods.GetProduct3DGObj(productDataByGuid.gUID) != null)
                 {
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-                    if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                    if (product3DgObj != null)
                         product3DgObj.transform.parent = GlobalObject.furniturePanel.transform;
                 }
             }
@@ -1370,10 +1370,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 if (childGroup != null)
                 {
                     childGroup.coordinate = gameObject.transform.localPosition.x.ToString() + "_" + gameObject.transform.localPosition.y.ToString() + "_0";
-                    if ((UnityEngine.Object)GroupController.Instance.getGroupNodeObjIn3D(childGroup.GUID) != (UnityEngine.Object)null)
+                    if (GroupController.Instance.getGroupNodeObjIn3D(childGroup.GUID) != null)
                     {
                         GameObject groupNodeObjIn3D = GroupController.Instance.getGroupNodeObjIn3D(childGroup.GUID);
-                        if ((UnityEngine.Object)groupNodeObjIn3D != (UnityEngine.Object)null)
+                        if (groupNodeObjIn3D != null)
                             groupNodeObjIn3D.transform.parent = GlobalObject.furniturePanel.transform;
                     }
                 }
@@ -1390,12 +1390,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data.roomDtoJson != null)
         {
             RoomDto dto = JsonConvert.DeserializeObject<RoomDto>(_data.roomDtoJson);
-            RoomDto _room = (RoomDto)null;
+            RoomDto _room = null;
             foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
             {
                 if (room != null && room.DeleteStatus != 1 && room.gUID == dto.gUID)
                 {
-                    _data.roomDtoJson = JsonConvert.SerializeObject((object)room);
+                    _data.roomDtoJson = JsonConvert.SerializeObject(room);
                     room.floorCategoryID = dto.floorCategoryID;
                     room.floorMaterialArea = dto.floorMaterialArea;
                     room.floorTextureColor = dto.floorTextureColor;
@@ -1406,7 +1406,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     break;
                 }
             }
-            GameObject floorObj = (GameObject)null;
+            GameObject floorObj = null;
             // _room is null when no live, undeleted room has the stored GUID, and this line then
             // throws.
             ShareMethods.GetRoom3DFloorByRoomGUID(_room.gUID, out floorObj);
@@ -1416,7 +1416,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 Products _products = CSencesController.Instance.fnGetProducts(_room.floorTextureID);
                 // Waits for the floor load before setting UVs, or the offsets would be applied to
                 // a mesh that is about to be replaced.
-                yield return (object)DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBox(_room, _products);
+                yield return DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBox(_room, _products);
                 if (_room.FloorTex != null && _room.FloorTex.ProductID != null && _room.FloorTex.ProductID.Length > 0)
                 {
                     if (!string.IsNullOrEmpty(_room.FloorTex.TexOffset))
@@ -1451,7 +1451,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 return;
             BoDaXianDto _bodaxianDto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
             GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, _bodaxianDto.GUID);
-            ChangeProduct.Instance.modifyDeleteBoDaXian((Params)null, subGameObjectBySubName, true);
+            ChangeProduct.Instance.modifyDeleteBoDaXian(null, subGameObjectBySubName, true);
         }
         else
         {
@@ -1481,21 +1481,21 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         if (_data == null)
             return;
-        List<CeilingPartitionDto> _ceilPartitionList = (List<CeilingPartitionDto>)null;
+        List<CeilingPartitionDto> _ceilPartitionList = null;
         if (!string.IsNullOrEmpty(_data.ceilPartitionDtoJson))
             _ceilPartitionList = JsonConvert.DeserializeObject<List<CeilingPartitionDto>>(_data.ceilPartitionDtoJson);
         RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
         if (roomDtoDataByGuid == null || _ceilPartitionList == null)
             return;
-        _data.ceilPartitionDtoJson = JsonConvert.SerializeObject((object)roomDtoDataByGuid.CeilingPartitionList);
+        _data.ceilPartitionDtoJson = JsonConvert.SerializeObject(roomDtoDataByGuid.CeilingPartitionList);
         roomDtoDataByGuid.CeilingPartitionList = _ceilPartitionList;
         // Walks children from the last index down so that Destroy during the loop does not skip
         // any. Partitions not in the restored list are removed.
         for (int index = GlobalObject.CeilingPartitionParent.transform.childCount - 1; index >= 0; --index)
         {
             Transform child = GlobalObject.CeilingPartitionParent.transform.GetChild(index);
-            if ((UnityEngine.Object)child != (UnityEngine.Object)null && (UnityEngine.Object)child.gameObject != (UnityEngine.Object)null && !roomDtoDataByGuid.CeilingPartitionList.Exists((Predicate<CeilingPartitionDto>)(t => t.GUID == child.name)))
-                UnityEngine.Object.Destroy((UnityEngine.Object)child.gameObject);
+            if (child != null && child.gameObject != null && !roomDtoDataByGuid.CeilingPartitionList.Exists((Predicate<CeilingPartitionDto>)(t => t.GUID == child.name)))
+                UnityEngine.Object.Destroy(child.gameObject);
         }
         foreach (CeilingPartitionDto ceilingPartition in roomDtoDataByGuid.CeilingPartitionList)
             DrawCeilingPartition.current.RefreshCeilingPartitionMesh(ceilingPartition);
@@ -1516,7 +1516,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (roomDtoDataByGuid == null)
                 return;
             RoomDto roomDto = JsonConvert.DeserializeObject<RoomDto>(_data.roomDtoJson);
-            _data.roomDtoJson = JsonConvert.SerializeObject((object)roomDtoDataByGuid);
+            _data.roomDtoJson = JsonConvert.SerializeObject(roomDtoDataByGuid);
             // Property copy into the live CeilingTex; the live room was serialised first so the
             // swap keeps the old values.
             ZFTools.CopyProps<MyTextureDto>(roomDto.CeilingTex, roomDtoDataByGuid.CeilingTex);
@@ -1531,14 +1531,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             }
             else
             {
-                GameObject partitionCeilG3dObj = (GameObject)null;
-                GameObject partitionFloorG3dObj = (GameObject)null;
+                GameObject partitionCeilG3dObj = null;
+                GameObject partitionFloorG3dObj = null;
                 ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(roomDtoDataByGuid.gUID, out partitionCeilG3dObj, out partitionFloorG3dObj);
-                if (!((UnityEngine.Object)partitionCeilG3dObj != (UnityEngine.Object)null))
+                if (!(partitionCeilG3dObj != null))
                     return;
                 ChangeFloorMaterial.changeFloorMaterial(partitionCeilG3dObj, false);
                 partitionCeilG3dObj.GetComponent<Renderer>().material.color = Color.white;
-                partitionCeilG3dObj.GetComponent<Renderer>().material.mainTexture = (Texture)null;
+                partitionCeilG3dObj.GetComponent<Renderer>().material.mainTexture = null;
             }
         }
         else
@@ -1546,21 +1546,21 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (string.IsNullOrEmpty(_data.proDtoJsonStr))
                 return;
             RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-            if (!((UnityEngine.Object)ShareMethods.GetProduct3DGObj(_roomPro.gUID) != (UnityEngine.Object)null))
+            if (!(ShareMethods.GetProduct3DGObj(_roomPro.gUID) != null))
                 return;
             RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
             if (productDataByGuid == null)
                 return;
-            _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+            _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
             productDataByGuid.liangZhuTexProID = _roomPro.liangZhuTexProID;
             productDataByGuid.liangZhuTexProImgDownloadURL = _roomPro.liangZhuTexProImgDownloadURL;
             GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null))
                 return;
             // The model is expected under child 0; a sub-object whose name contains "_xnt" marks
             // where the beam-column texture goes.
             GameObject gameObject1 = product3DgObj.transform.GetChild(0).gameObject;
-            GameObject gameObject2 = (GameObject)null;
+            GameObject gameObject2 = null;
             for (int index = 0; index < gameObject1.transform.childCount; ++index)
             {
                 if (gameObject1.transform.GetChild(index).gameObject.name.ToLower().Contains("_xnt"))
@@ -1569,7 +1569,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     break;
                 }
             }
-            if ((UnityEngine.Object)gameObject2 == (UnityEngine.Object)null)
+            if (gameObject2 == null)
                 return;
             if (!string.IsNullOrEmpty(productDataByGuid.liangZhuTexProID) && !string.IsNullOrEmpty(productDataByGuid.liangZhuTexProImgDownloadURL))
             {
@@ -1584,7 +1584,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 {
                     GameObject gameObject3 = gameObject1.transform.GetChild(index).gameObject;
                     if (!gameObject3.name.ToLower().Contains("_xnt"))
-                        gameObject3.GetComponent<Renderer>().material.mainTexture = (Texture)null;
+                        gameObject3.GetComponent<Renderer>().material.mainTexture = null;
                 }
             }
         }
@@ -1602,7 +1602,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(_dto.GUID);
         if (bodaxianDtoByGuid == null)
             return;
-        _data.boDaXianDtoJson = JsonConvert.SerializeObject((object)bodaxianDtoByGuid);
+        _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
         bodaxianDtoByGuid.FloorTex = _dto.FloorTex;
         GameObject subGameObjectBySubName1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.BoDaXianParent_2D, bodaxianDtoByGuid.GUID);
         GameObject subGameObjectBySubName2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, bodaxianDtoByGuid.GUID);
@@ -1641,7 +1641,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     private void backDoorWinHole(string door, string window, string hole, out string guid)
     {
-        RoomWallDto _wall = (RoomWallDto)null;
+        RoomWallDto _wall = null;
         if (!string.IsNullOrEmpty(door))
         {
             RoomWallDoorDto roomWallDoorDto1 = JsonConvert.DeserializeObject<RoomWallDoorDto>(door);
@@ -1653,7 +1653,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 ZFTools.CopyProps<RoomWallDoorDto>(roomWallDoorDto1, doorDataByGuid);
                 Products products = CSencesController.Instance.fnGetProducts(doorDataByGuid.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(doorDataByGuid, (RoomWallWindowDto)null, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(doorDataByGuid, null, products));
                 CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_wall);
             }
         }
@@ -1668,7 +1668,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 ZFTools.CopyProps<RoomWallWindowDto>(roomWallWindowDto, windowDataByGuid);
                 Products products = CSencesController.Instance.fnGetProducts(windowDataByGuid.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D((RoomWallDoorDto)null, windowDataByGuid, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(null, windowDataByGuid, products));
                 CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_wall);
             }
         }
@@ -1688,7 +1688,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             }
         }
         else
-            guid = (string)null;
+            guid = null;
     }
 
     /// <summary>
@@ -1700,7 +1700,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.editJsonStr))
             return;
         Vector3 dest = ShareMethods.shareMethods.v3StringToV3(_data.editJsonStr);
-        RoomWallDto _wall = (RoomWallDto)null;
+        RoomWallDto _wall = null;
         if (!string.IsNullOrEmpty(_data.doorDtoJsonStr))
         {
             RoomWallDoorDto _htemp = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
@@ -1710,7 +1710,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             ShareMethods.GetDoorInWall(doorDataByGuid.gUID, out _wall, out doorDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(doorDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null) || !((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null) || !(product2DgObj != null))
                 return;
             // The stored value is localPosition, but it is applied below as world position. Replay
             // is symmetric only while the parent adds no offset.
@@ -1719,8 +1719,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             // World x and z are multiplied by exceptNum to get plan units; the distance from the
             // wall's first point then becomes distanceFromStart.
             Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
-            RoomPointDto _wallPoint = (RoomPointDto)null;
-            RoomPointDto _wallPoint2 = (RoomPointDto)null;
+            RoomPointDto _wallPoint = null;
+            RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
             double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), vector2);
             doorDataByGuid.distanceFromStart = num;
@@ -1741,13 +1741,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             ZFTools.CopyProps<RoomWallWindowDto>(_htemp, windowDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(windowDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null) || !((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null) || !(product2DgObj != null))
                 return;
             _data.editJsonStr = product3DgObj.transform.localPosition.ToString("F6");
             product3DgObj.transform.position = dest;
             Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
-            RoomPointDto _wallPoint = (RoomPointDto)null;
-            RoomPointDto _wallPoint2 = (RoomPointDto)null;
+            RoomPointDto _wallPoint = null;
+            RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
             double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), vector2);
             windowDataByGuid.distanceFromStart = num;
@@ -1768,15 +1768,15 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             ZFTools.CopyProps<RoomWallHoleDto>(_htemp, holeDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(holeDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null) || !((UnityEngine.Object)product2DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null) || !(product2DgObj != null))
                 return;
             _data.editJsonStr = product3DgObj.transform.localPosition.ToString("F6");
             // Holes keep their height from marginFloor, and their plan point is the scaled 3D
             // position, as in the door and window branches.
             product3DgObj.transform.position = new Vector3(dest.x, (float)holeDataByGuid.marginFloor / ShareMethods.exceptNum, dest.z);
             Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
-            RoomPointDto _wallPoint = (RoomPointDto)null;
-            RoomPointDto _wallPoint2 = (RoomPointDto)null;
+            RoomPointDto _wallPoint = null;
+            RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
             double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), vector2);
             holeDataByGuid.distanceFromStart = num;
@@ -1799,12 +1799,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
         if (productDataByGuid == null)
             return;
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         ZFTools.CopyProps<RoomProductDto>(_roomPro, productDataByGuid);
         if (productDataByGuid.DeleteStatus == 0)
         {
             GameObject productGobj = ShareMethods.GetProductGObj(productDataByGuid.gUID);
-            if ((UnityEngine.Object)productGobj != (UnityEngine.Object)null)
+            if (productGobj != null)
                 productGobj.SetActive(true);
             Products products = CSencesController.Instance.fnGetProducts(productDataByGuid.productID);
             if (products == null)
@@ -1812,7 +1812,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (products.proSort == ProduceSortList.defaultGuiZaoNiChanPin)
             {
                 GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-                if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+                if (!(product3DgObj != null))
                 {
                     DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(productDataByGuid, products);
                     return;
@@ -1848,7 +1848,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         else
         {
             GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null))
                 return;
             FurnitureSize2D.Instance.DestroyLabel(productDataByGuid.gUID);
             ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
@@ -1887,7 +1887,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         float result2 = 0.0f;
         float.TryParse(strArray2[0], out result1);
         float.TryParse(strArray2[1], out result2);
-        if ((UnityEngine.Object)_3Dobj != (UnityEngine.Object)null)
+        if (_3Dobj != null)
         {
             // Floor items, and categories 7396, 10110 and 3305, scale the model child; wall and
             // ceiling items scale the root. Unity's y and z are swapped, so height goes on y.
@@ -1900,18 +1900,18 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             _3Dobj.transform.localPosition = new Vector3(result1 / ShareMethods.exceptNum, (float)CurProduct.marginFloor / ShareMethods.exceptNum, result2 / ShareMethods.exceptNum);
             CheckCabinetCollider.checkCurDragCabinetCollider(CurProduct);
         }
-        if (!((UnityEngine.Object)_2dobj != (UnityEngine.Object)null))
+        if (!(_2dobj != null))
             return;
         // The 2D widget size in pixels is the real size divided by furnitureScale, truncated to an
         // int.
         int num7 = (int)((double)num1 / (double)ShareMethods.furnitureScale);
         int num8 = (int)((double)num3 / (double)ShareMethods.furnitureScale);
-        if ((UnityEngine.Object)_2dobj.GetComponent<UITexture>() != (UnityEngine.Object)null && (UnityEngine.Object)_2dobj.GetComponent<UITexture>().GetComponent<UIWidget>() != (UnityEngine.Object)null)
+        if (_2dobj.GetComponent<UITexture>() != null && _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>() != null)
         {
             _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>().width = num7;
             _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>().height = num8;
         }
-        if ((UnityEngine.Object)_2dobj.GetComponent<BoxCollider>() != (UnityEngine.Object)null)
+        if (_2dobj.GetComponent<BoxCollider>() != null)
             _2dobj.GetComponent<BoxCollider>().size = new Vector3((float)num7, (float)num8, 1f);
         DrawRoomScript.drawRoomScript.SetSingleFurnitureSize("", _2dobj, DrawRoomScript.drawRoomScript.IsLengthShow);
         _2dobj.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (float)CurProduct.angle));
@@ -1930,11 +1930,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
             if (productDataByGuid == null)
                 return;
-            _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+            _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
             GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null))
                 return;
-            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_roomPro.miniModelChangeMat);
+            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
         }
         else if (!string.IsNullOrEmpty(_data.doorDtoJsonStr))
@@ -1943,11 +1943,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(_roomPro.gUID);
             if (doorDataByGuid == null)
                 return;
-            _data.doorDtoJsonStr = JsonConvert.SerializeObject((object)doorDataByGuid);
+            _data.doorDtoJsonStr = JsonConvert.SerializeObject(doorDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null))
                 return;
-            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_roomPro.miniModelChangeMat);
+            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
         }
         else if (!string.IsNullOrEmpty(_data.winDtoJsonStr))
@@ -1956,11 +1956,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(_roomPro.gUID);
             if (windowDataByGuid == null)
                 return;
-            _data.winDtoJsonStr = JsonConvert.SerializeObject((object)windowDataByGuid);
+            _data.winDtoJsonStr = JsonConvert.SerializeObject(windowDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null))
                 return;
-            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_roomPro.miniModelChangeMat);
+            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
         }
         else
@@ -1971,11 +1971,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(_roomPro.gUID);
             if (holeDataByGuid == null)
                 return;
-            _data.holeDtoJsonStr = JsonConvert.SerializeObject((object)holeDataByGuid);
+            _data.holeDtoJsonStr = JsonConvert.SerializeObject(holeDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
-            if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+            if (!(product3DgObj != null))
                 return;
-            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_roomPro.miniModelChangeMat);
+            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
         }
     }
@@ -2002,9 +2002,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (doorDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)temp.miniModelChangeMat);
+                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
                         }
                     }
@@ -2019,9 +2019,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (holeDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)temp.miniModelChangeMat);
+                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
                         }
                     }
@@ -2036,9 +2036,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (windowDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)temp.miniModelChangeMat);
+                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
                         }
                     }
@@ -2053,9 +2053,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (productDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)temp.miniModelChangeMat);
+                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
                         }
                     }
@@ -2078,9 +2078,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (productDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_topro.miniModelChangeMat);
+                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
                         }
                     }
@@ -2098,9 +2098,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (doorDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_topro.miniModelChangeMat);
+                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
                         }
                     }
@@ -2118,9 +2118,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (holeDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_topro.miniModelChangeMat);
+                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
                         }
                     }
@@ -2141,9 +2141,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (temp != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(temp.gUID);
-                        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                        if (product3DgObj != null)
                         {
-                            temp.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>((IEnumerable<RoomProductMiniModelChangeMat>)_topro.miniModelChangeMat);
+                            temp.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, temp.miniModelChangeMat, temp.doorProductID, false);
                         }
                     }
@@ -2163,13 +2163,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             RoomDto _room = JsonConvert.DeserializeObject<RoomDto>(_data.roomDtoJson);
             RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(_room.gUID);
-            GameObject _floor = (GameObject)null;
+            GameObject _floor = null;
             ShareMethods.GetRoom3DFloorByRoomGUID(roomDtoDataByGuid.gUID, out _floor);
             if (status == UndoOrRedoStatus.UndoStatus)
             {
                 ZFTools.CopyProps<MyTextureDto>(_room.FloorTex, roomDtoDataByGuid.FloorTex);
                 Products _products = CSencesController.Instance.fnGetProducts(_room.floorTextureID);
-                yield return (object)DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBox(_room, _products);
+                yield return DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBox(_room, _products);
             }
             else if (status == UndoOrRedoStatus.RedoStatus && !string.IsNullOrEmpty(_data.editJsonStr))
                 ShareMethods.SetNewFloorUVMeshChange(_floor, _data.editJsonStr);
@@ -2223,7 +2223,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         Products products = CSencesController.Instance.fnGetProducts(_boDaXian.BoDaXianTex.ProductID);
         if (bodaxianDtoByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.boDaXianDtoJson = JsonConvert.SerializeObject((object)bodaxianDtoByGuid);
+        _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
         if (bodaxianDtoByGuid.BoDaXianWalls == null || bodaxianDtoByGuid.BoDaXianWalls.Count <= 0)
             return;
         DragEndCreateLoadingBox.replaceBoDaXianData(products, bodaxianDtoByGuid.BoDaXianWalls[0].GUID);
@@ -2239,16 +2239,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         BoDaXianDto _temp1 = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
         GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, _temp1.GUID);
-        if ((UnityEngine.Object)subGameObjectBySubName != (UnityEngine.Object)null)
+        if (subGameObjectBySubName != null)
         {
             FurnitureInfo3D component = subGameObjectBySubName.GetComponent<FurnitureInfo3D>();
-            _data.boDaXianDtoJson = JsonConvert.SerializeObject((object)component.boDaXianDto);
+            _data.boDaXianDtoJson = JsonConvert.SerializeObject(component.boDaXianDto);
             component.boDaXianDto = _temp1;
             // component is used on the lines above before this null check runs.
-            if (!((UnityEngine.Object)component != (UnityEngine.Object)null) || component.boDaXianDto == null)
+            if (!(component != null) || component.boDaXianDto == null)
                 return;
             if (component.boDaXianDto.DeleteStatus == 1)
-                ChangeProduct.Instance.modifyDeleteBoDaXian((Params)null, subGameObjectBySubName, true);
+                ChangeProduct.Instance.modifyDeleteBoDaXian(null, subGameObjectBySubName, true);
             else
                 DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
         }
@@ -2268,7 +2268,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         CeilingPartitionDto tempCeilPartition = JsonConvert.DeserializeObject<CeilingPartitionDto>(_data.ceilPartitionDtoJson);
         GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, tempCeilPartition.GUID);
         RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
-        if ((UnityEngine.Object)subGameObjectBySubName != (UnityEngine.Object)null)
+        if (subGameObjectBySubName != null)
         {
             if (status == UndoOrRedoStatus.UndoStatus)
             {
@@ -2293,7 +2293,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 roomDtoDataByGuid.CeilingPartitionList.Add(tempCeilPartition);
             DrawCeilingPartition.current.RefreshCeilingPartitionMesh(tempCeilPartition);
             GameObject partitionObject = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, tempCeilPartition.GUID);
-            if ((UnityEngine.Object)partitionObject != (UnityEngine.Object)null)
+            if (partitionObject != null)
                 DrawCeilingPartition.current.setCeilingGObjClockwise(partitionObject, false);
         }
         if (roomDtoDataByGuid == null)
@@ -2307,10 +2307,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 if (ceilingPartitionPoint != null)
                 {
                     GameObject partitionPointObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, ceilingPartitionPoint.GUID);
-                    if ((UnityEngine.Object)partitionPointObj != (UnityEngine.Object)null)
+                    if (partitionPointObj != null)
                     {
-                        UnityEngine.Object.Destroy((UnityEngine.Object)partitionPointObj);
-                        partitionPointObj = (GameObject)null;
+                        UnityEngine.Object.Destroy(partitionPointObj);
+                        partitionPointObj = null;
                     }
                 }
             }
@@ -2328,14 +2328,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 111");
         RoomProductDto _dto = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
         RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_dto.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         productDataByGuid.coordinate = _dto.coordinate;
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 222");
         // Stacking links are changed when either the live product or the snapshot sits on
         // another product.
         if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID) || !string.IsNullOrEmpty(_dto.UpProductGUID))
         {
-            RoomProductDto productDataByGuid1 = string.IsNullOrEmpty(productDataByGuid.UpProductGUID) ? (RoomProductDto)null : ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
+            RoomProductDto productDataByGuid1 = string.IsNullOrEmpty(productDataByGuid.UpProductGUID) ? null : ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
             if (productDataByGuid1 != null)
                 productDataByGuid1.delProToOnProductGUIDList(productDataByGuid);
             productDataByGuid.UpProductGUID = _dto.UpProductGUID;
@@ -2344,14 +2344,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 333");
         if (_dto.OnProductGUIDList != null)
-            productDataByGuid.OnProductGUIDList = new List<string>((IEnumerable<string>)_dto.OnProductGUIDList);
+            productDataByGuid.OnProductGUIDList = new List<string>(_dto.OnProductGUIDList);
         else
             productDataByGuid.OnProductGUIDList = new List<string>();
         productDataByGuid.OnProductsGUID = _dto.OnProductsGUID;
         productDataByGuid.marginFloor = _dto.marginFloor;
-        _dto = (RoomProductDto)null;
+        _dto = null;
         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-        if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+        if (product3DgObj != null)
         {
             CHouse3D_Drag.lastPosition = product3DgObj.transform.position;
             // The positions of stacked products are recorded before and after the move so
@@ -2366,7 +2366,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             CHouse2D_API.MoveProductEnd(product3DgObj);
         }
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 555");
-        if ((UnityEngine.Object)ShareMethods.shareMethods.my3DDragArrow != (UnityEngine.Object)null)
+        if (ShareMethods.shareMethods.my3DDragArrow != null)
             ShareMethods.shareMethods.my3DDragArrow.setArrowPosition();
         if (productDataByGuid.checkCustomCabinet())
             DrawWallSizeInfo.current.refreshWallSize();
@@ -2389,7 +2389,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
                 if (wallDataByGuid != null)
                 {
-                    string str1 = JsonConvert.SerializeObject((object)wallDataByGuid);
+                    string str1 = JsonConvert.SerializeObject(wallDataByGuid);
                     _data.wallDtoJsonStr = str1;
                     wallDataByGuid.isTextureA = dto.isTextureA;
                     wallDataByGuid.WallmeshATextureID = dto.WallmeshATextureID;
@@ -2422,7 +2422,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
                         if (wallDataByGuid != null)
                         {
-                            string str2 = JsonConvert.SerializeObject((object)wallDataByGuid);
+                            string str2 = JsonConvert.SerializeObject(wallDataByGuid);
                             stringList.Add(str2);
                             wallDataByGuid.isTextureA = _temp.isTextureA;
                             wallDataByGuid.WallmeshATextureID = _temp.WallmeshATextureID;
@@ -2468,7 +2468,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
                 if (wallDataByGuid != null)
                 {
-                    string str = JsonConvert.SerializeObject((object)wallDataByGuid);
+                    string str = JsonConvert.SerializeObject(wallDataByGuid);
                     _data.wallDtoJsonStr = str;
                     if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                     {
@@ -2505,7 +2505,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
                         if (wallDataByGuid != null)
                         {
-                            string str2 = JsonConvert.SerializeObject((object)wallDataByGuid);
+                            string str2 = JsonConvert.SerializeObject(wallDataByGuid);
                             stringList.Add(str2);
                             if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                             {
@@ -2538,7 +2538,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         foreach (RoomWallDto wall in wallList)
         {
             GameObject wallObject = ShareMethods.GetWall3DGObj(wall);
-            if ((UnityEngine.Object)wallObject != (UnityEngine.Object)null)
+            if (wallObject != null)
                 CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wall, wallObject);
         }
     }
@@ -2558,7 +2558,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
                 if (wallDataByGuid != null)
                 {
-                    string str = JsonConvert.SerializeObject((object)wallDataByGuid);
+                    string str = JsonConvert.SerializeObject(wallDataByGuid);
                     _data.wallDtoJsonStr = str;
                     if (wallDataByGuid.YaoXianList != null)
                     {
@@ -2594,7 +2594,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
                         if (wallDataByGuid != null)
                         {
-                            string str2 = JsonConvert.SerializeObject((object)wallDataByGuid);
+                            string str2 = JsonConvert.SerializeObject(wallDataByGuid);
                             stringList.Add(str2);
                             if (wallDataByGuid.YaoXianList != null)
                             {
@@ -2637,7 +2637,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
         RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         productDataByGuid.coordinate = _roomPro.coordinate;
         productDataByGuid.ProductFloor.ProductID = _roomPro.ProductFloor.ProductID;
         productDataByGuid.ProductFloor.ProductTexURL = _roomPro.ProductFloor.ProductTexURL;
@@ -2658,13 +2658,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
         RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         productDataByGuid.liangZhuTexProID = _roomPro.liangZhuTexProID;
         productDataByGuid.liangZhuTexProImgDownloadURL = _roomPro.liangZhuTexProImgDownloadURL;
         productDataByGuid.liangZhuTexProTexWidth = _roomPro.liangZhuTexProTexWidth;
         productDataByGuid.liangZhuTexProTexHeight = _roomPro.liangZhuTexProTexHeight;
         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-        if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null) || product3DgObj.transform.childCount <= 0 || !((UnityEngine.Object)product3DgObj.transform.GetChild(0) != (UnityEngine.Object)null))
+        if (!(product3DgObj != null) || product3DgObj.transform.childCount <= 0 || !(product3DgObj.transform.GetChild(0) != null))
             return;
         GameObject gameObject = product3DgObj.transform.GetChild(0).gameObject;
         for (int index = 0; index < gameObject.transform.childCount; ++index)
@@ -2672,13 +2672,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             GameObject _tempObj = gameObject.transform.GetChild(index).gameObject;
             if (!_tempObj.name.ToLower().Contains("_xnt"))
             {
-                _tempObj.GetComponent<Renderer>().material.mainTexture = (Texture)null;
+                _tempObj.GetComponent<Renderer>().material.mainTexture = null;
                 // 240/255 on each channel gives the plain light grey used for an untextured
                 // column.
                 _tempObj.GetComponent<Renderer>().material.color = new Color(240f / 255f, 240f / 255f, 240f / 255f);
             }
         }
-        if (string.IsNullOrEmpty(productDataByGuid.liangZhuTexProID) || !((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null))
+        if (string.IsNullOrEmpty(productDataByGuid.liangZhuTexProID) || !(product3DgObj != null))
             return;
         Products products = CSencesController.Instance.fnGetProducts(productDataByGuid.productID);
         DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuMeshTexture(products, product3DgObj, productDataByGuid);
@@ -2697,13 +2697,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
         RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         productDataByGuid.zhuZiTiJiaoXianID = _roomPro.zhuZiTiJiaoXianID;
         productDataByGuid.zhuZiTiJiaoXianHeight = _roomPro.zhuZiTiJiaoXianHeight;
         productDataByGuid.zhuZiDingXianID = _roomPro.zhuZiDingXianID;
         productDataByGuid.zhuZiDingXianHeight = _roomPro.zhuZiDingXianHeight;
         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-        if (!((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null) || product3DgObj.transform.childCount <= 0 || !((UnityEngine.Object)product3DgObj.transform.GetChild(0) != (UnityEngine.Object)null))
+        if (!(product3DgObj != null) || product3DgObj.transform.childCount <= 0 || !(product3DgObj.transform.GetChild(0) != null))
             return;
         if (_data.type == ThreeDUndoOrRedoType.OnPillar_AddTiJiaoXian || _data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
         {
@@ -2728,7 +2728,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
         RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject((object)productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
         if (productDataByGuid.zhuZiYaoXianList != null)
         {
             foreach (YaoXianDto zhuZiYaoXian in productDataByGuid.zhuZiYaoXianList)
@@ -2744,7 +2744,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (zhuZiYaoXian != null)
                 {
-                    Debug.Log((object)("_yaoXian guid = " + zhuZiYaoXian.GUID + " _yaoXian = " + zhuZiYaoXian.MarginFloor.ToString()));
+                    Debug.Log(("_yaoXian guid = " + zhuZiYaoXian.GUID + " _yaoXian = " + zhuZiYaoXian.MarginFloor.ToString()));
                     productDataByGuid.zhuZiYaoXianList.Add(zhuZiYaoXian.Clone());
                 }
             }
@@ -2777,9 +2777,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(proDtoJson);
                 if (status == UndoOrRedoStatus.UndoStatus)
-                    this.UndoAddFurniture(_roomPro, (RoomProductDto)null);
+                    this.UndoAddFurniture(_roomPro, null);
                 else if (status == UndoOrRedoStatus.RedoStatus)
-                    this.RedoAddFurniture(_roomPro, (RoomProductDto)null);
+                    this.RedoAddFurniture(_roomPro, null);
             }
         }
     }
@@ -2796,7 +2796,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             foreach (string groupDto in _data.groupDtosJson)
             {
                 HouseGroupProduct tempDto = JsonConvert.DeserializeObject<HouseGroupProduct>(groupDto);
-                HouseGroupProduct curGroup = (HouseGroupProduct)null;
+                HouseGroupProduct curGroup = null;
                 foreach (HouseGroupProduct groupProduct in ShareMethods.currentProgramData.groupProductList)
                 {
                     if (groupProduct != null && groupProduct.GUID == tempDto.GUID)
@@ -2809,7 +2809,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 // groups already changed are left in the new state.
                 if (curGroup == null)
                     return;
-                stringList.Add(JsonConvert.SerializeObject((object)curGroup));
+                stringList.Add(JsonConvert.SerializeObject(curGroup));
                 bool isChange = false;
                 if (curGroup.DeleteStatus != tempDto.DeleteStatus)
                     isChange = true;
@@ -2842,17 +2842,17 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             float.TryParse(strArray[0], out result1);
                             float.TryParse(strArray[1], out result2);
                         }
-                        if ((UnityEngine.Object)groupNodeObjIn2D != (UnityEngine.Object)null)
+                        if (groupNodeObjIn2D != null)
                         {
                             groupNodeObjIn2D.transform.localPosition = new Vector3(result1, result2, groupNodeObjIn2D.transform.localPosition.z);
                             ChangeProduct.Instance.MirrorOverturn(curGroup.FlipStatus, groupNodeObjIn2D, false, true);
                             groupNodeObjIn2D.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (float)curGroup.angel));
                             FurnitureSize2D.Instance.GroupSetLabels(curGroup);
                         }
-                        if ((UnityEngine.Object)groupNodeObjIn3D != (UnityEngine.Object)null)
+                        if (groupNodeObjIn3D != null)
                         {
                             groupNodeObjIn3D.transform.localPosition = new Vector3(result1 / ShareMethods.exceptNum, (float)curGroup.marginFloor / ShareMethods.exceptNum, result2 / ShareMethods.exceptNum);
-                            if ((UnityEngine.Object)ShareMethods.shareMethods.my3DDragArrow != (UnityEngine.Object)null)
+                            if (ShareMethods.shareMethods.my3DDragArrow != null)
                                 ShareMethods.shareMethods.my3DDragArrow.setMyLocalPos();
                             ChangeProduct.Instance.MirrorOverturn(curGroup.FlipStatus, groupNodeObjIn3D, true, true);
                             // The 3D y-rotation is the negative of the 2D z-angle, because the
@@ -2863,7 +2863,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
             _data.groupDtosJson.Clear();
-            _data.groupDtosJson = new List<string>((IEnumerable<string>)stringList);
+            _data.groupDtosJson = new List<string>(stringList);
         }
     }
 
@@ -2899,13 +2899,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (subAllProduct == null || subAllProduct.Count <= 0)
                         break;
                     GameObject productGobj = ShareMethods.GetProductGObj(subAllProduct[0]);
-                    if (!((UnityEngine.Object)productGobj != (UnityEngine.Object)null))
+                    if (!(productGobj != null))
                         break;
                     GroupController.Instance.splitGroup(false, group.ChairArraymsg, productGobj);
                     break;
                 }
                 GameObject productGobj1 = ShareMethods.GetProductGObj(group.ChairArraymsg.ChairArrayNodeGUID);
-                if (!((UnityEngine.Object)productGobj1 != (UnityEngine.Object)null))
+                if (!(productGobj1 != null))
                     break;
                 GroupController.Instance.splitGroup(false, group.ChairArraymsg, productGobj1);
                 break;
@@ -2932,9 +2932,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     if (groupProductByGuid == null)
                         break;
                     GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(groupProductByGuid.GUID);
-                    if (!((UnityEngine.Object)groupNodeObjIn2D != (UnityEngine.Object)null))
+                    if (!(groupNodeObjIn2D != null))
                         break;
-                    ChairArrayController.Instance.GetChairArray((ChairArrayMessage)null, group.ChairArraymsg, (HouseGroupProduct)null, (Action<List<HouseGroupProduct>>)(newgroups =>
+                    ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, (Action<List<HouseGroupProduct>>)(newgroups =>
                     {
                         if (newgroups == null || newgroups.Count <= 0)
                             return;
@@ -2943,7 +2943,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         {
                             if (newGroup != null)
                             {
-                                string str = JsonConvert.SerializeObject((object)newGroup);
+                                string str = JsonConvert.SerializeObject(newGroup);
                                 _data.groupDtosJson.Add(str);
                             }
                         }
@@ -2951,9 +2951,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     break;
                 }
                 GameObject productGobj = ShareMethods.GetProductGObj(group.ChairArraymsg.ChairArrayNodeGUID);
-                if (!((UnityEngine.Object)productGobj != (UnityEngine.Object)null))
+                if (!(productGobj != null))
                     break;
-                ChairArrayController.Instance.GetChairArray((ChairArrayMessage)null, group.ChairArraymsg, (HouseGroupProduct)null, (Action<List<HouseGroupProduct>>)(newgroups =>
+                ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, (Action<List<HouseGroupProduct>>)(newgroups =>
                 {
                     if (newgroups == null || newgroups.Count <= 0)
                         return;
@@ -2977,13 +2977,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                         {
                                             houseGroupProduct.GUID = newGroup.GUID;
                                             houseGroupProduct.Products = newGroup.Products;
-                                            string groupJson = JsonConvert.SerializeObject((object)houseGroupProduct);
+                                            string groupJson = JsonConvert.SerializeObject(houseGroupProduct);
                                             undoAndRedoData.groupDtosJson[index2] = groupJson;
                                         }
                                     }
                                 }
                             }
-                            string str = JsonConvert.SerializeObject((object)newGroup);
+                            string str = JsonConvert.SerializeObject(newGroup);
                             _data.groupDtosJson.Add(str);
                         }
                     }
@@ -3002,14 +3002,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.editJsonStr) || _data.groupDtosJson == null || _data.groupDtosJson.Count <= 0)
             return;
         ChairArrayMessage newMsg = JsonConvert.DeserializeObject<ChairArrayMessage>(_data.editJsonStr);
-        ChairArrayMessage oldarrayMsg = (ChairArrayMessage)null;
+        ChairArrayMessage oldarrayMsg = null;
         foreach (string groupDto in _data.groupDtosJson)
         {
             HouseGroupProduct houseGroupProduct = JsonConvert.DeserializeObject<HouseGroupProduct>(groupDto);
             if (houseGroupProduct != null)
             {
                 oldarrayMsg = houseGroupProduct.ChairArraymsg;
-                ChairArrayController.Instance.GetChairArray((ChairArrayMessage)null, newMsg, houseGroupProduct, (Action<List<HouseGroupProduct>>)(newgroups =>
+                ChairArrayController.Instance.GetChairArray(null, newMsg, houseGroupProduct, (Action<List<HouseGroupProduct>>)(newgroups =>
                 {
                     if (newgroups == null || newgroups.Count <= 0 || oldarrayMsg == null)
                         return;
@@ -3018,11 +3018,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         if (group != null)
                         {
-                            string str = JsonConvert.SerializeObject((object)group);
+                            string str = JsonConvert.SerializeObject(group);
                             _data.groupDtosJson.Add(str);
                         }
                     }
-                    _data.editJsonStr = JsonConvert.SerializeObject((object)oldarrayMsg);
+                    _data.editJsonStr = JsonConvert.SerializeObject(oldarrayMsg);
                 }));
             }
         }
@@ -3037,7 +3037,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.houseProAroundJsonStr))
             return;
         HouseProAround _houseProAround = JsonConvert.DeserializeObject<HouseProAround>(_data.houseProAroundJsonStr);
-        HouseProAround houseProAround = (HouseProAround)null;
+        HouseProAround houseProAround = null;
         if (ShareMethods.currentProgramData.proAroundList != null && ShareMethods.currentProgramData.proAroundList.Count > 0)
         {
             foreach (HouseProAround proAround in ShareMethods.currentProgramData.proAroundList)
@@ -3049,7 +3049,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
         }
-        _data.houseProAroundJsonStr = JsonConvert.SerializeObject((object)houseProAround);
+        _data.houseProAroundJsonStr = JsonConvert.SerializeObject(houseProAround);
         houseProAround.DeleteStatus = _houseProAround.DeleteStatus;
         houseProAround.AroundRadian = _houseProAround.AroundRadian;
         // Split always returns at least one element, so the length check never returns.
@@ -3078,10 +3078,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 if (wall != null && wall.DeleteStatus != 1)
                 {
                     GameObject wallObjectByGuid = ShareMethods.getWallObjectByGUID(wall.gUID);
-                    if (!((UnityEngine.Object)wallObjectByGuid == (UnityEngine.Object)null))
+                    if (!(wallObjectByGuid == null))
                     {
                         if (wall.gUID == _tempWall.gUID)
-                            _data.wallDtoJsonStr = JsonConvert.SerializeObject((object)wall);
+                            _data.wallDtoJsonStr = JsonConvert.SerializeObject(wall);
                         if (roomDtoDataByGuid.WallGUIDList.Contains(wall.gUID) || !string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID || !string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID)
                         {
                             if (ShareMethods.currentProgramData.ProviderVersion == 2)
@@ -3103,7 +3103,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             {
                                 GameObject subGameObjectBySubName1 = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_A");
                                 GameObject subGameObjectBySubName2 = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_B");
-                                if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID && (UnityEngine.Object)subGameObjectBySubName1 != (UnityEngine.Object)null)
+                                if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID && subGameObjectBySubName1 != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
                                     {
@@ -3118,7 +3118,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                         wall.WallMeshADingXianArea = _tempWall.WallMeshADingXianArea;
                                     }
                                 }
-                                if (!string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID && (UnityEngine.Object)subGameObjectBySubName2 != (UnityEngine.Object)null)
+                                if (!string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID && subGameObjectBySubName2 != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
                                     {
@@ -3144,7 +3144,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (RoomWallDto wall in wallList)
                 {
                     GameObject wallObject = ShareMethods.GetWall3DGObj(wall);
-                    if ((UnityEngine.Object)wallObject != (UnityEngine.Object)null)
+                    if (wallObject != null)
                         CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wall, wallObject);
                 }
             }
@@ -3177,7 +3177,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 YaoXianDto yaoXianDto1 = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
                 YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(yaoXianDto1.GUID);
-                stringList.Add(JsonConvert.SerializeObject((object)yaoXianDtoByGuid));
+                stringList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
                 yaoXianDtoByGuid.DeleteStatus = yaoXianDto1.DeleteStatus;
                 yaoXianDtoByGuid.MarginFloor = yaoXianDto1.MarginFloor;
                 yaoXianDtoByGuid.Width = yaoXianDto1.Width;
@@ -3190,7 +3190,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     wallList.Add(wallDataByGuid);
             }
             _data.yaoXianDtoList.Clear();
-            _data.yaoXianDtoList = new List<string>((IEnumerable<string>)stringList);
+            _data.yaoXianDtoList = new List<string>(stringList);
             foreach (RoomWallDto wall in wallList)
             {
                 bool bRefrash = false;
@@ -3219,7 +3219,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.customImageDtoJson))
             return;
         HouseUsedCustomImage _tempImageList = JsonConvert.DeserializeObject<HouseUsedCustomImage>(_data.customImageDtoJson);
-        HouseUsedCustomImage houseUsedCustomImage = (HouseUsedCustomImage)null;
+        HouseUsedCustomImage houseUsedCustomImage = null;
         foreach (HouseUsedCustomImage customImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
             if (customImage != null && _tempImageList.gUID == customImage.gUID)
@@ -3235,12 +3235,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (status == UndoOrRedoStatus.UndoStatus)
         {
             houseUsedCustomImage.State = 1;
-            if (houseUsedCustomImage.ShowType != CustomImageType.JuZhong || !((UnityEngine.Object)GameObject.Find(houseUsedCustomImage.gUID) != (UnityEngine.Object)null))
+            if (houseUsedCustomImage.ShowType != CustomImageType.JuZhong || !(GameObject.Find(houseUsedCustomImage.gUID) != null))
                 return;
             GameObject gameObject = GameObject.Find(houseUsedCustomImage.gUID);
-            if (!((UnityEngine.Object)gameObject != (UnityEngine.Object)null))
+            if (!(gameObject != null))
                 return;
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)gameObject);
+            UnityEngine.Object.DestroyImmediate(gameObject);
         }
         else
         {
@@ -3259,7 +3259,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.customImageDtoJson))
             return;
         HouseUsedCustomImage _tempImageList = JsonConvert.DeserializeObject<HouseUsedCustomImage>(_data.customImageDtoJson);
-        HouseUsedCustomImage houseUsedCustomImage = (HouseUsedCustomImage)null;
+        HouseUsedCustomImage houseUsedCustomImage = null;
         foreach (HouseUsedCustomImage customImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
             if (customImage != null && _tempImageList.gUID == customImage.gUID)
@@ -3275,7 +3275,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (customImage != null && (houseUsedCustomImage == null || !(houseUsedCustomImage.gUID == customImage.gUID)))
             {
-                string str = JsonConvert.SerializeObject((object)customImage);
+                string str = JsonConvert.SerializeObject(customImage);
                 stringList.Add(str);
             }
         }
@@ -3303,7 +3303,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             isAll = true;
         if (_tempImageList.ShowType == CustomImageType.None || _tempImageList.ShowType == CustomImageType.ZhengPu)
             isAll = true;
-        _data.customImageDtoJson = JsonConvert.SerializeObject((object)houseUsedCustomImage);
+        _data.customImageDtoJson = JsonConvert.SerializeObject(houseUsedCustomImage);
         houseUsedCustomImage.gUID = _tempImageList.gUID;
         houseUsedCustomImage.HouseLayoutGUID = _tempImageList.HouseLayoutGUID;
         houseUsedCustomImage.State = _tempImageList.State;
@@ -3324,8 +3324,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (houseUsedCustomImage.ShowType == CustomImageType.JuZhong)
             {
                 GameObject gameObject = GameObject.Find(houseUsedCustomImage.gUID);
-                if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
-                    UnityEngine.Object.DestroyImmediate((UnityEngine.Object)gameObject);
+                if (gameObject != null)
+                    UnityEngine.Object.DestroyImmediate(gameObject);
             }
             else
                 isAll = true;
@@ -3335,8 +3335,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         else
         {
             GameObject gameObject = GameObject.Find(houseUsedCustomImage.gUID);
-            if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
-                UnityEngine.Object.DestroyImmediate((UnityEngine.Object)gameObject);
+            if (gameObject != null)
+                UnityEngine.Object.DestroyImmediate(gameObject);
         }
         if (!isAll)
             return;
@@ -3375,7 +3375,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_tempWall.gUID);
         if (_tempWall == null || wallDataByGuid == null)
             return;
-        _data.wallDtoJsonStr = JsonConvert.SerializeObject((object)wallDataByGuid);
+        _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
         if (_userCustomImage.WallMeshName.Contains("A"))
         {
             wallDataByGuid.WallMeshATex = new MyTextureDto();
@@ -3409,7 +3409,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(roomDto.gUID);
         if (roomDto == null || roomDtoDataByGuid == null)
             return;
-        _data.roomDtoJson = JsonConvert.SerializeObject((object)roomDtoDataByGuid);
+        _data.roomDtoJson = JsonConvert.SerializeObject(roomDtoDataByGuid);
         roomDtoDataByGuid.floorTextureID = roomDto.floorTextureID;
         roomDtoDataByGuid.floorTextureDownloadURL = roomDto.floorTextureDownloadURL;
         roomDtoDataByGuid.floorCategoryID = roomDto.floorCategoryID;
@@ -3439,7 +3439,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(_temp.GUID);
         if (_temp == null || bodaxianDtoByGuid == null)
             return;
-        _data.boDaXianDtoJson = JsonConvert.SerializeObject((object)bodaxianDtoByGuid);
+        _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
         bodaxianDtoByGuid.FloorTex = new MyTextureDto();
         bodaxianDtoByGuid.FloorTex.ProductID = "";
         if (_temp.FloorTex != null)
@@ -3464,7 +3464,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         YaoXianDto yaoXianDto = JsonConvert.DeserializeObject<YaoXianDto>(_data.yaoXianDtoJson);
         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(yaoXianDto.WallGUID);
-        YaoXianDto _yaoXian = (YaoXianDto)null;
+        YaoXianDto _yaoXian = null;
         if (wallDataByGuid.YaoXianList != null && wallDataByGuid.YaoXianList.Count > 0)
         {
             foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
@@ -3478,7 +3478,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         if (yaoXianDto == null || _yaoXian == null)
             return;
-        _data.yaoXianDtoJson = JsonConvert.SerializeObject((object)_yaoXian);
+        _data.yaoXianDtoJson = JsonConvert.SerializeObject(_yaoXian);
         _yaoXian.WallTex = new MyTextureDto();
         if (yaoXianDto.WallTex != null)
             this.changeMyTextureDto(_yaoXian.WallTex, yaoXianDto.WallTex);
@@ -3511,18 +3511,18 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         List<string> stringList = new List<string>();
         List<RoomProductDto> guiZaoNiProList = new List<RoomProductDto>();
-        string proId = (string)null;
+        string proId = null;
         foreach (string proDtoJson in _data.proDtoJsonList)
         {
             RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(proDtoJson);
             if (_roomPro != null)
             {
                 RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-                stringList.Add(JsonConvert.SerializeObject((object)productDataByGuid));
+                stringList.Add(JsonConvert.SerializeObject(productDataByGuid));
                 if (productDataByGuid.DeleteStatus == 0)
                 {
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-                    if ((UnityEngine.Object)product3DgObj != (UnityEngine.Object)null)
+                    if (product3DgObj != null)
                         ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
                     productDataByGuid.DeleteStatus = 1;
                 }
