@@ -793,14 +793,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         if (_data == null || _data.yaoXianDtoList == null || _data.yaoXianDtoList.Count <= 0)
             return;
-        List<string> stringList = new List<string>();
+        List<string> yaoXianJsonList = new List<string>();
         foreach (string yaoXianDto in _data.yaoXianDtoList)
         {
             YaoXianDto _yaoXian = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
             YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
             // A moulding that no longer exists is stored as the JSON text "null". On the next
             // replay that deserialises to null, and reading its GUID then throws.
-            stringList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
+            yaoXianJsonList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
             if (yaoXianDtoByGuid != null)
             {
                 Products products = CSencesController.Instance.fnGetProducts(_yaoXian.WallTex.ProductID);
@@ -829,7 +829,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         _data.yaoXianDtoList.Clear();
         // The entry now holds the live state from before this replay, ready for the opposite
         // direction.
-        _data.yaoXianDtoList = new List<string>(stringList);
+        _data.yaoXianDtoList = new List<string>(yaoXianJsonList);
     }
 
     /// <summary>
@@ -902,7 +902,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     private void undoOrRedoAddDoorWinHole(calvovik3DUndoAndRedoData _data, UndoOrRedoStatus status)
     {
         bool _bigwall_del = false;
-        bool flag = false;
+        bool deleteDefaultGObj = false;
         bool recover = false;
         string _doorGuid = "";
         RoomWallDoorDto _wallDoorDto = null;
@@ -912,11 +912,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             RoomWallDoorDto _table = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
             _wallDoorDto = ShareMethods.GetDoorDataByGUID(_table.gUID);
-            // flag: the live item is a default attachment and the snapshot is not, so the default
+            // deleteDefaultGObj: the live item is a default attachment and the snapshot is not, so the default
             // 3D object is deleted. recover: the reverse case, so the product model is removed and
             // the item stays visible.
             if (_wallDoorDto.isGaiaDefault && !_table.isGaiaDefault)
-                flag = true;
+                deleteDefaultGObj = true;
             else if (!_wallDoorDto.isGaiaDefault && _table.isGaiaDefault)
             {
                 _bigwall_del = true;
@@ -953,7 +953,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             _wallWinDto = ShareMethods.GetWindowDataByGUID(_table.gUID);
             _data.winDtoJsonStr = JsonConvert.SerializeObject(_wallWinDto);
             if (_wallWinDto.isGaiaDefault && !_table.isGaiaDefault)
-                flag = true;
+                deleteDefaultGObj = true;
             else if (!_wallWinDto.isGaiaDefault && _table.isGaiaDefault)
             {
                 _bigwall_del = true;
@@ -982,7 +982,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             _wallHoleDto = ShareMethods.GetHoleDataByGUID(_table.gUID);
             _data.holeDtoJsonStr = JsonConvert.SerializeObject(_wallHoleDto);
             if (_wallHoleDto.isGaiaDefault && !_table.isGaiaDefault)
-                flag = true;
+                deleteDefaultGObj = true;
             else if (!_wallHoleDto.isGaiaDefault && _table.isGaiaDefault)
             {
                 _bigwall_del = true;
@@ -1005,7 +1005,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 _bigwall_del = true;
             }
         }
-        if (flag)
+        if (deleteDefaultGObj)
             AccurateDrawCreateGObj.current.deleteGobj(_doorGuid + "_3D");
         if (_bigwall_del)
         {
@@ -1559,32 +1559,32 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 return;
             // The model is expected under child 0; a sub-object whose name contains "_xnt" marks
             // where the beam-column texture goes.
-            GameObject gameObject1 = product3DgObj.transform.GetChild(0).gameObject;
-            GameObject gameObject2 = null;
-            for (int index = 0; index < gameObject1.transform.childCount; ++index)
+            GameObject modelGObj = product3DgObj.transform.GetChild(0).gameObject;
+            GameObject xntGObj = null;
+            for (int index = 0; index < modelGObj.transform.childCount; ++index)
             {
-                if (gameObject1.transform.GetChild(index).gameObject.name.ToLower().Contains("_xnt"))
+                if (modelGObj.transform.GetChild(index).gameObject.name.ToLower().Contains("_xnt"))
                 {
-                    gameObject2 = gameObject1.transform.GetChild(index).gameObject;
+                    xntGObj = modelGObj.transform.GetChild(index).gameObject;
                     break;
                 }
             }
-            if (gameObject2 == null)
+            if (xntGObj == null)
                 return;
             if (!string.IsNullOrEmpty(productDataByGuid.liangZhuTexProID) && !string.IsNullOrEmpty(productDataByGuid.liangZhuTexProImgDownloadURL))
             {
                 Products products = CSencesController.Instance.fnGetProducts(productDataByGuid.liangZhuTexProID);
                 if (products == null)
                     return;
-                this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuLoadingBox(productDataByGuid, gameObject2, products));
+                this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuLoadingBox(productDataByGuid, xntGObj, products));
             }
             else
             {
-                for (int index = 0; index < gameObject1.transform.childCount; ++index)
+                for (int index = 0; index < modelGObj.transform.childCount; ++index)
                 {
-                    GameObject gameObject3 = gameObject1.transform.GetChild(index).gameObject;
-                    if (!gameObject3.name.ToLower().Contains("_xnt"))
-                        gameObject3.GetComponent<Renderer>().material.mainTexture = null;
+                    GameObject childGObj = modelGObj.transform.GetChild(index).gameObject;
+                    if (!childGObj.name.ToLower().Contains("_xnt"))
+                        childGObj.GetComponent<Renderer>().material.mainTexture = null;
                 }
             }
         }
@@ -1718,18 +1718,18 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             product3DgObj.transform.position = dest;
             // World x and z are multiplied by exceptNum to get plan units; the distance from the
             // wall's first point then becomes distanceFromStart.
-            Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
+            Vector2 planPoint = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), vector2);
+            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             doorDataByGuid.distanceFromStart = num;
-            Transform transform = product2DgObj.transform.parent.transform;
+            Transform oldParent = product2DgObj.transform.parent.transform;
             // The 2D marker is briefly moved under the accurate-draw root so localPosition can be
             // set in plan units, and is then returned to its old parent.
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-            product2DgObj.transform.localPosition = new Vector3(vector2.x, vector2.y, product2DgObj.transform.localPosition.z);
-            product2DgObj.transform.parent = transform;
+            product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
+            product2DgObj.transform.parent = oldParent;
         }
         else if (!string.IsNullOrEmpty(_data.winDtoJsonStr))
         {
@@ -1745,16 +1745,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 return;
             _data.editJsonStr = product3DgObj.transform.localPosition.ToString("F6");
             product3DgObj.transform.position = dest;
-            Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
+            Vector2 planPoint = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), vector2);
+            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             windowDataByGuid.distanceFromStart = num;
-            Transform transform = product2DgObj.transform.parent.transform;
+            Transform oldParent = product2DgObj.transform.parent.transform;
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-            product2DgObj.transform.localPosition = new Vector3(vector2.x, vector2.y, product2DgObj.transform.localPosition.z);
-            product2DgObj.transform.parent = transform;
+            product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
+            product2DgObj.transform.parent = oldParent;
         }
         else
         {
@@ -1774,16 +1774,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             // Holes keep their height from marginFloor, and their plan point is the scaled 3D
             // position, as in the door and window branches.
             product3DgObj.transform.position = new Vector3(dest.x, (float)holeDataByGuid.marginFloor / ShareMethods.exceptNum, dest.z);
-            Vector2 vector2 = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
+            Vector2 planPoint = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), vector2);
+            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             holeDataByGuid.distanceFromStart = num;
-            Transform transform = product2DgObj.transform.parent.transform;
+            Transform oldParent = product2DgObj.transform.parent.transform;
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
-            product2DgObj.transform.localPosition = new Vector3(vector2.x, vector2.y, product2DgObj.transform.localPosition.z);
-            product2DgObj.transform.parent = transform;
+            product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
+            product2DgObj.transform.parent = oldParent;
         }
     }
 
@@ -1867,55 +1867,55 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         // Split runs before the empty check, so a null realSize or coordinate throws here instead
         // of returning.
-        string[] strArray1 = CurProduct.realSize.Split('_');
-        string[] strArray2 = CurProduct.coordinate.Split('_');
-        if (string.IsNullOrEmpty(CurProduct.realSize) || strArray1.Length < 3)
+        string[] realSizes = CurProduct.realSize.Split('_');
+        string[] coordinates = CurProduct.coordinate.Split('_');
+        if (string.IsNullOrEmpty(CurProduct.realSize) || realSizes.Length < 3)
             return;
-        if (string.IsNullOrEmpty(CurProduct.coordinate) || strArray2.Length < 2)
+        if (string.IsNullOrEmpty(CurProduct.coordinate) || coordinates.Length < 2)
             return;
-        float num1 = 0.0f;
-        float num2 = 0.0f;
-        float num3 = 0.0f;
-        float.TryParse(strArray1[0], out num1);
-        float.TryParse(strArray1[1], out num3);
-        float.TryParse(strArray1[2], out num2);
-        string[] strArray3 = CurProduct.originalSize.Split('_');
-        float num4 = (float)((double)num1 / (double)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(strArray3[0]));
-        float num5 = (float)((double)num3 / (double)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(strArray3[1]));
-        float num6 = (float)((double)num2 / (double)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(strArray3[2]));
-        float result1 = 0.0f;
-        float result2 = 0.0f;
-        float.TryParse(strArray2[0], out result1);
-        float.TryParse(strArray2[1], out result2);
+        float realLength = 0.0f;
+        float realHeight = 0.0f;
+        float realWidth = 0.0f;
+        float.TryParse(realSizes[0], out realLength);
+        float.TryParse(realSizes[1], out realWidth);
+        float.TryParse(realSizes[2], out realHeight);
+        string[] originalSizes = CurProduct.originalSize.Split('_');
+        float lengthScale = (float)((double)realLength / (double)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSizes[0]));
+        float widthScale = (float)((double)realWidth / (double)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSizes[1]));
+        float heightScale = (float)((double)realHeight / (double)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalSizes[2]));
+        float coordinateX = 0.0f;
+        float coordinateY = 0.0f;
+        float.TryParse(coordinates[0], out coordinateX);
+        float.TryParse(coordinates[1], out coordinateY);
         if (_3Dobj != null)
         {
             // Floor items, and categories 7396, 10110 and 3305, scale the model child; wall and
             // ceiling items scale the root. Unity's y and z are swapped, so height goes on y.
             if (!CurProduct.checkOnTheWall() && !CurProduct.checkHangCeilling() || CurProduct.categoryID == 7396 || CurProduct.categoryID == 10110 || CurProduct.categoryID == 3305)
-                _3Dobj.transform.GetChild(0).localScale = new Vector3(num4, num6, num5);
+                _3Dobj.transform.GetChild(0).localScale = new Vector3(lengthScale, heightScale, widthScale);
             else
-                _3Dobj.transform.localScale = new Vector3(num4, num6, num5);
+                _3Dobj.transform.localScale = new Vector3(lengthScale, heightScale, widthScale);
             if (!CurProduct.checkOnTheWall())
                 ChangeProduct.Instance.fnRotateProduct(_3Dobj, CurProduct.angle);
-            _3Dobj.transform.localPosition = new Vector3(result1 / ShareMethods.exceptNum, (float)CurProduct.marginFloor / ShareMethods.exceptNum, result2 / ShareMethods.exceptNum);
+            _3Dobj.transform.localPosition = new Vector3(coordinateX / ShareMethods.exceptNum, (float)CurProduct.marginFloor / ShareMethods.exceptNum, coordinateY / ShareMethods.exceptNum);
             CheckCabinetCollider.checkCurDragCabinetCollider(CurProduct);
         }
         if (!(_2dobj != null))
             return;
         // The 2D widget size in pixels is the real size divided by furnitureScale, truncated to an
         // int.
-        int num7 = (int)((double)num1 / (double)ShareMethods.furnitureScale);
-        int num8 = (int)((double)num3 / (double)ShareMethods.furnitureScale);
+        int widgetWidth = (int)((double)realLength / (double)ShareMethods.furnitureScale);
+        int widgetHeight = (int)((double)realWidth / (double)ShareMethods.furnitureScale);
         if (_2dobj.GetComponent<UITexture>() != null && _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>() != null)
         {
-            _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>().width = num7;
-            _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>().height = num8;
+            _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>().width = widgetWidth;
+            _2dobj.GetComponent<UITexture>().GetComponent<UIWidget>().height = widgetHeight;
         }
         if (_2dobj.GetComponent<BoxCollider>() != null)
-            _2dobj.GetComponent<BoxCollider>().size = new Vector3((float)num7, (float)num8, 1f);
+            _2dobj.GetComponent<BoxCollider>().size = new Vector3((float)widgetWidth, (float)widgetHeight, 1f);
         DrawRoomScript.drawRoomScript.SetSingleFurnitureSize("", _2dobj, DrawRoomScript.drawRoomScript.IsLengthShow);
         _2dobj.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (float)CurProduct.angle));
-        _2dobj.transform.localPosition = new Vector3(result1, result2, _2dobj.transform.localPosition.z);
+        _2dobj.transform.localPosition = new Vector3(coordinateX, coordinateY, _2dobj.transform.localPosition.z);
     }
 
     /// <summary>
@@ -2411,7 +2411,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else if (_data.wallDtoJsonList != null && _data.wallDtoJsonList.Count > 0)
         {
-            List<string> stringList = new List<string>();
+            List<string> wallJsonList = new List<string>();
             foreach (string str in _data.wallDtoJsonList)
             {
                 if (!string.IsNullOrEmpty(str))
@@ -2423,7 +2423,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         if (wallDataByGuid != null)
                         {
                             string str2 = JsonConvert.SerializeObject(wallDataByGuid);
-                            stringList.Add(str2);
+                            wallJsonList.Add(str2);
                             wallDataByGuid.isTextureA = _temp.isTextureA;
                             wallDataByGuid.WallmeshATextureID = _temp.WallmeshATextureID;
                             wallDataByGuid.WallmeshAcolor = _temp.WallmeshAcolor;
@@ -2444,7 +2444,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
             _data.wallDtoJsonList.Clear();
-            _data.wallDtoJsonList = stringList;
+            _data.wallDtoJsonList = wallJsonList;
         }
         if (wallList.Count <= 0)
             return;
@@ -2494,7 +2494,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else if (_data.wallDtoJsonList != null && _data.wallDtoJsonList.Count > 0)
         {
-            List<string> stringList = new List<string>();
+            List<string> wallJsonList = new List<string>();
             foreach (string str1 in _data.wallDtoJsonList)
             {
                 if (!string.IsNullOrEmpty(str1))
@@ -2506,7 +2506,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         if (wallDataByGuid != null)
                         {
                             string str2 = JsonConvert.SerializeObject(wallDataByGuid);
-                            stringList.Add(str2);
+                            wallJsonList.Add(str2);
                             if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                             {
                                 wallDataByGuid.WallMeshATiJiaoXianID = _temp.WallMeshATiJiaoXianID;
@@ -2531,7 +2531,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
             _data.wallDtoJsonList.Clear();
-            _data.wallDtoJsonList = stringList;
+            _data.wallDtoJsonList = wallJsonList;
         }
         if (wallList.Count <= 0)
             return;
@@ -2583,7 +2583,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else if (_data.wallDtoJsonList != null && _data.wallDtoJsonList.Count > 0)
         {
-            List<string> stringList = new List<string>();
+            List<string> wallJsonList = new List<string>();
             foreach (string str1 in _data.wallDtoJsonList)
             {
                 if (!string.IsNullOrEmpty(str1))
@@ -2595,7 +2595,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         if (wallDataByGuid != null)
                         {
                             string str2 = JsonConvert.SerializeObject(wallDataByGuid);
-                            stringList.Add(str2);
+                            wallJsonList.Add(str2);
                             if (wallDataByGuid.YaoXianList != null)
                             {
                                 foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
@@ -2619,7 +2619,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
             _data.wallDtoJsonList.Clear();
-            _data.wallDtoJsonList = stringList;
+            _data.wallDtoJsonList = wallJsonList;
         }
         if (wallList.Count <= 0)
             return;
@@ -2790,7 +2790,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     private void undoOrRedoChangeGroup(calvovik3DUndoAndRedoData _data, UndoOrRedoStatus status)
     {
-        List<string> stringList = new List<string>();
+        List<string> groupJsonList = new List<string>();
         if (_data.groupDtosJson != null && _data.groupDtosJson.Count > 0)
         {
             foreach (string groupDto in _data.groupDtosJson)
@@ -2809,7 +2809,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 // groups already changed are left in the new state.
                 if (curGroup == null)
                     return;
-                stringList.Add(JsonConvert.SerializeObject(curGroup));
+                groupJsonList.Add(JsonConvert.SerializeObject(curGroup));
                 bool isChange = false;
                 if (curGroup.DeleteStatus != tempDto.DeleteStatus)
                     isChange = true;
@@ -2863,7 +2863,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
             _data.groupDtosJson.Clear();
-            _data.groupDtosJson = new List<string>(stringList);
+            _data.groupDtosJson = new List<string>(groupJsonList);
         }
     }
 
@@ -3171,13 +3171,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (_data.yaoXianDtoList == null || _data.yaoXianDtoList.Count <= 0)
                 return;
-            List<string> stringList = new List<string>();
+            List<string> yaoXianJsonList = new List<string>();
             List<RoomWallDto> wallList = new List<RoomWallDto>();
             foreach (string yaoXianDto in _data.yaoXianDtoList)
             {
                 YaoXianDto yaoXianDto1 = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
                 YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(yaoXianDto1.GUID);
-                stringList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
+                yaoXianJsonList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
                 yaoXianDtoByGuid.DeleteStatus = yaoXianDto1.DeleteStatus;
                 yaoXianDtoByGuid.MarginFloor = yaoXianDto1.MarginFloor;
                 yaoXianDtoByGuid.Width = yaoXianDto1.Width;
@@ -3190,7 +3190,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     wallList.Add(wallDataByGuid);
             }
             _data.yaoXianDtoList.Clear();
-            _data.yaoXianDtoList = new List<string>(stringList);
+            _data.yaoXianDtoList = new List<string>(yaoXianJsonList);
             foreach (RoomWallDto wall in wallList)
             {
                 bool bRefrash = false;
@@ -3270,13 +3270,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         if (_tempImageList == null || houseUsedCustomImage == null)
             return;
-        List<string> stringList = new List<string>();
+        List<string> customImageJsonList = new List<string>();
         foreach (HouseUsedCustomImage customImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
         {
             if (customImage != null && (houseUsedCustomImage == null || !(houseUsedCustomImage.gUID == customImage.gUID)))
             {
                 string str = JsonConvert.SerializeObject(customImage);
-                stringList.Add(str);
+                customImageJsonList.Add(str);
             }
         }
         // The other images' States are restored from the snapshot taken at insert, and the list
@@ -3297,7 +3297,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             }
             _data.customImageDtoListJson.Clear();
         }
-        _data.customImageDtoListJson = stringList;
+        _data.customImageDtoListJson = customImageJsonList;
         bool isAll = false;
         if (houseUsedCustomImage.ShowType != _tempImageList.ShowType && (houseUsedCustomImage.ShowType == CustomImageType.JuZhong || _tempImageList.ShowType == CustomImageType.JuZhong))
             isAll = true;
@@ -3509,7 +3509,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         if (_data.proDtoJsonList == null || _data.proDtoJsonList.Count <= 0)
             return;
-        List<string> stringList = new List<string>();
+        List<string> productJsonList = new List<string>();
         List<RoomProductDto> guiZaoNiProList = new List<RoomProductDto>();
         string proId = null;
         foreach (string proDtoJson in _data.proDtoJsonList)
@@ -3518,7 +3518,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (_roomPro != null)
             {
                 RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-                stringList.Add(JsonConvert.SerializeObject(productDataByGuid));
+                productJsonList.Add(JsonConvert.SerializeObject(productDataByGuid));
                 if (productDataByGuid.DeleteStatus == 0)
                 {
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
@@ -3542,7 +3542,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             DownloadAndCreateAssect.downloadAndCreateAssect.CreateGuiZaoNiProLoadingBox(guiZaoNiProList, products, true);
         }
         _data.proDtoJsonList.Clear();
-        _data.proDtoJsonList = stringList;
+        _data.proDtoJsonList = productJsonList;
     }
 
     /// <summary>
