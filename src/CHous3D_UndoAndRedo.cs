@@ -817,12 +817,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         CHouse3D.cHouse3D.setWallDefMat(product3DgObj);
                     // Edge pieces are found by the texture GUID plus the suffixes "panding1" and
                     // "panding2" under the moulding parent.
-                    GameObject subGameObjectBySubName1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding1");
-                    if (subGameObjectBySubName1 != null && subGameObjectBySubName1.GetComponent<Renderer>() != null && subGameObjectBySubName1.GetComponent<Renderer>().materials != null)
-                        CHouse3D.cHouse3D.setWallDefMat(subGameObjectBySubName1);
-                    GameObject subGameObjectBySubName2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding2");
-                    if (subGameObjectBySubName2 != null && subGameObjectBySubName2.GetComponent<Renderer>() != null && subGameObjectBySubName2.GetComponent<Renderer>().materials != null)
-                        CHouse3D.cHouse3D.setWallDefMat(subGameObjectBySubName2);
+                    GameObject pandingGObj1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding1");
+                    if (pandingGObj1 != null && pandingGObj1.GetComponent<Renderer>() != null && pandingGObj1.GetComponent<Renderer>().materials != null)
+                        CHouse3D.cHouse3D.setWallDefMat(pandingGObj1);
+                    GameObject pandingGObj2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding2");
+                    if (pandingGObj2 != null && pandingGObj2.GetComponent<Renderer>() != null && pandingGObj2.GetComponent<Renderer>().materials != null)
+                        CHouse3D.cHouse3D.setWallDefMat(pandingGObj2);
                 }
             }
         }
@@ -1317,24 +1317,24 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         for (int index = 0; index < subGroups.Count; ++index)
         {
-            GameObject groupNodeObjIn2D1 = GroupController.Instance.getGroupNodeObjIn2D(subGroups[index].GUID);
-            GameObject groupNodeObjIn3D1 = GroupController.Instance.getGroupNodeObjIn3D(subGroups[index].GUID);
-            HouseGroupProduct groupProductByGuid1 = GroupController.Instance.GetHouseGroupProductByGUID(subGroups[index].GUID, false);
-            if (groupProductByGuid1 != null)
+            GameObject subGroupNode2D = GroupController.Instance.getGroupNodeObjIn2D(subGroups[index].GUID);
+            GameObject subGroupNode3D = GroupController.Instance.getGroupNodeObjIn3D(subGroups[index].GUID);
+            HouseGroupProduct subGroupDto = GroupController.Instance.GetHouseGroupProductByGUID(subGroups[index].GUID, false);
+            if (subGroupDto != null)
             {
-                groupProductByGuid1.ParentGUID = group.GUID;
+                subGroupDto.ParentGUID = group.GUID;
                 // Nested keys are prefixed with "_" plus the parent GUID, and Level is raised by
                 // one, which matches how RedoAddGroup finds children with key.Contains.
-                groupProductByGuid1.key = "_" + group.GUID + groupProductByGuid1.key;
-                ++groupProductByGuid1.Level;
-                if (groupNodeObjIn2D1 != null)
+                subGroupDto.key = "_" + group.GUID + subGroupDto.key;
+                ++subGroupDto.Level;
+                if (subGroupNode2D != null)
                 {
-                    groupNodeObjIn2D1.transform.parent = groupNodeObjIn2D.transform;
-                    groupProductByGuid1.coordinate = groupNodeObjIn2D1.transform.localPosition.x.ToString() + "_" + groupNodeObjIn2D1.transform.localPosition.y.ToString() + "_0";
+                    subGroupNode2D.transform.parent = groupNodeObjIn2D.transform;
+                    subGroupDto.coordinate = subGroupNode2D.transform.localPosition.x.ToString() + "_" + subGroupNode2D.transform.localPosition.y.ToString() + "_0";
                 }
             }
-            if (groupNodeObjIn3D1 != null && groupNodeObjIn3D != null)
-                groupNodeObjIn3D1.transform.parent = groupNodeObjIn3D.transform;
+            if (subGroupNode3D != null && groupNodeObjIn3D != null)
+                subGroupNode3D.transform.parent = groupNodeObjIn3D.transform;
         }
     }
 
@@ -1450,8 +1450,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (_data.boDaXianDtoJson == null)
                 return;
             BoDaXianDto _bodaxianDto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
-            GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, _bodaxianDto.GUID);
-            ChangeProduct.Instance.modifyDeleteBoDaXian(null, subGameObjectBySubName, true);
+            GameObject boDaXianGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, _bodaxianDto.GUID);
+            ChangeProduct.Instance.modifyDeleteBoDaXian(null, boDaXianGObj, true);
         }
         else
         {
@@ -1604,21 +1604,21 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
         bodaxianDtoByGuid.FloorTex = _dto.FloorTex;
-        GameObject subGameObjectBySubName1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.BoDaXianParent_2D, bodaxianDtoByGuid.GUID);
-        GameObject subGameObjectBySubName2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, bodaxianDtoByGuid.GUID);
+        GameObject boDaXian2DGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.BoDaXianParent_2D, bodaxianDtoByGuid.GUID);
+        GameObject boDaXian3DGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, bodaxianDtoByGuid.GUID);
         if (bodaxianDtoByGuid.FloorTex != null && !string.IsNullOrEmpty(bodaxianDtoByGuid.FloorTex.ProductID))
         {
             Products products = CSencesController.Instance.fnGetProducts(bodaxianDtoByGuid.FloorTex.ProductID);
             if (products == null)
                 return;
-            this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBoxInBoDaXianFenQu(products, bodaxianDtoByGuid, subGameObjectBySubName2, false));
+            this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBoxInBoDaXianFenQu(products, bodaxianDtoByGuid, boDaXian3DGObj, false));
         }
         else
         {
-            ChangeFloorMaterial.changeFloorMaterial(subGameObjectBySubName2, false);
-            ShareMethods.Refresh3DFloorMesh(subGameObjectBySubName2, 600f, 600f, true);
-            ChangeFloorMaterial.changeFloorMaterial(subGameObjectBySubName1, true);
-            ShareMethods.Refresh2DFloorMesh(subGameObjectBySubName1, 600f, 600f);
+            ChangeFloorMaterial.changeFloorMaterial(boDaXian3DGObj, false);
+            ShareMethods.Refresh3DFloorMesh(boDaXian3DGObj, 600f, 600f, true);
+            ChangeFloorMaterial.changeFloorMaterial(boDaXian2DGObj, true);
+            ShareMethods.Refresh2DFloorMesh(boDaXian2DGObj, 600f, 600f);
         }
     }
 
@@ -1644,13 +1644,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         RoomWallDto _wall = null;
         if (!string.IsNullOrEmpty(door))
         {
-            RoomWallDoorDto roomWallDoorDto1 = JsonConvert.DeserializeObject<RoomWallDoorDto>(door);
-            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(roomWallDoorDto1.gUID);
-            guid = roomWallDoorDto1.gUID;
+            RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(door);
+            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
+            guid = storedDoorDto.gUID;
             if (doorDataByGuid != null)
             {
                 ShareMethods.GetDoorInWall(doorDataByGuid.gUID, out _wall, out doorDataByGuid);
-                ZFTools.CopyProps<RoomWallDoorDto>(roomWallDoorDto1, doorDataByGuid);
+                ZFTools.CopyProps<RoomWallDoorDto>(storedDoorDto, doorDataByGuid);
                 Products products = CSencesController.Instance.fnGetProducts(doorDataByGuid.doorProductID);
                 if (products != null)
                     this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(doorDataByGuid, null, products));
@@ -1824,16 +1824,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 string[] strArray = productDataByGuid.realSize.Split('_');
                 if (strArray.Length != 3)
                     return;
-                float result1 = 0.0f;
-                float result2 = 0.0f;
-                float result3 = 0.0f;
-                float.TryParse(strArray[0], out result1);
-                float.TryParse(strArray[1], out result3);
-                float.TryParse(strArray[2], out result2);
+                float parsedLength = 0.0f;
+                float parsedHeight = 0.0f;
+                float parsedWidth = 0.0f;
+                float.TryParse(strArray[0], out parsedLength);
+                float.TryParse(strArray[1], out parsedWidth);
+                float.TryParse(strArray[2], out parsedHeight);
                 Params parameters = new Params();
-                parameters.length = result1;
-                parameters.width = result3;
-                parameters.height = result2;
+                parameters.length = parsedLength;
+                parameters.width = parsedWidth;
+                parameters.height = parsedHeight;
                 ChangeProduct.Instance.ModificationGuiZaoNiScale(parameters, product3DgObj);
             }
             else
@@ -2237,23 +2237,23 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         if (string.IsNullOrEmpty(_data.boDaXianDtoJson))
             return;
-        BoDaXianDto _temp1 = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
-        GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, _temp1.GUID);
-        if (subGameObjectBySubName != null)
+        BoDaXianDto storedBoDaXianDto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
+        GameObject boDaXianGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, storedBoDaXianDto.GUID);
+        if (boDaXianGObj != null)
         {
-            FurnitureInfo3D component = subGameObjectBySubName.GetComponent<FurnitureInfo3D>();
+            FurnitureInfo3D component = boDaXianGObj.GetComponent<FurnitureInfo3D>();
             _data.boDaXianDtoJson = JsonConvert.SerializeObject(component.boDaXianDto);
-            component.boDaXianDto = _temp1;
+            component.boDaXianDto = storedBoDaXianDto;
             // component is used on the lines above before this null check runs.
             if (!(component != null) || component.boDaXianDto == null)
                 return;
             if (component.boDaXianDto.DeleteStatus == 1)
-                ChangeProduct.Instance.modifyDeleteBoDaXian(null, subGameObjectBySubName, true);
+                ChangeProduct.Instance.modifyDeleteBoDaXian(null, boDaXianGObj, true);
             else
                 DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
         }
         else
-            DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(_temp1, true, false, true);
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(storedBoDaXianDto, true, false, true);
     }
 
     /// <summary>
@@ -2266,25 +2266,25 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.ceilPartitionDtoJson))
             return;
         CeilingPartitionDto tempCeilPartition = JsonConvert.DeserializeObject<CeilingPartitionDto>(_data.ceilPartitionDtoJson);
-        GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, tempCeilPartition.GUID);
+        GameObject partitionGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, tempCeilPartition.GUID);
         RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
-        if (subGameObjectBySubName != null)
+        if (partitionGObj != null)
         {
             if (status == UndoOrRedoStatus.UndoStatus)
             {
                 DrawCeilingPartition.current.RefreshCeilingPartitionMesh(tempCeilPartition);
-                DrawCeilingPartition.current.setCeilingGObjClockwise(subGameObjectBySubName, false);
+                DrawCeilingPartition.current.setCeilingGObjClockwise(partitionGObj, false);
             }
             else if (status == UndoOrRedoStatus.RedoStatus)
             {
                 if (!string.IsNullOrEmpty(_data.editJsonStr))
                 {
                     Vector3 dest = ShareMethods.shareMethods.v3StringToV3(_data.editJsonStr);
-                    DrawCeilingPartition.current.FineTuningCeilingFloor(subGameObjectBySubName, dest);
-                    DrawCeilingPartition.current.setCeilingGObjClockwise(subGameObjectBySubName, false);
+                    DrawCeilingPartition.current.FineTuningCeilingFloor(partitionGObj, dest);
+                    DrawCeilingPartition.current.setCeilingGObjClockwise(partitionGObj, false);
                 }
                 else
-                    DrawCeilingPartition.current.DeleteCeilingPartition(subGameObjectBySubName, true);
+                    DrawCeilingPartition.current.DeleteCeilingPartition(partitionGObj, true);
             }
         }
         else
@@ -2335,9 +2335,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         // another product.
         if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID) || !string.IsNullOrEmpty(_dto.UpProductGUID))
         {
-            RoomProductDto productDataByGuid1 = string.IsNullOrEmpty(productDataByGuid.UpProductGUID) ? null : ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
-            if (productDataByGuid1 != null)
-                productDataByGuid1.delProToOnProductGUIDList(productDataByGuid);
+            RoomProductDto upProductDto = string.IsNullOrEmpty(productDataByGuid.UpProductGUID) ? null : ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
+            if (upProductDto != null)
+                upProductDto.delProToOnProductGUIDList(productDataByGuid);
             productDataByGuid.UpProductGUID = _dto.UpProductGUID;
             if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID) && ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID) != null)
                 ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID).addProToOnProductGUIDList(productDataByGuid);
@@ -2495,11 +2495,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         else if (_data.wallDtoJsonList != null && _data.wallDtoJsonList.Count > 0)
         {
             List<string> wallJsonList = new List<string>();
-            foreach (string str1 in _data.wallDtoJsonList)
+            foreach (string wallJson in _data.wallDtoJsonList)
             {
-                if (!string.IsNullOrEmpty(str1))
+                if (!string.IsNullOrEmpty(wallJson))
                 {
-                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(str1);
+                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
                     if (_temp != null)
                     {
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
@@ -2584,11 +2584,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         else if (_data.wallDtoJsonList != null && _data.wallDtoJsonList.Count > 0)
         {
             List<string> wallJsonList = new List<string>();
-            foreach (string str1 in _data.wallDtoJsonList)
+            foreach (string wallJson in _data.wallDtoJsonList)
             {
-                if (!string.IsNullOrEmpty(str1))
+                if (!string.IsNullOrEmpty(wallJson))
                 {
-                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(str1);
+                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
                     if (_temp != null)
                     {
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
@@ -2834,24 +2834,24 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(curGroup.GUID);
                         GameObject groupNodeObjIn3D = GroupController.Instance.getGroupNodeObjIn3D(curGroup.GUID);
-                        float result1 = 0.0f;
-                        float result2 = 0.0f;
+                        float coordinateX = 0.0f;
+                        float coordinateY = 0.0f;
                         string[] strArray = curGroup.coordinate.Split('_');
                         if (!string.IsNullOrEmpty(curGroup.coordinate) && strArray.Length >= 2)
                         {
-                            float.TryParse(strArray[0], out result1);
-                            float.TryParse(strArray[1], out result2);
+                            float.TryParse(strArray[0], out coordinateX);
+                            float.TryParse(strArray[1], out coordinateY);
                         }
                         if (groupNodeObjIn2D != null)
                         {
-                            groupNodeObjIn2D.transform.localPosition = new Vector3(result1, result2, groupNodeObjIn2D.transform.localPosition.z);
+                            groupNodeObjIn2D.transform.localPosition = new Vector3(coordinateX, coordinateY, groupNodeObjIn2D.transform.localPosition.z);
                             ChangeProduct.Instance.MirrorOverturn(curGroup.FlipStatus, groupNodeObjIn2D, false, true);
                             groupNodeObjIn2D.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (float)curGroup.angel));
                             FurnitureSize2D.Instance.GroupSetLabels(curGroup);
                         }
                         if (groupNodeObjIn3D != null)
                         {
-                            groupNodeObjIn3D.transform.localPosition = new Vector3(result1 / ShareMethods.exceptNum, (float)curGroup.marginFloor / ShareMethods.exceptNum, result2 / ShareMethods.exceptNum);
+                            groupNodeObjIn3D.transform.localPosition = new Vector3(coordinateX / ShareMethods.exceptNum, (float)curGroup.marginFloor / ShareMethods.exceptNum, coordinateY / ShareMethods.exceptNum);
                             if (ShareMethods.shareMethods.my3DDragArrow != null)
                                 ShareMethods.shareMethods.my3DDragArrow.setMyLocalPos();
                             ChangeProduct.Instance.MirrorOverturn(curGroup.FlipStatus, groupNodeObjIn3D, true, true);
@@ -2904,10 +2904,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     GroupController.Instance.splitGroup(false, group.ChairArraymsg, productGobj);
                     break;
                 }
-                GameObject productGobj1 = ShareMethods.GetProductGObj(group.ChairArraymsg.ChairArrayNodeGUID);
-                if (!(productGobj1 != null))
+                GameObject chairArrayNodeGObj = ShareMethods.GetProductGObj(group.ChairArraymsg.ChairArrayNodeGUID);
+                if (!(chairArrayNodeGObj != null))
                     break;
-                GroupController.Instance.splitGroup(false, group.ChairArraymsg, productGobj1);
+                GroupController.Instance.splitGroup(false, group.ChairArraymsg, chairArrayNodeGObj);
                 break;
             }
         }
@@ -2965,20 +2965,20 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             // Later ChangeGroup entries still point at the old group GUID; they
                             // are rewritten to the new GUID and products so that redoing them
                             // finds the group.
-                            for (int index1 = this.curUndoAndRedoNum; index1 < this.threeDUndoRedoList.Count; ++index1)
+                            for (int dataIndex = this.curUndoAndRedoNum; dataIndex < this.threeDUndoRedoList.Count; ++dataIndex)
                             {
-                                calvovik3DUndoAndRedoData undoAndRedoData = this.threeDUndoRedoList[index1];
+                                calvovik3DUndoAndRedoData undoAndRedoData = this.threeDUndoRedoList[dataIndex];
                                 if (undoAndRedoData.type == ThreeDUndoOrRedoType.ChangeGroup && undoAndRedoData.groupDtosJson != null && undoAndRedoData.groupDtosJson.Count > 0)
                                 {
-                                    for (int index2 = 0; index2 < undoAndRedoData.groupDtosJson.Count; ++index2)
+                                    for (int jsonIndex = 0; jsonIndex < undoAndRedoData.groupDtosJson.Count; ++jsonIndex)
                                     {
-                                        HouseGroupProduct houseGroupProduct = JsonConvert.DeserializeObject<HouseGroupProduct>(undoAndRedoData.groupDtosJson[index2]);
+                                        HouseGroupProduct houseGroupProduct = JsonConvert.DeserializeObject<HouseGroupProduct>(undoAndRedoData.groupDtosJson[jsonIndex]);
                                         if (houseGroupProduct.GUID == group.GUID)
                                         {
                                             houseGroupProduct.GUID = newGroup.GUID;
                                             houseGroupProduct.Products = newGroup.Products;
                                             string groupJson = JsonConvert.SerializeObject(houseGroupProduct);
-                                            undoAndRedoData.groupDtosJson[index2] = groupJson;
+                                            undoAndRedoData.groupDtosJson[jsonIndex] = groupJson;
                                         }
                                     }
                                 }
@@ -3101,9 +3101,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             }
                             else
                             {
-                                GameObject subGameObjectBySubName1 = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_A");
-                                GameObject subGameObjectBySubName2 = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_B");
-                                if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID && subGameObjectBySubName1 != null)
+                                GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_A");
+                                GameObject wallMeshB = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_B");
+                                if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID && wallMeshA != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
                                     {
@@ -3118,7 +3118,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                         wall.WallMeshADingXianArea = _tempWall.WallMeshADingXianArea;
                                     }
                                 }
-                                if (!string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID && subGameObjectBySubName2 != null)
+                                if (!string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID && wallMeshB != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
                                     {
@@ -3175,16 +3175,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             List<RoomWallDto> wallList = new List<RoomWallDto>();
             foreach (string yaoXianDto in _data.yaoXianDtoList)
             {
-                YaoXianDto yaoXianDto1 = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
-                YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(yaoXianDto1.GUID);
+                YaoXianDto storedYaoXianDto = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
+                YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(storedYaoXianDto.GUID);
                 yaoXianJsonList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
-                yaoXianDtoByGuid.DeleteStatus = yaoXianDto1.DeleteStatus;
-                yaoXianDtoByGuid.MarginFloor = yaoXianDto1.MarginFloor;
-                yaoXianDtoByGuid.Width = yaoXianDto1.Width;
-                if (yaoXianDto1.YaoXianTex != null)
-                    this.changeMyTextureDto(yaoXianDtoByGuid.YaoXianTex, yaoXianDto1.YaoXianTex);
-                if (yaoXianDto1.WallTex != null)
-                    this.changeMyTextureDto(yaoXianDtoByGuid.WallTex, yaoXianDto1.WallTex);
+                yaoXianDtoByGuid.DeleteStatus = storedYaoXianDto.DeleteStatus;
+                yaoXianDtoByGuid.MarginFloor = storedYaoXianDto.MarginFloor;
+                yaoXianDtoByGuid.Width = storedYaoXianDto.Width;
+                if (storedYaoXianDto.YaoXianTex != null)
+                    this.changeMyTextureDto(yaoXianDtoByGuid.YaoXianTex, storedYaoXianDto.YaoXianTex);
+                if (storedYaoXianDto.WallTex != null)
+                    this.changeMyTextureDto(yaoXianDtoByGuid.WallTex, storedYaoXianDto.WallTex);
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(yaoXianDtoByGuid.WallGUID);
                 if (!wallList.Contains(wallDataByGuid))
                     wallList.Add(wallDataByGuid);
@@ -3285,12 +3285,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             foreach (string json in _data.customImageDtoListJson)
             {
-                HouseUsedCustomImage houseUsedCustomImage1 = JsonConvert.DeserializeObject<HouseUsedCustomImage>(json);
+                HouseUsedCustomImage storedImage = JsonConvert.DeserializeObject<HouseUsedCustomImage>(json);
                 foreach (HouseUsedCustomImage customImage in ShareMethods.currentProgramData.HouseUsedCustomImage)
                 {
-                    if (customImage != null && houseUsedCustomImage1 != null && houseUsedCustomImage1.gUID == customImage.gUID)
+                    if (customImage != null && storedImage != null && storedImage.gUID == customImage.gUID)
                     {
-                        customImage.State = houseUsedCustomImage1.State;
+                        customImage.State = storedImage.State;
                         break;
                     }
                 }
