@@ -198,8 +198,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 foreach (RoomProductDto guiZaoNiPro in guiZaoNiPros)
                 {
-                    string str = JsonConvert.SerializeObject(guiZaoNiPro);
-                    productJSonList.Add(str);
+                    productJSonList.Add(JsonConvert.SerializeObject(guiZaoNiPro));
                 }
             }
         }
@@ -276,8 +275,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         if (groupDto != null)
                         {
-                            string str = JsonConvert.SerializeObject(groupDto);
-                            groupJSonList.Add(str);
+                            groupJSonList.Add(JsonConvert.SerializeObject(groupDto));
                         }
                     }
                 }
@@ -287,8 +285,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         if (roomProductDto != null)
                         {
-                            string str = JsonConvert.SerializeObject(roomProductDto);
-                            productJSonList.Add(str);
+                            productJSonList.Add(JsonConvert.SerializeObject(roomProductDto));
                         }
                     }
                     break;
@@ -381,8 +378,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (houseUsedCustomImage != null && (customImage == null || customImage.gUID != houseUsedCustomImage.gUID))
             {
-                string str = JsonConvert.SerializeObject(houseUsedCustomImage);
-                customImageDtoList.Add(str);
+                customImageDtoList.Add(JsonConvert.SerializeObject(houseUsedCustomImage));
             }
         }
         calvovik3DUndoAndRedoData undoRedoData = new calvovik3DUndoAndRedoData();
@@ -1722,8 +1718,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
-            doorDataByGuid.distanceFromStart = num;
+            doorDataByGuid.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             Transform oldParent = product2DgObj.transform.parent.transform;
             // The 2D marker is briefly moved under the accurate-draw root so localPosition can be
             // set in plan units, and is then returned to its old parent.
@@ -1749,8 +1744,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
-            windowDataByGuid.distanceFromStart = num;
+            windowDataByGuid.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             Transform oldParent = product2DgObj.transform.parent.transform;
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
             product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
@@ -1778,8 +1772,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            double num = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
-            holeDataByGuid.distanceFromStart = num;
+            holeDataByGuid.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             Transform oldParent = product2DgObj.transform.parent.transform;
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
             product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
@@ -2389,8 +2382,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
                 if (wallDataByGuid != null)
                 {
-                    string str1 = JsonConvert.SerializeObject(wallDataByGuid);
-                    _data.wallDtoJsonStr = str1;
+                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
                     wallDataByGuid.isTextureA = dto.isTextureA;
                     wallDataByGuid.WallmeshATextureID = dto.WallmeshATextureID;
                     wallDataByGuid.WallmeshAcolor = dto.WallmeshAcolor;
@@ -2422,8 +2414,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
                         if (wallDataByGuid != null)
                         {
-                            string str2 = JsonConvert.SerializeObject(wallDataByGuid);
-                            wallJsonList.Add(str2);
+                            wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
                             wallDataByGuid.isTextureA = _temp.isTextureA;
                             wallDataByGuid.WallmeshATextureID = _temp.WallmeshATextureID;
                             wallDataByGuid.WallmeshAcolor = _temp.WallmeshAcolor;
@@ -2468,8 +2459,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
                 if (wallDataByGuid != null)
                 {
-                    string str = JsonConvert.SerializeObject(wallDataByGuid);
-                    _data.wallDtoJsonStr = str;
+                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
                     if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                     {
                         wallDataByGuid.WallMeshATiJiaoXianID = dto.WallMeshATiJiaoXianID;
@@ -2505,8 +2495,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
                         if (wallDataByGuid != null)
                         {
-                            string str2 = JsonConvert.SerializeObject(wallDataByGuid);
-                            wallJsonList.Add(str2);
+                            wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
                             if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                             {
                                 wallDataByGuid.WallMeshATiJiaoXianID = _temp.WallMeshATiJiaoXianID;
@@ -2558,8 +2547,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
                 if (wallDataByGuid != null)
                 {
-                    string str = JsonConvert.SerializeObject(wallDataByGuid);
-                    _data.wallDtoJsonStr = str;
+                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
                     if (wallDataByGuid.YaoXianList != null)
                     {
                         foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
@@ -2594,8 +2582,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
                         if (wallDataByGuid != null)
                         {
-                            string str2 = JsonConvert.SerializeObject(wallDataByGuid);
-                            wallJsonList.Add(str2);
+                            wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
                             if (wallDataByGuid.YaoXianList != null)
                             {
                                 foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
@@ -2943,8 +2930,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         {
                             if (newGroup != null)
                             {
-                                string str = JsonConvert.SerializeObject(newGroup);
-                                _data.groupDtosJson.Add(str);
+                                _data.groupDtosJson.Add(JsonConvert.SerializeObject(newGroup));
                             }
                         }
                     }));
@@ -2983,8 +2969,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                     }
                                 }
                             }
-                            string str = JsonConvert.SerializeObject(newGroup);
-                            _data.groupDtosJson.Add(str);
+                            _data.groupDtosJson.Add(JsonConvert.SerializeObject(newGroup));
                         }
                     }
                 }));
@@ -3018,8 +3003,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         if (group != null)
                         {
-                            string str = JsonConvert.SerializeObject(group);
-                            _data.groupDtosJson.Add(str);
+                            _data.groupDtosJson.Add(JsonConvert.SerializeObject(group));
                         }
                     }
                     _data.editJsonStr = JsonConvert.SerializeObject(oldarrayMsg);
@@ -3275,8 +3259,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (customImage != null && (houseUsedCustomImage == null || !(houseUsedCustomImage.gUID == customImage.gUID)))
             {
-                string str = JsonConvert.SerializeObject(customImage);
-                customImageJsonList.Add(str);
+                customImageJsonList.Add(JsonConvert.SerializeObject(customImage));
             }
         }
         // The other images' States are restored from the snapshot taken at insert, and the list
