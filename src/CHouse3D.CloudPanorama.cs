@@ -23,7 +23,7 @@ public partial class CHouse3D : MonoBehaviour
 			// goes one step higher. For example, roomMaxNum 2000 gives 2000/100/15 = 1.33,
 			// truncated to 1, then (1+1)*15 = 30, so the disc is scaled 60 across. roomMaxNum 1500
 			// gives 1, then 2, then 30 as well.
-			float r2 = ((int)(roomMaxNum / 100 / 15) + 1) * 15; //日光灯的r
+			float r2 = ((int)(roomMaxNum / ShareMethods.exceptNum / 15) + 1) * 15; //日光灯的r
 			GlobalObject.lightRange.transform.localScale = new Vector3(r2 * 2, r2 * 2, 1);
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetRoomSunGObj 1");
 			// Defaults are written only when no sun data exists yet, so a saved sun keeps its own
@@ -91,7 +91,7 @@ public partial class CHouse3D : MonoBehaviour
 			float roomMaxNum = 0;
 			Vector2 roomCenter = ShareMethods.GetRoomCenter(roomDto, out roomMaxNum); //户型中偏心距最大的值
 			GlobalObject.lightRange.transform.localPosition = new Vector3(roomCenter.x / ShareMethods.exceptNum, -0.01f, roomCenter.y / ShareMethods.exceptNum);//初始化光照的位置
-			float r2 = ((int)(roomMaxNum / 100 / 15) + 1) * 15; //日光灯的r
+			float r2 = ((int)(roomMaxNum / ShareMethods.exceptNum / 15) + 1) * 15; //日光灯的r
 			GlobalObject.lightRange.transform.localScale = new Vector3(r2 * 2, r2 * 2, 1);
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetRoomSunGObj 1");
 			if (roomDto.sunDto == null)

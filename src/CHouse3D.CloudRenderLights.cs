@@ -707,7 +707,7 @@ public partial class CHouse3D:MonoBehaviour {
                     // largest room extent by 100. For example, maxLength 2400 gives 2400/100/15 =
                     // 1.6, truncated to 1, plus one, times 15 = 30. Even when maxLength is 0 the
                     // result is 15, so the sun is never placed at the centre.
-                    float maxNum = ((int)(maxLength / 100 / 15) + 1) * 15;
+                    float maxNum = ((int)(maxLength / ShareMethods.exceptNum / 15) + 1) * 15;
                     if (currentProgramData != null && currentProgramData.sunDto != null) {
                         // The sun coordinate is written as "x_y" in raw point units. It is offset
                         // along x only, by maxNum scaled back up by exceptNum. The y value stays

@@ -320,7 +320,7 @@ public partial class CHouse3D : MonoBehaviour
                         CSencesController.Instance.fnHandBoDaXianComplete("0");
                         ShareMethods.currentClickRoomGUID = hitGObj.name;
 
-                        CreateBoDaXianDto(HitPointVec3 * 100, true);
+                        CreateBoDaXianDto(HitPointVec3 * ShareMethods.exceptNum, true);
 
                     }
                     else if (hitGObj.CompareTag("boDaXian") || hitGObj.CompareTag("boDaXianFenQu"))
@@ -329,7 +329,7 @@ public partial class CHouse3D : MonoBehaviour
                         CSencesController.Instance.fnHandBoDaXianComplete("0");
                         ShareMethods.currentClickRoomGUID = ShareMethods.shareMethods.getBoDaXianInRoomByBoDaXianGUID(hitGObj.GetComponent<FurnitureInfo3D>().boDaXianDto.GUID);
 
-                        CreateBoDaXianDto(HitPointVec3 * 100, true);
+                        CreateBoDaXianDto(HitPointVec3 * ShareMethods.exceptNum, true);
                     }
                 }
             }
