@@ -498,7 +498,7 @@ public partial class CHouse3D : MonoBehaviour
                             {
                                 // Each cached texture is dropped from textureAssetDic and
                                 // downloadedURL, so it will be loaded again.
-                                Texture2D curEveryTex = ShareMethods.shareMethods.textureAssetDic[curPath] as Texture2D;
+                                Texture2D curEveryTex = ShareMethods.shareMethods.textureAssetDic[curPath];
                                 ShareMethods.shareMethods.textureAssetDic.Remove(curPath);
                                 ShareMethods.downloadedURL.Remove(curPath);
                                 curUsedProDto.fileURLs.Remove(curPath);
