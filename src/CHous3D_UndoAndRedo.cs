@@ -906,14 +906,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         RoomWallHoleDto _wallHoleDto = null;
         if (_data.doorDtoJsonStr != null)
         {
-            RoomWallDoorDto _table = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
-            _wallDoorDto = ShareMethods.GetDoorDataByGUID(_table.gUID);
+            RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
+            _wallDoorDto = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
             // deleteDefaultGObj: the live item is a default attachment and the snapshot is not, so the default
             // 3D object is deleted. recover: the reverse case, so the product model is removed and
             // the item stays visible.
-            if (_wallDoorDto.isGaiaDefault && !_table.isGaiaDefault)
+            if (_wallDoorDto.isGaiaDefault && !storedDoorDto.isGaiaDefault)
                 deleteDefaultGObj = true;
-            else if (!_wallDoorDto.isGaiaDefault && _table.isGaiaDefault)
+            else if (!_wallDoorDto.isGaiaDefault && storedDoorDto.isGaiaDefault)
             {
                 _bigwall_del = true;
                 recover = true;
@@ -921,14 +921,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             // The live state is stored before the fields are overwritten, so the entry can be
             // replayed in the other direction.
             _data.doorDtoJsonStr = JsonConvert.SerializeObject(_wallDoorDto);
-            _wallDoorDto.isGaiaDefault = _table.isGaiaDefault;
-            _wallDoorDto.DeleteStatus = _table.DeleteStatus;
-            _wallDoorDto.originalSize = _table.originalSize;
-            _wallDoorDto.name = _table.name;
-            _wallDoorDto.doorProductID = _table.doorProductID;
-            _wallDoorDto.isMiniVersion = _table.isMiniVersion;
-            _wallDoorDto.RenderCanPassLight = _table.RenderCanPassLight;
-            _wallDoorDto.FlipStatus = _table.FlipStatus;
+            _wallDoorDto.isGaiaDefault = storedDoorDto.isGaiaDefault;
+            _wallDoorDto.DeleteStatus = storedDoorDto.DeleteStatus;
+            _wallDoorDto.originalSize = storedDoorDto.originalSize;
+            _wallDoorDto.name = storedDoorDto.name;
+            _wallDoorDto.doorProductID = storedDoorDto.doorProductID;
+            _wallDoorDto.isMiniVersion = storedDoorDto.isMiniVersion;
+            _wallDoorDto.RenderCanPassLight = storedDoorDto.RenderCanPassLight;
+            _wallDoorDto.FlipStatus = storedDoorDto.FlipStatus;
             _doorGuid = _wallDoorDto.gUID;
             // On a normal undo the item is marked deleted so the next step removes its model. A
             // recover replay keeps it.
@@ -945,24 +945,24 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else if (_data.winDtoJsonStr != null)
         {
-            RoomWallWindowDto _table = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
-            _wallWinDto = ShareMethods.GetWindowDataByGUID(_table.gUID);
+            RoomWallWindowDto storedWindowDto = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
+            _wallWinDto = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
             _data.winDtoJsonStr = JsonConvert.SerializeObject(_wallWinDto);
-            if (_wallWinDto.isGaiaDefault && !_table.isGaiaDefault)
+            if (_wallWinDto.isGaiaDefault && !storedWindowDto.isGaiaDefault)
                 deleteDefaultGObj = true;
-            else if (!_wallWinDto.isGaiaDefault && _table.isGaiaDefault)
+            else if (!_wallWinDto.isGaiaDefault && storedWindowDto.isGaiaDefault)
             {
                 _bigwall_del = true;
                 recover = true;
             }
-            _wallWinDto.isGaiaDefault = _table.isGaiaDefault;
-            _wallWinDto.DeleteStatus = _table.DeleteStatus;
-            _wallWinDto.originalSize = _table.originalSize;
-            _wallWinDto.name = _table.name;
-            _wallWinDto.doorProductID = _table.doorProductID;
-            _wallWinDto.isMiniVersion = _table.isMiniVersion;
-            _wallWinDto.RenderCanPassLight = _table.RenderCanPassLight;
-            _wallWinDto.FlipStatus = _table.FlipStatus;
+            _wallWinDto.isGaiaDefault = storedWindowDto.isGaiaDefault;
+            _wallWinDto.DeleteStatus = storedWindowDto.DeleteStatus;
+            _wallWinDto.originalSize = storedWindowDto.originalSize;
+            _wallWinDto.name = storedWindowDto.name;
+            _wallWinDto.doorProductID = storedWindowDto.doorProductID;
+            _wallWinDto.isMiniVersion = storedWindowDto.isMiniVersion;
+            _wallWinDto.RenderCanPassLight = storedWindowDto.RenderCanPassLight;
+            _wallWinDto.FlipStatus = storedWindowDto.FlipStatus;
             _doorGuid = _wallWinDto.gUID;
             if (!recover && status == UndoOrRedoStatus.UndoStatus)
                 _wallWinDto.DeleteStatus = 1;
@@ -974,24 +974,24 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else if (_data.holeDtoJsonStr != null)
         {
-            RoomWallHoleDto _table = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
-            _wallHoleDto = ShareMethods.GetHoleDataByGUID(_table.gUID);
+            RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
+            _wallHoleDto = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
             _data.holeDtoJsonStr = JsonConvert.SerializeObject(_wallHoleDto);
-            if (_wallHoleDto.isGaiaDefault && !_table.isGaiaDefault)
+            if (_wallHoleDto.isGaiaDefault && !storedHoleDto.isGaiaDefault)
                 deleteDefaultGObj = true;
-            else if (!_wallHoleDto.isGaiaDefault && _table.isGaiaDefault)
+            else if (!_wallHoleDto.isGaiaDefault && storedHoleDto.isGaiaDefault)
             {
                 _bigwall_del = true;
                 recover = true;
             }
-            _wallHoleDto.isGaiaDefault = _table.isGaiaDefault;
-            _wallHoleDto.DeleteStatus = _table.DeleteStatus;
-            _wallHoleDto.originalSize = _table.originalSize;
-            _wallHoleDto.name = _table.name;
-            _wallHoleDto.doorProductID = _table.doorProductID;
-            _wallHoleDto.isMiniVersion = _table.isMiniVersion;
-            _wallHoleDto.RenderCanPassLight = _table.RenderCanPassLight;
-            _wallHoleDto.FlipStatus = _table.FlipStatus;
+            _wallHoleDto.isGaiaDefault = storedHoleDto.isGaiaDefault;
+            _wallHoleDto.DeleteStatus = storedHoleDto.DeleteStatus;
+            _wallHoleDto.originalSize = storedHoleDto.originalSize;
+            _wallHoleDto.name = storedHoleDto.name;
+            _wallHoleDto.doorProductID = storedHoleDto.doorProductID;
+            _wallHoleDto.isMiniVersion = storedHoleDto.isMiniVersion;
+            _wallHoleDto.RenderCanPassLight = storedHoleDto.RenderCanPassLight;
+            _wallHoleDto.FlipStatus = storedHoleDto.FlipStatus;
             _doorGuid = _wallHoleDto.gUID;
             if (!recover && status == UndoOrRedoStatus.UndoStatus)
                 _wallHoleDto.DeleteStatus = 1;
@@ -1699,8 +1699,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         RoomWallDto _wall = null;
         if (!string.IsNullOrEmpty(_data.doorDtoJsonStr))
         {
-            RoomWallDoorDto _htemp = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
-            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(_htemp.gUID);
+            RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
+            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
             if (doorDataByGuid == null)
                 return;
             ShareMethods.GetDoorInWall(doorDataByGuid.gUID, out _wall, out doorDataByGuid);
@@ -1728,12 +1728,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else if (!string.IsNullOrEmpty(_data.winDtoJsonStr))
         {
-            RoomWallWindowDto _htemp = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
-            RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(_htemp.gUID);
+            RoomWallWindowDto storedWindowDto = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
+            RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
             if (windowDataByGuid == null)
                 return;
             ShareMethods.GetWindowInWall(windowDataByGuid.gUID, out _wall, out windowDataByGuid);
-            ZFTools.CopyProps<RoomWallWindowDto>(_htemp, windowDataByGuid);
+            ZFTools.CopyProps<RoomWallWindowDto>(storedWindowDto, windowDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(windowDataByGuid.gUID);
             if (!(product3DgObj != null) || !(product2DgObj != null))
@@ -1754,12 +1754,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (string.IsNullOrEmpty(_data.holeDtoJsonStr))
                 return;
-            RoomWallHoleDto _htemp = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
-            RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(_htemp.gUID);
+            RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
+            RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
             if (holeDataByGuid == null)
                 return;
             ShareMethods.GetHoleInWall(holeDataByGuid.gUID, out _wall, out holeDataByGuid);
-            ZFTools.CopyProps<RoomWallHoleDto>(_htemp, holeDataByGuid);
+            ZFTools.CopyProps<RoomWallHoleDto>(storedHoleDto, holeDataByGuid);
             GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
             GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(holeDataByGuid.gUID);
             if (!(product3DgObj != null) || !(product2DgObj != null))
