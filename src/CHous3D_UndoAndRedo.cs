@@ -1990,14 +1990,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 foreach (string _doorDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallDoorDto temp = JsonConvert.DeserializeObject<RoomWallDoorDto>(_doorDtoJson);
-                    RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(temp.gUID);
+                    RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_doorDtoJson);
+                    RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
                     if (doorDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
                         if (product3DgObj != null)
                         {
-                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
+                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedDoorDto.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
                         }
                     }
@@ -2007,14 +2007,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 foreach (string _holeDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallHoleDto temp = JsonConvert.DeserializeObject<RoomWallHoleDto>(_holeDtoJson);
-                    RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(temp.gUID);
+                    RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_holeDtoJson);
+                    RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
                     if (holeDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
                         if (product3DgObj != null)
                         {
-                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
+                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedHoleDto.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
                         }
                     }
@@ -2024,14 +2024,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 foreach (string _windowDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallWindowDto temp = JsonConvert.DeserializeObject<RoomWallWindowDto>(_windowDtoJson);
-                    RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(temp.gUID);
+                    RoomWallWindowDto storedWindowDto = JsonConvert.DeserializeObject<RoomWallWindowDto>(_windowDtoJson);
+                    RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
                     if (windowDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
                         if (product3DgObj != null)
                         {
-                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
+                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedWindowDto.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
                         }
                     }
@@ -2041,14 +2041,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
-                    RoomProductDto temp = JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson);
-                    RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(temp.gUID);
+                    RoomProductDto storedProductDto = JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson);
+                    RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(storedProductDto.gUID);
                     if (productDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
                         if (product3DgObj != null)
                         {
-                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(temp.miniModelChangeMat);
+                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedProductDto.miniModelChangeMat);
                             ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
                         }
                     }
@@ -2066,8 +2066,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     return;
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
-                    RoomProductDto temp = JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson);
-                    RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(temp.gUID);
+                    RoomProductDto storedProductDto = JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson);
+                    RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(storedProductDto.gUID);
                     if (productDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
@@ -2086,8 +2086,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     return;
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallDoorDto temp = JsonConvert.DeserializeObject<RoomWallDoorDto>(_proDtoJson);
-                    RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(temp.gUID);
+                    RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_proDtoJson);
+                    RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
                     if (doorDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
@@ -2106,8 +2106,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     return;
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallHoleDto temp = JsonConvert.DeserializeObject<RoomWallHoleDto>(_proDtoJson);
-                    RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(temp.gUID);
+                    RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_proDtoJson);
+                    RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
                     if (holeDataByGuid != null)
                     {
                         GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
@@ -2130,14 +2130,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     return;
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallWindowDto temp = ShareMethods.GetWindowDataByGUID(JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson).gUID);
-                    if (temp != null)
+                    RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson).gUID);
+                    if (windowDataByGuid != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(temp.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
                         if (product3DgObj != null)
                         {
-                            temp.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, temp.miniModelChangeMat, temp.doorProductID, false);
+                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
                         }
                     }
                 }
@@ -2408,27 +2408,27 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(str))
                 {
-                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(str);
-                    if (_temp != null)
+                    RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(str);
+                    if (storedWallDto != null)
                     {
-                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
+                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
                         if (wallDataByGuid != null)
                         {
                             wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
-                            wallDataByGuid.isTextureA = _temp.isTextureA;
-                            wallDataByGuid.WallmeshATextureID = _temp.WallmeshATextureID;
-                            wallDataByGuid.WallmeshAcolor = _temp.WallmeshAcolor;
-                            wallDataByGuid.CreateStatus_MeshA = _temp.CreateStatus_MeshA;
+                            wallDataByGuid.isTextureA = storedWallDto.isTextureA;
+                            wallDataByGuid.WallmeshATextureID = storedWallDto.WallmeshATextureID;
+                            wallDataByGuid.WallmeshAcolor = storedWallDto.WallmeshAcolor;
+                            wallDataByGuid.CreateStatus_MeshA = storedWallDto.CreateStatus_MeshA;
                             wallDataByGuid.WallMeshATex = new MyTextureDto();
-                            if (_temp.WallMeshATex != null)
-                                this.changeMyTextureDto(wallDataByGuid.WallMeshATex, _temp.WallMeshATex);
-                            wallDataByGuid.isTextureB = _temp.isTextureB;
-                            wallDataByGuid.WallmeshBTextureID = _temp.WallmeshBTextureID;
-                            wallDataByGuid.WallmeshBcolor = _temp.WallmeshBcolor;
-                            wallDataByGuid.CreateStatus_MeshB = _temp.CreateStatus_MeshB;
+                            if (storedWallDto.WallMeshATex != null)
+                                this.changeMyTextureDto(wallDataByGuid.WallMeshATex, storedWallDto.WallMeshATex);
+                            wallDataByGuid.isTextureB = storedWallDto.isTextureB;
+                            wallDataByGuid.WallmeshBTextureID = storedWallDto.WallmeshBTextureID;
+                            wallDataByGuid.WallmeshBcolor = storedWallDto.WallmeshBcolor;
+                            wallDataByGuid.CreateStatus_MeshB = storedWallDto.CreateStatus_MeshB;
                             wallDataByGuid.WallMeshBTex = new MyTextureDto();
-                            if (_temp.WallMeshBTex != null)
-                                this.changeMyTextureDto(wallDataByGuid.WallMeshBTex, _temp.WallMeshBTex);
+                            if (storedWallDto.WallMeshBTex != null)
+                                this.changeMyTextureDto(wallDataByGuid.WallMeshBTex, storedWallDto.WallMeshBTex);
                             wallList.Add(wallDataByGuid);
                         }
                     }
@@ -2489,30 +2489,30 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(wallJson))
                 {
-                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
-                    if (_temp != null)
+                    RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
+                    if (storedWallDto != null)
                     {
-                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
+                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
                         if (wallDataByGuid != null)
                         {
                             wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
                             if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                             {
-                                wallDataByGuid.WallMeshATiJiaoXianID = _temp.WallMeshATiJiaoXianID;
-                                wallDataByGuid.WallMeshATiJiaoXianHeight = _temp.WallMeshATiJiaoXianHeight;
-                                wallDataByGuid.WallMeshATiJiaoXianArea = _temp.WallMeshATiJiaoXianArea;
-                                wallDataByGuid.WallMeshBTiJiaoXianID = _temp.WallMeshBTiJiaoXianID;
-                                wallDataByGuid.WallMeshBTiJiaoXianHeight = _temp.WallMeshBTiJiaoXianHeight;
-                                wallDataByGuid.WallMeshBTiJiaoXianArea = _temp.WallMeshBTiJiaoXianArea;
+                                wallDataByGuid.WallMeshATiJiaoXianID = storedWallDto.WallMeshATiJiaoXianID;
+                                wallDataByGuid.WallMeshATiJiaoXianHeight = storedWallDto.WallMeshATiJiaoXianHeight;
+                                wallDataByGuid.WallMeshATiJiaoXianArea = storedWallDto.WallMeshATiJiaoXianArea;
+                                wallDataByGuid.WallMeshBTiJiaoXianID = storedWallDto.WallMeshBTiJiaoXianID;
+                                wallDataByGuid.WallMeshBTiJiaoXianHeight = storedWallDto.WallMeshBTiJiaoXianHeight;
+                                wallDataByGuid.WallMeshBTiJiaoXianArea = storedWallDto.WallMeshBTiJiaoXianArea;
                             }
                             else if (_data.type == ThreeDUndoOrRedoType.AddDingXian)
                             {
-                                wallDataByGuid.WallMeshADingXianID = _temp.WallMeshADingXianID;
-                                wallDataByGuid.WallMeshADingXianHeight = _temp.WallMeshADingXianHeight;
-                                wallDataByGuid.WallMeshADingXianArea = _temp.WallMeshADingXianArea;
-                                wallDataByGuid.WallMeshBDingXianID = _temp.WallMeshBDingXianID;
-                                wallDataByGuid.WallMeshBDingXianHeight = _temp.WallMeshBDingXianHeight;
-                                wallDataByGuid.WallMeshBDingXianArea = _temp.WallMeshBDingXianArea;
+                                wallDataByGuid.WallMeshADingXianID = storedWallDto.WallMeshADingXianID;
+                                wallDataByGuid.WallMeshADingXianHeight = storedWallDto.WallMeshADingXianHeight;
+                                wallDataByGuid.WallMeshADingXianArea = storedWallDto.WallMeshADingXianArea;
+                                wallDataByGuid.WallMeshBDingXianID = storedWallDto.WallMeshBDingXianID;
+                                wallDataByGuid.WallMeshBDingXianHeight = storedWallDto.WallMeshBDingXianHeight;
+                                wallDataByGuid.WallMeshBDingXianArea = storedWallDto.WallMeshBDingXianArea;
                             }
                             wallList.Add(wallDataByGuid);
                         }
@@ -2576,10 +2576,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(wallJson))
                 {
-                    RoomWallDto _temp = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
-                    if (_temp != null)
+                    RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
+                    if (storedWallDto != null)
                     {
-                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_temp.gUID);
+                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
                         if (wallDataByGuid != null)
                         {
                             wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
@@ -2592,9 +2592,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                 }
                                 wallDataByGuid.YaoXianList.Clear();
                             }
-                            if (_temp.YaoXianList != null && _temp.YaoXianList.Count > 0)
+                            if (storedWallDto.YaoXianList != null && storedWallDto.YaoXianList.Count > 0)
                             {
-                                foreach (YaoXianDto yaoXian in _temp.YaoXianList)
+                                foreach (YaoXianDto yaoXian in storedWallDto.YaoXianList)
                                 {
                                     if (yaoXian != null)
                                         wallDataByGuid.YaoXianList.Add(yaoXian.Clone());
@@ -3418,15 +3418,15 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         if (string.IsNullOrEmpty(_data.boDaXianDtoJson) || _userCustomImage == null)
             return;
-        BoDaXianDto _temp = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
-        BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(_temp.GUID);
-        if (_temp == null || bodaxianDtoByGuid == null)
+        BoDaXianDto storedBoDaXianDto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
+        BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(storedBoDaXianDto.GUID);
+        if (storedBoDaXianDto == null || bodaxianDtoByGuid == null)
             return;
         _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
         bodaxianDtoByGuid.FloorTex = new MyTextureDto();
         bodaxianDtoByGuid.FloorTex.ProductID = "";
-        if (_temp.FloorTex != null)
-            this.changeMyTextureDto(bodaxianDtoByGuid.FloorTex, _temp.FloorTex);
+        if (storedBoDaXianDto.FloorTex != null)
+            this.changeMyTextureDto(bodaxianDtoByGuid.FloorTex, storedBoDaXianDto.FloorTex);
         RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(bodaxianDtoByGuid.RoomGUID);
         if (roomDtoDataByGuid == null)
             return;
