@@ -224,11 +224,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     public void InsertOperation(ThreeDUndoOrRedoType enSort, RoomDto roomDto, string editJsonStr = null)
     {
         CHous3D_UndoAndRedo.isRecordHave3D = true;
-        string str = null;
+        string roomJson = null;
         if (enSort == ThreeDUndoOrRedoType.AddSuDa)
         {
             if (roomDto != null)
-                str = JsonConvert.SerializeObject(roomDto);
+                roomJson = JsonConvert.SerializeObject(roomDto);
         }
         else
             return;
@@ -236,7 +236,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             this.threeDUndoRedoList.RemoveRange(this.curUndoAndRedoNum, this.threeDUndoRedoList.Count - this.curUndoAndRedoNum);
         calvovik3DUndoAndRedoData undoRedoData = new calvovik3DUndoAndRedoData();
         undoRedoData.type = enSort;
-        undoRedoData.roomDtoJson = str;
+        undoRedoData.roomDtoJson = roomJson;
         undoRedoData.editJsonStr = editJsonStr;
         this.insertList(undoRedoData);
         this.setUndoRedoStatus();
@@ -1209,11 +1209,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (!(product3DgObj != null))
             return;
         ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
-        foreach (string str in subAllProduct.ToList<string>())
+        foreach (string productGuid in subAllProduct.ToList<string>())
         {
-            DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(str);
-            DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(str);
-            DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Destroy(str);
+            DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(productGuid);
+            DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(productGuid);
+            DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Destroy(productGuid);
         }
     }
 
@@ -2404,11 +2404,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         else if (_data.wallDtoJsonList != null && _data.wallDtoJsonList.Count > 0)
         {
             List<string> wallJsonList = new List<string>();
-            foreach (string str in _data.wallDtoJsonList)
+            foreach (string wallJson in _data.wallDtoJsonList)
             {
-                if (!string.IsNullOrEmpty(str))
+                if (!string.IsNullOrEmpty(wallJson))
                 {
-                    RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(str);
+                    RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
                     if (storedWallDto != null)
                     {
                         RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
