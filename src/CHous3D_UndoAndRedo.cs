@@ -604,8 +604,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             undoRedoStatus.canRedo = true;
         else
             undoRedoStatus.canRedo = false;
-        string data = JsonConvert.SerializeObject(undoRedoStatus);
-        CSencesController.Instance.fn3DUndoOrRedoDisplayStatus(data);
+        CSencesController.Instance.fn3DUndoOrRedoDisplayStatus(JsonConvert.SerializeObject(undoRedoStatus));
     }
 
     /// <summary>
