@@ -717,8 +717,8 @@ public partial class CHouse3D : MonoBehaviour
                 float u = Vector2.Distance(vt_d0, vt_d2);
                 u = u / mmDisWidth;
 
-                float v_ccccc = (float)pointVectorCOlliAdd[i].y / (float)_roomHeight;
-                newUVs[i] = new Vector2(u, v_ccccc);
+                float v = (float)pointVectorCOlliAdd[i].y / (float)_roomHeight;
+                newUVs[i] = new Vector2(u, v);
             }
 
             for (int i = 0; i < triangles.Count; ++i)
