@@ -907,9 +907,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
             _wallDoorDto = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
-            // deleteDefaultGObj: the live item is a default attachment and the snapshot is not, so the default
-            // 3D object is deleted. recover: the reverse case, so the product model is removed and
-            // the item stays visible.
+            // deleteDefaultGObj: the live item is a default attachment and the snapshot is not,
+            // so the default 3D object is deleted. recover: the reverse case, so the product model
+            // is removed and the item stays visible.
             if (_wallDoorDto.isGaiaDefault && !storedDoorDto.isGaiaDefault)
                 deleteDefaultGObj = true;
             else if (!_wallDoorDto.isGaiaDefault && storedDoorDto.isGaiaDefault)
