@@ -1489,7 +1489,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         for (int index = GlobalObject.CeilingPartitionParent.transform.childCount - 1; index >= 0; --index)
         {
             Transform child = GlobalObject.CeilingPartitionParent.transform.GetChild(index);
-            if (child != null && child.gameObject != null && !roomDtoDataByGuid.CeilingPartitionList.Exists((Predicate<CeilingPartitionDto>)(t => t.GUID == child.name)))
+            if (child != null && child.gameObject != null && !roomDtoDataByGuid.CeilingPartitionList.Exists(t => t.GUID == child.name))
                 UnityEngine.Object.Destroy(child.gameObject);
         }
         foreach (CeilingPartitionDto ceilingPartition in roomDtoDataByGuid.CeilingPartitionList)
@@ -2920,7 +2920,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(groupProductByGuid.GUID);
                     if (!(groupNodeObjIn2D != null))
                         break;
-                    ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, (Action<List<HouseGroupProduct>>)(newgroups =>
+                    ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, newgroups =>
                     {
                         if (newgroups == null || newgroups.Count <= 0)
                             return;
@@ -2932,13 +2932,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                 _data.groupDtosJson.Add(JsonConvert.SerializeObject(newGroup));
                             }
                         }
-                    }));
+                    });
                     break;
                 }
                 GameObject productGobj = ShareMethods.GetProductGObj(group.ChairArraymsg.ChairArrayNodeGUID);
                 if (!(productGobj != null))
                     break;
-                ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, (Action<List<HouseGroupProduct>>)(newgroups =>
+                ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, newgroups =>
                 {
                     if (newgroups == null || newgroups.Count <= 0)
                         return;
@@ -2971,7 +2971,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             _data.groupDtosJson.Add(JsonConvert.SerializeObject(newGroup));
                         }
                     }
-                }));
+                });
                 break;
             }
         }
@@ -2993,7 +2993,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (houseGroupProduct != null)
             {
                 oldarrayMsg = houseGroupProduct.ChairArraymsg;
-                ChairArrayController.Instance.GetChairArray(null, newMsg, houseGroupProduct, (Action<List<HouseGroupProduct>>)(newgroups =>
+                ChairArrayController.Instance.GetChairArray(null, newMsg, houseGroupProduct, newgroups =>
                 {
                     if (newgroups == null || newgroups.Count <= 0 || oldarrayMsg == null)
                         return;
@@ -3006,7 +3006,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         }
                     }
                     _data.editJsonStr = JsonConvert.SerializeObject(oldarrayMsg);
-                }));
+                });
             }
         }
     }
