@@ -1346,12 +1346,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         GroupController.Instance.deleteGroup(groupProductByGuid);
         for (int index = groupNodeObjIn2D.transform.childCount - 1; index >= 0; --index)
         {
-            GameObject gameObject = groupNodeObjIn2D.transform.GetChild(index).gameObject;
-            gameObject.transform.parent = GlobalObject.houseAnchor.transform;
-            RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(gameObject.name);
+            GameObject childNode = groupNodeObjIn2D.transform.GetChild(index).gameObject;
+            childNode.transform.parent = GlobalObject.houseAnchor.transform;
+            RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(childNode.name);
             if (productDataByGuid != null)
             {
-                productDataByGuid.coordinate = gameObject.transform.localPosition.x.ToString() + "_" + gameObject.transform.localPosition.y.ToString() + "_0";
+                productDataByGuid.coordinate = childNode.transform.localPosition.x.ToString() + "_" + childNode.transform.localPosition.y.ToString() + "_0";
                 if (ShareMethods.GetProduct3DGObj(productDataByGuid.gUID) != null)
                 {
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
@@ -1359,12 +1359,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                         product3DgObj.transform.parent = GlobalObject.furniturePanel.transform;
                 }
             }
-            else if (GroupController.Instance.GetHouseGroupProductByGUID(gameObject.name, false) != null)
+            else if (GroupController.Instance.GetHouseGroupProductByGUID(childNode.name, false) != null)
             {
-                HouseGroupProduct childGroup = GroupController.Instance.GetHouseGroupProductByGUID(gameObject.name, false);
+                HouseGroupProduct childGroup = GroupController.Instance.GetHouseGroupProductByGUID(childNode.name, false);
                 if (childGroup != null)
                 {
-                    childGroup.coordinate = gameObject.transform.localPosition.x.ToString() + "_" + gameObject.transform.localPosition.y.ToString() + "_0";
+                    childGroup.coordinate = childNode.transform.localPosition.x.ToString() + "_" + childNode.transform.localPosition.y.ToString() + "_0";
                     if (GroupController.Instance.getGroupNodeObjIn3D(childGroup.GUID) != null)
                     {
                         GameObject groupNodeObjIn3D = GroupController.Instance.getGroupNodeObjIn3D(childGroup.GUID);
@@ -2233,16 +2233,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         GameObject boDaXianGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, storedBoDaXianDto.GUID);
         if (boDaXianGObj != null)
         {
-            FurnitureInfo3D component = boDaXianGObj.GetComponent<FurnitureInfo3D>();
-            _data.boDaXianDtoJson = JsonConvert.SerializeObject(component.boDaXianDto);
-            component.boDaXianDto = storedBoDaXianDto;
-            // component is used on the lines above before this null check runs.
-            if (!(component != null) || component.boDaXianDto == null)
+            FurnitureInfo3D furnitureInfo = boDaXianGObj.GetComponent<FurnitureInfo3D>();
+            _data.boDaXianDtoJson = JsonConvert.SerializeObject(furnitureInfo.boDaXianDto);
+            furnitureInfo.boDaXianDto = storedBoDaXianDto;
+            // furnitureInfo is used on the lines above before this null check runs.
+            if (!(furnitureInfo != null) || furnitureInfo.boDaXianDto == null)
                 return;
-            if (component.boDaXianDto.DeleteStatus == 1)
+            if (furnitureInfo.boDaXianDto.DeleteStatus == 1)
                 ChangeProduct.Instance.modifyDeleteBoDaXian(null, boDaXianGObj, true);
             else
-                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(component.boDaXianDto);
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(furnitureInfo.boDaXianDto);
         }
         else
             DownloadAndCreateAssect.downloadAndCreateAssect.CreateBoDaXianObj(storedBoDaXianDto, true, false, true);
@@ -2652,10 +2652,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
         if (!(product3DgObj != null) || product3DgObj.transform.childCount <= 0 || !(product3DgObj.transform.GetChild(0) != null))
             return;
-        GameObject gameObject = product3DgObj.transform.GetChild(0).gameObject;
-        for (int index = 0; index < gameObject.transform.childCount; ++index)
+        GameObject modelGObj = product3DgObj.transform.GetChild(0).gameObject;
+        for (int index = 0; index < modelGObj.transform.childCount; ++index)
         {
-            GameObject _tempObj = gameObject.transform.GetChild(index).gameObject;
+            GameObject _tempObj = modelGObj.transform.GetChild(index).gameObject;
             if (!_tempObj.name.ToLower().Contains("_xnt"))
             {
                 _tempObj.GetComponent<Renderer>().material.mainTexture = null;
@@ -3220,10 +3220,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             houseUsedCustomImage.State = 1;
             if (houseUsedCustomImage.ShowType != CustomImageType.JuZhong || !(GameObject.Find(houseUsedCustomImage.gUID) != null))
                 return;
-            GameObject gameObject = GameObject.Find(houseUsedCustomImage.gUID);
-            if (!(gameObject != null))
+            GameObject imageGObj = GameObject.Find(houseUsedCustomImage.gUID);
+            if (!(imageGObj != null))
                 return;
-            UnityEngine.Object.DestroyImmediate(gameObject);
+            UnityEngine.Object.DestroyImmediate(imageGObj);
         }
         else
         {
@@ -3305,9 +3305,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             if (houseUsedCustomImage.ShowType == CustomImageType.JuZhong)
             {
-                GameObject gameObject = GameObject.Find(houseUsedCustomImage.gUID);
-                if (gameObject != null)
-                    UnityEngine.Object.DestroyImmediate(gameObject);
+                GameObject imageGObj = GameObject.Find(houseUsedCustomImage.gUID);
+                if (imageGObj != null)
+                    UnityEngine.Object.DestroyImmediate(imageGObj);
             }
             else
                 isAll = true;
@@ -3316,9 +3316,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             this.StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(houseUsedCustomImage));
         else
         {
-            GameObject gameObject = GameObject.Find(houseUsedCustomImage.gUID);
-            if (gameObject != null)
-                UnityEngine.Object.DestroyImmediate(gameObject);
+            GameObject imageGObj = GameObject.Find(houseUsedCustomImage.gUID);
+            if (imageGObj != null)
+                UnityEngine.Object.DestroyImmediate(imageGObj);
         }
         if (!isAll)
             return;
