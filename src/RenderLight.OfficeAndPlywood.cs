@@ -34,34 +34,34 @@ public partial class RenderLight : MonoBehaviour
 		{
 			return;
 		}
-		string[] array = proDto.realSize.Split(new char[1]
+		string[] sizeParts = proDto.realSize.Split(new char[1]
 		{
 			'_'
 		});
-		string[] array2 = proDto.coordinate.Split(new char[1]
+		string[] coordParts = proDto.coordinate.Split(new char[1]
 		{
 			'_'
 		});
-		float result = 0f;
-		float result2 = 0f;
-		float result3 = 0f;
-		float result4 = 0f;
-		float result5 = 0f;
-		if (float.TryParse(array[0], out result) && float.TryParse(array[1], out result2) && float.TryParse(array[2], out result3) && float.TryParse(array2[0], out result4) && float.TryParse(array2[1], out result5))
+		float length = 0f;
+		float width = 0f;
+		float height = 0f;
+		float x = 0f;
+		float y = 0f;
+		if (float.TryParse(sizeParts[0], out length) && float.TryParse(sizeParts[1], out width) && float.TryParse(sizeParts[2], out height) && float.TryParse(coordParts[0], out x) && float.TryParse(coordParts[1], out y))
 		{
-			HouseGroupProduct house2GroupProduct_ = null;
-			HouseGroupProduct house2GroupProduct = null;
-			GroupController.Instance.GetProductInGroupAndLevel1Group(proDto.gUID, out house2GroupProduct_, out house2GroupProduct);
+			HouseGroupProduct groupData = null;
+			HouseGroupProduct level1Group = null;
+			GroupController.Instance.GetProductInGroupAndLevel1Group(proDto.gUID, out groupData, out level1Group);
 			// A product inside a group has a coordinate that does not give its position in the
 			// house. Its live position is taken instead, in houseAnchor local space (x and y).
-			if (house2GroupProduct_ != null && house2GroupProduct != null)
+			if (groupData != null && level1Group != null)
 			{
 				GameObject productGObj = ShareMethods.GetProductGObj(proDto.gUID, null);
 				if (productGObj != null)
 				{
-					Vector3 vector = GlobalObject.houseAnchor.transform.InverseTransformPoint(productGObj.transform.position);
-					result4 = vector.x;
-					result5 = vector.y;
+					Vector3 localPosition = GlobalObject.houseAnchor.transform.InverseTransformPoint(productGObj.transform.position);
+					x = localPosition.x;
+					y = localPosition.y;
 				}
 			}
 			int categoryID = proDto.categoryID;
@@ -72,7 +72,7 @@ public partial class RenderLight : MonoBehaviour
 			case 22400:
 			case 22790:
 			case 22840:
-				createBedDefLight_Office(proDto, roomDto, result, result2, result3, result4, result5, roomHeight);
+				createBedDefLight_Office(proDto, roomDto, length, width, height, x, y, roomHeight);
 				break;
 			case 1065:
 			case 8000:
@@ -81,7 +81,7 @@ public partial class RenderLight : MonoBehaviour
 			case 9035:
 			case 22190:
 			case 22870:
-				createSofaDefLight_Office(proDto, roomDto, result, result2, result3, result4, result5, roomHeight);
+				createSofaDefLight_Office(proDto, roomDto, length, width, height, x, y, roomHeight);
 				break;
 			case 1110:
 			case 1135:
@@ -113,7 +113,7 @@ public partial class RenderLight : MonoBehaviour
 			case 22760:
 			case 22780:
 			case 22810:
-				createTableDefLight_Office(proDto, roomDto, result, result2, result3, result4, result5, roomHeight);
+				createTableDefLight_Office(proDto, roomDto, length, width, height, x, y, roomHeight);
 				break;
 			case 1020:
 			case 1030:
@@ -128,12 +128,12 @@ public partial class RenderLight : MonoBehaviour
 			case 22490:
 			case 22880:
 			case 22960:
-				createTeaTableAndChairDefLight_Office(proDto, roomDto, result, result2, result3, result4, result5, roomHeight);
+				createTeaTableAndChairDefLight_Office(proDto, roomDto, length, width, height, x, y, roomHeight);
 				break;
 			case 1075:
 			case 22420:
 			case 22970:
-				createTVCabinetDefLight_Office(proDto, roomDto, result, result2, result3, result4, result5, roomHeight);
+				createTVCabinetDefLight_Office(proDto, roomDto, length, width, height, x, y, roomHeight);
 				break;
 			case 1045:
 			case 1095:
@@ -157,7 +157,7 @@ public partial class RenderLight : MonoBehaviour
 			case 22860:
 			case 22910:
 			case 22920:
-				createTeaTableAndChairDefLight_Office(proDto, roomDto, result, result2, result3, result4, result5, roomHeight);
+				createTeaTableAndChairDefLight_Office(proDto, roomDto, length, width, height, x, y, roomHeight);
 				break;
 			}
 		}
@@ -170,27 +170,27 @@ public partial class RenderLight : MonoBehaviour
 	/// </summary>
 	private static void createBedDefLight_Office(RoomProductDto proDto, RoomDto roomDto, float length, float width, float height, float x, float y, int roomHeight)
 	{
-		Vector2 vector = new Vector2(x, y);
-		Vector2 vector2 = new Vector2(x, y + width / 20f);
-		Vector2 vector3 = new Vector2(vector2.x - length / 20f, vector2.y);
-		Vector2 vector4 = new Vector2(vector2.x + length / 20f, vector2.y);
-		Vector2 vector5 = new Vector2(x, y - width / 20f);
-		vector2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector2, (float)proDto.angle);
-		vector3 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector3, (float)proDto.angle);
-		vector4 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector4, (float)proDto.angle);
-		vector5 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector5, (float)proDto.angle);
+		Vector2 center = new Vector2(x, y);
+		Vector2 frontCenter = new Vector2(x, y + width / 20f);
+		Vector2 frontLeft = new Vector2(frontCenter.x - length / 20f, frontCenter.y);
+		Vector2 frontRight = new Vector2(frontCenter.x + length / 20f, frontCenter.y);
+		Vector2 backCenter = new Vector2(x, y - width / 20f);
+		frontCenter = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, frontCenter, (float)proDto.angle);
+		frontLeft = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, frontLeft, (float)proDto.angle);
+		frontRight = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, frontRight, (float)proDto.angle);
+		backCenter = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, backCenter, (float)proDto.angle);
 		// At a length of 1500 or more, two lights go at the front corners instead of one at the
 		// front centre. One light always goes at the back.
 		if (length >= 1500f)
 		{
 			LightDto lightDto = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto.productGUID = Guid.NewGuid().ToString();
-			lightDto.coordinate = vector3.x + "_" + vector3.y;
+			lightDto.coordinate = frontLeft.x + "_" + frontLeft.y;
 			roomDto.addLightList.Add(lightDto);
 			lightDto.saveDefJsonStr();
 			LightDto lightDto2 = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto2.productGUID = Guid.NewGuid().ToString();
-			lightDto2.coordinate = vector4.x + "_" + vector4.y;
+			lightDto2.coordinate = frontRight.x + "_" + frontRight.y;
 			roomDto.addLightList.Add(lightDto2);
 			lightDto2.saveDefJsonStr();
 		}
@@ -198,13 +198,13 @@ public partial class RenderLight : MonoBehaviour
 		{
 			LightDto lightDto3 = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto3.productGUID = Guid.NewGuid().ToString();
-			lightDto3.coordinate = vector2.x + "_" + vector2.y;
+			lightDto3.coordinate = frontCenter.x + "_" + frontCenter.y;
 			roomDto.addLightList.Add(lightDto3);
 			lightDto3.saveDefJsonStr();
 		}
 		LightDto lightDto4 = ShareMethods.createDefaultTongDeng(roomHeight);
 		lightDto4.productGUID = Guid.NewGuid().ToString();
-		lightDto4.coordinate = vector5.x + "_" + vector5.y;
+		lightDto4.coordinate = backCenter.x + "_" + backCenter.y;
 		roomDto.addLightList.Add(lightDto4);
 		lightDto4.saveDefJsonStr();
 	}
@@ -215,27 +215,27 @@ public partial class RenderLight : MonoBehaviour
 	/// </summary>
 	private static void createSofaDefLight_Office(RoomProductDto proDto, RoomDto roomDto, float length, float width, float height, float x, float y, int roomHeight)
 	{
-		Vector2 vector = new Vector2(x, y);
-		Vector2 vector2 = new Vector2(vector.x - 60f, vector.y + width / 20f);
-		Vector2 vector3 = new Vector2(vector.x + 60f, vector.y + width / 20f);
-		vector2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector2, (float)proDto.angle);
-		vector3 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector3, (float)proDto.angle);
+		Vector2 center = new Vector2(x, y);
+		Vector2 leftPoint = new Vector2(center.x - 60f, center.y + width / 20f);
+		Vector2 rightPoint = new Vector2(center.x + 60f, center.y + width / 20f);
+		leftPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, leftPoint, (float)proDto.angle);
+		rightPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, rightPoint, (float)proDto.angle);
 		if (length >= 1200f)
 		{
 			LightDto lightDto = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto.productGUID = Guid.NewGuid().ToString();
-			lightDto.coordinate = vector2.x + "_" + vector2.y;
+			lightDto.coordinate = leftPoint.x + "_" + leftPoint.y;
 			roomDto.addLightList.Add(lightDto);
 			lightDto.saveDefJsonStr();
 			LightDto lightDto2 = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto2.productGUID = Guid.NewGuid().ToString();
-			lightDto2.coordinate = vector3.x + "_" + vector3.y;
+			lightDto2.coordinate = rightPoint.x + "_" + rightPoint.y;
 			roomDto.addLightList.Add(lightDto2);
 			lightDto2.saveDefJsonStr();
 		}
 		LightDto lightDto3 = ShareMethods.createDefaultTongDeng(roomHeight);
 		lightDto3.productGUID = Guid.NewGuid().ToString();
-		lightDto3.coordinate = vector.x + "_" + vector.y;
+		lightDto3.coordinate = center.x + "_" + center.y;
 		roomDto.addLightList.Add(lightDto3);
 		lightDto3.saveDefJsonStr();
 	}
@@ -246,50 +246,50 @@ public partial class RenderLight : MonoBehaviour
 	/// </summary>
 	private static void createTableDefLight_Office(RoomProductDto proDto, RoomDto roomDto, float length, float width, float height, float x, float y, int roomHeight)
 	{
-		Vector2 vector = new Vector2(x, y);
+		Vector2 center = new Vector2(x, y);
 		if (length >= 1500f || width >= 1500f)
 		{
-			Vector2 zero = Vector2.zero;
-			Vector2 zero2 = Vector2.zero;
+			Vector2 firstSidePoint = Vector2.zero;
+			Vector2 secondSidePoint = Vector2.zero;
 			if (length > width)
 			{
-				zero = new Vector2(vector.x - length / 20f, vector.y);
-				zero2 = new Vector2(vector.x + length / 20f, vector.y);
+				firstSidePoint = new Vector2(center.x - length / 20f, center.y);
+				secondSidePoint = new Vector2(center.x + length / 20f, center.y);
 			}
 			else
 			{
-				zero = new Vector2(vector.x, vector.y + width / 20f);
-				zero2 = new Vector2(vector.x, vector.y - width / 20f);
+				firstSidePoint = new Vector2(center.x, center.y + width / 20f);
+				secondSidePoint = new Vector2(center.x, center.y - width / 20f);
 			}
-			zero = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, zero, (float)proDto.angle);
-			zero2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, zero2, (float)proDto.angle);
+			firstSidePoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, firstSidePoint, (float)proDto.angle);
+			secondSidePoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, secondSidePoint, (float)proDto.angle);
 			if (length >= 1200f)
 			{
 				LightDto lightDto = ShareMethods.createDefaultTongDeng(roomHeight);
 				lightDto.productGUID = Guid.NewGuid().ToString();
-				lightDto.coordinate = zero.x + "_" + zero.y;
+				lightDto.coordinate = firstSidePoint.x + "_" + firstSidePoint.y;
 				roomDto.addLightList.Add(lightDto);
 				lightDto.saveDefJsonStr();
 				LightDto lightDto2 = ShareMethods.createDefaultTongDeng(roomHeight);
 				lightDto2.productGUID = Guid.NewGuid().ToString();
-				lightDto2.coordinate = zero2.x + "_" + zero2.y;
+				lightDto2.coordinate = secondSidePoint.x + "_" + secondSidePoint.y;
 				roomDto.addLightList.Add(lightDto2);
 				lightDto2.saveDefJsonStr();
 			}
 		}
 		LightDto lightDto3 = ShareMethods.createDefaultTongDeng(roomHeight);
 		lightDto3.productGUID = Guid.NewGuid().ToString();
-		lightDto3.coordinate = vector.x + "_" + vector.y;
+		lightDto3.coordinate = center.x + "_" + center.y;
 		roomDto.addLightList.Add(lightDto3);
 		lightDto3.saveDefJsonStr();
 	}
 
 	private static void createTeaTableAndChairDefLight_Office(RoomProductDto proDto, RoomDto roomDto, float length, float width, float height, float x, float y, int roomHeight)
 	{
-		Vector2 vector = new Vector2(x, y);
+		Vector2 center = new Vector2(x, y);
 		LightDto lightDto = ShareMethods.createDefaultTongDeng(roomHeight);
 		lightDto.productGUID = Guid.NewGuid().ToString();
-		lightDto.coordinate = vector.x + "_" + vector.y;
+		lightDto.coordinate = center.x + "_" + center.y;
 		roomDto.addLightList.Add(lightDto);
 		lightDto.saveDefJsonStr();
 	}
@@ -301,49 +301,49 @@ public partial class RenderLight : MonoBehaviour
 	/// </summary>
 	private static void createTVCabinetDefLight_Office(RoomProductDto proDto, RoomDto roomDto, float length, float width, float height, float x, float y, int roomHeight)
 	{
-		Vector2 vector = new Vector2(x, y);
-		Vector2 vector2 = Vector2.zero;
+		Vector2 center = new Vector2(x, y);
+		Vector2 offsetPoint = Vector2.zero;
 		if (length > width)
 		{
-			vector2 = new Vector2(vector.x, vector.y - width / 20f);
+			offsetPoint = new Vector2(center.x, center.y - width / 20f);
 		}
 		else
 		{
-			vector2 = new Vector2(vector.x + length / 20f, vector.y);
+			offsetPoint = new Vector2(center.x + length / 20f, center.y);
 		}
 		if (length > 1500f || width > 1500f)
 		{
-			Vector2 zero = Vector2.zero;
-			Vector2 zero2 = Vector2.zero;
+			Vector2 firstSidePoint = Vector2.zero;
+			Vector2 secondSidePoint = Vector2.zero;
 			if (length > width)
 			{
-				zero = new Vector2(vector.x - 60f, vector.y);
-				zero2 = new Vector2(vector.x + 60f, vector.y);
+				firstSidePoint = new Vector2(center.x - 60f, center.y);
+				secondSidePoint = new Vector2(center.x + 60f, center.y);
 			}
 			else
 			{
-				zero = new Vector2(vector.x, vector.y + 60f);
-				zero2 = new Vector2(vector.x, vector.y - 60f);
+				firstSidePoint = new Vector2(center.x, center.y + 60f);
+				secondSidePoint = new Vector2(center.x, center.y - 60f);
 			}
-			zero = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, zero, (float)proDto.angle);
-			zero2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, zero2, (float)proDto.angle);
+			firstSidePoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, firstSidePoint, (float)proDto.angle);
+			secondSidePoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, secondSidePoint, (float)proDto.angle);
 			LightDto lightDto = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto.productGUID = Guid.NewGuid().ToString();
-			lightDto.coordinate = zero.x + "_" + zero.y;
+			lightDto.coordinate = firstSidePoint.x + "_" + firstSidePoint.y;
 			roomDto.addLightList.Add(lightDto);
 			lightDto.saveDefJsonStr();
 			LightDto lightDto2 = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto2.productGUID = Guid.NewGuid().ToString();
-			lightDto2.coordinate = zero2.x + "_" + zero2.y;
+			lightDto2.coordinate = secondSidePoint.x + "_" + secondSidePoint.y;
 			roomDto.addLightList.Add(lightDto2);
 			lightDto2.saveDefJsonStr();
 		}
 		else
 		{
-			vector2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector2, (float)proDto.angle);
+			offsetPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, offsetPoint, (float)proDto.angle);
 			LightDto lightDto3 = ShareMethods.createDefaultTongDeng(roomHeight);
 			lightDto3.productGUID = Guid.NewGuid().ToString();
-			lightDto3.coordinate = vector2.x + "_" + vector2.y;
+			lightDto3.coordinate = offsetPoint.x + "_" + offsetPoint.y;
 			roomDto.addLightList.Add(lightDto3);
 			lightDto3.saveDefJsonStr();
 		}
@@ -374,50 +374,50 @@ public partial class RenderLight : MonoBehaviour
 		{
 			return;
 		}
-		string[] array = proDto.realSize.Split(new char[1]
+		string[] sizeParts = proDto.realSize.Split(new char[1]
 		{
 			'_'
 		});
-		string[] array2 = proDto.coordinate.Split(new char[1]
+		string[] coordParts = proDto.coordinate.Split(new char[1]
 		{
 			'_'
 		});
-		float result = 0f;
-		float result2 = 0f;
-		float result3 = 0f;
-		float result4 = 0f;
-		float result5 = 0f;
+		float length = 0f;
+		float width = 0f;
+		float height = 0f;
+		float x = 0f;
+		float y = 0f;
 		// Integer division: an odd roomHeight loses its half before the comparison.
-		float num = (float)proDto.marginFloor * 10f;
-		if (float.TryParse(array[0], out result) && float.TryParse(array[1], out result2) && float.TryParse(array[2], out result3) && float.TryParse(array2[0], out result4) && float.TryParse(array2[1], out result5) && num + result3 > (float)(roomHeight / 2))
+		float productBottom = (float)proDto.marginFloor * 10f;
+		if (float.TryParse(sizeParts[0], out length) && float.TryParse(sizeParts[1], out width) && float.TryParse(sizeParts[2], out height) && float.TryParse(coordParts[0], out x) && float.TryParse(coordParts[1], out y) && productBottom + height > (float)(roomHeight / 2))
 		{
-			Vector2 vector = new Vector2(result4, result5);
-			Vector2 vector2 = new Vector2(result4, result5 - 60f);
-			Vector2 vector3 = new Vector2(result4, result5 + 60f);
+			Vector2 center = new Vector2(x, y);
+			Vector2 firstPoint = new Vector2(x, y - 60f);
+			Vector2 mirrorPoint = new Vector2(x, y + 60f);
 			// 400 above the product's top, capped at the room height and rounded up to a whole
 			// number.
-			float num2 = num + result3 + 400f;
-			if (num2 > (float)roomHeight)
+			float lightHeight = productBottom + height + 400f;
+			if (lightHeight > (float)roomHeight)
 			{
-				num2 = roomHeight;
+				lightHeight = roomHeight;
 			}
-			vector2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector2, (float)proDto.angle);
-			vector3 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(vector, vector3, (float)proDto.angle);
+			firstPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, firstPoint, (float)proDto.angle);
+			mirrorPoint = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(center, mirrorPoint, (float)proDto.angle);
 			// The first point is 60 on one side of the product. When the check passes for it, the
 			// light moves to the mirror point 60 on the other side.
-			if (!ShareMethods.TriangleInPolygonOuterOther_lantavia(roomDto.WallGUIDList, vector2, allWallDic))
+			if (!ShareMethods.TriangleInPolygonOuterOther_lantavia(roomDto.WallGUIDList, firstPoint, allWallDic))
 			{
-				LightDto lightDto = ShareMethods.createDefaultSheDeng(Mathf.CeilToInt(num2));
+				LightDto lightDto = ShareMethods.createDefaultSheDeng(Mathf.CeilToInt(lightHeight));
 				lightDto.productGUID = Guid.NewGuid().ToString();
-				lightDto.coordinate = vector2.x + "_" + vector2.y;
+				lightDto.coordinate = firstPoint.x + "_" + firstPoint.y;
 				roomDto.addLightList.Add(lightDto);
 				lightDto.saveDefJsonStr();
 			}
 			else
 			{
-				LightDto lightDto2 = ShareMethods.createDefaultSheDeng(Mathf.CeilToInt(num2));
+				LightDto lightDto2 = ShareMethods.createDefaultSheDeng(Mathf.CeilToInt(lightHeight));
 				lightDto2.productGUID = Guid.NewGuid().ToString();
-				lightDto2.coordinate = vector3.x + "_" + vector3.y;
+				lightDto2.coordinate = mirrorPoint.x + "_" + mirrorPoint.y;
 				roomDto.addLightList.Add(lightDto2);
 				lightDto2.saveDefJsonStr();
 			}
@@ -444,7 +444,7 @@ public partial class RenderLight : MonoBehaviour
 		roomDto.addLightList.Clear();
 		// Floor area in the same squared units as the window total below. The first is divided by
 		// exceptNum twice; each window side is divided by exceptNum and Scale.
-		double num = DrawRoomScript.drawRoomScript.shareMathD.PolygonAreas(ShareMethods.ReturnRoomPointDto(roomDto.PointGUIDList).ToArray()) / (double)ShareMethods.exceptNum / (double)ShareMethods.exceptNum;
+		double floorArea = DrawRoomScript.drawRoomScript.shareMathD.PolygonAreas(ShareMethods.ReturnRoomPointDto(roomDto.PointGUIDList).ToArray()) / (double)ShareMethods.exceptNum / (double)ShareMethods.exceptNum;
 		if (CSencesController.Instance != null && zaoXingQiangCategorys != null && zaoXingQiangCategorys.Count == 0)
 		{
 			CSencesController.Instance.fnZaoXingQiangCategory(out zaoXingQiangCategorys);
@@ -475,22 +475,22 @@ public partial class RenderLight : MonoBehaviour
 		}
 		// Products flagged as deleted and repeated GUIDs are left out. The first entry for a GUID
 		// wins.
-		Dictionary<string, RoomProductDto> dictionary = new Dictionary<string, RoomProductDto>();
-		foreach (RoomProductDto item2 in ShareMethods.currentProgramData.RoomProductDtoList)
+		Dictionary<string, RoomProductDto> allRoomProDic = new Dictionary<string, RoomProductDto>();
+		foreach (RoomProductDto product in ShareMethods.currentProgramData.RoomProductDtoList)
 		{
-			if (item2 != null && item2.DeleteStatus != 1 && !dictionary.ContainsKey(item2.gUID))
+			if (product != null && product.DeleteStatus != 1 && !allRoomProDic.ContainsKey(product.gUID))
 			{
-				dictionary.Add(item2.gUID, item2);
-				item2.setTempSizeAndCoordinate();
+				allRoomProDic.Add(product.gUID, product);
+				product.setTempSizeAndCoordinate();
 			}
 		}
-		RoomWallWindowDto roomWallWindowDto = null;
-		float num2 = 0f;
+		RoomWallWindowDto mainWindow = null;
+		float maxWinArea = 0f;
 		float maxWinDepth = 0f;
-		float num3 = 0f;
+		float totalWinArea = 0f;
 		// Picks the window with the largest width times height (fields 0 and 2 of realSize) across
 		// the room's live walls. An equal area only wins if its wall is deeper. With no parsable
-		// window, roomWallWindowDto stays null.
+		// window, mainWindow stays null.
 		foreach (string wallGUID in roomDto.WallGUIDList)
 		{
 			RoomWallDto roomWallDto = null;
@@ -502,17 +502,17 @@ public partial class RenderLight : MonoBehaviour
 			{
 				continue;
 			}
-			RoomPointDto roomPointDto = null;
+			RoomPointDto beginPoint = null;
 			if (allPointDic.ContainsKey(roomWallDto.BeginPointGUID))
 			{
-				roomPointDto = allPointDic[roomWallDto.BeginPointGUID];
+				beginPoint = allPointDic[roomWallDto.BeginPointGUID];
 			}
-			RoomPointDto roomPointDto2 = null;
+			RoomPointDto endPoint = null;
 			if (allPointDic.ContainsKey(roomWallDto.EndPointGUID))
 			{
-				roomPointDto2 = allPointDic[roomWallDto.EndPointGUID];
+				endPoint = allPointDic[roomWallDto.EndPointGUID];
 			}
-			if (roomPointDto != null && roomPointDto2 != null && roomWallDto.WallWindowList != null && roomWallDto.WallWindowList.Count > 0)
+			if (beginPoint != null && endPoint != null && roomWallDto.WallWindowList != null && roomWallDto.WallWindowList.Count > 0)
 			{
 				foreach (RoomWallWindowDto wallWindow in roomWallDto.WallWindowList)
 				{
@@ -520,32 +520,32 @@ public partial class RenderLight : MonoBehaviour
 					{
 						continue;
 					}
-					float num4 = 0f;
-					string[] array = wallWindow.realSize.Split(new char[1]
+					float thisWinArea = 0f;
+					string[] sizeParts = wallWindow.realSize.Split(new char[1]
 					{
 						'_'
 					});
-					float result = 0f;
-					float result2 = 0f;
-					if (array.Length == 3 && float.TryParse(array[0], out result) && float.TryParse(array[2], out result2))
+					float winWidth = 0f;
+					float winHeight = 0f;
+					if (sizeParts.Length == 3 && float.TryParse(sizeParts[0], out winWidth) && float.TryParse(sizeParts[2], out winHeight))
 					{
 						// Running total of window area over all windows, not just the biggest one.
 						// It decides the window light strength below.
-						num3 += result / (float)ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale * (result2 / (float)ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale);
-						num4 = result * result2;
+						totalWinArea += winWidth / (float)ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale * (winHeight / (float)ShareMethods.exceptNum / (float)ShareMethods.currentProgramData.Scale);
+						thisWinArea = winWidth * winHeight;
 						float winDepth = getWinDepth(roomDto, roomWallDto);
 						// Starting from 0 with a strict comparison, a window of zero area is never
 						// chosen.
-						if (num4 > num2)
+						if (thisWinArea > maxWinArea)
 						{
-							num2 = num4;
-							roomWallWindowDto = wallWindow;
+							maxWinArea = thisWinArea;
+							mainWindow = wallWindow;
 							maxWinDepth = winDepth;
 						}
-						else if (num4 == num2 && maxWinDepth < winDepth)
+						else if (thisWinArea == maxWinArea && maxWinDepth < winDepth)
 						{
-							num2 = num4;
-							roomWallWindowDto = wallWindow;
+							maxWinArea = thisWinArea;
+							mainWindow = wallWindow;
 							maxWinDepth = winDepth;
 						}
 					}
@@ -554,34 +554,34 @@ public partial class RenderLight : MonoBehaviour
 		}
 		// Real always keeps 4. For other presets, if twice the window area exceeds the floor area,
 		// the values are halved: Balance goes from 0.8 to 0.4 and the others from 4 to 2.
-		float num5 = 4f;
+		float lightFixNum = 4f;
 		if (lightPackage != RenderLightPackage.Real)
 		{
-			num5 = ((!(num3 > 0f) || !((double)(num3 * 2f) > num)) ? ((lightPackage == RenderLightPackage.Balance) ? 0.8f : 4f) : ((lightPackage == RenderLightPackage.Balance) ? 0.4f : 2f));
+			lightFixNum = ((!(totalWinArea > 0f) || !((double)(totalWinArea * 2f) > floorArea)) ? ((lightPackage == RenderLightPackage.Balance) ? 0.8f : 4f) : ((lightPackage == RenderLightPackage.Balance) ? 0.4f : 2f));
 		}
-		float num6 = 0f;
+		float winArea = 0f;
 		// Each step has its own try so one failure does not stop the later ones. A failed step
-		// leaves num6 at 0 or num7 at 0.6.
+		// leaves winArea at 0 or E at 0.6.
 		try
 		{
-			num6 = createWindowLight_PlywoodOrPaint(roomDto, lightPackage, num5);
+			winArea = createWindowLight_PlywoodOrPaint(roomDto, lightPackage, lightFixNum);
 		}
 		catch (Exception)
 		{
 		}
 		// The ceiling step returns the value that the sun and product lights use, so it must run
 		// before them. The Balance branch leaves it at 0.6.
-		float num7 = 0.6f;
+		float E = 0.6f;
 		try
 		{
 			roomDto.ExposureControlValue = 1.0;
 			if (lightPackage == RenderLightPackage.Balance)
 			{
-				createCeilLight_Balance_new(roomDto, num6, dictionary);
+				createCeilLight_Balance_new(roomDto, winArea, allRoomProDic);
 			}
 			else
 			{
-				num7 = createCeilLight_PlywoodOrPaint(roomDto, lightPackage, num6, dictionary);
+				E = createCeilLight_PlywoodOrPaint(roomDto, lightPackage, winArea, allRoomProDic);
 			}
 		}
 		catch (Exception)
@@ -589,7 +589,7 @@ public partial class RenderLight : MonoBehaviour
 		}
 		try
 		{
-			createSun_PlywoodOrPaint(roomDto, roomWallWindowDto, lightPackage, num7);
+			createSun_PlywoodOrPaint(roomDto, mainWindow, lightPackage, E);
 		}
 		catch (Exception)
 		{
@@ -598,7 +598,7 @@ public partial class RenderLight : MonoBehaviour
 		{
 			if (lightPackage == RenderLightPackage.Real)
 			{
-				createProLight_Real(roomDto, num7);
+				createProLight_Real(roomDto, E);
 			}
 		}
 		catch (Exception)
@@ -634,7 +634,7 @@ public partial class RenderLight : MonoBehaviour
 		catch (Exception)
 		{
 		}
-		dictionary.Clear();
+		allRoomProDic.Clear();
 	}
 
 	/// <summary>
@@ -696,14 +696,14 @@ public partial class RenderLight : MonoBehaviour
 			ShareMethods.currentProgramData.sunDto.g = 241.0;
 			ShareMethods.currentProgramData.sunDto.b = 231.0;
 			ShareMethods.currentProgramData.sunDto.isAutoSet = true;
-			float num = 0f;
-			Vector2 roomCenter = ShareMethods.GetRoomCenter(roomDto, out num);
+			float maxRadius = 0f;
+			Vector2 roomCenter = ShareMethods.GetRoomCenter(roomDto, out maxRadius);
 			GlobalObject.lightRange.transform.localPosition = new Vector3(roomCenter.x / (float)ShareMethods.exceptNum, -0.01f, roomCenter.y / (float)ShareMethods.exceptNum);
 			// Distance rounded up to the next multiple of 15, always strictly above. For example,
 			// 32 gives 45 and exactly 30 also gives 45.
-			float num2 = ((int)(num / (float)ShareMethods.exceptNum / 15f) + 1) * 15;
+			float sunDistance = ((int)(maxRadius / (float)ShareMethods.exceptNum / 15f) + 1) * 15;
 			// The sun sits on the room centre's y, offset along +x only.
-			ShareMethods.currentProgramData.sunDto.coordinate = (roomCenter.x + num2 * (float)ShareMethods.exceptNum) + "_" + roomCenter.y;
+			ShareMethods.currentProgramData.sunDto.coordinate = (roomCenter.x + sunDistance * (float)ShareMethods.exceptNum) + "_" + roomCenter.y;
 			CHouse3D.cHouse3D.SetRoomSunGObj(roomDto);
 			return;
 		}
@@ -711,8 +711,8 @@ public partial class RenderLight : MonoBehaviour
 		{
 			return;
 		}
-		RoomWallWindowDto roomWallWindowDto = null;
-		float num3 = 0f;
+		RoomWallWindowDto mainWindow = null;
+		float maxWinArea = 0f;
 		float maxWinDepth = 0f;
 		foreach (string wallGUID in roomDto.WallGUIDList)
 		{
@@ -725,43 +725,43 @@ public partial class RenderLight : MonoBehaviour
 			{
 				continue;
 			}
-			RoomPointDto roomPointDto = null;
+			RoomPointDto beginPoint = null;
 			if (allPointDic.ContainsKey(roomWallDto.BeginPointGUID))
 			{
-				roomPointDto = allPointDic[roomWallDto.BeginPointGUID];
+				beginPoint = allPointDic[roomWallDto.BeginPointGUID];
 			}
-			RoomPointDto roomPointDto2 = null;
+			RoomPointDto endPoint = null;
 			if (allPointDic.ContainsKey(roomWallDto.EndPointGUID))
 			{
-				roomPointDto2 = allPointDic[roomWallDto.EndPointGUID];
+				endPoint = allPointDic[roomWallDto.EndPointGUID];
 			}
-			if (roomPointDto != null && roomPointDto2 != null && roomWallDto.WallWindowList != null && roomWallDto.WallWindowList.Count > 0)
+			if (beginPoint != null && endPoint != null && roomWallDto.WallWindowList != null && roomWallDto.WallWindowList.Count > 0)
 			{
 				foreach (RoomWallWindowDto wallWindow in roomWallDto.WallWindowList)
 				{
 					if (wallWindow != null && wallWindow.DeleteStatus != 1)
 					{
-						float num4 = 0f;
-						string[] array = wallWindow.realSize.Split(new char[1]
+						float thisWinArea = 0f;
+						string[] sizeParts = wallWindow.realSize.Split(new char[1]
 						{
 							'_'
 						});
-						float result = 0f;
-						float result2 = 0f;
-						if (array.Length == 3 && float.TryParse(array[0], out result) && float.TryParse(array[2], out result2))
+						float winWidth = 0f;
+						float winHeight = 0f;
+						if (sizeParts.Length == 3 && float.TryParse(sizeParts[0], out winWidth) && float.TryParse(sizeParts[2], out winHeight))
 						{
-							num4 = result * result2;
+							thisWinArea = winWidth * winHeight;
 							float winDepth = getWinDepth(roomDto, roomWallDto);
-							if (num4 > num3)
+							if (thisWinArea > maxWinArea)
 							{
-								num3 = num4;
-								roomWallWindowDto = wallWindow;
+								maxWinArea = thisWinArea;
+								mainWindow = wallWindow;
 								maxWinDepth = winDepth;
 							}
-							else if (num4 == num3 && maxWinDepth < winDepth)
+							else if (thisWinArea == maxWinArea && maxWinDepth < winDepth)
 							{
-								num3 = num4;
-								roomWallWindowDto = wallWindow;
+								maxWinArea = thisWinArea;
+								mainWindow = wallWindow;
 								maxWinDepth = winDepth;
 							}
 						}
@@ -772,7 +772,7 @@ public partial class RenderLight : MonoBehaviour
 		switch (CHouse3D.cHouse3D.curSelectRenderLightPackage)
 		{
 		case RenderLightPackage.QiWu2:
-			createSun_QiWu2(roomDto, roomWallWindowDto);
+			createSun_QiWu2(roomDto, mainWindow);
 			break;
 		case RenderLightPackage.CVRenderNormal:
 		case RenderLightPackage.CVRenderNormalGamma22:
@@ -780,25 +780,25 @@ public partial class RenderLight : MonoBehaviour
 			// the ceiling default above.
 			if (roomDto.sunDto != null && roomDto.sunDto.E > 0f)
 			{
-				createSun_CV(roomDto, roomWallWindowDto, CHouse3D.cHouse3D.curSelectRenderLightPackage, roomDto.sunDto.E);
+				createSun_CV(roomDto, mainWindow, CHouse3D.cHouse3D.curSelectRenderLightPackage, roomDto.sunDto.E);
 			}
 			else
 			{
-				createSun_CV(roomDto, roomWallWindowDto, CHouse3D.cHouse3D.curSelectRenderLightPackage, 0.6f);
+				createSun_CV(roomDto, mainWindow, CHouse3D.cHouse3D.curSelectRenderLightPackage, 0.6f);
 			}
 			break;
 		case RenderLightPackage.Real:
 			if (roomDto.sunDto != null && roomDto.sunDto.E > 0f)
 			{
-				createSun_PlywoodOrPaint(roomDto, roomWallWindowDto, CHouse3D.cHouse3D.curSelectRenderLightPackage, roomDto.sunDto.E);
+				createSun_PlywoodOrPaint(roomDto, mainWindow, CHouse3D.cHouse3D.curSelectRenderLightPackage, roomDto.sunDto.E);
 			}
 			else
 			{
-				createSun_PlywoodOrPaint(roomDto, roomWallWindowDto, CHouse3D.cHouse3D.curSelectRenderLightPackage, 0.6f);
+				createSun_PlywoodOrPaint(roomDto, mainWindow, CHouse3D.cHouse3D.curSelectRenderLightPackage, 0.6f);
 			}
 			break;
 		default:
-			createSun_PlywoodOrPaint(roomDto, roomWallWindowDto, CHouse3D.cHouse3D.curSelectRenderLightPackage, 0.6f);
+			createSun_PlywoodOrPaint(roomDto, mainWindow, CHouse3D.cHouse3D.curSelectRenderLightPackage, 0.6f);
 			break;
 		}
 		CHouse3D.cHouse3D.SetRoomSunGObj(roomDto);
