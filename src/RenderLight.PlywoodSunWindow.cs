@@ -102,33 +102,33 @@ public partial class RenderLight : MonoBehaviour {
         // Sum of S over every lit window; the caller uses it as the total window area for
         // exposure.
         float WinArea = 0;
-        foreach (var item in roomDto.WallGUIDList) {
-            RoomWallDto csData = null;
-            if (allWallDic.ContainsKey(item)) { csData = allWallDic[item]; }
-            if (csData == null || csData.DeleteStatus == 1) { continue; }
+        foreach (var wallGUID in roomDto.WallGUIDList) {
+            RoomWallDto wallDto = null;
+            if (allWallDic.ContainsKey(wallGUID)) { wallDto = allWallDic[wallGUID]; }
+            if (wallDto == null || wallDto.DeleteStatus == 1) { continue; }
             //获取起始端点源数据
             RoomPointDto p1 = null;
-            if (allPointDic.ContainsKey(csData.BeginPointGUID)) { p1 = allPointDic[csData.BeginPointGUID]; }
+            if (allPointDic.ContainsKey(wallDto.BeginPointGUID)) { p1 = allPointDic[wallDto.BeginPointGUID]; }
             RoomPointDto p2 = null;
-            if (allPointDic.ContainsKey(csData.EndPointGUID)) { p2 = allPointDic[csData.EndPointGUID]; }
+            if (allPointDic.ContainsKey(wallDto.EndPointGUID)) { p2 = allPointDic[wallDto.EndPointGUID]; }
             if (p1 == null || p2 == null) { continue; }
             // In home mode, a wall with a room on both sides is interior, so its windows get no
             // outside light.
-            if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode && !string.IsNullOrEmpty(csData.WallmeshARoomGuid) && !string.IsNullOrEmpty(csData.WallmeshBRoomGuid)) { continue; }
-            if (csData.WallWindowList == null || csData.WallWindowList.Count < 1) { continue; }
-            foreach (RoomWallWindowDto item1 in csData.WallWindowList) {
-                if (item1 == null || item1.DeleteStatus == 1) { continue; }
+            if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode && !string.IsNullOrEmpty(wallDto.WallmeshARoomGuid) && !string.IsNullOrEmpty(wallDto.WallmeshBRoomGuid)) { continue; }
+            if (wallDto.WallWindowList == null || wallDto.WallWindowList.Count < 1) { continue; }
+            foreach (RoomWallWindowDto window in wallDto.WallWindowList) {
+                if (window == null || window.DeleteStatus == 1) { continue; }
                 // realSize must hold at least three '_'-separated numbers; float.Parse throws on a
                 // missing or non-numeric part.
-                string[] WindowSize = item1.realSize.Split('_');
-                float enterNum = float.Parse(WindowSize[0]);
-                float Height = float.Parse(WindowSize[1]);
-                float WinWidth = float.Parse(WindowSize[2]);
-                Vector2 beginPointByMarginFloor = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(p1.MyV2(), p2.MyV2(), (float)(item1.distanceFromStart));
+                string[] WindowSize = window.realSize.Split('_');
+                float winWidth = float.Parse(WindowSize[0]);
+                float winDepth = float.Parse(WindowSize[1]);
+                float winHeight = float.Parse(WindowSize[2]);
+                Vector2 beginPointByMarginFloor = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(p1.MyV2(), p2.MyV2(), (float)(window.distanceFromStart));
                 //光源平面
-                float LightDis = Height / 10;
+                float LightDis = winDepth / 10;
                 //最少是10
-                if (Height < 10) { LightDis = 10; }
+                if (winDepth < 10) { LightDis = 10; }
                 Vector2[] ps = DrawRoomScript.drawRoomScript.shareMathD.getp(p1.MyV2(), beginPointByMarginFloor, LightDis);
                 Vector2 newp3, newp4;
                 // getp returns points on both sides of the wall. Whichever pair has its midpoint
@@ -145,28 +145,28 @@ public partial class RenderLight : MonoBehaviour {
                 double angle = 90;
                 if (lightPackage == RenderLightPackage.Real) { angle = 60; }
                 LightDto newWindowLight = ShareMethods.createDefaultWindowLight(angle);
-                newWindowLight.productGUID = item1.gUID;
+                newWindowLight.productGUID = window.gUID;
                 newWindowLight.color = "211_227_255";
                 // When this room is the wall's A side, the wall runs the other way relative to the
                 // room, so the light is turned 180 degrees to face inward.
-                if (!string.IsNullOrEmpty(csData.WallmeshARoomGuid) && csData.WallmeshARoomGuid == roomDto.gUID) {
+                if (!string.IsNullOrEmpty(wallDto.WallmeshARoomGuid) && wallDto.WallmeshARoomGuid == roomDto.gUID) {
                     newWindowLight.angle = -DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(p1.MyV2(), p2.MyV2()) + 180f;
                 } else {
                     newWindowLight.angle = -DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(p1.MyV2(), p2.MyV2());
                 }
 
-                newWindowLight.size = (enterNum).ToString() + "_" + WinWidth.ToString();
+                newWindowLight.size = (winWidth).ToString() + "_" + winHeight.ToString();
                 if (lightPackage == RenderLightPackage.Real) {
                     //把窗户后退
-                    float dis1 = Mathf.Sin(60 * Mathf.Deg2Rad) * WinWidth / 10;
-                    newp4 = Vector3.MoveTowards(newp4, newp3, dis1);
+                    float setBack = Mathf.Sin(60 * Mathf.Deg2Rad) * winHeight / 10;
+                    newp4 = Vector3.MoveTowards(newp4, newp3, setBack);
                 }
                 newWindowLight.coordinate = (newp4.x).ToString() + "_" + (newp4.y).ToString();
-                // Window sill height is scaled to scene units, then half the window width is added
+                // Window sill height is scaled to scene units, then half the window height is added
                 // to centre the light vertically on the opening.
-                newWindowLight.marginFloor = item1.marginFloor * ShareMethods.currentProgramData.Scale + WinWidth / 2;
+                newWindowLight.marginFloor = window.marginFloor * ShareMethods.currentProgramData.Scale + winHeight / 2;
 				// Each size is divided by 1000 before multiplying: 2000 by 1500 gives S = 3.0.
-				float S = (enterNum / 1000f) * (WinWidth / 1000f);
+				float S = (winWidth / 1000f) * (winHeight / 1000f);
                 if (lightPackage == RenderLightPackage.Real) {
                     // In Real mode the passed lightFixNum is ignored. It starts at 4 and loses 0.2
                     // per unit of S above 4, with the loss capped at 3.5: S = 9 gives 3.0, and any
@@ -195,29 +195,29 @@ public partial class RenderLight : MonoBehaviour {
     static void createCeilLight_Balance(RoomDto roomDto, float WinArea) {
         // Default light height sits 50 below the room height scaled by 1000; it is replaced only
         // by a qualifying product below.
-        float meize = (ShareMethods.returnRoomHeight(roomDto) * 1000) - 50;
-        float lightHeight = 0;
+        float ceilMarginFloor = (ShareMethods.returnRoomHeight(roomDto) * 1000) - 50;
+        float maxProductHeight = 0;
         foreach (string item in roomDto.RoomProductDtoGUIDList) {
-            RoomProductDto csData = ShareMethods.GetProductDataByGUID(item);
-            if (csData == null || csData.DeleteStatus == 1) { continue; }
-            if (csData.categoryID != 7333 && csData.categoryID != 22300) { continue; }
+            RoomProductDto product = ShareMethods.GetProductDataByGUID(item);
+            if (product == null || product.DeleteStatus == 1) { continue; }
+            if (product.categoryID != 7333 && product.categoryID != 22300) { continue; }
             float length = 0;
-            float widths = 0;
-            float hight = 0;
-            string[] sizes = csData.realSize.Split('_');
-            // Only the tallest category 7333 or 22300 product with a three-part size moves meize,
-            // so ceiling lights hang 50 below its underside.
-            if (sizes.Length == 3 && float.TryParse(sizes[0], out length) && float.TryParse(sizes[1], out widths) && float.TryParse(sizes[2], out hight) && hight > lightHeight) {
-                lightHeight = hight;
-                meize = (float)(csData.marginFloor * ShareMethods.currentProgramData.Scale - hight - 50);
+            float width = 0;
+            float height = 0;
+            string[] sizes = product.realSize.Split('_');
+            // Only the tallest category 7333 or 22300 product with a three-part size moves
+            // ceilMarginFloor, so ceiling lights hang 50 below its underside.
+            if (sizes.Length == 3 && float.TryParse(sizes[0], out length) && float.TryParse(sizes[1], out width) && float.TryParse(sizes[2], out height) && height > maxProductHeight) {
+                maxProductHeight = height;
+                ceilMarginFloor = (float)(product.marginFloor * ShareMethods.currentProgramData.Scale - height - 50);
             }
             // Outside home mode, each such product also gets its own light sized from its
             // footprint plus 1000 on each side, divided by 10.
             if (DrawRoomScript.drawRoomScript.AppCurrentMode != AppMode.HomeMode) {
-                string[] ss = csData.coordinate.Split('_');
-                Vector2 newp3 = new Vector2(float.Parse(ss[0]), float.Parse(ss[1]));
-                float lightMarginFloor = (float)(csData.marginFloor * ShareMethods.currentProgramData.Scale - hight - 50);
-                SetlightDto(roomDto, newp3, (widths + 1000) / 10, (length + 1000) / 10, 0.1f, lightMarginFloor, 180, false);
+                string[] coordParts = product.coordinate.Split('_');
+                Vector2 productCenter = new Vector2(float.Parse(coordParts[0]), float.Parse(coordParts[1]));
+                float lightMarginFloor = (float)(product.marginFloor * ShareMethods.currentProgramData.Scale - height - 50);
+                SetlightDto(roomDto, productCenter, (width + 1000) / 10, (length + 1000) / 10, 0.1f, lightMarginFloor, 180, false);
             }
         }
 
@@ -375,49 +375,49 @@ public partial class RenderLight : MonoBehaviour {
         CeilPoint_X.Sort((float x, float y) => { return x.CompareTo(y); });
         CeilPoint_Y.Sort((float x, float y) => { return x.CompareTo(y); });
 
-        Vector2[][] T1 = new Vector2[CeilPoint_X.Count][];
+        Vector2[][] grid = new Vector2[CeilPoint_X.Count][];
 
         //以墙线端点和天花板点阵的XY的值保持一致
         for (j = 0; j <= values.Length - 1; j++) {
 
-            bool flag = true, flag1 = true, flag2 = true, flag3 = true;
+            bool needBeginX = true, needEndX = true, needBeginY = true, needEndY = true;
 
             //遍历x 找最近的x
             foreach (float item3 in CeilPoint_X) {
-                if (flag && Mathf.Abs(item3 - values[j][0].x) < 1) {
+                if (needBeginX && Mathf.Abs(item3 - values[j][0].x) < 1) {
                     values[j][0] = new Vector2(item3, values[j][0].y);
-                    flag = false;
+                    needBeginX = false;
                 }
-                if (flag1 && Mathf.Abs(item3 - values[j][1].x) < 1) {
+                if (needEndX && Mathf.Abs(item3 - values[j][1].x) < 1) {
                     values[j][1] = new Vector2(item3, values[j][1].y);
-                    flag1 = false;
+                    needEndX = false;
                 }
-                if (!flag && !flag1) { break; }
+                if (!needBeginX && !needEndX) { break; }
             }
             //遍历y 找最近的y
             foreach (float item3 in CeilPoint_Y) {
-                if (flag2 && Mathf.Abs(item3 - values[j][0].y) < 1) {
+                if (needBeginY && Mathf.Abs(item3 - values[j][0].y) < 1) {
                     values[j][0] = new Vector2(values[j][0].x, item3);
-                    flag2 = false;
+                    needBeginY = false;
                 }
-                if (flag3 && Mathf.Abs(item3 - values[j][1].y) < 1) {
+                if (needEndY && Mathf.Abs(item3 - values[j][1].y) < 1) {
                     values[j][1] = new Vector2(values[j][1].x, item3);
-                    flag3 = false;
+                    needEndY = false;
                 }
-                if (!flag2 && !flag3) { break; }
+                if (!needBeginY && !needEndY) { break; }
             }
         }
 
         //以X为主的二维数组
         i = 0;
-        // T1[i][j] = (X[i], Y[j]), the full grid; cells outside the room are filtered later by the
+        // grid[i][j] = (X[i], Y[j]), the full grid; cells outside the room are filtered later by the
         // ray tests in calculationCeilLight_QiWu2 or by wall crossings.
         foreach (float item3 in CeilPoint_X) {
             List<Vector2> tempList = new List<Vector2>();
             foreach (float item4 in CeilPoint_Y) {
                 tempList.Add(new Vector2(item3, item4));
             }
-            T1[i] = tempList.ToArray();
+            grid[i] = tempList.ToArray();
             i++;
         }
         //结束
@@ -441,10 +441,10 @@ public partial class RenderLight : MonoBehaviour {
 
         // Lookup of live products by GUID, built once per call. setTempSizeAndCoordinate runs once
         // per product and the map is cleared at the end.
-        var v4 = new Dictionary<string, RoomProductDto>();
+        var allRoomProDic = new Dictionary<string, RoomProductDto>();
         foreach (var item in ShareMethods.currentProgramData.RoomProductDtoList) {
-            if (item != null && item.DeleteStatus != 1 && !v4.ContainsKey(item.gUID)) {
-                v4.Add(item.gUID, item);
+            if (item != null && item.DeleteStatus != 1 && !allRoomProDic.ContainsKey(item.gUID)) {
+                allRoomProDic.Add(item.gUID, item);
                 item.setTempSizeAndCoordinate();
             }
         }
@@ -455,19 +455,19 @@ public partial class RenderLight : MonoBehaviour {
         // Each grid cell falls into one of three cases. If a diagonal edge runs between two of its
         // corners, one quarter-size light goes on the inside half. If any edge crosses it, it gets
         // no light. Otherwise it gets a centred light and is recorded as a region for merging.
-        for (; i < T1.Length - 1; i++) {
-            for (j = 0; j < T1[i].Count() - 1; j++) {
+        for (; i < grid.Length - 1; i++) {
+            for (j = 0; j < grid[i].Count() - 1; j++) {
                 Region region = new Region();
                 List<Vector2> dots = new List<Vector2>();
                 List<Vector2[]> lines = new List<Vector2[]>();
-                dots.Add(T1[i][j]);
-                dots.Add(T1[i][j + 1]);
-                dots.Add(T1[i + 1][j]);
-                dots.Add(T1[i + 1][j + 1]);
-                lines.Add(new Vector2[] { T1[i][j], T1[i][j + 1] });
-                lines.Add(new Vector2[] { T1[i + 1][j], T1[i + 1][j + 1] });
-                lines.Add(new Vector2[] { T1[i][j], T1[i + 1][j] });
-                lines.Add(new Vector2[] { T1[i][j + 1], T1[i + 1][j + 1] });
+                dots.Add(grid[i][j]);
+                dots.Add(grid[i][j + 1]);
+                dots.Add(grid[i + 1][j]);
+                dots.Add(grid[i + 1][j + 1]);
+                lines.Add(new Vector2[] { grid[i][j], grid[i][j + 1] });
+                lines.Add(new Vector2[] { grid[i + 1][j], grid[i + 1][j + 1] });
+                lines.Add(new Vector2[] { grid[i][j], grid[i + 1][j] });
+                lines.Add(new Vector2[] { grid[i][j + 1], grid[i + 1][j + 1] });
                 List<Vector2[]> checkList = new List<Vector2[]>();
                 bool isLight = true;
                 for (x = 0; x <= values.Length - 1; x++) {
@@ -476,23 +476,23 @@ public partial class RenderLight : MonoBehaviour {
                         if (values[x][0].x == values[x][1].x || values[x][0].y == values[x][1].y) { continue; }
                         // h and w are half the cell, so p1 and p2 are the centres of the opposite
                         // quarters on each side of the diagonal.
-                        float h = Vector2.Distance(T1[i][j], T1[i][j + 1]) / 2;
-                        float w = Vector2.Distance(T1[i][j], T1[i + 1][j]) / 2;
-                        if (values[x].Contains(T1[i][j])) {
-                            Vector2 p1 = new Vector2(T1[i][j].x + w / 2, T1[i][j].y + h / 2 + h);
-                            Vector2 p2 = new Vector2(T1[i][j].x + w / 2 + w, T1[i][j].y + h / 2);
+                        float h = Vector2.Distance(grid[i][j], grid[i][j + 1]) / 2;
+                        float w = Vector2.Distance(grid[i][j], grid[i + 1][j]) / 2;
+                        if (values[x].Contains(grid[i][j])) {
+                            Vector2 p1 = new Vector2(grid[i][j].x + w / 2, grid[i][j].y + h / 2 + h);
+                            Vector2 p2 = new Vector2(grid[i][j].x + w / 2 + w, grid[i][j].y + h / 2);
                             if (ShareMethods.GuidelinesRay_X(roomDto.WallGUIDList, p1, allPointDic, allWallDic) || ShareMethods.GuidelinesRay_Y(roomDto.WallGUIDList, p1, allPointDic, allWallDic)) {
-                                calculationCeilLight_QiWu2(roomDto, p1, h, w, meize, newCeilPoint, v4, 50, SetBrightness_balance(h * w / 10000, areaMj));
+                                calculationCeilLight_QiWu2(roomDto, p1, h, w, ceilMarginFloor, newCeilPoint, allRoomProDic, 50, SetBrightness_balance(h * w / 10000, areaMj));
                             } else if (ShareMethods.GuidelinesRay_X(roomDto.WallGUIDList, p2, allPointDic, allWallDic) || ShareMethods.GuidelinesRay_Y(roomDto.WallGUIDList, p2, allPointDic, allWallDic)) {
-                                calculationCeilLight_QiWu2(roomDto, p2, h, w, meize, newCeilPoint, v4, 50, SetBrightness_balance(h * w / 10000, areaMj));
+                                calculationCeilLight_QiWu2(roomDto, p2, h, w, ceilMarginFloor, newCeilPoint, allRoomProDic, 50, SetBrightness_balance(h * w / 10000, areaMj));
                             }
                         } else {
-                            Vector2 p1 = new Vector2(T1[i][j].x + w / 2, T1[i][j].y + h / 2);
-                            Vector2 p2 = new Vector2(T1[i][j].x + w / 2 + w, T1[i][j].y + h / 2 + h);
+                            Vector2 p1 = new Vector2(grid[i][j].x + w / 2, grid[i][j].y + h / 2);
+                            Vector2 p2 = new Vector2(grid[i][j].x + w / 2 + w, grid[i][j].y + h / 2 + h);
                             if (ShareMethods.GuidelinesRay_X(roomDto.WallGUIDList, p1, allPointDic, allWallDic) || ShareMethods.GuidelinesRay_Y(roomDto.WallGUIDList, p1, allPointDic, allWallDic)) {
-                                calculationCeilLight_QiWu2(roomDto, p1, h, w, meize, newCeilPoint, v4, 50, SetBrightness_balance(h * w / 10000, areaMj));
+                                calculationCeilLight_QiWu2(roomDto, p1, h, w, ceilMarginFloor, newCeilPoint, allRoomProDic, 50, SetBrightness_balance(h * w / 10000, areaMj));
                             } else if (ShareMethods.GuidelinesRay_X(roomDto.WallGUIDList, p2, allPointDic, allWallDic) || ShareMethods.GuidelinesRay_Y(roomDto.WallGUIDList, p2, allPointDic, allWallDic)) {
-                                calculationCeilLight_QiWu2(roomDto, p2, h, w, meize, newCeilPoint, v4, 50, SetBrightness_balance(h * w / 10000, areaMj));
+                                calculationCeilLight_QiWu2(roomDto, p2, h, w, ceilMarginFloor, newCeilPoint, allRoomProDic, 50, SetBrightness_balance(h * w / 10000, areaMj));
                             }
                         }
                         isLight = false;
@@ -528,10 +528,10 @@ public partial class RenderLight : MonoBehaviour {
                 if (checkList.Count > 0) { isLight = false; }
 
                 if (isLight) {
-                    float h = Vector2.Distance(T1[i][j], T1[i][j + 1]);
-                    float w = Vector2.Distance(T1[i][j], T1[i + 1][j]);
-                    Vector2 c = new Vector2(T1[i][j].x + w / 2, T1[i][j].y + h / 2);
-                    region.lights = calculationCeilLight_QiWu2(roomDto, c, h, w, meize, newCeilPoint, v4, 50, SetBrightness_balance(h * w / 10000, areaMj));
+                    float h = Vector2.Distance(grid[i][j], grid[i][j + 1]);
+                    float w = Vector2.Distance(grid[i][j], grid[i + 1][j]);
+                    Vector2 c = new Vector2(grid[i][j].x + w / 2, grid[i][j].y + h / 2);
+                    region.lights = calculationCeilLight_QiWu2(roomDto, c, h, w, ceilMarginFloor, newCeilPoint, allRoomProDic, 50, SetBrightness_balance(h * w / 10000, areaMj));
                     if (region.lights.Count > 0) {
                         region.Dots = dots;
                         regionList.Add(region);
@@ -573,7 +573,7 @@ public partial class RenderLight : MonoBehaviour {
                         float h = Vector2.Distance(new Vector2(0, min.y), new Vector2(0, max.y));
                         float w = Vector2.Distance(new Vector2(min.x, 0), new Vector2(max.x, 0));
                         Vector2 c = new Vector2(min.x + w / 2, min.y + h / 2);
-                        r.lights = calculationCeilLight_QiWu2(roomDto, c, h, w, meize, newCeilPoint, v4, 50, SetBrightness_balance(h * w / 10000, areaMj));
+                        r.lights = calculationCeilLight_QiWu2(roomDto, c, h, w, ceilMarginFloor, newCeilPoint, allRoomProDic, 50, SetBrightness_balance(h * w / 10000, areaMj));
                         // The larger index is removed first so the smaller one still points at the
                         // right item. i-- then re-scans from the same slot, because the list
                         // shifted and the merged region can merge again.
@@ -587,6 +587,6 @@ public partial class RenderLight : MonoBehaviour {
                 }
             }
         }
-        v4.Clear();
+        allRoomProDic.Clear();
     }
 }
