@@ -18,17 +18,17 @@ public partial class RenderLight : MonoBehaviour
     {
         //房间高度
         float roomHeight = ShareMethods.returnRoomHeight(roomDto) * 1000f;
-        List<string> lineList, pointList;
-        // lineList and pointList are filled here. The loop below looks up pointList entries in
-        // allWallDic, and lineList entries are looked up in allPointDic after that.
-        ShareMethods.shareMethods.clearInRoomPointAndWall(roomDto, out lineList, out pointList);
+        List<string> pointGUIDs, wallGUIDs;
+        // pointGUIDs and wallGUIDs are filled here. The loop below looks up wallGUIDs entries in
+        // allWallDic, and pointGUIDs entries are looked up in allPointDic after that.
+        ShareMethods.shareMethods.clearInRoomPointAndWall(roomDto, out pointGUIDs, out wallGUIDs);
         int i = 0;
         int j = 0;
         int k = 0;
 
         List<RoomWallDto> InsideWallDtoList = new List<RoomWallDto>();
 
-        foreach (string wallGuid in pointList)
+        foreach (string wallGuid in wallGUIDs)
         {
             if (allWallDic.ContainsKey(wallGuid))
             {
@@ -54,31 +54,31 @@ public partial class RenderLight : MonoBehaviour
         // Each point is kept as a room corner only when its two neighbours are not collinear with
         // it and the angle is over 1. Otherwise its two touching segments are replaced by one
         // straight segment between the neighbours.
-        foreach (var item in lineList)
+        foreach (var item in pointGUIDs)
         {
             //点在以上的所有线
             if (allPointDic.ContainsKey(item))
             {
                 var pointItem = allPointDic[item].MyV2();
-                // lines[0] takes the far end of a segment whose first end is not this point, and
-                // lines[1] the far end of one whose first end is. If only one side matches, the
-                // other slot stays at Vector2.zero.
-                Vector2[] lines = new Vector2[2];
+                // neighbours[0] takes the far end of a segment whose first end is not this point,
+                // and neighbours[1] the far end of one whose first end is. If only one side
+                // matches, the other slot stays at Vector2.zero.
+                Vector2[] neighbours = new Vector2[2];
                 foreach (var item1 in alllines)
                 {
                     if (item1.Contains(pointItem))
                     {
                         if (item1[0] != pointItem)
                         {
-                            lines[0] = item1[0];
+                            neighbours[0] = item1[0];
                         }
                         else if (item1[1] != pointItem)
                         {
-                            lines[1] = item1[1];
+                            neighbours[1] = item1[1];
                         }
                     }
                 }
-                Vector2[] line = lines.ToArray();
+                Vector2[] line = neighbours.ToArray();
                 if (!DrawRoomScript.drawRoomScript.shareMathD.ThreePointInLine(line[0], line[1], pointItem) && DrawRoomScript.drawRoomScript.shareMathD.Angle(line[0], line[1], pointItem) > 1)
                 {
                     points.Add(pointItem);
@@ -122,7 +122,7 @@ public partial class RenderLight : MonoBehaviour
             {
                 foreach (var point in points)
                 {
-                    float minX, maxX, maxY, minY, kk = 1, b = 0;
+                    float minX, maxX, maxY, minY, slope = 1, intercept = 0;
                     if (item[0].x > item[1].x)
                     {
                         minX = item[1].x;
@@ -147,35 +147,35 @@ public partial class RenderLight : MonoBehaviour
 
                     // Slope and intercept through the bounding-box corners (minX,minY) and
                     // (maxX,maxY). This matches the segment only when it rises left to right. For
-                    // example, (0,0) to (100,50) gives kk = 0.5 and b = 0.
-                    kk = ((maxY - minY) / (maxX - minX));
-                    b = (minY * maxX - minX * maxY) / (maxX - minX);
+                    // example, (0,0) to (100,50) gives slope = 0.5 and intercept = 0.
+                    slope = ((maxY - minY) / (maxX - minX));
+                    intercept = (minY * maxX - minX * maxY) / (maxX - minX);
 
                     if (point.x > minX && point.x < maxX)
                     {
-                        Vector2 v2 = new Vector2(point.x, (float)(kk * point.x + b));
-                        dots.Add(v2);
-                        Vector2[] fPoint = new Vector2[2];
-                        fPoint[0] = item[0];
-                        fPoint[1] = v2;
-                        Vector2[] sPoint = new Vector2[2];
-                        sPoint[0] = item[1];
-                        sPoint[1] = v2;
-                        lines2.Add(fPoint);
-                        lines2.Add(sPoint);
+                        Vector2 crossPoint = new Vector2(point.x, (float)(slope * point.x + intercept));
+                        dots.Add(crossPoint);
+                        Vector2[] firstHalf = new Vector2[2];
+                        firstHalf[0] = item[0];
+                        firstHalf[1] = crossPoint;
+                        Vector2[] secondHalf = new Vector2[2];
+                        secondHalf[0] = item[1];
+                        secondHalf[1] = crossPoint;
+                        lines2.Add(firstHalf);
+                        lines2.Add(secondHalf);
                     }
                     if (point.y > minY && point.y < maxY)
                     {
-                        Vector2 v2 = new Vector2((float)((point.y - b) / kk), point.y);
-                        dots.Add(v2);
-                        Vector2[] fPoint = new Vector2[2];
-                        fPoint[0] = item[0];
-                        fPoint[1] = v2;
-                        Vector2[] sPoint = new Vector2[2];
-                        sPoint[0] = item[1];
-                        sPoint[1] = v2;
-                        lines2.Add(fPoint);
-                        lines2.Add(sPoint);
+                        Vector2 crossPoint = new Vector2((float)((point.y - intercept) / slope), point.y);
+                        dots.Add(crossPoint);
+                        Vector2[] firstHalf = new Vector2[2];
+                        firstHalf[0] = item[0];
+                        firstHalf[1] = crossPoint;
+                        Vector2[] secondHalf = new Vector2[2];
+                        secondHalf[0] = item[1];
+                        secondHalf[1] = crossPoint;
+                        lines2.Add(firstHalf);
+                        lines2.Add(secondHalf);
                     }
                 }
             }           
@@ -183,93 +183,93 @@ public partial class RenderLight : MonoBehaviour
 
         // Distinct corner x and y values become the grid lines. A value within 1 unit of one
         // already taken is dropped, so corners at x = 300 and x = 300.6 share one grid line.
-        List<float> vector2X = new List<float>();
-        List<float> vector2Y = new List<float>();
+        List<float> gridXs = new List<float>();
+        List<float> gridYs = new List<float>();
 
         foreach (var item in points)
         {
-            if (!vector2X.Contains(item.x))
+            if (!gridXs.Contains(item.x))
             {
-                bool flag = true;
-                foreach (var targetX in vector2X)
+                bool isNew = true;
+                foreach (var targetX in gridXs)
                 {
                     if (Mathf.Abs(targetX - item.x) < 1f)
                     {
-                        flag = false;
+                        isNew = false;
                         break;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    vector2X.Add(item.x);
+                    gridXs.Add(item.x);
                 }
                 
             }
-            if (!vector2Y.Contains(item.y))
+            if (!gridYs.Contains(item.y))
             {
-                bool flag = true;
-                foreach (var targetY in vector2Y)
+                bool isNew = true;
+                foreach (var targetY in gridYs)
                 {
                     if (Mathf.Abs(targetY - item.y) < 1f)
                     {
-                        flag = false;
+                        isNew = false;
                         break;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    vector2Y.Add(item.y);
+                    gridYs.Add(item.y);
                 }
             }
         }
 
         // The grid lines must be ascending, so that allPoints[i][j] and allPoints[i+1][j+1] are
         // opposite corners of a cell.
-        vector2X.Sort((float x, float y) => { return x.CompareTo(y); });
-        vector2Y.Sort((float x, float y) => { return x.CompareTo(y); });
+        gridXs.Sort((float x, float y) => { return x.CompareTo(y); });
+        gridYs.Sort((float x, float y) => { return x.CompareTo(y); });
 
-        Vector2[][] allPoints = new Vector2[vector2X.Count][];
+        Vector2[][] allPoints = new Vector2[gridXs.Count][];
         k = 0;
 
         // Wall endpoints are snapped to the grid values within 1 unit. The cell tests below use
         // exact Vector2 equality against grid corners, so this snapping must run before them.
         for (; k <= allLines.Length - 1; k++)
         {
-            bool X1 = true;
-            bool X2 = true;
-            bool Y1 = true;
-            bool Y2 = true;
-            foreach (var item in vector2X)
+            bool needBeginX = true;
+            bool needEndX = true;
+            bool needBeginY = true;
+            bool needEndY = true;
+            foreach (var item in gridXs)
             {
-                if (X1 && Mathf.Abs(item - allLines[k][0].x) < 1f)
+                if (needBeginX && Mathf.Abs(item - allLines[k][0].x) < 1f)
                 {
                     allLines[k][0] = new Vector2(item, allLines[k][0].y);
-                    X1 = false;
+                    needBeginX = false;
                 }
-                if (X2 && Mathf.Abs(item - allLines[k][1].x) < 1f)
+                if (needEndX && Mathf.Abs(item - allLines[k][1].x) < 1f)
                 {
                     allLines[k][1] = new Vector2(item, allLines[k][1].y);
-                    X2 = false;
+                    needEndX = false;
                 }
-                if (!X1 && !X2)
+                if (!needBeginX && !needEndX)
                 {
                     break;
                 }
             }
 
-            foreach (var item in vector2Y)
+            foreach (var item in gridYs)
             {
-                if (Y1 && Mathf.Abs(item - allLines[k][0].y) < 1f)
+                if (needBeginY && Mathf.Abs(item - allLines[k][0].y) < 1f)
                 {
                     allLines[k][0] = new Vector2(allLines[k][0].x, item);
-                    Y1 = false;
+                    needBeginY = false;
                 }
-                if (Y2 && Mathf.Abs(item - allLines[k][1].y) < 1f)
+                if (needEndY && Mathf.Abs(item - allLines[k][1].y) < 1f)
                 {
                     allLines[k][1] = new Vector2(allLines[k][1].x, item);
-                    Y2 = false;
+                    needEndY = false;
                 }
-                if (!Y1 && !Y2)
+                if (!needBeginY && !needEndY)
                 {
                     break;
                 }
@@ -277,14 +277,14 @@ public partial class RenderLight : MonoBehaviour
         }
 
         i = 0;
-        foreach (var item in vector2X)
+        foreach (var item in gridXs)
         {
-            List<Vector2> list = new List<Vector2>();
-            foreach (var item1 in vector2Y)
+            List<Vector2> column = new List<Vector2>();
+            foreach (var item1 in gridYs)
             {
-                list.Add(new Vector2(item, item1));
+                column.Add(new Vector2(item, item1));
             }
-            allPoints[i] = list.ToArray();
+            allPoints[i] = column.ToArray();
             i++;
         }
 
@@ -321,7 +321,7 @@ public partial class RenderLight : MonoBehaviour
 
                 List<Vector2[]> dotsOut = new List<Vector2[]>();
 
-                bool OnlyInOne = true;
+                bool isWholeCell = true;
                 k = 0;
                 for (; k <= allLines.Length - 1; k++)
                 {
@@ -366,52 +366,52 @@ public partial class RenderLight : MonoBehaviour
                             }
                         }
 
-                        OnlyInOne = false;
+                        isWholeCell = false;
                         break;
                     }
 
                     // Any wall crossing a cell edge somewhere other than a cell corner marks the
                     // cell as partly outside the room. Only such cells are collected into dotsOut.
-                    List<Vector2> allPoints1 = new List<Vector2>();
+                    List<Vector2> crossPoints = new List<Vector2>();
                     foreach (var item in subline)
                     {
                         if (!item.Contains(allLines[k][0]) && !item.Contains(allLines[k][1]))
                         {
-                            Vector2 v2 = new Vector2();
-                            if (DrawRoomScript.drawRoomScript.shareMathD.GetIntersections(item[0], item[1], allLines[k][0], allLines[k][1], out v2) == 1 && !allPoints1.Contains(v2))
+                            Vector2 crossPoint = new Vector2();
+                            if (DrawRoomScript.drawRoomScript.shareMathD.GetIntersections(item[0], item[1], allLines[k][0], allLines[k][1], out crossPoint) == 1 && !crossPoints.Contains(crossPoint))
                             {
-                                bool flag = true;
+                                bool isOffCorner = true;
                                 foreach (var item1 in subDot)
                                 {
                                     // Intersections are compared by direction from the origin, not
                                     // by position, so a point collinear with the origin and a cell
                                     // corner is also rejected.
-                                    if (item1.normalized == v2.normalized)
+                                    if (item1.normalized == crossPoint.normalized)
                                     {
-                                        flag = false;
+                                        isOffCorner = false;
                                     }
                                 }
-                                if (flag)
+                                if (isOffCorner)
                                 {
-                                    allPoints1.Add(v2);
+                                    crossPoints.Add(crossPoint);
                                 }
                             }
                         }
                     }
-                    if (allPoints1.Count > 0)
+                    if (crossPoints.Count > 0)
                     {
-                        dotsOut.Add(allPoints1.ToArray());
+                        dotsOut.Add(crossPoints.ToArray());
                     }
 
                 }
                 if (dotsOut.Count > 0)
                 {
-                    OnlyInOne = false;
+                    isWholeCell = false;
                 }
 
                 // Only whole cells that no wall touches get a stored Region. Cells whose lights
                 // are all rejected are left out, so they take no part in merging.
-                if (OnlyInOne)
+                if (isWholeCell)
                 {
                     float subWidth = Vector2.Distance(allPoints[i][j], allPoints[i][j + 1]);
                     float subLength = Vector2.Distance(allPoints[i][j], allPoints[i + 1][j]);
@@ -462,58 +462,58 @@ public partial class RenderLight : MonoBehaviour
                         // The lights list of region i is extended in place with j's lights. Both
                         // old sets are then removed from the room before the merged region's
                         // lights are added.
-                        var lightDtos = lightRegions[i].lights;
-                        lightDtos.AddRange(lightRegions[j].lights);
+                        var oldLights = lightRegions[i].lights;
+                        oldLights.AddRange(lightRegions[j].lights);
                         //移除原来两个小区域的灯
-                        foreach (var item in lightDtos)
+                        foreach (var item in oldLights)
                         {
                             roomDto.addLightList.Remove(item);
                         }
                        
                         //组合成一个大的筒灯区域
-                        Region noralLight = new Region();
-                        noralLight.Dots = mergeDots;
-                        Vector2 startV2 = noralLight.Dots[0];
-                        Vector2 endV2 = noralLight.Dots[0];
+                        Region mergedRegion = new Region();
+                        mergedRegion.Dots = mergeDots;
+                        Vector2 minCorner = mergedRegion.Dots[0];
+                        Vector2 maxCorner = mergedRegion.Dots[0];
                         foreach (var item in mergeDots)
                         {
                             // The else-if means a point that lowers the minimum in x is not
                             // checked against the maximum in x. Both bounds start at the first
                             // dot.
-                            if (item.x < startV2.x) // X轴方向取最小值
+                            if (item.x < minCorner.x) // X轴方向取最小值
                             {
-                                startV2 = new Vector2(item.x, startV2.y);
+                                minCorner = new Vector2(item.x, minCorner.y);
                             }
-                            else if (item.x > endV2.x)
+                            else if (item.x > maxCorner.x)
                             {
-                                endV2 = new Vector2(item.x, endV2.y);
+                                maxCorner = new Vector2(item.x, maxCorner.y);
                             }
 
-                            if (item.y < startV2.y) // Y轴方向取最小值
+                            if (item.y < minCorner.y) // Y轴方向取最小值
                             {
-                                startV2 = new Vector2(startV2.x, item.y);
+                                minCorner = new Vector2(minCorner.x, item.y);
                             }
-                            else if (item.y > endV2.y)
+                            else if (item.y > maxCorner.y)
                             {
-                                endV2 = new Vector2(endV2.x, item.y);
+                                maxCorner = new Vector2(maxCorner.x, item.y);
                             }
                         }
 
 
                         #region 区域内放置筒灯
-                        float length = Vector2.Distance(new Vector2(0, startV2.y), new Vector2(0, endV2.y));
-                        float width = Vector2.Distance(new Vector2(startV2.x, 0), new Vector2(endV2.x, 0));
+                        float length = Vector2.Distance(new Vector2(0, minCorner.y), new Vector2(0, maxCorner.y));
+                        float width = Vector2.Distance(new Vector2(minCorner.x, 0), new Vector2(maxCorner.x, 0));
 
-                        Vector2 centergobj = new Vector2(startV2.x + width / 2, startV2.y + length / 2);
+                        Vector2 mergedCenter = new Vector2(minCorner.x + width / 2, minCorner.y + length / 2);
 
-                        noralLight.lights = calculationCeilLight_CV(roomDto, centergobj, length, width, SetBrightness(WinPar, length * width / 10000f, AllArea, lightPackage), E, AllArea, roomHeight, points, lightPackage, allRoomProDic);
+                        mergedRegion.lights = calculationCeilLight_CV(roomDto, mergedCenter, length, width, SetBrightness(WinPar, length * width / 10000f, AllArea, lightPackage), E, AllArea, roomHeight, points, lightPackage, allRoomProDic);
                         #endregion
 
                         // The larger index is removed first, so the smaller index still points at
                         // the right region.
                         lightRegions.RemoveAt(Math.Max(i, j));
                         lightRegions.RemoveAt(Math.Min(i, j));
-                        lightRegions.Add(noralLight);
+                        lightRegions.Add(mergedRegion);
 
                         // i is stepped back after the break, so the outer loop revisits the same
                         // index. The region now there, or the new merged one, is then checked
@@ -549,7 +549,7 @@ public partial class RenderLight : MonoBehaviour
         float spaceSize = 1.5f;
         float siteMaximun = 0f;
         float siteMinimun = 0f;
-        float width2 = 0.5f;
+        float fixedLightWidth = 0.5f;
         bool isLeftAndRight = true;
         if (lightwidth > lightlength)
         {
@@ -568,28 +568,28 @@ public partial class RenderLight : MonoBehaviour
             siteMinimun = 0.5f;
         spaceSize = 1f; //最大的间距大概为1米
         float minSpaceSize = 0f;
-        int number = 1;
-        int j = 0;
+        int lightCount = 1;
+        int gapCount = 0;
         if (spaceSize > 0)
         {
             // The count of gaps along the long side, so that spacing stays at most 1 m after a 0.5
-            // end margin. For example, a long side of 3.2 gives j = 3, spacing 0.9 and 4 lights. A
-            // long side under 1 gives j = 0 and a single light.
-            j = Mathf.FloorToInt(siteMaximun / spaceSize);
-            minSpaceSize = (siteMaximun - 0.5f) / j;
+            // end margin. For example, a long side of 3.2 gives gapCount = 3, spacing 0.9 and 4
+            // lights. A long side under 1 gives gapCount = 0 and a single light.
+            gapCount = Mathf.FloorToInt(siteMaximun / spaceSize);
+            minSpaceSize = (siteMaximun - 0.5f) / gapCount;
             if (minSpaceSize > spaceSize)
             {
-                j += 1;
-                minSpaceSize = (siteMaximun - 0.5f) / j;
+                gapCount += 1;
+                minSpaceSize = (siteMaximun - 0.5f) / gapCount;
             }
         }
-        number = j + 1;
+        lightCount = gapCount + 1;
 
-        float length3 = 0f;
+        float lightAngle = 0f;
         if (isLeftAndRight)
         {
             // The lights are rotated by 90 degrees when the row runs along x.
-            length3 = 90f;
+            lightAngle = 90f;
         }
 
         List<LightDto> lights = new List<LightDto>();
@@ -597,10 +597,10 @@ public partial class RenderLight : MonoBehaviour
         double lightDistribution = 0f;
         // The brightness argument is always overwritten here, so the value passed in by the caller
         // has no effect.
-        brightness = Setbrightness_CV(allarea, width, length, width2, siteMinimun, number, E, lightPackage);
-        if (number == 1) //只有一个坐标
+        brightness = Setbrightness_CV(allarea, width, length, fixedLightWidth, siteMinimun, lightCount, E, lightPackage);
+        if (lightCount == 1) //只有一个坐标
         {
-            var lightDto = createCeilLightDto_CV(roomDto, centerV2, width2, siteMinimun, brightness, lightDistribution, marginFloor, length3, orderDotsList, allRoomProDic);
+            var lightDto = createCeilLightDto_CV(roomDto, centerV2, fixedLightWidth, siteMinimun, brightness, lightDistribution, marginFloor, lightAngle, orderDotsList, allRoomProDic);
             if (lightDto != null)
             {
                 lights.Add(lightDto); //筒灯数量
@@ -608,30 +608,30 @@ public partial class RenderLight : MonoBehaviour
         }
         else //多个坐标，自行计算
         {
-            Vector2 LorDPoint = centerV2;
+            Vector2 rowStart = centerV2;
             if (isLeftAndRight)
             {
                 // The row starts half the long side back from the centre and steps by
                 // minSpaceSize. Since the steps add up to long side minus 0.5, the last light
                 // stops 0.5 short of the far end.
-                LorDPoint = new Vector2(centerV2.x - siteMaximun / 2 * ShareMethods.exceptNum, centerV2.y);
+                rowStart = new Vector2(centerV2.x - siteMaximun / 2 * ShareMethods.exceptNum, centerV2.y);
             }
             else
             {
-                LorDPoint = new Vector2(centerV2.x, centerV2.y + siteMaximun / 2 * ShareMethods.exceptNum);
+                rowStart = new Vector2(centerV2.x, centerV2.y + siteMaximun / 2 * ShareMethods.exceptNum);
             }
-            for (var i = 0; i < number; i++)
+            for (var i = 0; i < lightCount; i++)
             {
-                Vector2 targetV2 = LorDPoint;
+                Vector2 targetV2 = rowStart;
                 if (isLeftAndRight)
                 {
-                    targetV2 = new Vector2(LorDPoint.x + i * minSpaceSize * ShareMethods.exceptNum, LorDPoint.y);
+                    targetV2 = new Vector2(rowStart.x + i * minSpaceSize * ShareMethods.exceptNum, rowStart.y);
                 }
                 else
                 {
-                    targetV2 = new Vector2(LorDPoint.x, LorDPoint.y - i * minSpaceSize * ShareMethods.exceptNum);
+                    targetV2 = new Vector2(rowStart.x, rowStart.y - i * minSpaceSize * ShareMethods.exceptNum);
                 }
-                var lightDto = createCeilLightDto_CV(roomDto, targetV2, width2, siteMinimun, brightness, lightDistribution, marginFloor, length3, orderDotsList, allRoomProDic);
+                var lightDto = createCeilLightDto_CV(roomDto, targetV2, fixedLightWidth, siteMinimun, brightness, lightDistribution, marginFloor, lightAngle, orderDotsList, allRoomProDic);
                 if (lightDto != null)
                 {
                     lights.Add(lightDto);//筒灯数量
@@ -679,11 +679,11 @@ public partial class RenderLight : MonoBehaviour
         // from degrees to radians.
         List<Vector2> points = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(length * ShareMethods.exceptNum, width * ShareMethods.exceptNum, centerV2, 0.017453292F * angle);
 
-        Polygon2 PointPolygon = new Polygon2(4);
+        Polygon2 lightPolygon = new Polygon2(4);
        
         if (points.Count == 4)
         {
-            bool flag = false;
+            bool isInside = false;
             //解决在户型边上的问题
             if (orderDotsList != null)
             {
@@ -692,7 +692,7 @@ public partial class RenderLight : MonoBehaviour
                   !ShareMethods.isInPolygonOuterByVecs(orderDotsList, points[2]) &&
                     !ShareMethods.isInPolygonOuterByVecs(orderDotsList, points[3]))
                 {
-                    flag = true;
+                    isInside = true;
                 }
             }
             else
@@ -702,18 +702,18 @@ public partial class RenderLight : MonoBehaviour
                   !ShareMethods.TriangleInPolygonOuterOther_dilitech(roomDto.WallGUIDList, points[2], allWallDic) &&
                     !ShareMethods.TriangleInPolygonOuterOther_dilitech(roomDto.WallGUIDList, points[3], allWallDic))
                 {
-                    flag = true;
+                    isInside = true;
                 }
             }
-            if (flag)
+            if (isInside)
             {
                 // The vertices are stored in reverse order. The overlap test below runs only when
                 // both polygons come out convex and counter-clockwise.
-                PointPolygon[0] = points[3];
-                PointPolygon[1] = points[2];
-                PointPolygon[2] = points[1];
-                PointPolygon[3] = points[0];
-                PointPolygon.UpdateEdges();
+                lightPolygon[0] = points[3];
+                lightPolygon[1] = points[2];
+                lightPolygon[2] = points[1];
+                lightPolygon[3] = points[0];
+                lightPolygon.UpdateEdges();
 
                 lightDto = ShareMethods.createDefaultWindowLight(90);
                 lightDto.openAffectReflections = false;
@@ -735,48 +735,48 @@ public partial class RenderLight : MonoBehaviour
 
                 foreach (var item in roomDto.RoomProductDtoGUIDList)
                 {
-                    RoomProductDto roomprodto = null;
+                    RoomProductDto product = null;
                     if (allRoomProDic.ContainsKey(item))
                     {
-                        roomprodto = allRoomProDic[item];
+                        product = allRoomProDic[item];
                     }
 
-                    if (roomprodto != null && roomprodto.DeleteStatus != 1)
+                    if (product != null && product.DeleteStatus != 1)
                     {
                         // Glass products are never excluded. Cabinets are always excluded, since
                         // they get their own under-cabinet light from createCellProLight_CV.
-                        if (roomprodto.categoryID == (int)ProductCategoryV2.GLASS || roomprodto.categoryID == (int)ProductCategoryV2.NOSHOW_OPENGLASS)
+                        if (product.categoryID == (int)ProductCategoryV2.GLASS || product.categoryID == (int)ProductCategoryV2.NOSHOW_OPENGLASS)
                         {
                             continue;
                         }
-                        else if (roomprodto.categoryID == (int)ProductCategoryV2.CABINET || roomprodto.categoryID == (int)ProductCategoryV2.BATHROOM_CABINET)
+                        else if (product.categoryID == (int)ProductCategoryV2.CABINET || product.categoryID == (int)ProductCategoryV2.BATHROOM_CABINET)
                         {
-                            lightDto.excludeList.Add(roomprodto.gUID);
+                            lightDto.excludeList.Add(product.gUID);
                             continue;
                         }
-                        else if (roomprodto._tempProHeight + (roomprodto.marginFloor) * ShareMethods.currentProgramData.Scale >= lightDto.marginFloor)
+                        else if (product._tempProHeight + (product.marginFloor) * ShareMethods.currentProgramData.Scale >= lightDto.marginFloor)
                         {
-                            List<Vector2> points1 = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(roomprodto._tempProlength / ShareMethods.furnitureScale, roomprodto._tempProWidth / ShareMethods.furnitureScale, new Vector2(roomprodto._tempX, roomprodto._tempY), 0.017453292F * (float)roomprodto.angle);
-                            if (points.Count == 4 && points1.Count == 4)
+                            List<Vector2> productPoints = DrawRoomScript.drawRoomScript.shareMathD.RotateAngleSolveFourVertex(product._tempProlength / ShareMethods.furnitureScale, product._tempProWidth / ShareMethods.furnitureScale, new Vector2(product._tempX, product._tempY), 0.017453292F * (float)product.angle);
+                            if (points.Count == 4 && productPoints.Count == 4)
                             {
-                                Polygon2 PointPolygon1 = new Polygon2(4);
-                                PointPolygon1[0] = points1[3];
-                                PointPolygon1[1] = points1[2];
-                                PointPolygon1[2] = points1[1];
-                                PointPolygon1[3] = points1[0];
+                                Polygon2 productPolygon = new Polygon2(4);
+                                productPolygon[0] = productPoints[3];
+                                productPolygon[1] = productPoints[2];
+                                productPolygon[2] = productPoints[1];
+                                productPolygon[3] = productPoints[0];
 
-                                PointPolygon1.UpdateEdges();
+                                productPolygon.UpdateEdges();
 
                                 Orientations orientation;
                                 Orientations orientation1;
-                                bool isPointConvex = PointPolygon.IsConvex(out orientation, 0.00001f);
-                                bool isPoint1Convex = PointPolygon1.IsConvex(out orientation1, 0.00001f);
+                                bool isPointConvex = lightPolygon.IsConvex(out orientation, 0.00001f);
+                                bool isPoint1Convex = productPolygon.IsConvex(out orientation1, 0.00001f);
 
                                 if (isPointConvex && isPoint1Convex && orientation == Orientations.CCW && orientation1 == Orientations.CCW)
                                 {
-                                    if (Intersection.TestConvexPolygon2ConvexPolygon2(PointPolygon, PointPolygon1))
+                                    if (Intersection.TestConvexPolygon2ConvexPolygon2(lightPolygon, productPolygon))
                                     {
-                                        lightDto.excludeList.Add(roomprodto.gUID);
+                                        lightDto.excludeList.Add(product.gUID);
                                         continue;
                                     }
                                 }
@@ -801,28 +801,28 @@ public partial class RenderLight : MonoBehaviour
         // together with the corners.
         Points.Add(center);
 
-        var Newmarginfloor = (float)(marginfloor / 1000f) - 1;
+        var probeBottom = (float)(marginfloor / 1000f) - 1;
 
 
-        var NewMarginfloor = marginfloor / 1000f;
+        var lightHeight = marginfloor / 1000f;
         foreach (var item in Points)
         {
             // A ray is cast upward from 0.5 above the floor at each point. The first glass
             // furniture hit is probed with a 5-unit downward segment, and the lowest intersection
             // found lowers the light.
-            var ccc = Physics.RaycastAll(new Vector3(item.x / ShareMethods.exceptNum, 0.5f, item.y / ShareMethods.exceptNum), Vector3.up, 10000);
-            if (ccc.Length != 0)
+            var hits = Physics.RaycastAll(new Vector3(item.x / ShareMethods.exceptNum, 0.5f, item.y / ShareMethods.exceptNum), Vector3.up, 10000);
+            if (hits.Length != 0)
             {
-                for (int i = 0; i < ccc.Length; i++)
+                for (int i = 0; i < hits.Length; i++)
                 {
-                    if (ccc[i].transform.CompareTag("Furniture"))
+                    if (hits[i].transform.CompareTag("Furniture"))
                     {
-                        var productDto = ShareMethods.GetProductDataByGUID(ccc[i].transform.parent.parent.name.Split('_')[0]);
+                        var productDto = ShareMethods.GetProductDataByGUID(hits[i].transform.parent.parent.name.Split('_')[0]);
                         if (productDto != null && productDto.categoryID == (int)ProductCategoryV2.GLASS)
                         {
-                            var point = new Vector3(ccc[i].point.x, Newmarginfloor, ccc[i].point.z);
+                            var point = new Vector3(hits[i].point.x, probeBottom, hits[i].point.z);
 
-                            var point1 = new Vector3(ccc[i].point.x, Newmarginfloor + 5, ccc[i].point.z);
+                            var point1 = new Vector3(hits[i].point.x, probeBottom + 5, hits[i].point.z);
 
                             var gobj = ShareMethods.GetProduct3DGObj(productDto.gUID);
 
@@ -830,12 +830,12 @@ public partial class RenderLight : MonoBehaviour
                             {
                                 var meshs = gobj.GetComponentsInChildren<MeshFilter>();
 
-                                bool flag = false;
-                                var tempMarginfloor = CHouse2D.cHouse2D.FindSegmentIntersectionFurnitureGObj(meshs, point1, point, out flag, true);
+                                bool isHit = false;
+                                var tempMarginfloor = CHouse2D.cHouse2D.FindSegmentIntersectionFurnitureGObj(meshs, point1, point, out isHit, true);
 
-                                if (flag && NewMarginfloor > tempMarginfloor)
+                                if (isHit && lightHeight > tempMarginfloor)
                                 {
-                                    NewMarginfloor = tempMarginfloor;
+                                    lightHeight = tempMarginfloor;
                                 }
 
                                 break;
@@ -847,7 +847,7 @@ public partial class RenderLight : MonoBehaviour
         }
         // The result goes back to millimetres and sits 10 below the ceiling, or below any glass
         // found above.
-        marginfloor = NewMarginfloor * 1000 - 10;
+        marginfloor = lightHeight * 1000 - 10;
     }
 
     // 生成房间内的柜底产品筒灯
@@ -866,10 +866,10 @@ public partial class RenderLight : MonoBehaviour
                     GroupController.Instance.GetProductInGroupAndLevel1Group(roomProductDto.gUID, out groupProduct, out levelGroupProduct);
                     if (groupProduct != null && levelGroupProduct != null)
                     {
-                        string[] coordinate2 = levelGroupProduct.coordinate.Split('_');
+                        string[] groupCoordParts = levelGroupProduct.coordinate.Split('_');
                         // For grouped products the room is taken from the top-level group's
                         // position, and both group records are rewritten with that room.
-                        locationRoomGUID = ShareMethods.GetLoactionInRoomInside(new Vector2(float.Parse(coordinate2[0]), float.Parse(coordinate2[1])));
+                        locationRoomGUID = ShareMethods.GetLoactionInRoomInside(new Vector2(float.Parse(groupCoordParts[0]), float.Parse(groupCoordParts[1])));
                         //如果发现赋值不正确，则需要重新的更新他们的步骤
                         levelGroupProduct.RoomDtoGUID = locationRoomGUID;
                         groupProduct.RoomDtoGUID = locationRoomGUID;
@@ -884,15 +884,15 @@ public partial class RenderLight : MonoBehaviour
                     }
                     if (locationRoomGUID == roomDto.gUID)
                     {
-                        string[] size = roomProductDto.realSize.Split('_');
-                        string[] coordinate1 = roomProductDto.coordinate.Split('_');
-                        float size0 = 0f;
-                        float size1 = 0f;
-                        float size2 = 0f;
-                        float coordinate10 = 0f;
-                        float coordinate11 = 0f;
+                        string[] sizeParts = roomProductDto.realSize.Split('_');
+                        string[] coordParts = roomProductDto.coordinate.Split('_');
+                        float length = 0f;
+                        float width = 0f;
+                        float height = 0f;
+                        float x = 0f;
+                        float y = 0f;
                         // The light is skipped when any size or coordinate part fails to parse.
-                        if (float.TryParse(size[0], out size0) && float.TryParse(size[1], out size1) && float.TryParse(size[2], out size2) && float.TryParse(coordinate1[0], out coordinate10) && float.TryParse(coordinate1[1], out coordinate11))
+                        if (float.TryParse(sizeParts[0], out length) && float.TryParse(sizeParts[1], out width) && float.TryParse(sizeParts[2], out height) && float.TryParse(coordParts[0], out x) && float.TryParse(coordParts[1], out y))
                         {
                             if (groupProduct != null && levelGroupProduct != null)
                             {
@@ -902,8 +902,8 @@ public partial class RenderLight : MonoBehaviour
                                     // A grouped cabinet's live transform replaces its stored
                                     // coordinate, taken relative to the house anchor.
                                     var localPos = GlobalObject.houseAnchor.transform.InverseTransformPoint(groupSelectProduct.transform.position);
-                                    coordinate10 = localPos.x;
-                                    coordinate11 = localPos.y;
+                                    x = localPos.x;
+                                    y = localPos.y;
                                 }
                             }
 
@@ -914,12 +914,12 @@ public partial class RenderLight : MonoBehaviour
                             lightDto.angle = 0;
                             // The light sits 100 below the cabinet's bottom. The cabinet's scaled
                             // floor margin minus its height is used as that bottom.
-                            lightDto.marginFloor = (float)(roomProductDto.marginFloor * ShareMethods.currentProgramData.Scale - size2 - 100);
+                            lightDto.marginFloor = (float)(roomProductDto.marginFloor * ShareMethods.currentProgramData.Scale - height - 100);
 
                             // The footprint is 10% larger than the cabinet and capped at 500 per
                             // side. For example, 600 becomes 660 and is then cut to 500.
-                            int lengthSize = (int)(size0 * 1.1f);
-                            int widthSize = (int)(size1 * 1.1f);
+                            int lengthSize = (int)(length * 1.1f);
+                            int widthSize = (int)(width * 1.1f);
                             if (lengthSize > 500)
                             {
                                 lengthSize = 500;
@@ -930,7 +930,7 @@ public partial class RenderLight : MonoBehaviour
                             }
                             lightDto.size = lengthSize.ToString() + "_" + widthSize.ToString();//长宽
                             lightDto.productGUID = roomProductDto.gUID;
-                            lightDto.coordinate = coordinate10.ToString() + "_" + coordinate11.ToString();
+                            lightDto.coordinate = x.ToString() + "_" + y.ToString();
                             roomDto.addLightList.Add(lightDto);
                             lightDto.saveDefJsonStr();
                         }
