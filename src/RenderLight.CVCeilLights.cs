@@ -64,17 +64,17 @@ public partial class RenderLight : MonoBehaviour
                 // and neighbours[1] the far end of one whose first end is. If only one side
                 // matches, the other slot stays at Vector2.zero.
                 Vector2[] neighbours = new Vector2[2];
-                foreach (var item1 in alllines)
+                foreach (var segment in alllines)
                 {
-                    if (item1.Contains(pointItem))
+                    if (segment.Contains(pointItem))
                     {
-                        if (item1[0] != pointItem)
+                        if (segment[0] != pointItem)
                         {
-                            neighbours[0] = item1[0];
+                            neighbours[0] = segment[0];
                         }
-                        else if (item1[1] != pointItem)
+                        else if (segment[1] != pointItem)
                         {
-                            neighbours[1] = item1[1];
+                            neighbours[1] = segment[1];
                         }
                     }
                 }
@@ -86,19 +86,19 @@ public partial class RenderLight : MonoBehaviour
                 else
                 {
                     List<Vector2[]> removeList = new List<Vector2[]>();
-                    foreach (var item1 in alllines)
+                    foreach (var segment in alllines)
                     {
-                        if (item1.Contains(pointItem))
+                        if (segment.Contains(pointItem))
                         {
-                            if (item1.Contains(line[0]) || item1.Contains(line[1]))
+                            if (segment.Contains(line[0]) || segment.Contains(line[1]))
                             {
-                                removeList.Add(item1);
+                                removeList.Add(segment);
                             }
                         }
                     }
-                    foreach (var item1 in removeList)
+                    foreach (var segment in removeList)
                     {
-                        alllines.Remove(item1);
+                        alllines.Remove(segment);
                     }
                     // The merged segment is added after the removal, so later corners see the
                     // straightened wall and not its two halves.
@@ -277,12 +277,12 @@ public partial class RenderLight : MonoBehaviour
         }
 
         i = 0;
-        foreach (var item in gridXs)
+        foreach (var gridX in gridXs)
         {
             List<Vector2> column = new List<Vector2>();
-            foreach (var item1 in gridYs)
+            foreach (var gridY in gridYs)
             {
-                column.Add(new Vector2(item, item1));
+                column.Add(new Vector2(gridX, gridY));
             }
             allPoints[i] = column.ToArray();
             i++;
@@ -381,12 +381,12 @@ public partial class RenderLight : MonoBehaviour
                             if (DrawRoomScript.drawRoomScript.shareMathD.GetIntersections(item[0], item[1], allLines[k][0], allLines[k][1], out crossPoint) == 1 && !crossPoints.Contains(crossPoint))
                             {
                                 bool isOffCorner = true;
-                                foreach (var item1 in subDot)
+                                foreach (var corner in subDot)
                                 {
                                     // Intersections are compared by direction from the origin, not
                                     // by position, so a point collinear with the origin and a cell
                                     // corner is also rejected.
-                                    if (item1.normalized == crossPoint.normalized)
+                                    if (corner.normalized == crossPoint.normalized)
                                     {
                                         isOffCorner = false;
                                     }

@@ -253,9 +253,9 @@ public partial class RenderLight : MonoBehaviour {
             if (allPointDic.ContainsKey(item)) {
                 Vector2 temp = allPointDic[item].MyV2();
                 Vector2[] SamePointArray = new Vector2[2];
-                foreach (Vector2[] item1 in CeilValues) {
-                    if (item1.Contains(temp)) {
-                        if (item1[0] != temp) { SamePointArray[0] = item1[0]; } else if (item1[1] != temp) { SamePointArray[1] = item1[1]; }
+                foreach (Vector2[] edge in CeilValues) {
+                    if (edge.Contains(temp)) {
+                        if (edge[0] != temp) { SamePointArray[0] = edge[0]; } else if (edge[1] != temp) { SamePointArray[1] = edge[1]; }
                     }
                 }
                 Vector2[] arraySam = SamePointArray.ToArray();
@@ -268,15 +268,15 @@ public partial class RenderLight : MonoBehaviour {
                     newCeilPoint.Add(temp);
                 } else {
                     List<Vector2[]> samelist = new List<Vector2[]>();
-                    foreach (var item1 in CeilValues) {
-                        if (item1.Contains(temp)) {
-                            if (item1.Contains(arraySam[0]) || item1.Contains(arraySam[1])) {
-                                samelist.Add(item1);
+                    foreach (var edge in CeilValues) {
+                        if (edge.Contains(temp)) {
+                            if (edge.Contains(arraySam[0]) || edge.Contains(arraySam[1])) {
+                                samelist.Add(edge);
                             }
                         }
                     }
-                    foreach (var item1 in samelist) {
-                        CeilValues.Remove(item1);
+                    foreach (var edge in samelist) {
+                        CeilValues.Remove(edge);
                     }
                     CeilValues.Add(new Vector2[] { arraySam[0], arraySam[1] });
                 }
@@ -293,7 +293,7 @@ public partial class RenderLight : MonoBehaviour {
             // inside the edge's span is projected onto the edge, and the edge is split at that
             // point, so slanted walls meet the grid lines.
             if (item[0].x != item[1].x && item[0].y != item[1].y) {
-                foreach (var item2 in newCeilPoint) {
+                foreach (var corner in newCeilPoint) {
                     float mi1, ma1, mi2, ma2;
                     float a = 1;
                     float b = 0;
@@ -315,18 +315,18 @@ public partial class RenderLight : MonoBehaviour {
                     // equal x was filtered out above, so the x difference is never zero.
                     a = (item[1].y - item[0].y) / (item[1].x - item[0].x);
                     b = item[0].y - a * item[0].x;
-                    if ((item2.x > mi1 && item2.x < ma1)) {
-                        float y = a * item2.x + b;
-                        Vector2 checkP = new Vector2(item2.x, y);
+                    if ((corner.x > mi1 && corner.x < ma1)) {
+                        float y = a * corner.x + b;
+                        Vector2 checkP = new Vector2(corner.x, y);
                         newCeilPoints.Add(checkP);
                         Vector2[] line1 = new Vector2[2] { item[0], checkP };
                         Vector2[] line2 = new Vector2[2] { item[1], checkP };
                         newValuesCeilPoint.Add(line1);
                         newValuesCeilPoint.Add(line2);
                     }
-                    if ((item2.y > mi2 && item2.y < ma2)) {
-                        float crossX = (item2.y - b) / a;
-                        Vector2 checkP = new Vector2(crossX, item2.y);
+                    if ((corner.y > mi2 && corner.y < ma2)) {
+                        float crossX = (corner.y - b) / a;
+                        Vector2 checkP = new Vector2(crossX, corner.y);
                         newCeilPoints.Add(checkP);
                         Vector2[] line1 = new Vector2[2] { item[0], checkP };
                         Vector2[] line2 = new Vector2[2] { item[1], checkP };
@@ -353,8 +353,8 @@ public partial class RenderLight : MonoBehaviour {
         foreach (Vector2 item in newCeilPoint) {
             if (!CeilPoint_X.Contains(item.x)) {
                 bool temp = true;
-                foreach (float item1 in CeilPoint_X) {
-                    if (Mathf.Abs(item1 - item.x) < 1) {
+                foreach (float taken in CeilPoint_X) {
+                    if (Mathf.Abs(taken - item.x) < 1) {
                         temp = false;
                         break;
                     }
@@ -363,8 +363,8 @@ public partial class RenderLight : MonoBehaviour {
             }
             if (!CeilPoint_Y.Contains(item.y)) {
                 bool temp = true;
-                foreach (float item1 in CeilPoint_Y) {
-                    if (Mathf.Abs(item1 - item.y) < 1) {
+                foreach (float taken in CeilPoint_Y) {
+                    if (Mathf.Abs(taken - item.y) < 1) {
                         temp = false;
                         break;
                     }
@@ -383,25 +383,25 @@ public partial class RenderLight : MonoBehaviour {
             bool needBeginX = true, needEndX = true, needBeginY = true, needEndY = true;
 
             //遍历x 找最近的x
-            foreach (float item3 in CeilPoint_X) {
-                if (needBeginX && Mathf.Abs(item3 - values[j][0].x) < 1) {
-                    values[j][0] = new Vector2(item3, values[j][0].y);
+            foreach (float gridX in CeilPoint_X) {
+                if (needBeginX && Mathf.Abs(gridX - values[j][0].x) < 1) {
+                    values[j][0] = new Vector2(gridX, values[j][0].y);
                     needBeginX = false;
                 }
-                if (needEndX && Mathf.Abs(item3 - values[j][1].x) < 1) {
-                    values[j][1] = new Vector2(item3, values[j][1].y);
+                if (needEndX && Mathf.Abs(gridX - values[j][1].x) < 1) {
+                    values[j][1] = new Vector2(gridX, values[j][1].y);
                     needEndX = false;
                 }
                 if (!needBeginX && !needEndX) { break; }
             }
             //遍历y 找最近的y
-            foreach (float item3 in CeilPoint_Y) {
-                if (needBeginY && Mathf.Abs(item3 - values[j][0].y) < 1) {
-                    values[j][0] = new Vector2(values[j][0].x, item3);
+            foreach (float gridY in CeilPoint_Y) {
+                if (needBeginY && Mathf.Abs(gridY - values[j][0].y) < 1) {
+                    values[j][0] = new Vector2(values[j][0].x, gridY);
                     needBeginY = false;
                 }
-                if (needEndY && Mathf.Abs(item3 - values[j][1].y) < 1) {
-                    values[j][1] = new Vector2(values[j][1].x, item3);
+                if (needEndY && Mathf.Abs(gridY - values[j][1].y) < 1) {
+                    values[j][1] = new Vector2(values[j][1].x, gridY);
                     needEndY = false;
                 }
                 if (!needBeginY && !needEndY) { break; }
@@ -412,10 +412,10 @@ public partial class RenderLight : MonoBehaviour {
         i = 0;
         // grid[i][j] = (X[i], Y[j]), the full grid; cells outside the room are filtered later by the
         // ray tests in calculationCeilLight_QiWu2 or by wall crossings.
-        foreach (float item3 in CeilPoint_X) {
+        foreach (float gridX in CeilPoint_X) {
             List<Vector2> tempList = new List<Vector2>();
-            foreach (float item4 in CeilPoint_Y) {
-                tempList.Add(new Vector2(item3, item4));
+            foreach (float gridY in CeilPoint_Y) {
+                tempList.Add(new Vector2(gridX, gridY));
             }
             grid[i] = tempList.ToArray();
             i++;
@@ -507,11 +507,11 @@ public partial class RenderLight : MonoBehaviour {
                             if (DrawRoomScript.drawRoomScript.shareMathD.GetIntersections(item[0], item[1], values[x][0], values[x][1], out colPoint) == 1) {
                                 if (!colPoints.Contains(colPoint)) {
                                     bool isSame = true;
-                                    foreach (var item1 in dots) {
+                                    foreach (var corner in dots) {
                                         // Crossings that match a cell corner after normalising are
                                         // not counted, so walls touching only a corner do not
                                         // block the cell.
-                                        if (item1.normalized == colPoint.normalized) {
+                                        if (corner.normalized == colPoint.normalized) {
                                             //是否存在少两个点
                                             isSame = false;
                                         }
