@@ -32,8 +32,7 @@ public partial class RenderLight : MonoBehaviour
         {
             if (allWallDic.ContainsKey(wallGuid))
             {
-                var wallDto = allWallDic[wallGuid];
-                InsideWallDtoList.Add(wallDto);
+                InsideWallDtoList.Add(allWallDic[wallGuid]);
             }
         }
 

@@ -229,8 +229,7 @@ public partial class RenderLight : MonoBehaviour {
         List<RoomWallDto> CeilWalllist = new List<RoomWallDto>();
         foreach (var item in wallList) {
             if (allWallDic.ContainsKey(item)) {
-                RoomWallDto temp = allWallDic[item];
-                CeilWalllist.Add(temp);
+                CeilWalllist.Add(allWallDic[item]);
             }
         }
 
