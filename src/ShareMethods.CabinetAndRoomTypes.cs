@@ -867,19 +867,19 @@ public partial class ShareMethods : MonoBehaviour
                 // deleted. If no such room exists, it goes under a null room GUID.
                 if (curRoomGUID == null)
                 {
-                    foreach (var item2 in currentProgramData.RoomList)
+                    foreach (var room in currentProgramData.RoomList)
                     {
-                        if (item2 != null && item2.DeleteStatus != 1)
+                        if (room != null && room.DeleteStatus != 1)
                         {
-                            curRoomGUID = item2.gUID;
+                            curRoomGUID = room.gUID;
                             break;
                         }
                     }
                 }
                 bool isNCreateRoomTextureItem = true;
-                foreach (var item2 in TextureChangeColorsData.rooms)
+                foreach (var roomData in TextureChangeColorsData.rooms)
                 {
-                    if (item2.roomGUID == curRoomGUID)
+                    if (roomData.roomGUID == curRoomGUID)
                     {
                         isNCreateRoomTextureItem = false;
                         ReturnTextureChangeColorsImageData returnTextureChangeColorsImageItem = new ReturnTextureChangeColorsImageData();
@@ -890,7 +890,7 @@ public partial class ShareMethods : MonoBehaviour
                         returnTextureChangeColorsImageItem.targetGUID = item.roomProductGUID;
                         returnTextureChangeColorsImageItem.imageurl = item.GuiZaoNiTuAnImageURL;
                         returnTextureChangeColorsImageItem.imageguid = item.ChangeColorGUID;
-                        item2.images.Add(returnTextureChangeColorsImageItem);
+                        roomData.images.Add(returnTextureChangeColorsImageItem);
                         break;
                     }
                 }

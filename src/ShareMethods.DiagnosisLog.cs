@@ -993,13 +993,13 @@ public partial class ShareMethods : MonoBehaviour
         }
         shareMethods.AddDiagnosisLogStrMessage("clearAll2DDontUsedPro 11");
         //移除所有在2D下已删除且不再使用的产品模型
-        List<string> jsestryeztj = new List<string>();
+        List<string> removedProductIDs = new List<string>();
         foreach (var item in usedPros.Keys)
         {
-            jsestryeztj.Add(item);
-            foreach (var item1 in usedPros[item])
+            removedProductIDs.Add(item);
+            foreach (var proGUID in usedPros[item])
             {
-                GameObject curDeleteObj = GetProductGObj(item1);
+                GameObject curDeleteObj = GetProductGObj(proGUID);
                 if (curDeleteObj != null)
                 {
                     var res = curDeleteObj.GetComponent<UITexture>();
@@ -1013,8 +1013,8 @@ public partial class ShareMethods : MonoBehaviour
         }
         shareMethods.AddDiagnosisLogStrMessage("clearAll2DDontUsedPro 22");
         //移除2D下的暂时使用的资源
-        string jsonteststr = string.Join(",", jsestryeztj.ToArray());
-        List<string> alltextureurl = CSencesController.Instance.fnGetD3ProductDtoOverlookingImgPathByIDs(jsonteststr);
+        string removedProductIDsStr = string.Join(",", removedProductIDs.ToArray());
+        List<string> alltextureurl = CSencesController.Instance.fnGetD3ProductDtoOverlookingImgPathByIDs(removedProductIDsStr);
         foreach (string imagePath in alltextureurl)
         {
             if (textureAssetDic.ContainsKey(imagePath))

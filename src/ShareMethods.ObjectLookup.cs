@@ -82,7 +82,7 @@ public partial class ShareMethods : MonoBehaviour
     /// </summary>
     public static bool CheckDragPointObtainOtherPoint(RoomPointDto currPoint)
     {
-        bool flag = false;
+        bool hasWall = false;
         if (currPoint != null)
         {
             foreach (RoomWallDto w in currentProgramData.WallList)
@@ -95,19 +95,19 @@ public partial class ShareMethods : MonoBehaviour
                         // whatever the state of the wall's other point.
                         if (w.BeginPointGUID == currPoint.gUID)
                         {
-                            flag = true;
+                            hasWall = true;
                             break;
                         }
                         if (w.EndPointGUID == currPoint.gUID)
                         {
-                            flag = true;
+                            hasWall = true;
                             break;
                         }
                     }
                 }
             }
         }
-        return flag;
+        return hasWall;
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ public partial class ShareMethods : MonoBehaviour
     /// </summary>
     public static bool CheckPointRelationWallIsGreaterOne(RoomPointDto _p)
     {
-        bool flag = false;
+        bool hasMoreThanOne = false;
         if (_p != null)
         {
             int wallCount = 0;
@@ -278,12 +278,12 @@ public partial class ShareMethods : MonoBehaviour
                 // the exact number.
                 if (wallCount > 1)
                 {
-                    flag = true;
+                    hasMoreThanOne = true;
                     break;
                 }
             }
         }
-        return flag;
+        return hasMoreThanOne;
     }
 
     /// <summary>

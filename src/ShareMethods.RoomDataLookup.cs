@@ -914,7 +914,7 @@ public partial class ShareMethods : MonoBehaviour
     public static int CheckWallInRoomNum(RoomWallDto _wall)
     {
         shareMethods.AddDiagnosisLogStrMessage("CheckWallInRoomNum");
-        int num = 0;
+        int roomCount = 0;
         foreach (var room in currentProgramData.RoomList)
         {
             if (room.DeleteStatus != 1)
@@ -924,13 +924,13 @@ public partial class ShareMethods : MonoBehaviour
                     // Each live room is counted at most once, even if it lists the wall twice.
                     if (wallGUID == _wall.gUID)
                     {
-                        num++;
+                        roomCount++;
                         break;
                     }
                 }
             }
         }
-        return num;
+        return roomCount;
     }
 
     /// <summary>
