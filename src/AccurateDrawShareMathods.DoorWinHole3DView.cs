@@ -18,15 +18,15 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		// A scale factor stays at 1 when its case does not assign it. An L bay window uses all
 		// nine, one xyz triple for each of its three parts, and every other type uses only the
 		// first three.
-		float num = 1f;
-		float num2 = 1f;
-		float num3 = 1f;
-		float num4 = 1f;
-		float num5 = 1f;
-		float num6 = 1f;
-		float num7 = 1f;
-		float num8 = 1f;
-		float num9 = 1f;
+		float scaleX = 1f;
+		float scaleY = 1f;
+		float scaleZ = 1f;
+		float part2ScaleX = 1f;
+		float part2ScaleY = 1f;
+		float part2ScaleZ = 1f;
+		float part3ScaleX = 1f;
+		float part3ScaleY = 1f;
+		float part3ScaleZ = 1f;
 		this.EditViewLwinGObj.SetActive(false);
 		this.EditViewDoorGObj.SetActive(false);
 		this.EditViewPingKaiGObj.SetActive(false);
@@ -34,86 +34,86 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		this.EditViewTuiLaGObj.SetActive(false);
 		this.EditViewHoleGObj.SetActive(false);
         this.EditViewFloor.SetActive(false);
-		GameObject gameObject = null;
+		GameObject previewGObj = null;
 		// Every scale is entered size divided by the model's native size. For example, a 900 door
 		// on a 1000 long model gives an x scale of 0.9. A zero native size gives an infinite
-		// scale. Any type not listed leaves gameObject null, and the SetActive after the switch
+		// scale. Any type not listed leaves previewGObj null, and the SetActive after the switch
 		// then throws.
 		switch (attachment.Type)
 		{
 		case AttachmentType.Door:
-			num = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DDoorLength;
-			num2 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DDoorHeight;
-			num3 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DDoorWidth;
+			scaleX = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DDoorLength;
+			scaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DDoorHeight;
+			scaleZ = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DDoorWidth;
 			this.EditViewDoorGObj.SetActive(true);
-			gameObject = this.EditViewDoorGObj;
+			previewGObj = this.EditViewDoorGObj;
 			break;
 		case AttachmentType.Window:
-			num = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DwinPingkaiChuangLength;
-			num2 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DwinPingkaiChuangHeight;
-			num3 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DwinPingkaiChuangWidth;
+			scaleX = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DwinPingkaiChuangLength;
+			scaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DwinPingkaiChuangHeight;
+			scaleZ = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DwinPingkaiChuangWidth;
 			this.EditViewPingKaiGObj.SetActive(true);
-			gameObject = this.EditViewPingKaiGObj;
+			previewGObj = this.EditViewPingKaiGObj;
 			break;
 		case AttachmentType.FrenchWindow:
-			num = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DwinLuoDiChuangLength;
-			num2 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DwinLuoDiChuangHeight;
-			num3 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DwinLuoDiChuangWidth;
+			scaleX = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DwinLuoDiChuangLength;
+			scaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DwinLuoDiChuangHeight;
+			scaleZ = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DwinLuoDiChuangWidth;
 			this.EditViewTuiLaGObj.SetActive(true);
-			gameObject = this.EditViewTuiLaGObj;
+			previewGObj = this.EditViewTuiLaGObj;
 			break;
 		case AttachmentType.BayWindow:
-			num = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DwinPiaoChuangLength;
-			num2 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DwinPiaoChuangHeight;
-			num3 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DwinPiaoChuangWidth;
+			scaleX = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DwinPiaoChuangLength;
+			scaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DwinPiaoChuangHeight;
+			scaleZ = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DwinPiaoChuangWidth;
 			this.EditViewPiaoGObj.SetActive(true);
-			gameObject = this.EditViewPiaoGObj;
+			previewGObj = this.EditViewPiaoGObj;
 			break;
 		// A wall opening reuses the door model's native sizes but shows the hole model.
 		case AttachmentType.Pass:
-			num = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DDoorLength;
-			num2 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DDoorHeight;
-			num3 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DDoorWidth;
+			scaleX = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.my3DDoorLength;
+			scaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.my3DDoorHeight;
+			scaleZ = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.my3DDoorWidth;
 			this.EditViewHoleGObj.SetActive(true);
-			gameObject = this.EditViewHoleGObj;
+			previewGObj = this.EditViewHoleGObj;
 			break;
 		case AttachmentType.LBayWindow:
 			// The axes here cross between the two specifications. Part 1's x comes from the second
 			// specification's Width and its z from that specification's Length, and part 2's x
 			// comes from the main Width. Check the axes of each part's model before you change any
 			// of this.
-			num = (float)attachment.LWinBSpecification.Width / (float)AccurateDrawCreateGObj.current.Lwin1Width;
-			num2 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.Lwin1Height;
-			num3 = (float)attachment.LWinBSpecification.Length / (float)AccurateDrawCreateGObj.current.Lwin1Length;
-			num4 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.Lwin2Length;
-			num5 = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.Lwin2Height;
-			num6 = (float)attachment.LWinBSpecification.Width / (float)AccurateDrawCreateGObj.current.Lwin2Width;
-			num7 = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.Lwin3Length;
-			num8 = (float)attachment.LWinBSpecification.Height / (float)AccurateDrawCreateGObj.current.Lwin3Height;
-			num9 = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.Lwin3Width;
+			scaleX = (float)attachment.LWinBSpecification.Width / (float)AccurateDrawCreateGObj.current.Lwin1Width;
+			scaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.Lwin1Height;
+			scaleZ = (float)attachment.LWinBSpecification.Length / (float)AccurateDrawCreateGObj.current.Lwin1Length;
+			part2ScaleX = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.Lwin2Length;
+			part2ScaleY = (float)attachment.Specification.Height / (float)AccurateDrawCreateGObj.current.Lwin2Height;
+			part2ScaleZ = (float)attachment.LWinBSpecification.Width / (float)AccurateDrawCreateGObj.current.Lwin2Width;
+			part3ScaleX = (float)attachment.Specification.Length / (float)AccurateDrawCreateGObj.current.Lwin3Length;
+			part3ScaleY = (float)attachment.LWinBSpecification.Height / (float)AccurateDrawCreateGObj.current.Lwin3Height;
+			part3ScaleZ = (float)attachment.Specification.Width / (float)AccurateDrawCreateGObj.current.Lwin3Width;
 			this.EditViewLwinGObj.SetActive(true);
-			gameObject = this.EditViewLwinGObj;
+			previewGObj = this.EditViewLwinGObj;
 			break;
 		}
-		gameObject.SetActive(true);
+		previewGObj.SetActive(true);
 		if (attachment.Type == AttachmentType.LBayWindow)
 		{
 			// Find returns null when a child is missing, and the .gameObject access then throws.
 			// These child names must match the L bay window prefab.
-			GameObject gameObject2 = gameObject.transform.Find("AccurateLpiaochuang1").gameObject;
-			GameObject gameObject3 = gameObject.transform.Find("AccurateLpiaochuang2").gameObject;
-			GameObject gameObject4 = gameObject.transform.Find("AccurateLpiaochuang3").gameObject;
-			gameObject2.transform.localScale = new Vector3(num, num2, num3);
-			gameObject3.transform.localScale = new Vector3(num4, num5, num6);
-			gameObject4.transform.localScale = new Vector3(num7, num8, num9);
+			GameObject lwinPart1GObj = previewGObj.transform.Find("AccurateLpiaochuang1").gameObject;
+			GameObject lwinPart2GObj = previewGObj.transform.Find("AccurateLpiaochuang2").gameObject;
+			GameObject lwinPart3GObj = previewGObj.transform.Find("AccurateLpiaochuang3").gameObject;
+			lwinPart1GObj.transform.localScale = new Vector3(scaleX, scaleY, scaleZ);
+			lwinPart2GObj.transform.localScale = new Vector3(part2ScaleX, part2ScaleY, part2ScaleZ);
+			lwinPart3GObj.transform.localScale = new Vector3(part3ScaleX, part3ScaleY, part3ScaleZ);
 			// Rotation is zeroed so the Translate calls below, which work in the guides' own local
 			// space, all start from the same orientation.
-			gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			previewGObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewHeightLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewLength2Line.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewMarginLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-			Vector3 localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
+			Vector3 localPosition = new Vector3(previewGObj.transform.localPosition.x, previewGObj.transform.localPosition.y, previewGObj.transform.localPosition.z);
 			this.EditViewLengthLine.transform.localPosition = localPosition;
 			this.EditViewLengthTxT.transform.localPosition = localPosition;
 			// Each guide scales by size/20 along its own x. Translate moves it by half the size
@@ -172,20 +172,20 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		}
 		else
 		{
-			gameObject.transform.localScale = new Vector3(num, num2, num3);
+			previewGObj.transform.localScale = new Vector3(scaleX, scaleY, scaleZ);
 			int? heightFromGround2 = attachment.HeightFromGround;
 			// A positive height from ground lifts the model by height/exceptNum. Zero or a
 			// negative value leaves it on the floor at the origin.
 			if (heightFromGround2.Value > 0)
 			{
-				Transform transform4 = gameObject.transform;
+				Transform transform4 = previewGObj.transform;
                 float num10 = 0f;
 				heightFromGround2 = attachment.HeightFromGround;
 				transform4.localPosition = new Vector3(num10, (float)heightFromGround2.Value / ShareMethods.exceptNum, 0f);
 			}
 			else
 			{
-				gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+				previewGObj.transform.localPosition = new Vector3(0f, 0f, 0f);
 			}
 
             EditViewFloor.SetActive(true);
@@ -198,7 +198,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
             // Guides are anchored to the model's position after any lift, so they ride up with a
             // raised window.
-            Vector3 localPosition2 = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
+            Vector3 localPosition2 = new Vector3(previewGObj.transform.localPosition.x, previewGObj.transform.localPosition.y, previewGObj.transform.localPosition.z);
 			this.EditViewLengthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewLengthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewLengthLine.transform.localPosition = localPosition2;
