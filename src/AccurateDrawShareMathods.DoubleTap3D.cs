@@ -14,8 +14,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		
 		// All hits along the ray are examined in order. The first tagged hit decides the action
 		// and stops the loop.
-		RaycastHit[] array = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D), 10000f);
-		foreach (RaycastHit raycastHit in array)
+		RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D), 10000f);
+		foreach (RaycastHit raycastHit in hits)
 		{
 			if (raycastHit.transform.CompareTag("3DFloorMarkTag"))
 			{
@@ -140,10 +140,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 	{
 		if (AccurateDrawCreateGObj.current.curTapObj != null)
 		{
-			RaycastHit[] array = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D), 10000f);
-			for (int i = 0; i < array.Length; i++)
+			RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D), 10000f);
+			for (int i = 0; i < hits.Length; i++)
 			{
-				RaycastHit raycastHit = array[i];
+				RaycastHit raycastHit = hits[i];
 				// Dragging starts only when the ray hits a child of the object picked by the last
 				// double tap, matched by name. A drag elsewhere leaves the camera orbit active.
 				if (raycastHit.collider.transform.parent != null && raycastHit.collider.transform.parent.name == AccurateDrawCreateGObj.current.curTapObj.name)
