@@ -101,7 +101,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         }
     }
      
-    private void SetDoorMarkingLineUI(GameObject markingLin, Vector2 startV2, Vector2 Endv2,int num,string name,bool display)
+    private void SetDoorMarkingLineUI(GameObject markingLin, Vector2 startV2, Vector2 Endv2,int lineNumber,string name,bool display)
     {
         if (markingLin == null) return;
         ShareMethods.shareMethods.AddLogStrMessage("SetDoorMarkingLineUI 111", false);
@@ -124,7 +124,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         Vector2 right2DPoint = current.accurateDraw2DParent.transform.InverseTransformPoint(rightPoint.transform.position);
         Vector2 left2DPoint = current.accurateDraw2DParent.transform.InverseTransformPoint(leftPoint.transform.position);
         ShareMethods.shareMethods.AddLogStrMessage("SetDoorMarkingLineUI 333", false);
-        if (num==1)
+        if (lineNumber==1)
         {
             // Line 1 takes its angle from its start toward the left point, plus 90. Line 2 takes
             // its angle from the right point toward its end. Line 127 then adds 180 more to both.
@@ -150,7 +150,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 markingLin.GetComponent<UISprite>().GetComponentInChildren<UIWidget>().width = (int)distance;
             ShareMethods.shareMethods.AddLogStrMessage("SetDoorMarkingLineUI 444", false);
             int curlength = 0;
-            if (num == 1)
+            if (lineNumber == 1)
             {
                 // Line 1 shows the stored length under the key "<name>_wall1". A stored value
                 // below 1 hides the line, but the label and collider are still updated below.
@@ -212,7 +212,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             if (curLabel != null)
             {
                 curLabel.text = curlength.ToString();
-                if (num == 1)
+                if (lineNumber == 1)
                 {
                     // The label sits at the midpoint of the line. For line 1 it is placed 30 units
                     // below and turned 180 degrees; for line 2 it sits 30 units above.
