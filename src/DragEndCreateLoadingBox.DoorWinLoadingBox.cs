@@ -152,19 +152,19 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             // matching the dragged type.
             if (curHitObj.CompareTag("Wall"))
             {
-                string text = null;
+                string wallGUID = null;
                 if (is3D)
                 {
                     if (curHitObj.transform.parent != null)
                     {
-                        text = curHitObj.transform.parent.name;
+                        wallGUID = curHitObj.transform.parent.name;
                     }
                 }
                 else
                 {
-                    text = curHitObj.name;
+                    wallGUID = curHitObj.name;
                 }
-                if (text == null)
+                if (wallGUID == null)
                 {
                     CSencesController.Instance.fnDragProDontAdd(status: true);
                     return;
@@ -219,7 +219,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     private static void CreateDoorLoadingBox(Products proDto, bool is3D, GameObject curHitObj, Vector3 curHitPoint, FurnitureInfo3D fInfo)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox start");
-		bool flag = false;
+		bool isReplace = false;
 		// A drop onto an existing door replaces that door, while a drop onto a wall creates a new
 		// one. Provider type 2 also treats the plain Door tag and default-door furniture as
 		// replacement targets.
@@ -227,15 +227,15 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 		{
 			if (curHitObj.CompareTag("2DDefaultDoorTag") || curHitObj.CompareTag("Door") || curHitObj.CompareTag("3DDefaultDoorTag") || (fInfo != null && fInfo.myProSort == ProduceSortList.defaultMenID))
 			{
-				flag = true;
+				isReplace = true;
 			}
 		}
 		else if (curHitObj.CompareTag("2DDefaultDoorTag") || curHitObj.CompareTag("3DDefaultDoorTag"))
 		{
-			flag = true;
+			isReplace = true;
 		}
 		RoomWallDoorDto roomWallDoorDto = null;
-		if (flag)
+		if (isReplace)
 		{
 			ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox isReplace");
 			roomWallDoorDto = DragEndCreateData.CreateDoorData_Replace(proDto, is3D, curHitObj, curHitPoint, fInfo, proDto.ModelLength, proDto.ModelWidth, proDto.ModelHeight);
@@ -259,33 +259,33 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 		GameObject value;
 		GameObject value2;
         Vector3 vector = Vector3.zero;
-        float num = 0f;
+        float distanceFromStart = 0f;
 		RoomWallDto roomWallDto = null;
 		RoomPointDto wallStartPoint;
         RoomPointDto wallEndPoint;
         // The door's own wall is preferred and the back wall is the fallback. A GUID of five
         // characters or fewer counts as no wall. If neither wall qualifies, roomWallDto stays
-        // null, num stays 0, and the null wall is still passed to GetWallBeginAndEndPoint.
+        // null, distanceFromStart stays 0, and the null wall is still passed to GetWallBeginAndEndPoint.
         if (roomWallDoorDto.wallGUID != null && roomWallDoorDto.wallGUID.Length > 5)
 		{
 			roomWallDto = ShareMethods.GetWallDataByGUID(roomWallDoorDto.wallGUID);
 			// The offset must come from the same wall the GUID was taken from. distanceFromStart
 			// belongs to wallGUID and backWallDistanceFromStart belongs to backWallGUID.
-			num = (float)roomWallDoorDto.distanceFromStart;
+			distanceFromStart = (float)roomWallDoorDto.distanceFromStart;
 		}
 		else if (roomWallDoorDto.backWallGUID != null && roomWallDoorDto.backWallGUID.Length > 5)
 		{
             roomWallDto = ShareMethods.GetWallDataByGUID(roomWallDoorDto.backWallGUID);
-            num = (float)roomWallDoorDto.backWallDistanceFromStart;
+            distanceFromStart = (float)roomWallDoorDto.backWallDistanceFromStart;
         }
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox aaaa");
         ShareMethods.GetWallBeginAndEndPoint(roomWallDto, out wallStartPoint, out wallEndPoint);
-        Vector2 vector2 = new Vector2((float)wallStartPoint.x, (float)wallStartPoint.y);
-        Vector2 b = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
+        Vector2 wallStartV2 = new Vector2((float)wallStartPoint.x, (float)wallStartPoint.y);
+        Vector2 wallEndV2 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
         // MoveTowards clamps at the wall end, so a distance longer than the wall puts the box on
         // the end point instead of past it. With a start of (0,0), an end of (400,0) and a
         // distance of 150, the box sits at (150,0).
-        Vector2 vector3 = Vector2.MoveTowards(vector2, b, num);
+        Vector2 boxPosition = Vector2.MoveTowards(wallStartV2, wallEndV2, distanceFromStart);
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox bbbb");
         value = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
         Model3DLayer.set2DGObjLayer(value.transform.GetChild(0).gameObject);
@@ -295,10 +295,10 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         // The model size is divided by furnitureScale and then cast to int, which truncates toward
         // zero. A model length of 905 with a scale of 10 gives a box length of 90 in 2D units. The
         // middle axis is fixed at 12.
-        int num2 = (int)(proDto.ModelLength / ShareMethods.furnitureScale);
-        int num3 = (int)(proDto.ModelWidth / ShareMethods.furnitureScale);
-        value.transform.localScale = new Vector3(num2, 12f, num3);
-        value.transform.localPosition = new Vector3(vector3.x, vector3.y, ShareMethods.default2DZNum);
+        int length = (int)(proDto.ModelLength / ShareMethods.furnitureScale);
+        int width = (int)(proDto.ModelWidth / ShareMethods.furnitureScale);
+        value.transform.localScale = new Vector3(length, 12f, width);
+        value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
         value.name = roomWallDoorDto.gUID;
         value.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
         // The same GUID is used as the key in loadingBoxs, _2DLoadingBoxDic, waitingLoadDic and
@@ -319,7 +319,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         // The position is set again after reparenting because localPosition is relative to the new
         // parent. The wall-space point from MoveTowards only lands correctly once the box is a
         // child of the wall.
-        value.transform.localPosition = new Vector3(vector3.x, vector3.y, ShareMethods.default2DZNum);
+        value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox cccc");
         if (!DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(roomWallDoorDto.gUID))
         {
@@ -416,25 +416,25 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	private static void CreateWinLoadingBox(Products proDto, bool is3D, GameObject curHitObj, Vector3 curHitPoint, FurnitureInfo3D fInfo)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("newscript CreateWinLoadingBox start");
-		bool flag = false;
+		bool isDefaultWinFurniture = false;
 		if (fInfo != null && (fInfo.myProSort == ProduceSortList.defaultChuangID || fInfo.myProSort == ProduceSortList.defaultLuoDiChuangID || fInfo.myProSort == ProduceSortList.defultYangTai))
 		{
-			flag = true;
+			isDefaultWinFurniture = true;
 		}
-		bool flag2 = false;
+		bool isReplace = false;
 		if (ShareMethods.currentProgramData.basicsProviderType == 2)
 		{
-			if (curHitObj.CompareTag("2DDefaultWinTag") || curHitObj.CompareTag("Window") || curHitObj.CompareTag("3DDefaultWinTag") || flag)
+			if (curHitObj.CompareTag("2DDefaultWinTag") || curHitObj.CompareTag("Window") || curHitObj.CompareTag("3DDefaultWinTag") || isDefaultWinFurniture)
 			{
-				flag2 = true;
+				isReplace = true;
 			}
 		}
 		else if (curHitObj.CompareTag("2DDefaultWinTag") || curHitObj.CompareTag("3DDefaultWinTag"))
 		{
-			flag2 = true;
+			isReplace = true;
 		}
 		RoomWallWindowDto roomWallWindowDto = null;
-		if (flag2)
+		if (isReplace)
 		{
 			ShareMethods.shareMethods.AddLogStrMessage("newscript CreateWinLoadingBox isReplace");
 			roomWallWindowDto = DragEndCreateData.CreateWindowData_Replace(proDto, is3D, curHitObj, curHitPoint, fInfo, proDto.ModelLength, proDto.ModelWidth, proDto.ModelHeight);
@@ -459,14 +459,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 		_ = Vector3.zero;
         RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(roomWallWindowDto.wallGUID);
         ShareMethods.GetWallBeginAndEndPoint(roomWallDto, out RoomPointDto wallStartPoint, out RoomPointDto wallEndPoint);
-        Vector2 a = Vector2.zero;
+        Vector2 boxPosition = Vector2.zero;
         // If the wall's end points can't be resolved, the box falls back to the origin of its
         // parent.
         if (wallStartPoint != null && wallEndPoint != null)
         {
-            Vector2 a2 = new Vector2((float)wallStartPoint.x, (float)wallStartPoint.y);
-            Vector2 b = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
-            a = Vector2.MoveTowards(a2, b, (float)roomWallWindowDto.distanceFromStart);
+            Vector2 wallStartV2 = new Vector2((float)wallStartPoint.x, (float)wallStartPoint.y);
+            Vector2 wallEndV2 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
+            boxPosition = Vector2.MoveTowards(wallStartV2, wallEndV2, (float)roomWallWindowDto.distanceFromStart);
         }
         value = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
         if (value != null)
@@ -489,7 +489,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         if (value != null)
         {
             value.transform.localScale = new Vector3(proDtoLen, 12f, proDtoWid);
-            value.transform.localPosition = new Vector3(a.x, a.y, ShareMethods.default2DZNum);
+            value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
             value.name = roomWallWindowDto.gUID;
             value.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.ContainsKey(roomWallWindowDto.gUID))
@@ -499,7 +499,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             // Unlike the door path, this reparents without checking that the wall object exists.
             GameObject obj = ShareMethods.GetWallGObj(roomWallDto);
             value.transform.parent = obj.transform;
-            value.transform.localPosition = new Vector3(a.x, a.y, ShareMethods.default2DZNum);
+            value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(roomWallWindowDto.gUID))
             {
                 DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Add(roomWallWindowDto.gUID, value);
