@@ -302,7 +302,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         // the load for this GUID.
         if (!string.IsNullOrEmpty(guid) && !isError && DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(guid))
         {
-            GameObject curGO = (GameObject)DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[guid];
+            GameObject curGO = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[guid];
             bool isAllowContinue = true;
             RoomProductSubTexture curGZN = null;
             foreach (var item in ShareMethods.currentProgramData.roomProSubTexs)
@@ -383,7 +383,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(guid) && !isError && DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(guid))
         {
-            GameObject curGO = (GameObject)DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[guid];
+            GameObject curGO = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[guid];
             bool isAllowContinue = true;
             RoomProductSubTexture curGZN = null;
             foreach (var item in ShareMethods.currentProgramData.roomProSubTexs)
