@@ -256,8 +256,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 				return;
 			}
 		}
-		GameObject value;
-		GameObject value2;
+		GameObject gaBox2D;
+		GameObject gaBox3D;
         Vector3 vector = Vector3.zero;
         float distanceFromStart = 0f;
 		RoomWallDto roomWallDto = null;
@@ -287,20 +287,20 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         // distance of 150, the box sits at (150,0).
         Vector2 boxPosition = Vector2.MoveTowards(wallStartV2, wallEndV2, distanceFromStart);
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox bbbb");
-        value = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
-        Model3DLayer.set2DGObjLayer(value.transform.GetChild(0).gameObject);
+        gaBox2D = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
+        Model3DLayer.set2DGObjLayer(gaBox2D.transform.GetChild(0).gameObject);
         // This rotation matches the orientation the ga2DBox prefab needs to lie flat in the 2D
         // plan. The layer call above assumes the prefab has at least one child.
-        value.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
+        gaBox2D.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
         // The model size is divided by furnitureScale and then cast to int, which truncates toward
         // zero. A model length of 905 with a scale of 10 gives a box length of 90 in 2D units. The
         // middle axis is fixed at 12.
         int length = (int)(proDto.ModelLength / ShareMethods.furnitureScale);
         int width = (int)(proDto.ModelWidth / ShareMethods.furnitureScale);
-        value.transform.localScale = new Vector3(length, 12f, width);
-        value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
-        value.name = roomWallDoorDto.gUID;
-        value.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        gaBox2D.transform.localScale = new Vector3(length, 12f, width);
+        gaBox2D.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
+        gaBox2D.name = roomWallDoorDto.gUID;
+        gaBox2D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
         // The same GUID is used as the key in loadingBoxs, _2DLoadingBoxDic, waitingLoadDic and
         // _doorDtoDic, so the callbacks can find every piece from the GUID alone. A duplicate key
         // is skipped rather than overwritten, which means an entry that already exists keeps its
@@ -314,16 +314,16 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         // houseParent, and the position set on the next lines is then relative to houseParent.
         if (roomWallDto != null && ShareMethods.getWallObjectByGUID(roomWallDto.gUID) != null)
         {
-            value.transform.parent = ShareMethods.GetWallGObj(roomWallDto).transform;
+            gaBox2D.transform.parent = ShareMethods.GetWallGObj(roomWallDto).transform;
         }
         // The position is set again after reparenting because localPosition is relative to the new
         // parent. The wall-space point from MoveTowards only lands correctly once the box is a
         // child of the wall.
-        value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
+        gaBox2D.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox cccc");
         if (!DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(roomWallDoorDto.gUID))
         {
-            DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Add(roomWallDoorDto.gUID, value);
+            DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Add(roomWallDoorDto.gUID, gaBox2D);
         }
 
         if (!DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(roomWallDoorDto.gUID))
@@ -338,14 +338,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox gaBox2D end");
         if (is3D)
         {
-            Vector2 startPosition = new Vector2(value.transform.localPosition.x, value.transform.localPosition.y);
+            Vector2 startPosition = new Vector2(gaBox2D.transform.localPosition.x, gaBox2D.transform.localPosition.y);
             // The 3D box is started from the 2D box's final local position, so this must run after
             // reparenting. The floor offset is 0 for doors, while windows pass marginFloor.
-            CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, startPosition, value, out value2, value.name, 0f, proDto.ModelLength, proDto.ModelWidth, proDto.ModelHeight);
-            value2.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+            CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, startPosition, gaBox2D, out gaBox3D, gaBox2D.name, 0f, proDto.ModelLength, proDto.ModelWidth, proDto.ModelHeight);
+            gaBox3D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(roomWallDoorDto.gUID))
             {
-                DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Add(roomWallDoorDto.gUID, value2);
+                DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Add(roomWallDoorDto.gUID, gaBox3D);
             }
 
             ShareMethods.shareMethods.AddLogStrMessage("newscript CreateDoorLoadingBox gaBox3D end");
@@ -365,44 +365,44 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	private static void GetModelsEndCreateDoor(string doorGUID, Products proDto, bool isError)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateDoor start isError = " + isError);
-		RoomWallDoorDto value = null;
+		RoomWallDoorDto doorDto = null;
 		if (!string.IsNullOrEmpty(doorGUID) && DownloadAndCreateAssect.downloadAndCreateAssect._doorDtoDic.ContainsKey(doorGUID))
 		{
-			value = DownloadAndCreateAssect.downloadAndCreateAssect._doorDtoDic[doorGUID];
+			doorDto = DownloadAndCreateAssect.downloadAndCreateAssect._doorDtoDic[doorGUID];
 		}
-		if (value != null && !isError)
+		if (doorDto != null && !isError)
 		{
-			GameObject value2 = null;
-			GameObject value3 = null;
+			GameObject gaBox2D = null;
+			GameObject gaBox3D = null;
 			if (DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(doorGUID))
 			{
-				value2 = DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[doorGUID];
+				gaBox2D = DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[doorGUID];
 			}
 			if (DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(doorGUID))
 			{
-				value3 = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[doorGUID];
+				gaBox3D = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[doorGUID];
 			}
-			if (value3 != null)
+			if (gaBox3D != null)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateDoor gaBox3D");
 				DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, DownloadAndCreateAssect.downloadAndCreateAssect.downloadAssetEnd, null, doorGUID);
 			}
-			else if (value2 != null)
+			else if (gaBox2D != null)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateDoor gaBox2D");
-                DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWinIn2D(null, value2, proDto, proDto.ModelList[0].PlanformUrl);
+                DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWinIn2D(null, gaBox2D, proDto, proDto.ModelList[0].PlanformUrl);
 			}
 		}
 		else
 		{
 			ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateDoor error");
             DownloadAndCreateAssect.downloadAndCreateAssect.downloadAssetEnd(proDto, null, true, doorGUID);
-			if (value != null)
+			if (doorDto != null)
 			{
-				RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(value.wallGUID);
-				if (roomWallDto != null && roomWallDto.WallDoorList != null && roomWallDto.WallDoorList.Contains(value))
+				RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(doorDto.wallGUID);
+				if (roomWallDto != null && roomWallDto.WallDoorList != null && roomWallDto.WallDoorList.Contains(doorDto))
 				{
-					roomWallDto.WallDoorList.Remove(value);
+					roomWallDto.WallDoorList.Remove(doorDto);
 				}
 			}
 		}
@@ -454,8 +454,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 				return;
 			}
 		}
-		GameObject value;
-		GameObject value2;
+		GameObject gaBox2D;
+		GameObject gaBox3D;
 		_ = Vector3.zero;
         RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(roomWallWindowDto.wallGUID);
         ShareMethods.GetWallBeginAndEndPoint(roomWallDto, out RoomPointDto wallStartPoint, out RoomPointDto wallEndPoint);
@@ -468,14 +468,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             Vector2 wallEndV2 = new Vector2((float)wallEndPoint.x, (float)wallEndPoint.y);
             boxPosition = Vector2.MoveTowards(wallStartV2, wallEndV2, (float)roomWallWindowDto.distanceFromStart);
         }
-        value = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
-        if (value != null)
+        gaBox2D = NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox);
+        if (gaBox2D != null)
         {
-            if (value.transform.childCount > 0)
+            if (gaBox2D.transform.childCount > 0)
             {
-                Model3DLayer.set2DGObjLayer(value.transform.GetChild(0).gameObject);
+                Model3DLayer.set2DGObjLayer(gaBox2D.transform.GetChild(0).gameObject);
             }
-            value.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
+            gaBox2D.transform.eulerAngles = new Vector3(-90f, -90f, -90f);
         }
         // A size of 1000 is used only when proDto is null. However, proDto.ID is read
         // unconditionally later, so a null proDto still cannot complete.
@@ -486,23 +486,23 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             proDtoLen = (int)(proDto.ModelLength / ShareMethods.furnitureScale);
             proDtoWid = (int)(proDto.ModelWidth / ShareMethods.furnitureScale);
         }
-        if (value != null)
+        if (gaBox2D != null)
         {
-            value.transform.localScale = new Vector3(proDtoLen, 12f, proDtoWid);
-            value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
-            value.name = roomWallWindowDto.gUID;
-            value.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+            gaBox2D.transform.localScale = new Vector3(proDtoLen, 12f, proDtoWid);
+            gaBox2D.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
+            gaBox2D.name = roomWallWindowDto.gUID;
+            gaBox2D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.ContainsKey(roomWallWindowDto.gUID))
             {
                 DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.Add(roomWallWindowDto.gUID, "window");
             }
             // Unlike the door path, this reparents without checking that the wall object exists.
             GameObject obj = ShareMethods.GetWallGObj(roomWallDto);
-            value.transform.parent = obj.transform;
-            value.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
+            gaBox2D.transform.parent = obj.transform;
+            gaBox2D.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(roomWallWindowDto.gUID))
             {
-                DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Add(roomWallWindowDto.gUID, value);
+                DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Add(roomWallWindowDto.gUID, gaBox2D);
             }
             if (!DownloadAndCreateAssect.downloadAndCreateAssect._winDtoDic.ContainsKey(roomWallWindowDto.gUID))
             {
@@ -516,14 +516,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             }
         }
         ShareMethods.shareMethods.AddLogStrMessage("newscript CreateWinLoadingBox gaBox2D end");
-        if (is3D && value != null)
+        if (is3D && gaBox2D != null)
         {
-            Vector2 startPosition = new Vector2(value.transform.localPosition.x, value.transform.localPosition.y);
-            CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, startPosition, value, out value2, value.name, (float)roomWallWindowDto.marginFloor, proDto.ModelLength, proDto.ModelWidth, proDto.ModelHeight);
-            value2.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+            Vector2 startPosition = new Vector2(gaBox2D.transform.localPosition.x, gaBox2D.transform.localPosition.y);
+            CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, startPosition, gaBox2D, out gaBox3D, gaBox2D.name, (float)roomWallWindowDto.marginFloor, proDto.ModelLength, proDto.ModelWidth, proDto.ModelHeight);
+            gaBox3D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(roomWallWindowDto.gUID))
             {
-                DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Add(roomWallWindowDto.gUID, value2);
+                DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Add(roomWallWindowDto.gUID, gaBox3D);
             }
 
             ShareMethods.shareMethods.AddLogStrMessage("newscript CreateWinLoadingBox gaBox3D end");
@@ -540,44 +540,44 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 	private static void GetModelsEndCreateWin(string winGUID, Products proDto, bool isError)
 	{
 		ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateWin isError = " + isError);
-		RoomWallWindowDto value = null;
+		RoomWallWindowDto winDto = null;
 		if (!string.IsNullOrEmpty(winGUID) && DownloadAndCreateAssect.downloadAndCreateAssect._winDtoDic.ContainsKey(winGUID))
 		{
-			value = DownloadAndCreateAssect.downloadAndCreateAssect._winDtoDic[winGUID];
+			winDto = DownloadAndCreateAssect.downloadAndCreateAssect._winDtoDic[winGUID];
 		}
-		if (value != null && !isError)
+		if (winDto != null && !isError)
 		{
-			GameObject value2 = null;
-			GameObject value3 = null;
+			GameObject gaBox2D = null;
+			GameObject gaBox3D = null;
 			if (DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(winGUID))
 			{
-				value2 = DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[winGUID];
+				gaBox2D = DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[winGUID];
 			}
 			if (DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(winGUID))
 			{
-				value3 = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[winGUID];
+				gaBox3D = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[winGUID];
 			}
-			if (value3 != null)
+			if (gaBox3D != null)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateWin gaBox3D");
 				DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, DownloadAndCreateAssect.downloadAndCreateAssect.downloadAssetEnd, null, winGUID);
 			}
-			else if (value2 != null)
+			else if (gaBox2D != null)
 			{
 				ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateWin gaBox2D");
-                DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWinIn2D(null, value2, proDto, proDto.ModelList[0].PlanformUrl);
+                DownloadAndCreateAssect.downloadAndCreateAssect.createDoorWinIn2D(null, gaBox2D, proDto, proDto.ModelList[0].PlanformUrl);
 			}
 		}
 		else
 		{
 			ShareMethods.shareMethods.AddLogStrMessage("newscript GetModelsEndCreateWin error");
 			DownloadAndCreateAssect.downloadAndCreateAssect.downloadAssetEnd(proDto, null, true, winGUID);
-			if (value != null)
+			if (winDto != null)
 			{
-				RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(value.wallGUID);
-				if (roomWallDto != null && roomWallDto.WallWindowList != null && roomWallDto.WallWindowList.Contains(value))
+				RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(winDto.wallGUID);
+				if (roomWallDto != null && roomWallDto.WallWindowList != null && roomWallDto.WallWindowList.Contains(winDto))
 				{
-					roomWallDto.WallWindowList.Remove(value);
+					roomWallDto.WallWindowList.Remove(winDto);
 				}
 			}
 		}
