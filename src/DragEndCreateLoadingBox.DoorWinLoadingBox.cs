@@ -258,7 +258,6 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 		}
 		GameObject gaBox2D;
 		GameObject gaBox3D;
-        Vector3 vector = Vector3.zero;
         float distanceFromStart = 0f;
 		RoomWallDto roomWallDto = null;
 		RoomPointDto wallStartPoint;
@@ -456,7 +455,6 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 		}
 		GameObject gaBox2D;
 		GameObject gaBox3D;
-		_ = Vector3.zero;
         RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(roomWallWindowDto.wallGUID);
         ShareMethods.GetWallBeginAndEndPoint(roomWallDto, out RoomPointDto wallStartPoint, out RoomPointDto wallEndPoint);
         Vector2 boxPosition = Vector2.zero;
