@@ -153,21 +153,16 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			this.EditViewLength2Line.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 			this.EditViewMarginLine.transform.localPosition = localPosition;
 			this.EditViewMarginTxT.transform.localPosition = localPosition;
-			Transform transform = this.EditViewMarginLine.transform;
 			// .Value throws when HeightFromGround is null. This branch has no check for a value of
 			// zero or less.
 			int? heightFromGround = attachment.HeightFromGround;
-			transform.localScale = new Vector3((float)heightFromGround.Value / 20f, 2f, 0.2f);
-			Transform transform2 = this.EditViewMarginLine.transform;
-			Vector3 down = Vector3.down;
+			this.EditViewMarginLine.transform.localScale = new Vector3((float)heightFromGround.Value / 20f, 2f, 0.2f);
 			heightFromGround = attachment.HeightFromGround;
 			// The margin guide and its label drop by half the height from ground. The bar then
 			// spans from the floor up to the model's base.
-			transform2.Translate(down * ((float)heightFromGround.Value / ShareMethods.exceptNum / 2f));
-			Transform transform3 = this.EditViewMarginTxT.transform;
-			Vector3 down2 = Vector3.down;
+			this.EditViewMarginLine.transform.Translate(Vector3.down * ((float)heightFromGround.Value / ShareMethods.exceptNum / 2f));
 			heightFromGround = attachment.HeightFromGround;
-			transform3.Translate(down2 * ((float)heightFromGround.Value / ShareMethods.exceptNum / 2f));
+			this.EditViewMarginTxT.transform.Translate(Vector3.down * ((float)heightFromGround.Value / ShareMethods.exceptNum / 2f));
 			this.EditViewMarginLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 		}
 		else
@@ -178,10 +173,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			// negative value leaves it on the floor at the origin.
 			if (heightFromGround2.Value > 0)
 			{
-				Transform transform4 = previewGObj.transform;
-                float num10 = 0f;
 				heightFromGround2 = attachment.HeightFromGround;
-				transform4.localPosition = new Vector3(num10, (float)heightFromGround2.Value / ShareMethods.exceptNum, 0f);
+				previewGObj.transform.localPosition = new Vector3(0f, (float)heightFromGround2.Value / ShareMethods.exceptNum, 0f);
 			}
 			else
 			{
@@ -248,17 +241,12 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			// "marginFloor" later turns it on.
 			if (heightFromGround2.Value > 0)
 			{
-				Transform transform5 = this.EditViewMarginLine.transform;
 				heightFromGround2 = attachment.HeightFromGround;
-				transform5.localScale = new Vector3((float)heightFromGround2.Value / 20f, 2f, 0.2f);
-				Transform transform6 = this.EditViewMarginLine.transform;
-				Vector3 down3 = Vector3.down;
+				this.EditViewMarginLine.transform.localScale = new Vector3((float)heightFromGround2.Value / 20f, 2f, 0.2f);
 				heightFromGround2 = attachment.HeightFromGround;
-				transform6.Translate(down3 * ((float)heightFromGround2.Value / ShareMethods.exceptNum / 2f));
-				Transform transform7 = this.EditViewMarginTxT.transform;
-				Vector3 down4 = Vector3.down;
+				this.EditViewMarginLine.transform.Translate(Vector3.down * ((float)heightFromGround2.Value / ShareMethods.exceptNum / 2f));
 				heightFromGround2 = attachment.HeightFromGround;
-				transform7.Translate(down4 * ((float)heightFromGround2.Value / ShareMethods.exceptNum / 2f));
+				this.EditViewMarginTxT.transform.Translate(Vector3.down * ((float)heightFromGround2.Value / ShareMethods.exceptNum / 2f));
 			}
 			else
 			{
