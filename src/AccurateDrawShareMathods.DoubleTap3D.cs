@@ -169,25 +169,25 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		}
 		// Keep the local position from before the move so it can be restored when the new point
 		// falls outside the room.
-		Vector3 vector = new Vector3(AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.x, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.z);
+		Vector3 positionBeforeMove = new Vector3(AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.x, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.z);
 		dragL1 = GlobalObject.camera3D.transform.position;
 		dragL2 = ShareMethods.DiliScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f), GlobalObject.camera3D);
 		// The offset captured at double-tap is added back so the object keeps its grab point under
 		// the finger instead of snapping its origin to the ray hit.
-		Vector3 t = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3) + mouseOffset;
-		AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.position = t;
+		Vector3 newPosition = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3) + mouseOffset;
+		AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.position = newPosition;
 		if (AccurateDrawCreateGObj.current.curfloorMark != null)
 		{
 			// Local positions are multiplied by exceptNum to convert them into the drawing
 			// engine's units before the room test. The same conversion is used when the move is
 			// committed.
-			Vector3 position = AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition * ShareMethods.exceptNum;
-			GaiaDrawingEnginee.ActionResults.IsPointInRoomResult isPointInRoomResult = AccurateDrawCreateGObj.current.drawingEnginee.IsPointInRoom(AccurateDrawCreateGObj.current.curfloorMark.Room, position);
+			Vector3 enginePosition = AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition * ShareMethods.exceptNum;
+			GaiaDrawingEnginee.ActionResults.IsPointInRoomResult isPointInRoomResult = AccurateDrawCreateGObj.current.drawingEnginee.IsPointInRoom(AccurateDrawCreateGObj.current.curfloorMark.Room, enginePosition);
 			// The object reverts only when the test succeeds and reports the point as outside. A
 			// failed test leaves the new position in place.
 			if (isPointInRoomResult.IsSuccess && !isPointInRoomResult.IsInRoom)
 			{
-				AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.transform.localPosition = vector;
+				AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.transform.localPosition = positionBeforeMove;
 			}
 			AccurateDrawCreateGObj.current.disolayCur3DFloorMarkRelatedFloor(AccurateDrawCreateGObj.current.cur3DDragMarkObj);
 		}
@@ -199,11 +199,11 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		}
 		else if (AccurateDrawCreateGObj.current.curBeam != null)
 		{
-			Vector3 position2 = AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition * ShareMethods.exceptNum;
-			GaiaDrawingEnginee.ActionResults.IsPointInRoomResult isPointInRoomResult2 = AccurateDrawCreateGObj.current.drawingEnginee.IsPointInRoom(AccurateDrawCreateGObj.current.curBeam.Room, position2);
-			if (isPointInRoomResult2.IsSuccess && !isPointInRoomResult2.IsInRoom)
+			Vector3 enginePosition = AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition * ShareMethods.exceptNum;
+			GaiaDrawingEnginee.ActionResults.IsPointInRoomResult isPointInRoomResult = AccurateDrawCreateGObj.current.drawingEnginee.IsPointInRoom(AccurateDrawCreateGObj.current.curBeam.Room, enginePosition);
+			if (isPointInRoomResult.IsSuccess && !isPointInRoomResult.IsInRoom)
 			{
-				AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.transform.localPosition = vector;
+				AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.transform.localPosition = positionBeforeMove;
 			}
 			AccurateDrawCreateGObj.current.disolayCur3DBeamRelatedCeil(AccurateDrawCreateGObj.current.cur3DDragMarkObj);
 		}
@@ -222,26 +222,26 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			if (AccurateDrawCreateGObj.current.curfloorMark != null) {
 				AccurateDrawCreateGObj.current.drawingEnginee.MoveMark(AccurateDrawCreateGObj.current.curfloorMark.Room, AccurateDrawCreateGObj.current.curfloorMark, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition * ShareMethods.exceptNum);
 			} else if (AccurateDrawCreateGObj.current.curWallMark != null) {
-				bool b = false;
+				bool isOutOfRange = false;
 				RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(AccurateDrawCreateGObj.current.curWallMark.Wall.Room.GUID);
 				// A wall mark must stay between the floor at 0 and the room height, both in local
 				// units.
 				if (AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y < 0f || AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y > ShareMethods.returnRoomHeight(roomDtoDataByGUID))
 				{
-					b = true;
+					isOutOfRange = true;
 				}
-				if (!b) {
-					Vector2 v1 = new Vector2(AccurateDrawCreateGObj.current.curWallMark.Wall.StartingPoint.X, AccurateDrawCreateGObj.current.curWallMark.Wall.StartingPoint.Z);
-					Vector2 v2 = new Vector2(AccurateDrawCreateGObj.current.curWallMark.Wall.EndingPoint.X, AccurateDrawCreateGObj.current.curWallMark.Wall.EndingPoint.Z);
+				if (!isOutOfRange) {
+					Vector2 wallStartV2 = new Vector2(AccurateDrawCreateGObj.current.curWallMark.Wall.StartingPoint.X, AccurateDrawCreateGObj.current.curWallMark.Wall.StartingPoint.Z);
+					Vector2 wallEndV2 = new Vector2(AccurateDrawCreateGObj.current.curWallMark.Wall.EndingPoint.X, AccurateDrawCreateGObj.current.curWallMark.Wall.EndingPoint.Z);
 					// The wall check is done in the engine's X/Z plane, so local x and z are
 					// scaled by exceptNum to match the wall endpoints.
-					Vector2 t = new Vector3(AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.x * ShareMethods.exceptNum, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.z * ShareMethods.exceptNum);
-					if (!DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(v1, v2, t))
+					Vector2 markV2 = new Vector3(AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.x * ShareMethods.exceptNum, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.z * ShareMethods.exceptNum);
+					if (!DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(wallStartV2, wallEndV2, markV2))
 					{
-						b = true;
+						isOutOfRange = true;
 					}
 				}
-				if (b) {
+				if (isOutOfRange) {
 					// Out-of-range positions go back to the local position stored at drag begin,
 					// not to the last valid frame.
 					AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.transform.localPosition = curDrawWallmarkOldV3;
@@ -353,23 +353,23 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				rooms.Add(AccurateDrawCreateGObj.current.curGaiaRoom);
 			} else if (AccurateDrawCreateGObj.current.curTapObj != null) {
 				if (AccurateDrawCreateGObj.current.curTapObj.GetComponent<FloorMarkData>() != null) {
-					FloorMarkData component = AccurateDrawCreateGObj.current.curTapObj.GetComponent<FloorMarkData>();
-					if (component.myRoomFloorMark != null) {
-						rooms.Add(component.myRoomFloorMark.Room);
+					FloorMarkData floorMarkData = AccurateDrawCreateGObj.current.curTapObj.GetComponent<FloorMarkData>();
+					if (floorMarkData.myRoomFloorMark != null) {
+						rooms.Add(floorMarkData.myRoomFloorMark.Room);
 					}
 				} else if (AccurateDrawCreateGObj.current.curTapObj.GetComponent<WallMarkData>() != null) {
-					WallMarkData component2 = AccurateDrawCreateGObj.current.curTapObj.GetComponent<WallMarkData>();
-					if (component2.myWallMark != null && component2.myWallMark.Wall != null) {
-						rooms.Add(component2.myWallMark.Wall.Room);
+					WallMarkData wallMarkData = AccurateDrawCreateGObj.current.curTapObj.GetComponent<WallMarkData>();
+					if (wallMarkData.myWallMark != null && wallMarkData.myWallMark.Wall != null) {
+						rooms.Add(wallMarkData.myWallMark.Wall.Room);
 					}
 				} else if (AccurateDrawCreateGObj.current.curTapObj.GetComponent<DoubleFaceAttachmentData>() != null) {
-					DoubleFaceAttachmentData component3 = AccurateDrawCreateGObj.current.curTapObj.GetComponent<DoubleFaceAttachmentData>();
-					if (component3.myDoubleFaceAttachment != null) {
-						if (component3.myDoubleFaceAttachment.faceWall != null) {
-							rooms.Add(component3.myDoubleFaceAttachment.faceWall.Room);
+					DoubleFaceAttachmentData attachmentData = AccurateDrawCreateGObj.current.curTapObj.GetComponent<DoubleFaceAttachmentData>();
+					if (attachmentData.myDoubleFaceAttachment != null) {
+						if (attachmentData.myDoubleFaceAttachment.faceWall != null) {
+							rooms.Add(attachmentData.myDoubleFaceAttachment.faceWall.Room);
 						}
-						if (component3.myDoubleFaceAttachment.backWall != null) {
-							rooms.Add(component3.myDoubleFaceAttachment.backWall.Room);
+						if (attachmentData.myDoubleFaceAttachment.backWall != null) {
+							rooms.Add(attachmentData.myDoubleFaceAttachment.backWall.Room);
 						}
 					}
 				}
