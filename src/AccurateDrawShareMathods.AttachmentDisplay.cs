@@ -134,11 +134,11 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
                     ShareMethods.GetWallBeginAndEndPoint(_roomWallDto, out _roomPoint0, out _roomPoint1);
                     if (_roomPoint0 != null && _roomPoint1 != null)
                     {
-                        Vector2 v = new Vector2((float)_roomPoint0.x, (float)_roomPoint0.y);
-                        Vector2 v2 = new Vector2((float)_roomPoint1.x, (float)_roomPoint1.y);
+                        Vector2 wallStartV2 = new Vector2((float)_roomPoint0.x, (float)_roomPoint0.y);
+                        Vector2 wallEndV2 = new Vector2((float)_roomPoint1.x, (float)_roomPoint1.y);
 
                         //两个Vector之间的距离
-                        float distance = Vector2.Distance(v, v2);
+                        float distance = Vector2.Distance(wallStartV2, wallEndV2);
                         // The length is left unset when either end point cannot be found.
                         _changeType.paramsAry.length = distance * 10;
                     }
@@ -191,14 +191,14 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
             // The engine state is serialized into the program data first, so it becomes part of
             // the JSON sent below.
             ShareMethods.currentProgramData.GaiaHouseSolutionDataString = AccurateDrawCreateGObj.current.drawingEnginee.ToString();
-            string value = Newtonsoft.Json.JsonConvert.SerializeObject(ShareMethods.currentProgramData);
-            CSencesController.Instance.returnExportCadHouseData(value);
+            string houseDataJson = Newtonsoft.Json.JsonConvert.SerializeObject(ShareMethods.currentProgramData);
+            CSencesController.Instance.returnExportCadHouseData(houseDataJson);
             // In the macOS editor the JSON is also written to a CAD.txt file for inspection.
             if (Application.platform == RuntimePlatform.OSXEditor)
             {
                 string ImagePath = ShareMethods.ReturnChoosePath("CAD.txt", "");
                 ImagePath = ImagePath.Replace("file://", "");
-                ShareMethods.CreateU3dLogFile(ImagePath, value, 0);
+                ShareMethods.CreateU3dLogFile(ImagePath, houseDataJson, 0);
             }
         }
         else {
