@@ -68,14 +68,14 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 				// This moves from the wall start toward the end by half the width, which gives the
 				// wall midpoint. Wall points lie in the x/z plane, so the next line moves z into y
 				// to match the 2D drawing.
-				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), (int)(markWidth/2));
+				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), markWidth/2);
 				localPos3D.Set(localPos3D.x, localPos3D.z, 0);
 
 			}
 			else if (markWidth >= 100)
 			{
 				markData.Length = markWidth - 40;
-				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), (int)(markWidth/2));
+				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), markWidth/2);
 				localPos3D.Set(localPos3D.x, localPos3D.z, 0);
 			}
 		}
@@ -287,12 +287,12 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 
 			if ( markWidth>= 95 && markWidth < 200) {
 				markData.Length = markWidth - 20;
-				localPos3D = Vector3.MoveTowards (op_Wall.StartingPoint.ToVector3 (), op_Wall.EndingPoint.ToVector3 (), (int)(markWidth/2));
+				localPos3D = Vector3.MoveTowards (op_Wall.StartingPoint.ToVector3 (), op_Wall.EndingPoint.ToVector3 (), markWidth/2);
 				localPos3D.Set (localPos3D.x, localPos3D.z, 0);
 			}
 			else if ( markWidth>= 15 && markWidth < 95) {
 				markData.Length = markWidth - 10;
-				localPos3D = Vector3.MoveTowards (op_Wall.StartingPoint.ToVector3 (), op_Wall.EndingPoint.ToVector3 (), (int)(markWidth/2));
+				localPos3D = Vector3.MoveTowards (op_Wall.StartingPoint.ToVector3 (), op_Wall.EndingPoint.ToVector3 (), markWidth/2);
 				localPos3D.Set (localPos3D.x, localPos3D.z, 0);
 			}
 		}
@@ -579,14 +579,14 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 			if (markWidth < 100)
 			{
 				markData.Length = markWidth - 10;
-				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), (int)(markWidth/2));
+				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), markWidth/2);
 				localPos3D.Set(localPos3D.x, localPos3D.z, 0);
 
 			}
 			else if (markWidth >= 100)
 			{
 				markData.Length = markWidth - 40;
-				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), (int)(markWidth/2));
+				localPos3D = Vector3.MoveTowards(op_Wall.StartingPoint.ToVector3(), op_Wall.EndingPoint.ToVector3(), markWidth/2);
 				localPos3D.Set(localPos3D.x, localPos3D.z, 0);
 			}
 		}

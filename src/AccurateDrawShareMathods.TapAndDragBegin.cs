@@ -297,7 +297,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                     tmld.type = 3;
                     if (AccurateDrawCreateGObj.current.MarkingLine4.GetComponent<UITexture>() != null)
                     {
-                        maxLength = (int)(AccurateDrawCreateGObj.current.MarkingLine4.GetComponent<UITexture>().GetComponent<UIWidget>().width + tmld.curLength);
+                        maxLength = AccurateDrawCreateGObj.current.MarkingLine4.GetComponent<UITexture>().GetComponent<UIWidget>().width + tmld.curLength;
                     }
                     else
                     {
