@@ -153,9 +153,9 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 		wallMarkGobj.GetComponent<UISprite>().spriteName = spriteName;
 		// Plan x and z map to the UI's local x and y. A z of -5 draws the mark in front of the
 		// plan at z 0.
-		wallMarkGobj.transform.localPosition = new Vector3((float)WallMark.Position.x, (float)WallMark.Position.z, -5f);
-		Vector2 fromPoint = new Vector2((float)wall.StartingPoint.ToVector3().x, (float)wall.StartingPoint.ToVector3().z);
-		Vector2 toPoint = new Vector2((float)wall.EndingPoint.ToVector3().x, (float)wall.EndingPoint.ToVector3().z);
+		wallMarkGobj.transform.localPosition = new Vector3(WallMark.Position.x, WallMark.Position.z, -5f);
+		Vector2 fromPoint = new Vector2(wall.StartingPoint.ToVector3().x, wall.StartingPoint.ToVector3().z);
+		Vector2 toPoint = new Vector2(wall.EndingPoint.ToVector3().x, wall.EndingPoint.ToVector3().z);
 		float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(fromPoint, toPoint);
 		// The extra 180 degrees makes the sprite face the opposite way from the wall direction
 		// computed from start to end.

@@ -376,7 +376,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             // The triangulation works on coordinates divided by exceptNum, while the mesh keeps
             // the unscaled ones. Index order is the same in both, so the triangle indices still
             // apply.
-            tri_except_vertices[i] = new Vector2((float)point.x / ShareMethods.exceptNum, (float)point.y / ShareMethods.exceptNum);
+            tri_except_vertices[i] = new Vector2(point.x / ShareMethods.exceptNum, point.y / ShareMethods.exceptNum);
         }
 
         int[] tris = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(tri_except_vertices);

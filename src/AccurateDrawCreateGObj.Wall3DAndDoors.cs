@@ -536,11 +536,11 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         int[] tris = new int[] { 0, 1, 2, 0, 2, 3 };
         for (int j = 0; j < verts.Length; j++)
         {
-            verts[j].x = (float)vex[j].x;
-            verts[j].y = (float)vex[j].y;
-            verts[j].z = (float)vex[j].z;
+            verts[j].x = vex[j].x;
+            verts[j].y = vex[j].y;
+            verts[j].z = vex[j].z;
             // The second UV set stores the plan x and z of each vertex.
-            uvs2[j] = new Vector2((float)vex[j].x, (float)vex[j].z);
+            uvs2[j] = new Vector2(vex[j].x, vex[j].z);
         }
         // The first UV set stretches one texture over the whole quad. The bottom at the start maps
         // to (0,0) and the top at the start maps to (0,1).

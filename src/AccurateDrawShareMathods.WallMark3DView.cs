@@ -130,8 +130,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                     EditViewWidthLine.transform.localScale = new Vector3(wallmark.Specification.Width / (float)20, 2, 0.2f);
                     EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0, yy - 90f, 0));
                     EditViewWidthLine.transform.parent = wallMark3DGobj.transform;
-                    EditViewWidthLine.transform.Translate(Vector3.forward * (wallmark.Specification.Length / (float)ShareMethods.exceptNum) / 2);
-                    EditViewWidthLine.transform.Translate(Vector3.right * (wallmark.Specification.Width / (float)ShareMethods.exceptNum) / 2);
+                    EditViewWidthLine.transform.Translate(Vector3.forward * (wallmark.Specification.Length / ShareMethods.exceptNum) / 2);
+                    EditViewWidthLine.transform.Translate(Vector3.right * (wallmark.Specification.Width / ShareMethods.exceptNum) / 2);
                     EditViewWidthLine.transform.Translate(Vector3.up * 0.04f);
                     EditViewWidthLine.transform.Translate(Vector3.forward * 0.02f);
                     EditViewWidthLine.transform.parent = EditDoorWinHoleParent.transform;
@@ -163,7 +163,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
             EditViewLengthLine.transform.localPosition = wwePos;
             EditViewLengthTxT.transform.localPosition = wwePos;
             EditViewLengthLine.transform.localScale = new Vector3(floorMark.Specification.Length / (float)20, 2, 0.2f);
-            EditViewLengthLine.transform.Translate(Vector3.forward * (floorMark.Specification.Width / ((float)ShareMethods.exceptNum)) / 2);
+            EditViewLengthLine.transform.Translate(Vector3.forward * (floorMark.Specification.Width / ShareMethods.exceptNum) / 2);
             EditViewLengthLine.transform.Translate(Vector3.forward * 0.02f);
             EditViewLengthLine.transform.Translate(Vector3.up * 0.04f);
             EditViewLengthTxT.transform.localPosition = new Vector3(EditViewLengthLine.transform.localPosition.x, EditViewLengthLine.transform.localPosition.y, EditViewLengthLine.transform.localPosition.z);
@@ -172,7 +172,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
             EditViewWidthLine.transform.localPosition = wwePos;
             EditViewKuanTxT.transform.localPosition = wwePos;
             EditViewWidthLine.transform.localScale = new Vector3(floorMark.Specification.Width / (float)20, 2, 0.2f);
-            EditViewWidthLine.transform.Translate(Vector3.right * (floorMark.Specification.Length / (float)ShareMethods.exceptNum) / 2);
+            EditViewWidthLine.transform.Translate(Vector3.right * (floorMark.Specification.Length / ShareMethods.exceptNum) / 2);
             EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0, 90f, 0));
             EditViewWidthLine.transform.Translate(Vector3.up * 0.04f);
             EditViewWidthLine.transform.Translate(Vector3.forward * 0.02f);
@@ -181,8 +181,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 
             EditViewHeightLine.transform.localPosition = wwePos;
             EditViewHeightLine.transform.localScale = new Vector3(floorMark.Specification.Height / (float)20, 2, 0.2f);
-            EditViewHeightLine.transform.Translate(Vector3.up * (floorMark.Specification.Height / ((float)ShareMethods.exceptNum)) / 2);
-            EditViewHeightLine.transform.Translate(Vector3.forward * (floorMark.Specification.Width / ((float)ShareMethods.exceptNum)) / 2);
+            EditViewHeightLine.transform.Translate(Vector3.up * (floorMark.Specification.Height / ShareMethods.exceptNum) / 2);
+            EditViewHeightLine.transform.Translate(Vector3.forward * (floorMark.Specification.Width / ShareMethods.exceptNum) / 2);
             EditViewHeightLine.transform.Translate(Vector3.forward * 0.02f);
             EditViewHeightLine.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 90f));
             EditViewHeightTxT.transform.localPosition = new Vector3(EditViewHeightLine.transform.localPosition.x, EditViewHeightLine.transform.localPosition.y, EditViewHeightLine.transform.localPosition.z);
