@@ -141,7 +141,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                     // units. The height of 0.01 keeps the box just above the floor.
                     Vector2 pointCenter = ShareMethods.GetPointsCenter(DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianPointsVec(curBoDaXian.BoDaXianPoints, true));
                     Vector3 pos = new Vector3(pointCenter.x / ShareMethods.exceptNum, 0.01f, pointCenter.y / ShareMethods.exceptNum);
-                    LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, pos, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+                    LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, pos, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
                     // The box is named by the partition GUID and parented to the hit object. The
                     // model callback finds the box by this name in _3DLoadingBoxDic and uses its
                     // parent as the surface to texture.
@@ -280,7 +280,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 if (is3D)
                 {
                     Vector3 pos = new Vector3(roomCenterPos.x / ShareMethods.exceptNum, 0.01f, roomCenterPos.y / ShareMethods.exceptNum);
-                    LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, pos, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+                    LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, pos, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
                     LoadingBoxTemp.name = indoor.name + "_3D";
                     LoadingBoxTemp.transform.localScale = new Vector3(1, 1, 0.01f);
                     if (!DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(indoor.name))
@@ -458,7 +458,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 GameObject LoadingBoxTemp = null;
                 // The box is placed at the grandparent's local position. Beams lower it by a
                 // further 0.5.
-                LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, xingNengBan.transform.parent.parent.localPosition, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+                LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, xingNengBan.transform.parent.parent.localPosition, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
                 LoadingBoxTemp.name = loadingName;
                 LoadingBoxTemp.transform.localScale = new Vector3(1, 1, 1);
 
@@ -542,7 +542,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             // The box is placed 0.01 below the room height so it shows just under the ceiling.
             float height = ShareMethods.returnRoomHeight(curNeedModifcyRommData) - 0.01f;
             Vector3 pos = new Vector3(roomCenterPos.x / ShareMethods.exceptNum, height, roomCenterPos.y / ShareMethods.exceptNum);
-            LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, pos, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation) as GameObject;
+            LoadingBoxTemp = Instantiate(CHouse2D.cHouse2D.gaLoadingBox, pos, CHouse2D.cHouse2D.gaLoadingBox.transform.rotation);
             LoadingBoxTemp.name = loadingName;
             LoadingBoxTemp.transform.localScale = new Vector3(1, 1, 0.01f);
             LoadingBoxTemp.AddComponent<BoxCollider>().size = new Vector3(1, 1, 0.01f);
