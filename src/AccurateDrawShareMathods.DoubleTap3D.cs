@@ -44,10 +44,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				// The second line point is the finger projected 100 units into the scene. With the
 				// camera position it defines the pick ray that is intersected with the drag plane.
 				dragL2 = ShareMethods.DiliScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f), GlobalObject.camera3D);
-				Vector3 t = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3);
+				Vector3 planeHit = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3);
 				// The offset is the distance from the ray-plane hit to the object's origin. For
 				// example, an object at (2,0,5) hit at (2.5,0,4) stores (-0.5,0,1).
-				mouseOffset = AccurateDrawCreateGObj.current.curTapObj.transform.position - t;
+				mouseOffset = AccurateDrawCreateGObj.current.curTapObj.transform.position - planeHit;
 				AccurateDrawCreateGObj.current.disolayCur3DFloorMarkRelatedFloor(AccurateDrawCreateGObj.current.curTapObj);
 				break;
 			}
@@ -67,8 +67,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				dragV3 = AccurateDrawCreateGObj.current.curTapObj.transform.position + AccurateDrawCreateGObj.current.curTapObj.transform.TransformDirection(Vector3.up * 10f);
 				dragL1 = GlobalObject.camera3D.transform.position;
 				dragL2 = ShareMethods.DiliScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f), GlobalObject.camera3D);
-				Vector3 t = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3);
-				mouseOffset = AccurateDrawCreateGObj.current.curTapObj.transform.position - t;
+				Vector3 planeHit = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3);
+				mouseOffset = AccurateDrawCreateGObj.current.curTapObj.transform.position - planeHit;
 				if (AccurateDrawCreateGObj.current.curWallMark.WallMarkType != GaiaDrawingEnginee.Attachment.WallMarkType.WallColumn && AccurateDrawCreateGObj.current.curWallMark.WallMarkType != GaiaDrawingEnginee.Attachment.WallMarkType.Flue)
 				{
 					AccurateDrawCreateGObj.current.displayCur3DWallMarkRelatedWall(AccurateDrawCreateGObj.current.curTapObj);
@@ -97,8 +97,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				dragV3 = AccurateDrawCreateGObj.current.curTapObj.transform.position + AccurateDrawCreateGObj.current.curTapObj.transform.TransformDirection(Vector3.forward * 10f);
 				dragL1 = GlobalObject.camera3D.transform.position;
 				dragL2 = ShareMethods.DiliScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, 100f), GlobalObject.camera3D);
-				Vector3 t = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3);
-				mouseOffset = AccurateDrawCreateGObj.current.curTapObj.transform.position - t;
+				Vector3 planeHit = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(dragL1, dragL2, dragV1, dragV2, dragV3);
+				mouseOffset = AccurateDrawCreateGObj.current.curTapObj.transform.position - planeHit;
 				AccurateDrawCreateGObj.current.disolayCur3DBeamRelatedCeil(AccurateDrawCreateGObj.current.curTapObj);
 				break;
 			}
