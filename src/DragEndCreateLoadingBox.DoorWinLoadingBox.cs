@@ -39,20 +39,20 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 			}
 			else
 			{
-				GameObject value = null;
-				GameObject value2 = null;
+				GameObject gaBox2D = null;
+				GameObject gaBox3D = null;
 				if (DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(productDataByGUID.gUID))
 				{
-					value = DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[productDataByGUID.gUID];
+					gaBox2D = DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[productDataByGUID.gUID];
 				}
 				if (DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.ContainsKey(productDataByGUID.gUID))
 				{
-					value2 = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[productDataByGUID.gUID];
+					gaBox3D = DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[productDataByGUID.gUID];
 				}
 				// The 3D box takes priority and triggers the full asset download. Only when no 3D
 				// box exists is the 2D plan image loaded onto the 2D box. With neither box
 				// present, nothing happens.
-				if (value2 != null)
+				if (gaBox3D != null)
 				{
 					// The product data is passed to the download only for products
 					// CheckRoomProductIsSolriRel accepts. Other products pass null.
@@ -65,9 +65,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 						DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, DownloadAndCreateAssect.downloadAndCreateAssect.downloadAssetEnd, null, productDataByGUID.gUID);
 					}
 				}
-				else if (value != null)
+				else if (gaBox2D != null)
 				{
-					DownloadManage.downloadManage.downloadTestureAsset2(proDto.ModelList[0].PlanformUrl, 0, null, 0, null, 0, DownloadAndCreateAssect.downloadAndCreateAssect.createProductGobjIn2D, value, proDto);
+					DownloadManage.downloadManage.downloadTestureAsset2(proDto.ModelList[0].PlanformUrl, 0, null, 0, null, 0, DownloadAndCreateAssect.downloadAndCreateAssect.createProductGobjIn2D, gaBox2D, proDto);
 				}
 			}
 		}
