@@ -44,7 +44,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
            Vector2 rightOldPos = rightPointObjD.transform.localPosition;
            Vector2 leftOldPos = leftPointObjD.transform.localPosition;
            // The two points are moved down by the attachment Width only long enough to sample
-           // their positions on the back face. Lines 44–45 put them back, so the prefab keeps its
+           // their positions on the back face. The two assignments after sampling put them back, so the prefab keeps its
            // original layout after the call.
            rightPointObjD.transform.localPosition = new Vector2(rightPointObjD.transform.localPosition.x, rightPointObjD.transform.localPosition.y - curDoubleFaceAttachment.Specification.Width);
            leftPointObjD.transform.localPosition = new Vector2(leftPointObjD.transform.localPosition.x, leftPointObjD.transform.localPosition.y - curDoubleFaceAttachment.Specification.Width);
@@ -127,7 +127,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         if (lineNumber==1)
         {
             // Line 1 takes its angle from its start toward the left point, plus 90. Line 2 takes
-            // its angle from the right point toward its end. Line 127 then adds 180 more to both.
+            // its angle from the right point toward its end. The rotation below then adds 180 more to both.
             angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(startV2, left2DPoint);
             angle += 90;
         }else
@@ -573,7 +573,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("Create3DWall 444", false);
 
         // Arc walls get their own cast mesh plus skirting and top lines. The window and door wall
-        // mesh and the refresh on line 515 run only for straight walls.
+        // mesh and the RefulshYaoXian refresh run only for straight walls.
         if (wall.isArcWall)
         {
             Create3DArcWall(wall, all3dgobj);
