@@ -168,13 +168,13 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		else
 		{
 			previewGObj.transform.localScale = new Vector3(scaleX, scaleY, scaleZ);
-			int? heightFromGround2 = attachment.HeightFromGround;
+			int? heightFromGround = attachment.HeightFromGround;
 			// A positive height from ground lifts the model by height/exceptNum. Zero or a
 			// negative value leaves it on the floor at the origin.
-			if (heightFromGround2.Value > 0)
+			if (heightFromGround.Value > 0)
 			{
-				heightFromGround2 = attachment.HeightFromGround;
-				previewGObj.transform.localPosition = new Vector3(0f, (float)heightFromGround2.Value / ShareMethods.exceptNum, 0f);
+				heightFromGround = attachment.HeightFromGround;
+				previewGObj.transform.localPosition = new Vector3(0f, (float)heightFromGround.Value / ShareMethods.exceptNum, 0f);
 			}
 			else
 			{
@@ -191,11 +191,11 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 
             // Guides are anchored to the model's position after any lift, so they ride up with a
             // raised window.
-            Vector3 localPosition2 = new Vector3(previewGObj.transform.localPosition.x, previewGObj.transform.localPosition.y, previewGObj.transform.localPosition.z);
+            Vector3 localPosition = new Vector3(previewGObj.transform.localPosition.x, previewGObj.transform.localPosition.y, previewGObj.transform.localPosition.z);
 			this.EditViewLengthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewLengthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-			this.EditViewLengthLine.transform.localPosition = localPosition2;
-			this.EditViewLengthTxT.transform.localPosition = localPosition2;
+			this.EditViewLengthLine.transform.localPosition = localPosition;
+			this.EditViewLengthTxT.transform.localPosition = localPosition;
 			this.EditViewLengthLine.transform.localScale = new Vector3((float)attachment.Specification.Length / 20f, 2f, 0.2f);
 			// A bay window is not pushed forward by half its width. Its width guide moves back
 			// instead, since the bay model stands out from the wall the other way.
@@ -206,8 +206,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			}
 			this.EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewWidthTxT.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-			this.EditViewWidthLine.transform.localPosition = localPosition2;
-			this.EditViewWidthTxT.transform.localPosition = localPosition2;
+			this.EditViewWidthLine.transform.localPosition = localPosition;
+			this.EditViewWidthTxT.transform.localPosition = localPosition;
 			this.EditViewWidthLine.transform.localScale = new Vector3((float)attachment.Specification.Width / 20f, 2f, 0.2f);
 			this.EditViewWidthLine.transform.Translate(Vector3.right * ((float)attachment.Specification.Length / ShareMethods.exceptNum / 2f));
 			this.EditViewWidthTxT.transform.Translate(Vector3.right * ((float)attachment.Specification.Length / ShareMethods.exceptNum / 2f));
@@ -219,8 +219,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			this.EditViewWidthLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 			this.EditViewHeightLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewHeightTxT.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-			this.EditViewHeightLine.transform.localPosition = localPosition2;
-			this.EditViewHeightTxT.transform.localPosition = localPosition2;
+			this.EditViewHeightLine.transform.localPosition = localPosition;
+			this.EditViewHeightTxT.transform.localPosition = localPosition;
 			this.EditViewHeightLine.transform.localScale = new Vector3((float)attachment.Specification.Height / 20f, 2f, 0.2f);
 			this.EditViewHeightLine.transform.Translate(Vector3.right * ((float)attachment.Specification.Length / ShareMethods.exceptNum / 2f));
 			this.EditViewHeightLine.transform.Translate(Vector3.up * ((float)attachment.Specification.Height / ShareMethods.exceptNum / 2f));
@@ -234,19 +234,19 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			this.EditViewHeightLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 			this.EditViewMarginLine.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 			this.EditViewMarginTxT.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-			this.EditViewMarginLine.transform.localPosition = localPosition2;
-			this.EditViewMarginTxT.transform.localPosition = localPosition2;
-			heightFromGround2 = attachment.HeightFromGround;
+			this.EditViewMarginLine.transform.localPosition = localPosition;
+			this.EditViewMarginTxT.transform.localPosition = localPosition;
+			heightFromGround = attachment.HeightFromGround;
 			// With no height from ground the margin guide is scaled to zero. That hides it even if
 			// "marginFloor" later turns it on.
-			if (heightFromGround2.Value > 0)
+			if (heightFromGround.Value > 0)
 			{
-				heightFromGround2 = attachment.HeightFromGround;
-				this.EditViewMarginLine.transform.localScale = new Vector3((float)heightFromGround2.Value / 20f, 2f, 0.2f);
-				heightFromGround2 = attachment.HeightFromGround;
-				this.EditViewMarginLine.transform.Translate(Vector3.down * ((float)heightFromGround2.Value / ShareMethods.exceptNum / 2f));
-				heightFromGround2 = attachment.HeightFromGround;
-				this.EditViewMarginTxT.transform.Translate(Vector3.down * ((float)heightFromGround2.Value / ShareMethods.exceptNum / 2f));
+				heightFromGround = attachment.HeightFromGround;
+				this.EditViewMarginLine.transform.localScale = new Vector3((float)heightFromGround.Value / 20f, 2f, 0.2f);
+				heightFromGround = attachment.HeightFromGround;
+				this.EditViewMarginLine.transform.Translate(Vector3.down * ((float)heightFromGround.Value / ShareMethods.exceptNum / 2f));
+				heightFromGround = attachment.HeightFromGround;
+				this.EditViewMarginTxT.transform.Translate(Vector3.down * ((float)heightFromGround.Value / ShareMethods.exceptNum / 2f));
 			}
 			else
 			{
