@@ -163,17 +163,17 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                         return;
                     }
 
-                    GameObject obj = get2DWallGObjByName(UICamera.lastHit.collider.name);
-                    if (obj != null) {
-                        UILabel lbl_2D = obj.GetComponentInChildren<UILabel>();
+                    GameObject wallGObj = get2DWallGObjByName(UICamera.lastHit.collider.name);
+                    if (wallGObj != null) {
+                        UILabel lbl_2D = wallGObj.GetComponentInChildren<UILabel>();
                         // Arc walls draw through a Renderer material while straight walls use an
                         // NGUI UITexture, so the highlight colour goes to whichever one the wall
                         // uses.
                         if (wall.isArcWall) {
-                            obj.transform.GetComponent<Renderer>().material.color = Color.green;
+                            wallGObj.transform.GetComponent<Renderer>().material.color = Color.green;
                         }
                         else {
-                            obj.transform.GetComponent<UITexture>().color = Color.green;
+                            wallGObj.transform.GetComponent<UITexture>().color = Color.green;
                         }
                         changeType.methodType = "ClickWall";
                         changeType.paramsAry.Thickness = 50;
@@ -181,13 +181,13 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                         // Transform.Find returns null when "Sprite_B" is missing and .gameObject
                         // then throws before the null check, so wall prefabs must contain this
                         // child.
-                        GameObject spriteBObj = obj.transform.Find("Sprite_B").gameObject;
+                        GameObject spriteBObj = wallGObj.transform.Find("Sprite_B").gameObject;
                         if (spriteBObj != null) {
                             UILabel spriteB_lb = spriteBObj.GetComponentInChildren<UILabel>();
                             // Sets the highlighted wall texture to 8 units high, and the label is
                             // drawn at twice numScale and moved to y -5 so it stays readable
                             // beside the thicker wall.
-                            obj.GetComponent<UITexture>().GetComponent<UIWidget>().height = 8;
+                            wallGObj.GetComponent<UITexture>().GetComponent<UIWidget>().height = 8;
                             if (lbl_2D != null) {
                                 lbl_2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.numScale * 2, DrawRoomScript.drawRoomScript.numScale * 2, DrawRoomScript.drawRoomScript.numScale * 2);
                                 lbl_2D.transform.localPosition = new Vector3(lbl_2D.transform.localPosition.x, -5, 0);
