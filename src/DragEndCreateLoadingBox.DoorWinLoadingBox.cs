@@ -495,8 +495,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 DownloadAndCreateAssect.downloadAndCreateAssect.loadingBoxs.Add(roomWallWindowDto.gUID, "window");
             }
             // Unlike the door path, this reparents without checking that the wall object exists.
-            GameObject obj = ShareMethods.GetWallGObj(roomWallDto);
-            gaBox2D.transform.parent = obj.transform;
+            GameObject wallGObj = ShareMethods.GetWallGObj(roomWallDto);
+            gaBox2D.transform.parent = wallGObj.transform;
             gaBox2D.transform.localPosition = new Vector3(boxPosition.x, boxPosition.y, ShareMethods.default2DZNum);
             if (!DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(roomWallWindowDto.gUID))
             {
