@@ -1191,7 +1191,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnYeZhuGuideChangeDragAlerttoIOS strJson =" + strJson);
         if (!ShareMethods.CheckPlatformIsPC()) {
@@ -1212,7 +1212,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserHouseSaveToDataBasetoIOS strJson =" + strJson);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1237,7 +1237,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         // Only PC is notified. On mobile this only records the debug-panel entry.
         if (ShareMethods.CheckPlatformIsPC())
@@ -1252,7 +1252,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEnterDecoSaveProgramDatatoIOS strJson =" + strJSON);
         if (!(ShareMethods.CheckPlatformIsPC()))
@@ -1269,7 +1269,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnInputNumberStatetoIOS strJson ");
         if (!(ShareMethods.CheckPlatformIsPC()))
@@ -1286,7 +1286,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -1303,7 +1303,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnCurrentHouseIsHaveWall strJson =" + strJson);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1319,7 +1319,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnCurrentHouseIsFacimile strJson =" + strJson);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1339,7 +1339,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDrawDrawWallComplete2DtoIOS jsonvalue =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1361,7 +1361,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFacsimileRealScaleEndIOS jsonvalue =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1397,7 +1397,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLoadFacsimileImageEndIOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -1418,7 +1418,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEvent2DtoIOS jsonvalue =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1439,7 +1439,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDoubleClickProsToIOS jsonvalue =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1460,7 +1460,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -1480,7 +1480,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!(ShareMethods.CheckPlatformIsPC()))
         {
@@ -1499,7 +1499,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickWindowEvent2DtoIOS jsonvalue =" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -1515,7 +1515,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickWindowEvent2DtoIOS jsonvalue =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1537,7 +1537,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickRoomEvent2DtoIOS jsonvalue =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1573,7 +1573,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickWindowEvent3DtoIOS jsonvalue =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1609,7 +1609,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnTwoClickCloseToIOSUI typename =" + typename);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1635,7 +1635,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEvent3DtoIOS strJSON =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1655,7 +1655,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserClickEventSolriRel3DtoIOS strJSON =" + strJson);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1677,7 +1677,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventSucaiToIOS strJSON =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1697,7 +1697,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickTiJiaoXianAndDingXian3DtoIOS strJSON =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1719,7 +1719,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnIsShowFamilyNewBtn3DtoIOS strJSON =" + isShow);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -1736,7 +1736,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventHole3DtoIOS strJSON =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1757,7 +1757,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_HouseChickFurredCeilingMessage3D strJSON =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1779,7 +1779,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventShadow3DtoIOS strJSON =" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -1800,7 +1800,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventYaoXian3DtoIOS strJSON =" + strJson);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1822,7 +1822,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGetMemoryToIOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -1838,7 +1838,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGetTextureQuality");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -1859,7 +1859,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventCeilingLight3DtoIOS  json =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1881,7 +1881,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventSculpture3DtoIOS  json =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1903,7 +1903,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventWallDecor3DtoIOS  json =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -1925,7 +1925,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventCustomImage3DtoIOS  json =" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -1944,7 +1944,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserClickMapGoto2D");
         if (ShareMethods.CheckPlatformIsPC())
@@ -1965,7 +1965,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (GameObject.Find("ChangeWallTip") != null)
         {
@@ -1990,7 +1990,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserDrawRectRoomEndToIOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2011,7 +2011,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserDrawPointAddedNewRoom");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2037,7 +2037,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserHouseNullToIOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2068,7 +2068,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnListeningLogMessage json =" + jsonvalue);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2088,7 +2088,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddLogStrMessage("fnModifyRecordMessage json =" + isModify);
         int isDisplaySolution = 0;
@@ -2191,7 +2191,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnOpenEffectPictureLibraryToIos jsonvalue =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2212,7 +2212,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnPrintInventoryDataToIos jsonvalue =" + jsonvalue);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2230,7 +2230,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnBuyProductsDataToiOS jsonvalue =" + jsonvalue);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2268,7 +2268,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAlertMessageNewRoomInOtherRoom");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2285,7 +2285,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnHouseLoadingComplete");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2302,7 +2302,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnClearDataEmd");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2324,7 +2324,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnPanoImgDisplayEnd");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2382,7 +2382,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDragProDontAddToiOS dontAdd=" + dontAdd);
         // The bool is sent as the text "true" or "false".
@@ -2411,7 +2411,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDragProDataErrorToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2428,7 +2428,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         callHostAPIAddLog("_CloseLightPopUI","");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2445,7 +2445,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAlertCaptureEffectPictureEnd");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2469,7 +2469,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCreateCloudRenderResultEnd json =" + json);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2491,7 +2491,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSendiOSCreateSmallImgByLocalPath json =" + json);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2508,7 +2508,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCreateEffectPictureEndAddDB json =" + json);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2530,7 +2530,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFristLeftDragProDontToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2548,7 +2548,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFristCreateRoomDontToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2565,7 +2565,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLeftDragPro3DDontToIOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2581,7 +2581,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnInformCurrentHaveSomeRoom");
         // The room summary is taken from the controller first, so the debug log and the host
@@ -2606,7 +2606,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnRenderingAllArticle");
         string articleJson = CSencesController.Instance.fnRenderingAllArticle();
@@ -2624,7 +2624,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnRenderingAllArticleTotalPrice");
         // This uses the same fnRenderingAllArticle data as the plain article request; only the
@@ -2649,7 +2649,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetLoading value =" + value);
         // Per the summary, "1" shows the loading view and "0" hides it.
@@ -2674,7 +2674,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCreateBoDaXianMessageToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2695,7 +2695,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCiZhuanViewMessageToiOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2715,7 +2715,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnBoDaXianMessageToiOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2736,7 +2736,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnHandBoDaXianCompleteToiOS json =" + value);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2756,7 +2756,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCurrentAroundDataToiOS json =" + value);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2778,7 +2778,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCurrentGroupDataToiOS json =" + value);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2800,7 +2800,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSplitGroupAlertToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2821,7 +2821,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAddGroupComplete");
         if (ShareMethods.CheckPlatformIsPC())
@@ -2852,7 +2852,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFurnitureAlignAlertToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2868,7 +2868,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetZuHeBtnShowOrHiddenToiOS isshow =" + isShow);
         // Sent as "1" for show and "0" for hide.
@@ -2898,7 +2898,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetCloudRenderBtnStatusToiOS isRender =" + isRender);
         // States: "1" means rendering is allowed. "2" means not rendering because the camera is
@@ -2935,7 +2935,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnPanoramas str =" + str);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -2953,7 +2953,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCurrentHouseLayoutGUIDToIOS guid =" + guid);
         if (ShareMethods.CheckPlatformIsPC())
@@ -2978,7 +2978,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDeleteLoadingBoxMessageToIOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3000,7 +3000,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDoubleCeilingPartitionToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3022,7 +3022,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDoubleCeilingPartitionModifyToiOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3043,7 +3043,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDrawCeilingPartitionEndToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3064,7 +3064,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnExitCeilingDrawFeedbackInformationToiOS jsonvalue =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3088,7 +3088,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCloseCeilingDrawViewToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3105,7 +3105,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCheckQuickCopyIsInRoomToIOS jsonvalue =" + jsonvalue);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3123,7 +3123,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnQuickCopyShowroomLoadCompleteToIOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3140,7 +3140,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnQuickCopyShowroomLoadAllCompleteToIOS json =" + jsonvalue);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3157,7 +3157,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEnterHomeEndToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3175,7 +3175,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCloseSetLightEndToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3193,7 +3193,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnClickLightToiOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3215,7 +3215,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnClickSunToiOS json =" + jsonvalue);
         if (!(ShareMethods.CheckPlatformIsPC()))
@@ -3233,7 +3233,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnfinishScaleRoomToIOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3251,7 +3251,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnfinishLoad3DToIOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3267,7 +3267,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnChangeFloorMarkOrWallMarkSizetoIOS json =" + jsonvalue);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3284,7 +3284,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUndoOrRedoDisplayStatustoIOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3321,7 +3321,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fn3DUndoOrRedoDisplayStatustoIOS json =" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3342,7 +3342,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnShowEnterDecoAlertToIOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3363,7 +3363,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnTapMarginLinetoIOS json =" + strJSON);
         // The PC branch is empty, so PC builds only record the debug entry.
@@ -3394,7 +3394,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnHelpTypetoIOS json =" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3424,7 +3424,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnFreeDrawHelpType json=" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3445,7 +3445,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnJingZhunDrawSecondDoorPointToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3466,7 +3466,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnJingZhunDrawSecondDoorToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3487,7 +3487,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnDragMarkDontAddToiOS bool =" + dontAdd);
         // Same bool-to-text mapping as fnDragProDontAddToiOS. PC does nothing.
@@ -3543,7 +3543,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3562,7 +3562,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3581,7 +3581,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3610,7 +3610,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3642,7 +3642,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3666,7 +3666,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3690,7 +3690,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -3746,7 +3746,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returnExportCadHouseData3DToIOS json=" + json);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3765,7 +3765,7 @@ public class CUserInterface : MonoBehaviour
 		if (isOpenDebugLog == 1)
 		{
 			StackTrace trace = new StackTrace();
-			string result12 = trace.ToString();
+			string stackText = trace.ToString();
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_curIsSettingRoomAllWalls3DToIOS json=" + json);
 		if (!ShareMethods.CheckPlatformIsPC())
@@ -3783,7 +3783,7 @@ public class CUserInterface : MonoBehaviour
 		if (isOpenDebugLog == 1)
 		{
 			StackTrace trace = new StackTrace();
-			string result12 = trace.ToString();
+			string stackText = trace.ToString();
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_ShowDeleteZhuangXiuDingWeiAlertView3DToIOS json=" + json);
 		if (!ShareMethods.CheckPlatformIsPC())
@@ -3801,7 +3801,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnJingZhunClickRoomByValuetoIOS strJSON=" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3825,7 +3825,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLongpressDeleteWalltoIOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3851,7 +3851,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnLongpressDeleteRoomtoIOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -3882,7 +3882,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnJingZhunRuHuMenToastToIOS json" + json);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3899,7 +3899,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnJingZhunQiangBiaoDiBiaoToastToIOS json" + json);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3920,7 +3920,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnNewAlertCommonToasttoIOS json" + json);
         if (ShareMethods.CheckPlatformIsPC())
@@ -3940,7 +3940,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnShowPopAlert json" + json);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -3957,7 +3957,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -3978,7 +3978,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returniOSAiRoomHaveDataIsContinue3DTOIOS json" + num);
         if (ShareMethods.CheckPlatformIsPC())
@@ -4000,7 +4000,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnCancleSingleRoomToiOS");
         if (ShareMethods.CheckPlatformIsPC())
@@ -4022,7 +4022,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnCancleSingleRoomToiOS");
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4127,7 +4127,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnreturnPrintDataToiOSToIOS jsonvalue=" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -4149,7 +4149,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returnRenderCameraListToiOS jsonvalue=" + jsonvalue);
         if (ShareMethods.CheckPlatformIsPC())
@@ -4173,7 +4173,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventGuiZaoNiSuCai3DtoIOS jsonvalue=" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -4197,7 +4197,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventGuiZaoNiShangPin3DtoIOS jsonvalue=" + strJSON);
         if (ShareMethods.CheckPlatformIsPC())
@@ -4221,7 +4221,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnUserChickEventGuiZaoNiCaiZhi3DToiOS jsonvalue=" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4241,7 +4241,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnGuiZaoNiWH3DtoIOS jsonvalue="+ strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4261,7 +4261,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEditSculptureClickToiOS jsonvalue=" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4281,7 +4281,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGuiZaoNiTuAnFullEndToiOS jsonvalue=" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4455,7 +4455,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnEditSculptureClickToiOS jsonvalue=" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4472,7 +4472,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetBatchChangeTexturesBtnStatusToiOS jsonvalue=" + strJSON);
         if (!ShareMethods.CheckPlatformIsPC())
@@ -4489,7 +4489,7 @@ public class CUserInterface : MonoBehaviour
 		if (isOpenDebugLog == 1)
 		{
 			StackTrace trace = new StackTrace();
-			string result12 = trace.ToString();
+			string stackText = trace.ToString();
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetBatchChangeTexturesBtnStatusToiOS jsonvalue=" + strJSON);
 		if (!ShareMethods.CheckPlatformIsPC())
@@ -4519,7 +4519,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4535,7 +4535,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -4712,7 +4712,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -4732,7 +4732,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
@@ -4756,7 +4756,7 @@ public class CUserInterface : MonoBehaviour
 		if (isOpenDebugLog == 1)
 		{
 			StackTrace trace = new StackTrace();
-			string result12 = trace.ToString();
+			string stackText = trace.ToString();
 		}
 		if (ShareMethods.CheckPlatformIsPC())
 		{
@@ -4777,7 +4777,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4811,7 +4811,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4827,7 +4827,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4844,7 +4844,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4861,7 +4861,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4878,7 +4878,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
@@ -4910,7 +4910,7 @@ public class CUserInterface : MonoBehaviour
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
-            string result12 = trace.ToString();
+            string stackText = trace.ToString();
         }
         if (!ShareMethods.CheckPlatformIsPC())
         {
