@@ -2103,13 +2103,13 @@ public class CSencesController : MonoBehaviour
         CHous3D_UndoAndRedo.isRecordHave3D = true;
 
         AddScreenshotRelationship model = JsonConvert.DeserializeObject<AddScreenshotRelationship>(jsonvalue);
-        foreach (D3ProductScreenshotRelationshipDto temp in ShareMethods.currentProgramData.solutionTextures)
+        foreach (D3ProductScreenshotRelationshipDto texture in ShareMethods.currentProgramData.solutionTextures)
         {
-            if (temp.gUID == model.gUID)
+            if (texture.gUID == model.gUID)
             {
                 // Removing an item while iterating is safe here only because the loop breaks right
                 // afterwards. Without the break, foreach would throw on its next step.
-                ShareMethods.currentProgramData.solutionTextures.Remove(temp);
+                ShareMethods.currentProgramData.solutionTextures.Remove(texture);
                 break;
             }
         }
@@ -2137,19 +2137,19 @@ public class CSencesController : MonoBehaviour
                 floor.transform.Find("NameLabel").GetComponent<UILabel>().text = roomType;
             }
             ChangeFloorMaterial.changeFloorMaterial(floor, room);
-            float width1;
-            float height1;
+            float floorWidth;
+            float floorHeight;
             // The floor size is computed once and applied to both the 2D floor mesh and, when it
             // exists, the 3D floor mesh, so the two stay the same size.
-            ChangeFloorMaterial.getFloorWidthAndHeight(room, out width1, out height1);
-            ShareMethods.Refresh2DFloorMesh(floor, width1, height1);
+            ChangeFloorMaterial.getFloorWidthAndHeight(room, out floorWidth, out floorHeight);
+            ShareMethods.Refresh2DFloorMesh(floor, floorWidth, floorHeight);
 
             GameObject room3dfloor;
             ShareMethods.GetRoom3DFloorByRoomGUID(room.gUID, out room3dfloor);
             if (room3dfloor != null)
             {
                 ChangeFloorMaterial.changeFloorMaterial(room3dfloor, room);
-                ShareMethods.Refresh3DFloorMesh(room3dfloor, width1, height1);
+                ShareMethods.Refresh3DFloorMesh(room3dfloor, floorWidth, floorHeight);
             }
         }
     }
@@ -2254,17 +2254,17 @@ public class CSencesController : MonoBehaviour
         // pieces.
         string[] curvalues = jsonvalue.Split('_');
 
-        foreach (string guid1 in curvalues)
+        foreach (string guid in curvalues)
         {
-            foreach (D3ProductScreenshotRelationshipDto temp in ShareMethods.currentProgramData.solutionTextures)
+            foreach (D3ProductScreenshotRelationshipDto texture in ShareMethods.currentProgramData.solutionTextures)
             {
-                if (guid1 == temp.gUID)
+                if (guid == texture.gUID)
                 {
                     CHouse2D_UndoAndRedo.isRecordHave2D = true;
                     CHous3D_UndoAndRedo.isRecordHave3D = true;
                     // The break after Remove keeps the foreach enumerator from running on the
                     // changed list. Each GUID removes at most one texture.
-                    ShareMethods.currentProgramData.solutionTextures.Remove(temp);
+                    ShareMethods.currentProgramData.solutionTextures.Remove(texture);
                     break;
                 }
             }
@@ -2529,8 +2529,8 @@ public class CSencesController : MonoBehaviour
     /// <param name="jsonvalue"></param>
     public void fnSelectDoubleClickFurGUID(string jsonvalue)
     {
-        GameObject obj = ShareMethods.GetProductGObj(jsonvalue);
-        DrawRoomScript.drawRoomScript.doubleTapFurniture(obj, false);
+        GameObject product = ShareMethods.GetProductGObj(jsonvalue);
+        DrawRoomScript.drawRoomScript.doubleTapFurniture(product, false);
     }
 
 
