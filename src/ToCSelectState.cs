@@ -22,7 +22,7 @@ public class ToCSelectState : MonoBehaviour
     /// Current grey level on a 0-255 scale. It starts at 150 and is shared by the 2D and 3D pulses,
     /// so switching modes carries the level across.
     /// </summary>
-    private int num = 150;
+    private int greyLevel = 150;
     /// <summary>
     /// Step per tick. With 150 and 10, the 2D pulse runs 160, 170 … 210, then turns and runs down
     /// to 140, then turns again.
@@ -30,7 +30,7 @@ public class ToCSelectState : MonoBehaviour
     private int fixNum = 10;
 
     /// <summary>
-    /// Direction of the pulse. It flips only after num has passed a bound, so each extreme
+    /// Direction of the pulse. It flips only after greyLevel has passed a bound, so each extreme
     /// overshoots by one step.
     /// </summary>
     private bool isAdd = true;
@@ -115,14 +115,14 @@ public class ToCSelectState : MonoBehaviour
     {
         if (isAdd)
         {
-            num += fixNum;
+            greyLevel += fixNum;
         }
         else
         {
-            num -= fixNum;
+            greyLevel -= fixNum;
         }
-        // Equal red, green and blue give a grey. At num 150 each channel is 150/255, about 0.59.
-        Color heibai = new Color(num / 255f, num / 255f, num / 255f);
+        // Equal red, green and blue give a grey. At greyLevel 150 each channel is 150/255, about 0.59.
+        Color heibai = new Color(greyLevel / 255f, greyLevel / 255f, greyLevel / 255f);
         if (DrawLineTo2D.current.currentDrawLine2DProductObj.tag == "Door")
         {
             GameObject luodichuangGObj = ShareMethods.GetSubGameObjectBySubName(DrawLineTo2D.current.currentDrawLine2DProductObj, "TuiLaMen");
@@ -162,7 +162,7 @@ public class ToCSelectState : MonoBehaviour
             if (currentRoomDto != null)
             {
                 // A room with no floor texture, or texture "0", is not pulsed. Returning here also
-                // skips the bound check, so num keeps moving the same way.
+                // skips the bound check, so greyLevel keeps moving the same way.
                 if (currentRoomDto.floorTextureID == null || currentRoomDto.floorTextureID == "0")
                 {
                     return;
@@ -261,11 +261,11 @@ public class ToCSelectState : MonoBehaviour
             Producte.GetComponent<UITexture>().color = heibai;
         }
         // The 2D turning point is 200, so the peak level is 210.
-        if (num > 200)
+        if (greyLevel > 200)
         {
             isAdd = false;
         }
-        if (num < 150)
+        if (greyLevel < 150)
         {
 
             isAdd = true;
@@ -281,14 +281,14 @@ public class ToCSelectState : MonoBehaviour
     {
         if (isAdd)
         {
-            num += fixNum;
+            greyLevel += fixNum;
 
         }
         else
         {
-            num -= fixNum;
+            greyLevel -= fixNum;
         }
-        Color heibai = new Color(num / 255f, num / 255f, num / 255f);
+        Color heibai = new Color(greyLevel / 255f, greyLevel / 255f, greyLevel / 255f);
 
 
         if (DrawWallSizeInfo.current.currentObj.CompareTag("Furniture"))
@@ -315,9 +315,9 @@ public class ToCSelectState : MonoBehaviour
 
         // The 3D turning point is 255, so the peak level reaches 260, which gives a channel value
         // above 1.
-        if (num > 255)
+        if (greyLevel > 255)
             isAdd = false;
-        if (num < 150)
+        if (greyLevel < 150)
             isAdd = true;
     }
 
