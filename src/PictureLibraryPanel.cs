@@ -245,31 +245,31 @@ public class PictureLibraryPanel : UIBase
 	{
 		// Clearing here leaves the node list matching only the nodes just created under parent.
 		tempNode.Clear();
-		int num = 0;
+		int nameNumber = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.picturePrefab, parent);
+			GameObject nodeObject = UnityEngine.Object.Instantiate<GameObject>(this.picturePrefab, parent);
 			if (list[i].Type == 3)
 			{
 				// Panorama items (Type 3) get a name of the list index followed by "110", outside
 				// the running counter, so every other item's name stays its position among
 				// non-panorama items; ClickPictureBacak parses the name as an int, so names must
 				// stay numeric.
-				gameObject.name = i.ToString() + "110";
+				nodeObject.name = i.ToString() + "110";
 			}
 			else
 			{
 				// For non-panorama items this counter is only a numeric placeholder; photo and CAD
 				// items with a path get their index in pictureUrl or cadUrl as the name further down.
-				gameObject.name = num.ToString();
-				num++;
+				nodeObject.name = nameNumber.ToString();
+				nameNumber++;
 			}
-			gameObject.transform.localEulerAngles = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			PictureLibraryNode pictureLibraryNode = gameObject.GetComponent<PictureLibraryNode>();
+			nodeObject.transform.localEulerAngles = Vector3.zero;
+			nodeObject.transform.localScale = Vector3.one;
+			PictureLibraryNode pictureLibraryNode = nodeObject.GetComponent<PictureLibraryNode>();
 			if (pictureLibraryNode == null)
 			{
-				pictureLibraryNode = gameObject.AddComponent<PictureLibraryNode>();
+				pictureLibraryNode = nodeObject.AddComponent<PictureLibraryNode>();
 			}
 			pictureLibraryNode.cloudRenderID = list[i].CloudRenderID;
 			pictureLibraryNode.index = i;
@@ -308,7 +308,7 @@ public class PictureLibraryPanel : UIBase
 					{
 						this.pictureUrl.Add(list[i].imagepath);
 					}
-					gameObject.name = this.pictureUrl.IndexOf(list[i].imagepath).ToString();
+					nodeObject.name = this.pictureUrl.IndexOf(list[i].imagepath).ToString();
 					break;
 				case PictureLibraryPanel.libraryType.render:
 					// Panoramas are left out of renderUrl because they open in the browser, not in
@@ -323,7 +323,7 @@ public class PictureLibraryPanel : UIBase
 					{
 						this.cadUrl.Add(list[i].imagepath);
 					}
-					gameObject.name = this.cadUrl.IndexOf(list[i].imagepath).ToString();
+					nodeObject.name = this.cadUrl.IndexOf(list[i].imagepath).ToString();
 					break;
 				}
 			}
@@ -395,7 +395,7 @@ public class PictureLibraryPanel : UIBase
 			// jobs appear first. This changes sibling order only, not the order of tempNode.
 			if (pictureLibraryNode.type > 0 && pictureLibraryNode.type < 5 && list[i].CloudRenderProgress < 100)
 			{
-				gameObject.transform.SetSiblingIndex(0);
+				nodeObject.transform.SetSiblingIndex(0);
 			}
 			tempNode.Add(pictureLibraryNode);
 		}
@@ -419,7 +419,7 @@ public class PictureLibraryPanel : UIBase
 					subGameObjectBySubName.SetActive(false);
 				}
 				text.transform.parent.gameObject.SetActive(false);
-				int num = 0;
+				int imageType = 0;
 				string imageID = string.Empty;
 				string roomGUID = string.Empty;
 				string houseGUID = string.Empty;
@@ -430,7 +430,7 @@ public class PictureLibraryPanel : UIBase
 						roomImage.CloudRenderProgress = 100;
 						roomImage.imagepath = setData.ImageURL;
 						roomImage.SmallImageUrl = setData.SmallImageURL;
-						num = roomImage.Type;
+						imageType = roomImage.Type;
 						imageID = roomImage.imageID;
 						roomGUID = roomImage.RoomGUID;
 						houseGUID = roomImage.HouseGUID;
@@ -447,7 +447,7 @@ public class PictureLibraryPanel : UIBase
 						this.Coroutines.Add(this.PictureLibraryPanelLoadSprite(setData.SmallImageURL, pictureLibraryNode.ImageShow, pictureLibraryNode.LoadingImage));
 						base.StartCoroutine(this.Coroutines[this.Coroutines.Count - 1]);
 						// Same rule as in Create: panorama URLs never go into renderUrl.
-						if (num != 3)
+						if (imageType != 3)
 						{
 							this.renderUrl.Add(setData.ImageURL);
 						}
@@ -471,16 +471,16 @@ public class PictureLibraryPanel : UIBase
 			{
 				return;
 			}
-			foreach (PictureLibraryNode pictureLibraryNode2 in this._renderNode)
+			foreach (PictureLibraryNode pictureLibraryNode in this._renderNode)
 			{
-				if (pictureLibraryNode2.cloudRenderID == setData.RenderID)
+				if (pictureLibraryNode.cloudRenderID == setData.RenderID)
 				{
 					// A server preview loads only while the node still shows its default
 					// placeholder, so repeated progress events do not start the same download
 					// again.
-					if (pictureLibraryNode2.loadingServeImage.sprite == pictureLibraryNode2.DefualtLoadSprite)
+					if (pictureLibraryNode.loadingServeImage.sprite == pictureLibraryNode.DefualtLoadSprite)
 					{
-						this.Coroutines.Add(this.PictureLibraryPanelLoadSprite(loadingimageURL, pictureLibraryNode2.loadingServeImage, null));
+						this.Coroutines.Add(this.PictureLibraryPanelLoadSprite(loadingimageURL, pictureLibraryNode.loadingServeImage, null));
 						base.StartCoroutine(this.Coroutines[this.Coroutines.Count - 1]);
 					}
 					break;
@@ -572,28 +572,28 @@ public class PictureLibraryPanel : UIBase
 		// Throws FormatException on a name that is not an integer, and every node gets its name in
 		// Create.
 		int pictureIndex = int.Parse(go.name);
-		PictureLibraryNode component = go.GetComponent<PictureLibraryNode>();
+		PictureLibraryNode node = go.GetComponent<PictureLibraryNode>();
 		// Stops clicks on nodes whose thumbnail has not loaded yet, including failed loads and
 		// pending renders.
-		if (component.ImageShow.sprite == null)
+		if (node.ImageShow.sprite == null)
 		{
 			return;
 		}
-		if ((component.type == 0 || component.type == 6) && string.IsNullOrEmpty(component.imagePath))
+		if ((node.type == 0 || node.type == 6) && string.IsNullOrEmpty(node.imagePath))
 		{
 			return;
 		}
-		if (component != null)
+		if (node != null)
 		{
-			if (component.type == 3)
+			if (node.type == 3)
 			{
 				// A panorama whose path already ends in .html is a viewer page and opens as it is;
 				// otherwise the server must first build a viewer link from the image, which may
 				// take a moment, hence the loading panel.
-				if (component.imagePath.ToLower().EndsWith(".html"))
+				if (node.imagePath.ToLower().EndsWith(".html"))
 				{
-					QrCodeManger.Instance.InitializeQC(component.imagePath, "");
-					PictureLibraryPanel.OpenInBrowser(component.imagePath);
+					QrCodeManger.Instance.InitializeQC(node.imagePath, "");
+					PictureLibraryPanel.OpenInBrowser(node.imagePath);
 				}
 				else
 				{
@@ -601,11 +601,11 @@ public class PictureLibraryPanel : UIBase
 					{
 						RoomGUID = "",
 						SolutionGUID = "",
-						ImageGUID = component.guid,
-						ImageURL = component.imagePath
+						ImageGUID = node.guid,
+						ImageURL = node.imagePath
 					};
 					ZFTools.OpenLoadingPanel("正在生成链接,请稍候...", true);
-					if (requestData != null && !string.IsNullOrEmpty(component.imagePath))
+					if (requestData != null && !string.IsNullOrEmpty(node.imagePath))
 					{
 						PCController.pcController.personRenderHousePanorama(requestData, delegate(bool n, RenderHousePanoramaReponseData tempData)
 						{
@@ -627,27 +627,27 @@ public class PictureLibraryPanel : UIBase
 					}
 				}
 			}
-			else if (component.type == 5)
+			else if (node.type == 5)
 			{
-				if (!string.IsNullOrEmpty(component.imagePath))
+				if (!string.IsNullOrEmpty(node.imagePath))
 				{
-					QrCodeManger.Instance.InitializeQC(component.imagePath, "");
-					PictureLibraryPanel.OpenInBrowser(component.imagePath);
+					QrCodeManger.Instance.InitializeQC(node.imagePath, "");
+					PictureLibraryPanel.OpenInBrowser(node.imagePath);
 				}
 			}
-			else if (component.type == 0)
+			else if (node.type == 0)
 			{
 				// pictureIndex comes from the node's name, which is the position of its path in
 				// pictureUrl.
 				UIBaseManger.GetWindow<PictureDetailPanel>().SetTextureNew(this._picNode, false, this.pictureUrl, pictureIndex, this.pictureUrl.Count, new Action<List<string>, int>(this.DeleteCallBack));
 			}
-			else if (component.type == 6)
+			else if (node.type == 6)
 			{
 				UIBaseManger.GetWindow<PictureDetailPanel>().SetTextureNew(this._cadNode, false, this.cadUrl, pictureIndex, this.cadUrl.Count, new Action<List<string>, int>(this.DeleteCallBack));
 			}
-			else if (component.type > 0)
+			else if (node.type > 0)
 			{
-				ClickPhotoPanel.Instance.Open(this.renderImage, component.guid);
+				ClickPhotoPanel.Instance.Open(this.renderImage, node.guid);
 				this.Close();
 			}
 		}
@@ -663,16 +663,16 @@ public class PictureLibraryPanel : UIBase
 
 	private void ClickPictureSelectBack(GameObject go, bool state)
 	{
-		PictureLibraryNode component = go.GetComponent<PictureLibraryNode>();
-		if (component != null)
+		PictureLibraryNode node = go.GetComponent<PictureLibraryNode>();
+		if (node != null)
 		{
 			if (state)
 			{
-				this.deleteGUID.Add(component.guid);
+				this.deleteGUID.Add(node.guid);
 			}
 			else
 			{
-				this.deleteGUID.Remove(component.guid);
+				this.deleteGUID.Remove(node.guid);
 			}
 		}
 	}
@@ -778,16 +778,16 @@ public class PictureLibraryPanel : UIBase
 				Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f));
 				if (image != null)
 				{
-					Vector2 vector = new Vector2(290f, 210f);
+					Vector2 boxSize = new Vector2(290f, 210f);
 					if (texture.width > texture.height)
 					{
 						// The image is fitted inside a 290×210 box keeping its aspect ratio; for
 						// example 1920×1080 becomes 290×163.1, and 1080×1920 becomes 118.1×210.
-						image.GetComponent<RectTransform>().sizeDelta = new Vector2(vector.x, (float)texture.height * vector.x / (float)texture.width);
+						image.GetComponent<RectTransform>().sizeDelta = new Vector2(boxSize.x, (float)texture.height * boxSize.x / (float)texture.width);
 					}
 					else
 					{
-						image.GetComponent<RectTransform>().sizeDelta = new Vector2((float)texture.width * vector.y / (float)texture.height, vector.y);
+						image.GetComponent<RectTransform>().sizeDelta = new Vector2((float)texture.width * boxSize.y / (float)texture.height, boxSize.y);
 					}
 					if (string.IsNullOrEmpty(str))
 					{
