@@ -121,8 +121,7 @@ public class PictureLibraryPanel : UIBase
 		{
 			// Selected IDs are joined with "_" into one string; for example IDs a1 and b2 become
 			// "a1_b2".
-			string[] array = this.deleteGUID.ToArray();
-			string jsonvalue = string.Join("_", array);
+			string jsonvalue = string.Join("_", this.deleteGUID.ToArray());
 			CUserInterface.userInterface.fnDeleteSolutionTexture(jsonvalue);
 			// Local lists are cut at once without waiting for the host to confirm the delete.
 			this.DeleteCallBack(this.deleteGUID, 2);
@@ -339,9 +338,7 @@ public class PictureLibraryPanel : UIBase
 			{
 				if (list[i].CloudRenderProgress != 0)
 				{
-					Text text2 = text;
-					int cloudRenderProgress = list[i].CloudRenderProgress;
-					text2.text = cloudRenderProgress.ToString() + "%";
+					text.text = list[i].CloudRenderProgress.ToString() + "%";
 				}
 				else if (list[i].Type > 0)
 				{
