@@ -235,15 +235,15 @@ public class RenderMangerPanel : UIView
         {
             GameObject button = GameObject.Instantiate(textPerfab);
             button.name = (i + 1).ToString();
-            Transform transform = button.transform;
-            transform.SetParent(parent, true);
-            transform.localEulerAngles = Vector3.zero;
-            transform.localScale = Vector3.one;
+            Transform rowTransform = button.transform;
+            rowTransform.SetParent(parent, true);
+            rowTransform.localEulerAngles = Vector3.zero;
+            rowTransform.localScale = Vector3.one;
             ButtonNode item = new ButtonNode();
             item.item = button;
-            item.text1 = transform.Find("1").GetComponent<Text>();
-            item.text2 = transform.Find("2").GetComponent<Text>();
-            item.text3 = transform.Find("3").GetComponent<Text>();
+            item.text1 = rowTransform.Find("1").GetComponent<Text>();
+            item.text2 = rowTransform.Find("2").GetComponent<Text>();
+            item.text3 = rowTransform.Find("3").GetComponent<Text>();
             buttonPool.Add(item);
         }
         for (int i = 0; i < buttonPool.Count; i++)

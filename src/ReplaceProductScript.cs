@@ -592,14 +592,14 @@ public class ReplaceProductScript : MonoBehaviour {
 
 						ShareMethods.RefreshFloor(_2DBox, _FloorPoint, false);
 					}
-					float num1;
-					float num2;
-					ChangeFloorMaterial.getFloorWidthAndHeight(_room, out num1, out num2);
+					float floorWidth;
+					float floorHeight;
+					ChangeFloorMaterial.getFloorWidthAndHeight(_room, out floorWidth, out floorHeight);
                     if (_3DBox != null)
 					{
 						ChangeFloorMaterial.changeFloorMaterial(_3DBox, false);
 						_3DBox.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
-						ShareMethods.Refresh3DFloorMesh(_3DBox, num1, num2, true);
+						ShareMethods.Refresh3DFloorMesh(_3DBox, floorWidth, floorHeight, true);
 					}
 
 					if (_2DBox != null)
@@ -628,7 +628,7 @@ public class ReplaceProductScript : MonoBehaviour {
 							}
 						}
 						_2DBox.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
-						ShareMethods.Refresh2DFloorMesh(_2DBox, num1, num2);
+						ShareMethods.Refresh2DFloorMesh(_2DBox, floorWidth, floorHeight);
 
 						if (_room.FloorTex != null && _room.FloorTex.ProductID != null && _room.FloorTex.ProductID.Length > 0)
 						{
@@ -1123,24 +1123,24 @@ public class ReplaceProductScript : MonoBehaviour {
                 _ydto.WallTex.ProductID = proDto.ID;
                 _ydto.WallTex.ProductTexURL = proDto.FloorTexturedownloadURL;
                 _ydto.WallTex.TexColor = null;
-                GameObject go = ShareMethods.GetProduct3DGObj(_ydto.WallTex.GUID);
-                if (go != null && go.GetComponent<Renderer>() != null && go.GetComponent<Renderer>().materials != null)
+                GameObject wallBand = ShareMethods.GetProduct3DGObj(_ydto.WallTex.GUID);
+                if (wallBand != null && wallBand.GetComponent<Renderer>() != null && wallBand.GetComponent<Renderer>().materials != null)
                 {
-                    go.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
+                    wallBand.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
                 }
 
                 // The wall band's extra top pieces are named by its texture GUID plus "panding1"
                 // or "panding2".
-                GameObject go2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, _ydto.WallTex.GUID + "panding1");
-                if (go2 != null && go2.GetComponent<Renderer>() != null && go2.GetComponent<Renderer>().materials != null)
+                GameObject bandTop1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, _ydto.WallTex.GUID + "panding1");
+                if (bandTop1 != null && bandTop1.GetComponent<Renderer>() != null && bandTop1.GetComponent<Renderer>().materials != null)
                 {
-                    go2.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
+                    bandTop1.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
                 }
 
-                GameObject go3 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, _ydto.WallTex.GUID + "panding2");
-                if (go3 != null && go3.GetComponent<Renderer>() != null && go3.GetComponent<Renderer>().materials != null)
+                GameObject bandTop2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, _ydto.WallTex.GUID + "panding2");
+                if (bandTop2 != null && bandTop2.GetComponent<Renderer>() != null && bandTop2.GetComponent<Renderer>().materials != null)
                 {
-                    go3.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
+                    bandTop2.GetComponent<Renderer>().material.mainTexture = loaderObjectTexture;
                 }
             }
         }
@@ -1167,12 +1167,12 @@ public class ReplaceProductScript : MonoBehaviour {
             List<RoomWallDto> _wallList = new List<RoomWallDto>();
             // Each wall's state is snapshotted to JSON before anything changes, so the undo step
             // can restore it. _room is not null-checked.
-            foreach (RoomWallDto wall1 in ShareMethods.currentProgramData.WallList)
+            foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
             {
-                if (wall1 != null && wall1.DeleteStatus != 1 && _room.WallGUIDList.Contains(wall1.gUID))
+                if (wall != null && wall.DeleteStatus != 1 && _room.WallGUIDList.Contains(wall.gUID))
                 {
-                    _wallList.Add(wall1);
-                    oldWallAssetDtoJson.Add(JsonConvert.SerializeObject(wall1));
+                    _wallList.Add(wall);
+                    oldWallAssetDtoJson.Add(JsonConvert.SerializeObject(wall));
                 }
             }
 
