@@ -1244,7 +1244,7 @@ public class DistanceLineController : MonoBehaviour
         {
             var tempDistanceGobj = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, current.name);
 
-            float num = 0;
+            float distance = 0;
 
             UILabel numLabel;
             if (tempDistanceGobj != null)
@@ -1252,7 +1252,7 @@ public class DistanceLineController : MonoBehaviour
                 numLabel = tempDistanceGobj.GetComponentInChildren<UILabel>();
                 if (numLabel != null)
                 {
-                    float.TryParse(numLabel.text, out num);
+                    float.TryParse(numLabel.text, out distance);
                 }
             }
 
@@ -1262,13 +1262,13 @@ public class DistanceLineController : MonoBehaviour
             // CSencesController.
             if (ShareMethods.curDeviceType == MyDeviceType.Android)
             {
-                ZFTools._UserSetMargineLineDistance(num.ToString(),null);
+                ZFTools._UserSetMargineLineDistance(distance.ToString(),null);
             }
             else
             {
                 DistanceLineData data = new DistanceLineData();
                 data.Direction = tempState ? 1 : 2;
-                data.Distance = num;
+                data.Distance = distance;
                 data.wallGUID = anotherGame.name;
                 data.SelectGUID = HouseAnchor.name;
 
@@ -1294,7 +1294,7 @@ public class DistanceLineController : MonoBehaviour
             {
                 var tempDistanceGobj = ShareMethods.GetSubGameObjectBySubName(DrawRoomScript.drawRoomScript.biaoChi, current.name);
 
-                float num = 0;
+                float distance = 0;
 
                 UILabel numLabel;
                 if (tempDistanceGobj != null)
@@ -1302,7 +1302,7 @@ public class DistanceLineController : MonoBehaviour
                     numLabel = tempDistanceGobj.GetComponentInChildren<UILabel>();
                     if (numLabel != null)
                     {
-                        float.TryParse(numLabel.text, out num);
+                        float.TryParse(numLabel.text, out distance);
                     }
                 }
 
@@ -1310,13 +1310,13 @@ public class DistanceLineController : MonoBehaviour
 
                 if (ShareMethods.curDeviceType == MyDeviceType.Android)
                 {
-                    ZFTools._UserSetMargineLineDistance(num.ToString(), null);
+                    ZFTools._UserSetMargineLineDistance(distance.ToString(), null);
                 }
             else
                 {
                     DistanceLineData data = new DistanceLineData();
                     data.Direction = tempState ? 1 : 2;
-                    data.Distance = num;
+                    data.Distance = distance;
                     data.wallGUID = anotherGame.name;
                     data.SelectGUID = HouseAnchor.name;
 
