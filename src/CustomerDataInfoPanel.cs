@@ -254,9 +254,9 @@ public class CustomerDataInfoPanel : UIView
         }
     }
 
-    void CompanyPictureBack(Texture2D texture, string companyImagePath, bool flag)
+    void CompanyPictureBack(Texture2D texture, string companyImagePath, bool succeeded)
     {
-        if (flag)
+        if (succeeded)
         {
             logoImage.texture = texture;
             texture.filterMode = FilterMode.Trilinear;
@@ -294,9 +294,9 @@ public class CustomerDataInfoPanel : UIView
         }
     }
 
-    void HeadPictureBack(Texture2D texture, string headImagePath, bool flag)
+    void HeadPictureBack(Texture2D texture, string headImagePath, bool succeeded)
     {
-        if (flag)
+        if (succeeded)
         {
             headImage.texture = texture;
             headImageKey = headImagePath;
