@@ -25,8 +25,8 @@ public class MobileDragMouse : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         // the InverseTransformPoint result below.
         DrawRoomScript.drawRoomScript.magnifierObj.transform.parent = GlobalObject.houseAnchor.transform; // 改变放大器父对象
         Vector3 world = ShareMethods.EvnorenScreenToWorldPoint(Input.mousePosition, GlobalObject.camera2D);
-        Vector3 vector3 = GlobalObject.houseAnchor.transform.InverseTransformPoint(world);
-        Vector2 point = new Vector2(vector3.x, vector3.y);
+        Vector3 localPoint = GlobalObject.houseAnchor.transform.InverseTransformPoint(world);
+        Vector2 point = new Vector2(localPoint.x, localPoint.y);
         DrawRoomScript.drawRoomScript.magnifierObj.transform.localPosition = new Vector3(point.x, point.y, -200); // 设置放大器本地坐标
         DrawRoomScript.drawRoomScript.magnifierObj.transform.localScale = new Vector3(1f, 1f, 1f); // 设置放大器大小
         DragPoingOrWall.current.SetMagnifyCamera(); // 显示放大镜内容
@@ -43,8 +43,8 @@ public class MobileDragMouse : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         transform.position = Input.mousePosition;
         DrawHouseImage.current.ListenDragAtEdgeEvent();
         Vector3 world = ShareMethods.EvnorenScreenToWorldPoint(Input.mousePosition, GlobalObject.camera2D);
-        Vector3 vector3 = GlobalObject.houseAnchor.transform.InverseTransformPoint(world);
-        Vector2 point = new Vector2(vector3.x, vector3.y);
+        Vector3 localPoint = GlobalObject.houseAnchor.transform.InverseTransformPoint(world);
+        Vector2 point = new Vector2(localPoint.x, localPoint.y);
         DrawRoomScript.drawRoomScript.magnifierObj.transform.localPosition = new Vector3(point.x,point.y,-200); // 设置放大器本地坐标
     }
 
@@ -103,12 +103,12 @@ public class MobileDragMouse : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             CSencesController.Instance.fnStartDrawHouse(false);
             DrawHouseImage.current.DestoryTip();
             MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.SetActive(true);
-            ContentSizeFitter[] array= MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.GetComponentsInChildren<ContentSizeFitter>();
+            ContentSizeFitter[] fitters= MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.GetComponentsInChildren<ContentSizeFitter>();
             // Rebuilding at once applies the fitted sizes this frame, before the tip is placed
             // over the pointer.
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < fitters.Length; i++)
             {
-                UnityEngine.UI.LayoutRebuilder.ForceRebuildLayoutImmediate(array[i].transform.GetComponent<RectTransform>());
+                UnityEngine.UI.LayoutRebuilder.ForceRebuildLayoutImmediate(fitters[i].transform.GetComponent<RectTransform>());
             }
             MobileUIManager.GetWindow<MobileTipPanel>().SliderDrawTip.transform.position = new Vector3(Input.mousePosition.x, Input.mousePosition.y+103,0);
             WallCenterLineDrawScript.current.OnTapDrawRoomPoint(Input.mousePosition);

@@ -241,9 +241,9 @@ public class QuotationProductNode : MonoBehaviour
                 DetailsInfo detailsInfo = GetReadInfo(data[i].RoomGUID, data[i].ID, data[i].PriceID);
                 // Saved user edits win over the source data when a matching entry with an ID
                 // exists.
-                bool flag = (detailsInfo == null || string.IsNullOrEmpty(detailsInfo.ID))?true:false;
-                node[i].nameInput.text = flag?data[i].Name:detailsInfo.Name;
-                node[i].sizeInput.text = flag ? data[i].GuiGe : detailsInfo.GuiGe;
+                bool noSavedEdit = (detailsInfo == null || string.IsNullOrEmpty(detailsInfo.ID))?true:false;
+                node[i].nameInput.text = noSavedEdit?data[i].Name:detailsInfo.Name;
+                node[i].sizeInput.text = noSavedEdit ? data[i].GuiGe : detailsInfo.GuiGe;
                 if (!string.IsNullOrEmpty(data[i].imageurl))
                 {
                     // The coroutine is kept so it can be stopped when data changes or the node
@@ -332,7 +332,7 @@ public class QuotationProductNode : MonoBehaviour
                 }
                 
                 node[i].unitText.text =  data[i].unit;
-                node[i].numberInput.text =flag ? data[i].count.ToString():detailsInfo.count.ToString();
+                node[i].numberInput.text =noSavedEdit ? data[i].count.ToString():detailsInfo.count.ToString();
                 node[i].priceInput.text = data[i].price.ToString("F2");
                 node[i].amountText.text = (data[i].price *data[i].count).ToString("F2");
 
@@ -347,7 +347,7 @@ public class QuotationProductNode : MonoBehaviour
                     if (int.TryParse(data[i].PriceID, out priceId))
                     {
                         string des = string.IsNullOrEmpty(data[i].MaterialDescription)?PCDatabase.pcDatabase.GetPriceDescription(priceId):data[i].MaterialDescription;
-                        if (string.IsNullOrEmpty(des)&&!flag)
+                        if (string.IsNullOrEmpty(des)&&!noSavedEdit)
                         {
                             des = detailsInfo.Description;
                         }
