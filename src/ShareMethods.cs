@@ -1093,10 +1093,10 @@ public partial class ShareMethods : MonoBehaviour
 		while (triangles == null && maxLoop <= inPointsL.Count - 1)
 		{
 			//点的点交换
-			Vector3 vector3 = inPointsL[0];
+			Vector3 firstPoint = inPointsL[0];
 			maxLoop += 1;
-			inPointsL.Remove(vector3);//首位
-			inPointsL.Add(vector3);//末尾添加
+			inPointsL.Remove(firstPoint);//首位
+			inPointsL.Add(firstPoint);//末尾添加
 
 			triangulation = new PolygonTool.Triangulation(inPointsL);
 			if (is3D)

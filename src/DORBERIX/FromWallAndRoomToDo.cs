@@ -13,25 +13,25 @@ namespace DORBERIX
         /// </summary>
         public static bool IfTwoWallOnSameLine(AthenaWall OneWall, AthenaWall TwoWall)
         {
-            bool flag = false;
+            bool sharesEndpoint = false;
             if (OneWall.StartingPointData.GUID.Equals(TwoWall.StartingPointData.GUID))
             {
-                flag = true;
+                sharesEndpoint = true;
             }
 
             if (OneWall.StartingPointData.GUID.Equals(TwoWall.EndingPointData.GUID))
             {
-                flag = true;
+                sharesEndpoint = true;
             }
             if (OneWall.EndingPointData.GUID.Equals(TwoWall.StartingPointData.GUID))
             {
-                flag = true;
+                sharesEndpoint = true;
             }
             if (OneWall.EndingPointData.GUID.Equals(TwoWall.EndingPointData.GUID))
             {
-                flag = true;
+                sharesEndpoint = true;
             }
-            return flag;
+            return sharesEndpoint;
         }
 
         /// <summary>

@@ -307,19 +307,19 @@ namespace GaiaDrawingEnginee.Attachment
         public bool canDragToOtherWall()
         {
             // Starts as false, and no branch ever sets it to true, so this always returns false.
-            bool flag = false;
+            bool canDrag = false;
 
             // 入口门，直接不能拖走
             if (IsEntrance)
             {
-                flag = false;
+                canDrag = false;
             }
             // 如果有另外一个wall也在拖走路径上， 挂两个墙的，直接不能拖走
             else if (!string.IsNullOrEmpty(AttachedWallFaceGUID) && !string.IsNullOrEmpty(AttachedWallBackGUID))
             {
-                flag = false;
+                canDrag = false;
             }
-            return flag;
+            return canDrag;
         }
 
         internal void Delete()
