@@ -50,8 +50,7 @@ public class UnityToPC : MonoBehaviour
     {
         // str must parse as an integer, or int.Parse throws. Values other than 0, 1 and 2 skip the
         // switch but still refresh DrawSpriteChange.
-        int num = int.Parse(str);
-        switch (num)
+        switch (int.Parse(str))
         {
             case 0:
                 // This branch returns before DrawSpriteChange at the end, because the scene is
