@@ -986,10 +986,10 @@ public class LeftMenuManger : UIBase
             {
                 if (temp.SubCategorys == null || temp.SubCategorys.Count == 0)
                 {
-                    GameObject b = Instantiate(MineNoBtn);
-                    b.transform.SetParent(contentArr[1].transform);
-                    b.transform.localEulerAngles = Vector3.zero;
-                    b.transform.localScale = Vector3.one;
+                    GameObject noItemBtn = Instantiate(MineNoBtn);
+                    noItemBtn.transform.SetParent(contentArr[1].transform);
+                    noItemBtn.transform.localEulerAngles = Vector3.zero;
+                    noItemBtn.transform.localScale = Vector3.one;
                     return;
                 }
             }
@@ -1933,24 +1933,24 @@ public class LeftMenuManger : UIBase
                                 Transform ttt = _go.transform.Find("recordID");
                                 if (ttt != null)
                                 {
-                                    Transform ttt1 = _go.transform.Find("recordID").Find("ID");
-                                    if (ttt1 != null)
+                                    Transform idNode = _go.transform.Find("recordID").Find("ID");
+                                    if (idNode != null)
                                     {
                                         _go.transform.Find("recordID").Find("ID").name = data.Result.Products[i].ID.ToString();
                                     }
                                     if (data.Result.Products[i] != null && !string.IsNullOrEmpty(data.Result.Products[i].ButtonImageUrl))
                                     {
-                                        Transform ttt2 = _go.transform.Find("recordID").Find("ButtonImageUrl");
-                                        if (ttt2 != null)
+                                        Transform imageUrlNode = _go.transform.Find("recordID").Find("ButtonImageUrl");
+                                        if (imageUrlNode != null)
                                         {
                                             _go.transform.Find("recordID").Find("ButtonImageUrl").name = data.Result.Products[i].ButtonImageUrl;
                                         }
                                     }
                                 }
-                                Transform transform = _go.transform.Find("Image");
-                                if (transform != null)
+                                Transform imageTransform = _go.transform.Find("Image");
+                                if (imageTransform != null)
                                 {
-                                    Image image = transform.GetComponent<Image>();
+                                    Image image = imageTransform.GetComponent<Image>();
                                     if (data.Result.Products[i] != null && !string.IsNullOrEmpty(data.Result.Products[i].ButtonImageUrl) && gameObject.activeSelf)
                                     {
                                         DownLoadUIManger.Instance.DownLoadTexture(data.Result.Products[i].ButtonImageUrl, image, data.Result.Products[i].ID.ToString());
@@ -2016,14 +2016,14 @@ public class LeftMenuManger : UIBase
     {
         if (DisplayLogoOnDesign && !string.IsNullOrEmpty(logoPath) && ZFTools.isExit(logoPath))
         {
-            Transform transform = go.transform.Find("logo").Find("logo");
-            if (transform != null)
+            Transform logoTransform = go.transform.Find("logo").Find("logo");
+            if (logoTransform != null)
             {
-                transform.gameObject.SetActive(true);
+                logoTransform.gameObject.SetActive(true);
                 Texture logosprite = ZFTools.ReadTexture(logoPath);
                 if (logosprite != null)
                 {
-                    transform.GetComponent<RawImage>().texture = logosprite;
+                    logoTransform.GetComponent<RawImage>().texture = logosprite;
                     logosprite.filterMode = FilterMode.Trilinear;
                     int _width = logosprite.width;
                     int _height = logosprite.height;
@@ -2031,11 +2031,11 @@ public class LeftMenuManger : UIBase
                     float _LogoButtonHeight = 20;
                     if (_LogoButtonWidth / (_width) * _height > _LogoButtonHeight)
                     {
-                        transform.GetComponent<RectTransform>().sizeDelta = new Vector2(_LogoButtonHeight / _height * _width, _LogoButtonHeight);
+                        logoTransform.GetComponent<RectTransform>().sizeDelta = new Vector2(_LogoButtonHeight / _height * _width, _LogoButtonHeight);
                     }
                     else
                     {
-                        transform.GetComponent<RectTransform>().sizeDelta = new Vector2(_LogoButtonWidth, (_LogoButtonWidth / (_width) * _height));
+                        logoTransform.GetComponent<RectTransform>().sizeDelta = new Vector2(_LogoButtonWidth, (_LogoButtonWidth / (_width) * _height));
                     }
                 }
             }

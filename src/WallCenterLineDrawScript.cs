@@ -937,7 +937,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
             if (clickRelationAthenaWalls.GetComponent<UILabel>() != null)
             {
                 ShareMethods.shareMethods.AddLogStrMessage("OnTapWallOrPoint 00 11");
-                int num = 0;
+                int combinedWallSize = 0;
                 if (DrawRoomScript.drawRoomScript.ontapGObj != null && DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("Point"))
                 {
                     if (clickRelationAthenaWalls.transform.parent != null && clickRelationAthenaWalls.transform.parent.parent != null)
@@ -980,7 +980,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
                                                     {
                                                         int.TryParse(_tempWallGObj_B.GetComponentInChildren<UILabel>().text, out _tempWallSize);
                                                     }
-                                                    num = _wallSize + _tempWallSize;
+                                                    combinedWallSize = _wallSize + _tempWallSize;
                                                     break;
                                                 }
                                             }
@@ -1010,7 +1010,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
                                                     {
                                                         int.TryParse(_tempWallGObj_B.GetComponentInChildren<UILabel>().text, out _tempWallSize);
                                                     }
-                                                    num = _wallSize + _tempWallSize;
+                                                    combinedWallSize = _wallSize + _tempWallSize;
                                                     break;
                                                 }
                                             }
@@ -1048,7 +1048,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
                 }
                 ShareMethods.shareMethods.AddLogStrMessage("OnTapWallOrPoint 00 44");
                 UILabel wallLable = clickRelationAthenaWalls.GetComponent<UILabel>();
-                WallSizeController.Instance.InitLabelCompent(wallLable, false, num, openInputNumberPanel);
+                WallSizeController.Instance.InitLabelCompent(wallLable, false, combinedWallSize, openInputNumberPanel);
                 if (wallSelectAlertGObjs != null)
                 {
                     ShareMethods.currentProgramData.displayedWallSelectAlert = 1;
