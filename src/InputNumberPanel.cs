@@ -142,9 +142,9 @@ public class InputNumberPanel : MonoBehaviour
 				return;
 				
 			}
-			int num = 0;
+			int enteredSize = 0;
 			if (IsChangeWall == true &&
-			    int.TryParse(Temp,out num) == true &&
+			    int.TryParse(Temp,out enteredSize) == true &&
 			    (int.Parse(Temp) <changePointWallMinNum || int.Parse(Temp)>1000000)
 			    ) //判断是否改变墙面
 			{
@@ -154,7 +154,7 @@ public class InputNumberPanel : MonoBehaviour
 			}
 
 			// A maxNum of 0 or less turns off the wall length limit.
-			if (IsChangeWall == true &&int.TryParse(Temp,out num)==true&& changePointWallMaxNum>0 && int.Parse(Temp)>changePointWallMaxNum) //判断是否改变墙面
+			if (IsChangeWall == true &&int.TryParse(Temp,out enteredSize)==true&& changePointWallMaxNum>0 && int.Parse(Temp)>changePointWallMaxNum) //判断是否改变墙面
 			{
 				CSencesController.Instance.fnNewAlertCommonToast3DToIOS("您输入的尺寸超过了墙面总长度"+changePointWallMaxNum+"，请重新输入",0);
 				return;
@@ -339,21 +339,21 @@ public class InputNumberPanel : MonoBehaviour
 			}
 		}
 		//限制点击的范围
-		int val;
+		int enteredSize;
 		// Colour check runs every frame: red when out of range or, in the tutorial, above 6000 or
 		// not 5700; green otherwise.
-		bool result = int.TryParse(Temp, out val);
+		bool isNumber = int.TryParse(Temp, out enteredSize);
 		if (IsChangeWall)
 		{
-			if (!result|| val < changePointWallMinNum || val > 1000000 || MobileGuid.IsMobileGuid && val > 6000)
+			if (!isNumber|| enteredSize < changePointWallMinNum || enteredSize > 1000000 || MobileGuid.IsMobileGuid && enteredSize > 6000)
 			{
 				input.color = Color.red;
 			}
-			else if ( result && changePointWallMaxNum > 0 && val > changePointWallMaxNum)
+			else if ( isNumber && changePointWallMaxNum > 0 && enteredSize > changePointWallMaxNum)
 			{
 				input.color = Color.red;
 			}
-			else if (MobileGuid.IsMobileGuid && val != 5700)
+			else if (MobileGuid.IsMobileGuid && enteredSize != 5700)
 			{
 				input.color = Color.red;
 			}
