@@ -161,7 +161,7 @@ public class DragPoingOrWall : MonoBehaviour
 
             // The coordinate is stored as "x_y". A value without an underscore would throw here.
             string[] vs = p.coordinate.Split('_');
-            Vector2 v2 = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(vs[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(vs[1]));
+            Vector2 productPos = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(vs[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(vs[1]));
 
             DragBeginWallProDto guashiDto = new DragBeginWallProDto();
             guashiDto.roomPro = p;
@@ -186,10 +186,10 @@ public class DragPoingOrWall : MonoBehaviour
             }
 
             bool result = false;
-            Vector2 vr = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(bPoint.MyV2(), ePoint.MyV2(), v2, out result);
+            Vector2 vr = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(bPoint.MyV2(), ePoint.MyV2(), productPos, out result);
 
             guashiDto.marginBP = Vector2.Distance(vr, bPoint.MyV2());
-            guashiDto.marginWall = Vector2.Distance(vr, v2);
+            guashiDto.marginWall = Vector2.Distance(vr, productPos);
             allguashiDics.Add(guashiDto);
         }
         // getWallDic and getPointDic are cleared after use. That is only harmless if they return
@@ -218,8 +218,8 @@ public class DragPoingOrWall : MonoBehaviour
             RoomPointDto Bpoint = pointDic[wall.BeginPointGUID];
             //设置距离墙线起点的X,Y 坐标
 
-            Vector2 v2 = ShareMethods.GetDisStartPointLocation(roomProduct.wallGUID, dto.marginBP);
-            if (float.IsNaN(v2.x) || float.IsNaN(v2.y))
+            Vector2 productPos = ShareMethods.GetDisStartPointLocation(roomProduct.wallGUID, dto.marginBP);
+            if (float.IsNaN(productPos.x) || float.IsNaN(productPos.y))
                 continue;
 
             RoomDto rM = null;
@@ -228,7 +228,7 @@ public class DragPoingOrWall : MonoBehaviour
 
             // Side A of the wall takes vArr[2] and side B takes vArr[1]. Each pair is checked for
             // NaN first; if either point is NaN, the coordinate and room stay unchanged.
-            Vector2[] vArr = DrawRoomScript.drawRoomScript.shareMathD.getp(Bpoint.MyV2(), v2, dto.marginWall);
+            Vector2[] vArr = DrawRoomScript.drawRoomScript.shareMathD.getp(Bpoint.MyV2(), productPos, dto.marginWall);
             if (rM != null && dto.inWallMeshARoom)
             {
                 if (!float.IsNaN(vArr[2].x) && !float.IsNaN(vArr[2].y) && !float.IsNaN(vArr[3].x) && !float.IsNaN(vArr[3].y))
@@ -249,7 +249,7 @@ public class DragPoingOrWall : MonoBehaviour
             
             // The angle is reset even when the coordinate was not updated, so a product's angle
             // can change while its position stays the same.
-            roomProduct.angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(Bpoint.MyV2(), v2);
+            roomProduct.angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(Bpoint.MyV2(), productPos);
         }
         wallDic.Clear();
         pointDic.Clear();
@@ -371,12 +371,12 @@ public class DragPoingOrWall : MonoBehaviour
         if (DrawRoomScript.drawRoomScript.magnifierObj.transform.parent.gameObject == GlobalObject.points)
         {
             Vector3 houseScale = GlobalObject.houseAnchor.transform.localScale;
-            float num;
+            float magnifierScale;
             if (houseScale.x < 1)
-                num = 1;
+                magnifierScale = 1;
             else
-                num = 1.5f;
-            Vector3 magnifierObjScale = new Vector3(num / houseScale.x, num / houseScale.y, num / houseScale.z);
+                magnifierScale = 1.5f;
+            Vector3 magnifierObjScale = new Vector3(magnifierScale / houseScale.x, magnifierScale / houseScale.y, magnifierScale / houseScale.z);
             DrawRoomScript.drawRoomScript.magnifierObj.transform.localScale = magnifierObjScale;
         }
 
