@@ -106,13 +106,13 @@ public class ClickFurnitureGroupPanel :UIBase
     /// 添加收藏
     /// </summary>
     void AddFaviroutCallBack(bool state, defaultData data) {
-        bool flag = data.IsOperationSuccess;
+        bool succeeded = data.IsOperationSuccess;
     }
     /// <summary>
     /// 删除收藏
     /// </summary>
     void DelFaviroutCallBack(bool state, DelFavoriteResponeData data) {
-        bool flag = data.ActionResult.Result.Equals("Success");
+        bool succeeded = data.ActionResult.Result.Equals("Success");
     }
     public override void Init()
     {
@@ -168,18 +168,18 @@ public class ClickFurnitureGroupPanel :UIBase
             // Step forward before sending, so the first click already sends the state after the
             // current one.
             EnumIndex++;
-            string val= ((MirrorEnum)(EnumIndex % 4)).ToString();
+            string mirrorName= ((MirrorEnum)(EnumIndex % 4)).ToString();
             // Drops the first character of the enum name, the "a" prefix that Initialized adds
             // when parsing.
-            string value = val.Substring(1, val.Length - 1);
+            string value = mirrorName.Substring(1, mirrorName.Length - 1);
             Mirror(value);
         });
         favroiteBtn.onClick.AddListener(() => {
             if (!isOper) return;
             isOper = false;
             // The message is picked from the state before the toggle.
-            string str = !FavrioutState?"收藏组合":"取消收藏组合";
-            CUserInterface.userInterface.fnFavoriteGroup(str);
+            string message = !FavrioutState?"收藏组合":"取消收藏组合";
+            CUserInterface.userInterface.fnFavoriteGroup(message);
             FavrioutState = !FavrioutState;
         });
         UndoGroupBtn.onClick.AddListener(() =>
