@@ -372,12 +372,12 @@ public class PersonHomePanel : UIView
          VersionChangeBtn2.interactable = false;
         // The caller passes the alpha of CiveText: alpha 1 means the first range is shown fully
         // lit, so the request asks for range 1; any other alpha asks for range 0. Example: alpha
-        // 0.5 gives temp 1, alpha 1 gives temp 0.
-        int temp = value == 1 ? 0 : 1;
+        // 0.5 gives rangeType 1, alpha 1 gives rangeType 0.
+        int rangeType = value == 1 ? 0 : 1;
         // Kept until the server answers, because CurrentRangeType is only changed in
         // RangeTypeCallBack after a successful reply.
-        rangeTypeIndex = temp;
-        PCController.pcController.personUpdateRangeType(temp, RangeTypeCallBack);
+        rangeTypeIndex = rangeType;
+        PCController.pcController.personUpdateRangeType(rangeType, RangeTypeCallBack);
     }
     /// <summary>
     /// 偏好点击（执行切换）

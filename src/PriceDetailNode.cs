@@ -21,15 +21,15 @@ public class PriceDetailNode : MonoBehaviour
         set
         {
             mMaterialDesTxt.text = string.Format("{0}", value.MaterialDescription);
-            var str = mMaterialDesTxt.text.Split('\n');
-            int num = 0;
-            for (int i = 0; i < str.Length; i++)
+            var lines = mMaterialDesTxt.text.Split('\n');
+            int lineCount = 0;
+            for (int i = 0; i < lines.Length; i++)
             {
                 // Assumes about 23 characters per visual line, so 50 characters counts as 3 lines.
-                num += Mathf.CeilToInt(str[i].Length / 23.0f);
+                lineCount += Mathf.CeilToInt(lines[i].Length / 23.0f);
             }
             // A single line keeps a height of 35; more lines get 20 each, e.g. 3 lines gives 60.
-            MaterialTrans.sizeDelta = new Vector2(MaterialTrans.sizeDelta.x, num > 1 ? 20 * num : 35);
+            MaterialTrans.sizeDelta = new Vector2(MaterialTrans.sizeDelta.x, lineCount > 1 ? 20 * lineCount : 35);
             mCodeTxt.text = string.Format("{0}", value.ProductCode);
             mUnitTxt.text = string.Format("{0}", unit);
             mVolumeTxt.text = string.Format("{0}", value.VolumeCubicMeter);

@@ -124,10 +124,10 @@ public class SingleDetailItem : UIView
         private set
         {
             isContailsHtml = value;
-            bool b = string.IsNullOrEmpty(value);
-            browserPanel.SetActive(!b);
-            detailsPanel.SetActive(b);
-            if (!b)
+            bool noHtml = string.IsNullOrEmpty(value);
+            browserPanel.SetActive(!noHtml);
+            detailsPanel.SetActive(noHtml);
+            if (!noHtml)
             {
                 browser.Url = value;
             }
@@ -1465,15 +1465,15 @@ public class SingleDetailItem : UIView
     {
         get
         {
-            int num = 0;
+            int totalCount = 0;
             if (DetailInfo != null)
             {
                 foreach (var item in DetailInfo)
                 {
-                    num += item.count;
+                    totalCount += item.count;
                 }
             }
-            return num;
+            return totalCount;
         }
     }
 

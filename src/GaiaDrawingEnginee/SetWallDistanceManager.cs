@@ -707,20 +707,20 @@ namespace GaiaDrawingEnginee
             {
                 if (_point == mWall.EndingPoint)
                 {
-                    var result = new Vector3(_newEndPoint.x, _point.ToVector3().y, _newEndPoint.y);
-                    _point.MoveTo(result);
+                    var newPosition = new Vector3(_newEndPoint.x, _point.ToVector3().y, _newEndPoint.y);
+                    _point.MoveTo(newPosition);
                     return;
                 }
 
                 if (type == _ChangeDistanceType.XAxis)
                 {
-                    var result = new Vector3(_point.ToVector3().x - differenceX, _point.ToVector3().y, _point.ToVector3().z);
-                    _point.MoveTo(result);
+                    var newPosition = new Vector3(_point.ToVector3().x - differenceX, _point.ToVector3().y, _point.ToVector3().z);
+                    _point.MoveTo(newPosition);
                 }
                 else
                 {
-                    var result = new Vector3(_point.ToVector3().x, _point.ToVector3().y, _point.ToVector3().z - differenceY);
-                    _point.MoveTo(result);
+                    var newPosition = new Vector3(_point.ToVector3().x, _point.ToVector3().y, _point.ToVector3().z - differenceY);
+                    _point.MoveTo(newPosition);
                 }
             });
         }
