@@ -659,7 +659,7 @@ public class AIRoomManager : MonoBehaviour
 				if (product.DeleteStatus != 1) {
 					if (product.RoomDtoGuid != null && product.RoomDtoGuid.Contains (currentRoom.gUID)) {   //首先判断产品是否是属于这个放置的房间
 						if (ShareMethods.GetProduct3DGObj (product.gUID) != null) {
-							var obj = ShareMethods.GetProduct3DGObj (product.gUID);  //判断本地是否有，且首页没有，然后判断首页是否显示该产品
+							var productObj = ShareMethods.GetProduct3DGObj (product.gUID);  //判断本地是否有，且首页没有，然后判断首页是否显示该产品
 							//新的组合状态的group和组合提示的group暂时应该只有一层，所以解析后是在扫描产品的父节点，查看父节点的guid与group的guid的关系来判断是不是组合
 
 							//重新放置模型到group下 note：果断最简单的方法
@@ -672,11 +672,11 @@ public class AIRoomManager : MonoBehaviour
 									//组节点未创建，需要创建，先创建空物体
 									GroupController.Instance.addGroupParentNodeIn3D (group);
 								}
-								if (obj != null) {
+								if (productObj != null) {
 									GameObject groupNodeObj = GroupController.Instance.getGroupNodeObjIn3D (group.GUID);
-									obj.transform.parent = groupNodeObj.transform;
+									productObj.transform.parent = groupNodeObj.transform;
 									string[] cs = product.coordinate.Split ('_');  //获得坐标位置
-									obj.transform.localPosition = new Vector3 (float.Parse (cs [0]) / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, float.Parse (cs [1]) / ShareMethods.exceptNum);
+									productObj.transform.localPosition = new Vector3 (float.Parse (cs [0]) / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, float.Parse (cs [1]) / ShareMethods.exceptNum);
 								}
 							}
 						} else {   
@@ -696,10 +696,10 @@ public class AIRoomManager : MonoBehaviour
 							// matching entry in allProducts.
 							if (cD3Dto.ModelList.Count > 0) {  //判断是否换产品
 								if (cD3Dto.ModelList [0].ID != product.ModelID) {
-									ProductModels str = CSencesController.Instance.fnGetProductModels (product.ModelID);
-									str.ModelMakeUPList = new List<ProductModelTextures> ();
-									str.ModelMakeUPList.Add (CSencesController.Instance.fnGetProductModelTextures (product.MakeupID));
-									cD3Dto.ModelList [0] = str;
+									ProductModels productModel = CSencesController.Instance.fnGetProductModels (product.ModelID);
+									productModel.ModelMakeUPList = new List<ProductModelTextures> ();
+									productModel.ModelMakeUPList.Add (CSencesController.Instance.fnGetProductModelTextures (product.MakeupID));
+									cD3Dto.ModelList [0] = productModel;
 								} else {  //判断是否换皮肤
 									if (cD3Dto.ModelList [0].ModelMakeUPList.Count > 0) {
 										if (cD3Dto.ModelList [0].ModelMakeUPList [0].ID != product.MakeupID) {

@@ -62,8 +62,8 @@ public class CustomDrawCreateObj : MonoBehaviour
         float distance = Vector2.Distance(sV2, eV2);
         // The texture repeats once every 5 units, so a 23 unit line tiles 4 times and keeps its
         // dash size.
-        int num = (int)distance / 5;
-        CreateWallTxt.GetComponent<UITexture>().uvRect = new Rect(0f, 0f, (float)num, 1);
+        int dashCount = (int)distance / 5;
+        CreateWallTxt.GetComponent<UITexture>().uvRect = new Rect(0f, 0f, (float)dashCount, 1);
         CreateWallTxt.GetComponent<UITexture>().GetComponent<UIWidget>().width = (int)distance;
         float curAngle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(sV2, eV2);
         // The added 180 degrees matches the rotation used by the wall marks, so the line runs from

@@ -325,7 +325,7 @@ public class DrawCastingBase : MonoBehaviour
         }
         List<int> trianglesList = new List<int>();
 
-        int num = 2;
+        int vertexStep = 2;
         int BundleCount = 0;
         for (int i = 0; i < vexArr.Count / 2 - 1; i++)
         {
@@ -336,7 +336,7 @@ public class DrawCastingBase : MonoBehaviour
             trianglesList.Add(BundleCount + 2);
             trianglesList.Add(BundleCount + 3);
 
-            BundleCount = BundleCount + num;
+            BundleCount = BundleCount + vertexStep;
         }
         _ArdWall3D.GetComponent<MeshFilter>().mesh = ShareMethods.DrawMesh(vexArr.ToArray(), yV2.ToArray(), trianglesList.ToArray());
         _ArdWall3D.AddComponent<MeshCollider>();

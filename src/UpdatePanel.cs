@@ -190,8 +190,8 @@ public class UpdatePanel : UIView
             if (passedTime >= fpsByDeltatime)
             {
                 passedTime = 0;
-                double num = (this.Curprogress - this.lastprogress) * 0.01 * M * 1000;
-                SpeedText.text = ((int)num).ToString() + "kb/s";
+                double speed = (this.Curprogress - this.lastprogress) * 0.01 * M * 1000;
+                SpeedText.text = ((int)speed).ToString() + "kb/s";
                 lastprogress = Curprogress;
             }
         }

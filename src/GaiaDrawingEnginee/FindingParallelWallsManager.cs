@@ -11,12 +11,12 @@ namespace GaiaDrawingEnginee {
 					foreach (var compareWall in room.GetWalls()) {// 得到被遍历房间的墙，相当于用每一堵墙与遍历的墙进行比较，查找平行且符合规定距离的墙
                         // Cross product of the two direction vectors. Exact float equality means
                         // only exactly parallel walls match.
-                        float num = (float)(wall.EndingPoint.Z - wall.StartingPoint.Z) * (float)(compareWall.StartingPoint.X - compareWall.EndingPoint.X) - (float)(wall.EndingPoint.X - wall.StartingPoint.X) * (float)(compareWall.StartingPoint.Z - compareWall.EndingPoint.Z);
+                        float crossProduct = (float)(wall.EndingPoint.Z - wall.StartingPoint.Z) * (float)(compareWall.StartingPoint.X - compareWall.EndingPoint.X) - (float)(wall.EndingPoint.X - wall.StartingPoint.X) * (float)(compareWall.StartingPoint.Z - compareWall.EndingPoint.Z);
                         // Distance from this wall's start point to the other wall, which is why a
                         // wall that overlaps only near its far end may be missed.
                         float minDistance_2 = Vector3Extensions.GetMinDistance(compareWall.StartingPoint.ToVector3(), compareWall.EndingPoint.ToVector3(), wall.StartingPoint.ToVector3());
 
-                        if (num == 0  && minDistance_2 <= maxDistances) {
+                        if (crossProduct == 0  && minDistance_2 <= maxDistances) {
 							walls.Add (compareWall);
 						}
 					}
