@@ -122,9 +122,9 @@ public class Click3DHolePanel : UIBase
             // EnumIndex cycles through four mirror states; the enum name's first character is
             // dropped before sending.
             EnumIndex++;
-            var str = ((MirrorEnum)(EnumIndex % 4)).ToString();
-            var t = str.Substring(1, str.Length - 1);
-            Mirror(t);
+            var mirrorName = ((MirrorEnum)(EnumIndex % 4)).ToString();
+            var mirrorType = mirrorName.Substring(1, mirrorName.Length - 1);
+            Mirror(mirrorType);
         });
         copyBtn.onClick.AddListener(() =>
         {
@@ -153,24 +153,24 @@ public class Click3DHolePanel : UIBase
             copyBtn.gameObject.SetActive(CType.paramsAry.productID != "0");
             ZFTools.GetProductFavrioutState(CType.paramsAry.productID, (favState) =>
             {
-                bool b = false;
+                bool isFavourite = false;
                 // 0 means favourited, 1 not; 2 leaves the sprite and flag unchanged.
                 switch (favState)
                 {
                     case 0:
-                        b = true;
+                        isFavourite = true;
                         break;
                     case 1:
-                        b = false;
+                        isFavourite = false;
                         break;
                     case 2:
                         return;
                 }
                 if (ChangeFavrioutSprite != null)
                 {
-                    ChangeFavrioutSprite.sprite = b ? favrioutSprite : unFavrioutSprite;
+                    ChangeFavrioutSprite.sprite = isFavourite ? favrioutSprite : unFavrioutSprite;
                 }
-                favrioutSate = b;
+                favrioutSate = isFavourite;
             });
         }
         else

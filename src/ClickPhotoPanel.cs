@@ -350,8 +350,8 @@ public class ClickPhotoPanel : MonoBehaviour
                 continue;
             }
             ids.Add(roomimage.CloudRenderID);
-            var obj = Instantiate(RightImagePrefab, ContTrans);
-            var RenderTogNode = obj.GetComponent<ClickPhotoRightNode>();
+            var rightNodeObj = Instantiate(RightImagePrefab, ContTrans);
+            var RenderTogNode = rightNodeObj.GetComponent<ClickPhotoRightNode>();
             RenderTogNode.roomImage = roomimage;
             RenderTogNode.Renderindex = indextemp;
             RenderTogNode.imageID = roomimage.imageID;
@@ -683,8 +683,8 @@ public class ClickPhotoPanel : MonoBehaviour
                     {
                         if (ZFTools.PersonIdentity != CustomerIdentity.YeZhu || node.ImageType <= 2)
                         {
-                            var obj = Instantiate(UpGraphPrefab, UpGrapContent);
-                            var UpGrapNode = obj.GetComponent<UpGrapPrefabNode>();
+                            var upGraphObj = Instantiate(UpGraphPrefab, UpGrapContent);
+                            var UpGrapNode = upGraphObj.GetComponent<UpGrapPrefabNode>();
                             string typeMessage = null;
                             switch (node.ImageType)
                             {

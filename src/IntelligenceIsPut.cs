@@ -628,10 +628,10 @@ public partial class IntelligenceIsPut : MonoBehaviour
                                 Vector2 _guikuanStart = new Vector2((float)_guikuanStartDto.x, (float)_guikuanStartDto.y);
                                 Vector2 _guikuanEnd = new Vector2((float)_guikuanEndDto.x, (float)_guikuanEndDto.y);
 
-                                Vector2 vectore2 = Vector2.zero;
+                                Vector2 intersection = Vector2.zero;
 
                                 // ----由门所在的墙进行延伸，如果窗体从门开始相交。返回1。窗体距离门较近
-                                if (DrawRoomScript.drawRoomScript.shareMathD.GetIntersection(_menqiangStart, _menqiangEnd, _guikuanStart, _guikuanEnd, out vectore2) == 0)
+                                if (DrawRoomScript.drawRoomScript.shareMathD.GetIntersection(_menqiangStart, _menqiangEnd, _guikuanStart, _guikuanEnd, out intersection) == 0)
                                 {
                                     allItersect.Add(wallGUID);
                                 }
