@@ -268,11 +268,11 @@ public class ChangeMatPageCtl : MonoBehaviour
             dic["name"] = matData.ID;
             bool loadSucc = false;
             string name = Path.GetFileName(matData.DisplayImageUrl);
-            string url2 = ShareMethods.materialsPath(matData.ID.ToString(), name);
+            string cachePath = ShareMethods.materialsPath(matData.ID.ToString(), name);
 			// Looks for a thumbnail already cached on disk under the material ID; only items
 			// without one are queued for download.
-			if (DisplaySprite (url2) != null) {
-				matitem.Image.sprite = DisplaySprite (url2);
+			if (DisplaySprite (cachePath) != null) {
+				matitem.Image.sprite = DisplaySprite (cachePath);
 				matitem.Image.rectTransform.sizeDelta = new Vector2 (126, 126);
                 loadSucc = true;
 			} 
@@ -341,15 +341,15 @@ public class ChangeMatPageCtl : MonoBehaviour
                 if (image != null)
                 {
                     string imgname = Path.GetFileName(url);
-                    string url2 = ShareMethods.materialsPath(name, imgname);
+                    string cachePath = ShareMethods.materialsPath(name, imgname);
 
                     // The downloaded bytes are written to the same per-material path that
                     // CreateMaterials reads, so the next time this page is opened the thumbnail
                     // comes from disk and is not queued.
-                    ShareMethods.CreateAssetsFile(url2, www.bytes, www.bytes.Length);
+                    ShareMethods.CreateAssetsFile(cachePath, www.bytes, www.bytes.Length);
                     var tex2d = www.texture;
-                    Sprite s2 = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0.5f, 0.5f));
-                    image.sprite = s2;
+                    Sprite sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0.5f, 0.5f));
+                    image.sprite = sprite;
                     image.rectTransform.sizeDelta = new Vector2(126, 126);
                 }
              
@@ -381,17 +381,17 @@ public class ChangeMatPageCtl : MonoBehaviour
 
     private Sprite DisplaySprite(string url)
     {
-        Sprite sprites4 = null;
-        Texture2D mTexture22 = this.ReadTexture(url);
-        if (mTexture22 != null)
+        Sprite sprite = null;
+        Texture2D texture = this.ReadTexture(url);
+        if (texture != null)
         {
-            sprites4 = Sprite.Create(mTexture22, new Rect(0f, 0f, (float)mTexture22.width, (float)mTexture22.height), new Vector2(0.5f, 0.5f));
+            sprite = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f));
         }
         else
         {
             return null;
         }
-        return sprites4;
+        return sprite;
     }
 
     private Texture2D ReadTexture(string url)

@@ -32,18 +32,18 @@ public class DragBodaxian : MonoBehaviour {
 			// A pink tint shows the segment is being dragged; release sets it back to white.
 			GetComponent<Renderer> ().material.color = new Color (1, 0.7647059f, 0.7647059f);
 
-			RaycastHit hit3;
-			if (Physics.Raycast(ShareMethods.DiliScreenPointToRay(Input.mousePosition,UICamera.mainCamera), out hit3))
+			RaycastHit hit;
+			if (Physics.Raycast(ShareMethods.DiliScreenPointToRay(Input.mousePosition,UICamera.mainCamera), out hit))
 			{
-				currentWallVs = GlobalObject.lines.transform.InverseTransformPoint(hit3.point);
+				currentWallVs = GlobalObject.lines.transform.InverseTransformPoint(hit.point);
 			}
 		}
 		else
 		{
-			BoDaXianDto boDaXianDto2 = GetComponent<FurnitureInfo3D>().boDaXianDto;
-			if (boDaXianDto2 != null) {
+			BoDaXianDto boDaXianDto = GetComponent<FurnitureInfo3D>().boDaXianDto;
+			if (boDaXianDto != null) {
 				// On release the trim line is rebuilt with true, while drag updates use false.
-				DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian (boDaXianDto2, true);
+				DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian (boDaXianDto, true);
 			}
 			DrawRoomScript.drawRoomScript.isMovePointOrWall = false;
 			ShareMethods.isDragWallandPoint = false;
@@ -57,11 +57,11 @@ public class DragBodaxian : MonoBehaviour {
 			return;
 		}
 		Vector3 pos = new Vector3 ();
-		RaycastHit hit3;
-		if (Physics.Raycast(ShareMethods.DiliScreenPointToRay(Input.mousePosition,UICamera.mainCamera), out hit3))
+		RaycastHit hit;
+		if (Physics.Raycast(ShareMethods.DiliScreenPointToRay(Input.mousePosition,UICamera.mainCamera), out hit))
 		{
-			pos = GlobalObject.lines.transform.InverseTransformPoint(hit3.point);
-			DrawRoomScript.drawRoomScript.followMouseGObj.transform.position = hit3.point;
+			pos = GlobalObject.lines.transform.InverseTransformPoint(hit.point);
+			DrawRoomScript.drawRoomScript.followMouseGObj.transform.position = hit.point;
 		} else {
 			return;
 		}
@@ -71,10 +71,10 @@ public class DragBodaxian : MonoBehaviour {
 			BoDaXianPointDto pointDto1 = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianPointDto (boDaXianWallDto.BeginPointGUID,boDaXianDto);
 			BoDaXianPointDto pointDto2 = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianPointDto (boDaXianWallDto.EndPointGUID,boDaXianDto);
 			if(pointDto1!=null){
-				Vector2 vector21 = new Vector2 ((float)pointDto1.X,(float)pointDto1.Y);
+				Vector2 beginV2 = new Vector2 ((float)pointDto1.X,(float)pointDto1.Y);
 				// pointDto2 is not null-checked; only pointDto1 is.
-				Vector2 vector22 = new Vector2 ((float)pointDto2.X,(float)pointDto2.Y);
-				float Wangli = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine (vector21,vector22);
+				Vector2 endV2 = new Vector2 ((float)pointDto2.X,(float)pointDto2.Y);
+				float Wangli = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine (beginV2,endV2);
 				//是横向的
 				float moveX = 0;
 				float moveY = 0;
