@@ -605,13 +605,13 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour {
                                     {
                                         if (tempWallgObj.transform.Find(doorData.gUID) != null)
                                         {
-                                            GameObject obj = tempWallgObj.transform.Find(doorData.gUID).gameObject;
-                                            if (obj != null)
+                                            GameObject doorObj = tempWallgObj.transform.Find(doorData.gUID).gameObject;
+                                            if (doorObj != null)
                                             {
                                                 // The same detaching as in ClearAllAndRenderRoom
                                                 // keeps the wall's openings alive when the wall
                                                 // object is destroyed.
-                                                obj.transform.parent = tempWallgObj.transform.parent;
+                                                doorObj.transform.parent = tempWallgObj.transform.parent;
                                             }
                                             
                                         }
@@ -623,10 +623,10 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour {
                                     {
                                         if (tempWallgObj.transform.Find(holeData.gUID) != null)
                                         {
-                                            GameObject obj = tempWallgObj.transform.Find(holeData.gUID).gameObject;
-                                            if (obj != null)
+                                            GameObject holeObj = tempWallgObj.transform.Find(holeData.gUID).gameObject;
+                                            if (holeObj != null)
                                             {
-                                                obj.transform.parent = tempWallgObj.transform.parent;
+                                                holeObj.transform.parent = tempWallgObj.transform.parent;
                                             }
                                         }
                                     }
@@ -637,10 +637,10 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour {
                                     {
                                         if (tempWallgObj.transform.Find(windowData.gUID) != null)
                                         {
-                                            GameObject obj = tempWallgObj.transform.Find(windowData.gUID).gameObject;
-                                            if (obj != null)
+                                            GameObject windowObj = tempWallgObj.transform.Find(windowData.gUID).gameObject;
+                                            if (windowObj != null)
                                             {
-                                                obj.transform.parent = tempWallgObj.transform.parent;
+                                                windowObj.transform.parent = tempWallgObj.transform.parent;
                                             }
                                         }
                                     }

@@ -31,16 +31,16 @@ public class ClickMeasurPanel : MonoBehaviour
                     DistanceLineData ct = DisD;
                     ct.Distance = dis;
                     ct.SelectGUID = DisD.LineData[NowIndex].GUID;
-                    string val = JsonConvert.SerializeObject(ct);
-                    CUserInterface.userInterface.fnGetFromIOSMeasureMent(val);
+                    string json = JsonConvert.SerializeObject(ct);
+                    CUserInterface.userInterface.fnGetFromIOSMeasureMent(json);
                 }
                 // Closes only after a valid number; bad input leaves the panel open.
                 Close();
             }
         });
         DeleteBtn.onClick.AddListener(() => {
-            string val = JsonConvert.SerializeObject(DisD);
-            CUserInterface.userInterface.fnDeleteMeasureDistance(val);
+            string json = JsonConvert.SerializeObject(DisD);
+            CUserInterface.userInterface.fnDeleteMeasureDistance(json);
             Close();
         });
         toggles[0].onValueChanged.AddListener((bool n) => {

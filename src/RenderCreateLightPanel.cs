@@ -130,20 +130,20 @@ public class RenderCreateLightPanel : UIBase
         // toggle is already on, no event fires and the previous selection is kept.
         if (LightTrans.childCount > 0)
         {
-            Transform obj = null;
+            Transform firstActiveItem = null;
             for (int i = 0; i < LightTrans.childCount; i++)
             {
                 if (LightTrans.GetChild(i).gameObject.activeSelf &&
                     LightTrans.GetChild(i).GetComponent<RenderImageItemNode>() != null)
                 {
-                    obj = LightTrans.GetChild(i);
+                    firstActiveItem = LightTrans.GetChild(i);
                     break;
                 }
             }
 
-            if (obj != null)
+            if (firstActiveItem != null)
             {
-                RenderImageItemNode node = obj.GetComponent<RenderImageItemNode>();
+                RenderImageItemNode node = firstActiveItem.GetComponent<RenderImageItemNode>();
                 if (node != null)
                 {
                     node.Toggle.isOn = true;

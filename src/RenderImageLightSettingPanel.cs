@@ -244,7 +244,7 @@ public class RenderImageLightSettingPanel : UIBase
 
         SunApplyTog.onValueChanged.AddListener((a) =>
         {
-            bool b = SunApplyTog.isOn;
+            bool sunApplied = SunApplyTog.isOn;
         });
 
         SunColorTemSlider.onValueChanged.AddListener((a) =>

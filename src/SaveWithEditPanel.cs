@@ -221,20 +221,20 @@ public class SaveWithEditPanel : UIBase
                 Texture2D tex = www.texture;
                 Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                 image.sprite = sp;
-                Vector2 vec2 = new Vector2(290, 210);
+                Vector2 imageSize = new Vector2(290, 210);
                 if (tex.width > tex.height)
                 {
                     // Fits the picture into a 290 by 210 box keeping its aspect ratio; a 1000 by
                     // 500 texture becomes 290 by 145.
-                    vec2 = new Vector2(290, (int)(290 / (float)tex.width * tex.height));
+                    imageSize = new Vector2(290, (int)(290 / (float)tex.width * tex.height));
                 }
                 else
                 {
                     // Portrait or square picture: height fixed at 210, e.g. 500 by 1000 becomes
                     // 105 by 210.
-                    vec2 = new Vector2((int)(210 / (float)tex.height * tex.width), 210);
+                    imageSize = new Vector2((int)(210 / (float)tex.height * tex.width), 210);
                 }
-                image.GetComponent<RectTransform>().sizeDelta = vec2;
+                image.GetComponent<RectTransform>().sizeDelta = imageSize;
                 
             }
         }
