@@ -1135,7 +1135,7 @@ public class CHouse2D : MonoBehaviour
                 Vector3 vec3 = new Vector3(fs.furLocation.x,
                                             fs.marginFloor / ShareMethods.exceptNum,
                                             fs.furLocation.y);
-                UnityEngine.GameObject obj = (GameObject)Instantiate(ga2DBox, vec3, ga2DBox.transform.rotation);
+                UnityEngine.GameObject obj = Instantiate(ga2DBox, vec3, ga2DBox.transform.rotation);
 
                 obj.transform.localScale = Vec3;//设定物体大小
 
@@ -1187,7 +1187,7 @@ public class CHouse2D : MonoBehaviour
             Vector3 vec3 = new Vector3(fs.furLocation.x,
                                         fs.marginFloor / ShareMethods.exceptNum,
                                         fs.furLocation.y);
-            GameObject obj = (GameObject)Instantiate(gaLoadingBox, vec3, gaLoadingBox.transform.rotation);
+            GameObject obj = Instantiate(gaLoadingBox, vec3, gaLoadingBox.transform.rotation);
 
             obj.transform.localScale = Vec3;//设定物体大小
             box = obj;

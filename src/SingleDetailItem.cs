@@ -1017,14 +1017,14 @@ public class SingleDetailItem : UIView
         for (int i = 0; i < ItemData.PriceOptions.Count; i++)
         {
             ServiceResponseProductPriceOptionData priceOption = ItemData.PriceOptions[i];
-            GameObject priceOptionTemp = (GameObject)Instantiate(titlePrefab);
+            GameObject priceOptionTemp = Instantiate(titlePrefab);
             priceOptionTemp.name = priceOption.Title;
             priceOptionTemp.transform.localEulerAngles = Vector3.zero;
             priceOptionTemp.transform.localScale = Vector3.one;
             priceOptionTemp.GetComponent<Text>().text = priceOption.Title;
             priceOptionTemp.transform.SetParent(priceParent);
 
-            GameObject setContent = (GameObject)Instantiate(setContentPrefab);
+            GameObject setContent = Instantiate(setContentPrefab);
             // DisplayType 0 means text buttons in 120x36 cells. Any other value means image
             // buttons in 90x80 cells.
             if (priceOption.DisplayType == 0)
@@ -1050,11 +1050,11 @@ public class SingleDetailItem : UIView
                     GameObject priceOptionDetailTemp = null;
                     if (priceOptionDetail.DisplayType == 0)
                     {
-                        priceOptionDetailTemp = (GameObject)Instantiate(contentTitlePrefab);
+                        priceOptionDetailTemp = Instantiate(contentTitlePrefab);
                     }
                     else
                     {
-                        priceOptionDetailTemp = (GameObject)Instantiate(contentPrefab);
+                        priceOptionDetailTemp = Instantiate(contentPrefab);
                     }
 
                     if (priceOptionDetail.DisplayType == 0)//文本
