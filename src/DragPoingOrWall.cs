@@ -1082,10 +1082,10 @@ public class DragPoingOrWall : MonoBehaviour
 
 
         Vector3 newPos = CurTargetPos - LastTargetPos;
-        float x1 = (float)bPoint.x + (float)newPos.x;
-        float y1 = (float)bPoint.y + (float)newPos.y;
-        float x2 = (float)ePoint.x + (float)newPos.x;
-        float y2 = (float)ePoint.y + (float)newPos.y;
+        float x1 = (float)bPoint.x + newPos.x;
+        float y1 = (float)bPoint.y + newPos.y;
+        float x2 = (float)ePoint.x + newPos.x;
+        float y2 = (float)ePoint.y + newPos.y;
         Vector2 fingerPos = DrawRoomScript.drawRoomScript.shareMathD.GetCenterPoint(new Vector2(x1, y1), new Vector2(x2, y2));
         DrawRoomScript.drawRoomScript.followMouseGObj.transform.localPosition = fingerPos;
 
