@@ -4,7 +4,7 @@ public class Playanimation : MonoBehaviour
 {
 
     public GameObject Point;
-    private int num = 1;
+    private int frameNumber = 1;
     private int number = 1;
     // Use this for initialization
     void Start()
@@ -25,13 +25,13 @@ public class Playanimation : MonoBehaviour
 
     private void changeSprite()
     {
-        string currentS = num.ToString();
+        string currentS = frameNumber.ToString();
         Point.GetComponent<UISprite>().spriteName = currentS;
-        num++;
+        frameNumber++;
         // Sprite names cycle through "1", "2", "3", "4".
-        if (num == 5)
+        if (frameNumber == 5)
         {
-            num = 1;
+            frameNumber = 1;
         }
     }
 }
