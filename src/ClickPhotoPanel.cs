@@ -953,11 +953,11 @@ public class ClickPhotoPanel : MonoBehaviour
         }
     }
 
-    void renderAlert(string alertMessage, bool flag)
+    void renderAlert(string alertMessage, bool succeeded)
     {
         // Only failures remove the placeholder entry. tempGUID is cleared afterwards, so a second
         // failure does not delete the same entry twice.
-        if (flag == false)
+        if (succeeded == false)
         {
             CUserInterface.userInterface.fnDeleteSolutionTexture(tempGUID);
             if(!string.IsNullOrEmpty(tempGUID))

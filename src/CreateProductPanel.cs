@@ -499,9 +499,9 @@ public class CreateProductPanel : UIView
         }
     }
     // 增加一张照片
-    void AddPictureBack(Texture2D texture, string ImagePath, bool flag)
+    void AddPictureBack(Texture2D texture, string ImagePath, bool succeeded)
     {
-        if (flag)
+        if (succeeded)
         {
             GameObject itemPhoto = Instantiate(photoPrefab, PhotoContent);
             RawImage img = itemPhoto.transform.GetChild(0).GetComponentInChildren<RawImage>();

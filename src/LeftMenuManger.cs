@@ -428,9 +428,9 @@ public class LeftMenuManger : UIBase
         ScrollRect.onValueChanged.AddListener(Offset);
 
     }
-    private void ScanImgCallback(Texture2D texture, string path, bool flag) 
+    private void ScanImgCallback(Texture2D texture, string path, bool succeeded) 
     {
-        if (flag) 
+        if (succeeded) 
         {
             ScanImagePanel.Open(path, texture);
         }

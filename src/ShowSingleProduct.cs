@@ -182,14 +182,14 @@ public class ShowSingleProduct : UIView
         ScanBtn.onClick.AddListener(() =>
         {
             SelectPicturePanel.Instance.OpenDiaogBack(
-                delegate(Texture2D texture, string path, bool flag) { ScanImgCallback(texture, path, flag); }
+                delegate(Texture2D texture, string path, bool succeeded) { ScanImgCallback(texture, path, succeeded); }
             );
         });
     }
 
-    private void ScanImgCallback(Texture2D texture, string path, bool flag)
+    private void ScanImgCallback(Texture2D texture, string path, bool succeeded)
     {
-        if (flag)
+        if (succeeded)
         {
             UIManger.Instance.OpenPanel<SingleProductScanImagePanel>().Open(path, texture, false);
         }

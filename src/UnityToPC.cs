@@ -828,9 +828,9 @@ public class UnityToPC : MonoBehaviour
         // Otherwise the clear-end callback does nothing.
         if (UIBaseManger.GetWindow<TopOpratePanel>() != null && UIBaseManger.GetWindow<TopOpratePanel>().fascimlie && SelectPicturePanel.Instance != null)
         {
-            SelectPicturePanel.Instance.OpenDiaogBack((Texture2D texture, string path, bool flag) =>
+            SelectPicturePanel.Instance.OpenDiaogBack((Texture2D texture, string path, bool succeeded) =>
             {
-                if (flag)
+                if (succeeded)
                 {
                     // Each side is limited to 4096 pixels. For example, 4096x3000 is accepted and
                     // 4097x100 is rejected. Backslashes become forward slashes before the path is
