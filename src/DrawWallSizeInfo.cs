@@ -302,7 +302,7 @@ public class DrawWallSizeInfo : MonoBehaviour
 						// Converts metres to millimetres in 10 mm steps. The value is truncated to
 						// centimetres and then multiplied by 10. Example: 1.2345 gives 123, and
 						// 123 × 10 shows as 1230 mm.
-						int _length = (int)(wallSizeLines[i].length * 100);
+						int _length = (int)(wallSizeLines[i].length * ShareMethods.exceptNum);
 						_length *= 10;
 						// Four copies offset by one pixel diagonally are drawn in white, then the
 						// dark copy in the centre, which gives the text an outline. The y value is
