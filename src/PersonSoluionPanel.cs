@@ -197,18 +197,18 @@ public class PersonSoluionPanel : MonoBehaviour
         //创建缺少数量的方案对象
         for (int i = solutionButonPool.Count; i < count; i++)
         {
-            var t = Instantiate(solutionPrefab);
+            var card = Instantiate(solutionPrefab);
             // Cards are named 1-based while index stays 0-based.
-            t.name = (i + 1).ToString();
-            var rectransfrom = t.transform;
+            card.name = (i + 1).ToString();
+            var rectransfrom = card.transform;
             rectransfrom.SetParent(solutionParent, true);
             rectransfrom.localEulerAngles = Vector3.zero;
             rectransfrom.localScale = Vector3.one;
-            var solutionNode = t.GetComponent<SolutionButtonNode>();
+            var solutionNode = card.GetComponent<SolutionButtonNode>();
             if (solutionNode == null)
-                solutionNode = t.AddComponent<SolutionButtonNode>();
+                solutionNode = card.AddComponent<SolutionButtonNode>();
             solutionNode.index = i;
-            solutionNode.item = t;
+            solutionNode.item = card;
             solutionButonPool.Add(solutionNode);
         }
         //隐藏不用的物体

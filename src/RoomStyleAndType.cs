@@ -65,16 +65,16 @@ public class RoomStyleAndType : MonoBehaviour {
         // Each resource must exist under Resources/Share, otherwise .text throws and every list
         // stays empty or partly filled.
         var tempStr = Resources.Load<TextAsset>("Share/RoomStyle").text;
-        var tamp = Resources.Load<TextAsset>("Share/LightJson").text;
-        var temp = Resources.Load<TextAsset>("Share/arejson").text;
-        var temp1 = Resources.Load<TextAsset>("Share/ColorTempJson").text;
+        var lightJson = Resources.Load<TextAsset>("Share/LightJson").text;
+        var areaJson = Resources.Load<TextAsset>("Share/arejson").text;
+        var colorTempJson = Resources.Load<TextAsset>("Share/ColorTempJson").text;
         // The region file uses Unity's JsonUtility, so ProviceList must be a serialisable type;
         // the other files go through Newtonsoft.
-        ParseText(temp);
+        ParseText(areaJson);
         var roomStyle = JsonConvert.DeserializeObject<RoomStyle>(tempStr);
         RoomStyleList = roomStyle.RoomStyles;
-        var sheDengDeng = JsonConvert.DeserializeObject<LightTypeList>(tamp);
-        var colorTemp = JsonConvert.DeserializeObject<ColorTemList>(temp1);
+        var sheDengDeng = JsonConvert.DeserializeObject<LightTypeList>(lightJson);
+        var colorTemp = JsonConvert.DeserializeObject<ColorTemList>(colorTempJson);
         ColorTempList = colorTemp.TempList;
         SpotLightList = sheDengDeng.SheDengList;
         MianGuagnList = sheDengDeng.MianGuangList;

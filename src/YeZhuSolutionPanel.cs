@@ -205,9 +205,9 @@ public class YeZhuSolutionPanel : UIBase
         WWW www = new WWW(url); yield return www;
         if (www.isDone && string.IsNullOrEmpty(www.error))
         {
-            Texture2D t = www.texture;
-            Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-            image.sprite = s;
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+            image.sprite = sprite;
         }
     }
 
