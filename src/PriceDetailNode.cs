@@ -56,23 +56,23 @@ public class PriceDetailNode : MonoBehaviour
         {
             int index = spt[i].IndexOf(":");
             string text = spt[i].Remove(0, index + 1);
-            var a = Instantiate(txtPrefab);
-            a.transform.SetParent(detailParent, true);
-            a.gameObject.SetActive(true);
-            a.transform.localScale = Vector3.one;
-            a.GetComponent<Text>().text = string.Format(" {0}", text); 
-            a.GetComponent<Text>().fontStyle = FontStyle.Bold;
+            var detailRow = Instantiate(txtPrefab);
+            detailRow.transform.SetParent(detailParent, true);
+            detailRow.gameObject.SetActive(true);
+            detailRow.transform.localScale = Vector3.one;
+            detailRow.GetComponent<Text>().text = string.Format(" {0}", text); 
+            detailRow.GetComponent<Text>().fontStyle = FontStyle.Bold;
         }
         //实装价
         if (data.FinallyPrice > 0 && PCController.CurrentRangeType!= 0)
         {
-            var a2 = Instantiate(txtPrefab);
-            a2.transform.SetParent(detailParent, true);
-            a2.gameObject.SetActive(true);
-            a2.transform.localScale = Vector3.one;
-            a2.GetComponent<Text>().alignment = TextAnchor.MiddleRight;
-            a2.GetComponent<Text>().text = string.Format("<color=red>￥:{0:F2}</color>  ", data.FinallyPrice);
-            a2.GetComponent<Text>().fontStyle = FontStyle.Bold;
+            var priceRow = Instantiate(txtPrefab);
+            priceRow.transform.SetParent(detailParent, true);
+            priceRow.gameObject.SetActive(true);
+            priceRow.transform.localScale = Vector3.one;
+            priceRow.GetComponent<Text>().alignment = TextAnchor.MiddleRight;
+            priceRow.GetComponent<Text>().text = string.Format("<color=red>￥:{0:F2}</color>  ", data.FinallyPrice);
+            priceRow.GetComponent<Text>().fontStyle = FontStyle.Bold;
         }
 
         // Set last because the setter reads unit, which is assigned above.
