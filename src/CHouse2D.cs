@@ -2960,7 +2960,7 @@ public class CHouse2D : MonoBehaviour
     public string getOnProductsGUIDStr(string onProducts, string cguid, bool isAdd)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getOnProductsGUIDStr start");
-        string str = "";
+        string guidList = "";
         List<string> newStrList = new List<string>();
         if (onProducts != null && onProducts.Contains(","))
         {
@@ -2987,16 +2987,16 @@ public class CHouse2D : MonoBehaviour
             {
                 if (i == 0)
                 {
-                    str = str + newStrList[i];
+                    guidList = guidList + newStrList[i];
                 }
                 else
                 {
-                    str = str + "," + newStrList[i];
+                    guidList = guidList + "," + newStrList[i];
                 }
             }
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getOnProductsGUIDStr end");
-        return str;
+        return guidList;
     }
 
     /// <summary>

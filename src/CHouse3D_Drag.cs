@@ -1601,9 +1601,9 @@ public class CHouse3D_Drag : MonoBehaviour
                 {
                     items.AutoAttract = false;
                 }
-                foreach (string str in GroupController.Instance.GetGroupSubProduct(houseGroupProduct))
+                foreach (string productGUID in GroupController.Instance.GetGroupSubProduct(houseGroupProduct))
                 {
-                    RoomProductDto tempFur = ShareMethods.GetProductDataByGUID(str);
+                    RoomProductDto tempFur = ShareMethods.GetProductDataByGUID(productGUID);
                     if (tempFur != null)
                     {
                         tempFur.IsChangeHeight = true;

@@ -1630,8 +1630,8 @@ public class DownloadManage : MonoBehaviour
                     // name. Otherwise a shared path is used.
                     if (materialID > 0)
                     {
-                        string str = Path.GetFileName(key);
-                        name = ShareMethods.materialsPath(materialID.ToString(), str);
+                        string fileName = Path.GetFileName(key);
+                        name = ShareMethods.materialsPath(materialID.ToString(), fileName);
                     }
                     else
                     {

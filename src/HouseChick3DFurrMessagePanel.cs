@@ -109,8 +109,8 @@ public class HouseChick3DFurrMessagePanel : UIBase
             changeType.paramsAry.height = double.Parse(thickInput.text);
             changeType.paramsAry.margin = double.Parse(disLandBtn.text);
             changeType.methodType = "sure_3DZaoxingding";
-            string str = JsonConvert.SerializeObject(changeType);
-            CUserInterface.userInterface.fnModifyProduce3D(str);
+            string json = JsonConvert.SerializeObject(changeType);
+            CUserInterface.userInterface.fnModifyProduce3D(json);
             Close();
         });
         lengthInput.onEndEdit.AddListener((a)=> {
