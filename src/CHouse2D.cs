@@ -2710,13 +2710,13 @@ public class CHouse2D : MonoBehaviour
                         tempVec3.Add(vec);
                     }
                 }
-                Vector3 t3 = Vector3.zero;
+                Vector3 averagePoint = Vector3.zero;
                 foreach (var item in tempVec3)
                 {
-                    t3 += item;
+                    averagePoint += item;
                 }
-                t3 = t3 / tempVec3.Count;
-                center = t3;
+                averagePoint = averagePoint / tempVec3.Count;
+                center = averagePoint;
             }
         }
     }

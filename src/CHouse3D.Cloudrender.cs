@@ -743,11 +743,11 @@ public partial class CHouse3D : MonoBehaviour
                 foreach (Vector3 item in a)
                 {
                     Debug.Log("_v3 = " + item);
-                    CloudRenderPointDto dto2 = new CloudRenderPointDto();
-                    dto2.X = item.x;
-                    dto2.Y = item.y;
-                    dto2.Z = item.z;
-                    dto.TiJiaoXianPoints.Add(dto2);
+                    CloudRenderPointDto pointDto = new CloudRenderPointDto();
+                    pointDto.X = item.x;
+                    pointDto.Y = item.y;
+                    pointDto.Z = item.z;
+                    dto.TiJiaoXianPoints.Add(pointDto);
                 }
             }
         }
@@ -765,13 +765,13 @@ public partial class CHouse3D : MonoBehaviour
                 dto.DingXianPoints = new List<CloudRenderPointDto>();
                 foreach (Vector3 item in b)
                 {
-                    CloudRenderPointDto dto2 = new CloudRenderPointDto();
-                    dto2.X = item.x;
+                    CloudRenderPointDto pointDto = new CloudRenderPointDto();
+                    pointDto.X = item.x;
                     // The crown point is lowered by half the crown height, so the points run along
                     // the trim's middle rather than its top.
-                    dto2.Y = item.y - (roomPro.zhuZiDingXianHeight / ShareMethods.exceptNum / 2);
-                    dto2.Z = item.z;
-                    dto.DingXianPoints.Add(dto2);
+                    pointDto.Y = item.y - (roomPro.zhuZiDingXianHeight / ShareMethods.exceptNum / 2);
+                    pointDto.Z = item.z;
+                    dto.DingXianPoints.Add(pointDto);
                 }
             }
         }
