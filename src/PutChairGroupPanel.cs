@@ -270,8 +270,8 @@ public class PutChairGroupPanel : UIBase
         // one of the four names.
         EnumIndex = (int)Enum.Parse(typeof(MirrorEnum), "a" + DCPType.RoomProduct.FlipStatus);
 
-        var a = CSencesController.Instance.fnGetProducts(DCPType.RoomProduct.productID);
-        titleText.text = a.Name;
+        var product = CSencesController.Instance.fnGetProducts(DCPType.RoomProduct.productID);
+        titleText.text = product.Name;
 
         arroundSlider.value = (float)DCPType.AroundRadian;
     }
