@@ -42,7 +42,7 @@ public class MoblieTopPanel : MonoBehaviour {
     /// Holds every button made by GetButtonView, so ClearAllView can hide all of them without
     /// listing them by name.
     /// </summary>
-    private List<Button> list = new List<Button>();
+    private List<Button> createdButtons = new List<Button>();
 
     private List<GameObject> tempGame;
 
@@ -400,9 +400,9 @@ public class MoblieTopPanel : MonoBehaviour {
     /// order from scratch. Otherwise a button shown again would keep its old sibling position.
     /// </summary>
     public void ClearAllView () {
-        for (int i = 0; i < list.Count; i++) {
-            list[i].gameObject.SetActive (false);
-            list[i].gameObject.transform.SetParent(null);
+        for (int i = 0; i < createdButtons.Count; i++) {
+            createdButtons[i].gameObject.SetActive (false);
+            createdButtons[i].gameObject.transform.SetParent(null);
         }
     }
 
@@ -433,7 +433,7 @@ public class MoblieTopPanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every button created here is added to list. Buttons made any other way would not be hidden
+    /// Every button created here is added to createdButtons. Buttons made any other way would not be hidden
     /// by ClearAllView. An empty or null image name falls back to the default sprite.
     /// </summary>
     private Button GetButtonView (string buttonImg, string buttonText) {
@@ -442,7 +442,7 @@ public class MoblieTopPanel : MonoBehaviour {
         btn.GetComponentInChildren<Text> ().text = buttonText;
         btn.gameObject.transform.SetParent (parent);
         btn.gameObject.SetActive (true);
-        list.Add (btn);
+        createdButtons.Add (btn);
         return btn;
     }
 
