@@ -1129,27 +1129,27 @@ public class CHouse2D : MonoBehaviour
                     itemWidth = (float)productParms2dTo3d.ModelList[0].Weight;
                     itemHeight = (float)productParms2dTo3d.ModelList[0].Height;
                 }
-                Vector3 Vec3 = new Vector3(itemLength / 1000,
+                Vector3 boxScale = new Vector3(itemLength / 1000,
                                             itemWidth / 1000,
                                             itemHeight / 1000);
-                Vector3 vec3 = new Vector3(fs.furLocation.x,
+                Vector3 boxPosition = new Vector3(fs.furLocation.x,
                                             fs.marginFloor / ShareMethods.exceptNum,
                                             fs.furLocation.y);
-                UnityEngine.GameObject obj = Instantiate(ga2DBox, vec3, ga2DBox.transform.rotation);
+                UnityEngine.GameObject newBox = Instantiate(ga2DBox, boxPosition, ga2DBox.transform.rotation);
 
-                obj.transform.localScale = Vec3;//设定物体大小
+                newBox.transform.localScale = boxScale;//设定物体大小
 
                 Vector3 angle = ga2DBox.transform.localEulerAngles;
-                obj.transform.Rotate(angle.x, -ShareMethods.GetWallAngle(null, ga2D.transform.parent.name), angle.z);
-                obj.transform.localEulerAngles = new Vector3(-90, obj.transform.localEulerAngles.y, obj.transform.localEulerAngles.z);
+                newBox.transform.Rotate(angle.x, -ShareMethods.GetWallAngle(null, ga2D.transform.parent.name), angle.z);
+                newBox.transform.localEulerAngles = new Vector3(-90, newBox.transform.localEulerAngles.y, newBox.transform.localEulerAngles.z);
                 if (productParms2dTo3d.proSort == ProduceSortList.defaultMenID 
                     || productParms2dTo3d.proSort == ProduceSortList.defaultLuoDiChuangID
                     || productParms2dTo3d.proSort == ProduceSortList.defaultWallHole)
                 {
-                    obj.transform.position = new Vector3(obj.transform.position.x, 0, obj.transform.position.z);
+                    newBox.transform.position = new Vector3(newBox.transform.position.x, 0, newBox.transform.position.z);
                 }
 
-                box = obj;
+                box = newBox;
             }
         }
         else if (gaLoadingBox)
@@ -1180,17 +1180,17 @@ public class CHouse2D : MonoBehaviour
                 itemWidth = float.Parse(realSizeC[1]);
                 itemHeight = float.Parse(realSizeC[2]);
             }
-            Vector3 Vec3 = new Vector3(itemLength / 1000,
+            Vector3 boxScale = new Vector3(itemLength / 1000,
                                         itemWidth / 1000,
                                         itemHeight / 1000);
 
-            Vector3 vec3 = new Vector3(fs.furLocation.x,
+            Vector3 boxPosition = new Vector3(fs.furLocation.x,
                                         fs.marginFloor / ShareMethods.exceptNum,
                                         fs.furLocation.y);
-            GameObject obj = Instantiate(gaLoadingBox, vec3, gaLoadingBox.transform.rotation);
+            GameObject newBox = Instantiate(gaLoadingBox, boxPosition, gaLoadingBox.transform.rotation);
 
-            obj.transform.localScale = Vec3;//设定物体大小
-            box = obj;
+            newBox.transform.localScale = boxScale;//设定物体大小
+            box = newBox;
             if (roomPro != null)
             {
                 box.transform.localRotation = Quaternion.Euler(new Vector3(box.transform.localRotation.eulerAngles.x,
