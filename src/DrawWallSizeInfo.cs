@@ -823,7 +823,7 @@ public class DrawWallSizeInfo : MonoBehaviour
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getFirstGroup start");
 
-		HouseGroupProduct tmp = null;
+		HouseGroupProduct level1Group = null;
 		if (cObj != null)
 		{
 			FurnitureInfo3D cFurObj = cObj.GetComponentInChildren<FurnitureInfo3D>();
@@ -833,13 +833,13 @@ public class DrawWallSizeInfo : MonoBehaviour
 				HouseGroupProduct cHouseLeve1Group = null;
 				if (_cDtoRD != null)
 				{
-					GroupController.Instance.GetProductInGroupAndLevel1Group(_cDtoRD.gUID, out cHouseLeve1Group, out tmp);
+					GroupController.Instance.GetProductInGroupAndLevel1Group(_cDtoRD.gUID, out cHouseLeve1Group, out level1Group);
 				}
 			}
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("getFirstGroup end");
 
-		return tmp;
+		return level1Group;
 	}
 
 
@@ -1060,8 +1060,8 @@ public class DrawWallSizeInfo : MonoBehaviour
 		{
 			if (hitGObj == null)
 			{
-				Vector3 tmp = Vector3.zero;
-				OnTap3DSelectGameObject.Get3DHitGameObject(fingerPos, out hitGObj, out tmp);
+				Vector3 hitPoint = Vector3.zero;
+				OnTap3DSelectGameObject.Get3DHitGameObject(fingerPos, out hitGObj, out hitPoint);
 			}
 			if (hitGObj != null)
 			{
@@ -2321,7 +2321,7 @@ public class DrawWallSizeInfo : MonoBehaviour
 	{
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("raycastWall start");
 		RaycastHit[] hitInfo = Physics.RaycastAll(new Ray(start, dir));
-		RaycastHit tmp = new RaycastHit();
+		RaycastHit wallHit = new RaycastHit();
 		for (int i = 0; i < hitInfo.Length; i++)
 		{
 			FurnitureInfo3D info3D = hitInfo[i].transform.GetComponent<FurnitureInfo3D>();
@@ -2333,18 +2333,18 @@ public class DrawWallSizeInfo : MonoBehaviour
 				ProduceSortList tmpType = info3D.dtoParms.proSort;
 				if (TypeManager.getTag(tmpType) == "wall" || TypeManager.getTag(tmpType) == "wallparent")
 				{
-					tmp = hitInfo[i];
+					wallHit = hitInfo[i];
 					break;
 				}
 			}
 			else if (hitInfo[i].transform.CompareTag("Wall"))
 			{
-				tmp = hitInfo[i];
+				wallHit = hitInfo[i];
 				break;
 			}
 		}
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("raycastWall end");
-		return tmp;
+		return wallHit;
 	}
 
 	/// <summary>
