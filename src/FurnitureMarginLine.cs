@@ -36,14 +36,14 @@ public class FurnitureMarginLine : MonoBehaviour {
     public static FurnitureMarginLine Instance {
         get {
             if (instance == null) {
-                GameObject temp = GameObject.Find("MargineLine");
-                if (temp == null) {
-                    temp = new GameObject("MargineLine");
+                GameObject lineRoot = GameObject.Find("MargineLine");
+                if (lineRoot == null) {
+                    lineRoot = new GameObject("MargineLine");
                 }
-                temp.transform.parent = GlobalObject.houseAnchor.transform;
-                temp.transform.localPosition = Vector3.zero;
-                temp.transform.localScale = Vector3.one;
-                instance = temp.AddComponent<FurnitureMarginLine>();
+                lineRoot.transform.parent = GlobalObject.houseAnchor.transform;
+                lineRoot.transform.localPosition = Vector3.zero;
+                lineRoot.transform.localScale = Vector3.one;
+                instance = lineRoot.AddComponent<FurnitureMarginLine>();
             }
             return instance;
         }
@@ -146,16 +146,16 @@ public class FurnitureMarginLine : MonoBehaviour {
     /// </summary>
     private void UnSelectBg(GameObject go) {
         if (go != null) {
-            UILabel temp = go.GetComponentInChildren<UILabel>();
+            UILabel lineLabel = go.GetComponentInChildren<UILabel>();
             switch (go.name) {
                 case "up":
                 case "down":
-                    temp.transform.localRotation = SelectQuaternion;
+                    lineLabel.transform.localRotation = SelectQuaternion;
                     break;
                 default:
                     break;
             }
-            UITexture texture = temp.GetComponentInChildren<UITexture>();
+            UITexture texture = lineLabel.GetComponentInChildren<UITexture>();
             texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, 0);
         }
     }
@@ -765,10 +765,10 @@ public class FurnitureMarginLine : MonoBehaviour {
         // the midpoint, 600 / 20 = 30, but anything under 40 is pushed to 60 so that short lines
         // stay readable.
         uiSprite.width = (int)lineLength / 10;
-        Vector3 temp = lineLabel.transform.localPosition;
+        Vector3 labelPos = lineLabel.transform.localPosition;
         float x = (float)lineLength / 20;
         x = x < 40 ? 60 : x;
-        lineLabel.transform.localPosition = new Vector3(x, temp.y, -10);
+        lineLabel.transform.localPosition = new Vector3(x, labelPos.y, -10);
         lineLabel.text = Convert.ToDouble(lineLength).ToString("0") + " mm";
         // Left and up lines point backward after their rotation, so their labels are turned half a
         // turn and moved to the other side to keep the text upright.
@@ -805,10 +805,10 @@ public class FurnitureMarginLine : MonoBehaviour {
 
         UILabel lineLabel = uiSprite.GetComponentInChildren<UILabel>();
         uiSprite.width = (int)lineLength / 10;
-        Vector3 temp = lineLabel.transform.localPosition;
+        Vector3 labelPos = lineLabel.transform.localPosition;
         float x = (float)lineLength / 20;
         x = x < 40 ? 60 : x;
-        lineLabel.transform.localPosition = new Vector3(x, temp.y, -10);
+        lineLabel.transform.localPosition = new Vector3(x, labelPos.y, -10);
 
         lineLabel.text = Convert.ToDouble(lineLength).ToString("0") + " mm";
         // Beyond plus or minus 91 degrees, the label is given a world rotation turned by half a
@@ -919,9 +919,9 @@ public class FurnitureMarginLine : MonoBehaviour {
     }
 
     public void SureRaingingValue(string value) {
-        float temp = 0;
+        float typedValue = 0;
         if (furnitureGobj != null && wallGobj != null) {
-            if (float.TryParse(value, out temp)) {
+            if (float.TryParse(value, out typedValue)) {
                 // The typed value is divided by furnitureScale to turn it into local units before
                 // any geometry is done.
                 float distance = float.Parse(value) / ShareMethods.furnitureScale;
@@ -993,9 +993,9 @@ public class FurnitureMarginLine : MonoBehaviour {
                     FurnitureSize2D.Instance.GroupSetLabels(houseGroup, true);
                     houseGroup.coordinate = position.x.ToString() + "_" + position.y.ToString();
                 } else {
-                    RoomProductDto temp2 = ShareMethods.GetProductDataByGUID(furnitureGobj.name);
-                    if (temp2 != null) {
-                        temp2.coordinate = position.x.ToString() + "_" + position.y.ToString();
+                    RoomProductDto productDto = ShareMethods.GetProductDataByGUID(furnitureGobj.name);
+                    if (productDto != null) {
+                        productDto.coordinate = position.x.ToString() + "_" + position.y.ToString();
                     }
 
                     FurnitureSize2D.Instance.SetFurnitureLabel(furnitureGobj.transform, true);
@@ -1014,9 +1014,9 @@ public class FurnitureMarginLine : MonoBehaviour {
     /// horizontal.
     /// </summary>
     private double binaryEquationGetX(float x1, float y1, float x2, float y2, double y) {
-        Vector2 temp = KBValue(x1, y1, x2, y2);
-        float k = temp.x;
-        float b = temp.y;
+        Vector2 slopeAndIntercept = KBValue(x1, y1, x2, y2);
+        float k = slopeAndIntercept.x;
+        float b = slopeAndIntercept.y;
         return (y - b) / k;
     }
 

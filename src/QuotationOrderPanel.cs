@@ -254,7 +254,7 @@ public class QuotationOrderPanel : MonoBehaviour
         DepositNumber = DepositNumber < 0 ? 0 : DepositNumber > 100 ? 100 : DepositNumber;
         DepositInputText.text = DepositNumber.ToString();
         BalancePerText.text = (100 - (DepositNumber)).ToString();
-        float temp = DepositNumber * 0.01f;
+        float depositRate = DepositNumber * 0.01f;
         double totalCount = TotalCount;
         // The discount applies only when it lies in (0, 1], so the unset value -1 leaves the total
         // unchanged. Example: total 1000, discount 0.8, deposit 30 gives a deposit of ￥240.00 and
@@ -263,8 +263,8 @@ public class QuotationOrderPanel : MonoBehaviour
         {
             totalCount *= tempDiscount;
         }
-        depositText.text = $"<color=red>￥{(totalCount * temp).ToString("F2")}</color>";
-        balanceText.text = $"<color=red>￥{(totalCount * (1 - temp)).ToString("F2")}</color>";
+        depositText.text = $"<color=red>￥{(totalCount * depositRate).ToString("F2")}</color>";
+        balanceText.text = $"<color=red>￥{(totalCount * (1 - depositRate)).ToString("F2")}</color>";
     }
 
     private bool editorState = false; //编辑状态
