@@ -93,8 +93,8 @@ public class CiZhuanViewMessagePanel : UIBase
         return;
       }
       // Mode 1 sends the new length and width after both inputs pass their range checks.
-      string temp = string.Format("{0}_{1}_{2}", 1, double.Parse(lengthInput.text), double.Parse(widthInput.text));
-      CiZhuanValueChange(temp);
+      string change = string.Format("{0}_{1}_{2}", 1, double.Parse(lengthInput.text), double.Parse(widthInput.text));
+      CiZhuanValueChange(change);
       text.text = "";
       Close();
     });
@@ -107,23 +107,23 @@ public class CiZhuanViewMessagePanel : UIBase
     {
       // Mode 0 shifts the tile offset by half a step: up/down changes the first value, left/right
       // the second.
-      string temp = string.Format("{0}_{1}_{2}", 0, 0.5f, 0);
-      CiZhuanValueChange(temp);
+      string change = string.Format("{0}_{1}_{2}", 0, 0.5f, 0);
+      CiZhuanValueChange(change);
     });
     downBtn.onClick.AddListener(() =>
     {
-      string temp = string.Format("{0}_{1}_{2}", 0, -0.5f, 0);
-      CiZhuanValueChange(temp);
+      string change = string.Format("{0}_{1}_{2}", 0, -0.5f, 0);
+      CiZhuanValueChange(change);
     });
     leftBtn.onClick.AddListener(() =>
     {
-      string temp = string.Format("{0}_{1}_{2}", 0, 0, 0.5f);
-      CiZhuanValueChange(temp);
+      string change = string.Format("{0}_{1}_{2}", 0, 0, 0.5f);
+      CiZhuanValueChange(change);
     });
     rightBtn.onClick.AddListener(() =>
     {
-      string temp = string.Format("{0}_{1}_{2}", 0, 0, -0.5f);
-      CiZhuanValueChange(temp);
+      string change = string.Format("{0}_{1}_{2}", 0, 0, -0.5f);
+      CiZhuanValueChange(change);
     });
 
     rotationTog.onValueChanged.AddListener((n) =>
@@ -221,12 +221,12 @@ public class CiZhuanViewMessagePanel : UIBase
   private void RotationHandle(float angle)
   {
     // Mode 2 sends the rotation angle from the drag control.
-    string temp = string.Format("{0}_{1}", 2, angle);
-    CiZhuanValueChange(temp);
+    string change = string.Format("{0}_{1}", 2, angle);
+    CiZhuanValueChange(change);
   }
 
-  private void CiZhuanValueChange(string temp)
+  private void CiZhuanValueChange(string change)
   {
-    CUserInterface.userInterface.CiZhuanGuiGe(temp);
+    CUserInterface.userInterface.CiZhuanGuiGe(change);
   }
 }
