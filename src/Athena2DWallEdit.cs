@@ -36,8 +36,8 @@ public class Athena2DWallEdit : MonoBehaviour {
 		if (clickWall.GUID == changeSizeWall.GUID) {	//点中墙不会改变大小
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize A 22222 ");
             // save to undo redo array
-            string atJson2 = DrawHouseV2SenseController.Instance.AthenaJsonStr;
-            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.MovePoint, null, null, atJson2, null);
+            string undoJson = DrawHouseV2SenseController.Instance.AthenaJsonStr;
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.MovePoint, null, null, undoJson, null);
 
             // An end shared by no other wall is the free end and is the one that moves. Otherwise
             // the start point moves, and walls attached there follow through renderPoint.
@@ -92,8 +92,8 @@ public class Athena2DWallEdit : MonoBehaviour {
 		}else if(changeSizeWall.StartingPointData.getRelationWalls(false).Count == 1 && changeSizeWall.StartingPointData.changePointLock != ChangeWallLockType.Lock
                 || changeSizeWall.EndingPointData.getRelationWalls(false).Count == 1 && changeSizeWall.EndingPointData.changePointLock != ChangeWallLockType.Lock) {	//只能改变被点击的墙
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize A 66666 ");
-            string atJson22 = DrawHouseV2SenseController.Instance.AthenaJsonStr;
-            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.MovePoint, null, null, atJson22, null);
+            string undoJson = DrawHouseV2SenseController.Instance.AthenaJsonStr;
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.MovePoint, null, null, undoJson, null);
 
             // This check ignores the lock. If both ends are free, the end point moves even when it
             // is the locked one.
@@ -221,9 +221,9 @@ public class Athena2DWallEdit : MonoBehaviour {
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("setWallSize B 11111");
         // save to undo redo array
-        string atJson22 = DrawHouseV2SenseController.Instance.AthenaJsonStr;
+        string undoJson = DrawHouseV2SenseController.Instance.AthenaJsonStr;
         // The snapshot is taken before the move so undo returns to the previous length.
-        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.MovePoint, null, null, atJson22, null);
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.drawHouseV2InsertUndoAndRedo(UndoOrRedoType.MovePoint, null, null, undoJson, null);
 
         // If clickPoint is neither end, nothing moves, and the target stays at the origin for the
         // calls below.
