@@ -305,10 +305,10 @@ public class DrawCastingBase : MonoBehaviour
         foreach (Vector3 item in _meshPointList)
         {
             Vector3 wallstartpos = _wall.StartingPoint.ToVector3() / ShareMethods.exceptNum;
-            Vector3 vd = new Vector3(item.x / ShareMethods.exceptNum, 0, item.y / ShareMethods.exceptNum);
-            Vector3 vd2 = new Vector3(item.x / ShareMethods.exceptNum, ShareMethods.returnRoomHeight(roomDto), item.y / ShareMethods.exceptNum);
-            vexArr.Add(vd2);
-            vexArr.Add(vd);
+            Vector3 floorPoint = new Vector3(item.x / ShareMethods.exceptNum, 0, item.y / ShareMethods.exceptNum);
+            Vector3 topPoint = new Vector3(item.x / ShareMethods.exceptNum, ShareMethods.returnRoomHeight(roomDto), item.y / ShareMethods.exceptNum);
+            vexArr.Add(topPoint);
+            vexArr.Add(floorPoint);
         }
 
         _ArdWall3D = ShareMethods.GetSubGameObjectBySubName(_ArdWall3D, "WallMesh_A");
