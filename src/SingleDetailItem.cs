@@ -72,11 +72,11 @@ public class SingleDetailItem : UIView
     {
         get
         {
-            int a = 0;
-            int.TryParse(goodsNumberTxt.text, out a);
-            if (a <= 0)
-                a = 0;
-            return a;
+            int goodsCount = 0;
+            int.TryParse(goodsNumberTxt.text, out goodsCount);
+            if (goodsCount <= 0)
+                goodsCount = 0;
+            return goodsCount;
         }
     }
 
