@@ -39,15 +39,15 @@ public class CUserInterface : MonoBehaviour
         // Reloads build scene 0.
         SceneManager.LoadScene(0);
     }
-    public void fnCommonFromIOS(string str) {
-        callUnityAPIAddLog("fnCommonFromIOS", str);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCommonFromIOS start str = " + str);
+    public void fnCommonFromIOS(string interfaceName) {
+        callUnityAPIAddLog("fnCommonFromIOS", interfaceName);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnCommonFromIOS start str = " + interfaceName);
         enumInterface myi = enumInterface.NewProgect;
         try
         {
             // Enum.Parse throws on null, empty or unknown names. The catch then returns early, so
             // the closing "fnCommonFromIOS end" diagnosis line is not written for rejected input.
-            myi = (enumInterface)Enum.Parse(typeof(enumInterface), str);
+            myi = (enumInterface)Enum.Parse(typeof(enumInterface), interfaceName);
 
         }
 		catch (Exception e)
@@ -681,22 +681,22 @@ public class CUserInterface : MonoBehaviour
         CSencesController.Instance.fnCloudRenderProgress(state);
     }
 
-    public void fnBaseCompileModelSet(string str)
+    public void fnBaseCompileModelSet(string debugMode)
     {
-        callUnityAPIAddLog("fnBaseCompileModelSet",str);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnBaseCompileModelSet json = " + str);
-        CSencesController.Instance.fnBaseCompileModelSetList(str);
+        callUnityAPIAddLog("fnBaseCompileModelSet",debugMode);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnBaseCompileModelSet json = " + debugMode);
+        CSencesController.Instance.fnBaseCompileModelSetList(debugMode);
     }
 
     //设置保存日志开关
-    public void fnSaveLogSet(string str)
+    public void fnSaveLogSet(string saveLog)
     {
-        callUnityAPIAddLog("fnSaveLogSet",str);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSaveLogSet json = "+ str);
+        callUnityAPIAddLog("fnSaveLogSet",saveLog);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSaveLogSet json = "+ saveLog);
         // The flag is reset first, so any value other than the exact lowercase "true" switches
         // saving off.
         ShareMethods.shareMethods.isSaveLog = false;
-        if(str == "true")
+        if(saveLog == "true")
         {
             ShareMethods.shareMethods.isSaveLog = true;
         }
@@ -705,11 +705,11 @@ public class CUserInterface : MonoBehaviour
     /// <summary>
     /// 接受原生传来的贴图分辨率
     /// </summary>
-    public void fnSetTextureQuality(string str)
+    public void fnSetTextureQuality(string textureQuality)
     {
-        callUnityAPIAddLog("fnSetTextureQuality", str);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetTextureQuality json = "+ str);
-        CSencesController.Instance.fnSetTextureQualityToU3D(str);
+        callUnityAPIAddLog("fnSetTextureQuality", textureQuality);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnSetTextureQuality json = "+ textureQuality);
+        CSencesController.Instance.fnSetTextureQualityToU3D(textureQuality);
     }
 
     public void fnSetMatSameAs()
@@ -872,11 +872,11 @@ public class CUserInterface : MonoBehaviour
     }
 
     //获取全屋和单房效果图集合
-    public void fnGetPanoramas(string str)
+    public void fnGetPanoramas(string requestedIDs)
     {
-        callUnityAPIAddLog("fnGetPanoramas",str);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGetPanoramas str =" + str);
-        CSencesController.Instance.fnGetPanoramasToU3d(str);
+        callUnityAPIAddLog("fnGetPanoramas",requestedIDs);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnGetPanoramas str =" + requestedIDs);
+        CSencesController.Instance.fnGetPanoramasToU3d(requestedIDs);
     }
 
     //打开组合小伪手
@@ -2847,8 +2847,8 @@ public class CUserInterface : MonoBehaviour
         callHostAPIAddLog("fnFurnitureAlignAlertToiOS","");
     }
 
-    public static void fnSetDrawWallHelpMessageToiOS(string str) {
-        callHostAPIAddLog("_SetDrawWallHelpMessage",str);
+    public static void fnSetDrawWallHelpMessageToiOS(string helpType) {
+        callHostAPIAddLog("_SetDrawWallHelpMessage",helpType);
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
@@ -2859,7 +2859,7 @@ public class CUserInterface : MonoBehaviour
         {
             if (ShareMethods.CheckPlatformIsiOS())
             {
-                UnityCallAndroid("_SetDrawWallHelpMessage", str);
+                UnityCallAndroid("_SetDrawWallHelpMessage", helpType);
             }
         }
     }
@@ -2930,19 +2930,19 @@ public class CUserInterface : MonoBehaviour
         }
     }
 
-    public static void fnReturnPanoramas(string str) {
-        callHostAPIAddLog("_ReturnPanoramas",str);
+    public static void fnReturnPanoramas(string panoramasJson) {
+        callHostAPIAddLog("_ReturnPanoramas",panoramasJson);
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
             string stackText = trace.ToString();
         }
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnPanoramas str =" + str);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnReturnPanoramas str =" + panoramasJson);
         if (!ShareMethods.CheckPlatformIsPC())
         {
             if (ShareMethods.CheckPlatformIsiOS())
             {
-                UnityCallAndroid("_ReturnPanoramas", str);
+                UnityCallAndroid("_ReturnPanoramas", panoramasJson);
             }
         }
     }
@@ -3659,10 +3659,10 @@ public class CUserInterface : MonoBehaviour
     /// <summary>
     /// 返回是否应用非常规摆放
     /// </summary>
-    /// <param name="num">3d</param>
-    public static void fnIsApplyNoopsuchePut3DtoIOS(string num)
+    /// <param name="isApply">3d</param>
+    public static void fnIsApplyNoopsuchePut3DtoIOS(string isApply)
     {
-        callHostAPIAddLog("_returnIsApplyNoopsuchePut",num);
+        callHostAPIAddLog("_returnIsApplyNoopsuchePut",isApply);
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
@@ -3670,23 +3670,23 @@ public class CUserInterface : MonoBehaviour
         }
         if (ShareMethods.CheckPlatformIsPC())
         {
-            UnityToPC.unityToPC._UserReturnIsApplyNoopsuchePut(num);
+            UnityToPC.unityToPC._UserReturnIsApplyNoopsuchePut(isApply);
         }
         else
         {
             if (ShareMethods.CheckPlatformIsiOS())
             {
-                UnityCallAndroid("_returnIsApplyNoopsuchePut", num);
+                UnityCallAndroid("_returnIsApplyNoopsuchePut", isApply);
             }
         }
     }
     /// <summary>
     /// 风格向客户端传回数据（产品ID）
     /// </summary>
-    /// <param name="num">3d</param>
-    public static void fnShowNoopsuchePutUnAddProductID3DtoIOS(string num)
+    /// <param name="productID">3d</param>
+    public static void fnShowNoopsuchePutUnAddProductID3DtoIOS(string productID)
     {
-        callHostAPIAddLog("_ShowNoopsuchePutUnAddProductID",num);
+        callHostAPIAddLog("_ShowNoopsuchePutUnAddProductID",productID);
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
@@ -3696,7 +3696,7 @@ public class CUserInterface : MonoBehaviour
         {
             if (ShareMethods.CheckPlatformIsiOS())
             {
-                UnityCallAndroid("_ShowNoopsuchePutUnAddProductID", num);
+                UnityCallAndroid("_ShowNoopsuchePutUnAddProductID", productID);
             }
         }
     }
@@ -3972,24 +3972,24 @@ public class CUserInterface : MonoBehaviour
         }
     }
 
-    public static void _returniOSAiRoomHaveDataIsContinue3DTOIOS(string num)
+    public static void _returniOSAiRoomHaveDataIsContinue3DTOIOS(string promptType)
     {
-        callHostAPIAddLog("_returniOSAiRoomHaveDataIsContinue",num);
+        callHostAPIAddLog("_returniOSAiRoomHaveDataIsContinue",promptType);
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
             string stackText = trace.ToString();
         }
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returniOSAiRoomHaveDataIsContinue3DTOIOS json" + num);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("_returniOSAiRoomHaveDataIsContinue3DTOIOS json" + promptType);
         if (ShareMethods.CheckPlatformIsPC())
         {
-            UnityToPC.unityToPC._UserReturniOSAiRoomHaveDataIsContinue(num);
+            UnityToPC.unityToPC._UserReturniOSAiRoomHaveDataIsContinue(promptType);
         }
         else
         {
             if (ShareMethods.CheckPlatformIsiOS())
             {
-                UnityCallAndroid("_returniOSAiRoomHaveDataIsContinue", num);
+                UnityCallAndroid("_returniOSAiRoomHaveDataIsContinue", promptType);
             }
         }
     }
@@ -4016,9 +4016,9 @@ public class CUserInterface : MonoBehaviour
         }
     }
 
-    public static void fnreturnAiRoomCurLoadingNumToiOS(string str)
+    public static void fnreturnAiRoomCurLoadingNumToiOS(string loadProgress)
     {
-        callHostAPIAddLog("_returnAiRoomCurLoadingNum",str);
+        callHostAPIAddLog("_returnAiRoomCurLoadingNum",loadProgress);
         if (isOpenDebugLog == 1)
         {
             StackTrace trace = new StackTrace();
@@ -4029,7 +4029,7 @@ public class CUserInterface : MonoBehaviour
         {
             if (ShareMethods.CheckPlatformIsiOS())
             {
-                UnityCallAndroid("_returnAiRoomCurLoadingNum", str);
+                UnityCallAndroid("_returnAiRoomCurLoadingNum", loadProgress);
             }
         }
     }
@@ -4053,11 +4053,11 @@ public class CUserInterface : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAIRoomDragEnd json =" + AIRoomID);
         CSencesController.Instance.fnAIRoomDragEndIOSTOU3D(AIRoomID);
     }
-    public void fnAiRoomIsContinue(string num)
+    public void fnAiRoomIsContinue(string isContinue)
     {
-        callUnityAPIAddLog("fnAiRoomIsContinue", num);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAiRoomIsContinue json =" + num);
-        CSencesController.Instance.fnAiRoomIsContinueIOSTOU3D(num);
+        callUnityAPIAddLog("fnAiRoomIsContinue", isContinue);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("fnAiRoomIsContinue json =" + isContinue);
+        CSencesController.Instance.fnAiRoomIsContinueIOSTOU3D(isContinue);
     }
 
     public void fnCancelAiRoom()
