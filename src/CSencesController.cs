@@ -1053,10 +1053,10 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 设置当前贴图质量
     /// </summary>
-    /// <param name="str"></param>
-    public void fnSetTextureQualityToU3D(string str)
+    /// <param name="textureQuality"></param>
+    public void fnSetTextureQualityToU3D(string textureQuality)
     {
-        string[] curValue = str.Split('_');
+        string[] curValue = textureQuality.Split('_');
         // Refreshing happens only when the quality actually changes. "iOSSet" reloads the
         // textures, while "U3DGet" records the value without reloading.
         if (ShareMethods.shareMethods.curTextureQuality != curValue[0])
@@ -1206,34 +1206,34 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 获取模型mesh数量
     /// </summary>
-    /// <param name="str"></param>
-    public void fnBaseCompileModelSetList(string str)
+    /// <param name="debugMode"></param>
+    public void fnBaseCompileModelSetList(string debugMode)
     {
-        CHouse3D.cHouse3D.GetModelMeshCountList(str);
+        CHouse3D.cHouse3D.GetModelMeshCountList(debugMode);
     }
 
     /// <summary>
     /// IO8 照片保存至本地后返回本地存放路径
     /// </summary>
-    /// <param name="str"></param>
-    public void fnUploadImage(string str)
+    /// <param name="imagePath"></param>
+    public void fnUploadImage(string imagePath)
     {
         // On phones the loading indicator is always turned off. A remote http(s) path is not
         // uploaded, and only a local path goes to UploadImage.
         if (ShareMethods.curDeviceType == MyDeviceType.iPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
         {
-            if (!String.IsNullOrEmpty(str))
+            if (!String.IsNullOrEmpty(imagePath))
             {
-                if (!String.IsNullOrEmpty(str))
+                if (!String.IsNullOrEmpty(imagePath))
                 {
-                    if (str.ToLower().StartsWith("https://") || str.ToLower().StartsWith("http://"))
+                    if (imagePath.ToLower().StartsWith("https://") || imagePath.ToLower().StartsWith("http://"))
                     {
                         CUserInterface.fnSetLoading("0");
                         return;
                     }
                 }
                 CUserInterface.fnSetLoading("0");
-                MobileController.Instance.UploadImage(str);
+                MobileController.Instance.UploadImage(imagePath);
             }
             else
             {
@@ -1246,13 +1246,13 @@ public class CSencesController : MonoBehaviour
         }
         else if (ShareMethods.curDeviceType == MyDeviceType.Windows || ShareMethods.curDeviceType == MyDeviceType.MacOS)
         {
-            if (!String.IsNullOrEmpty(str))
+            if (!String.IsNullOrEmpty(imagePath))
             {
                 // On desktop only a local file path is used as the scale image. Remote URLs are
                 // ignored.
-                if (!str.ToLower().StartsWith("https://") && !str.ToLower().StartsWith("http://"))
+                if (!imagePath.ToLower().StartsWith("https://") && !imagePath.ToLower().StartsWith("http://"))
                 {
-                    UnityToPC.unityToPC._UserFacsimileRealScaleEnd(str);
+                    UnityToPC.unityToPC._UserFacsimileRealScaleEnd(imagePath);
                 }
             }
         }
@@ -3497,12 +3497,12 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 画墙帮助界面显示
     /// </summary>
-    /// <param name="str"></param>
-    public void fnSetDrawWallHelpMessage(string str)
+    /// <param name="helpType"></param>
+    public void fnSetDrawWallHelpMessage(string helpType)
     {
         if (!MobileGuid.IsMobileGuid)
         {
-            CUserInterface.fnSetDrawWallHelpMessageToiOS(str);
+            CUserInterface.fnSetDrawWallHelpMessageToiOS(helpType);
         }
     }
 
@@ -3632,7 +3632,7 @@ public class CSencesController : MonoBehaviour
         CUserInterface.fnQuickCopyShowroomLoadAllCompleteToIOS(jsonvalue);
     }
     #region 获取全景图数据
-    public void fnGetPanoramasToU3d(string str)
+    public void fnGetPanoramasToU3d(string requestedIDs)
     {
         bool sendError = false;
         Panorama pano = new Panorama();
@@ -3667,7 +3667,7 @@ public class CSencesController : MonoBehaviour
                 // A type-3 texture matches when its GUID appears in the request, or when its
                 // render ID is at least 500000 and that ID appears as a substring. The threshold
                 // leaves short IDs out of the substring test, where they could match by accident.
-                if (str.Contains(screen.gUID) || (screen.CloudRenderID >= 500000 && str.Contains(CloudRenderID)))
+                if (requestedIDs.Contains(screen.gUID) || (screen.CloudRenderID >= 500000 && requestedIDs.Contains(CloudRenderID)))
                 {
                     Room room = new Room();
                     if (screen.RoomGUID != null && screen.RoomGUID.Length > 0)
@@ -3774,13 +3774,13 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 灯光套餐设置 
     /// </summary>
-    /// <param name="str"></param>
-    public void fnSelectAutoLightPackageToU3D(string str)
+    /// <param name="renderTypeText"></param>
+    public void fnSelectAutoLightPackageToU3D(string renderTypeText)
     {
         int renderType = 0;
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(renderTypeText))
         {
-            if (int.TryParse(str, out renderType))
+            if (int.TryParse(renderTypeText, out renderType))
             {
                 if (ShareMethods.curDeviceType == MyDeviceType.iPad)
                 {
@@ -3819,21 +3819,21 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 自定义灯光  选择
     /// </summary>
-    /// <param name="str"></param>
-    public void fnSelectCustomLightPackageToU3D(string str)
+    /// <param name="packageGuid"></param>
+    public void fnSelectCustomLightPackageToU3D(string packageGuid)
     {
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(packageGuid))
         {
             if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
             {
-                ShareMethods.currentProgramData.loadCustomerLightMode(str);
+                ShareMethods.currentProgramData.loadCustomerLightMode(packageGuid);
             }
             else
             {
                 RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
                 if (room != null)
                 {
-                    room.loadCustomerLightMode(str);
+                    room.loadCustomerLightMode(packageGuid);
                 }
                 else
                 {
@@ -3850,8 +3850,8 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 自定义灯光  新增
     /// </summary>
-    /// <param name="str"></param>
-    public void fnCreateCustomLightPackageToU3D(string str)
+    /// <param name="packageTypeAndName"></param>
+    public void fnCreateCustomLightPackageToU3D(string packageTypeAndName)
     {
         int renderType = 0;
         string curSelectPackageStr = "0";         //我的灯光1
@@ -3860,11 +3860,11 @@ public class CSencesController : MonoBehaviour
         // or "<type>_<name>", and a name is taken only when there are exactly two parts.
         if (!string.IsNullOrEmpty(curSelectPackageStr))
         {
-            curSelectPackageStr = str.Split('_')[0];
+            curSelectPackageStr = packageTypeAndName.Split('_')[0];
 
-            if (str.Split('_').Length == 2)
+            if (packageTypeAndName.Split('_').Length == 2)
             {
-                customPackageName = str.Split('_')[1];
+                customPackageName = packageTypeAndName.Split('_')[1];
             }
         }
 
@@ -3925,9 +3925,9 @@ public class CSencesController : MonoBehaviour
     }
 
 
-    public void fnAccomplishCustomLightPackageToU3D(string str)
+    public void fnAccomplishCustomLightPackageToU3D(string packageName)
     {
-        string customPackageName = str;
+        string customPackageName = packageName;
         if (string.IsNullOrEmpty(customPackageName))
         {
             customPackageName = "我的灯光";
@@ -3956,14 +3956,14 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 自定义灯光  编辑
     /// </summary>
-    /// <param name="str"></param>
-    public void fnEditCustomLightPackageToU3D(string str)
+    /// <param name="packageGuid"></param>
+    public void fnEditCustomLightPackageToU3D(string packageGuid)
     {
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(packageGuid))
         {
             if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
             {
-                ShareMethods.currentProgramData.loadCustomerLightMode(str);
+                ShareMethods.currentProgramData.loadCustomerLightMode(packageGuid);
                 CHouse3D.cHouse3D.OpenOrCloseCloudLight(true);
             }
             else
@@ -3971,7 +3971,7 @@ public class CSencesController : MonoBehaviour
                 RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
                 if (room != null)
                 {
-                    room.loadCustomerLightMode(str);
+                    room.loadCustomerLightMode(packageGuid);
                     room.isOpenedSetLight = true;
                     CHouse3D.cHouse3D.OpenOrCloseCloudLight(true);
                 }
@@ -3990,21 +3990,21 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 自定义灯光  复制
     /// </summary>
-    /// <param name="str"></param>
-    public void fnCopyCustomLightPackageToU3D(string str)
+    /// <param name="packageGuid"></param>
+    public void fnCopyCustomLightPackageToU3D(string packageGuid)
     {
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(packageGuid))
         {
             if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
             {
-                ShareMethods.currentProgramData.copyCustomerLightMode(str, false);
+                ShareMethods.currentProgramData.copyCustomerLightMode(packageGuid, false);
             }
             else
             {
                 RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
                 if (room != null)
                 {
-                    room.copyCustomerLightMode(str, false);
+                    room.copyCustomerLightMode(packageGuid, false);
                 }
                 else
                 {
@@ -4023,22 +4023,22 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 自定义灯光  删除
     /// </summary>
-    /// <param name="str"></param>
-    public void fnDeleteCustomLightPackageToU3D(string str)
+    /// <param name="packageGuid"></param>
+    public void fnDeleteCustomLightPackageToU3D(string packageGuid)
     {
 
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(packageGuid))
         {
             if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
             {
-                ShareMethods.currentProgramData.deleteCustomerLightMode(str);
+                ShareMethods.currentProgramData.deleteCustomerLightMode(packageGuid);
             }
             else
             {
                 RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
                 if (room != null)
                 {
-                    room.deleteCustomerLightMode(str);
+                    room.deleteCustomerLightMode(packageGuid);
                 }
                 else
                 {
@@ -4156,13 +4156,13 @@ public class CSencesController : MonoBehaviour
         CUserInterface.changeDataEndReturnCustomLightPackages(Newtonsoft.Json.JsonConvert.SerializeObject(customerLightModeList));
     }
 
-    public void fnOpenOrCloseAddLightToU3D(string str)
+    public void fnOpenOrCloseAddLightToU3D(string openOrClose)
     {
-        if (str == "Open")
+        if (openOrClose == "Open")
         {
             CHouse3D.cHouse3D.OpenOrCloseCloudLight(true);
         }
-        else if (str == "Close")
+        else if (openOrClose == "Close")
         {
             CHouse3D.cHouse3D.OpenOrCloseCloudLight(false);
         }
@@ -4181,20 +4181,20 @@ public class CSencesController : MonoBehaviour
         CHouse3D.cHouse3D.quitAddLight();
     }
 
-    public void fnAddLightToU3D(string str)
+    public void fnAddLightToU3D(string addLightJson)
     {
         CHouse3D.cHouse3D.clearTapOneSelectLight();
         GlobalObject.threeDJianTou.SetActive(false);
 
         // The arrow and any single light selection are cleared before a new light is created.
-        AddLightDto addModel = JsonConvert.DeserializeObject<AddLightDto>(str);
+        AddLightDto addModel = JsonConvert.DeserializeObject<AddLightDto>(addLightJson);
         DownloadAndCreateAssect.downloadAndCreateAssect.CreateLightByLightDto(addModel);
     }
 
-    public void fnChangeLightToU3D(string str)
+    public void fnChangeLightToU3D(string changeLightJson)
     {
 
-        ChangeLightDto changeModel = JsonConvert.DeserializeObject<ChangeLightDto>(str);
+        ChangeLightDto changeModel = JsonConvert.DeserializeObject<ChangeLightDto>(changeLightJson);
         // ChangeType strings not listed here are ignored.
         switch (changeModel.ChangeType)
         {
@@ -4289,10 +4289,10 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 从IOS改变阳光
     /// </summary>
-    /// <param name="str"></param>
-    public void fnChangeSunToU3D(string str)
+    /// <param name="sunJson"></param>
+    public void fnChangeSunToU3D(string sunJson)
     {
-        SunDto sunModel = JsonConvert.DeserializeObject<SunDto>(str);
+        SunDto sunModel = JsonConvert.DeserializeObject<SunDto>(sunJson);
         ChangeProduct.Instance.saveChangeSun(sunModel);
     }
 
@@ -4948,15 +4948,15 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 大小物品模式 下载和创建进度
     /// </summary>
-    /// <param name="num"></param>
-    public void fnreutrnDownLoadNum2D(int num)
+    /// <param name="currentLoadCount"></param>
+    public void fnreutrnDownLoadNum2D(int currentLoadCount)
     {
-        CUserInterface.fnreturnDownloadNum2DToiOS(ShareMethods.my2DProductAmount + "_" + num);
+        CUserInterface.fnreturnDownloadNum2DToiOS(ShareMethods.my2DProductAmount + "_" + currentLoadCount);
     }
 
-    public void fnreutrnDownLoadNum3D(int num)
+    public void fnreutrnDownLoadNum3D(int currentLoadCount)
     {
-        CUserInterface.fnreturnDownloadNum3DToiOS(ShareMethods.my3DProductAmount + "_" + num);
+        CUserInterface.fnreturnDownloadNum3DToiOS(ShareMethods.my3DProductAmount + "_" + currentLoadCount);
     }
 
     /// <summary>
@@ -4967,9 +4967,9 @@ public class CSencesController : MonoBehaviour
         StartCoroutine(ShareMethods.shareMethods.cancelReturn2DEmpty3DResource());
     }
 
-    public void fnreturnCancleSingleRoom(string num)
+    public void fnreturnCancleSingleRoom(string viewCode)
     {
-        CUserInterface.fnreturnCancleSingleRoomToiOS(num);
+        CUserInterface.fnreturnCancleSingleRoomToiOS(viewCode);
     }
 
     public void fnCancelSuDaToU3D()
@@ -5015,10 +5015,10 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 向IOS返回 扫描漏装产品的信息
     /// </summary>
-    /// <param name="num"></param>
-    public void fnIsApplyNoopsuchePut(string num)
+    /// <param name="isApply"></param>
+    public void fnIsApplyNoopsuchePut(string isApply)
     {
-        CUserInterface.fnIsApplyNoopsuchePut3DtoIOS(num);
+        CUserInterface.fnIsApplyNoopsuchePut3DtoIOS(isApply);
     }
 
     public void fnShowNoopsuchePutUnAddProductID(string json)
@@ -5240,10 +5240,10 @@ public class CSencesController : MonoBehaviour
     /// <summary>
     /// 判断是否可以覆盖房间
     /// </summary>
-    /// <param name="num"></param>
-    public void AiRoomHaveDataIsContinue3DTOIOS(string num)
+    /// <param name="promptType"></param>
+    public void AiRoomHaveDataIsContinue3DTOIOS(string promptType)
     {
-        CUserInterface._returniOSAiRoomHaveDataIsContinue3DTOIOS(num);
+        CUserInterface._returniOSAiRoomHaveDataIsContinue3DTOIOS(promptType);
     }
 
 
@@ -5252,18 +5252,18 @@ public class CSencesController : MonoBehaviour
         CUserInterface.fnreturnAiRoomCompleteToiOS();
     }
 
-    public void fnreturnAiRoomCurLoadingNum(string str)
+    public void fnreturnAiRoomCurLoadingNum(string loadProgress)
     {
-        CUserInterface.fnreturnAiRoomCurLoadingNumToiOS(str);
+        CUserInterface.fnreturnAiRoomCurLoadingNumToiOS(loadProgress);
     }
 
     /// <summary>
     /// IOS向U3D发送消息 选择覆盖房间
     /// </summary>
-    /// <param name="num"></param>
-    public void fnAiRoomIsContinueIOSTOU3D(string num)
+    /// <param name="isContinue"></param>
+    public void fnAiRoomIsContinueIOSTOU3D(string isContinue)
     {
-        AIRoomManager.current.AiRoomIsContinue(num);
+        AIRoomManager.current.AiRoomIsContinue(isContinue);
     }
 
     /// <summary>
