@@ -822,11 +822,11 @@ public class GroupController : MonoBehaviour
 				Vector2 t1p = new Vector2(copyPosition.x - 10f, copyPosition.y);
 				bool noWallFound = true;
 				float leftWallX = 0f;
-				using (List<string>.Enumerator enumerator3 = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
+				using (List<string>.Enumerator wallGuidEnumerator = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
 				{
-					while (enumerator3.MoveNext())
+					while (wallGuidEnumerator.MoveNext())
 					{
-						string wallGUID = enumerator3.Current;
+						string wallGUID = wallGuidEnumerator.Current;
 						Vector2 crossPoint = Vector2.zero;
 						RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(wallGUID);
 						if (roomWallDto != null && roomWallDto.DeleteStatus != 1)
@@ -864,11 +864,11 @@ public class GroupController : MonoBehaviour
 					t1p = new Vector2(copyPosition.x, copyPosition.y + 10f);
 					noWallFound = true;
 					float upperWallY = 0f;
-					using (List<string>.Enumerator enumerator3 = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
+					using (List<string>.Enumerator wallGuidEnumerator = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
 					{
-						while (enumerator3.MoveNext())
+						while (wallGuidEnumerator.MoveNext())
 						{
-							string wallGUID = enumerator3.Current;
+							string wallGUID = wallGuidEnumerator.Current;
 							Vector2 crossPoint = Vector2.zero;
 							RoomWallDto roomWallDto = ShareMethods.GetWallDataByGUID(wallGUID);
 							if (roomWallDto != null && roomWallDto.DeleteStatus != 1)
