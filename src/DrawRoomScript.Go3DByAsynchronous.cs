@@ -207,7 +207,7 @@ public partial class DrawRoomScript : MonoBehaviour
 			if (item != null && item.DeleteStatus != 1)
 			{
 				// The coordinate is stored as "x_z" joined by an underscore.
-				string[] _fangXiangLocation = ((RoomProductDto)item).coordinate.Split(new char[] { '_' });
+				string[] _fangXiangLocation = item.coordinate.Split(new char[] { '_' });
 				string TheRoomisinnernum = "";
 
 				HouseGroupProduct hgp = null;
@@ -269,7 +269,7 @@ public partial class DrawRoomScript : MonoBehaviour
 
 					if (!ShareMethods.shareMethods.CheckRoomProductIsSolriRel(item))
 					{
-						ShareMethods.shareMethods.addProToUsed(((RoomProductDto)item).productID);
+						ShareMethods.shareMethods.addProToUsed(item.productID);
 					}
 
 					// A wall-mounted product whose wall is marked deleted is itself marked
@@ -330,21 +330,21 @@ public partial class DrawRoomScript : MonoBehaviour
 							// "2500_1200" with a margin of 300 would give local position (2.5,
 							// 0.3, 1.2).
 							product3DGobj.transform.localPosition = new Vector3(
-								float.Parse(((RoomProductDto)item).coordinate.Split(new char[] { '_' })[0]) / ShareMethods.exceptNum,
-								((float)((RoomProductDto)item).marginFloor) / ShareMethods.exceptNum,
-								float.Parse(((RoomProductDto)item).coordinate.Split(new char[] { '_' })[1]) / ShareMethods.exceptNum);//3D底部距离地面的高度
+								float.Parse(item.coordinate.Split(new char[] { '_' })[0]) / ShareMethods.exceptNum,
+								((float)item.marginFloor) / ShareMethods.exceptNum,
+								float.Parse(item.coordinate.Split(new char[] { '_' })[1]) / ShareMethods.exceptNum);//3D底部距离地面的高度
 							product3DGobj.transform.localScale = localScale;
 							product3DGobj.transform.localRotation = localRotation;
-							Model3DLayer.setModel3DDefaultLayer(product3DGobj, ((RoomProductDto)item).isMiniVersion, true);
+							Model3DLayer.setModel3DDefaultLayer(product3DGobj, item.isMiniVersion, true);
 							ChangeProduct.Instance.MirrorOverturn(item.FlipStatus, product3DGobj, true, false);
 						}
 						else
 						{
-							float X = float.Parse(((RoomProductDto)item).coordinate.Split(new char[] { '_' })[0]);
-							float Z = float.Parse(((RoomProductDto)item).coordinate.Split(new char[] { '_' })[1]);
+							float X = float.Parse(item.coordinate.Split(new char[] { '_' })[0]);
+							float Z = float.Parse(item.coordinate.Split(new char[] { '_' })[1]);
 							product3DGobj.transform.localPosition = new Vector3(
 							X / ShareMethods.exceptNum,
-							((float)((RoomProductDto)item).marginFloor) / ShareMethods.exceptNum,
+							((float)item.marginFloor) / ShareMethods.exceptNum,
 							Z / ShareMethods.exceptNum);//3D底部距离地面的高度
 
 							if (product3DGobj != null)
