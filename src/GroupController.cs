@@ -427,8 +427,8 @@ public class GroupController : MonoBehaviour
 					}
 					else
 					{
-						HouseGroupProduct houseGroupProductByGUID = Instance.GetHouseGroupProductByGUID(childObj.name, false);
-						if (houseGroupProductByGUID != null)
+						HouseGroupProduct childGroup = Instance.GetHouseGroupProductByGUID(childObj.name, false);
+						if (childGroup != null)
 						{
 							Vector2 arrayPosition = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
 							{
@@ -447,27 +447,27 @@ public class GroupController : MonoBehaviour
 							})[1]));
 							childObj.transform.SetParent(GlobalObject.houseAnchor.transform);
 							Vector3 localPosition = childObj.transform.localPosition;
-							houseGroupProductByGUID.coordinate = localPosition.x + "_" + localPosition.y;
-							houseGroupProductByGUID.angel = childObj.transform.localEulerAngles.z;
+							childGroup.coordinate = localPosition.x + "_" + localPosition.y;
+							childGroup.angel = childObj.transform.localEulerAngles.z;
 							if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 							{
-								houseGroupProductByGUID.FlipStatus = "00";
+								childGroup.FlipStatus = "00";
 							}
 							else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 							{
-								houseGroupProductByGUID.FlipStatus = "01";
+								childGroup.FlipStatus = "01";
 							}
 							else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 							{
-								houseGroupProductByGUID.FlipStatus = "11";
+								childGroup.FlipStatus = "11";
 							}
 							else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 							{
-								houseGroupProductByGUID.FlipStatus = "10";
+								childGroup.FlipStatus = "10";
 							}
 							childObj.transform.localScale = new Vector3(1f, 1f, 1f);
-							ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, childObj, false, false);
-							GameObject childGroupNode3D = this.getGroupNodeObjIn3D(houseGroupProductByGUID.GUID);
+							ChangeProduct.Instance.MirrorOverturn(childGroup.FlipStatus, childObj, false, false);
+							GameObject childGroupNode3D = this.getGroupNodeObjIn3D(childGroup.GUID);
 							if (childGroupNode3D != null)
 							{
 								childGroupNode3D.transform.localPosition = new Vector3(arrayPosition.x / ShareMethods.exceptNum, childGroupNode3D.transform.localPosition.y, arrayPosition.y / ShareMethods.exceptNum);
@@ -475,18 +475,18 @@ public class GroupController : MonoBehaviour
 								{
 									if (chairArryNode.IsGroup)
 									{
-										childGroupNode3D.transform.localEulerAngles = new Vector3(0f, -(float)houseGroupProductByGUID.angel, 0f);
+										childGroupNode3D.transform.localEulerAngles = new Vector3(0f, -(float)childGroup.angel, 0f);
 									}
 									else
 									{
-										childGroupNode3D.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)houseGroupProductByGUID.angel, 0f);
+										childGroupNode3D.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)childGroup.angel, 0f);
 									}
 								}
 								childGroupNode3D.transform.SetParent(GlobalObject.furniturePanel.transform);
 								childGroupNode3D.transform.localScale = new Vector3(1f, 1f, 1f);
-								ChangeProduct.Instance.MirrorOverturn(houseGroupProductByGUID.FlipStatus, childGroupNode3D, true, false);
+								ChangeProduct.Instance.MirrorOverturn(childGroup.FlipStatus, childGroupNode3D, true, false);
 							}
-							FurnitureSize2D.Instance.GroupSetLabels(houseGroupProductByGUID, true);
+							FurnitureSize2D.Instance.GroupSetLabels(childGroup, true);
 						}
 					}
 				}
@@ -1702,8 +1702,8 @@ public class GroupController : MonoBehaviour
 					if (selectGroup[j] != null)
 					{
 						GameObject groupNodeObjIn2D = this.getGroupNodeObjIn2D(selectGroup[j].GUID);
-						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(selectGroup[j].GUID, false);
-						if (groupNodeObjIn2D != null && houseGroupProductByGUID != null)
+						HouseGroupProduct subGroup = this.GetHouseGroupProductByGUID(selectGroup[j].GUID, false);
+						if (groupNodeObjIn2D != null && subGroup != null)
 						{
 							groupNodeObjIn2D.transform.parent = groupNode.transform;
 							groupNodeObjIn2D.transform.localPosition = new Vector3(groupNodeObjIn2D.transform.localPosition.x, groupNodeObjIn2D.transform.localPosition.y, ShareMethods.default2DZNum);
@@ -1716,7 +1716,7 @@ public class GroupController : MonoBehaviour
 							subGroupCoordinate[3] = "_";
 							localPosition = groupNodeObjIn2D.transform.localPosition;
 							subGroupCoordinate[4] = localPosition.z.ToString();
-							houseGroupProductByGUID.coordinate = string.Concat(subGroupCoordinate);
+							subGroup.coordinate = string.Concat(subGroupCoordinate);
 						}
 					}
 				}
@@ -2576,8 +2576,8 @@ public class GroupController : MonoBehaviour
 					GameObject groupNode = this.getGroupNodeObjIn2D(subGroup.GUID);
 					if (groupNode == null)
 					{
-						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(subGroup.GUID, false);
-						groupNode = this.addGroupParentObjIn2D(houseGroupProductByGUID);
+						HouseGroupProduct subGroupData = this.GetHouseGroupProductByGUID(subGroup.GUID, false);
+						groupNode = this.addGroupParentObjIn2D(subGroupData);
 					}
 					GameObject parentNode = this.getGroupNodeObjIn2D(subGroup.ParentGUID);
 					if (parentNode == null)
@@ -2647,8 +2647,8 @@ public class GroupController : MonoBehaviour
 					GameObject parentNode = this.getGroupNodeObjIn3D(subGroup.ParentGUID);
 					if (parentNode == null)
 					{
-						HouseGroupProduct houseGroupProductByGUID = this.GetHouseGroupProductByGUID(subGroup.ParentGUID, false);
-						parentNode = this.addGroupParentNodeIn3D(houseGroupProductByGUID);
+						HouseGroupProduct parentGroup = this.GetHouseGroupProductByGUID(subGroup.ParentGUID, false);
+						parentNode = this.addGroupParentNodeIn3D(parentGroup);
 					}
 					if (parentNode != null && groupNode != null)
 					{
