@@ -363,8 +363,8 @@ public class GroupController : MonoBehaviour
 				GameObject childObj = groupNode2D.transform.GetChild(i).gameObject;
 				if (groupNode2D.transform.GetChild(i).name == chairArryNode.ChairArrayNodeGUID)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(childObj.name);
-					if (productDataByGUID != null)
+					RoomProductDto productData = ShareMethods.GetProductDataByGUID(childObj.name);
+					if (productData != null)
 					{
 						Vector2 arrayPosition = new Vector2(float.Parse(chairArryNode.coordinate.Split(new char[]
 						{
@@ -382,34 +382,34 @@ public class GroupController : MonoBehaviour
 							'_'
 						})[1]));
 						childObj.transform.SetParent(GlobalObject.houseAnchor.transform);
-						productDataByGUID.GroupGUID = "";
+						productData.GroupGUID = "";
 						// The marginFloor stored on a child is relative to its group, so the
 						// group's own value is added back to get an absolute height.
-						productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + level1Group.marginFloor);
+						productData.setProMarginFloor(productData.marginFloor + level1Group.marginFloor);
 						Vector3 localPosition = childObj.transform.localPosition;
-						productDataByGUID.coordinate = localPosition.x + "_" + localPosition.y;
-						productDataByGUID.angle = childObj.transform.localEulerAngles.z;
+						productData.coordinate = localPosition.x + "_" + localPosition.y;
+						productData.angle = childObj.transform.localEulerAngles.z;
 						// A child's negative local scale records an inherited mirror. This is
 						// folded into FlipStatus before the scale is reset to 1.
 						if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 						{
-							productDataByGUID.FlipStatus = "00";
+							productData.FlipStatus = "00";
 						}
 						else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 						{
-							productDataByGUID.FlipStatus = "01";
+							productData.FlipStatus = "01";
 						}
 						else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 						{
-							productDataByGUID.FlipStatus = "11";
+							productData.FlipStatus = "11";
 						}
 						else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 						{
-							productDataByGUID.FlipStatus = "10";
+							productData.FlipStatus = "10";
 						}
 						childObj.transform.localScale = new Vector3(1f, 1f, 1f);
-						ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, childObj, false, false);
-						GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+						ChangeProduct.Instance.MirrorOverturn(productData.FlipStatus, childObj, false, false);
+						GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productData.gUID);
 						if (product3DGObj != null)
 						{
 							product3DGObj.transform.localPosition = new Vector3(arrayPosition.x / ShareMethods.exceptNum, product3DGObj.transform.localPosition.y, arrayPosition.y / ShareMethods.exceptNum);
@@ -418,11 +418,11 @@ public class GroupController : MonoBehaviour
 								// The 3D model child faces opposite to the 2D angle, hence 180
 								// minus the angle. The same convention appears in the unarrayed
 								// branch.
-								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)productDataByGUID.angle, 0f);
+								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, 180f - (float)productData.angle, 0f);
 							}
 							product3DGObj.transform.SetParent(GlobalObject.furniturePanel.transform);
 							product3DGObj.transform.localScale = new Vector3(1f, 1f, 1f);
-							ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, product3DGObj, true, false);
+							ChangeProduct.Instance.MirrorOverturn(productData.FlipStatus, product3DGObj, true, false);
 						}
 					}
 					else
@@ -500,19 +500,19 @@ public class GroupController : MonoBehaviour
 					}
 					else
 					{
-						RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(childObj.name);
-						if (productDataByGUID != null)
+						RoomProductDto productData = ShareMethods.GetProductDataByGUID(childObj.name);
+						if (productData != null)
 						{
 							// Removing a product of this category decrements the room counter that
 							// tracks it.
-							if (productDataByGUID.categoryID == 22180)
+							if (productData.categoryID == 22180)
 							{
 								DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
 							}
-							productDataByGUID.DeleteStatus = 1;
+							productData.DeleteStatus = 1;
 							FurnitureSize2D.Instance.DestroyLabel(childObj.name);
 							UnityEngine.Object.DestroyImmediate(childObj);
-							GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+							GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productData.gUID);
 							if (product3DGObj != null)
 							{
 								UnityEngine.Object.DestroyImmediate(product3DGObj);
@@ -528,33 +528,33 @@ public class GroupController : MonoBehaviour
 			{
 				GameObject childObj = groupNode2D.transform.GetChild(j).gameObject;
 				childObj.transform.parent = GlobalObject.houseAnchor.transform;
-				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(childObj.name);
-				if (productDataByGUID != null)
+				RoomProductDto productData = ShareMethods.GetProductDataByGUID(childObj.name);
+				if (productData != null)
 				{
-					productDataByGUID.GroupGUID = "";
-					productDataByGUID.setProMarginFloor(productDataByGUID.marginFloor + level1Group.marginFloor);
+					productData.GroupGUID = "";
+					productData.setProMarginFloor(productData.marginFloor + level1Group.marginFloor);
 					Vector3 localPosition = childObj.transform.localPosition;
-					productDataByGUID.coordinate = localPosition.x + "_" + localPosition.y;
-					productDataByGUID.angle = childObj.transform.localEulerAngles.z;
+					productData.coordinate = localPosition.x + "_" + localPosition.y;
+					productData.angle = childObj.transform.localEulerAngles.z;
 					if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y > 0f)
 					{
-						productDataByGUID.FlipStatus = "00";
+						productData.FlipStatus = "00";
 					}
 					else if (childObj.transform.localScale.x > 0f && childObj.transform.localScale.y < 0f)
 					{
-						productDataByGUID.FlipStatus = "01";
+						productData.FlipStatus = "01";
 					}
 					else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y < 0f)
 					{
-						productDataByGUID.FlipStatus = "11";
+						productData.FlipStatus = "11";
 					}
 					else if (childObj.transform.localScale.x < 0f && childObj.transform.localScale.y > 0f)
 					{
-						productDataByGUID.FlipStatus = "10";
+						productData.FlipStatus = "10";
 					}
 					childObj.transform.localScale = new Vector3(1f, 1f, 1f);
-					ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, childObj, false, false);
-					GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productDataByGUID.gUID);
+					ChangeProduct.Instance.MirrorOverturn(productData.FlipStatus, childObj, false, false);
+					GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productData.gUID);
 					if (product3DGObj != null)
 					{
 						product3DGObj.transform.parent = GlobalObject.furniturePanel.transform;
@@ -562,7 +562,7 @@ public class GroupController : MonoBehaviour
 						// Products hung on a real wall keep their 3D transform. Only floor,
 						// ceiling or unattached items get a fresh rotation. A wallGUID of five
 						// characters or fewer counts as no wall.
-						if (!string.IsNullOrEmpty(productDataByGUID.wallGUID) && productDataByGUID.wallGUID.Length > 5 && !productDataByGUID.wallGUID.Contains("Floor") && !productDataByGUID.wallGUID.Contains("Ceil"))
+						if (!string.IsNullOrEmpty(productData.wallGUID) && productData.wallGUID.Length > 5 && !productData.wallGUID.Contains("Floor") && !productData.wallGUID.Contains("Ceil"))
 						{
 							notOnWall = false;
 						}
@@ -572,9 +572,9 @@ public class GroupController : MonoBehaviour
 							product3DGObj.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 							if (product3DGObj.transform.childCount > 0)
 							{
-								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)productDataByGUID.angle + 180f, 0f);
+								product3DGObj.transform.GetChild(0).localEulerAngles = new Vector3(0f, -(float)productData.angle + 180f, 0f);
 							}
-							ChangeProduct.Instance.MirrorOverturn(productDataByGUID.FlipStatus, product3DGObj, true, false);
+							ChangeProduct.Instance.MirrorOverturn(productData.FlipStatus, product3DGObj, true, false);
 						}
 					}
 				}
@@ -646,7 +646,7 @@ public class GroupController : MonoBehaviour
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00", false);
 			Dictionary<string, string> _guidDic = new Dictionary<string, string>();
 			List<HouseGroupProduct> _addGroupList = new List<HouseGroupProduct>();
-			RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(cHouseLeve1Group.RoomDtoGUID);
+			RoomDto groupRoom = ShareMethods.GetRoomDtoDataByGUID(cHouseLeve1Group.RoomDtoGUID);
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00 aa", false);
 			List<string> _addProList = new List<string>();
 			if (!string.IsNullOrEmpty(_newHouseGroup.Products) && _newHouseGroup.Products != null && _newHouseGroup.Products.Length > 0)
@@ -659,10 +659,10 @@ public class GroupController : MonoBehaviour
 				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa aaa", false);
 				for (int i = 0; i < productGUIDs.Length; i++)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
-					if (productDataByGUID != null)
+					RoomProductDto productData = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
+					if (productData != null)
 					{
-						RoomProductDto productCopy = productDataByGUID.Clone();
+						RoomProductDto productCopy = productData.Clone();
 						if (productCopy != null)
 						{
 							// If this product is the chair array's source node, the array message
@@ -684,10 +684,10 @@ public class GroupController : MonoBehaviour
 							productCopy.clearOnProductGUIDList();
 							productCopy.UpProductGUID = "";
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 111", false);
-							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(productCopy.gUID))
+							if (groupRoom != null && groupRoom.RoomProductDtoGUIDList != null && !groupRoom.RoomProductDtoGUIDList.Contains(productCopy.gUID))
 							{
 								ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 222", false);
-								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(productCopy.gUID);
+								groupRoom.RoomProductDtoGUIDList.Add(productCopy.gUID);
 							}
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 333", false);
 							ShareMethods.currentProgramData.RoomProductDtoList.Add(productCopy);
@@ -742,13 +742,13 @@ public class GroupController : MonoBehaviour
 									subProductCopy.BeddingGUID = "";
 									subProductCopy.clearOnProductGUIDList();
 									subProductCopy.UpProductGUID = "";
-									if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList == null)
+									if (groupRoom != null && groupRoom.RoomProductDtoGUIDList == null)
 									{
-										roomDtoDataByGUID.RoomProductDtoGUIDList = new List<string>();
+										groupRoom.RoomProductDtoGUIDList = new List<string>();
 									}
-									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(subProductCopy.gUID))
+									if (groupRoom != null && !groupRoom.RoomProductDtoGUIDList.Contains(subProductCopy.gUID))
 									{
-										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(subProductCopy.gUID);
+										groupRoom.RoomProductDtoGUIDList.Add(subProductCopy.gUID);
 									}
 									ShareMethods.currentProgramData.RoomProductDtoList.Add(subProductCopy);
 									subGroupProductGUIDs.Add(subProductCopy.gUID);
@@ -816,13 +816,13 @@ public class GroupController : MonoBehaviour
 			// If the new spot lands outside the room, the copy steps back by its width and height.
 			// It then casts a ray leftward to the nearest wall to the left and sits half a width
 			// plus 10 to the right of that wall.
-			if (roomDtoDataByGUID != null && ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, copyPosition))
+			if (groupRoom != null && ShareMethods.TriangleInPolygonOuter(groupRoom.WallGUIDList, copyPosition))
 			{
 				copyPosition = new Vector2(copyPosition.x - (float)groupWidth, copyPosition.y - (float)groupHeight);
 				Vector2 t1p = new Vector2(copyPosition.x - 10f, copyPosition.y);
 				bool noWallFound = true;
 				float leftWallX = 0f;
-				using (List<string>.Enumerator wallGuidEnumerator = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
+				using (List<string>.Enumerator wallGuidEnumerator = groupRoom.WallGUIDList.GetEnumerator())
 				{
 					while (wallGuidEnumerator.MoveNext())
 					{
@@ -857,14 +857,14 @@ public class GroupController : MonoBehaviour
 				copyPosition = new Vector2(leftWallX + groupWidth / 2 + 10f, copyPosition.y);
 				// If the copy is still outside, it moves up by the height, then casts a ray in +y
 				// and sits half a height plus 10 below the nearest wall above.
-				if (ShareMethods.TriangleInPolygonOuter(roomDtoDataByGUID.WallGUIDList, copyPosition))
+				if (ShareMethods.TriangleInPolygonOuter(groupRoom.WallGUIDList, copyPosition))
 				{
 					ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 9", false);
 					copyPosition = new Vector2(copyPosition.x, copyPosition.y + (float)groupHeight);
 					t1p = new Vector2(copyPosition.x, copyPosition.y + 10f);
 					noWallFound = true;
 					float upperWallY = 0f;
-					using (List<string>.Enumerator wallGuidEnumerator = roomDtoDataByGUID.WallGUIDList.GetEnumerator())
+					using (List<string>.Enumerator wallGuidEnumerator = groupRoom.WallGUIDList.GetEnumerator())
 					{
 						while (wallGuidEnumerator.MoveNext())
 						{
@@ -935,7 +935,7 @@ public class GroupController : MonoBehaviour
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00", false);
 			Dictionary<string, string> _guidDic = new Dictionary<string, string>();
 			List<HouseGroupProduct> _addGroupList = new List<HouseGroupProduct>();
-			RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(cHouseLeve1Group.RoomDtoGUID);
+			RoomDto groupRoom = ShareMethods.GetRoomDtoDataByGUID(cHouseLeve1Group.RoomDtoGUID);
 			ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 00 aa", false);
 			List<string> _addProList = new List<string>();
 			if (!string.IsNullOrEmpty(_newHouseGroup.Products) && _newHouseGroup.Products != null && _newHouseGroup.Products.Length > 0)
@@ -948,16 +948,16 @@ public class GroupController : MonoBehaviour
 				ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa aaa", false);
 				for (int i = 0; i < productGUIDs.Length; i++)
 				{
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
-					if (productDataByGUID != null)
+					RoomProductDto productData = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
+					if (productData != null)
 					{
-						RoomProductDto productCopy = productDataByGUID.Clone();
+						RoomProductDto productCopy = productData.Clone();
 						if (productCopy != null)
 						{
 							// Per-part material overrides are cloned individually, so the copy's
 							// list does not share items with the source.
 							productCopy.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>();
-							using (List<RoomProductMiniModelChangeMat>.Enumerator enumerator = productDataByGUID.miniModelChangeMat.GetEnumerator())
+							using (List<RoomProductMiniModelChangeMat>.Enumerator enumerator = productData.miniModelChangeMat.GetEnumerator())
 							{
 								while (enumerator.MoveNext())
 								{
@@ -980,10 +980,10 @@ public class GroupController : MonoBehaviour
 							productCopy.clearOnProductGUIDList();
 							productCopy.UpProductGUID = "";
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 111", false);
-							if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(productCopy.gUID))
+							if (groupRoom != null && groupRoom.RoomProductDtoGUIDList != null && !groupRoom.RoomProductDtoGUIDList.Contains(productCopy.gUID))
 							{
 								ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 222", false);
-								roomDtoDataByGUID.RoomProductDtoGUIDList.Add(productCopy.gUID);
+								groupRoom.RoomProductDtoGUIDList.Add(productCopy.gUID);
 							}
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 4 aaa bbb 333", false);
 							ShareMethods.currentProgramData.RoomProductDtoList.Add(productCopy);
@@ -1028,13 +1028,13 @@ public class GroupController : MonoBehaviour
 									subProductCopy.BeddingGUID = "";
 									subProductCopy.clearOnProductGUIDList();
 									subProductCopy.UpProductGUID = "";
-									if (roomDtoDataByGUID != null && roomDtoDataByGUID.RoomProductDtoGUIDList == null)
+									if (groupRoom != null && groupRoom.RoomProductDtoGUIDList == null)
 									{
-										roomDtoDataByGUID.RoomProductDtoGUIDList = new List<string>();
+										groupRoom.RoomProductDtoGUIDList = new List<string>();
 									}
-									if (roomDtoDataByGUID != null && !roomDtoDataByGUID.RoomProductDtoGUIDList.Contains(subProductCopy.gUID))
+									if (groupRoom != null && !groupRoom.RoomProductDtoGUIDList.Contains(subProductCopy.gUID))
 									{
-										roomDtoDataByGUID.RoomProductDtoGUIDList.Add(subProductCopy.gUID);
+										groupRoom.RoomProductDtoGUIDList.Add(subProductCopy.gUID);
 									}
 									ShareMethods.currentProgramData.RoomProductDtoList.Add(subProductCopy);
 									subGroupProductGUIDs.Add(subProductCopy.gUID);
@@ -1169,13 +1169,13 @@ public class GroupController : MonoBehaviour
 		List<string> productGUIDs = GetGroupAllSubProduct(cHouseLeve1Group);
 		for (int i = 0; i < productGUIDs.Count; i++)
 		{
-			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
-			if (productDataByGUID != null)
+			RoomProductDto productData = ShareMethods.GetProductDataByGUID(productGUIDs[i]);
+			if (productData != null)
 			{
-				ShareMethods.shareMethods.deleteDefaultLightByProGUID(productDataByGUID.gUID);
+				ShareMethods.shareMethods.deleteDefaultLightByProGUID(productData.gUID);
 				GameObject productGObj = ShareMethods.GetProductGObj(productGUIDs[i], null);
 				GameObject product3DGObj = ShareMethods.GetProduct3DGObj(productGUIDs[i]);
-				ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(productDataByGUID.gUID, true, null);
+				ShareMethods.shareMethods.distanceLineController.deleteBiaoChi(productData.gUID, true, null);
 				if (productGObj != null)
 				{
 					productGObj.SetActive(false);
@@ -1184,21 +1184,21 @@ public class GroupController : MonoBehaviour
 				{
 					UnityEngine.Object.Destroy(product3DGObj);
 				}
-				if (productDataByGUID != null)
+				if (productData != null)
 				{
-					productDataByGUID.DeleteStatus = 1;
-					ShareMethods.shareMethods.removeProToUsed(productDataByGUID.productID);
+					productData.DeleteStatus = 1;
+					ShareMethods.shareMethods.removeProToUsed(productData.productID);
 					// When this category of product is removed, it clears the reverse bedding link
 					// on its partner, provided the link looks set (longer than 5 characters).
-					if (productDataByGUID.categoryID == 3175 && productDataByGUID.BeddingGUID != null && productDataByGUID.BeddingGUID.Length > 5)
+					if (productData.categoryID == 3175 && productData.BeddingGUID != null && productData.BeddingGUID.Length > 5)
 					{
-						RoomProductDto beddingPartner = ShareMethods.GetProductDataByGUID(productDataByGUID.BeddingGUID);
+						RoomProductDto beddingPartner = ShareMethods.GetProductDataByGUID(productData.BeddingGUID);
 						if (beddingPartner != null)
 						{
 							beddingPartner.BeddingGUID = null;
 						}
 					}
-					if (is3D && productDataByGUID.categoryID == 22180)
+					if (is3D && productData.categoryID == 22180)
 					{
 						DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
 					}
@@ -1491,19 +1491,19 @@ public class GroupController : MonoBehaviour
 			newGroup.Products = string.Join(",", selectedProGUID.ToArray());
 			for (int i = 0; i < selectedProGUID.Count; i++)
 			{
-				RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(selectedProGUID[i]);
-				if (productDataByGUID != null)
+				RoomProductDto productData = ShareMethods.GetProductDataByGUID(selectedProGUID[i]);
+				if (productData != null)
 				{
-					productDataByGUID.GroupGUID = newGroup.GUID;
-					if (productDataByGUID.OnProductGUIDList != null)
+					productData.GroupGUID = newGroup.GUID;
+					if (productData.OnProductGUIDList != null)
 					{
 						// Grouped products stop acting as hosts for other products, so their
 						// stacking list is cleared.
-						productDataByGUID.clearOnProductGUIDList();
+						productData.clearOnProductGUIDList();
 					}
-					if (productDataByGUID.marginFloor < lowestMarginFloor)
+					if (productData.marginFloor < lowestMarginFloor)
 					{
-						lowestMarginFloor = productDataByGUID.marginFloor;
+						lowestMarginFloor = productData.marginFloor;
 					}
 				}
 			}
@@ -1676,8 +1676,8 @@ public class GroupController : MonoBehaviour
 				for (int i = 0; i < groupSubProduct.Count; i++)
 				{
 					GameObject productGObj = ShareMethods.GetProductGObj(groupSubProduct[i], null);
-					RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(groupSubProduct[i]);
-					if (productGObj != null && productDataByGUID != null)
+					RoomProductDto productData = ShareMethods.GetProductDataByGUID(groupSubProduct[i]);
+					if (productGObj != null && productData != null)
 					{
 						productGObj.transform.parent = groupNode.transform;
 						productGObj.transform.localPosition = new Vector3(productGObj.transform.localPosition.x, productGObj.transform.localPosition.y, ShareMethods.default2DZNum);
@@ -1690,7 +1690,7 @@ public class GroupController : MonoBehaviour
 						productCoordinate[3] = "_";
 						localPosition = productGObj.transform.localPosition;
 						productCoordinate[4] = localPosition.z.ToString();
-						productDataByGUID.coordinate = string.Concat(productCoordinate);
+						productData.coordinate = string.Concat(productCoordinate);
 					}
 				}
 			}
@@ -2495,18 +2495,18 @@ public class GroupController : MonoBehaviour
 		ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateGroup3DPros", false);
 		for (int i = 0; i < addGroupProObjs.Length; i++)
 		{
-			RoomProductDto productDataByGUID = ShareMethods.GetProductDataByGUID(addGroupProObjs[i]);
-			if (productDataByGUID != null)
+			RoomProductDto productData = ShareMethods.GetProductDataByGUID(addGroupProObjs[i]);
+			if (productData != null)
 			{
-				string[] coordinate = productDataByGUID.coordinate.Split(new char[]
+				string[] coordinate = productData.coordinate.Split(new char[]
 				{
 					'_'
 				});
-				Products products = CSencesController.Instance.fnGetProducts(productDataByGUID.productID, productDataByGUID.ModelID, productDataByGUID.MakeupID);
+				Products products = CSencesController.Instance.fnGetProducts(productData.productID, productData.ModelID, productData.MakeupID);
 				string assetPath = null;
-				if (ShareMethods.shareMethods.CheckRoomProductIsSolriRel(productDataByGUID))
+				if (ShareMethods.shareMethods.CheckRoomProductIsSolriRel(productData))
 				{
-					assetPath = ShareMethods.ReturnChoosePath(productDataByGUID.ProductDtoTextureURL, products.ID);
+					assetPath = ShareMethods.ReturnChoosePath(productData.ProductDtoTextureURL, products.ID);
 				}
 				else
 				{
@@ -2514,17 +2514,17 @@ public class GroupController : MonoBehaviour
 				}
 				if (ShareMethods.shareMethods.loaderObjectDic.ContainsKey(assetPath))
 				{
-					GameObject productObj = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj3D(productDataByGUID, products);
+					GameObject productObj = DownloadAndCreateAssect.downloadAndCreateAssect.createProductGObj3D(productData, products);
 					if (productObj != null)
 					{
 						productObj.transform.parent = parentNode.transform;
-						productObj.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)productDataByGUID.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
+						productObj.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)productData.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
 						productObj.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-						string[] originalSize = productDataByGUID.originalSize.Split(new char[]
+						string[] originalSize = productData.originalSize.Split(new char[]
 						{
 							'_'
 						});
-						string[] realSize = productDataByGUID.realSize.Split(new char[]
+						string[] realSize = productData.realSize.Split(new char[]
 						{
 							'_'
 						});
@@ -2544,12 +2544,12 @@ public class GroupController : MonoBehaviour
 							scaleZ = float.Parse(realSize[1]) / float.Parse(originalSize[1]);
 						}
 						productObj.transform.localScale = new Vector3(x, scaleY, scaleZ);
-						ChangeProduct.Instance.FurnitureMirrorImage(productDataByGUID.FlipStatus, productObj, true, false);
+						ChangeProduct.Instance.FurnitureMirrorImage(productData.FlipStatus, productObj, true, false);
 					}
 				}
 				else
 				{
-					DownloadAndCreateAssect.downloadAndCreateAssect.GroupCreateProLoadingBox(productDataByGUID, products);
+					DownloadAndCreateAssect.downloadAndCreateAssect.GroupCreateProLoadingBox(productData, products);
 				}
 			}
 		}
