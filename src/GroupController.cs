@@ -2532,7 +2532,7 @@ public class GroupController : MonoBehaviour
 						// axis. For example, a real size of 180 over an original of 120 gives 1.5.
 						// A zero original depth or height leaves that axis at 1; the width is not
 						// checked this way.
-						float x = float.Parse(realSize[0]) / float.Parse(originalSize[0]);
+						float scaleX = float.Parse(realSize[0]) / float.Parse(originalSize[0]);
 						float scaleY = 1f;
 						if (originalSize[2] != "0")
 						{
@@ -2543,7 +2543,7 @@ public class GroupController : MonoBehaviour
 						{
 							scaleZ = float.Parse(realSize[1]) / float.Parse(originalSize[1]);
 						}
-						productObj.transform.localScale = new Vector3(x, scaleY, scaleZ);
+						productObj.transform.localScale = new Vector3(scaleX, scaleY, scaleZ);
 						ChangeProduct.Instance.FurnitureMirrorImage(productData.FlipStatus, productObj, true, false);
 					}
 				}
