@@ -1428,19 +1428,19 @@ public class GroupController : MonoBehaviour
 	/// </summary>
 	public Dictionary<string, HouseGroupProduct> groupProductListToDic()
 	{
-		Dictionary<string, HouseGroupProduct> dictionary = new Dictionary<string, HouseGroupProduct>();
+		Dictionary<string, HouseGroupProduct> groupsByGUID = new Dictionary<string, HouseGroupProduct>();
 		using (List<HouseGroupProduct>.Enumerator enumerator = ShareMethods.currentProgramData.groupProductList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				HouseGroupProduct houseGroupProduct = enumerator.Current;
-				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1 && !dictionary.ContainsKey(houseGroupProduct.GUID))
+				if (houseGroupProduct != null && houseGroupProduct.DeleteStatus != 1 && !groupsByGUID.ContainsKey(houseGroupProduct.GUID))
 				{
-					dictionary.Add(houseGroupProduct.GUID, houseGroupProduct);
+					groupsByGUID.Add(houseGroupProduct.GUID, houseGroupProduct);
 				}
 			}
 		}
-		return dictionary;
+		return groupsByGUID;
 	}
 
 	public HouseGroupProduct GetHouseGroupProductByGUID(string guid, bool IgnoreDelete = false)
