@@ -190,24 +190,24 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         string key_3d1 = waitingGUID;
         if (_newWaitingLoadDic.ContainsKey(key_3d1))
         {
-            string key2 = key_3d1.Split('_')[0];
+            string productGUID = key_3d1.Split('_')[0];
             // The download is used only if the waiting entry still points to this product ID and
             // the loading box still exists. A download that finishes after the product was removed
             // or replaced is ignored.
-            if (_newWaitingLoadDic[key_3d1] == proDto.ID && _3DLoadingBoxDic.ContainsKey(key2))
+            if (_newWaitingLoadDic[key_3d1] == proDto.ID && _3DLoadingBoxDic.ContainsKey(productGUID))
             {
-                RoomProductDto _roomProDto = ShareMethods.GetProductDataByGUID(key2);
+                RoomProductDto _roomProDto = ShareMethods.GetProductDataByGUID(productGUID);
                 if (_roomProDto != null)
                 {
                     waitingLoadDic.Remove(key_3d1);
-                    GameObject _3DBox = _3DLoadingBoxDic[key2];
+                    GameObject _3DBox = _3DLoadingBoxDic[productGUID];
                     // The box is marked as downloaded before the model is built.
                     _3DBox.AfterDownloaded();
-                    ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createProductGobjIn3D = " + key2);
+                    ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createProductGobjIn3D = " + productGUID);
                     GameObject _3DGObj = null;
                     // If a 3D object with this name already exists, it is reused (see the else
                     // branch). Grouping and mirroring still run on it.
-                    if (ShareMethods.GetProduct3DGObj(key2 + "_3D") == null)
+                    if (ShareMethods.GetProduct3DGObj(productGUID + "_3D") == null)
                     {
                         if (ShareMethods.shareMethods.CheckRoomProductIsSolriRel(_croomProDto))
                         {
@@ -222,7 +222,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             if (finf != null)
                             {
                                 finf.myType = 0;
-                                finf.myProGUID = key2;
+                                finf.myProGUID = productGUID;
                                 finf.myProSort = proDto.proSort;
                                 finf.furniture = _3DGObj;
                                 finf.dtoParms = proDto;
@@ -343,7 +343,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                                 ShareMethods.ModificationObjCollider(_3DGObj, proDto.isMiniVersion);
                                 FurnitureInfo3D finf = _3DGObj.GetComponentInChildren<FurnitureInfo3D>();
                                 finf.myType = 0;
-                                finf.myProGUID = key2;
+                                finf.myProGUID = productGUID;
                                 finf.myProSort = proDto.proSort;
                                 finf.furniture = _3DGObj;
                                 finf.dtoParms = proDto;
@@ -357,7 +357,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
                                 ShareMethods.shareMethods.AddLogStrMessage("createProductGobjIn3D create _3DGObj2");
 
-                                _3DGObj.name = key2 + "_3D";
+                                _3DGObj.name = productGUID + "_3D";
                                 string[] coordinateParts = _roomProDto.coordinate.Split('_');
                                 Vector3 _newV3 = new Vector3((float.Parse(coordinateParts[0])) / ShareMethods.exceptNum, (float)_roomProDto.marginFloor / ShareMethods.exceptNum, (float.Parse(coordinateParts[1]) / ShareMethods.exceptNum));
                                 _3DGObj.transform.localPosition = _newV3;
@@ -494,14 +494,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     else
                     {
-                        _3DGObj = ShareMethods.GetProduct3DGObj(key2 + "_3D");
+                        _3DGObj = ShareMethods.GetProduct3DGObj(productGUID + "_3D");
                     }
 
                     if (_3DGObj != null)
                     {
                         HouseGroupProduct cHouseGroup = null;
                         HouseGroupProduct groupLevel1 = null;
-                        GroupController.Instance.GetProductInGroupAndLevel1Group(key2, out cHouseGroup, out groupLevel1);
+                        GroupController.Instance.GetProductInGroupAndLevel1Group(productGUID, out cHouseGroup, out groupLevel1);
                         if (cHouseGroup != null)
                         {
                             ShareMethods.shareMethods.AddLogStrMessage("createProductGobjIn3D cHouseGroup");
@@ -509,7 +509,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             {
                                 GroupController.Instance.addGroupParentNodeIn3D(cHouseGroup);
                             }
-                            RoomProductDto _rDto = ShareMethods.GetProductDataByGUID(key2);
+                            RoomProductDto _rDto = ShareMethods.GetProductDataByGUID(productGUID);
                             // The scale is saved before reparenting and restored afterwards. The
                             // saved coordinate becomes local to the group node, and rotation is
                             // reset to the group frame.
@@ -539,13 +539,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         }
                     }
 
-                    _3DLoadingBoxDic.Destroy(key2);
-                    ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createProductGobjIn3D Destroy = " + key2);
+                    _3DLoadingBoxDic.Destroy(productGUID);
+                    ShareMethods.shareMethods.AddDiagnosisLogStrMessage("createProductGobjIn3D Destroy = " + productGUID);
                     // The load counter rises once per handled waiting entry, including reused
                     // objects and failed instantiation.
                     ShareMethods.my3DProductTheCurrentLoad++;
                     CSencesController.Instance.fnreutrnDownLoadNum3D(ShareMethods.my3DProductTheCurrentLoad);
-                    loadingBoxs.Destroy(key2);
+                    loadingBoxs.Destroy(productGUID);
 
                     if (proDto.proSort == ProduceSortList.defaultLiang || proDto.proSort == ProduceSortList.defaultZhuZi)
                     {
