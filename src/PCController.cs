@@ -707,15 +707,15 @@ public partial class PCController : MonoBehaviour
                 catch (Exception e)
                 {
                     SceneSwitchEventHandler.ExitSwitchScenes(0);
-                    string str2 = "进入方案失败, 请重试! error : " + e.Message;
-                    pcController.showAlertMessage(str2, 3f);
+                    string errorMessage = "进入方案失败, 请重试! error : " + e.Message;
+                    pcController.showAlertMessage(errorMessage, 3f);
                     // The error text with houseID, stateID and the JSON URL is uploaded as a
                     // diagnosis after the alert shows the short message.
                     PCExampleClass pcExampleClass = new PCExampleClass();
-                    str2 += string.Format(" 1 PCController downloadHouseJson houseID :{0} stateID : {1} ", houseID,stateID);
+                    errorMessage += string.Format(" 1 PCController downloadHouseJson houseID :{0} stateID : {1} ", houseID,stateID);
                     if (reponseData != null)
-                        str2 += "reponseData.JsonUrl: " + reponseData.JsonUrl + " end";
-                    pcExampleClass.UploadAppDiagnosisForError(str2);
+                        errorMessage += "reponseData.JsonUrl: " + reponseData.JsonUrl + " end";
+                    pcExampleClass.UploadAppDiagnosisForError(errorMessage);
                 }
             }
             else
