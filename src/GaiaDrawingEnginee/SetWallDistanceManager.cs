@@ -38,13 +38,13 @@ namespace GaiaDrawingEnginee
             mNewDisplayDistance = newDisplayDistance;
         }
 
-        private bool IsInRoom(Vector3 vector3)
+        private bool IsInRoom(Vector3 point)
         {
             var rooms = mWall.DataContext.GetRooms().ToList();
             for (int i = 0; i < rooms.Count; i++)
             {
                 var room = rooms[i];
-                if (vector3.IsInRoom(room))
+                if (point.IsInRoom(room))
                 {
                     return true;
                 }
