@@ -441,12 +441,12 @@ public class PersonSoluionPanel : MonoBehaviour
     /// 选择回调
     /// </summary>
     /// <param name="index"></param>
-    /// <param name="flag"></param>
-    public void SelectCallBack(int index, bool flag)
+    /// <param name="isSelected"></param>
+    public void SelectCallBack(int index, bool isSelected)
     {
         // A card unselected twice just fails to remove it, but a card selected twice is added
         // twice.
-        if (flag)
+        if (isSelected)
             solutionIndex.Add(index);
         else
             solutionIndex.Remove(index);

@@ -57,13 +57,13 @@ public class PictureLibraryNode : MonoBehaviour ,IPointerEnterHandler, IPointerE
             }
         }
     }
-    public void SelectImageState(bool flag)
+    public void SelectImageState(bool isVisible)
     {
         // The main image never shows a select button; other images show it on request and are
         // always reset to unselected.
         if (!isMainImage)
         {
-            selectBtn.gameObject.SetActive(flag);
+            selectBtn.gameObject.SetActive(isVisible);
             State = false;
         }
         else

@@ -429,10 +429,10 @@ public class QuotationProductNode : MonoBehaviour
     /// <summary>
     /// Uploads the chosen image and shows it on the row picked when the dialog opened.
     /// </summary>
-    public void UploadImageCallback(Texture2D texture,string ImagePath,bool flag)
+    public void UploadImageCallback(Texture2D texture,string ImagePath,bool succeeded)
     {
        
-        if (flag)
+        if (succeeded)
         {
             ZFTools.OpenLoadingPanel("正在上传", true);
             PCController.pcController.personUploadFiles(ImagePath, name, (n, tempData) =>

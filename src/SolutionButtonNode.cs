@@ -57,9 +57,9 @@ public class SolutionButtonNode : MonoBehaviour
     /// <summary>
     /// Shows or hides the selection marker and always resets it to the unselected sprite.
     /// </summary>
-    public void SelectImageState(bool flag)
+    public void SelectImageState(bool isVisible)
     {
-        selectImage.gameObject.SetActive(flag);
+        selectImage.gameObject.SetActive(isVisible);
         State = false;
     }
 
