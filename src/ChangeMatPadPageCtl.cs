@@ -86,12 +86,12 @@ public class ChangeMatPadPageCtl : MonoBehaviour
     }
     #endregion
 
-    public void SetPageState(int id, int num, int type, string searchchar)
+    public void SetPageState(int id, int pageNum, int type, string searchchar)
     {
         DestroyTransPrefab();
         gameObject.SetActive(true);
         categoryID = id;
-        PageNum = num;
+        PageNum = pageNum;
         Type = type;
         SearchChar = searchchar;
         // PageCount is reset to 1 so that no further page loads until the first response reports

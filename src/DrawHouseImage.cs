@@ -4754,9 +4754,9 @@ public class DrawHouseImage : MonoBehaviour
     /// <summary>
     /// Remove the lines in the list of data that have collinear points
     /// </summary>
-    /// <param name="num"></param>
+    /// <param name="pointDivisor"></param>
     /// <param name="cycleLine"></param>
-    public LinkedList<wallcycleline> RemoveWallLineDots(float num, LinkedList<wallcycleline> cycleLine)
+    public LinkedList<wallcycleline> RemoveWallLineDots(float pointDivisor, LinkedList<wallcycleline> cycleLine)
     {
         LinkedListNode<wallcycleline> node = cycleLine.First;
         LinkedListNode<wallcycleline> bnode = null;

@@ -724,10 +724,10 @@ public partial class PCController : MonoBehaviour
     /// <param name="pageindex"></param>
     /// <param name="pageCount"></param>
     /// <param name="callback"></param>
-    public void personGetQuotationOrder(string guid, string flag, int pageindex, int pageCount, personGetQuotationCallback callback)
+    public void personGetQuotationOrder(string guid, string financeAuditingFlag, int pageindex, int pageCount, personGetQuotationCallback callback)
     {
         mypersonGetQuotationCallback = callback;
-        UnityToService.unityToService.GetQuotationOrder(guid, flag, pageindex, pageCount, PersonaGetQuotationSuccessCallback, PersonalGetQuotationFailCallback);
+        UnityToService.unityToService.GetQuotationOrder(guid, financeAuditingFlag, pageindex, pageCount, PersonaGetQuotationSuccessCallback, PersonalGetQuotationFailCallback);
     }
 
     private void PersonaGetQuotationSuccessCallback(string str, string userInfoStr = "")

@@ -63,12 +63,12 @@ public class RegisterGiftPanel : MonoBehaviour
         SetGiftType();
     }
     //设置层级
-    public void setLevel(int num)
+    public void setLevel(int sortingOrder)
     {
         // Unity's null check guards against a panel whose canvas has already been destroyed.
         if (this != null)
         {
-            this.transform.parent.GetComponent<Canvas>().sortingOrder = num;
+            this.transform.parent.GetComponent<Canvas>().sortingOrder = sortingOrder;
         }
     }
     private void personGetRegisterCylelixGiftPackCallBack(bool isSuccess, GetRegisterCylelixGiftPackResultData data)

@@ -449,19 +449,19 @@ public class RoomProductDto
     /// <summary>
     /// 设置阴影 参数  安装高度数值  不改变碰撞状态
     /// </summary>
-    /// <param name="num"></param>
-    public void setProMarginFloor(float num) {
+    /// <param name="height"></param>
+    public void setProMarginFloor(float height) {
         if (this != null) {
             // The float overload compares the value after widening to double.
-            if (this.marginFloor != num) { 
-                this.marginFloor = num;
+            if (this.marginFloor != height) { 
+                this.marginFloor = height;
             }
         }
     }
-    public void setProMarginFloor(double num) {
+    public void setProMarginFloor(double height) {
         if (this != null) {
-            if (this.marginFloor != num) {
-                this.marginFloor = num;
+            if (this.marginFloor != height) {
+                this.marginFloor = height;
             }
         }
     }
@@ -469,11 +469,11 @@ public class RoomProductDto
     /// <summary>
     /// 调整高度 参数  安装高度数值  改变碰撞状态 限制条件5厘米内  优化性能不再调用该接口
     /// </summary>
-    /// <param name="num"></param>
-    public void HandleSetProMarginFloor(double num) {
+    /// <param name="height"></param>
+    public void HandleSetProMarginFloor(double height) {
         if (this != null) {
             this.IsChangeHeight = true;
-            this.marginFloor = num;
+            this.marginFloor = height;
         }
     }
 
