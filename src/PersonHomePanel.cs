@@ -1185,9 +1185,9 @@ public class PersonHomePanel : UIView
                 ReminderTime = ZFTools.GetNowTime(),
                 Name = "业主",
                 Category = "普通用户"
-            }, (flag, tempData) =>
+            }, (isSuccess, tempData) =>
             {
-                if (flag && tempData.IsOperationSuccess)
+                if (isSuccess && tempData.IsOperationSuccess)
                 {
                     PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "", GetCusotmerData, 8, 1);
                 }

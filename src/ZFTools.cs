@@ -1089,9 +1089,9 @@ public class ZFTools
         List<string> ids = new List<string>();
         ids.Add(idsValue);
         int state = 0;
-        return PCController.pcController.GetProductDetailController(ids, (flag, data) =>
+        return PCController.pcController.GetProductDetailController(ids, (isSuccess, data) =>
         {
-            if (flag && data.IsOperationSuccess && data.Result.Products.Count > 0)
+            if (isSuccess && data.IsOperationSuccess && data.Result.Products.Count > 0)
             {
                 // 0 means the product is already a favourite, 1 means it is not, and 2 means the
                 // request failed.
