@@ -321,12 +321,12 @@ public class FurnitureMarginLine : MonoBehaviour {
     /// While a line is selected, any redraw is skipped. This keeps the label the user is editing,
     /// and oldLength, from changing under them.
     /// </summary>
-    private void SetMarigineLineName(Vector3 start, Vector3 end, GameObject line, string name, Quaternion quaternion) {
+    private void SetMarigineLineName(Vector3 start, Vector3 end, GameObject line, string name, Quaternion rotation) {
         if (MargineLineIsSelect) {
             return;
         }
         line.name = name;
-        MargineLineValue(start, end, line, quaternion);
+        MargineLineValue(start, end, line, rotation);
         SetTriggerCallBack(line.GetComponentInChildren<UILabel>(true).gameObject);
     }
 
