@@ -315,24 +315,24 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		// On the plan object only a single PinchRecognizer is fetched, and this throws if that
 		// object has none. The 3D object's pinch recognizers are handled as a list.
 		DrawRoomScript.drawRoomScript.gameObject.GetComponent<PinchRecognizer>().enabled = false;
-		GameObject gameObject = CHouse3D.cHouse3D.gameObject;
-		gameObject.GetComponents<TapRecognizer>().ToList().ForEach(delegate(TapRecognizer x)
+		GameObject house3DGObj = CHouse3D.cHouse3D.gameObject;
+		house3DGObj.GetComponents<TapRecognizer>().ToList().ForEach(delegate(TapRecognizer x)
 		{
 			x.enabled = true;
 		});
-		gameObject.GetComponents<DragRecognizer>().ToList().ForEach(delegate(DragRecognizer x)
+		house3DGObj.GetComponents<DragRecognizer>().ToList().ForEach(delegate(DragRecognizer x)
 		{
 			x.enabled = true;
 		});
-		gameObject.GetComponents<LongPressRecognizer>().ToList().ForEach(delegate(LongPressRecognizer x)
+		house3DGObj.GetComponents<LongPressRecognizer>().ToList().ForEach(delegate(LongPressRecognizer x)
 		{
 			x.enabled = true;
 		});
-		gameObject.GetComponents<PinchRecognizer>().ToList().ForEach(delegate(PinchRecognizer x)
+		house3DGObj.GetComponents<PinchRecognizer>().ToList().ForEach(delegate(PinchRecognizer x)
 		{
 			x.enabled = true;
 		});
-		gameObject.GetComponents<FingerDownDetector>().ToList().ForEach(delegate(FingerDownDetector x)
+		house3DGObj.GetComponents<FingerDownDetector>().ToList().ForEach(delegate(FingerDownDetector x)
 		{
 			x.enabled = true;
 		});
@@ -515,24 +515,24 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 			x.enabled = true;
 		});
 		DrawRoomScript.drawRoomScript.gameObject.GetComponent<PinchRecognizer>().enabled = true;
-		GameObject gameObject = CHouse3D.cHouse3D.gameObject;
-		gameObject.GetComponents<TapRecognizer>().ToList().ForEach(delegate(TapRecognizer x)
+		GameObject house3DGObj = CHouse3D.cHouse3D.gameObject;
+		house3DGObj.GetComponents<TapRecognizer>().ToList().ForEach(delegate(TapRecognizer x)
 		{
 			x.enabled = false;
 		});
-		gameObject.GetComponents<DragRecognizer>().ToList().ForEach(delegate(DragRecognizer x)
+		house3DGObj.GetComponents<DragRecognizer>().ToList().ForEach(delegate(DragRecognizer x)
 		{
 			x.enabled = false;
 		});
-		gameObject.GetComponents<LongPressRecognizer>().ToList().ForEach(delegate(LongPressRecognizer x)
+		house3DGObj.GetComponents<LongPressRecognizer>().ToList().ForEach(delegate(LongPressRecognizer x)
 		{
 			x.enabled = false;
 		});
-		gameObject.GetComponents<PinchRecognizer>().ToList().ForEach(delegate(PinchRecognizer x)
+		house3DGObj.GetComponents<PinchRecognizer>().ToList().ForEach(delegate(PinchRecognizer x)
 		{
 			x.enabled = false;
 		});
-		gameObject.GetComponents<FingerDownDetector>().ToList().ForEach(delegate(FingerDownDetector x)
+		house3DGObj.GetComponents<FingerDownDetector>().ToList().ForEach(delegate(FingerDownDetector x)
 		{
 			x.enabled = false;
 		});
