@@ -464,10 +464,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		GameObject result = null;
 		for (int i = 0; i < AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.childCount; i++)
 		{
-			GameObject gameObject = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.GetChild(i).gameObject;
-			if (gameObject != null && gameObject.name == guid)
+			GameObject childGObj = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.GetChild(i).gameObject;
+			if (childGObj != null && childGObj.name == guid)
 			{
-				result = gameObject;
+				result = childGObj;
 				break;
 			}
 		}
@@ -487,10 +487,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 		GameObject result = null;
 		for (int i = 0; i < AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.childCount; i++)
 		{
-			GameObject gameObject = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.GetChild(i).gameObject;
-			if (gameObject != null && gameObject.name == guid)
+			GameObject childGObj = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.GetChild(i).gameObject;
+			if (childGObj != null && childGObj.name == guid)
 			{
-				result = gameObject;
+				result = childGObj;
 				break;
 			}
 		}
