@@ -223,10 +223,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 				AccurateDrawCreateGObj.current.drawingEnginee.MoveMark(AccurateDrawCreateGObj.current.curfloorMark.Room, AccurateDrawCreateGObj.current.curfloorMark, AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition * ShareMethods.exceptNum);
 			} else if (AccurateDrawCreateGObj.current.curWallMark != null) {
 				bool isOutOfRange = false;
-				RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(AccurateDrawCreateGObj.current.curWallMark.Wall.Room.GUID);
+				RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(AccurateDrawCreateGObj.current.curWallMark.Wall.Room.GUID);
 				// A wall mark must stay between the floor at 0 and the room height, both in local
 				// units.
-				if (AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y < 0f || AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y > ShareMethods.returnRoomHeight(roomDtoDataByGUID))
+				if (AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y < 0f || AccurateDrawCreateGObj.current.cur3DDragMarkObj.transform.localPosition.y > ShareMethods.returnRoomHeight(roomDto))
 				{
 					isOutOfRange = true;
 				}
@@ -309,26 +309,26 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 						}
 					}
 					if (ShareMethods.currentProgramData.ProviderType == 1) {
-						List<RoomPointDto> list = new List<RoomPointDto>();
-						RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(room.GUID);
+						List<RoomPointDto> roomPoints = new List<RoomPointDto>();
+						RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(room.GUID);
 						// A missing room record or empty point list ends the room search without
 						// moving the camera.
-						if (roomDtoDataByGUID == null || roomDtoDataByGUID.PointGUIDList == null || roomDtoDataByGUID.PointGUIDList.Count <= 0) {
+						if (roomDto == null || roomDto.PointGUIDList == null || roomDto.PointGUIDList.Count <= 0) {
 							break;
 						}
-						List<string> pointGUIDList = roomDtoDataByGUID.PointGUIDList;
+						List<string> pointGUIDList = roomDto.PointGUIDList;
 						foreach (string guid in pointGUIDList) {
-							RoomPointDto pointDataByGUID = ShareMethods.GetPointDataByGUID(guid);
+							RoomPointDto pointDto = ShareMethods.GetPointDataByGUID(guid);
 							// Points marked with DeleteStatus 1 are left out of the camera
 							// framing.
-							if (pointDataByGUID != null && pointDataByGUID.DeleteStatus != 1) {
-								list.Add(pointDataByGUID);
+							if (pointDto != null && pointDto.DeleteStatus != 1) {
+								roomPoints.Add(pointDto);
 							}
 						}
 						DrawRoomScript.drawRoomScript.currentRoomChooseNumber = 1;
 						// The camera is aimed to frame the room's remaining corner points at a
 						// distance of 2800.
-						DrawRoomScript.drawRoomScript.cHouse3D_Set3DCam.SetCameraTargetPosition(list, 2800f);
+						DrawRoomScript.drawRoomScript.cHouse3D_Set3DCam.SetCameraTargetPosition(roomPoints, 2800f);
 					}
 					break;
 				}
@@ -420,16 +420,16 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 						continue;
 					}
 					foreach (GaiaDrawingEnginee.Attachment.DoubleFaceAttachment item in doubleFaceAttachments) {
-						GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, item.GUID), "leftpoint"), "BeginPoint");
-						if (subGameObjectBySubName != null) {
-							subGameObjectBySubName.SetActive(false);
+						GameObject beginPointGObj = ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetSubGameObjectBySubName(AccurateDrawCreateGObj.current.accurateDraw2DParent, item.GUID), "leftpoint"), "BeginPoint");
+						if (beginPointGObj != null) {
+							beginPointGObj.SetActive(false);
 							// For provider type 2 the begin-point marker is shown unless the
 							// attachment has a wall-face GUID longer than 5 characters. For other
 							// providers it stays hidden.
 							if (ShareMethods.currentProgramData.ProviderType == 2) {
-								subGameObjectBySubName.SetActive(true);
+								beginPointGObj.SetActive(true);
 								if (item.AttachedWallFaceGUID != null && item.AttachedWallFaceGUID.Length > 5) {
-									subGameObjectBySubName.SetActive(false);
+									beginPointGObj.SetActive(false);
 								}
 							}
 						}
