@@ -410,10 +410,10 @@ public class PictureLibraryPanel : UIBase
 			// URLs, so a later Refresh builds the node as finished instead of pending.
 			if (setData.RenderProgress >= 100)
 			{
-				GameObject subGameObjectBySubName = ShareMethods.GetSubGameObjectBySubName(text.gameObject, "mask");
-				if (subGameObjectBySubName != null)
+				GameObject maskGObj = ShareMethods.GetSubGameObjectBySubName(text.gameObject, "mask");
+				if (maskGObj != null)
 				{
-					subGameObjectBySubName.SetActive(false);
+					maskGObj.SetActive(false);
 				}
 				text.transform.parent.gameObject.SetActive(false);
 				int imageType = 0;
