@@ -551,23 +551,23 @@ public partial class CHouse3D : MonoBehaviour
             // compared with wall point x and y.
             Vector2 cameraV2 = new Vector2(GlobalObject.camera3D.transform.position.x * ShareMethods.exceptNum, GlobalObject.camera3D.transform.position.z * ShareMethods.exceptNum);
             bool needShowOuterWall = false;
-            RoomDto roomDataByGUID = null;
+            RoomDto clickedRoom = null;
             if (!string.IsNullOrEmpty(ShareMethods.currentClickRoomGUID))
             {
-                roomDataByGUID = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+                clickedRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
                 // needShowOuterWall becomes true when the check fails for the clicked room. With
                 // no room clicked, a failure for any room is enough. While it is true, no wall is
                 // hidden or lowered.
-                if (roomDataByGUID != null && !ShareMethods.TriangleInPolygonOuterOther_dilitech(roomDataByGUID.WallGUIDList, cameraV2))
+                if (clickedRoom != null && !ShareMethods.TriangleInPolygonOuterOther_dilitech(clickedRoom.WallGUIDList, cameraV2))
                 {
                     needShowOuterWall = true;
                 }
             }
             else
             {
-                foreach (RoomDto roomDataByGUIDs in ShareMethods.currentProgramData.RoomList)
+                foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
                 {
-                    if (roomDataByGUIDs != null && !ShareMethods.TriangleInPolygonOuterOther_dilitech(roomDataByGUIDs.WallGUIDList, cameraV2))
+                    if (room != null && !ShareMethods.TriangleInPolygonOuterOther_dilitech(room.WallGUIDList, cameraV2))
                     {
                         needShowOuterWall = true;
                     }
@@ -641,9 +641,9 @@ public partial class CHouse3D : MonoBehaviour
                                 if (!needShowOuterWall)
                                 {
                                     bool result = false;
-                                    if (roomDataByGUID != null)
+                                    if (clickedRoom != null)
                                     {
-                                        foreach (string pointStr in roomDataByGUID.WallGUIDList)
+                                        foreach (string pointStr in clickedRoom.WallGUIDList)
                                         {
                                             RoomWallDto loopLine = ShareMethods.GetWallDataByGUID(pointStr);
                                             if (loopLine != null && loopLine != cWall && loopLine.DeleteStatus != 1)
