@@ -288,13 +288,13 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 								// cleared.
 								wall2DObj.GetComponent<UITexture>().GetComponent<UIWidget>().height = 8;
 							}
-							UILabel componentInChildren = wall2DObj.GetComponentInChildren<UILabel>();
-							if (componentInChildren != null) {
+							UILabel wallLabel = wall2DObj.GetComponentInChildren<UILabel>();
+							if (wallLabel != null) {
 								// Selected wall labels are shown at twice the normal scale and
 								// moved to y = -5. Clearing restores the scale and moves them back
 								// to y = 10.
-								componentInChildren.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.numScale * 2f, DrawRoomScript.drawRoomScript.numScale * 2f, DrawRoomScript.drawRoomScript.numScale * 2f);
-								componentInChildren.transform.localPosition = new Vector3(componentInChildren.transform.localPosition.x, -5f, 0f);
+								wallLabel.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.numScale * 2f, DrawRoomScript.drawRoomScript.numScale * 2f, DrawRoomScript.drawRoomScript.numScale * 2f);
+								wallLabel.transform.localPosition = new Vector3(wallLabel.transform.localPosition.x, -5f, 0f);
 							}
 							GameObject wallPoint = get2DWallPoint(wall.StartingPoint.GUID);
 							GameObject wallPoint2 = get2DWallPoint(wall.EndingPoint.GUID);
@@ -391,10 +391,10 @@ public partial class AccurateDrawShareMathods : MonoBehaviour
 						continue;
 					}
 					wall2DObj.GetComponent<UITexture>().GetComponent<UIWidget>().height = 8;
-					UILabel componentInChildren = wall2DObj.GetComponentInChildren<UILabel>();
-					if (componentInChildren != null) {
-						componentInChildren.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.numScale, DrawRoomScript.drawRoomScript.numScale, DrawRoomScript.drawRoomScript.numScale);
-						componentInChildren.transform.localPosition = new Vector3(componentInChildren.transform.localPosition.x, 10f, 0f);
+					UILabel wallLabel = wall2DObj.GetComponentInChildren<UILabel>();
+					if (wallLabel != null) {
+						wallLabel.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.numScale, DrawRoomScript.drawRoomScript.numScale, DrawRoomScript.drawRoomScript.numScale);
+						wallLabel.transform.localPosition = new Vector3(wallLabel.transform.localPosition.x, 10f, 0f);
 					}
 					// Provider 1 with basics type 2 always restores the default color. Otherwise,
 					// an unset wall in an open room is shown in orange.
