@@ -218,7 +218,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 	public void cereateOnDoubleTapWallMarkGO3DFloor(GaiaRoom _gaiaRoom, bool isDiBan = false)
 	{
 		List<Vector2> floorPoints = new List<Vector2>();
-		RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(_gaiaRoom.GUID);
+		RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(_gaiaRoom.GUID);
 		foreach (GaiaWall gaiaWall in _gaiaRoom.GetWalls())
 		{
 			// Plan coordinates are divided by exceptNum to convert them to scene units.
@@ -266,28 +266,28 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 			}
 			else
 			{
-				ChangeFloorMaterial.changeFloorMaterial(floorGobj, roomDtoDataByGUID);
+				ChangeFloorMaterial.changeFloorMaterial(floorGobj, roomDto);
 			}
 		}
 		ShareMethods.RefreshFloor(floorGobj, floorPoints, true);
 		// A refreshed, textured floor has its UVs redone only when not in DiBan mode and the
 		// texture ID is above newDizhuanID. int.Parse throws if floorTextureID is not numeric.
-		if (found && floorGobj.GetComponent<Renderer>().material.mainTexture != null && !isDiBan && int.Parse(roomDtoDataByGUID.floorTextureID) > ShareMethods.newDizhuanID)
+		if (found && floorGobj.GetComponent<Renderer>().material.mainTexture != null && !isDiBan && int.Parse(roomDto.floorTextureID) > ShareMethods.newDizhuanID)
 		{
 			float texWidth = 600f;
 			float texHeight = 600f;
 			// TexSize is expected as "width_height", for example "800_400", which gives 800 by
 			// 400. Any other shape falls back to 600 by 600.
-			if (roomDtoDataByGUID.FloorTex.TexSize != "" && roomDtoDataByGUID.FloorTex.TexSize != null && roomDtoDataByGUID.FloorTex.TexSize.Split(new char[]
+			if (roomDto.FloorTex.TexSize != "" && roomDto.FloorTex.TexSize != null && roomDto.FloorTex.TexSize.Split(new char[]
 			{
 				'_'
 			}).Length == 2)
 			{
-				texWidth = float.Parse(roomDtoDataByGUID.FloorTex.TexSize.Split(new char[]
+				texWidth = float.Parse(roomDto.FloorTex.TexSize.Split(new char[]
 				{
 					'_'
 				})[0]);
-				texHeight = float.Parse(roomDtoDataByGUID.FloorTex.TexSize.Split(new char[]
+				texHeight = float.Parse(roomDto.FloorTex.TexSize.Split(new char[]
 				{
 					'_'
 				})[1]);
@@ -300,7 +300,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 		{
 			float floorTexWidth;
 			float floorTexHeight;
-			ChangeFloorMaterial.getFloorWidthAndHeight(roomDtoDataByGUID, out floorTexWidth, out floorTexHeight);
+			ChangeFloorMaterial.getFloorWidthAndHeight(roomDto, out floorTexWidth, out floorTexHeight);
 			ShareMethods.Refresh3DFloorMesh(floorGobj, floorTexWidth, floorTexHeight, true);
 		}
 		foreach (MeshCollider meshCollider in floorGobj.GetComponents<MeshCollider>())
@@ -325,7 +325,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 	public void cereateOnDoubleTapWallMarkGO3DCeil(GaiaRoom _gaiaRoom, bool isDiBan = false)
 	{
 		List<Vector2> ceilPoints = new List<Vector2>();
-		RoomDto roomDtoDataByGUID = ShareMethods.GetRoomDtoDataByGUID(_gaiaRoom.GUID);
+		RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(_gaiaRoom.GUID);
 		foreach (GaiaWall gaiaWall in _gaiaRoom.GetWalls())
 		{
 			ceilPoints.Add(new Vector2((float)gaiaWall.StartingPoint.X / ShareMethods.exceptNum, (float)gaiaWall.StartingPoint.Z / ShareMethods.exceptNum));
@@ -376,7 +376,7 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
 		ceilGobj.AddComponent<MeshCollider>();
 		// The ceiling is lifted to the room height. A y scale of -1 flips the floor-shaped mesh so
 		// it faces downward.
-		ceilGobj.transform.localPosition = new Vector3(0f, (float)ShareMethods.returnRoomHeight(roomDtoDataByGUID), 0f);
+		ceilGobj.transform.localPosition = new Vector3(0f, (float)ShareMethods.returnRoomHeight(roomDto), 0f);
 		ceilGobj.transform.localScale = new Vector3(1f, -1f, 1f);
 		if (!found)
 		{
