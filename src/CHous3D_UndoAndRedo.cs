@@ -767,12 +767,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data == null || string.IsNullOrEmpty(_data.yaoXianDtoJson))
             return;
         YaoXianDto _yaoXian = JsonConvert.DeserializeObject<YaoXianDto>(_data.yaoXianDtoJson);
-        YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
-        _data.yaoXianDtoJson = JsonConvert.SerializeObject(yaoXianDtoByGuid);
+        YaoXianDto liveYaoXian = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
+        _data.yaoXianDtoJson = JsonConvert.SerializeObject(liveYaoXian);
         Products products = CSencesController.Instance.fnGetProducts(_yaoXian.YaoXianTex.ProductID);
         // fnGetProducts returning null would throw here; only null ModelList and empty lists are
         // guarded.
-        if (yaoXianDtoByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
+        if (liveYaoXian == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
         DragEndCreateLoadingBox.replaceYaoXianData(products, _yaoXian.GUID);
     }
@@ -792,11 +792,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         foreach (string yaoXianDto in _data.yaoXianDtoList)
         {
             YaoXianDto _yaoXian = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
-            YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
+            YaoXianDto liveYaoXian = ShareMethods.shareMethods.getYaoXianDtoByGUID(_yaoXian.GUID);
             // A moulding that no longer exists is stored as the JSON text "null". On the next
             // replay that deserialises to null, and reading its GUID then throws.
-            yaoXianJsonList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
-            if (yaoXianDtoByGuid != null)
+            yaoXianJsonList.Add(JsonConvert.SerializeObject(liveYaoXian));
+            if (liveYaoXian != null)
             {
                 Products products = CSencesController.Instance.fnGetProducts(_yaoXian.WallTex.ProductID);
                 if (products.ModelList != null && products.ModelList.Count > 0)
@@ -805,17 +805,17 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
                 else
                 {
-                    yaoXianDtoByGuid.WallTex.ProductID = _yaoXian.WallTex.ProductID;
-                    yaoXianDtoByGuid.WallTex.ProductTexURL = _yaoXian.WallTex.ProductTexURL;
-                    GameObject product3DgObj = ShareMethods.GetProduct3DGObj(yaoXianDtoByGuid.WallTex.GUID);
+                    liveYaoXian.WallTex.ProductID = _yaoXian.WallTex.ProductID;
+                    liveYaoXian.WallTex.ProductTexURL = _yaoXian.WallTex.ProductTexURL;
+                    GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveYaoXian.WallTex.GUID);
                     if (product3DgObj != null && product3DgObj.GetComponent<Renderer>() != null && product3DgObj.GetComponent<Renderer>().materials != null)
                         CHouse3D.cHouse3D.setWallDefMat(product3DgObj);
                     // Edge pieces are found by the texture GUID plus the suffixes "panding1" and
                     // "panding2" under the moulding parent.
-                    GameObject pandingGObj1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding1");
+                    GameObject pandingGObj1 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, liveYaoXian.WallTex.GUID + "panding1");
                     if (pandingGObj1 != null && pandingGObj1.GetComponent<Renderer>() != null && pandingGObj1.GetComponent<Renderer>().materials != null)
                         CHouse3D.cHouse3D.setWallDefMat(pandingGObj1);
-                    GameObject pandingGObj2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, yaoXianDtoByGuid.WallTex.GUID + "panding2");
+                    GameObject pandingGObj2 = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, liveYaoXian.WallTex.GUID + "panding2");
                     if (pandingGObj2 != null && pandingGObj2.GetComponent<Renderer>() != null && pandingGObj2.GetComponent<Renderer>().materials != null)
                         CHouse3D.cHouse3D.setWallDefMat(pandingGObj2);
                 }
@@ -836,14 +836,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data == null || string.IsNullOrEmpty(_data.holeDtoJsonStr))
             return;
         RoomWallHoleDto _hole = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
-        RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(_hole.gUID);
+        RoomWallHoleDto liveHole = ShareMethods.GetHoleDataByGUID(_hole.gUID);
         Products products = CSencesController.Instance.fnGetProducts(_hole.doorProductID);
-        if (holeDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
+        if (liveHole == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.holeDtoJsonStr = JsonConvert.SerializeObject(holeDataByGuid);
+        _data.holeDtoJsonStr = JsonConvert.SerializeObject(liveHole);
         // The last argument selects the opening kind: 1 door, 2 window and 3 hole, as used in the
         // three replace handlers here.
-        DragEndCreateLoadingBox.replaceDoorWinHoleData(products, holeDataByGuid.gUID, false, 3);
+        DragEndCreateLoadingBox.replaceDoorWinHoleData(products, liveHole.gUID, false, 3);
     }
 
     private void UndoOrRedoReplaceWin(calvovik3DUndoAndRedoData _data, UndoOrRedoStatus status)
@@ -851,12 +851,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data == null || string.IsNullOrEmpty(_data.winDtoJsonStr))
             return;
         RoomWallWindowDto _win = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
-        RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(_win.gUID);
+        RoomWallWindowDto liveWindow = ShareMethods.GetWindowDataByGUID(_win.gUID);
         Products products = CSencesController.Instance.fnGetProducts(_win.doorProductID);
-        if (windowDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
+        if (liveWindow == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.winDtoJsonStr = JsonConvert.SerializeObject(windowDataByGuid);
-        DragEndCreateLoadingBox.replaceDoorWinHoleData(products, windowDataByGuid.gUID, false, 2);
+        _data.winDtoJsonStr = JsonConvert.SerializeObject(liveWindow);
+        DragEndCreateLoadingBox.replaceDoorWinHoleData(products, liveWindow.gUID, false, 2);
     }
 
     private void UndoOrRedoReplaceDoor(calvovik3DUndoAndRedoData _data, UndoOrRedoStatus status)
@@ -864,12 +864,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data == null || string.IsNullOrEmpty(_data.doorDtoJsonStr))
             return;
         RoomWallDoorDto _door = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
-        RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(_door.gUID);
+        RoomWallDoorDto liveDoor = ShareMethods.GetDoorDataByGUID(_door.gUID);
         Products products = CSencesController.Instance.fnGetProducts(_door.doorProductID);
-        if (doorDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
+        if (liveDoor == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.doorDtoJsonStr = JsonConvert.SerializeObject(doorDataByGuid);
-        DragEndCreateLoadingBox.replaceDoorWinHoleData(products, doorDataByGuid.gUID, false, 1);
+        _data.doorDtoJsonStr = JsonConvert.SerializeObject(liveDoor);
+        DragEndCreateLoadingBox.replaceDoorWinHoleData(products, liveDoor.gUID, false, 1);
     }
 
     /// <summary>
@@ -881,11 +881,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data == null || string.IsNullOrEmpty(_data.proDtoJsonStr))
             return;
         RoomProductDto _pro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_pro.gUID);
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_pro.gUID);
         Products products = CSencesController.Instance.fnGetProducts(_pro.productID);
-        if (productDataByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
+        if (liveProduct == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
         DragEndCreateLoadingBox.replaceProductData(products, _pro.gUID, false);
     }
 
@@ -1240,9 +1240,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         for (int index = 0; index < subAllProduct.Count; ++index)
         {
-            RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(subAllProduct[index]);
-            if (productDataByGuid != null)
-                productDataByGuid.DeleteStatus = 0;
+            RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(subAllProduct[index]);
+            if (liveProduct != null)
+                liveProduct.DeleteStatus = 0;
         }
         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
         if (groupNodeObjIn2D != null)
@@ -1290,17 +1290,17 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             for (int index = 0; index < subAllProduct.Count; ++index)
             {
-                RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(subAllProduct[index]);
-                if (productDataByGuid != null)
+                RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(subAllProduct[index]);
+                if (liveProduct != null)
                 {
                     GameObject productGobj = ShareMethods.GetProductGObj(subAllProduct[index]);
                     GameObject product3DgObj = ShareMethods.GetProduct3DGObj(subAllProduct[index]);
-                    if (productGobj != null && productDataByGuid != null)
+                    if (productGobj != null && liveProduct != null)
                     {
                         productGobj.transform.parent = groupNodeObjIn2D.transform;
                         // A product's coordinate is stored as "x_y_0" in the parent node's local
                         // space. For example, a local position of (120, -40) gives "120_-40_0".
-                        productDataByGuid.coordinate = productGobj.transform.localPosition.x.ToString() + "_" + productGobj.transform.localPosition.y.ToString() + "_0";
+                        liveProduct.coordinate = productGobj.transform.localPosition.x.ToString() + "_" + productGobj.transform.localPosition.y.ToString() + "_0";
                     }
                     if (product3DgObj != null && groupNodeObjIn3D != null)
                         product3DgObj.transform.parent = groupNodeObjIn3D.transform;
@@ -1348,13 +1348,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             GameObject childNode = groupNodeObjIn2D.transform.GetChild(index).gameObject;
             childNode.transform.parent = GlobalObject.houseAnchor.transform;
-            RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(childNode.name);
-            if (productDataByGuid != null)
+            RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(childNode.name);
+            if (liveProduct != null)
             {
-                productDataByGuid.coordinate = childNode.transform.localPosition.x.ToString() + "_" + childNode.transform.localPosition.y.ToString() + "_0";
-                if (ShareMethods.GetProduct3DGObj(productDataByGuid.gUID) != null)
+                liveProduct.coordinate = childNode.transform.localPosition.x.ToString() + "_" + childNode.transform.localPosition.y.ToString() + "_0";
+                if (ShareMethods.GetProduct3DGObj(liveProduct.gUID) != null)
                 {
-                    GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+                    GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
                     if (product3DgObj != null)
                         product3DgObj.transform.parent = GlobalObject.furniturePanel.transform;
                 }
@@ -1479,22 +1479,22 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         List<CeilingPartitionDto> _ceilPartitionList = null;
         if (!string.IsNullOrEmpty(_data.ceilPartitionDtoJson))
             _ceilPartitionList = JsonConvert.DeserializeObject<List<CeilingPartitionDto>>(_data.ceilPartitionDtoJson);
-        RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
-        if (roomDtoDataByGuid == null || _ceilPartitionList == null)
+        RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+        if (liveRoom == null || _ceilPartitionList == null)
             return;
-        _data.ceilPartitionDtoJson = JsonConvert.SerializeObject(roomDtoDataByGuid.CeilingPartitionList);
-        roomDtoDataByGuid.CeilingPartitionList = _ceilPartitionList;
+        _data.ceilPartitionDtoJson = JsonConvert.SerializeObject(liveRoom.CeilingPartitionList);
+        liveRoom.CeilingPartitionList = _ceilPartitionList;
         // Walks children from the last index down so that Destroy during the loop does not skip
         // any. Partitions not in the restored list are removed.
         for (int index = GlobalObject.CeilingPartitionParent.transform.childCount - 1; index >= 0; --index)
         {
             Transform child = GlobalObject.CeilingPartitionParent.transform.GetChild(index);
-            if (child != null && child.gameObject != null && !roomDtoDataByGuid.CeilingPartitionList.Exists(t => t.GUID == child.name))
+            if (child != null && child.gameObject != null && !liveRoom.CeilingPartitionList.Exists(t => t.GUID == child.name))
                 UnityEngine.Object.Destroy(child.gameObject);
         }
-        foreach (CeilingPartitionDto ceilingPartition in roomDtoDataByGuid.CeilingPartitionList)
+        foreach (CeilingPartitionDto ceilingPartition in liveRoom.CeilingPartitionList)
             DrawCeilingPartition.current.RefreshCeilingPartitionMesh(ceilingPartition);
-        if (roomDtoDataByGuid.CeilingPartitionList.Count <= 0)
+        if (liveRoom.CeilingPartitionList.Count <= 0)
             return;
         DrawCeilingPartition.current.setCeilingOpenDrawState(false, false, true);
     }
@@ -1507,28 +1507,28 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(_data.roomDtoJson))
         {
-            RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
-            if (roomDtoDataByGuid == null)
+            RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+            if (liveRoom == null)
                 return;
             RoomDto roomDto = JsonConvert.DeserializeObject<RoomDto>(_data.roomDtoJson);
-            _data.roomDtoJson = JsonConvert.SerializeObject(roomDtoDataByGuid);
+            _data.roomDtoJson = JsonConvert.SerializeObject(liveRoom);
             // Property copy into the live CeilingTex; the live room was serialised first so the
             // swap keeps the old values.
-            ZFTools.CopyProps<MyTextureDto>(roomDto.CeilingTex, roomDtoDataByGuid.CeilingTex);
-            roomDtoDataByGuid.ceilingTextureID = roomDto.ceilingTextureID;
-            roomDtoDataByGuid.ceilingTextureDownloadURL = roomDto.ceilingTextureDownloadURL;
-            if (roomDtoDataByGuid.CeilingTex != null && !string.IsNullOrEmpty(roomDtoDataByGuid.ceilingTextureDownloadURL))
+            ZFTools.CopyProps<MyTextureDto>(roomDto.CeilingTex, liveRoom.CeilingTex);
+            liveRoom.ceilingTextureID = roomDto.ceilingTextureID;
+            liveRoom.ceilingTextureDownloadURL = roomDto.ceilingTextureDownloadURL;
+            if (liveRoom.CeilingTex != null && !string.IsNullOrEmpty(liveRoom.ceilingTextureDownloadURL))
             {
-                Products products = CSencesController.Instance.fnGetProducts(roomDtoDataByGuid.CeilingTex.ProductID);
+                Products products = CSencesController.Instance.fnGetProducts(liveRoom.CeilingTex.ProductID);
                 if (products == null)
                     return;
-                this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateCellingLoadingBox(roomDtoDataByGuid, products));
+                this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateCellingLoadingBox(liveRoom, products));
             }
             else
             {
                 GameObject partitionCeilG3dObj = null;
                 GameObject partitionFloorG3dObj = null;
-                ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(roomDtoDataByGuid.gUID, out partitionCeilG3dObj, out partitionFloorG3dObj);
+                ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(liveRoom.gUID, out partitionCeilG3dObj, out partitionFloorG3dObj);
                 if (!(partitionCeilG3dObj != null))
                     return;
                 ChangeFloorMaterial.changeFloorMaterial(partitionCeilG3dObj, false);
@@ -1543,13 +1543,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
             if (!(ShareMethods.GetProduct3DGObj(_roomPro.gUID) != null))
                 return;
-            RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-            if (productDataByGuid == null)
+            RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+            if (liveProduct == null)
                 return;
-            _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-            productDataByGuid.liangZhuTexProID = _roomPro.liangZhuTexProID;
-            productDataByGuid.liangZhuTexProImgDownloadURL = _roomPro.liangZhuTexProImgDownloadURL;
-            GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+            _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+            liveProduct.liangZhuTexProID = _roomPro.liangZhuTexProID;
+            liveProduct.liangZhuTexProImgDownloadURL = _roomPro.liangZhuTexProImgDownloadURL;
+            GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
             if (!(product3DgObj != null))
                 return;
             // The model is expected under child 0; a sub-object whose name contains "_xnt" marks
@@ -1566,12 +1566,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             }
             if (xntGObj == null)
                 return;
-            if (!string.IsNullOrEmpty(productDataByGuid.liangZhuTexProID) && !string.IsNullOrEmpty(productDataByGuid.liangZhuTexProImgDownloadURL))
+            if (!string.IsNullOrEmpty(liveProduct.liangZhuTexProID) && !string.IsNullOrEmpty(liveProduct.liangZhuTexProImgDownloadURL))
             {
-                Products products = CSencesController.Instance.fnGetProducts(productDataByGuid.liangZhuTexProID);
+                Products products = CSencesController.Instance.fnGetProducts(liveProduct.liangZhuTexProID);
                 if (products == null)
                     return;
-                this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuLoadingBox(productDataByGuid, xntGObj, products));
+                this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuLoadingBox(liveProduct, xntGObj, products));
             }
             else
             {
@@ -1594,19 +1594,19 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.boDaXianDtoJson))
             return;
         BoDaXianDto _dto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
-        BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(_dto.GUID);
-        if (bodaxianDtoByGuid == null)
+        BoDaXianDto liveBoDaXian = ShareMethods.GetBoDaXianDtoByGUID(_dto.GUID);
+        if (liveBoDaXian == null)
             return;
-        _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
-        bodaxianDtoByGuid.FloorTex = _dto.FloorTex;
-        GameObject boDaXian2DGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.BoDaXianParent_2D, bodaxianDtoByGuid.GUID);
-        GameObject boDaXian3DGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, bodaxianDtoByGuid.GUID);
-        if (bodaxianDtoByGuid.FloorTex != null && !string.IsNullOrEmpty(bodaxianDtoByGuid.FloorTex.ProductID))
+        _data.boDaXianDtoJson = JsonConvert.SerializeObject(liveBoDaXian);
+        liveBoDaXian.FloorTex = _dto.FloorTex;
+        GameObject boDaXian2DGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.BoDaXianParent_2D, liveBoDaXian.GUID);
+        GameObject boDaXian3DGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, liveBoDaXian.GUID);
+        if (liveBoDaXian.FloorTex != null && !string.IsNullOrEmpty(liveBoDaXian.FloorTex.ProductID))
         {
-            Products products = CSencesController.Instance.fnGetProducts(bodaxianDtoByGuid.FloorTex.ProductID);
+            Products products = CSencesController.Instance.fnGetProducts(liveBoDaXian.FloorTex.ProductID);
             if (products == null)
                 return;
-            this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBoxInBoDaXianFenQu(products, bodaxianDtoByGuid, boDaXian3DGObj, false));
+            this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBoxInBoDaXianFenQu(products, liveBoDaXian, boDaXian3DGObj, false));
         }
         else
         {
@@ -1640,45 +1640,45 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (!string.IsNullOrEmpty(door))
         {
             RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(door);
-            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
+            RoomWallDoorDto liveDoor = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
             guid = storedDoorDto.gUID;
-            if (doorDataByGuid != null)
+            if (liveDoor != null)
             {
-                ShareMethods.GetDoorInWall(doorDataByGuid.gUID, out _wall, out doorDataByGuid);
-                ZFTools.CopyProps<RoomWallDoorDto>(storedDoorDto, doorDataByGuid);
-                Products products = CSencesController.Instance.fnGetProducts(doorDataByGuid.doorProductID);
+                ShareMethods.GetDoorInWall(liveDoor.gUID, out _wall, out liveDoor);
+                ZFTools.CopyProps<RoomWallDoorDto>(storedDoorDto, liveDoor);
+                Products products = CSencesController.Instance.fnGetProducts(liveDoor.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(doorDataByGuid, null, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(liveDoor, null, products));
                 CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_wall);
             }
         }
         else if (!string.IsNullOrEmpty(window))
         {
             RoomWallWindowDto roomWallWindowDto = JsonConvert.DeserializeObject<RoomWallWindowDto>(window);
-            RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(roomWallWindowDto.gUID);
+            RoomWallWindowDto liveWindow = ShareMethods.GetWindowDataByGUID(roomWallWindowDto.gUID);
             guid = roomWallWindowDto.gUID;
-            if (windowDataByGuid != null)
+            if (liveWindow != null)
             {
-                ShareMethods.GetWindowInWall(windowDataByGuid.gUID, out _wall, out windowDataByGuid);
-                ZFTools.CopyProps<RoomWallWindowDto>(roomWallWindowDto, windowDataByGuid);
-                Products products = CSencesController.Instance.fnGetProducts(windowDataByGuid.doorProductID);
+                ShareMethods.GetWindowInWall(liveWindow.gUID, out _wall, out liveWindow);
+                ZFTools.CopyProps<RoomWallWindowDto>(roomWallWindowDto, liveWindow);
+                Products products = CSencesController.Instance.fnGetProducts(liveWindow.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(null, windowDataByGuid, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinBoxIn3D(null, liveWindow, products));
                 CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_wall);
             }
         }
         else if (!string.IsNullOrEmpty(hole))
         {
             RoomWallHoleDto roomWallHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(hole);
-            RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(roomWallHoleDto.gUID);
+            RoomWallHoleDto liveHole = ShareMethods.GetHoleDataByGUID(roomWallHoleDto.gUID);
             guid = roomWallHoleDto.gUID;
-            if (holeDataByGuid != null)
+            if (liveHole != null)
             {
-                ShareMethods.GetHoleInWall(holeDataByGuid.gUID, out _wall, out holeDataByGuid);
-                ZFTools.CopyProps<RoomWallHoleDto>(roomWallHoleDto, holeDataByGuid);
-                Products products = CSencesController.Instance.fnGetProducts(holeDataByGuid.doorProductID);
+                ShareMethods.GetHoleInWall(liveHole.gUID, out _wall, out liveHole);
+                ZFTools.CopyProps<RoomWallHoleDto>(roomWallHoleDto, liveHole);
+                Products products = CSencesController.Instance.fnGetProducts(liveHole.doorProductID);
                 if (products != null)
-                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateHoleLoadingBoxIn3D(holeDataByGuid, products));
+                    this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.CreateHoleLoadingBoxIn3D(liveHole, products));
                 CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(_wall);
             }
         }
@@ -1699,12 +1699,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (!string.IsNullOrEmpty(_data.doorDtoJsonStr))
         {
             RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
-            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
-            if (doorDataByGuid == null)
+            RoomWallDoorDto liveDoor = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
+            if (liveDoor == null)
                 return;
-            ShareMethods.GetDoorInWall(doorDataByGuid.gUID, out _wall, out doorDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
-            GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(doorDataByGuid.gUID);
+            ShareMethods.GetDoorInWall(liveDoor.gUID, out _wall, out liveDoor);
+            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveDoor.gUID);
+            GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(liveDoor.gUID);
             if (!(product3DgObj != null) || !(product2DgObj != null))
                 return;
             // The stored value is localPosition, but it is applied below as world position. Replay
@@ -1717,7 +1717,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            doorDataByGuid.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
+            liveDoor.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             Transform oldParent = product2DgObj.transform.parent.transform;
             // The 2D marker is briefly moved under the accurate-draw root so localPosition can be
             // set in plan units, and is then returned to its old parent.
@@ -1728,13 +1728,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         else if (!string.IsNullOrEmpty(_data.winDtoJsonStr))
         {
             RoomWallWindowDto storedWindowDto = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
-            RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
-            if (windowDataByGuid == null)
+            RoomWallWindowDto liveWindow = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
+            if (liveWindow == null)
                 return;
-            ShareMethods.GetWindowInWall(windowDataByGuid.gUID, out _wall, out windowDataByGuid);
-            ZFTools.CopyProps<RoomWallWindowDto>(storedWindowDto, windowDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
-            GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(windowDataByGuid.gUID);
+            ShareMethods.GetWindowInWall(liveWindow.gUID, out _wall, out liveWindow);
+            ZFTools.CopyProps<RoomWallWindowDto>(storedWindowDto, liveWindow);
+            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveWindow.gUID);
+            GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(liveWindow.gUID);
             if (!(product3DgObj != null) || !(product2DgObj != null))
                 return;
             _data.editJsonStr = product3DgObj.transform.localPosition.ToString("F6");
@@ -1743,7 +1743,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            windowDataByGuid.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
+            liveWindow.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             Transform oldParent = product2DgObj.transform.parent.transform;
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
             product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
@@ -1754,24 +1754,24 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (string.IsNullOrEmpty(_data.holeDtoJsonStr))
                 return;
             RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
-            RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
-            if (holeDataByGuid == null)
+            RoomWallHoleDto liveHole = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
+            if (liveHole == null)
                 return;
-            ShareMethods.GetHoleInWall(holeDataByGuid.gUID, out _wall, out holeDataByGuid);
-            ZFTools.CopyProps<RoomWallHoleDto>(storedHoleDto, holeDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
-            GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(holeDataByGuid.gUID);
+            ShareMethods.GetHoleInWall(liveHole.gUID, out _wall, out liveHole);
+            ZFTools.CopyProps<RoomWallHoleDto>(storedHoleDto, liveHole);
+            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveHole.gUID);
+            GameObject product2DgObj = ShareMethods.GetWinAndDoor2DGObj(liveHole.gUID);
             if (!(product3DgObj != null) || !(product2DgObj != null))
                 return;
             _data.editJsonStr = product3DgObj.transform.localPosition.ToString("F6");
             // Holes keep their height from marginFloor, and their plan point is the scaled 3D
             // position, as in the door and window branches.
-            product3DgObj.transform.position = new Vector3(dest.x, (float)holeDataByGuid.marginFloor / ShareMethods.exceptNum, dest.z);
+            product3DgObj.transform.position = new Vector3(dest.x, (float)liveHole.marginFloor / ShareMethods.exceptNum, dest.z);
             Vector2 planPoint = new Vector2(product3DgObj.transform.position.x * ShareMethods.exceptNum, product3DgObj.transform.position.z * ShareMethods.exceptNum);
             RoomPointDto _wallPoint = null;
             RoomPointDto _wallPoint2 = null;
             ShareMethods.GetWallBeginAndEndPoint(_wall, out _wallPoint, out _wallPoint2);
-            holeDataByGuid.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
+            liveHole.distanceFromStart = (double)Vector2.Distance(new Vector2((float)_wallPoint.x, (float)_wallPoint.y), planPoint);
             Transform oldParent = product2DgObj.transform.parent.transform;
             product2DgObj.transform.parent = AccurateDrawCreateGObj.current.accurateDraw2DParent.transform;
             product2DgObj.transform.localPosition = new Vector3(planPoint.x, planPoint.y, product2DgObj.transform.localPosition.z);
@@ -1788,32 +1788,32 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.proDtoJsonStr))
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        if (productDataByGuid == null)
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+        if (liveProduct == null)
             return;
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-        ZFTools.CopyProps<RoomProductDto>(_roomPro, productDataByGuid);
-        if (productDataByGuid.DeleteStatus == 0)
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+        ZFTools.CopyProps<RoomProductDto>(_roomPro, liveProduct);
+        if (liveProduct.DeleteStatus == 0)
         {
-            GameObject productGobj = ShareMethods.GetProductGObj(productDataByGuid.gUID);
+            GameObject productGobj = ShareMethods.GetProductGObj(liveProduct.gUID);
             if (productGobj != null)
                 productGobj.SetActive(true);
-            Products products = CSencesController.Instance.fnGetProducts(productDataByGuid.productID);
+            Products products = CSencesController.Instance.fnGetProducts(liveProduct.productID);
             if (products == null)
                 return;
             if (products.proSort == ProduceSortList.defaultGuiZaoNiChanPin)
             {
-                GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+                GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
                 if (!(product3DgObj != null))
                 {
-                    DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(productDataByGuid, products);
+                    DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(liveProduct, products);
                     return;
                 }
-                if (string.IsNullOrEmpty(productDataByGuid.realSize))
+                if (string.IsNullOrEmpty(liveProduct.realSize))
                     return;
                 // realSize is "length_width_height". The middle value goes to width and the last
                 // to height, so "120_60_80" gives length 120, width 60 and height 80.
-                string[] strArray = productDataByGuid.realSize.Split('_');
+                string[] strArray = liveProduct.realSize.Split('_');
                 if (strArray.Length != 3)
                     return;
                 float parsedLength = 0.0f;
@@ -1830,23 +1830,23 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             }
             else
             {
-                if (productDataByGuid.categoryID == 22180)
+                if (liveProduct.categoryID == 22180)
                     ++DrawRoomScript.drawRoomScript.CurRoomhasDiTai;
-                DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(productDataByGuid, products);
-                GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-                this.RefreshModel(productGobj, product3DgObj, productDataByGuid);
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(liveProduct, products);
+                GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
+                this.RefreshModel(productGobj, product3DgObj, liveProduct);
             }
         }
         else
         {
-            GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+            GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
             if (!(product3DgObj != null))
                 return;
-            FurnitureSize2D.Instance.DestroyLabel(productDataByGuid.gUID);
+            FurnitureSize2D.Instance.DestroyLabel(liveProduct.gUID);
             ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
-            DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(productDataByGuid.gUID);
-            DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(productDataByGuid.gUID);
-            DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Destroy(productDataByGuid.gUID);
+            DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(liveProduct.gUID);
+            DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(liveProduct.gUID);
+            DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Destroy(liveProduct.gUID);
             CheckCabinetCollider.checkAllCabinetCollider();
         }
     }
@@ -1919,56 +1919,56 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (!string.IsNullOrEmpty(_data.proDtoJsonStr))
         {
             RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-            RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-            if (productDataByGuid == null)
+            RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+            if (liveProduct == null)
                 return;
-            _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+            _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+            GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
             if (!(product3DgObj != null))
                 return;
-            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
-            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
+            liveProduct.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
+            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveProduct.miniModelChangeMat, liveProduct.productID, false);
         }
         else if (!string.IsNullOrEmpty(_data.doorDtoJsonStr))
         {
             RoomWallDoorDto _roomPro = JsonConvert.DeserializeObject<RoomWallDoorDto>(_data.doorDtoJsonStr);
-            RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(_roomPro.gUID);
-            if (doorDataByGuid == null)
+            RoomWallDoorDto liveDoor = ShareMethods.GetDoorDataByGUID(_roomPro.gUID);
+            if (liveDoor == null)
                 return;
-            _data.doorDtoJsonStr = JsonConvert.SerializeObject(doorDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
+            _data.doorDtoJsonStr = JsonConvert.SerializeObject(liveDoor);
+            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveDoor.gUID);
             if (!(product3DgObj != null))
                 return;
-            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
-            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
+            liveDoor.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
+            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveDoor.miniModelChangeMat, liveDoor.doorProductID, false);
         }
         else if (!string.IsNullOrEmpty(_data.winDtoJsonStr))
         {
             RoomWallWindowDto _roomPro = JsonConvert.DeserializeObject<RoomWallWindowDto>(_data.winDtoJsonStr);
-            RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(_roomPro.gUID);
-            if (windowDataByGuid == null)
+            RoomWallWindowDto liveWindow = ShareMethods.GetWindowDataByGUID(_roomPro.gUID);
+            if (liveWindow == null)
                 return;
-            _data.winDtoJsonStr = JsonConvert.SerializeObject(windowDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
+            _data.winDtoJsonStr = JsonConvert.SerializeObject(liveWindow);
+            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveWindow.gUID);
             if (!(product3DgObj != null))
                 return;
-            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
-            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
+            liveWindow.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
+            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveWindow.miniModelChangeMat, liveWindow.doorProductID, false);
         }
         else
         {
             if (string.IsNullOrEmpty(_data.holeDtoJsonStr))
                 return;
             RoomWallHoleDto _roomPro = JsonConvert.DeserializeObject<RoomWallHoleDto>(_data.holeDtoJsonStr);
-            RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(_roomPro.gUID);
-            if (holeDataByGuid == null)
+            RoomWallHoleDto liveHole = ShareMethods.GetHoleDataByGUID(_roomPro.gUID);
+            if (liveHole == null)
                 return;
-            _data.holeDtoJsonStr = JsonConvert.SerializeObject(holeDataByGuid);
-            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
+            _data.holeDtoJsonStr = JsonConvert.SerializeObject(liveHole);
+            GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveHole.gUID);
             if (!(product3DgObj != null))
                 return;
-            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
-            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
+            liveHole.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_roomPro.miniModelChangeMat);
+            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveHole.miniModelChangeMat, liveHole.doorProductID, false);
         }
     }
 
@@ -1990,14 +1990,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _doorDtoJson in _data.proDtoJsonList)
                 {
                     RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_doorDtoJson);
-                    RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
-                    if (doorDataByGuid != null)
+                    RoomWallDoorDto liveDoor = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
+                    if (liveDoor != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveDoor.gUID);
                         if (product3DgObj != null)
                         {
-                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedDoorDto.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
+                            liveDoor.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedDoorDto.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveDoor.miniModelChangeMat, liveDoor.doorProductID, false);
                         }
                     }
                 }
@@ -2007,14 +2007,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _holeDtoJson in _data.proDtoJsonList)
                 {
                     RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_holeDtoJson);
-                    RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
-                    if (holeDataByGuid != null)
+                    RoomWallHoleDto liveHole = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
+                    if (liveHole != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveHole.gUID);
                         if (product3DgObj != null)
                         {
-                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedHoleDto.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
+                            liveHole.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedHoleDto.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveHole.miniModelChangeMat, liveHole.doorProductID, false);
                         }
                     }
                 }
@@ -2024,14 +2024,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _windowDtoJson in _data.proDtoJsonList)
                 {
                     RoomWallWindowDto storedWindowDto = JsonConvert.DeserializeObject<RoomWallWindowDto>(_windowDtoJson);
-                    RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
-                    if (windowDataByGuid != null)
+                    RoomWallWindowDto liveWindow = ShareMethods.GetWindowDataByGUID(storedWindowDto.gUID);
+                    if (liveWindow != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveWindow.gUID);
                         if (product3DgObj != null)
                         {
-                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedWindowDto.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
+                            liveWindow.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedWindowDto.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveWindow.miniModelChangeMat, liveWindow.doorProductID, false);
                         }
                     }
                 }
@@ -2041,14 +2041,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
                     RoomProductDto storedProductDto = JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson);
-                    RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(storedProductDto.gUID);
-                    if (productDataByGuid != null)
+                    RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(storedProductDto.gUID);
+                    if (liveProduct != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
                         if (product3DgObj != null)
                         {
-                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedProductDto.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
+                            liveProduct.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(storedProductDto.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveProduct.miniModelChangeMat, liveProduct.productID, false);
                         }
                     }
                 }
@@ -2066,14 +2066,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
                     RoomProductDto storedProductDto = JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson);
-                    RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(storedProductDto.gUID);
-                    if (productDataByGuid != null)
+                    RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(storedProductDto.gUID);
+                    if (liveProduct != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
                         if (product3DgObj != null)
                         {
-                            productDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, productDataByGuid.miniModelChangeMat, productDataByGuid.productID, false);
+                            liveProduct.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveProduct.miniModelChangeMat, liveProduct.productID, false);
                         }
                     }
                 }
@@ -2086,14 +2086,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
                     RoomWallDoorDto storedDoorDto = JsonConvert.DeserializeObject<RoomWallDoorDto>(_proDtoJson);
-                    RoomWallDoorDto doorDataByGuid = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
-                    if (doorDataByGuid != null)
+                    RoomWallDoorDto liveDoor = ShareMethods.GetDoorDataByGUID(storedDoorDto.gUID);
+                    if (liveDoor != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(doorDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveDoor.gUID);
                         if (product3DgObj != null)
                         {
-                            doorDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, doorDataByGuid.miniModelChangeMat, doorDataByGuid.doorProductID, false);
+                            liveDoor.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveDoor.miniModelChangeMat, liveDoor.doorProductID, false);
                         }
                     }
                 }
@@ -2106,14 +2106,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
                     RoomWallHoleDto storedHoleDto = JsonConvert.DeserializeObject<RoomWallHoleDto>(_proDtoJson);
-                    RoomWallHoleDto holeDataByGuid = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
-                    if (holeDataByGuid != null)
+                    RoomWallHoleDto liveHole = ShareMethods.GetHoleDataByGUID(storedHoleDto.gUID);
+                    if (liveHole != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(holeDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveHole.gUID);
                         if (product3DgObj != null)
                         {
-                            holeDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, holeDataByGuid.miniModelChangeMat, holeDataByGuid.doorProductID, false);
+                            liveHole.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveHole.miniModelChangeMat, liveHole.doorProductID, false);
                         }
                     }
                 }
@@ -2129,14 +2129,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     return;
                 foreach (string _proDtoJson in _data.proDtoJsonList)
                 {
-                    RoomWallWindowDto windowDataByGuid = ShareMethods.GetWindowDataByGUID(JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson).gUID);
-                    if (windowDataByGuid != null)
+                    RoomWallWindowDto liveWindow = ShareMethods.GetWindowDataByGUID(JsonConvert.DeserializeObject<RoomProductDto>(_proDtoJson).gUID);
+                    if (liveWindow != null)
                     {
-                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(windowDataByGuid.gUID);
+                        GameObject product3DgObj = ShareMethods.GetWinAndDoor3DGObj(liveWindow.gUID);
                         if (product3DgObj != null)
                         {
-                            windowDataByGuid.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
-                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, windowDataByGuid.miniModelChangeMat, windowDataByGuid.doorProductID, false);
+                            liveWindow.miniModelChangeMat = new List<RoomProductMiniModelChangeMat>(_topro.miniModelChangeMat);
+                            ShareMethods.shareMethods.miniModelChangMaterial.setMiniModelMatByData(product3DgObj, liveWindow.miniModelChangeMat, liveWindow.doorProductID, false);
                         }
                     }
                 }
@@ -2154,12 +2154,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (!string.IsNullOrEmpty(_data.roomDtoJson))
         {
             RoomDto _room = JsonConvert.DeserializeObject<RoomDto>(_data.roomDtoJson);
-            RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(_room.gUID);
+            RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(_room.gUID);
             GameObject _floor = null;
-            ShareMethods.GetRoom3DFloorByRoomGUID(roomDtoDataByGuid.gUID, out _floor);
+            ShareMethods.GetRoom3DFloorByRoomGUID(liveRoom.gUID, out _floor);
             if (status == UndoOrRedoStatus.UndoStatus)
             {
-                ZFTools.CopyProps<MyTextureDto>(_room.FloorTex, roomDtoDataByGuid.FloorTex);
+                ZFTools.CopyProps<MyTextureDto>(_room.FloorTex, liveRoom.FloorTex);
                 Products _products = CSencesController.Instance.fnGetProducts(_room.floorTextureID);
                 yield return DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBox(_room, _products);
             }
@@ -2211,14 +2211,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (_data == null || string.IsNullOrEmpty(_data.boDaXianDtoJson))
             return;
         BoDaXianDto _boDaXian = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
-        BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(_boDaXian.GUID);
+        BoDaXianDto liveBoDaXian = ShareMethods.GetBoDaXianDtoByGUID(_boDaXian.GUID);
         Products products = CSencesController.Instance.fnGetProducts(_boDaXian.BoDaXianTex.ProductID);
-        if (bodaxianDtoByGuid == null || products.ModelList == null || products.ModelList.Count <= 0)
+        if (liveBoDaXian == null || products.ModelList == null || products.ModelList.Count <= 0)
             return;
-        _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
-        if (bodaxianDtoByGuid.BoDaXianWalls == null || bodaxianDtoByGuid.BoDaXianWalls.Count <= 0)
+        _data.boDaXianDtoJson = JsonConvert.SerializeObject(liveBoDaXian);
+        if (liveBoDaXian.BoDaXianWalls == null || liveBoDaXian.BoDaXianWalls.Count <= 0)
             return;
-        DragEndCreateLoadingBox.replaceBoDaXianData(products, bodaxianDtoByGuid.BoDaXianWalls[0].GUID);
+        DragEndCreateLoadingBox.replaceBoDaXianData(products, liveBoDaXian.BoDaXianWalls[0].GUID);
     }
 
     /// <summary>
@@ -2259,7 +2259,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         CeilingPartitionDto tempCeilPartition = JsonConvert.DeserializeObject<CeilingPartitionDto>(_data.ceilPartitionDtoJson);
         GameObject partitionGObj = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, tempCeilPartition.GUID);
-        RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+        RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
         if (partitionGObj != null)
         {
             if (status == UndoOrRedoStatus.UndoStatus)
@@ -2281,18 +2281,18 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         else
         {
-            if (roomDtoDataByGuid != null)
-                roomDtoDataByGuid.CeilingPartitionList.Add(tempCeilPartition);
+            if (liveRoom != null)
+                liveRoom.CeilingPartitionList.Add(tempCeilPartition);
             DrawCeilingPartition.current.RefreshCeilingPartitionMesh(tempCeilPartition);
             GameObject partitionObject = ShareMethods.GetSubGameObjectBySubName(GlobalObject.CeilingPartitionParent, tempCeilPartition.GUID);
             if (partitionObject != null)
                 DrawCeilingPartition.current.setCeilingGObjClockwise(partitionObject, false);
         }
-        if (roomDtoDataByGuid == null)
+        if (liveRoom == null)
             return;
         // Afterwards, the corner-point handle objects of every partition in the room are
         // destroyed.
-        foreach (CeilingPartitionDto ceilingPartition in roomDtoDataByGuid.CeilingPartitionList)
+        foreach (CeilingPartitionDto ceilingPartition in liveRoom.CeilingPartitionList)
         {
             foreach (CeilingPartitionPointDto ceilingPartitionPoint in ceilingPartition.CeilingPartitionPointList)
             {
@@ -2319,30 +2319,30 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             return;
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 111");
         RoomProductDto _dto = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_dto.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-        productDataByGuid.coordinate = _dto.coordinate;
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_dto.gUID);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+        liveProduct.coordinate = _dto.coordinate;
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 222");
         // Stacking links are changed when either the live product or the snapshot sits on
         // another product.
-        if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID) || !string.IsNullOrEmpty(_dto.UpProductGUID))
+        if (!string.IsNullOrEmpty(liveProduct.UpProductGUID) || !string.IsNullOrEmpty(_dto.UpProductGUID))
         {
-            RoomProductDto upProductDto = string.IsNullOrEmpty(productDataByGuid.UpProductGUID) ? null : ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID);
+            RoomProductDto upProductDto = string.IsNullOrEmpty(liveProduct.UpProductGUID) ? null : ShareMethods.GetProductDataByGUID(liveProduct.UpProductGUID);
             if (upProductDto != null)
-                upProductDto.delProToOnProductGUIDList(productDataByGuid);
-            productDataByGuid.UpProductGUID = _dto.UpProductGUID;
-            if (!string.IsNullOrEmpty(productDataByGuid.UpProductGUID) && ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID) != null)
-                ShareMethods.GetProductDataByGUID(productDataByGuid.UpProductGUID).addProToOnProductGUIDList(productDataByGuid);
+                upProductDto.delProToOnProductGUIDList(liveProduct);
+            liveProduct.UpProductGUID = _dto.UpProductGUID;
+            if (!string.IsNullOrEmpty(liveProduct.UpProductGUID) && ShareMethods.GetProductDataByGUID(liveProduct.UpProductGUID) != null)
+                ShareMethods.GetProductDataByGUID(liveProduct.UpProductGUID).addProToOnProductGUIDList(liveProduct);
         }
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 333");
         if (_dto.OnProductGUIDList != null)
-            productDataByGuid.OnProductGUIDList = new List<string>(_dto.OnProductGUIDList);
+            liveProduct.OnProductGUIDList = new List<string>(_dto.OnProductGUIDList);
         else
-            productDataByGuid.OnProductGUIDList = new List<string>();
-        productDataByGuid.OnProductsGUID = _dto.OnProductsGUID;
-        productDataByGuid.marginFloor = _dto.marginFloor;
+            liveProduct.OnProductGUIDList = new List<string>();
+        liveProduct.OnProductsGUID = _dto.OnProductsGUID;
+        liveProduct.marginFloor = _dto.marginFloor;
         _dto = null;
-        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
         if (product3DgObj != null)
         {
             CHouse3D_Drag.lastPosition = product3DgObj.transform.position;
@@ -2350,17 +2350,17 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             // MoveProductEnd can carry them along.
             CHouse2D_API.RecordOnProductsRelativePos(product3DgObj, true, false);
             ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 444");
-            string[] coordinate = productDataByGuid.coordinate.Split('_');
+            string[] coordinate = liveProduct.coordinate.Split('_');
             // coordinate is "x_y" in plan units; dividing by exceptNum gives scene units, and y in
             // the plan becomes z in the scene.
-            product3DgObj.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)productDataByGuid.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
+            product3DgObj.transform.localPosition = new Vector3(float.Parse(coordinate[0]) / ShareMethods.exceptNum, (float)liveProduct.marginFloor / ShareMethods.exceptNum, float.Parse(coordinate[1]) / ShareMethods.exceptNum);
             CHouse2D_API.RecordOnProductsRelativePos(product3DgObj, false, false);
             CHouse2D_API.MoveProductEnd(product3DgObj);
         }
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 555");
         if (ShareMethods.shareMethods.my3DDragArrow != null)
             ShareMethods.shareMethods.my3DDragArrow.setArrowPosition();
-        if (productDataByGuid.checkCustomCabinet())
+        if (liveProduct.checkCustomCabinet())
             DrawWallSizeInfo.current.refreshWallSize();
         ShareMethods.shareMethods.AddLogStrMessage("undoOrRedoDragMoveFurniture 666");
     }
@@ -2378,25 +2378,25 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomWallDto dto = JsonConvert.DeserializeObject<RoomWallDto>(_data.wallDtoJsonStr);
             if (dto != null)
             {
-                RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
-                if (wallDataByGuid != null)
+                RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(dto.gUID);
+                if (liveWall != null)
                 {
-                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
-                    wallDataByGuid.isTextureA = dto.isTextureA;
-                    wallDataByGuid.WallmeshATextureID = dto.WallmeshATextureID;
-                    wallDataByGuid.WallmeshAcolor = dto.WallmeshAcolor;
-                    wallDataByGuid.CreateStatus_MeshA = dto.CreateStatus_MeshA;
-                    wallDataByGuid.WallMeshATex = new MyTextureDto();
+                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(liveWall);
+                    liveWall.isTextureA = dto.isTextureA;
+                    liveWall.WallmeshATextureID = dto.WallmeshATextureID;
+                    liveWall.WallmeshAcolor = dto.WallmeshAcolor;
+                    liveWall.CreateStatus_MeshA = dto.CreateStatus_MeshA;
+                    liveWall.WallMeshATex = new MyTextureDto();
                     if (dto.WallMeshATex != null)
-                        this.changeMyTextureDto(wallDataByGuid.WallMeshATex, dto.WallMeshATex);
-                    wallDataByGuid.isTextureB = dto.isTextureB;
-                    wallDataByGuid.WallmeshBTextureID = dto.WallmeshBTextureID;
-                    wallDataByGuid.WallmeshBcolor = dto.WallmeshBcolor;
-                    wallDataByGuid.CreateStatus_MeshB = dto.CreateStatus_MeshB;
-                    wallDataByGuid.WallMeshBTex = new MyTextureDto();
+                        this.changeMyTextureDto(liveWall.WallMeshATex, dto.WallMeshATex);
+                    liveWall.isTextureB = dto.isTextureB;
+                    liveWall.WallmeshBTextureID = dto.WallmeshBTextureID;
+                    liveWall.WallmeshBcolor = dto.WallmeshBcolor;
+                    liveWall.CreateStatus_MeshB = dto.CreateStatus_MeshB;
+                    liveWall.WallMeshBTex = new MyTextureDto();
                     if (dto.WallMeshBTex != null)
-                        this.changeMyTextureDto(wallDataByGuid.WallMeshBTex, dto.WallMeshBTex);
-                    wallList.Add(wallDataByGuid);
+                        this.changeMyTextureDto(liveWall.WallMeshBTex, dto.WallMeshBTex);
+                    wallList.Add(liveWall);
                 }
             }
         }
@@ -2410,25 +2410,25 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
                     if (storedWallDto != null)
                     {
-                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
-                        if (wallDataByGuid != null)
+                        RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
+                        if (liveWall != null)
                         {
-                            wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
-                            wallDataByGuid.isTextureA = storedWallDto.isTextureA;
-                            wallDataByGuid.WallmeshATextureID = storedWallDto.WallmeshATextureID;
-                            wallDataByGuid.WallmeshAcolor = storedWallDto.WallmeshAcolor;
-                            wallDataByGuid.CreateStatus_MeshA = storedWallDto.CreateStatus_MeshA;
-                            wallDataByGuid.WallMeshATex = new MyTextureDto();
+                            wallJsonList.Add(JsonConvert.SerializeObject(liveWall));
+                            liveWall.isTextureA = storedWallDto.isTextureA;
+                            liveWall.WallmeshATextureID = storedWallDto.WallmeshATextureID;
+                            liveWall.WallmeshAcolor = storedWallDto.WallmeshAcolor;
+                            liveWall.CreateStatus_MeshA = storedWallDto.CreateStatus_MeshA;
+                            liveWall.WallMeshATex = new MyTextureDto();
                             if (storedWallDto.WallMeshATex != null)
-                                this.changeMyTextureDto(wallDataByGuid.WallMeshATex, storedWallDto.WallMeshATex);
-                            wallDataByGuid.isTextureB = storedWallDto.isTextureB;
-                            wallDataByGuid.WallmeshBTextureID = storedWallDto.WallmeshBTextureID;
-                            wallDataByGuid.WallmeshBcolor = storedWallDto.WallmeshBcolor;
-                            wallDataByGuid.CreateStatus_MeshB = storedWallDto.CreateStatus_MeshB;
-                            wallDataByGuid.WallMeshBTex = new MyTextureDto();
+                                this.changeMyTextureDto(liveWall.WallMeshATex, storedWallDto.WallMeshATex);
+                            liveWall.isTextureB = storedWallDto.isTextureB;
+                            liveWall.WallmeshBTextureID = storedWallDto.WallmeshBTextureID;
+                            liveWall.WallmeshBcolor = storedWallDto.WallmeshBcolor;
+                            liveWall.CreateStatus_MeshB = storedWallDto.CreateStatus_MeshB;
+                            liveWall.WallMeshBTex = new MyTextureDto();
                             if (storedWallDto.WallMeshBTex != null)
-                                this.changeMyTextureDto(wallDataByGuid.WallMeshBTex, storedWallDto.WallMeshBTex);
-                            wallList.Add(wallDataByGuid);
+                                this.changeMyTextureDto(liveWall.WallMeshBTex, storedWallDto.WallMeshBTex);
+                            wallList.Add(liveWall);
                         }
                     }
                 }
@@ -2455,29 +2455,29 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomWallDto dto = JsonConvert.DeserializeObject<RoomWallDto>(_data.wallDtoJsonStr);
             if (dto != null)
             {
-                RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
-                if (wallDataByGuid != null)
+                RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(dto.gUID);
+                if (liveWall != null)
                 {
-                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
+                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(liveWall);
                     if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                     {
-                        wallDataByGuid.WallMeshATiJiaoXianID = dto.WallMeshATiJiaoXianID;
-                        wallDataByGuid.WallMeshATiJiaoXianHeight = dto.WallMeshATiJiaoXianHeight;
-                        wallDataByGuid.WallMeshATiJiaoXianArea = dto.WallMeshATiJiaoXianArea;
-                        wallDataByGuid.WallMeshBTiJiaoXianID = dto.WallMeshBTiJiaoXianID;
-                        wallDataByGuid.WallMeshBTiJiaoXianHeight = dto.WallMeshBTiJiaoXianHeight;
-                        wallDataByGuid.WallMeshBTiJiaoXianArea = dto.WallMeshBTiJiaoXianArea;
+                        liveWall.WallMeshATiJiaoXianID = dto.WallMeshATiJiaoXianID;
+                        liveWall.WallMeshATiJiaoXianHeight = dto.WallMeshATiJiaoXianHeight;
+                        liveWall.WallMeshATiJiaoXianArea = dto.WallMeshATiJiaoXianArea;
+                        liveWall.WallMeshBTiJiaoXianID = dto.WallMeshBTiJiaoXianID;
+                        liveWall.WallMeshBTiJiaoXianHeight = dto.WallMeshBTiJiaoXianHeight;
+                        liveWall.WallMeshBTiJiaoXianArea = dto.WallMeshBTiJiaoXianArea;
                     }
                     else if (_data.type == ThreeDUndoOrRedoType.AddDingXian)
                     {
-                        wallDataByGuid.WallMeshADingXianID = dto.WallMeshADingXianID;
-                        wallDataByGuid.WallMeshADingXianHeight = dto.WallMeshADingXianHeight;
-                        wallDataByGuid.WallMeshADingXianArea = dto.WallMeshADingXianArea;
-                        wallDataByGuid.WallMeshBDingXianID = dto.WallMeshBDingXianID;
-                        wallDataByGuid.WallMeshBDingXianHeight = dto.WallMeshBDingXianHeight;
-                        wallDataByGuid.WallMeshBDingXianArea = dto.WallMeshBDingXianArea;
+                        liveWall.WallMeshADingXianID = dto.WallMeshADingXianID;
+                        liveWall.WallMeshADingXianHeight = dto.WallMeshADingXianHeight;
+                        liveWall.WallMeshADingXianArea = dto.WallMeshADingXianArea;
+                        liveWall.WallMeshBDingXianID = dto.WallMeshBDingXianID;
+                        liveWall.WallMeshBDingXianHeight = dto.WallMeshBDingXianHeight;
+                        liveWall.WallMeshBDingXianArea = dto.WallMeshBDingXianArea;
                     }
-                    wallList.Add(wallDataByGuid);
+                    wallList.Add(liveWall);
                 }
             }
         }
@@ -2491,29 +2491,29 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
                     if (storedWallDto != null)
                     {
-                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
-                        if (wallDataByGuid != null)
+                        RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
+                        if (liveWall != null)
                         {
-                            wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
+                            wallJsonList.Add(JsonConvert.SerializeObject(liveWall));
                             if (_data.type == ThreeDUndoOrRedoType.AddTiJiaoXian)
                             {
-                                wallDataByGuid.WallMeshATiJiaoXianID = storedWallDto.WallMeshATiJiaoXianID;
-                                wallDataByGuid.WallMeshATiJiaoXianHeight = storedWallDto.WallMeshATiJiaoXianHeight;
-                                wallDataByGuid.WallMeshATiJiaoXianArea = storedWallDto.WallMeshATiJiaoXianArea;
-                                wallDataByGuid.WallMeshBTiJiaoXianID = storedWallDto.WallMeshBTiJiaoXianID;
-                                wallDataByGuid.WallMeshBTiJiaoXianHeight = storedWallDto.WallMeshBTiJiaoXianHeight;
-                                wallDataByGuid.WallMeshBTiJiaoXianArea = storedWallDto.WallMeshBTiJiaoXianArea;
+                                liveWall.WallMeshATiJiaoXianID = storedWallDto.WallMeshATiJiaoXianID;
+                                liveWall.WallMeshATiJiaoXianHeight = storedWallDto.WallMeshATiJiaoXianHeight;
+                                liveWall.WallMeshATiJiaoXianArea = storedWallDto.WallMeshATiJiaoXianArea;
+                                liveWall.WallMeshBTiJiaoXianID = storedWallDto.WallMeshBTiJiaoXianID;
+                                liveWall.WallMeshBTiJiaoXianHeight = storedWallDto.WallMeshBTiJiaoXianHeight;
+                                liveWall.WallMeshBTiJiaoXianArea = storedWallDto.WallMeshBTiJiaoXianArea;
                             }
                             else if (_data.type == ThreeDUndoOrRedoType.AddDingXian)
                             {
-                                wallDataByGuid.WallMeshADingXianID = storedWallDto.WallMeshADingXianID;
-                                wallDataByGuid.WallMeshADingXianHeight = storedWallDto.WallMeshADingXianHeight;
-                                wallDataByGuid.WallMeshADingXianArea = storedWallDto.WallMeshADingXianArea;
-                                wallDataByGuid.WallMeshBDingXianID = storedWallDto.WallMeshBDingXianID;
-                                wallDataByGuid.WallMeshBDingXianHeight = storedWallDto.WallMeshBDingXianHeight;
-                                wallDataByGuid.WallMeshBDingXianArea = storedWallDto.WallMeshBDingXianArea;
+                                liveWall.WallMeshADingXianID = storedWallDto.WallMeshADingXianID;
+                                liveWall.WallMeshADingXianHeight = storedWallDto.WallMeshADingXianHeight;
+                                liveWall.WallMeshADingXianArea = storedWallDto.WallMeshADingXianArea;
+                                liveWall.WallMeshBDingXianID = storedWallDto.WallMeshBDingXianID;
+                                liveWall.WallMeshBDingXianHeight = storedWallDto.WallMeshBDingXianHeight;
+                                liveWall.WallMeshBDingXianArea = storedWallDto.WallMeshBDingXianArea;
                             }
-                            wallList.Add(wallDataByGuid);
+                            wallList.Add(liveWall);
                         }
                     }
                 }
@@ -2543,28 +2543,28 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomWallDto dto = JsonConvert.DeserializeObject<RoomWallDto>(_data.wallDtoJsonStr);
             if (dto != null)
             {
-                RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(dto.gUID);
-                if (wallDataByGuid != null)
+                RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(dto.gUID);
+                if (liveWall != null)
                 {
-                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
-                    if (wallDataByGuid.YaoXianList != null)
+                    _data.wallDtoJsonStr = JsonConvert.SerializeObject(liveWall);
+                    if (liveWall.YaoXianList != null)
                     {
-                        foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
+                        foreach (YaoXianDto yaoXian in liveWall.YaoXianList)
                         {
                             if (yaoXian != null)
                                 DownloadAndCreateAssect.downloadAndCreateAssect.deleteYaoXian(yaoXian, true);
                         }
-                        wallDataByGuid.YaoXianList.Clear();
+                        liveWall.YaoXianList.Clear();
                     }
                     if (dto.YaoXianList != null && dto.YaoXianList.Count > 0)
                     {
                         foreach (YaoXianDto yaoXian in dto.YaoXianList)
                         {
                             if (yaoXian != null)
-                                wallDataByGuid.YaoXianList.Add(yaoXian.Clone());
+                                liveWall.YaoXianList.Add(yaoXian.Clone());
                         }
                     }
-                    wallList.Add(wallDataByGuid);
+                    wallList.Add(liveWall);
                 }
             }
         }
@@ -2578,28 +2578,28 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     RoomWallDto storedWallDto = JsonConvert.DeserializeObject<RoomWallDto>(wallJson);
                     if (storedWallDto != null)
                     {
-                        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
-                        if (wallDataByGuid != null)
+                        RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(storedWallDto.gUID);
+                        if (liveWall != null)
                         {
-                            wallJsonList.Add(JsonConvert.SerializeObject(wallDataByGuid));
-                            if (wallDataByGuid.YaoXianList != null)
+                            wallJsonList.Add(JsonConvert.SerializeObject(liveWall));
+                            if (liveWall.YaoXianList != null)
                             {
-                                foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
+                                foreach (YaoXianDto yaoXian in liveWall.YaoXianList)
                                 {
                                     if (yaoXian != null)
                                         DownloadAndCreateAssect.downloadAndCreateAssect.deleteYaoXian(yaoXian, true);
                                 }
-                                wallDataByGuid.YaoXianList.Clear();
+                                liveWall.YaoXianList.Clear();
                             }
                             if (storedWallDto.YaoXianList != null && storedWallDto.YaoXianList.Count > 0)
                             {
                                 foreach (YaoXianDto yaoXian in storedWallDto.YaoXianList)
                                 {
                                     if (yaoXian != null)
-                                        wallDataByGuid.YaoXianList.Add(yaoXian.Clone());
+                                        liveWall.YaoXianList.Add(yaoXian.Clone());
                                 }
                             }
-                            wallList.Add(wallDataByGuid);
+                            wallList.Add(liveWall);
                         }
                     }
                 }
@@ -2622,16 +2622,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.proDtoJsonStr))
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-        productDataByGuid.coordinate = _roomPro.coordinate;
-        productDataByGuid.ProductFloor.ProductID = _roomPro.ProductFloor.ProductID;
-        productDataByGuid.ProductFloor.ProductTexURL = _roomPro.ProductFloor.ProductTexURL;
-        productDataByGuid.ProductFloor.TexAngle = _roomPro.ProductFloor.TexAngle;
-        productDataByGuid.ProductFloor.TexOffset = _roomPro.ProductFloor.TexOffset;
-        productDataByGuid.ProductFloor.TexSize = _roomPro.ProductFloor.TexSize;
-        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
-        DownloadAndCreateAssect.downloadAndCreateAssect.setShiGaoXian(product3DgObj, productDataByGuid);
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+        liveProduct.coordinate = _roomPro.coordinate;
+        liveProduct.ProductFloor.ProductID = _roomPro.ProductFloor.ProductID;
+        liveProduct.ProductFloor.ProductTexURL = _roomPro.ProductFloor.ProductTexURL;
+        liveProduct.ProductFloor.TexAngle = _roomPro.ProductFloor.TexAngle;
+        liveProduct.ProductFloor.TexOffset = _roomPro.ProductFloor.TexOffset;
+        liveProduct.ProductFloor.TexSize = _roomPro.ProductFloor.TexSize;
+        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
+        DownloadAndCreateAssect.downloadAndCreateAssect.setShiGaoXian(product3DgObj, liveProduct);
     }
 
     /// <summary>
@@ -2643,13 +2643,13 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.proDtoJsonStr))
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-        productDataByGuid.liangZhuTexProID = _roomPro.liangZhuTexProID;
-        productDataByGuid.liangZhuTexProImgDownloadURL = _roomPro.liangZhuTexProImgDownloadURL;
-        productDataByGuid.liangZhuTexProTexWidth = _roomPro.liangZhuTexProTexWidth;
-        productDataByGuid.liangZhuTexProTexHeight = _roomPro.liangZhuTexProTexHeight;
-        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+        liveProduct.liangZhuTexProID = _roomPro.liangZhuTexProID;
+        liveProduct.liangZhuTexProImgDownloadURL = _roomPro.liangZhuTexProImgDownloadURL;
+        liveProduct.liangZhuTexProTexWidth = _roomPro.liangZhuTexProTexWidth;
+        liveProduct.liangZhuTexProTexHeight = _roomPro.liangZhuTexProTexHeight;
+        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
         if (!(product3DgObj != null) || product3DgObj.transform.childCount <= 0 || !(product3DgObj.transform.GetChild(0) != null))
             return;
         GameObject modelGObj = product3DgObj.transform.GetChild(0).gameObject;
@@ -2664,10 +2664,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 _tempObj.GetComponent<Renderer>().material.color = new Color(240f / 255f, 240f / 255f, 240f / 255f);
             }
         }
-        if (string.IsNullOrEmpty(productDataByGuid.liangZhuTexProID) || !(product3DgObj != null))
+        if (string.IsNullOrEmpty(liveProduct.liangZhuTexProID) || !(product3DgObj != null))
             return;
-        Products products = CSencesController.Instance.fnGetProducts(productDataByGuid.productID);
-        DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuMeshTexture(products, product3DgObj, productDataByGuid);
+        Products products = CSencesController.Instance.fnGetProducts(liveProduct.productID);
+        DownloadAndCreateAssect.downloadAndCreateAssect.createLiangZhuMeshTexture(products, product3DgObj, liveProduct);
     }
 
     /// <summary>
@@ -2682,26 +2682,26 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.proDtoJsonStr))
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-        productDataByGuid.zhuZiTiJiaoXianID = _roomPro.zhuZiTiJiaoXianID;
-        productDataByGuid.zhuZiTiJiaoXianHeight = _roomPro.zhuZiTiJiaoXianHeight;
-        productDataByGuid.zhuZiDingXianID = _roomPro.zhuZiDingXianID;
-        productDataByGuid.zhuZiDingXianHeight = _roomPro.zhuZiDingXianHeight;
-        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+        liveProduct.zhuZiTiJiaoXianID = _roomPro.zhuZiTiJiaoXianID;
+        liveProduct.zhuZiTiJiaoXianHeight = _roomPro.zhuZiTiJiaoXianHeight;
+        liveProduct.zhuZiDingXianID = _roomPro.zhuZiDingXianID;
+        liveProduct.zhuZiDingXianHeight = _roomPro.zhuZiDingXianHeight;
+        GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
         if (!(product3DgObj != null) || product3DgObj.transform.childCount <= 0 || !(product3DgObj.transform.GetChild(0) != null))
             return;
         if (_data.type == ThreeDUndoOrRedoType.OnPillar_AddTiJiaoXian || _data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
         {
-            Products tempPro = CSencesController.Instance.fnGetProducts(productDataByGuid.zhuZiTiJiaoXianID);
-            CHouse3D_DragObject.current.CreateTiJiaoXianAndDingXianGObjToZhuZi(productDataByGuid, productDataByGuid.gUID + "_TiJiaoXian", product3DgObj.transform.GetChild(0).gameObject, tempPro, productDataByGuid.zhuZiTiJiaoXianHeight, true);
+            Products tempPro = CSencesController.Instance.fnGetProducts(liveProduct.zhuZiTiJiaoXianID);
+            CHouse3D_DragObject.current.CreateTiJiaoXianAndDingXianGObjToZhuZi(liveProduct, liveProduct.gUID + "_TiJiaoXian", product3DgObj.transform.GetChild(0).gameObject, tempPro, liveProduct.zhuZiTiJiaoXianHeight, true);
         }
         else
         {
             if (_data.type != ThreeDUndoOrRedoType.OnPillar_AddDingXian && _data.type != ThreeDUndoOrRedoType.ChangeDingXian)
                 return;
-            Products tempPro = CSencesController.Instance.fnGetProducts(productDataByGuid.zhuZiDingXianID);
-            CHouse3D_DragObject.current.CreateTiJiaoXianAndDingXianGObjToZhuZi(productDataByGuid, productDataByGuid.gUID + "_DingXian", product3DgObj.transform.GetChild(0).gameObject, tempPro, productDataByGuid.zhuZiDingXianHeight, true);
+            Products tempPro = CSencesController.Instance.fnGetProducts(liveProduct.zhuZiDingXianID);
+            CHouse3D_DragObject.current.CreateTiJiaoXianAndDingXianGObjToZhuZi(liveProduct, liveProduct.gUID + "_DingXian", product3DgObj.transform.GetChild(0).gameObject, tempPro, liveProduct.zhuZiDingXianHeight, true);
         }
     }
 
@@ -2713,16 +2713,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.proDtoJsonStr))
             return;
         RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(_data.proDtoJsonStr);
-        RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-        _data.proDtoJsonStr = JsonConvert.SerializeObject(productDataByGuid);
-        if (productDataByGuid.zhuZiYaoXianList != null)
+        RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+        _data.proDtoJsonStr = JsonConvert.SerializeObject(liveProduct);
+        if (liveProduct.zhuZiYaoXianList != null)
         {
-            foreach (YaoXianDto zhuZiYaoXian in productDataByGuid.zhuZiYaoXianList)
+            foreach (YaoXianDto zhuZiYaoXian in liveProduct.zhuZiYaoXianList)
             {
                 if (zhuZiYaoXian != null)
                     DownloadAndCreateAssect.downloadAndCreateAssect.deleteYaoXian(zhuZiYaoXian, true);
             }
-            productDataByGuid.zhuZiYaoXianList.Clear();
+            liveProduct.zhuZiYaoXianList.Clear();
         }
         if (_roomPro.zhuZiYaoXianList != null && _roomPro.zhuZiYaoXianList.Count > 0)
         {
@@ -2731,11 +2731,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 if (zhuZiYaoXian != null)
                 {
                     Debug.Log(("_yaoXian guid = " + zhuZiYaoXian.GUID + " _yaoXian = " + zhuZiYaoXian.MarginFloor.ToString()));
-                    productDataByGuid.zhuZiYaoXianList.Add(zhuZiYaoXian.Clone());
+                    liveProduct.zhuZiYaoXianList.Add(zhuZiYaoXian.Clone());
                 }
             }
         }
-        DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObjToZhuZi(productDataByGuid);
+        DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObjToZhuZi(liveProduct);
     }
 
     /// <summary>
@@ -3054,7 +3054,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (!string.IsNullOrEmpty(_data.wallDtoJsonStr))
         {
             RoomWallDto _tempWall = JsonConvert.DeserializeObject<RoomWallDto>(_data.wallDtoJsonStr);
-            RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+            RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
             List<RoomWallDto> wallList = new List<RoomWallDto>();
             foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
             {
@@ -3065,7 +3065,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                     {
                         if (wall.gUID == _tempWall.gUID)
                             _data.wallDtoJsonStr = JsonConvert.SerializeObject(wall);
-                        if (roomDtoDataByGuid.WallGUIDList.Contains(wall.gUID) || !string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID || !string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID)
+                        if (liveRoom.WallGUIDList.Contains(wall.gUID) || !string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == liveRoom.gUID || !string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == liveRoom.gUID)
                         {
                             if (ShareMethods.currentProgramData.ProviderVersion == 2)
                             {
@@ -3086,7 +3086,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             {
                                 GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_A");
                                 GameObject wallMeshB = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_B");
-                                if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == roomDtoDataByGuid.gUID && wallMeshA != null)
+                                if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == liveRoom.gUID && wallMeshA != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
                                     {
@@ -3101,7 +3101,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                                         wall.WallMeshADingXianArea = _tempWall.WallMeshADingXianArea;
                                     }
                                 }
-                                if (!string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == roomDtoDataByGuid.gUID && wallMeshB != null)
+                                if (!string.IsNullOrEmpty(wall.WallmeshBRoomGuid) && wall.WallmeshBRoomGuid == liveRoom.gUID && wallMeshB != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
                                     {
@@ -3159,18 +3159,18 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             foreach (string yaoXianDto in _data.yaoXianDtoList)
             {
                 YaoXianDto storedYaoXianDto = JsonConvert.DeserializeObject<YaoXianDto>(yaoXianDto);
-                YaoXianDto yaoXianDtoByGuid = ShareMethods.shareMethods.getYaoXianDtoByGUID(storedYaoXianDto.GUID);
-                yaoXianJsonList.Add(JsonConvert.SerializeObject(yaoXianDtoByGuid));
-                yaoXianDtoByGuid.DeleteStatus = storedYaoXianDto.DeleteStatus;
-                yaoXianDtoByGuid.MarginFloor = storedYaoXianDto.MarginFloor;
-                yaoXianDtoByGuid.Width = storedYaoXianDto.Width;
+                YaoXianDto liveYaoXian = ShareMethods.shareMethods.getYaoXianDtoByGUID(storedYaoXianDto.GUID);
+                yaoXianJsonList.Add(JsonConvert.SerializeObject(liveYaoXian));
+                liveYaoXian.DeleteStatus = storedYaoXianDto.DeleteStatus;
+                liveYaoXian.MarginFloor = storedYaoXianDto.MarginFloor;
+                liveYaoXian.Width = storedYaoXianDto.Width;
                 if (storedYaoXianDto.YaoXianTex != null)
-                    this.changeMyTextureDto(yaoXianDtoByGuid.YaoXianTex, storedYaoXianDto.YaoXianTex);
+                    this.changeMyTextureDto(liveYaoXian.YaoXianTex, storedYaoXianDto.YaoXianTex);
                 if (storedYaoXianDto.WallTex != null)
-                    this.changeMyTextureDto(yaoXianDtoByGuid.WallTex, storedYaoXianDto.WallTex);
-                RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(yaoXianDtoByGuid.WallGUID);
-                if (!wallList.Contains(wallDataByGuid))
-                    wallList.Add(wallDataByGuid);
+                    this.changeMyTextureDto(liveYaoXian.WallTex, storedYaoXianDto.WallTex);
+                RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(liveYaoXian.WallGUID);
+                if (!wallList.Contains(liveWall))
+                    wallList.Add(liveWall);
             }
             _data.yaoXianDtoList.Clear();
             _data.yaoXianDtoList = new List<string>(yaoXianJsonList);
@@ -3354,24 +3354,24 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.wallDtoJsonStr) || _userCustomImage == null)
             return;
         RoomWallDto _tempWall = JsonConvert.DeserializeObject<RoomWallDto>(_data.wallDtoJsonStr);
-        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(_tempWall.gUID);
-        if (_tempWall == null || wallDataByGuid == null)
+        RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(_tempWall.gUID);
+        if (_tempWall == null || liveWall == null)
             return;
-        _data.wallDtoJsonStr = JsonConvert.SerializeObject(wallDataByGuid);
+        _data.wallDtoJsonStr = JsonConvert.SerializeObject(liveWall);
         if (_userCustomImage.WallMeshName.Contains("A"))
         {
-            wallDataByGuid.WallMeshATex = new MyTextureDto();
+            liveWall.WallMeshATex = new MyTextureDto();
             if (_tempWall.WallMeshATex != null)
-                this.changeMyTextureDto(wallDataByGuid.WallMeshATex, _tempWall.WallMeshATex);
+                this.changeMyTextureDto(liveWall.WallMeshATex, _tempWall.WallMeshATex);
         }
         else if (_userCustomImage.WallMeshName.Contains("B"))
         {
-            wallDataByGuid.WallMeshBTex = new MyTextureDto();
+            liveWall.WallMeshBTex = new MyTextureDto();
             if (_tempWall.WallMeshBTex != null)
-                this.changeMyTextureDto(wallDataByGuid.WallMeshBTex, _tempWall.WallMeshBTex);
+                this.changeMyTextureDto(liveWall.WallMeshBTex, _tempWall.WallMeshBTex);
         }
         List<RoomWallDto> wallList = new List<RoomWallDto>();
-        wallList.Add(wallDataByGuid);
+        wallList.Add(liveWall);
         if (wallList.Count <= 0)
             return;
         this.StartCoroutine(DrawRoomScript.drawRoomScript.SetAllWallTexture(wallList));
@@ -3388,22 +3388,22 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.roomDtoJson) || _userCustomImage == null)
             return;
         RoomDto roomDto = JsonConvert.DeserializeObject<RoomDto>(_data.roomDtoJson);
-        RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(roomDto.gUID);
-        if (roomDto == null || roomDtoDataByGuid == null)
+        RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(roomDto.gUID);
+        if (roomDto == null || liveRoom == null)
             return;
-        _data.roomDtoJson = JsonConvert.SerializeObject(roomDtoDataByGuid);
-        roomDtoDataByGuid.floorTextureID = roomDto.floorTextureID;
-        roomDtoDataByGuid.floorTextureDownloadURL = roomDto.floorTextureDownloadURL;
-        roomDtoDataByGuid.floorCategoryID = roomDto.floorCategoryID;
-        roomDtoDataByGuid.FloorTex = new MyTextureDto();
+        _data.roomDtoJson = JsonConvert.SerializeObject(liveRoom);
+        liveRoom.floorTextureID = roomDto.floorTextureID;
+        liveRoom.floorTextureDownloadURL = roomDto.floorTextureDownloadURL;
+        liveRoom.floorCategoryID = roomDto.floorCategoryID;
+        liveRoom.FloorTex = new MyTextureDto();
         if (roomDto.FloorTex != null)
-            this.changeMyTextureDto(roomDtoDataByGuid.FloorTex, roomDto.FloorTex);
-        roomDtoDataByGuid.ceilingTextureID = roomDto.ceilingTextureID;
-        roomDtoDataByGuid.ceilingTextureDownloadURL = roomDto.ceilingTextureDownloadURL;
-        roomDtoDataByGuid.CeilingTex = new MyTextureDto();
+            this.changeMyTextureDto(liveRoom.FloorTex, roomDto.FloorTex);
+        liveRoom.ceilingTextureID = roomDto.ceilingTextureID;
+        liveRoom.ceilingTextureDownloadURL = roomDto.ceilingTextureDownloadURL;
+        liveRoom.CeilingTex = new MyTextureDto();
         if (roomDto.CeilingTex != null)
-            this.changeMyTextureDto(roomDtoDataByGuid.CeilingTex, roomDto.CeilingTex);
-        this.StartCoroutine(DrawRoomScript.drawRoomScript.SetChoose3DCeilingFloorTexture(roomDtoDataByGuid));
+            this.changeMyTextureDto(liveRoom.CeilingTex, roomDto.CeilingTex);
+        this.StartCoroutine(DrawRoomScript.drawRoomScript.SetChoose3DCeilingFloorTexture(liveRoom));
     }
 
     /// <summary>
@@ -3418,19 +3418,19 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.boDaXianDtoJson) || _userCustomImage == null)
             return;
         BoDaXianDto storedBoDaXianDto = JsonConvert.DeserializeObject<BoDaXianDto>(_data.boDaXianDtoJson);
-        BoDaXianDto bodaxianDtoByGuid = ShareMethods.GetBoDaXianDtoByGUID(storedBoDaXianDto.GUID);
-        if (storedBoDaXianDto == null || bodaxianDtoByGuid == null)
+        BoDaXianDto liveBoDaXian = ShareMethods.GetBoDaXianDtoByGUID(storedBoDaXianDto.GUID);
+        if (storedBoDaXianDto == null || liveBoDaXian == null)
             return;
-        _data.boDaXianDtoJson = JsonConvert.SerializeObject(bodaxianDtoByGuid);
-        bodaxianDtoByGuid.FloorTex = new MyTextureDto();
-        bodaxianDtoByGuid.FloorTex.ProductID = "";
+        _data.boDaXianDtoJson = JsonConvert.SerializeObject(liveBoDaXian);
+        liveBoDaXian.FloorTex = new MyTextureDto();
+        liveBoDaXian.FloorTex.ProductID = "";
         if (storedBoDaXianDto.FloorTex != null)
-            this.changeMyTextureDto(bodaxianDtoByGuid.FloorTex, storedBoDaXianDto.FloorTex);
-        RoomDto roomDtoDataByGuid = ShareMethods.GetRoomDtoDataByGUID(bodaxianDtoByGuid.RoomGUID);
-        if (roomDtoDataByGuid == null)
+            this.changeMyTextureDto(liveBoDaXian.FloorTex, storedBoDaXianDto.FloorTex);
+        RoomDto liveRoom = ShareMethods.GetRoomDtoDataByGUID(liveBoDaXian.RoomGUID);
+        if (liveRoom == null)
             return;
-        this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createBoDaXianFenQuObj(bodaxianDtoByGuid, roomDtoDataByGuid));
-        this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createBoDaXianFenQuObj2D(bodaxianDtoByGuid, roomDtoDataByGuid));
+        this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createBoDaXianFenQuObj(liveBoDaXian, liveRoom));
+        this.StartCoroutine(DownloadAndCreateAssect.downloadAndCreateAssect.createBoDaXianFenQuObj2D(liveBoDaXian, liveRoom));
     }
 
     /// <summary>
@@ -3445,11 +3445,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         if (string.IsNullOrEmpty(_data.yaoXianDtoJson) || _userCustomImage == null)
             return;
         YaoXianDto yaoXianDto = JsonConvert.DeserializeObject<YaoXianDto>(_data.yaoXianDtoJson);
-        RoomWallDto wallDataByGuid = ShareMethods.GetWallDataByGUID(yaoXianDto.WallGUID);
+        RoomWallDto liveWall = ShareMethods.GetWallDataByGUID(yaoXianDto.WallGUID);
         YaoXianDto _yaoXian = null;
-        if (wallDataByGuid.YaoXianList != null && wallDataByGuid.YaoXianList.Count > 0)
+        if (liveWall.YaoXianList != null && liveWall.YaoXianList.Count > 0)
         {
-            foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
+            foreach (YaoXianDto yaoXian in liveWall.YaoXianList)
             {
                 if (yaoXian != null && yaoXian.GUID == yaoXianDto.GUID)
                 {
@@ -3464,10 +3464,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         _yaoXian.WallTex = new MyTextureDto();
         if (yaoXianDto.WallTex != null)
             this.changeMyTextureDto(_yaoXian.WallTex, yaoXianDto.WallTex);
-        if (wallDataByGuid.YaoXianList == null || wallDataByGuid.YaoXianList.Count <= 0)
+        if (liveWall.YaoXianList == null || liveWall.YaoXianList.Count <= 0)
             return;
         bool bRefrash = false;
-        foreach (YaoXianDto yaoXian in wallDataByGuid.YaoXianList)
+        foreach (YaoXianDto yaoXian in liveWall.YaoXianList)
         {
             if (yaoXian != null)
             {
@@ -3479,7 +3479,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         }
         if (!bRefrash)
             return;
-        DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(wallDataByGuid, true);
+        DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(liveWall, true);
     }
 
     /// <summary>
@@ -3499,22 +3499,22 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             RoomProductDto _roomPro = JsonConvert.DeserializeObject<RoomProductDto>(proDtoJson);
             if (_roomPro != null)
             {
-                RoomProductDto productDataByGuid = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
-                productJsonList.Add(JsonConvert.SerializeObject(productDataByGuid));
-                if (productDataByGuid.DeleteStatus == 0)
+                RoomProductDto liveProduct = ShareMethods.GetProductDataByGUID(_roomPro.gUID);
+                productJsonList.Add(JsonConvert.SerializeObject(liveProduct));
+                if (liveProduct.DeleteStatus == 0)
                 {
-                    GameObject product3DgObj = ShareMethods.GetProduct3DGObj(productDataByGuid.gUID);
+                    GameObject product3DgObj = ShareMethods.GetProduct3DGObj(liveProduct.gUID);
                     if (product3DgObj != null)
                         ChangeProduct.Instance.DeleteFurniture(product3DgObj, false);
-                    productDataByGuid.DeleteStatus = 1;
+                    liveProduct.DeleteStatus = 1;
                 }
                 else
                 {
-                    productDataByGuid.DeleteStatus = 0;
-                    DownloadAndCreateAssect.downloadAndCreateAssect.allWallGuiZaoNiChanPin.Add(productDataByGuid);
-                    guiZaoNiProList.Add(productDataByGuid);
-                    if (string.IsNullOrEmpty(proId) && !string.IsNullOrEmpty(productDataByGuid.productID))
-                        proId = productDataByGuid.productID;
+                    liveProduct.DeleteStatus = 0;
+                    DownloadAndCreateAssect.downloadAndCreateAssect.allWallGuiZaoNiChanPin.Add(liveProduct);
+                    guiZaoNiProList.Add(liveProduct);
+                    if (string.IsNullOrEmpty(proId) && !string.IsNullOrEmpty(liveProduct.productID))
+                        proId = liveProduct.productID;
                 }
             }
         }
