@@ -1028,9 +1028,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             // object exists; the others are rebuilt from their product model.
             if (_wallDoorDto.isGaiaDefault)
             {
-                DoubleFaceAttachment attachmentByGuid = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallDoorDto.gUID);
-                if (attachmentByGuid != null && GameObject.Find(attachmentByGuid.GUID + "_3D") == null)
-                    AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(attachmentByGuid);
+                DoubleFaceAttachment liveAttachment = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallDoorDto.gUID);
+                if (liveAttachment != null && GameObject.Find(liveAttachment.GUID + "_3D") == null)
+                    AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(liveAttachment);
             }
             else
             {
@@ -1050,9 +1050,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 product2DgObj.SetActive(true);
             if (_wallWinDto.isGaiaDefault)
             {
-                DoubleFaceAttachment attachmentByGuid = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallWinDto.gUID);
-                if (attachmentByGuid != null && GameObject.Find(attachmentByGuid.GUID + "_3D") == null)
-                    AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(attachmentByGuid);
+                DoubleFaceAttachment liveAttachment = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallWinDto.gUID);
+                if (liveAttachment != null && GameObject.Find(liveAttachment.GUID + "_3D") == null)
+                    AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(liveAttachment);
             }
             else
             {
@@ -1072,9 +1072,9 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 product2DgObj.SetActive(true);
             if (_wallHoleDto.isGaiaDefault)
             {
-                DoubleFaceAttachment attachmentByGuid = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallHoleDto.gUID);
-                if (attachmentByGuid != null && GameObject.Find(attachmentByGuid.GUID + "_3D") == null)
-                    AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(attachmentByGuid);
+                DoubleFaceAttachment liveAttachment = AccurateDrawShareMathods.current.GetDoubleFaceAttachmentByGUID(_wallHoleDto.gUID);
+                if (liveAttachment != null && GameObject.Find(liveAttachment.GUID + "_3D") == null)
+                    AccurateDrawCreateGObj.current.create3DDoubleFaceAttachment(liveAttachment);
             }
             else
             {
@@ -1278,14 +1278,14 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     private void UndoSplitGroup(HouseGroupProduct group)
     {
-        HouseGroupProduct groupProductByGuid = GroupController.Instance.GetHouseGroupProductByGUID(group.GUID);
+        HouseGroupProduct liveGroup = GroupController.Instance.GetHouseGroupProductByGUID(group.GUID);
         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
-        if (!(groupNodeObjIn2D != null) || groupProductByGuid == null)
+        if (!(groupNodeObjIn2D != null) || liveGroup == null)
             return;
         groupNodeObjIn2D.SetActive(true);
         GameObject groupNodeObjIn3D = GroupController.Instance.getGroupNodeObjIn3D(group.GUID);
-        groupProductByGuid.DeleteStatus = 0;
-        List<string> subAllProduct = GroupController.Instance.GetGroupAllSubProduct(groupProductByGuid);
+        liveGroup.DeleteStatus = 0;
+        List<string> subAllProduct = GroupController.Instance.GetGroupAllSubProduct(liveGroup);
         if (subAllProduct != null && subAllProduct.Count > 0)
         {
             for (int index = 0; index < subAllProduct.Count; ++index)
@@ -1307,7 +1307,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                 }
             }
         }
-        List<HouseGroupProduct> subGroups = GroupController.Instance.GetGroupSubGroups(groupProductByGuid);
+        List<HouseGroupProduct> subGroups = GroupController.Instance.GetGroupSubGroups(liveGroup);
         if (subGroups == null || subGroups.Count <= 0)
             return;
         for (int index = 0; index < subGroups.Count; ++index)
@@ -1339,11 +1339,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     private void RedoSplitGroup(HouseGroupProduct group)
     {
-        HouseGroupProduct groupProductByGuid = GroupController.Instance.GetHouseGroupProductByGUID(group.GUID);
+        HouseGroupProduct liveGroup = GroupController.Instance.GetHouseGroupProductByGUID(group.GUID);
         GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
-        if (!(groupNodeObjIn2D != null) || groupProductByGuid == null)
+        if (!(groupNodeObjIn2D != null) || liveGroup == null)
             return;
-        GroupController.Instance.deleteGroup(groupProductByGuid);
+        GroupController.Instance.deleteGroup(liveGroup);
         for (int index = groupNodeObjIn2D.transform.childCount - 1; index >= 0; --index)
         {
             GameObject childNode = groupNodeObjIn2D.transform.GetChild(index).gameObject;
@@ -2880,8 +2880,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (group.ChairArraymsg.IsGroup)
                 {
-                    HouseGroupProduct groupProductByGuid = GroupController.Instance.GetHouseGroupProductByGUID(group.ChairArraymsg.ChairArrayNodeGUID, false);
-                    List<string> subAllProduct = GroupController.Instance.GetGroupAllSubProduct(groupProductByGuid);
+                    HouseGroupProduct liveGroup = GroupController.Instance.GetHouseGroupProductByGUID(group.ChairArraymsg.ChairArrayNodeGUID, false);
+                    List<string> subAllProduct = GroupController.Instance.GetGroupAllSubProduct(liveGroup);
                     if (subAllProduct == null || subAllProduct.Count <= 0)
                         break;
                     GameObject productGobj = ShareMethods.GetProductGObj(subAllProduct[0]);
@@ -2914,10 +2914,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (group.ChairArraymsg.IsGroup)
                 {
-                    HouseGroupProduct groupProductByGuid = GroupController.Instance.GetHouseGroupProductByGUID(group.ChairArraymsg.ChairArrayNodeGUID, false);
-                    if (groupProductByGuid == null)
+                    HouseGroupProduct liveGroup = GroupController.Instance.GetHouseGroupProductByGUID(group.ChairArraymsg.ChairArrayNodeGUID, false);
+                    if (liveGroup == null)
                         break;
-                    GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(groupProductByGuid.GUID);
+                    GameObject groupNodeObjIn2D = GroupController.Instance.getGroupNodeObjIn2D(liveGroup.GUID);
                     if (!(groupNodeObjIn2D != null))
                         break;
                     ChairArrayController.Instance.GetChairArray(null, group.ChairArraymsg, null, newgroups =>
@@ -3060,8 +3060,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 if (wall != null && wall.DeleteStatus != 1)
                 {
-                    GameObject wallObjectByGuid = ShareMethods.getWallObjectByGUID(wall.gUID);
-                    if (!(wallObjectByGuid == null))
+                    GameObject wallGObj = ShareMethods.getWallObjectByGUID(wall.gUID);
+                    if (!(wallGObj == null))
                     {
                         if (wall.gUID == _tempWall.gUID)
                             _data.wallDtoJsonStr = JsonConvert.SerializeObject(wall);
@@ -3084,8 +3084,8 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
                             }
                             else
                             {
-                                GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_A");
-                                GameObject wallMeshB = ShareMethods.GetSubGameObjectBySubName(wallObjectByGuid, "WallMesh_B");
+                                GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(wallGObj, "WallMesh_A");
+                                GameObject wallMeshB = ShareMethods.GetSubGameObjectBySubName(wallGObj, "WallMesh_B");
                                 if (!string.IsNullOrEmpty(wall.WallmeshARoomGuid) && wall.WallmeshARoomGuid == liveRoom.gUID && wallMeshA != null)
                                 {
                                     if (_data.type == ThreeDUndoOrRedoType.ChangeTiJiaoXian)
