@@ -248,16 +248,16 @@ public partial class IntelligenceIsPut : MonoBehaviour
 		}
 		foreach (ProductModels model in pros.ModelList)
 		{
-			Vector3 zero = Vector3.zero;
+			Vector3 hitPoint = Vector3.zero;
 			if (ShareMethods.is3D)
 			{
 				GameObject floor3D = GameObject.Find(cRoom.gUID + "_3DFloor");
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, zero);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor3D, hitPoint);
 			}
 			else
 			{
 				GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, zero);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, hitPoint);
 			}
 			if (!createProductIDs.Contains(pros.ID))
 			{
@@ -455,9 +455,9 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			ShareMethods.Get2DWallMeshInRoom(wallDto, out var roomA, out var roomB, 0f);
 			if (ShareMethods.is3D)
 			{
-				Vector3 zero = Vector3.zero;
+				Vector3 hitPoint = Vector3.zero;
 				GameObject wallMeshA = ShareMethods.GetSubGameObjectBySubName(wallObject, "WallMesh_A");
-				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, wallMeshA, zero);
+				DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, wallMeshA, hitPoint);
 			}
 			else
 			{
