@@ -121,23 +121,23 @@ public class RenderMangerPanel : UIView
                 buttonPool[i].item.SetActive(true);
                 //记录数值显示
                 buttonPool[i].text1.text = Math.Abs(Items[i].ChangeAmount).ToString("F0");
-                string index = "";
+                string note = "";
                 if (Items[i] != null)
                 {
-                    index = Items[i].Note;
+                    note = Items[i].Note;
                     // Notes ending in ".00" become whole-coin text. For example, "10.00渲染币"
                     // becomes "10个渲染币".
-                    if (index.IndexOf(".00渲染币") > 0)
+                    if (note.IndexOf(".00渲染币") > 0)
                     {
-                        index = index.Replace(".00渲染币", "个渲染币");
+                        note = note.Replace(".00渲染币", "个渲染币");
                     }
-                    else if (index.IndexOf(".00") == index.Length - 3)
+                    else if (note.IndexOf(".00") == note.Length - 3)
                     {
-                        index = index.Replace(".00", "个渲染币");
+                        note = note.Replace(".00", "个渲染币");
                     }
                 }
                 //消费记录显示
-                buttonPool[i].text2.text = ChangeTypeFlag <= 2 ? Items[i].CreatedOn : index;
+                buttonPool[i].text2.text = ChangeTypeFlag <= 2 ? Items[i].CreatedOn : note;
                 buttonPool[i].text3.text = ChangeTypeFlag <= 2 ? "" : Items[i].CreatedOn;
             }
         }
