@@ -1020,13 +1020,13 @@ public class DragPoingOrWall : MonoBehaviour
         }
 
         string gOID = currentObj.name;
-        int count = Mathf.Abs((int)ShareMethods.GetWallAngle(null, gOID));
+        int wallAngle = Mathf.Abs((int)ShareMethods.GetWallAngle(null, gOID));
         bool isChuizhi = false;
         // The wall angle is folded to a whole number with its sign dropped. Angles under 45,
         // between 135 and 225, or over 315 count as near horizontal, so only up and down move the
         // wall. For any other angle, only left and right do. Keys that don't fit the wall's
         // direction leave pos equal to LastTargetPos, so the nudge moves nothing.
-        if ((count < 45) || (count < 225 && count > 135) || count > 315)
+        if ((wallAngle < 45) || (wallAngle < 225 && wallAngle > 135) || wallAngle > 315)
         {
             isChuizhi = false;
         }
