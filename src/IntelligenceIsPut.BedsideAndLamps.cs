@@ -349,21 +349,21 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			{
 				if (ShareMethods.is3D)
 				{
-					Vector3 pos2D = Vector3.zero;
-					Retum3DTaiDengPos(_createChuangTouGui1, out pos2D);
-					pos2D = new Vector3(pos2D.x / exceptNum, 0f, pos2D.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, pos2D);
-					Vector3 pos2D2 = Vector3.zero;
-					Retum3DTaiDengPos(_createChuangTouGui2, out pos2D2);
-					pos2D2 = new Vector3(pos2D2.x / exceptNum, 0f, pos2D2.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, pos2D2);
+					Vector3 firstLampPos = Vector3.zero;
+					Retum3DTaiDengPos(_createChuangTouGui1, out firstLampPos);
+					firstLampPos = new Vector3(firstLampPos.x / exceptNum, 0f, firstLampPos.y / exceptNum);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, firstLampPos);
+					Vector3 secondLampPos = Vector3.zero;
+					Retum3DTaiDengPos(_createChuangTouGui2, out secondLampPos);
+					secondLampPos = new Vector3(secondLampPos.x / exceptNum, 0f, secondLampPos.y / exceptNum);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, secondLampPos);
 				}
 				else
 				{
-					Vector3 position = _createChuangTouGui1;
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position);
-					Vector3 position2 = _createChuangTouGui2;
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position2);
+					Vector3 firstLampPos = _createChuangTouGui1;
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, firstLampPos);
+					Vector3 secondLampPos = _createChuangTouGui2;
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, secondLampPos);
 				}
 			}
 			// In the single-cabinet case one lamp is placed on the single stored cabinet spot.
@@ -371,15 +371,15 @@ public partial class IntelligenceIsPut : MonoBehaviour
 			{
 				if (ShareMethods.is3D)
 				{
-					Vector3 pos2D3 = Vector3.zero;
-					Retum3DTaiDengPos(_createChuangTouGui1, out pos2D3);
-					pos2D3 = new Vector3(pos2D3.x / exceptNum, 0f, pos2D3.y / exceptNum);
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, pos2D3);
+					Vector3 lampPos = Vector3.zero;
+					Retum3DTaiDengPos(_createChuangTouGui1, out lampPos);
+					lampPos = new Vector3(lampPos.x / exceptNum, 0f, lampPos.y / exceptNum);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, true, floor2D, lampPos);
 				}
 				else
 				{
-					Vector3 position3 = _createChuangTouGui1;
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, position3);
+					Vector3 lampPos = _createChuangTouGui1;
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, lampPos);
 				}
 			}
 			if (!createProductIDs.Contains(pros.ID))
