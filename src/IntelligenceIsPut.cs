@@ -791,9 +791,9 @@ public partial class IntelligenceIsPut : MonoBehaviour
                             if (x == itmes)
                             {
                                 // 床靠名字判断，如果 将窗体旁边的墙 和距离较大吻合度较大的两面墙都相邻的话那么这面墙是床头靠
-                                RoomWallDto end2 = ShareMethods.GetWallDataByGUID(chuangqiang);
+                                RoomWallDto windowWall = ShareMethods.GetWallDataByGUID(chuangqiang);
                                 RoomPointDto _endStartDto, _endEndDto;
-                                ShareMethods.GetWallBeginAndEndPoint(end2, out _endStartDto, out _endEndDto);
+                                ShareMethods.GetWallBeginAndEndPoint(windowWall, out _endStartDto, out _endEndDto);
                                 if (_endStartDto != null && _endEndDto != null)
                                 {
                                     // 获取窗体墙的两个点
