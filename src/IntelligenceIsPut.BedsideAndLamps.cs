@@ -319,9 +319,9 @@ public partial class IntelligenceIsPut : MonoBehaviour
 					GameObject locator = new GameObject();
 					locator.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
 					locator.transform.localPosition = position;
-					Vector3 localPosition = new Vector3(locator.transform.position.x, locator.transform.position.y, locator.transform.position.z);
+					Vector3 worldPoint = new Vector3(locator.transform.position.x, locator.transform.position.y, locator.transform.position.z);
 					GameObject floor2D = GameObject.Find(cRoom.gUID + "_myFloor");
-					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, localPosition);
+					DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragProduct(pros, false, floor2D, worldPoint);
 				}
 				if (!createProductIDs.Contains(pros.ID))
 				{
