@@ -738,7 +738,7 @@ public class DownloadManage : MonoBehaviour
                                         // so the null-texture call below is skipped too.
                                         if (isDisplay)
                                         {
-                                            mCallback((Texture2D)ShareMethods.shareMethods.textureAssetDic[urlStr], texGObj, proLocal, urlStr);
+                                            mCallback(ShareMethods.shareMethods.textureAssetDic[urlStr], texGObj, proLocal, urlStr);
                                             isDownload = true;
                                         }
                                         isNotCallback = false;
@@ -778,7 +778,7 @@ public class DownloadManage : MonoBehaviour
                                     && !downLoadFileIsError)
                                 {
                                     GameObject texGObj = userInfoDic["TextureGObj"] as GameObject;
-                                    mCallback((Texture2D)ShareMethods.shareMethods.textureAssetDic[urlStr], texGObj, null, urlStr);
+                                    mCallback(ShareMethods.shareMethods.textureAssetDic[urlStr], texGObj, null, urlStr);
                                 }
                                 else
                                 {
@@ -843,7 +843,7 @@ public class DownloadManage : MonoBehaviour
                                 {
                                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("downloadPanoramaAsset end downloadPanoramaAsset");
                                     GameObject texGObj = userInfoDic["PanoramaGObj"] as GameObject;
-                                    mCallback((Texture2D)ShareMethods.shareMethods.textureAssetDic[urlStr], texGObj);
+                                    mCallback(ShareMethods.shareMethods.textureAssetDic[urlStr], texGObj);
                                 }
                                 else
                                 {
@@ -866,7 +866,7 @@ public class DownloadManage : MonoBehaviour
                                     && !downLoadFileIsError)
                                 {
                                     GameObject CustomGObj = userInfoDic["CustomGObj"] as GameObject;
-                                    mCallback(((Texture2D)(ShareMethods.shareMethods.textureAssetDic[urlStr])), CustomGObj);
+                                    mCallback(ShareMethods.shareMethods.textureAssetDic[urlStr], CustomGObj);
                                 }
                                 else
                                 {
@@ -1710,7 +1710,7 @@ public class DownloadManage : MonoBehaviour
             {
                 // The texture is assumed to be in textureAssetDic here. A URL that only
                 // loaderObjectDic holds would make the cast or lookup throw.
-                mCallBack((Texture2D)ShareMethods.shareMethods.textureAssetDic[url], obj, proLocal, url);
+                mCallBack(ShareMethods.shareMethods.textureAssetDic[url], obj, proLocal, url);
             }
         }
     }
@@ -1895,7 +1895,7 @@ public class DownloadManage : MonoBehaviour
         }
         else
         {
-            mCallBack((Texture2D)ShareMethods.shareMethods.textureAssetDic[url], obj);
+            mCallBack(ShareMethods.shareMethods.textureAssetDic[url], obj);
         }
     }
 
@@ -1941,7 +1941,7 @@ public class DownloadManage : MonoBehaviour
         {
             if (mCallBack != null)
             {
-                mCallBack((Texture2D)ShareMethods.shareMethods.textureAssetDic[url], obj, null, url);
+                mCallBack(ShareMethods.shareMethods.textureAssetDic[url], obj, null, url);
             }
         }
     }
