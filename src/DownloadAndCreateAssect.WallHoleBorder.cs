@@ -33,22 +33,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 		var tempRoom = ShareMethods.GetWallDataByGUID(SetFurnture.transform.parent.name);
 		if(tempRoom!=null){			
 			var fup=XNTGObj.transform.GetComponent<FurnitureInfo3D>();
-			string showGaiaori=null;
+			string realSize=null;
 			string originalSize=null;
 			bool isYangTai=false;
 			if(fup!=null && fup.myType>0){
 				if(fup.GetMyDoorDto()!=null){
 					originalSize=fup.GetMyDoorDto().originalSize;
-					showGaiaori=fup.GetMyDoorDto().realSize;
+					realSize=fup.GetMyDoorDto().realSize;
 				}else if(fup.GetMyWinDto()!=null){
 					originalSize=fup.GetMyWinDto().originalSize;
-					showGaiaori=fup.GetMyWinDto().realSize;
+					realSize=fup.GetMyWinDto().realSize;
 					if(fup.myProSort==ProduceSortList.defultYangTai){
 						isYangTai=true;
 					}
 				}else if(fup.GetMyHoleDto()!=null){
 					originalSize=fup.GetMyHoleDto().originalSize;
-					showGaiaori=fup.GetMyHoleDto().realSize;
+					realSize=fup.GetMyHoleDto().realSize;
 
 				}
 			}
@@ -65,7 +65,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 				float z=(float)tempRoom.thickness*2/ShareMethods.exceptNum;
 				float realX=0;
 				float realY=0;
-				if(originalSize.Split('_').Length==3 && float.TryParse(originalSize.Split('_')[0],out x) && float.TryParse(originalSize.Split('_')[2],out y) && showGaiaori.Split('_').Length==3 && float.TryParse(showGaiaori.Split('_')[0],out realX) && float.TryParse(showGaiaori.Split('_')[2],out realY)){
+				if(originalSize.Split('_').Length==3 && float.TryParse(originalSize.Split('_')[0],out x) && float.TryParse(originalSize.Split('_')[2],out y) && realSize.Split('_').Length==3 && float.TryParse(realSize.Split('_')[0],out realX) && float.TryParse(realSize.Split('_')[2],out realY)){
 					tempGO.GetComponent<Renderer>().material=GlobalObject.defWallColorMat;
 					//材质默认为nomber
 					tempGO.GetComponent<Renderer>().material.mainTexture=null;
