@@ -267,7 +267,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             switch (_lightDto.lightType)
             {
                 case "101":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -275,7 +275,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "102":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng2) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng2);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -283,7 +283,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "103":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng3) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng3);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -291,7 +291,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "104":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng4) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng4);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -299,7 +299,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "105":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng5) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng5);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -307,7 +307,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "106":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng6) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng6);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -315,7 +315,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "107":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng7) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng7);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -323,7 +323,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "111":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -331,7 +331,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "112":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -339,7 +339,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "113":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -347,7 +347,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "114":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -355,7 +355,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "115":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -363,7 +363,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "116":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -371,7 +371,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "117":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -379,7 +379,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "118":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -387,7 +387,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "201":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.mianGuang) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.mianGuang);
                     if (isFirstCreate)
                     {
                         // Panel light sits 10 below the ceiling.
@@ -396,7 +396,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "202":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.mianGuang) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.mianGuang);
                     if (isFirstCreate)
                     {
                         // This panel is tilted 90 degrees on X and lowered a further 500, so it
@@ -407,7 +407,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "203":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.qiuGuang) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.qiuGuang);
                     if (isFirstCreate)
                     {
                         // The ball light sits 1010 below the ceiling.
@@ -416,7 +416,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 default:
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1) as GameObject;
+                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
