@@ -257,7 +257,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             if (_lightDto == null)
                 return;
             ShareMethods.shareMethods.AddLogStrMessage("CreateLightByLightDto 6");
-            GameObject _tempGobj = null;
+            GameObject lightGObj = null;
             // Room height in the same units as marginFloor, used for the ceiling-mounted types 201
             // to 203 below.
             float roomHeight = (float)ShareMethods.currentProgramData.houseHeight * ShareMethods.exceptNum * ShareMethods.furnitureScale;
@@ -267,7 +267,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             switch (_lightDto.lightType)
             {
                 case "101":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -275,7 +275,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "102":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng2);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng2);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -283,7 +283,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "103":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng3);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng3);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -291,7 +291,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "104":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng4);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng4);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -299,7 +299,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "105":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng5);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng5);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -307,7 +307,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "106":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng6);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng6);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -315,7 +315,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "107":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng7);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng7);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -323,7 +323,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "111":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -331,7 +331,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "112":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -339,7 +339,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "113":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -347,7 +347,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "114":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -355,7 +355,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "115":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -363,7 +363,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "116":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -371,7 +371,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "117":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -379,7 +379,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "118":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -387,7 +387,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "201":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.mianGuang);
+                    lightGObj = GameObject.Instantiate(GlobalObject.mianGuang);
                     if (isFirstCreate)
                     {
                         // Panel light sits 10 below the ceiling.
@@ -396,7 +396,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "202":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.mianGuang);
+                    lightGObj = GameObject.Instantiate(GlobalObject.mianGuang);
                     if (isFirstCreate)
                     {
                         // This panel is tilted 90 degrees on X and lowered a further 500, so it
@@ -407,7 +407,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 case "203":
-                    _tempGobj = GameObject.Instantiate(GlobalObject.qiuGuang);
+                    lightGObj = GameObject.Instantiate(GlobalObject.qiuGuang);
                     if (isFirstCreate)
                     {
                         // The ball light sits 1010 below the ceiling.
@@ -416,7 +416,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     }
                     break;
                 default:
-                    _tempGobj = GameObject.Instantiate(GlobalObject.sheDeng1);
+                    lightGObj = GameObject.Instantiate(GlobalObject.sheDeng1);
                     if (isFirstCreate)
                     {
                         _lightDto.marginFloor = 2600;
@@ -426,9 +426,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
             }
             ShareMethods.shareMethods.AddLogStrMessage("CreateLightByLightDto 6 bbbb");
-            _tempGobj.name = _lightDto.GUID;
-            _tempGobj.transform.localScale = new Vector3(1, 1, 1);
-            _tempGobj.tag = "MyLightTag";
+            lightGObj.name = _lightDto.GUID;
+            lightGObj.transform.localScale = new Vector3(1, 1, 1);
+            lightGObj.tag = "MyLightTag";
             ShareMethods.shareMethods.AddLogStrMessage("CreateLightByLightDto 7");
             if (isFirstCreate)
             {
@@ -458,12 +458,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                             )
                         {
                             lightshow = true;
-                            _tempGobj.transform.position = hits[i].point;
+                            lightGObj.transform.position = hits[i].point;
                             // Only the horizontal hit point is kept; height is reset to zero here
                             // and set from marginFloor later.
-                            _tempGobj.transform.localPosition = new Vector3(_tempGobj.transform.localPosition.x, 0, _tempGobj.transform.localPosition.z);
-                            _lightDto.coordinate = _tempGobj.transform.localPosition.x * ShareMethods.exceptNum + "_" +
-                         _tempGobj.transform.localPosition.z * ShareMethods.exceptNum;
+                            lightGObj.transform.localPosition = new Vector3(lightGObj.transform.localPosition.x, 0, lightGObj.transform.localPosition.z);
+                            _lightDto.coordinate = lightGObj.transform.localPosition.x * ShareMethods.exceptNum + "_" +
+                         lightGObj.transform.localPosition.z * ShareMethods.exceptNum;
                             break;
                         }
                     }
@@ -487,9 +487,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     tempYNum = float.Parse(tempSizeArr[1]) / 1000;
                 }
 
-                if (_tempGobj.transform.GetChild(0) != null)
+                if (lightGObj.transform.GetChild(0) != null)
                 {
-                    _tempGobj.transform.GetChild(0).localScale = new Vector3(tempXNum, 1, tempYNum);
+                    lightGObj.transform.GetChild(0).localScale = new Vector3(tempXNum, 1, tempYNum);
                 }
             }
             ShareMethods.shareMethods.AddLogStrMessage("CreateLightByLightDto 8 aa");
@@ -506,22 +506,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             float marginFloor = (float)_lightDto.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
             if (cordinateArr.Length >= 2)
             {
-                _tempGobj.transform.localPosition = new Vector3(float.Parse(cordinateArr[0]) / ShareMethods.exceptNum, marginFloor,
+                lightGObj.transform.localPosition = new Vector3(float.Parse(cordinateArr[0]) / ShareMethods.exceptNum, marginFloor,
                     float.Parse(cordinateArr[1]) / ShareMethods.exceptNum);
             }
             else
             {
                 _lightDto.coordinate = GlobalObject.lightRange.transform.localPosition.x * ShareMethods.exceptNum + "_" +
                        GlobalObject.lightRange.transform.localPosition.z * ShareMethods.exceptNum;
-                _tempGobj.transform.localPosition = new Vector3(GlobalObject.lightRange.transform.localPosition.x,
+                lightGObj.transform.localPosition = new Vector3(GlobalObject.lightRange.transform.localPosition.x,
                     marginFloor, GlobalObject.lightRange.transform.localPosition.z );
             }
 
             ShareMethods.shareMethods.AddLogStrMessage("CreateLightByLightDto 8 bb");
             // Parenting happens after setting localPosition, so the position values set above are
             // reinterpreted relative to the lights parent.
-            _tempGobj.transform.parent = GlobalObject.lightsParent.transform;
-            _tempGobj.transform.GetChild(0).localRotation = Quaternion.Euler(
+            lightGObj.transform.parent = GlobalObject.lightsParent.transform;
+            lightGObj.transform.GetChild(0).localRotation = Quaternion.Euler(
              new Vector3((float)_lightDto.angleX, (float)_lightDto.angle, (float)_lightDto.angleZ)
             );
 
@@ -749,24 +749,24 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("groupDownloadCreateGobj key = " + key);
                 // The 2D box position is already in plan units; the 3D fallback converts its local
                 // X and Z with exceptNum to the same units.
-                Vector2 decompilePos = new Vector2();
+                Vector2 groupPos = new Vector2();
                 if (gobj2D != null)
                 {
-                    decompilePos = new Vector2(gobj2D.transform.localPosition.x, gobj2D.transform.localPosition.y);
+                    groupPos = new Vector2(gobj2D.transform.localPosition.x, gobj2D.transform.localPosition.y);
                 }
                 else if (gobj3D != null)
                 {
-                    decompilePos = new Vector2(gobj3D.transform.localPosition.x * ShareMethods.exceptNum, gobj3D.transform.localPosition.z * ShareMethods.exceptNum);
+                    groupPos = new Vector2(gobj3D.transform.localPosition.x * ShareMethods.exceptNum, gobj3D.transform.localPosition.z * ShareMethods.exceptNum);
                 }
                 // The group is built in 3D whenever a 3D box existed for this key, else only in
                 // 2D.
                 if (gobj3D != null)
                 {
-                    CreateFavoritesGroup(_favoritesGroupData, decompilePos, true, zuheGUID);
+                    CreateFavoritesGroup(_favoritesGroupData, groupPos, true, zuheGUID);
                 }
                 else
                 {
-                    CreateFavoritesGroup(_favoritesGroupData, decompilePos, false, zuheGUID);
+                    CreateFavoritesGroup(_favoritesGroupData, groupPos, false, zuheGUID);
                 }
                 _2DLoadingBoxDic.Destroy(key);
                 _3DLoadingBoxDic.Destroy(key);
@@ -814,22 +814,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     gobj3D.AfterDownloaded();
                 }
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("groupDownloadCreateQuickObj key = " + key);
-                Vector2 decompilePos = new Vector2();
+                Vector2 groupPos = new Vector2();
                 if (gobj2D != null)
                 {
-                    decompilePos = new Vector2(gobj2D.transform.localPosition.x, gobj2D.transform.localPosition.y);
+                    groupPos = new Vector2(gobj2D.transform.localPosition.x, gobj2D.transform.localPosition.y);
                 }
                 else if (gobj3D != null)
                 {
-                    decompilePos = new Vector2(gobj3D.transform.localPosition.x * ShareMethods.exceptNum, gobj3D.transform.localPosition.z * ShareMethods.exceptNum);
+                    groupPos = new Vector2(gobj3D.transform.localPosition.x * ShareMethods.exceptNum, gobj3D.transform.localPosition.z * ShareMethods.exceptNum);
                 }
                 if (gobj3D != null)
                 {
-                    CreateFavoritesGroup(_favoritesGroupData, decompilePos, true, quickGroupData.GUID);
+                    CreateFavoritesGroup(_favoritesGroupData, groupPos, true, quickGroupData.GUID);
                 }
                 else
                 {
-                    CreateFavoritesGroup(_favoritesGroupData, decompilePos, false, quickGroupData.GUID);
+                    CreateFavoritesGroup(_favoritesGroupData, groupPos, false, quickGroupData.GUID);
                 }
                 _2DLoadingBoxDic.Destroy(key);
                 _3DLoadingBoxDic.Destroy(key);
