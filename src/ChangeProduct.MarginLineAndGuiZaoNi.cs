@@ -261,16 +261,16 @@ public partial class ChangeProduct : MonoBehaviour
 
             if (fangxiang == "left" || fangxiang == "right")
             {
-                // 0.017453292 is pi/180, which turns degrees into radians. Dividing the thickness
+                // Mathf.Deg2Rad turns degrees into radians. Dividing the thickness
                 // by the sine gives the distance the ray travels through the wall along x. For
                 // example, a thickness of 10 on a wall at 90 degrees gives an offset of 10.
-                changeX = (float)_wall.thickness / Mathf.Sin(0.017453292f * jiaodu);
+                changeX = (float)_wall.thickness / Mathf.Sin(Mathf.Deg2Rad * jiaodu);
             }
             else
             {
                 // For up/down rays the cosine does the same job along plan y. A wall near 0 or 180
                 // degrees gives a cosine near ±1.
-                changeY = (float)_wall.thickness / Mathf.Cos(0.017453292f * jiaodu);
+                changeY = (float)_wall.thickness / Mathf.Cos(Mathf.Deg2Rad * jiaodu);
             }
 
             /**== 1,代表有交点(射线是家具往哪边延伸的)**/
