@@ -1279,7 +1279,7 @@ public class DownloadManage : MonoBehaviour
                 string name = ShareMethods.ReturnChoosePath(key, proDto.ID);
                 FileInfo file = new FileInfo(name.Replace("file://", ""));
                 string wwwLoaderURL = null;
-                long localResourceSize = (long)0;
+                long localResourceSize = 0;
                 if (file.Exists)
                 {
                     localResourceSize = file.Length;
