@@ -62,9 +62,9 @@ public class DownloadManage : MonoBehaviour
     public bool FasDownloadAccomplish = true;
 
     private List<string> downloadTimerStrs = new List<string>();
-    public void addDownloadTimerStr(string str)
+    public void addDownloadTimerStr(string timerStr)
     {
-        downloadTimerStrs.Add(str);
+        downloadTimerStrs.Add(timerStr);
     }
     private void writeDownloadTimerStrToPath()
     {
