@@ -356,8 +356,8 @@ public class ExportPPTv2 : MonoBehaviour
 
                 // Every photo is drawn 2000 units tall with its width set by aspect ratio. For
                 // example, 16:9 gives 3555.
-                int XXX = (int)(((float)tex.width / tex.height) * 2000);
-                int YYY = 2000;
+                int picWidth = (int)(((float)tex.width / tex.height) * 2000);
+                int picHeight = 2000;
 
                 // The first image opens a new slide with the title and sits left of centre. Later
                 // even indices open another slide on the left, and odd indices go right of centre
@@ -367,16 +367,16 @@ public class ExportPPTv2 : MonoBehaviour
                     int offect = 150;
                     // The offset shrinks to 50 only when the picture would cross the left edge. A
                     // very wide picture can still fall off the slide.
-                    if ((3840 - XXX - 150) < 0)
+                    if ((3840 - picWidth - 150) < 0)
                     {
                         offect = 50;
                     }
 
                     Aspose.Slides.Slide templete = pres.AddEmptySlide();
 
-                    templete.Shapes.AddPictureFrame(index1, 3840 - XXX - offect, 1700, XXX, YYY);
+                    templete.Shapes.AddPictureFrame(index1, 3840 - picWidth - offect, 1700, picWidth, picHeight);
 
-                    Aspose.Slides.Shape rect1 = templete.Shapes.AddRectangle(3840 - XXX - offect, 700, 2000, 250);
+                    Aspose.Slides.Shape rect1 = templete.Shapes.AddRectangle(3840 - picWidth - offect, 700, 2000, 250);
                     Aspose.Slides.TextFrame tr = rect1.AddTextFrame(name);
                     tr.FitTextToShape();
                     //分配好宽度，自动换行
@@ -390,21 +390,21 @@ public class ExportPPTv2 : MonoBehaviour
                     {
                         pres.AddEmptySlide();
                         int offect = 150;
-                        if ((3840 - XXX - 150) < 0)
+                        if ((3840 - picWidth - 150) < 0)
                         {
                             offect = 50;
                         }
-                        pres.Slides[pres.Slides.Count - 1].Shapes.AddPictureFrame(index1, 3840 - XXX - offect, 1700, XXX, YYY);
+                        pres.Slides[pres.Slides.Count - 1].Shapes.AddPictureFrame(index1, 3840 - picWidth - offect, 1700, picWidth, picHeight);
                     }
                     else
                     {
                         int offect = 150;
 
-                        if ((3840 + 150 + XXX) > 7680)
+                        if ((3840 + 150 + picWidth) > 7680)
                         {
                             offect = 50;
                         }
-                        pres.Slides[pres.Slides.Count - 1].Shapes.AddPictureFrame(index1, 3840 + offect, 1700, XXX, YYY);
+                        pres.Slides[pres.Slides.Count - 1].Shapes.AddPictureFrame(index1, 3840 + offect, 1700, picWidth, picHeight);
                     }
                 }
 
@@ -435,14 +435,14 @@ public class ExportPPTv2 : MonoBehaviour
         return result;
     }
 
-    IEnumerator ExportPPTLoadImage(string str)
+    IEnumerator ExportPPTLoadImage(string url)
     {
-        WWW www = new WWW(str);
+        WWW www = new WWW(url);
         yield return www;
         if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             Texture2D tex = www.texture;
-            imagesDic[str] = tex;
+            imagesDic[url] = tex;
         }
 
         // This runs on both success and failure. Without it the export would never start after an
