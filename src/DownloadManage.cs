@@ -1571,7 +1571,7 @@ public class DownloadManage : MonoBehaviour
             UsedProDto usedProDto = null;
             if (ShareMethods.shareMethods._3DUsedPro.ContainsKey(proLocal.ID))
             {
-                usedProDto = (UsedProDto)ShareMethods.shareMethods._3DUsedPro[proLocal.ID];
+                usedProDto = ShareMethods.shareMethods._3DUsedPro[proLocal.ID];
             }
             if (proLocal.FloorTexturedownloadURL != null && proLocal.FloorTexturedownloadURL.Length > 5)
             {
