@@ -306,8 +306,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 							// Children are parked under their face holder only so that moving the
 							// holder moves them; they are then moved back under GetMeshPar, which
 							// keeps their world positions.
-							Transform[] staxChildTras2 = TwoItem.GetComponentsInChildren<Transform>();
-							foreach (Transform item2 in staxChildTras2)
+							foreach (Transform item2 in TwoItem.GetComponentsInChildren<Transform>())
 							{
 								if (item2.name.Contains("_face1"))
 								{

@@ -441,8 +441,7 @@ public class ExportPPTv2 : MonoBehaviour
         yield return www;
         if (www.isDone && string.IsNullOrEmpty(www.error))
         {
-            Texture2D tex = www.texture;
-            imagesDic[url] = tex;
+            imagesDic[url] = www.texture;
         }
 
         // This runs on both success and failure. Without it the export would never start after an
