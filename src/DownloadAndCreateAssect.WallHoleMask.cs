@@ -613,8 +613,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
                     ShareMethods.shareMethods.AddLogStrMessage("MakeWallHoleMeshCreateGObj tijiaoxianGObj b end 44", false);
 
-                    MeshRenderer[] allMeshRender = getMeshPar.GetComponentsInChildren<MeshRenderer>();
-                    foreach (MeshRenderer item in allMeshRender)
+                    foreach (MeshRenderer item in getMeshPar.GetComponentsInChildren<MeshRenderer>())
                     {
                         item.enabled = true;
                         foreach (Material item1 in item.materials)
@@ -663,8 +662,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
                     ShareMethods.shareMethods.AddLogStrMessage("MakeWallHoleMeshCreateGObj 66 bb 11", false);
 
-                    MeshRenderer[] allMeshRender = getMeshPar.GetComponentsInChildren<MeshRenderer>();
-                    foreach (MeshRenderer item in allMeshRender)
+                    foreach (MeshRenderer item in getMeshPar.GetComponentsInChildren<MeshRenderer>())
                     {
                         item.enabled = true;
                         foreach (Material item1 in item.materials)
