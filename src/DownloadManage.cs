@@ -2007,7 +2007,7 @@ public class DownloadManage : MonoBehaviour
             foreach (var key in DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Keys)
             {
                 GameObject loadingBoxOBJ =
-                    DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[key] as GameObject;
+                    DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic[key];
                 if (loadingBoxOBJ != null)
                 {
                     Destroy(loadingBoxOBJ);
@@ -2023,7 +2023,7 @@ public class DownloadManage : MonoBehaviour
             foreach (var key in DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Keys)
             {
                 GameObject loadingBoxOBJ =
-                    DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[key] as GameObject;
+                    DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic[key];
                 if (loadingBoxOBJ != null)
                 {
                     Destroy(loadingBoxOBJ);
