@@ -137,6 +137,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
         ShareMethods.shareMethods.AddLogStrMessage("CreateYaoXianGObj fenQuGObj");
 
+        bool isNewFenQu = fenQuGObj == null;
         if (fenQuGObj == null)
         {
             fenQuGObj = new GameObject();
@@ -147,9 +148,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         fenQuGObj.tag = "yaoxianfenqu";
 
         furnitureInfo3D = null;
-        // The zone reuses the isNewCreate flag of the trim. If the trim existed but the zone
-        // object is new, GetComponent returns null and the field writes below throw.
-        if (isNewCreate)
+        if (isNewFenQu)
         {
             furnitureInfo3D = fenQuGObj.AddComponent<FurnitureInfo3D>();
         }
@@ -163,7 +162,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
         furnitureInfo3D.yaoXianDto = yaoXianDto;
 
-        if (isNewCreate) CHouse3D.FurnitureInfoList.Add(furnitureInfo3D);
+        if (isNewFenQu) CHouse3D.FurnitureInfoList.Add(furnitureInfo3D);
 
         ShareMethods.shareMethods.AddLogStrMessage("CreateYaoXianGObj fenQuGObj Mesh");
         // By default, offsetY is the distance from this trim up to the ceiling. It is replaced

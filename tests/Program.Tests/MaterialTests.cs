@@ -422,6 +422,11 @@ namespace Program.Tests
                 Assert.Equal(80, line.Width);
                 Assert.Equal(1200, line.MarginFloor);
                 Assert.Equal(1.24f, strip.GetComponent<Renderer>().bounds.center.y, 2);
+
+                // With its zone above gone, a refresh of the line builds the zone again.
+                Object.DestroyImmediate(ShareMethods.GetProduct3DGObj(line.WallTex.GUID));
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(line);
+                Assert.Same(line, ShareMethods.GetProduct3DGObj(line.WallTex.GUID).GetComponent<FurnitureInfo3D>().yaoXianDto);
             });
         }
 
