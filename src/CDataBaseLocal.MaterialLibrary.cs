@@ -72,9 +72,20 @@ public partial class CDataBaseLocal
             AddTextParameter("@DiffuseUrl", materialData.DiffuseUrl);
             AddTextParameter("@DisplayImageUrl", materialData.DisplayImageUrl);
             AddTextParameter("@RGBColor", materialData.RGBColor);
-            // Updates keep the existing DownloadStatus; new rows always start at 0 (not
-            // downloaded).
+            // Updates keep the existing DownloadStatus unless the texture URL changed; new rows
+            // always start at 0 (not downloaded).
             string strSql = null;
+            // Runs before the update below, while the stored DiffuseUrl is still the old one, so a
+            // changed texture URL sets DownloadStatus back to 0 and the new texture is downloaded.
+            if (exist && !string.IsNullOrEmpty(materialData.DiffuseUrl))
+            {
+                strSql = string.Format(@"update MaterialLibrary set DownloadStatus= 0 where ID = '{0}' and  DiffuseUrl != @DiffuseUrl ",
+                        materialData.ID);
+
+                dbCmd.CommandText = strSql;
+                reader = dbCmd.ExecuteReader();
+                reader.Close();
+            }
             if (exist)
             {
                 //update
@@ -104,19 +115,6 @@ public partial class CDataBaseLocal
             dbCmd.CommandText = strSql;
             reader = dbCmd.ExecuteReader();
             reader.Close();
-
-            // Runs after the update above, whose text no longer compares against the old URL, so
-            // for existing rows the stored DiffuseUrl already equals @DiffuseUrl here and this
-            // statement leaves DownloadStatus as it was.
-            if (exist && !string.IsNullOrEmpty(materialData.DiffuseUrl))
-            {
-                strSql = string.Format(@"update MaterialLibrary set DownloadStatus= 0 where ID = '{0}' and  DiffuseUrl != @DiffuseUrl ",
-                        materialData.ID);
-
-                dbCmd.CommandText = strSql;
-                reader = dbCmd.ExecuteReader();
-                reader.Close();
-            }
             
         }
         dbCmd.Parameters.Clear();
