@@ -727,8 +727,8 @@ public partial class CDataBaseLocal
                                 subroupTemp.ShaderFileResourceSize = 0;
                             }
 
-                            //根据productid来判断所属的贴图
-                            var isBelongToTexturesID = Convert.ToString(reader.GetInt32(reader.GetOrdinal("ProductID")));
+                            //根据modelid来判断所属的贴图
+                            var isBelongToModelID = Convert.ToString(reader.GetInt32(reader.GetOrdinal("ModelID")));
 
                             bool isBreak = false;
 
@@ -739,15 +739,13 @@ public partial class CDataBaseLocal
                                 for (int j = 0; j < modelO.ModelMakeUPList.Count; j++)
                                 {
                                     ProductModelTextures textureO = modelO.ModelMakeUPList[j];
-                                    // Each sub-group goes to the first texture, searching models
-                                    // in list order, whose ProductID equals the sub-group's
-                                    // ProductID. The flag and the outer break stop it being added
-                                    // to more than one texture.
-                                    if (textureO.ProductID == isBelongToTexturesID)
+                                    // Each sub-group goes to every texture of the model whose ID
+                                    // equals the sub-group's ModelID. The flag and the outer
+                                    // break stop the search after that model.
+                                    if (modelO.ID == isBelongToModelID)
                                     {
                                         textureO.TextureList.Add(subroupTemp);
                                         isBreak = true;
-                                        break;
                                     }
                                 }
 

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Program.Tests
 {
+    [Collection("Engine")]
     public class LocalDatabaseTests
     {
         private static string RepoStreamingAssets([System.Runtime.CompilerServices.CallerFilePath] string here = "")
@@ -66,6 +67,42 @@ namespace Program.Tests
 
             Assert.Equal("http://127.0.0.1/oak-2.jpg", stored[0].DiffuseUrl);
             Assert.Equal(0, stored[0].DownloadStatus);
+        }
+
+        [Fact]
+        public void EveryTextureOfAModelGetsTheModelsSubGroups()
+        {
+            string saved = System.Environment.GetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH");
+            string assets = Path.Combine(Path.GetTempPath(), "local-db-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(assets);
+            File.Copy(Path.Combine(RepoStreamingAssets(), "PCDatabase.sql"), Path.Combine(assets, "PCDatabase.sql"));
+            System.Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", assets);
+            try
+            {
+                // A model with two textures and two shader sub-groups, stored as the server sends it.
+                Assert.True(new PCDatabase().insertProductByServiceResponseDatas(new List<ServiceResponseProductData> { new ServiceResponseProductData
+                {
+                    ID = 501, CategoryID = 3, ImageURL = "x",
+                    Models = new List<ServiceResponseProductModelData> { new ServiceResponseProductModelData
+                    {
+                        ID = 61,
+                        Textures = new List<ServiceResponseProductModelTextureData> { new ServiceResponseProductModelTextureData { ID = 71 }, new ServiceResponseProductModelTextureData { ID = 72 } },
+                        SubGroups = new List<ServiceResponseProductModelSubGroupData> { new ServiceResponseProductModelSubGroupData { ID = 81, Code = "seat" }, new ServiceResponseProductModelSubGroupData { ID = 82, Code = "leg" } },
+                    } },
+                } }, false));
+                CDataBaseLocal database = new CDataBaseLocal();
+                database.OpenDB("URI=file:" + Path.Combine(assets, "app.sqlite3"));
+                Products product = database.fnGetReleaseDataByIDs(new List<string> { "501" })["501"];
+                database.CloseDB();
+
+                // Whichever texture is picked, its model's sub-groups set up the shaders.
+                Assert.Equal(2, product.ModelList[0].ModelMakeUPList[0].TextureList.Count);
+                Assert.Equal(2, product.ModelList[0].ModelMakeUPList[1].TextureList.Count);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("ENGINE_STREAMINGASSETSPATH", saved);
+            }
         }
     }
 }
