@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GaiaDrawingEnginee;
+using GaiaDrawingEnginee.Attachment;
 using UnityEngine;
 using Xunit;
 
@@ -70,5 +71,17 @@ namespace Program.Tests
             var loaded = DrawingEnginee.Wakeup(xml, s => { }, s => { }, s => { });
             Assert.All(loaded.Result.DataContext.GetPoints(), p => Assert.Equal(0.5f, p.X));
         }
+
+        [Fact]
+        public void WindowOnOneWallMayBeDraggedToAnotherWall()
+        {
+            var engine = DrawingEnginee.CreateInstance(s => { }, s => { }, s => { });
+            engine.Start(new Vector3(0, 0, 0), new Vector3(0, 0, 300), new List<Vector3> { new Vector3(-50, 0, 150) });
+            var added = engine.AddDoubleFaceAttachment(engine.Result.CurrentRoom.GetWalls()[0], AttachmentType.Window,
+                new Specification3 { Width = 24, Length = 100, Height = 150 }, 150, 90, true);
+            Assert.True(added.IsSuccess, added.ErrorMessage);
+            Assert.True(added.Attachment.canDragToOtherWall());
+        }
+
     }
 }

@@ -306,8 +306,8 @@ namespace GaiaDrawingEnginee.Attachment
         // drag to other wall
         public bool canDragToOtherWall()
         {
-            // Starts as false, and no branch ever sets it to true, so this always returns false.
-            bool canDrag = false;
+            // Allowed unless one of the branches below forbids it.
+            bool canDrag = true;
 
             // 入口门，直接不能拖走
             if (IsEntrance)
