@@ -207,8 +207,8 @@ public class DiliDownload : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Main-thread half of a bundle or texture load. If the key is already registered, isSuccess
-	/// stays false even though the data is there.
+	/// Main-thread half of a bundle or texture load. A key that is already registered counts as a
+	/// success, since the asset is there.
 	/// </summary>
 	private IEnumerator AESFile(string UrlType,byte[] encryptedData,string keyUrl,string url,DownloadResult downloadResult,string functionType,Dictionary<string, object> userInfoDic,DownloadByDownloadDicEndCallBack callBack,Dictionary<string, object> downloadDic,byte[] decryptedData){
 		bool isSuccess = false;
@@ -232,6 +232,8 @@ public class DiliDownload : MonoBehaviour {
 						ShareMethods.shareMethods.AddLogStrMessage("decryptedFileByData model ex ="+ex.Message);
 					}
 					request = null;
+				} else {
+					isSuccess = true;
 				}
 				ShareMethods.shareMethods.AddLogStrMessage("downloadByURL Model u3d end");
 			}
@@ -257,6 +259,8 @@ public class DiliDownload : MonoBehaviour {
 							ShareMethods.shareMethods.AddLogStrMessage("decryptedFileByData texture ex ="+ex.Message);
 						}
 						request = null;
+					} else {
+						isSuccess = true;
 					}
 					ShareMethods.shareMethods.AddLogStrMessage("downloadByURL texture u3d end");
 				}
