@@ -756,6 +756,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     {
                         CSencesController.Instance.fnDragProDontAdd(false);
                     }
+                    else
+                    {
+                        CSencesController.Instance.fnDragProDontAdd(true);
+                        return;
+                    }
                 }
 
 

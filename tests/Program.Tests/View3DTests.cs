@@ -140,6 +140,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ADoorDroppedOnADoorOfThePlanByTheOfflineRouteIsRefused()
+        {
+            Design(server =>
+            {
+                // A second door, its data at hand, dropped where the first stands: the host is told not to add it.
+                RoomWallDoorDto door = DropDoor("182", "-w1");
+                DragProductToU3D.dragProductToU3D.beginDrag(ProduceSortList.defaultMenID);
+                DragProductToU3D.dragProductToU3D.moveDrag(new Vector2(960, 182));
+                DragProductToU3D.dragProductToU3D.endDrag(CSencesController.Instance.fnGetProducts("1011"), new Vector2(960, 182));
+                Assert.True(UnityToPC.unityToPC.m_SpriteState);
+                Assert.Single(ShareMethods.currentProgramData.WallList.SelectMany(w => w.WallDoorList ?? new List<RoomWallDoorDto>()));
+            });
+        }
+
+        [Fact]
         public void ADoubleClickOnADoorInTheFarWallOpensItsPanelWhoseWidthIsConfirmed()
         {
             Design(server =>
