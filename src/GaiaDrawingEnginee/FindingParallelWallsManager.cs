@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GaiaDrawingEnginee.Attachment;
+using UnityEngine;
 
 namespace GaiaDrawingEnginee {
 	public static class FindingParallelWallsManager {
@@ -9,14 +10,15 @@ namespace GaiaDrawingEnginee {
 				// Walls of the same room, including the wall itself, are never returned.
 				if (wall.Room.GUID!=room.GUID) {//当前房间与被遍历房间GUID不同
 					foreach (var compareWall in room.GetWalls()) {// 得到被遍历房间的墙，相当于用每一堵墙与遍历的墙进行比较，查找平行且符合规定距离的墙
-                        // Cross product of the two direction vectors. Exact float equality means
-                        // only exactly parallel walls match.
-                        float crossProduct = (float)(wall.EndingPoint.Z - wall.StartingPoint.Z) * (float)(compareWall.StartingPoint.X - compareWall.EndingPoint.X) - (float)(wall.EndingPoint.X - wall.StartingPoint.X) * (float)(compareWall.StartingPoint.Z - compareWall.EndingPoint.Z);
+                        // The two direction vectors count as parallel when, set at one origin, they
+                        // lie in line within the engine's tolerance; rounding of non-integer
+                        // coordinates keeps their cross product from being exactly zero.
+                        bool isParallel = Vector3Extensions.ThreePointInLine(Vector2.zero, wall.EndingPoint.ToVector2() - wall.StartingPoint.ToVector2(), compareWall.StartingPoint.ToVector2() - compareWall.EndingPoint.ToVector2());
                         // Distance from this wall's start point to the other wall, which is why a
                         // wall that overlaps only near its far end may be missed.
                         float minDistance_2 = Vector3Extensions.GetMinDistance(compareWall.StartingPoint.ToVector3(), compareWall.EndingPoint.ToVector3(), wall.StartingPoint.ToVector3());
 
-                        if (crossProduct == 0  && minDistance_2 <= maxDistances) {
+                        if (isParallel && minDistance_2 <= maxDistances) {
 							walls.Add (compareWall);
 						}
 					}

@@ -83,5 +83,22 @@ namespace Program.Tests
             Assert.True(added.Attachment.canDragToOtherWall());
         }
 
+        [Fact]
+        public void NewWallAlongADiagonalWindowWallTakesTheWindowsBackSide()
+        {
+            var engine = DrawingEnginee.CreateInstance(s => { }, s => { }, s => { });
+            engine.Start(new Vector3(0, 0, 0), new Vector3(0, 0, 300.5f), new List<Vector3> { new Vector3(-50, 0, 150) });
+            GaiaRoom first = engine.Result.CurrentRoom;
+            Assert.True(engine.CloseRoom(first, first.GetLastPoint(), new Vector3(300.5f, 0, 0)).IsSuccess);
+            var window = engine.AddDoubleFaceAttachment(first.GetWalls()[1], AttachmentType.Window,
+                new Specification3 { Width = 24, Length = 100, Height = 150 }, 200, 90, true).Attachment;
+
+            // The second room's new wall runs parallel to the diagonal, 10 outside the window's wall.
+            Assert.True(engine.TransformationCreateNewRoom(new Vector3(150, 0, 450), new Vector3(109.6f, 0, 205f), new List<Vector3> { new Vector3(400, 0, 400) }).IsSuccess);
+            GaiaRoom second = engine.Result.CurrentRoom;
+            var added = engine.AddPointToRoom(second, second.GetLastPoint(), new Vector3(286.4f, 0, 28.2f));
+            Assert.True(added.IsSuccess, added.ErrorMessage);
+            Assert.NotNull(window.AttachedWallBackGUID);
+        }
     }
 }
