@@ -26,7 +26,7 @@ public class EditSculptureFurredCeiling : MonoBehaviour
 	public Color defGuiZaoNiColor = new Color(0.54901963f, 0.54901963f, 0.54901963f, 1.0f);
 
 	/// <summary>
-	/// These are snapshots taken by openEditView and consumed by a rollback.
+	/// These are snapshots taken by openEditView and consumed by a rollback or dropped on save.
 	/// </summary>
 	private List<RoomProductSubTexture> oldSubTexs = new List<RoomProductSubTexture>();
 
@@ -531,13 +531,14 @@ public class EditSculptureFurredCeiling : MonoBehaviour
 
 	public void saveCurClickEdit ()
 	{
+		oldSubTexs.Clear ();
 		closeEditView ();
 	}
 
 	public void closeCurClickEdit ()
 	{
 		// On cancel, loading boxes are cleared and the layers are rolled back before the view
-		// closes. Saving only closes the view.
+		// closes. Saving drops the snapshots and closes the view.
 		clearCurLoadingBox ();
 		resetCurClickGobjSubTex ();
 		closeEditView ();

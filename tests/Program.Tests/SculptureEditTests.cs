@@ -44,6 +44,15 @@ namespace Program.Tests
                 Assert.Equal("1023", laid.productID);
                 CUserInterface.userInterface.fnCloseEdit();
                 Assert.Equal("1025", ShareMethods.currentProgramData.roomProSubTexs.Single().productID);
+
+                // Edited and saved, then edited and closed, the part keeps its one entry.
+                View3DTests.RunFor(1);
+                CUserInterface.userInterface.fnEditSculpture();
+                CUserInterface.userInterface.fnSaveEdit();
+                View3DTests.RunFor(1);
+                CUserInterface.userInterface.fnEditSculpture();
+                CUserInterface.userInterface.fnCloseEdit();
+                Assert.Single(ShareMethods.currentProgramData.roomProSubTexs);
             });
         }
 
