@@ -647,21 +647,19 @@ public partial class CDataBaseLocal
                         }
                         bool isfind = false;
 
-                        // Shader rows are matched on ProductID, not on a makeup ID. Each row is
-                        // therefore added to the first texture set of the same product, and any
-                        // later sets receive none.
-                        string tmp_makeupid2 = reader.GetInt32(reader.GetOrdinal("ProductID")).ToString();
+                        // Shader rows are matched on ModelID: each row is added to every
+                        // texture set of its model.
+                        string tmp_makeupid2 = reader.GetInt32(reader.GetOrdinal("ModelID")).ToString();
                         for (i = 0; i < oProducts.ModelList.Count; i++)
                         {
                             ProductModels pm4 = (ProductModels)oProducts.ModelList[i];
                             for (int n = 0; n < pm4.ModelMakeUPList.Count; n++)
                             {
                                 ProductModelTextures ptm = (ProductModelTextures)pm4.ModelMakeUPList[n];
-                                if (ptm.ProductID == tmp_makeupid2)
+                                if (pm4.ID == tmp_makeupid2)
                                 {
                                     ptm.TextureList.Add(pms);
                                     isfind = true;
-                                    break;
                                 }
                             }
                             if (isfind)

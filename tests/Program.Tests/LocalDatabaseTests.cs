@@ -93,11 +93,13 @@ namespace Program.Tests
                 CDataBaseLocal database = new CDataBaseLocal();
                 database.OpenDB("URI=file:" + Path.Combine(assets, "app.sqlite3"));
                 Products product = database.fnGetReleaseDataByIDs(new List<string> { "501" })["501"];
+                Products single = database.fnGetReleaseData("501");
                 database.CloseDB();
 
                 // Whichever texture is picked, its model's sub-groups set up the shaders.
                 Assert.Equal(2, product.ModelList[0].ModelMakeUPList[0].TextureList.Count);
                 Assert.Equal(2, product.ModelList[0].ModelMakeUPList[1].TextureList.Count);
+                Assert.Equal(2, single.ModelList[0].ModelMakeUPList[1].TextureList.Count);
             }
             finally
             {
