@@ -98,6 +98,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 				{
 					CSencesController.Instance.fnDragProDontAdd(status: false);
 				}
+				else
+				{
+					CSencesController.Instance.fnDragProDontAdd(status: true);
+					return;
+				}
 			}
 		}
 		ShareMethods.shareMethods.AddLogStrMessage("CreateWindowData begin");
@@ -562,6 +567,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 				else if (curHitObj.CompareTag("2DDefaultYaKouTag") || curHitObj.CompareTag("3DDefaultYaKouTag"))
 				{
 					CSencesController.Instance.fnDragProDontAdd(status: false);
+				}
+				else
+				{
+					CSencesController.Instance.fnDragProDontAdd(status: true);
+					return;
 				}
 			}
 		}
