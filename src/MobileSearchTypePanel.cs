@@ -297,9 +297,10 @@ public class MobileSearchTypePanel : MobileUIBase
         }
         else
         {
-            // Only an empty city blocks search here. The default prompt text is not rejected at
-            // this step.
-            if (string.IsNullOrEmpty(localInput.text))
+            // No search runs until a city is chosen: an empty city or one of the prompts shown in
+            // the city field blocks it.
+            if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr)
+                || localInput.text.Equals("正在定位所在城市...") || localInput.text.Equals("无法获取当前城市，请手动选择"))
             {
                 return;
             }

@@ -102,6 +102,11 @@ namespace Program.Tests
                 // No city yet: typing asks the server nothing.
                 search.searchInput.text = "阳光";
                 Transform suggestions = search.dropTemplate.parent;
+                // Ending the edit enables the search button, but searching still waits for a city.
+                search.searchInput.onEndEdit.Invoke("阳光");
+                Assert.True(search.searchBtn.interactable);
+                search.searchBtn.onClick.Invoke();
+                Assert.True(search.gameObject.activeInHierarchy);
                 CUserInterface.userInterface.fnGetMobileLocation("{\"IsOperationSuccess\":true,\"MobileLocationData\":{\"ProvienceName\":\"上海市\",\"CityName\":\"上海市\"}}");
                 Assert.Equal("上海市-上海市", search.localInput.text);
                 ReplacementServer.RunUntil(() => suggestions.childCount > 1);
