@@ -58,11 +58,10 @@ public class SetCameraScalePanel : UIBase, IPointerEnterHandler, IPointerExitHan
         currentValue = current;
         minValue = min;
         maxValue = max;
-        // The value is set before the range, so the slider may clamp it against its earlier min
-        // and max.
-        slider.value = current;
+        // The range is set before the value, so the slider clamps it against the new min and max.
         slider.minValue = min;
         slider.maxValue = max;
+        slider.value = current;
     }
 
 

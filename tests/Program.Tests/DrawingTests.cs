@@ -210,6 +210,11 @@ namespace Program.Tests
                 Engine.Step();
 
                 Assert.True(GlobalObject.houseAnchor.transform.lossyScale.x > scale);
+
+                // The 3D range is given with a value past the 2D maximum.
+                zoom.OnPointerExit(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+                zoom.SetInitValue(17, 1, 20);
+                Assert.Equal(17f, zoom.slider.value);
             }
         }
 
