@@ -370,10 +370,10 @@ public class ChangeMatPadPageCtl : MonoBehaviour
                     image.sprite = sprite;
                     image.GetComponent<RectTransform>().sizeDelta = new Vector2(126, 126);
                 }
-                // The count is checked again because CloseResetPageCtl may have cleared the queue
-                // during the yield.
+                // The item itself is removed, not the head: during the yield CloseResetPageCtl may
+                // have cleared the queue, or a loader started for a later page may have removed it.
                 if (waitLoading.Count > 0)
-                    waitLoading.RemoveAt(0);
+                    waitLoading.Remove(dic);
             }
             Resources.UnloadUnusedAssets();
         }
