@@ -533,6 +533,23 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void ASofasModelFetchedAgainOnceLoadedIsReportedAsDownloaded()
+        {
+            Design(server =>
+            {
+                // The sofa's model is in; a second load of its bundle by the same key finds it there and counts as done.
+                PlaceSofa();
+                string key = ShareMethods.shareMethods.loaderObjectDic.Keys.First();
+                bool? reported = null;
+                Dictionary<string, object> userInfo = new Dictionary<string, object> { { "UrlStr", key }, { "FunctionType", "downLoadProductDtoAsset" }, { "ResourceSize", 0 }, { "UrlType", "1" }, { "ProDto", null } };
+                DiliDownload download = DownloadManage.downloadManage.diliDownload;
+                download.StartCoroutine(download.downloadByDownloadDic(new Dictionary<string, object> { { "URLStr", key }, { "UserInfo", userInfo } }, (dic, isSuccess) => reported = isSuccess));
+                ReplacementServer.RunUntil(() => reported != null);
+                Assert.True(reported);
+            });
+        }
+
         // Runs the engine's frames for that many seconds, on the clock and in the frames' own time.
         internal static void RunFor(int seconds)
         {
