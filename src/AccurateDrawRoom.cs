@@ -1014,20 +1014,19 @@ public class AccurateDrawRoom: MonoBehaviour
 
             Vector3 endPoint = new Vector3(objB.x, 0, objB.y);
 
-            // The y = -1 offset and the objA2/objB2 read taken after it are overwritten by the
-            // thickness offset below and not used again; the inner points come from the thickness
-            // shift.
+            // The y = -1 offset is overwritten by the thickness offset below; the inner points
+            // come from the thickness shift.
             rightPoint.transform.localPosition = new Vector3(rightPoint.transform.localPosition.x,-1, rightPoint.transform.localPosition.z);
             leftPoint.transform.localPosition = new Vector3(leftPoint.transform.localPosition.x, -1, leftPoint.transform.localPosition.z);
-
-            Vector2 objA2 = (Vector2)AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.InverseTransformPoint(rightPoint.transform.position);
-            Vector2 objB2 = (Vector2)AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.InverseTransformPoint(leftPoint.transform.position);
 
 
             // Moves the end points inward by the door thickness in engine units to sample the
             // inner face.
             rightPoint.transform.localPosition = new Vector3(rightPoint.transform.localPosition.x, -(int)(entranceDoorData.width / ShareMethods.furnitureScale), rightPoint.transform.localPosition.z);
             leftPoint.transform.localPosition = new Vector3(leftPoint.transform.localPosition.x, -(int)(entranceDoorData.width / ShareMethods.furnitureScale), leftPoint.transform.localPosition.z);
+
+            Vector2 objA2 = (Vector2)AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.InverseTransformPoint(rightPoint.transform.position);
+            Vector2 objB2 = (Vector2)AccurateDrawCreateGObj.current.accurateDraw2DParent.transform.InverseTransformPoint(leftPoint.transform.position);
 
 
 

@@ -81,6 +81,8 @@ namespace Program.Tests
                 // The door's wall runs from its right end to its left, 85 long; the room closes on the suggested corner.
                 Assert.Equal(new[] { new Vector3(42f, 0f, -300f), new Vector3(-42f, 0f, -300f), new Vector3(-400f, 0f, -300f), new Vector3(-400f, 0f, 200f), new Vector3(400f, 0f, 200f), new Vector3(400f, 0f, -300f) },
                     room.GetPoints().Select(p => p.ToVector3()));
+                // The door's inner line, after its closing flag point, lies the door's thickness (200, 20 in plan units) off its wall.
+                Assert.Equal(new[] { new Vector3(42f, 0f, -320f), new Vector3(-42f, 0f, -320f) }, room.ClosingPoints.Skip(1));
 
                 // A door, a window, a hole, a pillar, a wall mark, a comment and an arc wall dragged in.
                 foreach (int[] mark in new[] { new[] { 4, -200, 200 }, new[] { 5, -400, 0 }, new[] { 6, 400, 0 }, new[] { 1, -200, 0 }, new[] { 2, -250, -300 }, new[] { 3, 200, 0 }, new[] { 10, 200, 200 } })
