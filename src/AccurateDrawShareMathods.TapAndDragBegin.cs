@@ -528,7 +528,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                 // If the wall runs on in a straight line with a neighbour, the limit extends to
                 // that neighbour's far end. The face wall maps its limits the other way round from
                 // the back wall, so that the minimum and maximum match the back side.
-                if (wallFace!=null && wallFace.lastWallIsInLine()) {
+                if (wallFace!=null && wallFace.nextWallIsInLine()) {
                     if (wallFace_next != null && wallFace_next.EndingPoint != null) {
                         dragDoubleFaceMinV3 = wallFace_next.EndingPoint.ToVector3();
                     }
@@ -537,7 +537,7 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                     dragDoubleFaceMinV3 = wallFace.EndingPoint.ToVector3();
                 }
                 ShareMethods.shareMethods.AddLogStrMessage("curDragBeginDoubleFaceAttachment 33 bb");
-                if (wallFace!=null && wallFace.nextWallIsInLine()) {
+                if (wallFace!=null && wallFace.lastWallIsInLine()) {
                     if (wallFace_last != null && wallFace_last.StartingPoint != null) {
                         dragDoubleFaceMaxV3 = wallFace_last.StartingPoint.ToVector3();
                     }

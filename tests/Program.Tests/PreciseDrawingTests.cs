@@ -132,6 +132,33 @@ namespace Program.Tests
         }
     
         [Fact]
+        public void TheEntranceDoorDraggedOnAWallInLineOnlyWithThePreviousWallFollowsTheDragAlongIt()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewPreciseDesign(server);
+                // The room turns at the door's left end, so the door's wall runs on in line only into the wall before it.
+                Tap(AccurateDrawRoom.current.entranceDoor.transform.Find("leftpoint/BeginPoint").position);
+                TapPlan(-42, 200);
+                TapPlan(400, 200);
+                Tap(AccurateDrawCreateGObj.current.biHeBtn.transform.position);
+                TapPlan(0, -300);
+                Vector3 from = Screen(0, -300), to = Screen(100, -300);
+                Input.SetMouseButton(0, true);
+                for (int i = 0; i <= 8; i++)
+                {
+                    Input.SetMousePosition(Vector3.Lerp(from, to, i / 8f));
+                    Engine.Step();
+                    Engine.Step();
+                }
+                Input.SetMouseButton(0, false);
+                Engine.Step();
+                GaiaWall wall = AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetDoubleFaceAttachments().Single().faceWall;
+                Assert.Equal(new Vector3(100f, 0f, -300f), (wall.StartingPoint.ToVector3() + wall.EndingPoint.ToVector3()) / 2);
+            }
+        }
+
+        [Fact]
         public void TheEntranceDoorTurnsAndAClosedRoomEntersDecorationAsRoomAndWallRecords()
         {
             using (ReplacementServer server = new ReplacementServer())
