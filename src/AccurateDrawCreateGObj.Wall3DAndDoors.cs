@@ -12,9 +12,10 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
             return;
         }
        SetDoorMarkingLineDisplay();
-       // Windows take the face-wall branch below. Any other attachment only gets lines when it has
-       // a back-wall GUID.
-       if (curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window || curDoubleFaceAttachment.AttachedWallBackGUID !=null)
+       // Windows, French windows and bay windows take the face-wall branch below. Any other
+       // attachment only gets lines when it has a back-wall GUID.
+       if (curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window || curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.FrenchWindow
+           || curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.BayWindow || curDoubleFaceAttachment.AttachedWallBackGUID !=null)
        {
             if (curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window || curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.FrenchWindow
                 || curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.BayWindow)
@@ -167,9 +168,11 @@ public partial class AccurateDrawCreateGObj : MonoBehaviour
                 int attachmentWidth = 0;
                 if (curDoubledata != null)
                 {
-                    // Windows look up the face wall and all other attachments look up the back
-                    // wall. This matches the side chosen in display2DDoorLine.
-                    if (curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window)
+                    // Windows, French windows and bay windows look up the face wall and all other
+                    // attachments look up the back wall. This matches the side chosen in
+                    // display2DDoorLine.
+                    if (curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window || curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.FrenchWindow
+                        || curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.BayWindow)
                     {
                         tapWall = AccurateDrawShareMathods.current.GetGaiaWallByWallGUID(curDoubleFaceAttachment.AttachedWallFaceGUID);
                     }

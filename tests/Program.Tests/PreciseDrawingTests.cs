@@ -159,6 +159,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AFrenchWindowOnItsFaceWallAloneGetsItsMarkingLines()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewPreciseDesign(server);
+                DrawRoom();
+                Vector3 screen = Screen(-400, 0);
+                CUserInterface.userInterface.fnMarkDragBegin("{\"Length\":900,\"Width\":200,\"Height\":2100,\"MarkType\":8}");
+                CUserInterface.userInterface.fnMarkDragUpDate(screen.x + "_" + screen.y);
+                Engine.Step();
+                CUserInterface.userInterface.fnMarkDragEnd(screen.x + "_" + screen.y);
+                Engine.Step();
+                TapPlan(-400, 0);
+                // The lines are laid from the ends of the window's own wall piece, 90 long.
+                AccurateDrawCreateGObj.current.display2DDoorLine();
+                Assert.Equal(new Vector3(-400f, -45f, 0f), AccurateDrawCreateGObj.current.DoorMarkingLine1.transform.localPosition);
+            }
+        }
+
+        [Fact]
         public void TheEntranceDoorTurnsAndAClosedRoomEntersDecorationAsRoomAndWallRecords()
         {
             using (ReplacementServer server = new ReplacementServer())
