@@ -52,9 +52,8 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
                         dragDoubleFaceMaxV3 = nextWall.EndingPoint.ToVector3();
                     } else {
                         // When the next wall is not in line, the range runs to the end of the wall
-                        // after it. This needs a next wall and a wall after that; otherwise it
-                        // throws.
-                        dragDoubleFaceMaxV3 = nextWall.GetNextWall().EndingPoint.ToVector3();
+                        // after it, or to the next wall's own end when no wall follows it.
+                        dragDoubleFaceMaxV3 = (nextWall.GetNextWall() ?? nextWall).EndingPoint.ToVector3();
                     }
                     // MoveTowards never overshoots: if the range is shorter than the step, the end
                     // lands on the other end instead of crossing it, and a step of 0 leaves that
