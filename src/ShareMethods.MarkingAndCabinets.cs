@@ -29,6 +29,8 @@ public partial class ShareMethods : MonoBehaviour
             if (AccurateDrawCreateGObj.current.curDoubleFaceAttachment != null)
             {
                 if (AccurateDrawCreateGObj.current.curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window ||
+                AccurateDrawCreateGObj.current.curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.FrenchWindow ||
+                AccurateDrawCreateGObj.current.curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.BayWindow ||
                 AccurateDrawCreateGObj.current.curDoubleFaceAttachment.AttachedWallBackGUID != null)
                 {
                     if (AccurateDrawCreateGObj.current.curDoubleFaceAttachment.Type == GaiaDrawingEnginee.Attachment.AttachmentType.Window ||
