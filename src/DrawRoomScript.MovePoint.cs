@@ -53,10 +53,10 @@ public partial class DrawRoomScript : MonoBehaviour
         // neighbours, here empty, is handed on.
         if (_sortWalls.Count != 1)
         {
-            for (int i = 0; i < _sortWalls.Count - 1; i++)
+            for (int i = 0; i < _sortWalls.Count; i++)
             {
                 RoomWallDto _curWall = _sortWalls[i];
-                RoomWallDto _nextWall = _sortWalls[i + 1];
+                RoomWallDto _nextWall;
                 if (i + 1 == _sortWalls.Count)
                 {
                     _nextWall = _sortWalls[0];

@@ -154,6 +154,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ACornerWithAThirdWallDraggedKeepsTheRightAngleOfItsLastAndFirstWalls()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                NewFreeDesign(server);
+                Drag(300, 300, 200, 100);
+                // A wall from the bottom right corner down to S: the corner's sorted walls run up, down, left.
+                RoomPointDto corner = ShareMethods.currentProgramData.PointList.Single(p => p.x == -460 && p.y == -240);
+                RoomPointDto top = ShareMethods.currentProgramData.PointList.Single(p => p.x == -460 && p.y == -140);
+                ShareMethods.currentProgramData.PointList.Add(new RoomPointDto { gUID = "S", x = -460, y = -340 });
+                RoomWallDto wall = RoomWallDto.CreateWallByStartAndEndPointGUID(corner.gUID, "S");
+                wall.thickness = 5;
+                ShareMethods.currentProgramData.WallList.Add(wall);
+                Mouse(500, 300, true);
+                Mouse(500, 300, false);
+                Drag(500, 300, 60, 0);
+                // The top right corner, whose wall is square to the left wall, follows.
+                Assert.Equal(-400, top.x, 3);
+            }
+        }
+
+        [Fact]
         public void AProductTappedOnThePlanIsTurnedInRotationModeAndUndoTurnsItBack()
         {
             View3DTests.Design(server =>
