@@ -242,11 +242,11 @@ public partial class ShareMethods : MonoBehaviour
             RoomPointDto b = null;
             RoomPointDto n = null;
             GetWallBeginAndEndPoint(Beginwalls[0], out b, out n);
-            ShareMethods.WhetherTheEnclosedArea(beginPoint, n);
             if (beginPoint.gUID == nextPoint.gUID)
             {
                 return false;
             }
+            return ShareMethods.WhetherTheEnclosedArea(beginPoint, n);
         }
         else if (Beginwalls.Count > 1)
         {
@@ -259,11 +259,11 @@ public partial class ShareMethods : MonoBehaviour
             RoomPointDto b = null;
             RoomPointDto n = null;
             GetWallBeginAndEndPoint(Endwalls[0], out b, out n);
-            ShareMethods.WhetherTheEnclosedArea(beginPoint, b);
             if (beginPoint.gUID == nextPoint.gUID)
             {
                 return false;
             }
+            return ShareMethods.WhetherTheEnclosedArea(beginPoint, b);
         }
         else if (Endwalls.Count > 1)
         {

@@ -120,6 +120,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheWalkRoundAClosedLoopOfWallsEndsBackAtItsFirstPoint()
+        {
+            HouseLayoutSolutionDto plan = NewPlan();
+            Point(plan, "A", 0, 0);
+            Point(plan, "B", 400, 0);
+            Point(plan, "C", 400, 300);
+            Wall(plan, "A", "B");
+            Wall(plan, "B", "C");
+            Wall(plan, "C", "A");
+
+            // From A's next point B round by C to A, where the walk ends with false; on a small stack, so that
+            // a walk that never ends overflows it at once.
+            bool? result = null;
+            System.Threading.Thread walk = new System.Threading.Thread(() =>
+            {
+                try { result = ShareMethods.WhetherTheEnclosedArea(plan.PointList[0], plan.PointList[1]); }
+                catch (System.StackOverflowException) { }
+            }, 256 * 1024);
+            walk.Start();
+            walk.Join();
+            Assert.False(result);
+        }
+
+        [Fact]
         public void AWallsOutlineIsMitredWhereItMeetsTheNextWall()
         {
             HouseLayoutSolutionDto plan = NewPlan();
