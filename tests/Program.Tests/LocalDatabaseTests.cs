@@ -13,10 +13,9 @@ namespace Program.Tests
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "StreamingAssets"));
         }
 
-        [Fact]
-        public void AiRoomStoredByTheAiRoomPageIsReadBackForTheDrop()
+        // app.sqlite3 made from the shipped schema, as the start makes it when the file is missing.
+        private static string NewAppDatabase()
         {
-            // app.sqlite3 made from the shipped schema, as the start makes it when the file is missing.
             string file = Path.Combine(Path.GetTempPath(), "app-" + System.Guid.NewGuid().ToString("N") + ".sqlite3");
             using (SqliteConnection conn = new SqliteConnection("URI=file:" + file))
             using (SqliteCommand cmd = conn.CreateCommand())
@@ -25,6 +24,13 @@ namespace Program.Tests
                 cmd.CommandText = File.ReadAllText(Path.Combine(RepoStreamingAssets(), "app.sql"));
                 cmd.ExecuteNonQuery();
             }
+            return file;
+        }
+
+        [Fact]
+        public void AiRoomStoredByTheAiRoomPageIsReadBackForTheDrop()
+        {
+            string file = NewAppDatabase();
 
             // The AI-room page keeps the server's rooms; dropping one reads its style, type, products and plan back by GUID.
             CDataBaseLocal database = new CDataBaseLocal();
@@ -45,14 +51,7 @@ namespace Program.Tests
         [Fact]
         public void MaterialWhoseTextureUrlChangedIsDownloadedAgain()
         {
-            string file = Path.Combine(Path.GetTempPath(), "app-" + System.Guid.NewGuid().ToString("N") + ".sqlite3");
-            using (SqliteConnection conn = new SqliteConnection("URI=file:" + file))
-            using (SqliteCommand cmd = conn.CreateCommand())
-            {
-                conn.Open();
-                cmd.CommandText = File.ReadAllText(Path.Combine(RepoStreamingAssets(), "app.sql"));
-                cmd.ExecuteNonQuery();
-            }
+            string file = NewAppDatabase();
 
             // The material page caches a swatch, downloads its texture, then the server sends the swatch with a new texture.
             CDataBaseLocal database = new CDataBaseLocal();
