@@ -247,8 +247,9 @@ public class SaveWithSolutionPanel :UIView {
         }
         else
         {
-            // On a failed download the dialog closes after the alert; the loading panel opened
-            // above is not closed here.
+            // On a failed download the loading panel opened above closes and the dialog closes
+            // after the alert.
+            LoadingPanel.loadingPanel.closeLoading();
             ZFTools.AlertTips("数据获取失败,请重试");
             Close();
         }

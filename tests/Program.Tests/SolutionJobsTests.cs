@@ -236,6 +236,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASolutionWhoseJsonCannotBeFetchedClosesTheSaveDialogAndItsLoading()
+        {
+            using (ReplacementServer server = new ReplacementServer())
+            {
+                SignedInStart(server);
+                SaveWithSolutionPanel save = UIManger.Instance.OpenPanel<SaveWithSolutionPanel>();
+                save.Result = new GetHouseLayoutSolutionDetailReponseData { Name = "Flat two", Images = new System.Collections.Generic.List<BuildingImages>(), JsonUrl = server.Listener.BaseUrl + "files/solutions/7/gone.txt" };
+                save.Open();
+                save.SaveBtn.onClick.Invoke();
+                ReplacementServer.RunUntil(() => !save.gameObject.activeSelf);
+                View3DTests.RunFor(1);
+                Assert.False(LoadingPanel.loadingPanel.tipImage.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
         public void SaveAsGivesTheCopyNewGuidsAndSavesItAsASecondSolutionWhoseSaveClearsTheRecords()
         {
             using (ReplacementServer server = new ReplacementServer())
