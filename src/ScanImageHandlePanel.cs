@@ -252,10 +252,10 @@ public class ScanImageHandlePanel : MonoBehaviour
         Vector2 anchorB = new Vector2(rectB.anchoredPosition.x,
                         UpAnchor.y);
 
-        // If the new edge would be longer than 350 units, the whole move is rejected and the
-        // neighbours are rebuilt from the unchanged position, so the box cannot grow past 350 on
-        // either side.
-        if (Mathf.Abs(Vector2.Distance(anchorA, UpAnchor))>350)
+        // If the new edge would be longer than the 450-unit frame, the whole move is rejected and
+        // the neighbours are rebuilt from the unchanged position, so the box cannot grow past the
+        // frame on either side.
+        if (Mathf.Abs(Vector2.Distance(anchorA, UpAnchor))>maxVec.y)
         {
             UpAnchor = currentAnchor;
             anchorA = new Vector2(UpAnchor.x,
@@ -263,7 +263,7 @@ public class ScanImageHandlePanel : MonoBehaviour
             anchorB = new Vector2(rectB.anchoredPosition.x,
                             UpAnchor.y);
         }
-        if (Mathf.Abs(Vector2.Distance(anchorB, UpAnchor))>350)
+        if (Mathf.Abs(Vector2.Distance(anchorB, UpAnchor))>maxVec.x)
         {
             UpAnchor = currentAnchor;
             anchorA = new Vector2(UpAnchor.x,

@@ -113,9 +113,12 @@ namespace Program.Tests
                 search.nextBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => Listed(search.ProductParent).Length > 16);
 
+                // The photo shown one unit a pixel, as the crop reads it: its handles span the whole 450.
+                search.Handlepanel.scanImage.transform.parent.localScale = Vector3.one;
                 search.HandleBtn.onClick.Invoke();
                 View3DTests.RunFor(1);
                 DragDown(search.Handlepanel.dragHandles[1], 225f);
+                Assert.Equal(225f, search.Handlepanel.selectionBox.sizeDelta.y, 1);
                 search.Handlepanel.ConfirmBtn.onClick.Invoke();
                 ReplacementServer.RunUntil(() => Listed(search.ProductParent).Length == 8 && !Listed(search.ProductParent).SequenceEqual(whole));
                 Assert.Equal(whole[0], Listed(search.ProductParent)[0]);
