@@ -316,6 +316,9 @@ public class ScanImageHandlePanel : MonoBehaviour
         }
 
         scanImage.texture = texture;
+        // Turned off first while it may still be sliding out, so the opening slide runs again.
+        if (!GetComponent<PanelMoveXEvent>().IsOpen)
+            this.gameObject.SetActive(false);
         this.gameObject.SetActive(true);
     }
 

@@ -13,6 +13,10 @@ public class UIView : MonoBehaviour
     }
     public virtual void Open()
     {
+        // A sliding panel not marked open (closed, or still sliding out) is turned off first, so
+        // SetActive(true) runs its opening slide again.
+        if (this.gameObject != null && GetComponent<PanelMoveXEvent>() != null && !GetComponent<PanelMoveXEvent>().IsOpen)
+            this.gameObject.SetActive(false);
         if (this.gameObject != null)
             this.gameObject.SetActive(true);
     }

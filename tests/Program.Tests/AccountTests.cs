@@ -272,6 +272,13 @@ namespace Program.Tests
             PersonHomePanel home = SignedIn(CustomerIdentity.Designer);
             home.abortBtn.onClick.Invoke();
             Assert.Equal(address.TrimEnd('/') + "/about_us.html", UIManger.Instance.OpenPanel<AbortUsPanel>().brower.Url);
+            // Opened again while it still slides out, it stays open.
+            AbortUsPanel about = UIManger.Instance.OpenPanel<AbortUsPanel>();
+            about.closeBtn.onClick.Invoke();
+            Engine.Step();
+            home.abortBtn.onClick.Invoke();
+            View3DTests.RunFor(1);
+            Assert.True(about.gameObject.activeSelf);
             UIManger.Instance.OpenPanel<AbortUsPanel>().Close();
         }
 
