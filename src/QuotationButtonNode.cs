@@ -319,13 +319,19 @@ public class QuotationButtonNode : MonoBehaviour
             for (int i = 0; i < orderData.info.Count; i++)
             {
                 // Every entry for this room gets the room name prefixed with the current program
-                // name, even entries that do not match this product.
+                // name, even entries that do not match this product; without a program name the
+                // room name stands alone, as below.
                 if (orderData.info[i].RoomGUID == RoomGuid)
                 {
-                    // This line reads currentProgramData.name without the null check used below,
-                    // so it needs currentProgramData to be set.
-                    if (orderData.info[i].RoomName != ShareMethods.currentProgramData.name + "_" + RoomName)
-                        orderData.info[i].RoomName = ShareMethods.currentProgramData.name + "_" + RoomName;
+                    if (ShareMethods.currentProgramData != null && !String.IsNullOrEmpty(ShareMethods.currentProgramData.name))
+                    {
+                        if (orderData.info[i].RoomName != ShareMethods.currentProgramData.name + "_" + RoomName)
+                            orderData.info[i].RoomName = ShareMethods.currentProgramData.name + "_" + RoomName;
+                    }
+                    else
+                    {
+                        orderData.info[i].RoomName = RoomName;
+                    }
 
                     // Only the first entry with the same room and product ID is merged; isAdd
                     // stops any later duplicate from also being updated.

@@ -181,6 +181,10 @@ namespace Program.Tests
                     QuotationProductNode room = Assert.Single(panel.productNode, n => n.item.activeSelf);
                     Assert.Equal(1, room.NumberCount);
                     Assert.Equal(8999, room.TotalCount);
+                    // The bed merged into an order holding the study's sofa names the room alike on both lines.
+                    WriteData order = new WriteData { info = new List<DetailsInfo> { new DetailsInfo { ID = "1001", RoomGUID = "study", RoomName = "书房" } } };
+                    room.node.Find(r => r.item.activeSelf).AddShoppingOrder(ref order);
+                    Assert.Equal(order.info[1].RoomName, order.info[0].RoomName);
                 }
             }
             finally
