@@ -152,8 +152,9 @@ public partial class ShareMethods : MonoBehaviour
             foreach (RoomProductDto cProduct in currentProgramData.RoomProductDtoList)
             {
                 if (cProduct == null || cProduct.DeleteStatus == 1) continue;
-                // One option row can match several placed copies of the same product, and each
-                // copy is updated.
+                if (cProduct.RoomDtoGuid != currentClickRoomGUID) continue;
+                // One option row can match several placed copies of the same product in the
+                // clicked room, and each copy is updated.
                 if (cProduct.productID != cInfo.productID + "") continue;
 
                 GameObject cGObj = GetProduct3DGObj(cProduct.gUID);

@@ -245,6 +245,11 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => !ShareMethods.shareMethods.beginBatchChangeTexture);
                 Assert.All(ShareMethods.currentProgramData.RoomProductDtoList, p => Assert.Equal(new Color32(128, 128, 128, 255), (Color32)
                     ((Texture2D)ShareMethods.GetProduct3DGObj(p.gUID).GetComponentsInChildren<Renderer>().Single(r => r.name == "Mesh").material.mainTexture).GetPixel(8, 8)));
+                // A sofa standing in another room keeps its colour when this room's sofas go back to blue.
+                ShareMethods.currentProgramData.RoomProductDtoList[0].RoomDtoGuid = "study";
+                CUserInterface.userInterface.fnBatchChangeTexture("蓝色");
+                ReplacementServer.RunUntil(() => !ShareMethods.shareMethods.beginBatchChangeTexture);
+                Assert.Equal(new[] { "10022", "10021" }, ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.productPriceID));
             });
         }
 
