@@ -26,9 +26,8 @@ namespace Start
         }
 
         // A photo search's crop panel, closed, on a 450 unit square: the photo (fitted to 450) and its selection box shown
-        // at three quarters, within the 350 units that the handles may span, and its four corner handles in the order the
-        // panel places them (lower left, upper left, upper right, lower right), each measured from the square's lower left
-        // corner, from which the crop reads the photo.
+        // at three quarters, and its four corner handles in the order the panel places them (lower left, upper left, upper
+        // right, lower right), each measured from the square's lower left corner, from which the crop reads the photo.
         static Component CropPanel(GameObject search, Type script)
         {
             GameObject panel = Animated(Child(search, "Handlepanel", typeof(RectTransform)), script);
