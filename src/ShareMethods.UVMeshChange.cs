@@ -605,9 +605,8 @@ public partial class ShareMethods : MonoBehaviour
 			Material tempCurrentMaterial = currentObj.GetComponent<Renderer>().material;
 
 			float tempTexAngle = float.Parse (itemArry [1]);
-			// This angle path uses a different property name from the wall path and passes a
-			// fraction of a full turn rather than radians. Example: 90 gives 0.25.
-			tempCurrentMaterial.SetFloat ("Rotation Speed", tempTexAngle/360);
+			// Like the wall path, the shader gets radians. Example: 90 gives about 1.5708.
+			tempCurrentMaterial.SetFloat ("_RotationSpeed", tempTexAngle / 180 * Mathf.PI);
 			if (currentObj.CompareTag ("Floor")) {
 				RoomDto tempRoomDto=GetRoomDtoDataByGUID(currentObj.name);
 				if (tempRoomDto.FloorTex == null) {

@@ -273,6 +273,13 @@ namespace Program.Tests
                 RoomWallDto papered = ShareMethods.currentProgramData.WallList.Single(w => w.WallmeshBTextureID == "1015");
                 Assert.Equal(1, papered.isTextureB);
 
+                // The bare floor turned a quarter turn: its rotating shader gets the angle in radians, the room keeps degrees.
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                ShareMethods.GetRoom3DFloorByRoomGUID(room.gUID, out GameObject floor);
+                ShareMethods.SetFloorUVMeshChange(floor, "2_90");
+                Assert.Equal(Mathf.PI / 2, floor.GetComponent<Renderer>().material.GetFloat("_RotationSpeed"), 3);
+                Assert.Equal(90, room.FloorTex.TexAngle);
+
                 Find("Level2/1").onClick.Invoke();
                 ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1017").proSort == ProduceSortList.defaultDiBanID);
                 Drop("1017", "1100_280");
