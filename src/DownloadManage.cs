@@ -1348,6 +1348,10 @@ public class DownloadManage : MonoBehaviour
         {
             foreach (ProductModels model in proDto.ModelList)
             {
+                if (model.ModelMakeUPList == null)
+                {
+                    continue;
+                }
                 // Texture sets are collected only for meshes with a normal map URL longer than 5
                 // characters. Meshes without one add nothing.
                 foreach (ProductModelTextures mesh in model.ModelMakeUPList)

@@ -550,6 +550,21 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void APuttysTexturesAreFetchedThoughOneOfItsModelsListsNoMakeups()
+        {
+            Design(server =>
+            {
+                // A model whose makeup list is null adds no files; the other model's (none to fetch) answer at once.
+                Products putty = new Products { ID = "1001" };
+                putty.ModelList.Add(new ProductModels { ModelMakeUPList = new List<ProductModelTextures> { new ProductModelTextures() } });
+                putty.ModelList.Add(new ProductModels { ModelMakeUPList = null });
+                Products answered = null;
+                DownloadManage.downloadManage.DownloadGuiZaoNiSuCai(putty, null, (pro, obj, subTex) => answered = pro, null, null);
+                Assert.Same(putty, answered);
+            });
+        }
+
         // Runs the engine's frames for that many seconds, on the clock and in the frames' own time.
         internal static void RunFor(int seconds)
         {
