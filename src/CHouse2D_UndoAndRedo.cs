@@ -2631,8 +2631,9 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
 
     #region 墙地顶的撤销恢复
     /// <summary>
-    /// Resets the floor texture only when the stored room had no texture product. The room's
-    /// current texture ID is copied into the stored DTO, so the next call sees it.
+    /// Puts the stored room's floor texture back on the live room: none resets the floor, a
+    /// texture product is loaded onto the 2D floor. The room's current texture ID is copied into
+    /// the stored DTO, so the next call sees it.
     /// </summary>
     void UndoOrRedoAddFloor(RoomDto room)
     {
@@ -2653,11 +2654,19 @@ public class CHouse2D_UndoAndRedo : MonoBehaviour
             }
         }
         GameObject floorObj = ShareMethods.GetFloorGObj(room.gUID);
+        if (_curRoom == null)
+        {
+            return;
+        }
         if (pro == null)
         {
-            // _curRoom stays null if no room matched, and this line would then throw.
             _curRoom.floorTextureID = null;
             ChangeFloorMaterial.changeFloorMaterial(floorObj, _curRoom);
+        }
+        else
+        {
+            _curRoom.floorTextureID = pro.ID;
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateFloorLoadingBoxIn2D(_curRoom, pro);
         }
     }
     #endregion

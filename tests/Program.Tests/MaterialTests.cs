@@ -284,6 +284,12 @@ namespace Program.Tests
                 ReplacementServer.RunUntil(() => CSencesController.Instance.fnGetProducts("1017").proSort == ProduceSortList.defaultDiBanID);
                 Drop("1017", "1100_280");
                 Assert.Equal("1017", ShareMethods.currentProgramData.RoomList.Single().floorTextureID);
+
+                // A plan step kept with the flooring down, the floor then cleared: undoing it lays that flooring again.
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddFloor, null, null, room, null, null, null);
+                room.floorTextureID = null;
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.UndoOrRedoOperation(UndoOrRedoStatus.UndoStatus);
+                Assert.Equal("1017", room.floorTextureID);
             });
         }
 
