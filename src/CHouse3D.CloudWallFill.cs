@@ -443,9 +443,9 @@ public partial class CHouse3D : MonoBehaviour {
                 }
                 MeshFilter mf = goYaoXian.GetComponent<MeshFilter>();
                 CloudRenderYaoXianDto yaoXianData = new CloudRenderYaoXianDto();
-                // YaoXianWidth is still 0 when this runs, because it is assigned two lines later.
-                // The offset added to MarginFloor is therefore 0 here.
-                yaoXianData.points = GetYaoXianPoint(_roomWall, mf.mesh.vertices,isMeshA, (float)(item.MarginFloor + yaoXianData.YaoXianWidth / 2f));
+                // The points run along the band's middle: half its width, in the same stored units
+                // as MarginFloor, above its bottom edge.
+                yaoXianData.points = GetYaoXianPoint(_roomWall, mf.mesh.vertices,isMeshA, (float)(item.MarginFloor + item.Width / 2f));
                 yaoXianData.SelfTextureID = CSencesController.Instance.fnGetTextureIDByProductID(item.YaoXianTex.ProductID);
                 yaoXianData.YaoXianWidth = item.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
                 // Length extends past the wall by half the band width. For example, a 3.0 wall

@@ -122,6 +122,39 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARenderSendsAWaistLinesPointsAlongItsMiddle()
+        {
+            View3DTests.Design(server =>
+            {
+                MaterialTests.ShowLines("1022", ProduceSortList.defaultYaoXian);
+                MaterialTests.Drop("1022", "1100_600");
+                ReplacementServer.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Count > 0);
+                YaoXianDto line = DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Single();
+                ZFTools.SetCutomerIdentity((int)CustomerIdentity.YeZhu);
+                try
+                {
+                    UIBaseManger.GetWindow<TopOpratePanel>().renderBtn.onClick.Invoke();
+                    RenderImagePanel render = UIBaseManger.GetWindow<RenderImagePanel>();
+                    ReplacementServer.RunUntil(() => render.ResolutionTrans.GetComponentsInChildren<ResolutionPrefabNode>().Length > 0);
+                    render.ResolutionTrans.GetComponentsInChildren<ResolutionPrefabNode>().First(s => s.ImageType == 1).Toggle.isOn = true;
+                    render.BeginRenderBtn.onClick.Invoke();
+                    ReplacementServer.RunUntil(() => server.Listener.Store.Table("renders").Any());
+
+                    // The scene sent to the renderer holds the line at half its width above its bottom edge.
+                    string input = server.Listener.Store.LocalFile("files/" + server.Listener.Store.Table("renders").Single()["InputFile"]);
+                    CloudRenderResult sent = Newtonsoft.Json.JsonConvert.DeserializeObject<CloudRenderResult>(File.ReadAllText(input));
+                    CloudRenderYaoXianDto sentLine = sent.Walls.SelectMany(w => w.YaoXians).Single();
+                    Assert.Equal((line.MarginFloor + line.Width / 2) / ShareMethods.exceptNum / ShareMethods.furnitureScale, sentLine.points[0].Z, 3);
+                    render.CancelBtn.onClick.Invoke();
+                }
+                finally
+                {
+                    ZFTools.SetCutomerIdentity(null);
+                }
+            });
+        }
+
+        [Fact]
         public void RenderPanelRefusesASizeWithoutCoinsAndRendersAnOwnersFreePreview()
         {
             NewDesign();
