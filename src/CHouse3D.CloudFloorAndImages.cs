@@ -83,8 +83,8 @@ public partial class CHouse3D : MonoBehaviour {
                                 newZhuanJiao.CenterPoint.Z = cornerObj.transform.localPosition.y;
                                 newZhuanJiao.ScaleX = cornerObj.transform.localScale.x;
                                 newZhuanJiao.ScaleY = cornerObj.transform.localScale.z;
-                                // Angle is filled from localScale.z, the same value as ScaleY.
-                                newZhuanJiao.Angle = cornerObj.transform.localScale.z;
+                                // The corner piece is turned about the vertical axis only.
+                                newZhuanJiao.Angle = cornerObj.transform.localRotation.eulerAngles.y;
                                 newBoDaXian.ZhuanJiaos.Add(newZhuanJiao);
                             }
                             CloudRenderPointDto tempPoint = new CloudRenderPointDto();
