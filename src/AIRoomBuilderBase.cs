@@ -1734,7 +1734,8 @@ public abstract class AIRoomBuilderBase
 	/// <summary>
 	/// Version 2 classification on Gaia walls. A neighbour that is in line with the door or window
 	/// wall is treated as part of it, and the wall beyond it is tagged instead. When both
-	/// neighbours are in line, the longer side is tagged far.
+	/// neighbours are in line, the longer side is tagged far. When neither is, the neighbours are
+	/// tagged as in version 1: an opening past the wall's middle is far from the wall before it.
 	/// </summary>
 	protected Dictionary<DefaultWallType, string> GetDefWallTypeByHouseProviderVersion2(RoomDto roomDto)
 	{
@@ -1796,6 +1797,13 @@ public abstract class AIRoomBuilderBase
 							result.Add(DefaultWallType.LinMenQiang_LiMenJin, wallDto.GetLastWall().GUID);
 							linMenWallDto = wallDto.GetLastWall();
 						}
+						else
+						{
+							bool pastMiddle = (item.AttachedWallFaceGUID == wallDto.GUID ? item.OffsetOfFaceWallLineStartingPoint : item.OffsetOfBackWallLineStartingPoint) > wallDto.GetWallRealDistance() / 2;
+							result.Add(DefaultWallType.LinMenQiang_LiMenYuan, pastMiddle ? wallDto.GetLastWall().GUID : wallDto.GetNextWall().GUID);
+							linMenWallDto = pastMiddle ? wallDto.GetNextWall() : wallDto.GetLastWall();
+							result.Add(DefaultWallType.LinMenQiang_LiMenJin, linMenWallDto.GUID);
+						}
 						break;
 					}
 				}
@@ -1840,6 +1848,12 @@ public abstract class AIRoomBuilderBase
 							linChuangQianWallDto = wallDto.GetNextWall();
 							result.Add(DefaultWallType.LinChuangQiang_LiChuangYuan, wallDto.GetNextWall().GetNextWall().GUID);
 							result.Add(DefaultWallType.LinChuangQiang_LiChuangJin, wallDto.GetLastWall().GUID);
+						}
+						else
+						{
+							bool pastMiddle = (item.AttachedWallFaceGUID == wallDto.GUID ? item.OffsetOfFaceWallLineStartingPoint : item.OffsetOfBackWallLineStartingPoint) > wallDto.GetWallRealDistance() / 2;
+							result.Add(DefaultWallType.LinChuangQiang_LiChuangYuan, pastMiddle ? wallDto.GetLastWall().GUID : wallDto.GetNextWall().GUID);
+							result.Add(DefaultWallType.LinChuangQiang_LiChuangJin, pastMiddle ? wallDto.GetNextWall().GUID : wallDto.GetLastWall().GUID);
 						}
 						break;
 					}
@@ -1890,6 +1904,12 @@ public abstract class AIRoomBuilderBase
 							linChuangQianWallDto = wallDto.GetNextWall();
 							result.Add(DefaultWallType.LinChuangQiang_LiChuangYuan, wallDto.GetNextWall().GetNextWall().GUID);
 							result.Add(DefaultWallType.LinChuangQiang_LiChuangJin, wallDto.GetLastWall().GUID);
+						}
+						else
+						{
+							bool pastMiddle = (item.AttachedWallFaceGUID == wallDto.GUID ? item.OffsetOfFaceWallLineStartingPoint : item.OffsetOfBackWallLineStartingPoint) > wallDto.GetWallRealDistance() / 2;
+							result.Add(DefaultWallType.LinChuangQiang_LiChuangYuan, pastMiddle ? wallDto.GetLastWall().GUID : wallDto.GetNextWall().GUID);
+							result.Add(DefaultWallType.LinChuangQiang_LiChuangJin, pastMiddle ? wallDto.GetNextWall().GUID : wallDto.GetLastWall().GUID);
 						}
 						break;
 					}
