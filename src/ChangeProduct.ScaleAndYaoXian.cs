@@ -560,9 +560,9 @@ public partial class ChangeProduct : MonoBehaviour {
                                 if (diffrentGroupGUIDList != null && diffrentGroupGUIDList.Count < 2)
                                 {
                                     Products pro = CSencesController.Instance.fnGetProducts(dto.YaoXianTex.ProductID, null, null);
-                                    // This added band takes the source band's stored clearance,
-                                    // not the entered margin. Width is still set from the input.
-                                    YaoXianDto addDto = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(roomDto, roomWallDto, pro, dto.MyGroupGUID, (float)dto.MarginFloor);
+                                    // This added band takes the entered clearance, and its
+                                    // width is set from the input.
+                                    YaoXianDto addDto = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(roomDto, roomWallDto, pro, dto.MyGroupGUID, (float)paramsAry.margin);
                                     yaoXianStrList.Add(JsonConvert.SerializeObject(addDto));
                                     addDto.Width = paramsAry.width;
                                     roomWallDto.YaoXianList.Add(addDto);

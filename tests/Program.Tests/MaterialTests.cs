@@ -445,6 +445,16 @@ namespace Program.Tests
                 Object.DestroyImmediate(ShareMethods.GetProduct3DGObj(line.WallTex.GUID));
                 DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(line);
                 Assert.Same(line, ShareMethods.GetProduct3DGObj(line.WallTex.GUID).GetComponent<FurnitureInfo3D>().yaoXianDto);
+
+                // Asked for the whole room, every wall takes a line at the entered height, one holding another group's line too.
+                RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
+                RoomWallDto other = ShareMethods.GetWallDataByGUID(room.WallGUIDList[0]);
+                Assert.NotEqual(line.WallGUID, other.gUID);
+                other.YaoXianList.Add(DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(room, other, CSencesController.Instance.fnGetProducts("1022"), "another", 2000));
+                CUserInterface.userInterface.fnModifyProduce3D("{\"methodType\":\"modifyYaoXian\",\"paramsAry\":{\"width\":80,\"margin\":1500,\"isUseAllRoom\":1}}");
+                List<YaoXianDto> group = DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Where(y => y.MyGroupGUID == line.MyGroupGUID).ToList();
+                Assert.Equal(4, group.Count);
+                Assert.All(group, y => Assert.Equal(1500, y.MarginFloor));
             });
         }
 
