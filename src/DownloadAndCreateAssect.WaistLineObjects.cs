@@ -126,7 +126,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                     DownloadManage.downloadManage.downloadTestureAsset2(yaoXianDto.YaoXianTex.ProductTexURL, 0, null, 0, null, 0, new DownloadManage.DownLoadTextureCallBack(DownLoadWallTextureCallBacks), yaoxianGObj, proDto);
                 }
             }
-            else if (yaoXianDto.YaoXianTex.TexColor != null && yaoXianDto.YaoXianTex.TexColor != "")
+            else if (yaoXianDto.YaoXianTex != null && yaoXianDto.YaoXianTex.TexColor != null && yaoXianDto.YaoXianTex.TexColor != "")
             {
                 string[] rgbTypes = yaoXianDto.YaoXianTex.TexColor.Split('_');
                 // TexColor is three floats joined by '_', in the 0 to 1 range that Color expects.
@@ -404,7 +404,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
 
         if (yXDto1 != null)
         {
-            yXPro1 = CSencesController.Instance.fnGetProducts(yXDto1.YaoXianTex.ProductID, null, null);
+            if (yXDto1.YaoXianTex != null)
+                yXPro1 = CSencesController.Instance.fnGetProducts(yXDto1.YaoXianTex.ProductID, null, null);
             if (yXDto1.WallTex != null && !string.IsNullOrEmpty(yXDto1.WallTex.ProductID))
             {
                 fqPro1 = CSencesController.Instance.fnGetProducts(yXDto1.WallTex.ProductID, null, null);
@@ -412,7 +413,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
         }
         if (yXDto2 != null)
         {
-            yXPro2 = CSencesController.Instance.fnGetProducts(yXDto2.YaoXianTex.ProductID, null, null);
+            if (yXDto2.YaoXianTex != null)
+                yXPro2 = CSencesController.Instance.fnGetProducts(yXDto2.YaoXianTex.ProductID, null, null);
             if (yXDto2.WallTex != null && !string.IsNullOrEmpty(yXDto2.WallTex.ProductID))
             {
                 fqPro2 = CSencesController.Instance.fnGetProducts(yXDto2.WallTex.ProductID, null, null);
@@ -648,7 +650,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour {
                 DownloadManage.downloadManage.downloadTestureAsset2(yaoXianDto.YaoXianTex.ProductTexURL, 0, null, 0, null, 0, new DownloadManage.DownLoadTextureCallBack(DownLoadWallTextureCallBacks), yaoXianGobj, yaoXianPro);
             }
         }
-        else if (yaoXianDto.YaoXianTex.TexColor != null && yaoXianDto.YaoXianTex.TexColor != "")
+        else if (yaoXianDto.YaoXianTex != null && yaoXianDto.YaoXianTex.TexColor != null && yaoXianDto.YaoXianTex.TexColor != "")
         {
             string[] rgbTypes = yaoXianDto.YaoXianTex.TexColor.Split('_');
             yaoXianGobj.GetComponent<Renderer>().material.color = new Color(float.Parse(rgbTypes[0]), float.Parse(rgbTypes[1]), float.Parse(rgbTypes[2]));

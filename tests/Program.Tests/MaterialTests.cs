@@ -455,6 +455,19 @@ namespace Program.Tests
                 List<YaoXianDto> group = DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Where(y => y.MyGroupGUID == line.MyGroupGUID).ToList();
                 Assert.Equal(4, group.Count);
                 Assert.All(group, y => Assert.Equal(1500, y.MarginFloor));
+
+                // A line that has no texture of its own is still built, on a wall and on a column (its model's four corner meshes).
+                line.YaoXianTex = null;
+                Assert.Same(strip, DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObj(ShareMethods.GetWallDataByGUID(line.WallGUID), line, null, strip, null, false, true));
+                RoomProductDto column = ShareMethods.currentProgramData.RoomProductDtoList.Single();
+                for (int i = 0; i < 4; i++)
+                {
+                    GameObject corner = new GameObject("Furniture0" + (i + 1));
+                    corner.transform.parent = ShareMethods.GetProduct3DGObj(column.gUID).transform.GetChild(0);
+                    corner.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(i % 2, 0f, i / 2) } };
+                }
+                column.zhuZiYaoXianList.Add(new YaoXianDto { GUID = "columnline", Width = 80, MarginFloor = 300, YaoXianTex = null, WallTex = new MyTextureDto { GUID = "columnzone" } });
+                Assert.Equal(new[] { "columnline" }, DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObjToZhuZi(column));
             });
         }
 
