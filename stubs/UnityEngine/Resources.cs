@@ -1,7 +1,7 @@
 // Stands in for the engine's UnityEngine.Resources. A prefab path gives a blank placeholder GameObject (an asset:
 // not in a scene, not awake) filled by the host's Engine.AddPrefab build for that path, else carrying the project's
 // MonoBehaviour named like the path's last part, if there is one;
-// UI prefabs hold a RectTransform, so placeholders do. Text and images are read from the data folder: setting "resources", else Resources/ beside src/.
+// UI prefabs hold a RectTransform, so placeholders do. Text, images and shaders (blank placeholder files) are read from the data folder: setting "resources", else Resources/ beside src/.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,6 +71,10 @@ namespace UnityEngine
                 Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 sprite.name = name;
                 return sprite;
+            }
+            if (Path.GetExtension(file) == ".shader" && systemTypeInstance.IsAssignableFrom(typeof(Shader)))
+            {
+                return Shader.Find(path);
             }
             if (!image && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {

@@ -450,7 +450,7 @@ namespace Program.Tests
                 RoomDto room = ShareMethods.currentProgramData.RoomList.Single();
                 RoomWallDto other = ShareMethods.GetWallDataByGUID(room.WallGUIDList[0]);
                 Assert.NotEqual(line.WallGUID, other.gUID);
-                other.YaoXianList.Add(DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(room, other, CSencesController.Instance.fnGetProducts("1022"), "another", 2000));
+                other.YaoXianList.Add(DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(room, other, CSencesController.Instance.fnGetProducts("1022"), "another", 300));
                 CUserInterface.userInterface.fnModifyProduce3D("{\"methodType\":\"modifyYaoXian\",\"paramsAry\":{\"width\":80,\"margin\":1500,\"isUseAllRoom\":1}}");
                 List<YaoXianDto> group = DownloadAndCreateAssect.downloadAndCreateAssect.allYaoXianDtoList.Where(y => y.MyGroupGUID == line.MyGroupGUID).ToList();
                 Assert.Equal(4, group.Count);

@@ -1,0 +1,1 @@
+// Blank placeholder for the engine's UV-rotating shader: the engine stand-in's Resources.Load gives the shader of this path.
