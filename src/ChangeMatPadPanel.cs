@@ -144,6 +144,9 @@ public class ChangeMatPadPanel : MonoBehaviour
             if (n)
             {
                 MatsPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
+                // Off first if still sliding out, so its opening slide runs again.
+                if (!MatsCatePanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                    MatsCatePanel.SetActive(false);
                 MatsCatePanel.SetActive(true);
                 Debug.Log(" MatsTog.onValueChanged");
                 GetCategory();
@@ -161,7 +164,12 @@ public class ChangeMatPadPanel : MonoBehaviour
         {
             MatsCtl.CloseResetPageCtl();
             MatsPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
+            // Each off first if still sliding out, so its opening slide runs again.
+            if (!MatsCatePanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                MatsCatePanel.SetActive(false);
             MatsCatePanel.SetActive(true);
+            if (!MatCateSubPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                MatCateSubPanel.SetActive(false);
             MatCateSubPanel.SetActive(true);
         });
 
@@ -218,6 +226,9 @@ public class ChangeMatPadPanel : MonoBehaviour
                 SwitchMainTog(SearchTogImage, SearchText, n);
                 if (n)
                 {
+                    // Off first if still sliding out, so its opening slide runs again.
+                    if (!SearchPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                        SearchPanel.SetActive(false);
                     SearchPanel.SetActive(true);
                 }
                 else
@@ -468,6 +479,9 @@ public class ChangeMatPadPanel : MonoBehaviour
                     if (cateToggle.isOn == true)
                     {
                         CurMateCateID = _cate.ID;
+                        // Off first if still sliding out, so its opening slide runs again.
+                        if (!MatCateSubPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                            MatCateSubPanel.SetActive(false);
                         MatCateSubPanel.SetActive(true);
                         if (ShareMethods.curDeviceType == MyDeviceType.iPad && !ZFTools.IsConnectInternet())
                         {

@@ -117,7 +117,12 @@ public class ChangeMatPanel : UIBase
         // sub-category they came from.
         MatsaCancelBtn.onClick.AddListener(delegate (){
             MatsPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
+            // Each off first if still sliding out, so its opening slide runs again.
+            if (!MatsCatePanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                MatsCatePanel.SetActive(false);
             MatsCatePanel.SetActive(true);
+            if (!MatCateSubPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                MatCateSubPanel.SetActive(false);
             MatCateSubPanel.SetActive(true);
         });
 
@@ -135,6 +140,9 @@ public class ChangeMatPanel : UIBase
                 MatCateSubPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
                 SearchPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
                 MinePanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
+                // Off first if still sliding out, so its opening slide runs again.
+                if (!FavPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                    FavPanel.SetActive(false);
                 FavPanel.SetActive(true);
                 // The last argument selects which list this controller pages: 6 here, 7 for own
                 // items, 0 for a category or search; the first two are start page and page size,
@@ -158,6 +166,9 @@ public class ChangeMatPanel : UIBase
                 MatCateSubPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
                 FavPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
                 SearchPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
+                // Off first if still sliding out, so its opening slide runs again.
+                if (!MinePanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                    MinePanel.SetActive(false);
                 MinePanel.SetActive(true);
                 MinePageCrl.SetPageState(0, 10, 7);
             }
@@ -177,6 +188,9 @@ public class ChangeMatPanel : UIBase
                 MatCateSubPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
                 FavPanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
                 MinePanel.GetComponent<PanelMoveXEvent>().CloseWithAnmi();
+                // Off first if still sliding out, so its opening slide runs again.
+                if (!SearchPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                    SearchPanel.SetActive(false);
                 SearchPanel.SetActive(true);
                 // Searching only resets the result list; nothing is fetched until the search
                 // button is pressed with non-empty text.
@@ -392,6 +406,9 @@ public class ChangeMatPanel : UIBase
                         {
                             MatsTitleText.text = _cate.Name;
                         }
+                        // Off first if still sliding out, so its opening slide runs again.
+                        if (!MatsPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                            MatsPanel.SetActive(false);
                         MatsPanel.SetActive(true);
                         // An ID of 0 falls back to the parent category stored in CurMateCateID, so
                         // such an entry lists the whole parent category.
@@ -416,6 +433,9 @@ public class ChangeMatPanel : UIBase
                         // Stored before the request so a sub-category entry with ID 0 can reuse
                         // it.
                         CurMateCateID = _cate.ID;
+                        // Off first if still sliding out, so its opening slide runs again.
+                        if (!MatCateSubPanel.GetComponent<PanelMoveXEvent>().IsOpen)
+                            MatCateSubPanel.SetActive(false);
                         MatCateSubPanel.SetActive(true);
                         MobileController.Instance.personGetMaterialCategories(productID, _cate.ID,
                             MaterialSubCategorysCallBack);

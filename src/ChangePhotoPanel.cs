@@ -539,6 +539,9 @@ public class ChangePhotoPanel : MonoBehaviour
     public void SetTexture(RoomImage node,Action<List<string>, int> callback)
     {
         IsIn3d = true;
+        // Off first if still sliding out, so its opening slide runs again.
+        if (!GetComponent<PanelMoveXEvent>().IsOpen)
+            gameObject.SetActive(false);
         gameObject.SetActive(true);
         LightSlider.enabled = false;
         ContrastSlider.enabled = false;
@@ -558,6 +561,9 @@ public class ChangePhotoPanel : MonoBehaviour
     public void SetTexture(string imageUrl, string guid, int cloudrenderid,string solutionGuid, int solutionid)
     {
         IsIn3d = false;
+        // Off first if still sliding out, so its opening slide runs again.
+        if (!GetComponent<PanelMoveXEvent>().IsOpen)
+            gameObject.SetActive(false);
         gameObject.SetActive(true);
         LightSlider.enabled = false;
         ContrastSlider.enabled = false;

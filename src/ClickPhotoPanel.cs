@@ -331,6 +331,9 @@ public class ClickPhotoPanel : MonoBehaviour
         {
             return;
         }
+        // Off first if still sliding out, so its opening slide runs again.
+        if (!GetComponent<PanelMoveXEvent>().IsOpen)
+            gameObject.SetActive(false);
         gameObject.SetActive(true);
         _renderImage = renderImage;
         curClickPhoto = null;
@@ -430,6 +433,9 @@ public class ClickPhotoPanel : MonoBehaviour
     }
     public void Open()
     {
+        // Off first if still sliding out, so its opening slide runs again.
+        if (!GetComponent<PanelMoveXEvent>().IsOpen)
+            gameObject.SetActive(false);
         gameObject.SetActive(true);
     }
     /// <summary>

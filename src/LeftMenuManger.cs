@@ -329,6 +329,9 @@ public class LeftMenuManger : UIBase
         FilterBackBtn.onClick.AddListener(delegate ()
         {
             filterPanel.SetActive(false);
+            // Off first if still sliding out, so its opening slide runs again.
+            if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+                showItem.SetActive(false);
             showItem.SetActive(true);
             pagePanel.SetActive(true);
         });
@@ -1215,6 +1218,9 @@ public class LeftMenuManger : UIBase
                 DestroyExitPrefab();
                 isClickFavriout = true;
                 twoOrThreePanel.SetActive(true);
+                // Off first if still sliding out, so its opening slide runs again.
+                if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+                    showItem.SetActive(false);
                 showItem.SetActive(true);
                 pagePanel.SetActive(true);
                 text.text = "";
@@ -1235,6 +1241,9 @@ public class LeftMenuManger : UIBase
             else
             {
                 twoOrThreePanel.SetActive(true);
+                // Off first if still sliding out, so its opening slide runs again.
+                if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+                    showItem.SetActive(false);
                 showItem.SetActive(true);
                 pagePanel.SetActive(true);
                 filtBtn.gameObject.SetActive(true);
@@ -1314,6 +1323,9 @@ public class LeftMenuManger : UIBase
             }
             curDisplayPage = 1;
             text.text = item.GetComponent<LeftMenuCtor>().data.Title;
+            // Off first if still sliding out, so its opening slide runs again.
+            if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+                showItem.SetActive(false);
             showItem.SetActive(true);
             pagePanel.SetActive(true);
         }
@@ -1349,6 +1361,9 @@ public class LeftMenuManger : UIBase
                 filtExtra = filtExtra[0].Values[0].Equals("全部") ? null : filtExtra;
             }
             curDisplayPage = 1;
+            // Off first if still sliding out, so its opening slide runs again.
+            if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+                showItem.SetActive(false);
             showItem.SetActive(true);
             pagePanel.SetActive(true);
 
@@ -1356,6 +1371,8 @@ public class LeftMenuManger : UIBase
         else
         {
             curDisplayPage = 1;
+            if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+                showItem.SetActive(false);
             showItem.SetActive(true);
             pagePanel.SetActive(true);
         }
@@ -2895,6 +2912,9 @@ public class LeftMenuManger : UIBase
             filtExtra = filtExtra[0].Values[0].Equals("全部") ? null : filtExtra;
         }
         filterPanel.SetActive(false);
+        // Off first if still sliding out, so its opening slide runs again.
+        if (!showItem.GetComponent<PanelMoveXEvent>().IsOpen)
+            showItem.SetActive(false);
         showItem.SetActive(true);
         pagePanel.SetActive(true);
 

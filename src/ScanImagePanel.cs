@@ -591,6 +591,9 @@ public class ScanImagePanel : MonoBehaviour
             this.URL = url;
             PageCount = 1;
             DestroyExitPrefab();
+            // Off first if still sliding out, so its opening slide runs again.
+            if (!GetComponent<PanelMoveXEvent>().IsOpen)
+                this.gameObject.SetActive(false);
             this.gameObject.SetActive(true);
             RectTransform scanSelectImageTrans = scanSelectImage.GetComponent<RectTransform>();
             if (texture.width > texture.height)

@@ -211,6 +211,12 @@ namespace Program.Tests
             ReplacementServer.RunUntil(() => left.ProductParent.Cast<Transform>().Any(t => t.gameObject.activeSelf && t.Find("recordID/1013") != null));
             shown = left.ProductParent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("recordID").GetChild(0).name).ToArray();
             Assert.Equal(new[] { "1014", "1013" }, shown);
+            // Closed, then picked again a frame later while it still slides out, the list stays shown.
+            left.showBtn.onClick.Invoke();
+            Engine.Step();
+            left.contentArr[1].transform.Find("1").GetComponent<Button>().onClick.Invoke();
+            View3DTests.RunFor(1);
+            Assert.True(left.showItem.activeSelf);
         }
 
         [Fact]
