@@ -89,6 +89,9 @@ public class ChangeMatPadPageCtl : MonoBehaviour
     public void SetPageState(int id, int pageNum, int type, string searchchar)
     {
         DestroyTransPrefab();
+        // Off first if still sliding out, so its opening slide runs again.
+        if (GetComponent<PanelMoveXEvent>() != null && !GetComponent<PanelMoveXEvent>().IsOpen)
+            gameObject.SetActive(false);
         gameObject.SetActive(true);
         categoryID = id;
         PageNum = pageNum;
